@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AsyncLoadLevelCheck_UI_Main : AsyncLoadLevelCheck_UI
+{
+	protected void Awake()
+	{
+		// Renamed before base Awake so lookups by name find it.
+		gameObject.name = "AsyncLoadLevelCheck_UI_Main";
+		base.Awake();
+	}
+
+	protected override void OnLoadEnd()
+	{
+		base.OnLoadEnd();
+	}
+}

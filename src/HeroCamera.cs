@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Disables every other non-UI camera while this one lives and re-enables them on destroy; UI
+/// cameras are left on.
+/// </summary>
+public class HeroCamera : MonoBehaviour
+{
+    void Start()
+    {
+        Camera[] cameras = Camera.allCameras;
+        for (int i = 0; i < cameras.Length; ++i)
+        {
+            if (cameras[i].gameObject != this.gameObject && cameras[i].gameObject.tag != "UICamera")
+                cameras[i].gameObject.active = false;
+        }
+    }
+
+    void OnDestroy()
+    {
+        Camera[] cameras = Camera.allCameras;
+        for (int i = 0; i < cameras.Length; ++i)
+        {
+            if (cameras[i].gameObject != this.gameObject && cameras[i].gameObject.tag != "UICamera")
+                cameras[i].gameObject.active = true;
+        }
+    }
+}

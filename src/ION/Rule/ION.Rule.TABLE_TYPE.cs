@@ -1,0 +1,232 @@
+namespace ION.Rule
+{
+    /// <summary>
+    /// Identifies each data table. Every value is implicit, so inserting a member renumbers every
+    /// table after it. Comment headings only group the members and do not affect their values.
+    /// </summary>
+    public enum TABLE_TYPE
+    {
+        /// <summary>
+        /// UNKNOWN is 0, so MESSAGE_TEXT is 1.
+        /// </summary>
+        UNKNOWN,
+
+        // Text
+        MESSAGE_TEXT,
+        UI_TEXT,
+        STATIC_TEXT,
+        MISSION_TEXT,
+        WORK_TEXT,
+        ACTOR_TEXT,
+        ITEM_TEXT,
+        SOCKET_TEXT,
+        SKILL_TEXT,
+        AREA_TEXT,
+        GOAL_TEXT,
+        RECRUIT_TEXT,
+        DUNGEON_TEXT,
+        AD_DATA_TEXT,
+        SERIES_TEXT,
+        JASO_TEXT,
+        NOTICE_TEXT,
+        TIP_TEXT,
+        ABILITY_TEXT,
+        PUSH_TEXT,
+
+        // Icon
+        ICON_LIST,
+        GACHA_ICON,
+        GOAL_ICON,
+        TICKET_ICON,
+
+        // DC
+        DOMAIN_SERVER,
+        CRYPTO_DATA,
+
+		// Template
+		AREA_DATA,
+		SHOP_DATA,
+		MISSION_DATA,
+		GOAL_DATA,
+		WORK_DATA,
+		AVATAR_DATA,
+		MOB_DATA,
+		SERIES_DATA,
+		PRODUCT_DATA,
+		ITEM_DATA,
+		SKILL_DATA,
+		COOLTIME_DATA,
+
+		// Table
+		LAND_FORM,
+		LAND_LEVEL,
+		ITEM_SET,
+        DUNGEON_AREA,
+
+        // Menu
+        EXTRACT_MENU,
+        UPGRADE_MENU,
+
+		// UNIT
+		TOWN_UNIT,
+		HOUSE_UNIT,
+		FIELD_UNIT,
+		DUNGEON_UNIT,
+        ARENA_UNIT,
+		FARMING_UNIT,
+		PRODUCE_UNIT,
+		PRFITS_UNIT,
+		ENCHANT_UNIT,
+		EXCHANGE_UNIT,
+		FORGE_UNIT,
+		GIFT_UNIT,
+		RECRUIT_UNIT,
+		MASTERY_UNIT,
+		SKILL_UNIT,
+		TRAINING_UNIT,
+		RECOVERY_UNIT,
+
+		// WORK
+		FIELD_WORK,
+		DUNGEON_WORK,
+        ARENA_WORK,
+		FARMING_WORK,
+		PRODUCE_WORK,
+		PRFITS_WORK,
+		ENCHANT_WORK,
+		EXCHANGE_WORK,
+		FORGE_WORK,
+		GIFT_WORK,
+		EXTRACT_WORK,
+		UPGRADE_WORK,
+		MASTERY_WORK,
+		SKILL_WORK,
+		TRAINING_WORK,
+		RECOVERY_WORK,
+		REVIVAL_WORK,
+
+		// GOAL
+		COMMUNITY_GOAL,
+		UNIT_GOAL,
+		WORK_GOAL,
+		ITEM_GOAL,
+		GROW_GOAL,
+		DUTY_GOAL,
+		ETC_GOAL,
+
+		// REWARD
+		BUILD_REWARD,
+		DAILY_REWARD,
+		DUNGEON_REWARD,
+		GROW_REWARD,
+		MISSION_REWARD,
+		PRODUCT_REWARD,
+		UPGRADE_REWARD,
+		WORK_REWARD,
+
+		// ABILITY
+		AVATAR_UPGRADE,
+		AVATAR_ABILITY,
+		EQUIPMENT_ABILITY,
+		MASTERY_ABILITY,
+
+		// ITEM
+		EQUIPMENT_ITEM,
+		MATERIAL_ITEM,
+		UTILITY_ITEM,
+		UNIT_ITEM,
+		MONEY_ITEM,
+		SLOT_ITEM,
+		GACHA_ITEM,
+
+		// PRICE
+		GOLD_PRICE,
+		GEM_PRICE,
+		CASH_PRICE,
+
+		// AVATAR ACTIVE SKILL
+		SKILL_ACTIVE_CONDITION,
+		SKILL_BAG,
+
+		// LINK
+		ITEM_LINK,
+		SOCKET_LINK,
+		UNION_LINK,
+		WEAPON_ENCHANT_EFFECT,
+
+        // STAGE
+        STAGE_DATA,
+        FIGURE,
+		UNIT_DIRECTION_FIGURE,
+        BAD_WORD,
+		TUTORIAL_DATA,
+        EMOTION_DATA,
+		AI_DATA,
+		WORK_SOUND_DATA,
+		SKILL_ANI_DATA,
+		SKILL_FX_DATA,
+		ITEM_FIGURE_DATA,
+		CHARATER_COMBINE_DATA,
+		BUILD_STATE_DATA,
+		WORK_STATE_DATA,
+		BULLET_DATA,
+        PROJECTTILE_BY_KIND,
+		ABILITY_EFFECT_DATA,
+		
+		AUTO_POSITION_UNIT_DATA,
+		TEAM_MARK_DATA,
+
+		MONSTER_TALK_DATA,
+		MONSTER_TALK_DATA_FOR_SKILL,
+		MONSTER_TALK_TEXT,
+
+		INVITE_MESSAGE,
+
+		DUNGEON_MISSION,
+
+		WORLDMAP_POSITION,
+
+		DUNGEON_SCENARIO,
+		SCENARIO_TEXT,
+
+		ITEM_RANDOM,
+        REGEN_DATA,
+		AVATAR_LEVEL,
+
+		ARENA_REWARD,
+
+		LEVEL_REVISION,
+		EXPERIENCE_REVISION,
+
+		EVENT_POINT,
+
+		// Bag
+		CHEST_BAG,
+		GOAL_BAG,
+		POINT_BAG,
+		GROUP_BAG,
+		ITEM_BAG,
+		SOCKET_BAG,
+
+		ITEM_OPTION,
+        GOAL_GROUP,
+        ITEM_GROUP,
+        SOCKET_GROUP,
+
+        SKILL_LINK,
+        AREA_LINK,
+
+		MOB_ABILITY,
+		DURATION_ABILITY,
+        MOMENT_ABILITY,
+        TELEPORT_ABILITY,
+
+        AGRO_ABILITY,
+        REMOVE_ABILITY,
+
+		/// <summary>
+		/// End marker; its value equals the number of members declared before it.
+		/// </summary>
+		ALL,
+	}
+}

@@ -1,0 +1,2 @@
+using ION.Core;
+using UnityEngine;
