@@ -1,0 +1,1 @@
+// Replacements for outside code (see README.md).
