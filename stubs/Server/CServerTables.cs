@@ -1,0 +1,167 @@
+// Stand-in for the game's servers: the data tables they read (prices, land forms, heroes, mobs), loaded from src/Resources through the project's own table classes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json;
+
+using ION.Rule;
+using ION.Share;
+
+namespace Server
+{
+    /// <summary>
+    /// Loads the tables named in the client's manifest (Table/ConfigTree) that the server's answers
+    /// rest on. A table that is missing or fails to load is left out; the answers that need it then
+    /// fall back as noted where they are used.
+    /// </summary>
+    public class CServerTables
+    {
+        public const int MONEY_GOLD = 1;
+        public const int MONEY_GEM = 2;
+
+        private Dictionary<TABLE_TYPE, ITable> m_mapTable = new Dictionary<TABLE_TYPE, ITable>();
+
+        public bool Load(string strManifest)
+        {
+            string strText = null;
+            try { strText = CPathRule.ReadText(strManifest); }
+            catch (Exception rException) { Console.WriteLine("tables: " + strManifest + ": " + rException.Message); return false; }
+            if (string.IsNullOrEmpty(strText)) { Console.WriteLine("tables: " + strManifest + " is empty or missing"); return false; }
+
+            using (JsonDocument rManifest = JsonDocument.Parse(strText))
+            {
+                foreach (JsonProperty rEntry in rManifest.RootElement.EnumerateObject())
+                {
+                    TABLE_TYPE eTableType;
+                    if (!Enum.TryParse(rEntry.Name, out eTableType)) { continue; }
+
+                    ITable rTable = Create(eTableType);
+                    if (rTable == null) { continue; }
+
+                    try
+                    {
+                        if (rTable.Load(CPathRule.PathTable("Table", rEntry.Value.GetString())))
+                        {
+                            m_mapTable[eTableType] = rTable;
+                        }
+                    }
+                    catch (Exception rException)
+                    {
+                        Console.WriteLine("tables: " + eTableType + ": " + rException.Message);
+                    }
+                }
+            }
+            return true;
+        }
+
+        private static ITable Create(TABLE_TYPE eTableType)
+        {
+            switch (eTableType)
+            {
+                case TABLE_TYPE.DOMAIN_SERVER:  return new CDomainServerTable();
+                case TABLE_TYPE.CRYPTO_DATA:    return new CCryptoDataTable();
+                case TABLE_TYPE.LAND_FORM:      return new CLandFormTable();
+                case TABLE_TYPE.AVATAR_DATA:    return new CAvatarDataTable();
+                case TABLE_TYPE.UNIT_ITEM:      return new CUnitItemTable();
+                case TABLE_TYPE.GOLD_PRICE:     return new CGoldPriceTable();
+                case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
+                case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
+                case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                default:                        return null;
+            }
+        }
+
+        public T Lookup<T>(TABLE_TYPE eTableType) where T : class, ITable
+        {
+            ITable rTable = null;
+            m_mapTable.TryGetValue(eTableType, out rTable);
+            return rTable as T;
+        }
+
+        /// <summary>
+        /// The keys a table holds, lowest first. The project's tables keep their rows in a private
+        /// map and offer lookups only, so the map is read here.
+        /// </summary>
+        public List<uint> Keys(TABLE_TYPE eTableType)
+        {
+            List<uint> ltKey = new List<uint>();
+            ITable rTable = null;
+            if (!m_mapTable.TryGetValue(eTableType, out rTable)) { return ltKey; }
+
+            foreach (FieldInfo rField in rTable.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+            {
+                IDictionary rMap = rField.GetValue(rTable) as IDictionary;
+                if (rMap == null) { continue; }
+                foreach (object rKey in rMap.Keys)
+                {
+                    try { ltKey.Add(Convert.ToUInt32(rKey)); } catch (Exception) { }
+                }
+                break;
+            }
+            ltKey.Sort();
+            return ltKey;
+        }
+
+        /// <summary>
+        /// The URL the client's domain table names for its service, or null.
+        /// </summary>
+        public string DomainUrl()
+        {
+            CDomainServerTable rTable = Lookup<CDomainServerTable>(TABLE_TYPE.DOMAIN_SERVER);
+            if (rTable == null) { return null; }
+            CDomainServer rServer = null;
+            if (!rTable.LookupData(CClientRule.ServiceType, ref rServer)) { return null; }
+            return rServer.Url;
+        }
+
+        public string License(ushort idxMagic)
+        {
+            CCryptoDataTable rTable = Lookup<CCryptoDataTable>(TABLE_TYPE.CRYPTO_DATA);
+            if (rTable == null) { return string.Empty; }
+            string strLicense = string.Empty;
+            if (!rTable.LookupLicenseCode(idxMagic, ref strLicense)) { return string.Empty; }
+            return strLicense;
+        }
+
+        /// <summary>
+        /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
+        /// one (then no check is made).
+        /// </summary>
+        public int Price(uint idxItem, int eMoneyType)
+        {
+            if (eMoneyType == MONEY_GOLD)
+            {
+                CGoldPriceTable rTable = Lookup<CGoldPriceTable>(TABLE_TYPE.GOLD_PRICE);
+                CGoldPrice rPrice = null;
+                if (rTable != null && rTable.LookupData(idxItem, ref rPrice)) { return rPrice.Gold; }
+            }
+            else if (eMoneyType == MONEY_GEM)
+            {
+                CGemPriceTable rTable = Lookup<CGemPriceTable>(TABLE_TYPE.GEM_PRICE);
+                CGemPrice rPrice = null;
+                if (rTable != null && rTable.LookupData(idxItem, ref rPrice)) { return rPrice.Gem; }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// How long a unit takes to be installed, from the unit table (zero when not listed).
+        /// </summary>
+        public TimeSpan InstallSpan(uint idxItem)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rUnit)) { return rUnit.InstallSpan; }
+            return TimeSpan.Zero;
+        }
+
+        public TimeSpan PeriodSpan(uint idxItem)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rUnit)) { return rUnit.PeriodSpan; }
+            return TimeSpan.Zero;
+        }
+    }
+}
