@@ -19,8 +19,8 @@ namespace Server
             CServerWeb rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables));
             rWeb.Start();
 
-            CServerSocket rLobby = new CServerSocket("lobby", rOption.Host, rOption.LobbyPort, new CServerLobby(rWorld, rTables, rOption));
-            CServerSocket rZone = new CServerSocket("zone", rOption.Host, rOption.ZonePort, new CServerZone(rWorld, rTables, rOption));
+            CServerSocket rLobby = new CServerSocket("lobby", rOption.Host, rOption.LobbyPort, rTables, new CServerLobby(rWorld, rTables, rOption));
+            CServerSocket rZone = new CServerSocket("zone", rOption.Host, rOption.ZonePort, rTables, new CServerZone(rWorld, rTables, rOption));
             rLobby.Start();
             rZone.Start();
 
