@@ -1,0 +1,436 @@
+// Stand-in for the game's servers: the web daemon's answers for the town jobs (build, upgrade, reward, extend, works).
+using System;
+using System.Collections.Generic;
+
+using ION.Engine;
+using ION.Rule;
+
+namespace Server
+{
+    public partial class CServerDomain
+    {
+        /// <summary>
+        /// Gold a finished unit gives when its reward is collected, and the land experience with it.
+        /// The tables the client ships carry no reward amounts the server could read, so these are
+        /// the stand-in's own.
+        /// </summary>
+        protected const int UNIT_REWARD_GOLD = 100;
+        protected const int UNIT_REWARD_XP = 10;
+
+        protected bool ExecuteTown(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        {
+            CServerUnit rUnit = null;
+            rAccount.mapUnit.TryGetValue(CServerJson.U(rOperand, "pkUnit"), out rUnit);
+
+            switch (eOpcode)
+            {
+                case OPCODE_TYPE.CTOD_UNIT_BUILD:
+                    {
+                        uint idxItem = CServerJson.U(rOperand, "idxItem");
+                        int eMoneyType = CServerJson.I(rOperand, "eMoneyType");
+                        if (!Pay(rAccount, eMoneyType, m_rTables.Price(idxItem, eMoneyType), ref eReply, ref rReply)) { return true; }
+
+                        rUnit = new CServerUnit();
+                        rUnit.pkUnit = m_rWorld.NextKey();
+                        rUnit.idxItem = idxItem;
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_BUILDING;
+                        rUnit.fX = CServerJson.F(rOperand, "fX");
+                        rUnit.fY = CServerJson.F(rOperand, "fY");
+                        rUnit.fZ = CServerJson.F(rOperand, "fZ");
+                        rUnit.eRotateType = CServerJson.I(rOperand, "eRotateType");
+                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(idxItem));
+                        rAccount.mapUnit[rUnit.pkUnit] = rUnit;
+
+                        eReply = OPCODE_TYPE.DTOC_UNIT_BUILD;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("idxItem", rUnit.idxItem);
+                        rReply.AddField("nLevel", rUnit.nLevel);
+                        rReply.AddField("fX", rUnit.fX);
+                        rReply.AddField("fY", rUnit.fY);
+                        rReply.AddField("fZ", rUnit.fZ);
+                        rReply.AddField("eRotateType", rUnit.eRotateType);
+                        rReply.AddField("nKey", CServerJson.I(rOperand, "nKey"));
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_DEMOLISH:
+                    {
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rAccount.mapUnit.Remove(rUnit.pkUnit);
+                        eReply = OPCODE_TYPE.DTOC_UNIT_DEMOLISH;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_REPAIR:
+                    {
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        int eMoneyType = CServerJson.I(rOperand, "eMoneyType");
+                        if (!Pay(rAccount, eMoneyType, m_rTables.Price(rUnit.idxItem, eMoneyType), ref eReply, ref rReply)) { return true; }
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
+                        eReply = OPCODE_TYPE.DTOC_UNIT_REPAIR;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("idxItem", rUnit.idxItem);
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_UPGRADE:
+                    {
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rUnit.nLevel++;
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_UPGRADE;
+                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(rUnit.idxItem));
+                        eReply = OPCODE_TYPE.DTOC_UNIT_UPGRADE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("idxItem", rUnit.idxItem);
+                        rReply.AddField("nLevel", rUnit.nLevel);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_RELOCATE:
+                    {
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rUnit.fX = CServerJson.F(rOperand, "fX");
+                        rUnit.fY = CServerJson.F(rOperand, "fY");
+                        rUnit.fZ = CServerJson.F(rOperand, "fZ");
+                        rUnit.eRotateType = CServerJson.I(rOperand, "eRotateType");
+                        eReply = OPCODE_TYPE.DTOC_UNIT_RELOCATE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("fX", rUnit.fX);
+                        rReply.AddField("fY", rUnit.fY);
+                        rReply.AddField("fZ", rUnit.fZ);
+                        rReply.AddField("eRotateType", rUnit.eRotateType);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_CHARGE:
+                    {
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_RUN;
+                        rUnit.dtState = DateTime.Now.Add(m_rTables.PeriodSpan(rUnit.idxItem));
+                        eReply = OPCODE_TYPE.DTOC_UNIT_CHARGE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("eStateType", rUnit.eStateType);
+                        rReply.AddField("nCountdown", CServerJson.Countdown(rUnit.dtState));
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_REWARD:
+                    {
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (DateTime.Now < rUnit.dtState) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_RUN, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+
+                        rAccount.nGold += UNIT_REWARD_GOLD;
+                        bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
+                        rUnit.dtState = DateTime.Now;
+
+                        eReply = OPCODE_TYPE.DTOC_UNIT_REWARD;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("eStateType", rUnit.eStateType);
+                        rReply.AddField("nLevel", rAccount.nLevel);
+                        rReply.AddField("Xp", CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
+                        rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        rReply.AddField("aMission", CServerJson.Array());
+                        rReply.AddField("nXp", UNIT_REWARD_XP);
+                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("bResult", bGrow);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_ACCELERATE:
+                    {
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (!Pay(rAccount, CServerTables.MONEY_GEM, CServerJson.I(rOperand, "nGem"), ref eReply, ref rReply)) { return true; }
+                        rUnit.dtState = DateTime.Now;
+                        eReply = OPCODE_TYPE.DTOC_UNIT_ACCELERATE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_RECALL:
+                    {
+                        // The unit goes back to the storage as an item of the same index.
+                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rAccount.mapUnit.Remove(rUnit.pkUnit);
+                        CServerItem rItem = AddItem(rAccount, rUnit.idxItem, rUnit.nLevel, 1);
+                        eReply = OPCODE_TYPE.DTOC_UNIT_RECALL;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", rUnit.pkUnit);
+                        rReply.AddField("pkItem", rItem.pkItem);
+                        rReply.AddField("idxItem", rItem.idxItem);
+                        rReply.AddField("eCauseType", rItem.eCauseType);
+                        rReply.AddField("nLevel", rItem.nLevel);
+                        rReply.AddField("nNumber", rItem.nNumber);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_UNIT_REBUILD:
+                    {
+                        CServerItem rItem = null;
+                        uint pkItem = CServerJson.U(rOperand, "pkItem");
+                        if (!rAccount.mapItem.TryGetValue(pkItem, out rItem)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        TakeItem(rAccount, rItem, 1);
+
+                        rUnit = new CServerUnit();
+                        rUnit.pkUnit = m_rWorld.NextKey();
+                        rUnit.idxItem = rItem.idxItem;
+                        rUnit.nLevel = rItem.nLevel;
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
+                        rUnit.fX = CServerJson.F(rOperand, "fX");
+                        rUnit.fY = CServerJson.F(rOperand, "fY");
+                        rUnit.fZ = CServerJson.F(rOperand, "fZ");
+                        rUnit.eRotateType = CServerJson.I(rOperand, "eRotateType");
+                        rAccount.mapUnit[rUnit.pkUnit] = rUnit;
+
+                        eReply = OPCODE_TYPE.DTOC_UNIT_REBUILD;
+                        rReply = Unit(rUnit);
+                        rReply.AddField("pkItem", pkItem);
+                        rReply.AddField("nKey", CServerJson.I(rOperand, "nKey"));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_LAND_CHARGE:
+                    {
+                        rAccount.nEp = rAccount.nEpMaximum;
+                        rAccount.dtChange = DateTime.Now;
+                        eReply = OPCODE_TYPE.DTOC_LAND_CHARGE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkLand", rAccount.pkLand);
+                        rReply.AddField("nEp", rAccount.nEp);
+                        rReply.AddField("nCountdown", 0);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_LAND_EXTEND:
+                    {
+                        uint idxBlock = CServerJson.U(rOperand, "idxBlock");
+                        int eMoneyType = CServerJson.I(rOperand, "eMoneyType");
+                        if (!Pay(rAccount, eMoneyType, m_rTables.Price(CServerJson.U(rOperand, "idxItem"), eMoneyType), ref eReply, ref rReply)) { return true; }
+                        if (!rAccount.ltBlock.Contains(idxBlock)) { rAccount.ltBlock.Add(idxBlock); }
+                        eReply = OPCODE_TYPE.DTOC_LAND_EXTEND;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkLand", rAccount.pkLand);
+                        rReply.AddField("idxBlock", idxBlock);
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_LAND_REWARD:
+                    {
+                        // The daily bonus: the day index moves on by one per collection.
+                        rAccount.idxDaily++;
+                        rAccount.nGold += UNIT_REWARD_GOLD;
+                        eReply = OPCODE_TYPE.DTOC_LAND_REWARD;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("idxDaily", rAccount.idxDaily);
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        rReply.AddField("aItem", CServerJson.Array());
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_LAND_GROW:
+                    {
+                        rAccount.nLevel = System.Math.Max(rAccount.nLevel, CServerJson.I(rOperand, "nLevel"));
+                        eReply = OPCODE_TYPE.DTOC_LAND_GROW;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkLand", rAccount.pkLand);
+                        rReply.AddField("aMission", CServerJson.Array());
+                        return true;
+                    }
+            }
+
+            return ExecuteWork(rAccount, eOpcode, rOperand, ref eReply, ref rReply);
+        }
+
+        /// <summary>
+        /// Adds land experience; a full bar raises the level (true) and starts the next bar.
+        /// </summary>
+        protected bool GainLandXp(CServerAccount rAccount, int nXp)
+        {
+            rAccount.nXp += nXp;
+            if (rAccount.nXp < rAccount.nXpMaximum) { return false; }
+            rAccount.nXp -= rAccount.nXpMaximum;
+            rAccount.nLevel++;
+            rAccount.nXpMaximum += 100;
+            return true;
+        }
+
+        /// <summary>
+        /// Puts items in the land's storage: a stack of the same index and level grows, else a new
+        /// item is made.
+        /// </summary>
+        protected CServerItem AddItem(CServerAccount rAccount, uint idxItem, int nLevel, int nNumber)
+        {
+            foreach (CServerItem rStack in rAccount.mapItem.Values)
+            {
+                if (rStack.pkAvatar == 0 && rStack.idxItem == idxItem && rStack.nLevel == nLevel)
+                {
+                    rStack.nNumber += nNumber;
+                    return rStack;
+                }
+            }
+
+            CServerItem rItem = new CServerItem();
+            rItem.pkItem = m_rWorld.NextKey();
+            rItem.idxItem = idxItem;
+            rItem.nLevel = System.Math.Max(1, nLevel);
+            rItem.nNumber = nNumber;
+            rAccount.mapItem[rItem.pkItem] = rItem;
+            return rItem;
+        }
+
+        protected void TakeItem(CServerAccount rAccount, CServerItem rItem, int nNumber)
+        {
+            rItem.nNumber -= nNumber;
+            if (rItem.nNumber <= 0) { rAccount.mapItem.Remove(rItem.pkItem); }
+        }
+
+        protected bool ExecuteWork(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        {
+            CServerWork rWork = null;
+            rAccount.mapWork.TryGetValue(CServerJson.U(rOperand, "pkWork"), out rWork);
+
+            switch (eOpcode)
+            {
+                case OPCODE_TYPE.CTOD_WORK_COST:
+                    {
+                        eReply = OPCODE_TYPE.DTOC_WORK_COST;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkUnit", CServerJson.U(rOperand, "pkUnit"));
+                        rReply.AddField("idxWork", CServerJson.U(rOperand, "idxWork"));
+                        rReply.AddField("nEp", 1);
+                        JsonDocument rMoney = CServerJson.Object();
+                        rMoney.AddField("nGem", 0);
+                        rMoney.AddField("nGold", System.Math.Max(0, m_rTables.Price(CServerJson.U(rOperand, "idxWork"), CServerTables.MONEY_GOLD)));
+                        rReply.AddField("Money", rMoney);
+                        rReply.AddField("aItem", CServerJson.Array());
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_WORK_PRODUCE:
+                case OPCODE_TYPE.CTOD_WORK_TRAIN:
+                case OPCODE_TYPE.CTOD_WORK_JOIN:
+                    {
+                        if (rAccount.nEp < 1) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rAccount.nEp -= 1;
+
+                        rWork = new CServerWork();
+                        rWork.pkWork = m_rWorld.NextKey();
+                        rWork.pkUnit = CServerJson.U(rOperand, "pkUnit");
+                        rWork.pkAvatar = CServerJson.U(rOperand, "pkAvatar");
+                        rWork.idxWork = CServerJson.U(rOperand, "idxWork");
+                        rWork.dtTarget = DateTime.Now.AddSeconds(60);
+                        rAccount.mapWork[rWork.pkWork] = rWork;
+
+                        rReply = CServerJson.Object();
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_JOIN)
+                        {
+                            eReply = OPCODE_TYPE.DTOC_WORK_JOIN;
+                            rReply.AddField("pkUnit", rWork.pkUnit);
+                            rReply.AddField("pkAvatar", rWork.pkAvatar);
+                            rReply.AddField("idxWork", rWork.idxWork);
+                            rReply.AddField("nEp", rAccount.nEp);
+                            rReply.AddField("Money", CServerJson.Money(rAccount));
+                            return true;
+                        }
+
+                        eReply = eOpcode == OPCODE_TYPE.CTOD_WORK_TRAIN ? OPCODE_TYPE.DTOC_WORK_TRAIN : OPCODE_TYPE.DTOC_WORK_PRODUCE;
+                        rReply.AddField("pkWork", rWork.pkWork);
+                        rReply.AddField("pkUnit", rWork.pkUnit);
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_TRAIN) { rReply.AddField("pkAvatar", rWork.pkAvatar); }
+                        rReply.AddField("idxWork", rWork.idxWork);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_WORK_RESULT:
+                    {
+                        if (rWork == null) { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (DateTime.Now < rWork.dtTarget) { return Message(SYSTEM_MESSAGE_TYPE.WORK_BLOOIE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rAccount.mapWork.Remove(rWork.pkWork);
+                        bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
+
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkWork", rWork.pkWork);
+                        rReply.AddField("nLevel", rAccount.nLevel);
+                        rReply.AddField("Xp", CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
+                        rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
+                        rReply.AddField("aMission", CServerJson.Array());
+                        rReply.AddField("nXp", UNIT_REWARD_XP);
+                        rReply.AddField("bResult", bGrow);
+
+                        CServerAvatar rAvatar = null;
+                        if (rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar))
+                        {
+                            // A hero's training ends: it comes back with the experience.
+                            eReply = OPCODE_TYPE.DTOC_WORK_WITHDRAW;
+                            rAvatar.nXp += UNIT_REWARD_XP;
+                            rReply.AddField("pkAvatar", rAvatar.pkAvatar);
+                            rReply.AddField("Hp", CServerJson.Limit(rAvatar.nHpMaximum, rAvatar.nHp));
+                            rReply.AddField("Mp", CServerJson.Limit(rAvatar.nMpMaximum, rAvatar.nMp));
+                            rReply.AddField("aSkill", CServerJson.Skills(rAvatar.ltSkill));
+                            return true;
+                        }
+
+                        eReply = OPCODE_TYPE.DTOC_WORK_HARVEST;
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        rReply.AddField("aItem", CServerJson.Array());
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_WORK_ACCELERATE:
+                    {
+                        if (rWork == null) { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (!Pay(rAccount, CServerTables.MONEY_GEM, CServerJson.I(rOperand, "nGem"), ref eReply, ref rReply)) { return true; }
+                        rWork.dtTarget = DateTime.Now;
+                        eReply = OPCODE_TYPE.DTOC_WORK_ACCELERATE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkWork", rWork.pkWork);
+                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_WORK_ERASE:
+                case OPCODE_TYPE.CTOD_WORK_RECYCLE:
+                    {
+                        uint pkWork = CServerJson.U(rOperand, "pkWork");
+                        rAccount.mapWork.Remove(pkWork);
+                        eReply = OPCODE_TYPE.DTOC_WORK_ERASE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkWork", pkWork);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_WORK_NAVIGATE:
+                    {
+                        // Sending a hero out to an area: the client goes on through the lobby.
+                        eReply = OPCODE_TYPE.DTOC_WORK_NAVIGATE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAvatar", CServerJson.U(rOperand, "pkAvatar"));
+                        rReply.AddField("idxArea", CServerJson.U(rOperand, "idxArea"));
+                        rReply.AddField("bSecret", CServerJson.B(rOperand, "bSecret"));
+                        rReply.AddField("Address", CServerJson.Address(m_rOption.Host, m_rOption.LobbyPort));
+                        return true;
+                    }
+            }
+
+            return false;
+        }
+    }
+}
