@@ -1,0 +1,312 @@
+// Stand-in for the game's servers: the web daemon's answers for friends, notes, missions, the shop and the cheats.
+using System;
+using System.Collections.Generic;
+
+using ION.Engine;
+using ION.Rule;
+
+namespace Server
+{
+    public partial class CServerDomain
+    {
+        protected bool ExecuteSocial(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        {
+            CServerAccount rOther = null;
+            switch (eOpcode)
+            {
+                case OPCODE_TYPE.CTOD_FRIEND_SEARCH:
+                case OPCODE_TYPE.CTOD_FRIEND_RECOMMEND:
+                    {
+                        string strNickname = CServerJson.S(rOperand, "strNickname");
+                        eReply = eOpcode == OPCODE_TYPE.CTOD_FRIEND_SEARCH ? OPCODE_TYPE.DTOC_FRIEND_SEARCH : OPCODE_TYPE.DTOC_FRIEND_RECOMMEND;
+                        rReply = CServerJson.Array();
+                        foreach (CServerAccount rEntry in m_rWorld.Accounts)
+                        {
+                            if (rEntry == rAccount || string.IsNullOrEmpty(rEntry.strNickname)) { continue; }
+                            if (eOpcode == OPCODE_TYPE.CTOD_FRIEND_SEARCH && rEntry.strNickname.IndexOf(strNickname, StringComparison.Ordinal) < 0) { continue; }
+                            JsonDocument rFriend = Friend(rEntry, rAccount.mapFriend.ContainsKey(rEntry.pkAccount) ? rAccount.mapFriend[rEntry.pkAccount].eStateType : 0);
+                            rFriend.AddField("nCp", rEntry.nCp);
+                            rReply.AddField(rFriend);
+                        }
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_FRIEND_REQUEST:
+                case OPCODE_TYPE.CTOD_FRIEND_PROFILE:
+                    {
+                        rOther = m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
+                        if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (eOpcode == OPCODE_TYPE.CTOD_FRIEND_REQUEST)
+                        {
+                            // Both sides become friends at once; the stand-in asks no one to agree.
+                            CServerFriend rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rMine.eStateType = (int)FRIEND_STATE_TYPE.FS_ADMIT;
+                            CServerFriend rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rTheirs.eStateType = (int)FRIEND_STATE_TYPE.FS_ADMIT;
+                            rAccount.mapFriend[rOther.pkAccount] = rMine;
+                            rOther.mapFriend[rAccount.pkAccount] = rTheirs;
+                            eReply = OPCODE_TYPE.DTOC_FRIEND_REQUEST;
+                            rReply = Friend(rOther, rMine.eStateType);
+                            return true;
+                        }
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_PROFILE;
+                        rReply = Friend(rOther, rAccount.mapFriend.ContainsKey(rOther.pkAccount) ? rAccount.mapFriend[rOther.pkAccount].eStateType : 0);
+                        rReply.AddField("bInterest", rAccount.mapFriend.ContainsKey(rOther.pkAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_FRIEND_DISOWN:
+                    {
+                        uint pkAccount = CServerJson.U(rOperand, "pkAccount");
+                        rAccount.mapFriend.Remove(pkAccount);
+                        rOther = m_rWorld.LookupAccount(pkAccount);
+                        if (rOther != null) { rOther.mapFriend.Remove(rAccount.pkAccount); }
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_DISOWN;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAccount", pkAccount);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_FRIEND_VISIT:
+                    {
+                        uint pkAccount = CServerJson.U(rOperand, "pkAccount");
+                        CServerFriend rFriend = null;
+                        if (rAccount.mapFriend.TryGetValue(pkAccount, out rFriend)) { rFriend.dtVisit = DateTime.Now.AddHours(24); }
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_VISIT;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAccount", pkAccount);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_NOTE_POST:
+                case OPCODE_TYPE.CTOD_FRIEND_POST:
+                    {
+                        rOther = m_rWorld.LookupAccount(CServerJson.U(rOperand, "pkAccount")) ?? m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
+                        if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        CServerNote rNote = new CServerNote();
+                        rNote.pkNote = m_rWorld.NextKey();
+                        rNote.strUser = rAccount.strUser;
+                        rNote.strWriter = CServerJson.S(rOperand, "strWriter");
+                        rNote.strMessage = CServerJson.S(rOperand, "strMessage");
+                        rOther.mapNote[rNote.pkNote] = rNote;
+                        eReply = OPCODE_TYPE.DTOC_NOTE_POST;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_NOTE_TEAR:
+                    {
+                        uint pkNote = CServerJson.U(rOperand, "pkNote");
+                        rAccount.mapNote.Remove(pkNote);
+                        eReply = OPCODE_TYPE.DTOC_NOTE_TEAR;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkNote", pkNote);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_NOTE_ITEM:
+                    {
+                        CServerNote rNote = null;
+                        if (!rAccount.mapNote.TryGetValue(CServerJson.U(rOperand, "pkNote"), out rNote)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        List<CServerItem> ltGot = new List<CServerItem>();
+                        foreach (CServerItem rGift in rNote.ltItem) { ltGot.Add(AddItem(rAccount, rGift.idxItem, rGift.nLevel, rGift.nNumber)); }
+                        rNote.ltItem.Clear();
+                        eReply = OPCODE_TYPE.DTOC_NOTE_ITEM;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkItem", CServerJson.U(rOperand, "pkItem"));
+                        rReply.AddField("pkNote", rNote.pkNote);
+                        rReply.AddField("aItem", CServerJson.Items(ltGot));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_MISSION_ACQUIRE:
+                    {
+                        CServerMission rMission = new CServerMission();
+                        rMission.pkMission = m_rWorld.NextKey();
+                        rMission.pkAvatar = CServerJson.U(rOperand, "pkAvatar");
+                        rMission.idxMission = CServerJson.U(rOperand, "idxMission");
+                        rAccount.mapMission[rMission.pkMission] = rMission;
+                        eReply = OPCODE_TYPE.DTOC_MISSION_ACQUIRE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkMission", rMission.pkMission);
+                        rReply.AddField("idxMission", rMission.idxMission);
+                        rReply.AddField("aGoal", CServerJson.Goals(rMission.ltGoal));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_MISSION_DISCARD:
+                    {
+                        uint pkMission = CServerJson.U(rOperand, "pkMission");
+                        rAccount.mapMission.Remove(pkMission);
+                        eReply = OPCODE_TYPE.DTOC_MISSION_DISCARD;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkMission", pkMission);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_MISSION_GOAL:
+                    {
+                        CServerMission rMission = null;
+                        if (!rAccount.mapMission.TryGetValue(CServerJson.U(rOperand, "pkMission"), out rMission)) { return Message(SYSTEM_MESSAGE_TYPE.MISSION_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        uint idxGoal = CServerJson.U(rOperand, "idxGoal");
+                        CServerGoal rGoal = rMission.ltGoal.Find(g => g.idxGoal == idxGoal);
+                        if (rGoal == null) { rGoal = new CServerGoal(); rGoal.idxGoal = idxGoal; rMission.ltGoal.Add(rGoal); }
+                        rGoal.nStep = CServerJson.I(rOperand, "nStep");
+                        eReply = OPCODE_TYPE.DTOC_MISSION_GOAL;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkMission", rMission.pkMission);
+                        rReply.AddField("idxGoal", rGoal.idxGoal);
+                        rReply.AddField("nStep", rGoal.nStep);
+                        rReply.AddField("bComplete", rGoal.bComplete);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_MISSION_RESULT:
+                case OPCODE_TYPE.CTOD_MISSION_REWARD:
+                    {
+                        uint pkMission = CServerJson.U(rOperand, "pkMission");
+                        rAccount.mapMission.Remove(pkMission);
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkMission", pkMission);
+                        rReply.AddField("aMission", CServerJson.Array());
+                        if (eOpcode == OPCODE_TYPE.CTOD_MISSION_RESULT) { eReply = OPCODE_TYPE.DTOC_MISSION_RESULT; return true; }
+
+                        bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
+                        eReply = OPCODE_TYPE.DTOC_MISSION_REWARD;
+                        rReply.AddField("nLevel", rAccount.nLevel);
+                        rReply.AddField("Xp", CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
+                        rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        rReply.AddField("nXp", UNIT_REWARD_XP);
+                        rReply.AddField("bResult", bGrow);
+                        rReply.AddField("aItem", CServerJson.Array());
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_SHOP_BUY:
+                    {
+                        uint idxItem = CServerJson.U(rOperand, "idxItem");
+                        int eMoneyType = CServerJson.I(rOperand, "eMoneyType");
+                        int nNumber = System.Math.Max(1, CServerJson.I(rOperand, "nNumber"));
+                        int nPrice = m_rTables.Price(idxItem, eMoneyType);
+                        if (!Pay(rAccount, eMoneyType, nPrice < 0 ? -1 : nPrice * nNumber, ref eReply, ref rReply)) { return true; }
+                        CServerItem rItem = AddItem(rAccount, idxItem, 1, nNumber);
+                        eReply = OPCODE_TYPE.DTOC_SHOP_BUY;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        JsonDocument aItem = CServerJson.Array();
+                        aItem.AddField(CServerJson.Item(rItem));
+                        rReply.AddField("aItem", aItem);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_SHOP_SELL:
+                    {
+                        CServerItem rItem = null;
+                        if (!rAccount.mapItem.TryGetValue(CServerJson.U(rOperand, "pkItem"), out rItem)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        int nNumber = System.Math.Min(rItem.nNumber, System.Math.Max(1, CServerJson.I(rOperand, "nNumber")));
+                        int nPrice = m_rTables.Price(rItem.idxItem, CServerTables.MONEY_GOLD);
+                        if (nPrice > 0) { rAccount.nGold += nPrice * nNumber / 2; }
+                        TakeItem(rAccount, rItem, nNumber);
+                        eReply = OPCODE_TYPE.DTOC_SHOP_SELL;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        JsonDocument aItem = CServerJson.Array();
+                        aItem.AddField(CServerJson.ItemForm(rItem.pkItem, System.Math.Max(0, rItem.nNumber)));
+                        rReply.AddField("aItem", aItem);
+                        return true;
+                    }
+
+                // Purchases with real money: the stand-in has no store to confirm a receipt with,
+                // so every purchase stays unpaid.
+                case OPCODE_TYPE.CTOD_SHOP_APPLE:
+                case OPCODE_TYPE.CTOD_SHOP_GOOGLE:
+                case OPCODE_TYPE.CTOD_SHOP_OLLEH:
+                case OPCODE_TYPE.CTOD_SHOP_TSTORE:
+                case OPCODE_TYPE.CTOD_SHOP_LEBI:
+                    return Message(SYSTEM_MESSAGE_TYPE.AUTHORITY_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply);
+
+                case OPCODE_TYPE.CTOD_CHEAT_MONEY:
+                    {
+                        rAccount.nGem += CServerJson.I(rOperand, "nGem");
+                        rAccount.nGold += CServerJson.I(rOperand, "nGold");
+                        eReply = OPCODE_TYPE.DTOC_CHEAT_MONEY;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_CHEAT_LAND:
+                    {
+                        rAccount.nLevel = System.Math.Max(1, CServerJson.I(rOperand, "nLevel"));
+                        eReply = OPCODE_TYPE.DTOC_CHEAT_LAND;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("nLevel", rAccount.nLevel);
+                        rReply.AddField("Xp", CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_CHEAT_ENERGY:
+                    {
+                        // There is no reply opcode for the energy cheat; the land-charge reply
+                        // carries the new energy.
+                        rAccount.nEp = System.Math.Max(0, CServerJson.I(rOperand, "nEp"));
+                        eReply = OPCODE_TYPE.DTOC_LAND_CHARGE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkLand", rAccount.pkLand);
+                        rReply.AddField("nEp", rAccount.nEp);
+                        rReply.AddField("nCountdown", 0);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_CHEAT_ITEM:
+                    {
+                        CServerItem rItem = AddItem(rAccount, CServerJson.U(rOperand, "idxItem"), 1, 1);
+                        eReply = OPCODE_TYPE.DTOC_CHEAT_ITEM;
+                        rReply = CServerJson.Object();
+                        JsonDocument aItem = CServerJson.Array();
+                        aItem.AddField(CServerJson.Item(rItem));
+                        rReply.AddField("aItem", aItem);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_CHEAT_AVATAR:
+                case OPCODE_TYPE.CTOD_CHEAT_CLASS:
+                    {
+                        CServerAvatar rAvatar = null;
+                        if (!rAccount.mapAvatar.TryGetValue(CServerJson.U(rOperand, "pkAvatar"), out rAvatar)) { return Message(SYSTEM_MESSAGE_TYPE.AUTHORITY_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAvatar", rAvatar.pkAvatar);
+                        if (eOpcode == OPCODE_TYPE.CTOD_CHEAT_CLASS)
+                        {
+                            rAvatar.idxKind = CServerJson.U(rOperand, "idxKind");
+                            eReply = OPCODE_TYPE.DTOC_CHEAT_CLASS;
+                            rReply.AddField("idxKind", rAvatar.idxKind);
+                            return true;
+                        }
+                        rAvatar.nLevel = System.Math.Max(1, CServerJson.I(rOperand, "nLevel"));
+                        eReply = OPCODE_TYPE.DTOC_CHEAT_AVATAR;
+                        rReply.AddField("nLevel", rAvatar.nLevel);
+                        rReply.AddField("Xp", CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp));
+                        rReply.AddField("Hp", CServerJson.Limit(rAvatar.nHpMaximum, rAvatar.nHp));
+                        rReply.AddField("Mp", CServerJson.Limit(rAvatar.nMpMaximum, rAvatar.nMp));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_CHEAT_SOCKET:
+                    {
+                        CServerItem rItem = null;
+                        if (!rAccount.mapItem.TryGetValue(CServerJson.U(rOperand, "pkItem"), out rItem)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        List<uint> ltSocket = CServerJson.UList(rOperand, "aSocket");
+                        for (int i = 0; i < 5; ++i) { rItem.aSocket[i] = i < ltSocket.Count ? ltSocket[i] : 0u; }
+                        eReply = OPCODE_TYPE.DTOC_CHEAT_SOCKET;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkItem", rItem.pkItem);
+                        rReply.AddField("aSocket", CServerJson.Sockets(rItem.aSocket));
+                        return true;
+                    }
+            }
+
+            return false;
+        }
+    }
+}
