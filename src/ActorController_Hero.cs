@@ -11,7 +11,7 @@ using ION.Client.Utils;
 using ION.Client.UI.PageController;
 using ION.World;
 using ION.Simulation;
-using ION.Rule.GameRule;
+using static ION.Rule.GameRule;
 using ION.Client.Sequence;
 public class ActorController_Hero : ActorController_AI
 {

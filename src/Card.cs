@@ -1,7 +1,6 @@
 using UnityEngine;
 using ION.Core;
 using ION.Rule;
-using ION.Rule.ItemData;
 
 /// <summary>
 /// Weapon data for a character; Clear returns every field to the same defaults the initialisers

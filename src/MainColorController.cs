@@ -7,7 +7,6 @@ using XKernel.Simulation.Engine;
 using ION;
 using ION.Rule;
 using ION.Simulation;
-using ION.Rule.IONShare;
 using ION.Simulation.Command;
 using ION.Simulation.Event;
 using ION.Share;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using ION.Core;
 using ION.Rule;
-using ION.Rule.Language;
 using ION.Share;
 using ION.Simulation;
 using UnityEngine;

@@ -5,7 +5,6 @@ using UnityEngine;
 using ION.Core;
 using ION.Rule;
 using ION.Share;
-using ION.Rule.Language;
 using ION.Simulation;
 
 

@@ -6,7 +6,6 @@ using ION.Version;
 using ION.Rule;
 using ION.Simulation;
 using ION.Network;
-using ION.Rule.Protocol;
 
 
 public class NGUI_PageControllerBase : MonoBehaviour

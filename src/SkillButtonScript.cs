@@ -6,7 +6,6 @@ using ION;
 using ION.Simulation;
 using ION.Rule;
 using XKernel.Simulation.Command;
-using ION.Rule.IONShare;
 using XKernel.Rule.IONShare;
 public class SkillButton2D : MonoBehaviour {
 // Use this for initialization

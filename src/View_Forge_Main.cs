@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ION.Rule;
-using ION.Rule.Language;
 using ION.Share;
 using ION.Simulation;
 using ION.Simulation.Forge;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ION.Core;
 using ION.Math;
 using ION.Rule;
-using ION.Rule.Instruction;
 
 namespace ION.Simulation
 {
