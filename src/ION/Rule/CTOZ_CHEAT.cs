@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace ION.Rule
+{
+    /// <summary>
+    /// Event CTOZ_CHEAT_MSG (client to zone server), a fixed binary operand: sequential, no padding; strings are
+    /// fixed UTF-16 fields, bools one byte.
+    /// </summary>
+    [StructLayout( LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode )]
+    public struct CTOZ_CHEAT_MSG
+    {
+        [MarshalAs( UnmanagedType.ByValTStr, SizeConst = 256 )]
+        public string strMessage;
+
+        /// <summary>
+        /// Bytes of the operand.
+        /// </summary>
+        public int Size
+        {
+            get { return Marshal.SizeOf( typeof( CTOZ_CHEAT_MSG ) ); }
+        }
+    }
+}
