@@ -464,8 +464,8 @@ namespace ION
         #endregion
         # region ////////// < Field > //////////
         
-        private LANGUAGE_FOR_GAME        	m_eEditLanguage             = LANGUAGE_FOR_GAME.NONE;
-        private LOCALIZATION_TYPE           m_eLocalizationType		    = LOCALIZATION_TYPE.NONE;
+        private LANGUAGE_FOR_GAME        	m_eEditLanguage             = LANGUAGE_FOR_GAME.UNKNOWN;
+        private LOCALIZATION_TYPE           m_eLocalizationType		    = LOCALIZATION_TYPE.UNKNOWN;
 
         // 이펙트 갯수 관련 변수
         private bool                  		m_bUseReduceEffect          = false;
@@ -486,7 +486,7 @@ namespace ION
         private uint                        m_pkAccount                 = 0u;
         private uint                        m_idxDaily                  = 0u;
 
-        private MARKET_TYPE                 m_eMarketType               = MARKET_TYPE.GUEST;
+        private MARKET_TYPE                 m_eMarketType               = MARKET_TYPE.UNKNOWN;
         private string						m_strUser					= string.Empty;
         private string                      m_strGameLanguage           = string.Empty;
         private string                      m_strCountry                = string.Empty;

@@ -40,6 +40,15 @@ namespace ION.Rule {
         public static Vector3 ConvertVector3d(ION.Math.CPoint3d sourcePoint) {
             return new Vector3(sourcePoint.X, sourcePoint.Y, sourcePoint.Z);
         }
+
+        /// <summary>
+        /// A screen point (pixels, origin bottom left) as a position under the NGUI root: origin
+        /// at the screen's centre, scaled so the screen is SCREEN_BASE_HEIGHT high.
+        /// </summary>
+        public static void Convert_ScreenCoordToUIPos(Vector3 vScreenPos, out Vector3 vUIPos) {
+            float fRatio = CScreenRule.SCREEN_BASE_HEIGHT / Screen.height;
+            vUIPos = new Vector3((vScreenPos.x - Screen.width * 0.5f) * fRatio, (vScreenPos.y - Screen.height * 0.5f) * fRatio, 0.0f);
+        }
     }
 
 }

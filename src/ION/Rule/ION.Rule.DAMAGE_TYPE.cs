@@ -2,7 +2,7 @@ namespace ION.Rule
 {
     /// <summary>
     /// What a damage came from, as the zone server reports it (ZTOC_COMBAT_DAMAGE.eDamageType):
-    /// a plain attack, a skill, or a duration effect (dynashot).
+    /// a plain attack, a skill, a duration effect (dynashot) or a reflected hit.
     /// </summary>
     public enum DAMAGE_TYPE
     {
@@ -10,6 +10,7 @@ namespace ION.Rule
         DAMAGE_COMBAT,
         DAMAGE_SKILL,
         DAMAGE_DYNASHOT,
+        DAMAGE_REFLECT,
         DAMAGE_ALL,
     }
 }

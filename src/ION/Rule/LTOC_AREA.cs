@@ -20,8 +20,8 @@ namespace ION.Rule
         public int nNumber;
         [MarshalAs( UnmanagedType.U4 )]
         public uint dwAddress;
-        [MarshalAs( UnmanagedType.I4 )]
-        public int idxPort;
+        [MarshalAs( UnmanagedType.U2 )]
+        public ushort idxPort;
 
         /// <summary>
         /// Bytes of the operand.
@@ -53,8 +53,8 @@ namespace ION.Rule
         public int uLevel;
         [MarshalAs( UnmanagedType.U4 )]
         public uint dwAddress;
-        [MarshalAs( UnmanagedType.I4 )]
-        public int idxPort;
+        [MarshalAs( UnmanagedType.U2 )]
+        public ushort idxPort;
 
         /// <summary>
         /// Bytes of the operand.
@@ -78,8 +78,8 @@ namespace ION.Rule
         public ulong idArea;
         [MarshalAs( UnmanagedType.U4 )]
         public uint dwAddress;
-        [MarshalAs( UnmanagedType.I4 )]
-        public int idxPort;
+        [MarshalAs( UnmanagedType.U2 )]
+        public ushort idxPort;
 
         /// <summary>
         /// Bytes of the operand.
@@ -105,8 +105,8 @@ namespace ION.Rule
         public uint idxChannel;
         [MarshalAs( UnmanagedType.U4 )]
         public uint dwAddress;
-        [MarshalAs( UnmanagedType.I4 )]
-        public int idxPort;
+        [MarshalAs( UnmanagedType.U2 )]
+        public ushort idxPort;
         [MarshalAs( UnmanagedType.I1 )]
         public bool bSecret;
 

@@ -402,6 +402,7 @@ namespace ION.Rule
 		CTOZ_ABILITY_DURATION = 5114,	// 공력/공력 내구
 		CTOZ_ABILITY_HP = 5115,			// 공력/공력 HP
 		CTOZ_ABILITY_MP = 5116,			// 공력/공력 MP
+		CTOZ_ABILITY_ACCESSARIES = 5117,	// ability/accessories
 
 		CTOZ_ITEM_LOAD = 5121,			// 아이템/아이템 로드
 		CTOZ_ITEM_LOOK = 5122,			// 아이템/아이템 조회

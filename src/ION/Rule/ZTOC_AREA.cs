@@ -22,8 +22,8 @@ namespace ION.Rule
         public uint idxArea;
         [MarshalAs( UnmanagedType.U4 )]
         public uint dwAddress;
-        [MarshalAs( UnmanagedType.I4 )]
-        public int idxPort;
+        [MarshalAs( UnmanagedType.U2 )]
+        public ushort idxPort;
 
         /// <summary>
         /// Bytes of the operand.

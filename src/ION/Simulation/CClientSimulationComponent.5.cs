@@ -64,7 +64,7 @@ namespace ION.Simulation
 
             CEventWriter rEventWriter = new CEventWriter(tItemUse.Size);
             CDebugRule.Assert(null != rEventWriter);
-            rEventWriter.SetBody(OPCODE_TYPE.ZTOC_ITEM_USE, tItemUse);
+            rEventWriter.SetBody(OPCODE_TYPE.CTOZ_ITEM_USE, tItemUse);
 
             if (false == rAvatar.SendEvent(rEventWriter))
             {
@@ -106,7 +106,7 @@ namespace ION.Simulation
 
             CEventWriter rEventWriter = new CEventWriter();
             CDebugRule.Assert(null != rEventWriter);
-            rEventWriter.SetBody(OPCODE_TYPE.ZTOC_CHEST_RELOAD);
+            rEventWriter.SetBody(OPCODE_TYPE.CTOZ_CHEST_RELOAD);
 
             if (false == rAvatar.SendEvent(rEventWriter))
             {
@@ -746,7 +746,7 @@ namespace ION.Simulation
 
             CEventWriter rEventWriter = new CEventWriter(tAvatarCharge.Size);
             CDebugRule.Assert(null != rEventWriter);
-            rEventWriter.SetBody(OPCODE_TYPE.ZTOC_AVATAR_CHARGE, tAvatarCharge);
+            rEventWriter.SetBody(OPCODE_TYPE.CTOZ_AVATAR_CHARGE, tAvatarCharge);
 
             if (false == rAvatar.SendEvent(rEventWriter))
             {

@@ -209,7 +209,7 @@ public bool SendMobWander( CSimulationIdentity rMobIdentity, CSimulationIdentity
     CEventWriter rInstruction = new CEventWriter( kWander.Size );
     CDebugRule.Assert( rInstruction != null );
 
-    rInstruction.SetBody( OPCODE_TYPE.MOB_WANDER, kWander );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_MOB_WANDER, kWander );
 		
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -232,7 +232,7 @@ public bool SendMobTalk( CSimulationIdentity rMobIdentity, float fRate, uint idx
     CEventWriter rInstruction = new CEventWriter( kTalk.Size );
     CDebugRule.Assert( rInstruction != null );
 
-    rInstruction.SetBody( OPCODE_TYPE.MOB_TALK, kTalk );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_MOB_TALK, kTalk );
 		
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -260,7 +260,7 @@ public bool SendMovePiont(
     //  Instruction
     CEventWriter rInstruction = new CEventWriter( kMove.Size );
     CDebugRule.Assert( rInstruction != null );
-    rInstruction.SetBody( OPCODE_TYPE.MOVE_POINT, kMove );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_MOVE_POINT, kMove );
 
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -290,7 +290,7 @@ public bool SendMoveTarget(
     CEventWriter rInstruction = new CEventWriter( kMove.Size );
     CDebugRule.Assert( rInstruction != null );
 
-    rInstruction.SetBody( OPCODE_TYPE.MOVE_TARGET, kMove );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_MOVE_TARGET, kMove );
 		
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -321,7 +321,7 @@ public bool SendMoveUpdate(
     //  Instruction
     CEventWriter rInstruction = new CEventWriter( kMove.Size );
     CDebugRule.Assert( rInstruction != null );
-    rInstruction.SetBody( OPCODE_TYPE.MOVE_UPDATE, kMove );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_MOVE_UPDATE, kMove );
 
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -345,7 +345,7 @@ public bool SendMoveStop(
     CEventWriter rInstruction = new CEventWriter( kStop.Size );
     CDebugRule.Assert( rInstruction != null );
 
-    rInstruction.SetBody( OPCODE_TYPE.MOVE_STOP, kStop );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_MOVE_STOP, kStop );
 		
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -379,7 +379,7 @@ public bool SendCombatAttack(
     //  Instruction
     CEventWriter rInstruction = new CEventWriter( kAttack.Size );
     CDebugRule.Assert( rInstruction != null );
-    rInstruction.SetBody( OPCODE_TYPE.COMBAT_ATTACK, kAttack );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_COMBAT_ATTACK, kAttack );
 		
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -402,7 +402,7 @@ public bool SendCombatDamage(
     //  Instruction
     CEventWriter rInstruction = new CEventWriter( kDamage.Size );
     CDebugRule.Assert( rInstruction != null );
-    rInstruction.SetBody( OPCODE_TYPE.COMBAT_DAMAGE, kDamage );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_COMBAT_DAMAGE, kDamage );
 		
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -433,7 +433,7 @@ public bool SendSkillState(
     //  Instruction
     CEventWriter rInstruction = new CEventWriter( kSkillState.Size );
     CDebugRule.Assert( rInstruction != null );
-    rInstruction.SetBody( OPCODE_TYPE.SKILL_STATE, kSkillState );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_SKILL_STATE, kSkillState );
 
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -460,7 +460,7 @@ public bool SendSkillEffect(
     //  Instruction
     CEventWriter rInstruction = new CEventWriter( kSkillEffect.Size );
     CDebugRule.Assert( rInstruction != null );
-    rInstruction.SetBody( OPCODE_TYPE.SKILL_EFFECT, kSkillEffect );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_SKILL_EFFECT, kSkillEffect );
 
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {
@@ -481,7 +481,7 @@ public bool SendCheatMsg( string strMessage )
     //  Instruction
     CEventWriter rInstruction = new CEventWriter( kCheatMsg.Size );
     CDebugRule.Assert( rInstruction != null );
-    rInstruction.SetBody( OPCODE_TYPE.CHEAT, kCheatMsg );
+    rInstruction.SetBody( OPCODE_TYPE.CTOZ_CHEAT_MSG, kCheatMsg );
 
     if( !SendEvent( DAEMON_TYPE.ZONE, rInstruction ) )
     {

@@ -14,7 +14,7 @@ namespace ION.Simulation
 		UNIT_STATE_TYPE		m_eStateType		= UNIT_STATE_TYPE.UST_PLACE;
 		int					m_uLevel			= 0;
 		CPoint3d			m_pt3dLocation		= new CPoint3d();
-		UNIT_ROTATE_TYPE	m_eRotateType		= UNIT_ROTATE_TYPE.URT_UP;
+		UNIT_ROTATE_TYPE	m_eRotateType		= UNIT_ROTATE_TYPE.ROTATE_NONE;
 		System.DateTime			m_dtState			= new System.DateTime();
 		bool				m_bReward			= false;
 
