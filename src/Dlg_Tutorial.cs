@@ -778,7 +778,7 @@ public class Dlg_Tutorial : MyUIUnit_DLG
         }
 
 
-        TUTORIAL_START_TYPE startType = (NGUI_Main.Instance.PageController.IsTown() == true) ? TUTORIAL_START_TYPE.ITEM_GAIN_TOWN : TUTORIAL_START_TYPE.ITEM_GAIN_WORLD;
+        TUTORIAL_START_TYPE startType = (NGUI_Main.Instance.PageController.IsTown() == true) ? TUTORIAL_START_TYPE.ITEM_INDEX_GAIN_TOWN : TUTORIAL_START_TYPE.ITEM_INDEX_GAIN_DUNGEON;
         uint idxTutorial = 0;
 		if (UITableHelper.instance.TutorialDataTable.Lookup(startType, idxItem, out idxTutorial) == true && 
             UIHelper.IsCompleteTutorial(idxTutorial) == false)
@@ -808,7 +808,7 @@ public class Dlg_Tutorial : MyUIUnit_DLG
             return false;
         }
 
-        TUTORIAL_START_TYPE startType = (NGUI_Main.Instance.PageController.IsTown() == true) ? TUTORIAL_START_TYPE.ITEM_RANK_GAIN_TOWN : TUTORIAL_START_TYPE.ITEM_RANK_GAIN_WORLD;
+        TUTORIAL_START_TYPE startType = (NGUI_Main.Instance.PageController.IsTown() == true) ? TUTORIAL_START_TYPE.ITEM_RANK_GAIN_TOWN : TUTORIAL_START_TYPE.ITEM_RANK_GAIN_DUNGEON;
 
         uint idxTutorial = 0;
         if (UITableHelper.instance.TutorialDataTable.Lookup(startType, eRankType, out idxTutorial) == true &&
@@ -835,7 +835,7 @@ public class Dlg_Tutorial : MyUIUnit_DLG
         }
 
         GACHA_TYPE gachaBoxType = UITableHelper.instance.GetGachaBoxType(idxGacha);
-        TUTORIAL_START_TYPE startType = (NGUI_Main.Instance.PageController.IsTown() == true) ? TUTORIAL_START_TYPE.GACHA_OPEN_TOWN : TUTORIAL_START_TYPE.GACHA_OPEN_WORLD;
+        TUTORIAL_START_TYPE startType = (NGUI_Main.Instance.PageController.IsTown() == true) ? TUTORIAL_START_TYPE.GACHA_ITEM_OPEN_TOWN : TUTORIAL_START_TYPE.GACHA_ITEM_OPEN_DUNGEON;
 
         uint idxTutorial = 0;
         if (UITableHelper.instance.TutorialDataTable.Lookup(startType, gachaBoxType, out idxTutorial) == true &&

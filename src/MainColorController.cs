@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.Remoting.Contexts;
-using XKernel.Rule.Data;
-using XKernel.Simulation.Engine;
 using ION;
 using ION.Rule;
 using ION.Simulation;

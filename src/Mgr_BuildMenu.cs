@@ -7,11 +7,8 @@ using ION.Share;
 using ION.Simulation;
 using ION.Rule;
 
-using ElpisCommandController;
+using static ElpisCommandController;
 
-using ElpisSchemeLoader;
-
-using Handler = ElpisCommandController.ElpisCommandControl;
 
 
 /// <summary>
@@ -19,6 +16,7 @@ using Handler = ElpisCommandController.ElpisCommandControl;
 /// creating another for a different target closes the one already open.
 /// </summary>
 public class Mgr_BuildMenu : MyUIUnitBase {
+	static ElpisCommandController Handler { get { return ElpisCommandController.ElpisCommandControl; } }
 
 	// 세고사 선언.
 	protected static Mgr_BuildMenu s_instance	= null;

@@ -15,7 +15,6 @@ using ION.Share;
 using ION.Rule;
 using ION.Simulation;
 
-using ElpisSchemeLoader;
 
 
 /// <summary>

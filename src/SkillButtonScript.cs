@@ -1,13 +1,9 @@
-using UnityEngine; using XKernel.Simulation.Engine;
-using XKernel.Rule.Data;
+using UnityEngine;
 
-using XKernel.Simulation.Event;
 using ION;
 using ION.Simulation;
 using ION.Rule;
-using XKernel.Simulation.Command;
 using ION.Rule.IONShare;
-using XKernel.Rule.IONShare;
 public class SkillButton2D : MonoBehaviour {
 // Use this for initialization
 	void Start () {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MDHashValue = MDHash<StageValueType>;
 
 /// <summary>
 /// Grid cell for one item, holding the item and its identity so callers can compare selection by

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ION.Rule;
 using ION.Simulation;
-using CommonLogic;
 using ION;
 
 /// <summary>

@@ -158,7 +158,7 @@ public class View_ActorStatusBar_User : MyUIUnit_MultiViewBase
 		{
 			string	strUID		= UIHelper.GetUID(rAvatar);
 			UIAtlas rFaceImage	= null;
-			if (CFaceAtlasMgr.instance.LookupAtlas(strUID, ref rFaceImage) == true)
+			if (CFaceAtlasMgr.instance.LookupAtlas(strUID, out rFaceImage) == true)
 			{
 				spriteFace.atlas = rFaceImage;
 			}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using ION.Rule;
 using ION.Share;
+using ION.Simulation;
 
 /// <summary>
 /// Dungeon tab that pairs the dungeon list with a hero face list; FaceListMgr must be set before

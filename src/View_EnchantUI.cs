@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MDHashValue = MDHash<StageValueType>;
 
 public class View_EnchantUI : View_MultiViewBase
 {

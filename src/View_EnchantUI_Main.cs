@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using MDHashValue = MDHash<StageValueType>;
 
 public class View_EnchantUI_Main : MyUIUnit_MultiViewBase
 {

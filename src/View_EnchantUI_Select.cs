@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MDHashValue = MDHash<StageValueType>;
 
 public class View_EnchantUI_Select : MyUIUnit_MultiViewBase
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using MDHashValue = MDHash<StageValueType>;
 
 /// <summary>
 /// Enchant view: pick a target from the upper grid and a stone or card from the lower grid, send,

@@ -9,6 +9,13 @@ public class CClientSimulationInventory : CSimulationInventory {
 		m_rSimulationComponent = rSimulationComponent;
 		ION.Rule.CDebugRule.Assert(null != m_rSimulationComponent);
 	}
+	/// <summary>
+	/// The out form of the lookup the callers use beside the ref form.
+	/// </summary>
+	public bool LookupContent<T>(CSimulationIdentity rContentIdentity, out T rContent) where T : CSimulationObject {
+		rContent = null;
+		return LookupContent<T>(rContentIdentity, ref rContent);
+	}
 	protected CClientSimulationComponent
 				   SimulationComponent {
 		get {

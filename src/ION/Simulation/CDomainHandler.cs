@@ -271,11 +271,11 @@ namespace ION.Simulation
             // is null or empty, and a missing friend throws.
             if (!string.IsNullOrEmpty(strUser))
             {
-                if (!rLand.FriendInventory.LookupUser(strUser, out kFriend)) throw new CSimulationException("CDomainHandler::RewardFriend", 1);
+                if (!rLand.FriendInventory.LookupUser(strUser, ref kFriend)) throw new CSimulationException("CDomainHandler::RewardFriend", 1);
             }
             else
             {
-                if (!rLand.FriendInventory.LookupNickname(strNickname, out kFriend)) throw new CSimulationException("CDomainHandler::RewardFriend", 2);
+                if (!rLand.FriendInventory.LookupNickname(strNickname, ref kFriend)) throw new CSimulationException("CDomainHandler::RewardFriend", 2);
             }
 
             if (!SimulationComponent.SendFriendReward()) return CDebugRule.ErrorReturn(false);
