@@ -1,6 +1,5 @@
 using UnityEngine;
 using ION.Rule;
-using DaumMapLibrary;
 using ION.Share;
 using ION.Network;
 using ION.Task;

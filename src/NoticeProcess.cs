@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using ION;
 using ION.Rule;
-using NovaTable.SharedData;
 	
 public class NoticeProcess : MonoBehaviour, IDisposable 
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using C2SHub2Script;
+using static DRATADEXHub2Script;
 using ION;
 using ION.Rule;
 using ION.Simulation;

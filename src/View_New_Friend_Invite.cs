@@ -2,7 +2,7 @@ using System.Collections;
 using ION.Simulation;
 using ION;
 using ION.Rule;
-using C2SHub2Script;
+using static DRATADEXHub2Script;
 
 using UnityEngine;
 
