@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ION;
 using ION.Rule;
 using ION.Simulation;
-using ION.Rule.IONShare;
 using ION.Simulation.Command;
 using ION.Simulation.Event;
 using ION.Share;

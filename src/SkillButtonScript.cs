@@ -3,7 +3,6 @@ using UnityEngine;
 using ION;
 using ION.Simulation;
 using ION.Rule;
-using ION.Rule.IONShare;
 public class SkillButton2D : MonoBehaviour {
 // Use this for initialization
 	void Start () {
