@@ -89,7 +89,7 @@ namespace ION.Simulation
 
             // A missing row returns false with GoalIndex passed along, and m_rGoalData is left as
             // whatever the out parameter produced.
-            if (!rDataTable.LookupData(GoalIndex, out m_rGoalData))
+            if (!rDataTable.LookupData(GoalIndex, ref m_rGoalData))
             {
                 return CDebugRule.ErrorReturn<bool>(GoalIndex.ToString(), false);
             }
@@ -137,7 +137,7 @@ namespace ION.Simulation
             // The row is fetched only to confirm that this goal has a friend-invite entry. None of
             // its fields is compared, so every invite advances the count.
             CFriendInviteGoal rkFriendInviteGoal = null;
-            if (!rGoalTable.LookupFriendInvite(GoalIndex, out rkFriendInviteGoal))
+            if (!rGoalTable.LookupFriendInvite(GoalIndex, ref rkFriendInviteGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -167,7 +167,7 @@ namespace ION.Simulation
 
             // As with invites, the row only has to exist. Any friend add counts.
             CFriendAddGoal rkFriendInviteGoal = null;
-            if (!rGoalTable.LookupFriendAdd(GoalIndex, out rkFriendInviteGoal))
+            if (!rGoalTable.LookupFriendAdd(GoalIndex, ref rkFriendInviteGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -195,7 +195,7 @@ namespace ION.Simulation
 
             // The row only has to exist. Any visit counts.
             CFriendVisitGoal rkFriendVisitGoal = null;
-            if (!rGoalTable.LookupFriendVisit(GoalIndex, out rkFriendVisitGoal))
+            if (!rGoalTable.LookupFriendVisit(GoalIndex, ref rkFriendVisitGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -223,7 +223,7 @@ namespace ION.Simulation
 
             // The row only has to exist. Any guest-book action counts.
             CGuestBookGoal rkGuestBookGoal = null;
-            if (!rGoalTable.LookupGuestBook(GoalIndex, out rkGuestBookGoal))
+            if (!rGoalTable.LookupGuestBook(GoalIndex, ref rkGuestBookGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -251,7 +251,7 @@ namespace ION.Simulation
 
             // The row only has to exist. Any guest visit counts.
             CGuestVisitGoal rkGuestVisitGoal = null;
-            if (!rGoalTable.LookupGuestVisit(GoalIndex, out rkGuestVisitGoal))
+            if (!rGoalTable.LookupGuestVisit(GoalIndex, ref rkGuestVisitGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -282,7 +282,7 @@ namespace ION.Simulation
             }
 
             CUnitSetupGoal rkUnitSetupGoal = null;
-            if (!rGoalTable.LookupUnitSetup(GoalIndex, out rkUnitSetupGoal))
+            if (!rGoalTable.LookupUnitSetup(GoalIndex, ref rkUnitSetupGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -317,7 +317,7 @@ namespace ION.Simulation
             }
 
             CUnitUpgradeGoal rkUnitUpgradeGoal = null;
-            if (!rGoalTable.LookupUnitUpgrade(GoalIndex, out rkUnitUpgradeGoal))
+            if (!rGoalTable.LookupUnitUpgrade(GoalIndex, ref rkUnitUpgradeGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -359,7 +359,7 @@ namespace ION.Simulation
             }
 
             CUnitGainGoal rkUnitGainGoal = null;
-            if (!rGoalTable.LookupUnitGain(GoalIndex, out rkUnitGainGoal))
+            if (!rGoalTable.LookupUnitGain(GoalIndex, ref rkUnitGainGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -396,7 +396,7 @@ namespace ION.Simulation
             }
 
             CWorkStartGoal rkWorkStartGoal = null;
-            if (!rGoalTable.LookupWorkStart(GoalIndex, out rkWorkStartGoal))
+            if (!rGoalTable.LookupWorkStart(GoalIndex, ref rkWorkStartGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -431,7 +431,7 @@ namespace ION.Simulation
             }
 
             CWorkEndGoal rkWorkEndGoal = null;
-            if (!rGoalTable.LookupWorkEnd(GoalIndex, out rkWorkEndGoal))
+            if (!rGoalTable.LookupWorkEnd(GoalIndex, ref rkWorkEndGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(GoalIndex.ToString(), false);
             }
@@ -466,7 +466,7 @@ namespace ION.Simulation
             }
 
             CWorkHarvestGoal rWorkHarvestGoal = null;
-            if (!rGoalTable.LookupWorkHarvest(GoalIndex, out rWorkHarvestGoal))
+            if (!rGoalTable.LookupWorkHarvest(GoalIndex, ref rWorkHarvestGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(GoalIndex.ToString(), false);
             }
@@ -501,7 +501,7 @@ namespace ION.Simulation
             }
 
             CWorkExtractGoal rWorkExtractGoal = null;
-            if (!rGoalTable.LookupWorkExtract(GoalIndex, out rWorkExtractGoal))
+            if (!rGoalTable.LookupWorkExtract(GoalIndex, ref rWorkExtractGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(GoalIndex.ToString(), false);
             }
@@ -536,7 +536,7 @@ namespace ION.Simulation
             }
 
             CWorkUpgradeGoal rWorkUpgradeGoal = null;
-            if (!rGoalTable.LookupWorkUpgrade(GoalIndex, out rWorkUpgradeGoal))
+            if (!rGoalTable.LookupWorkUpgrade(GoalIndex, ref rWorkUpgradeGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(GoalIndex.ToString(), false);
             }
@@ -571,7 +571,7 @@ namespace ION.Simulation
             }
 
             CWorkAccelerateGoal rkWorkAccelerateGoal = null;
-            if (!rGoalTable.LookupWorkAccelerate(GoalIndex, out rkWorkAccelerateGoal))
+            if (!rGoalTable.LookupWorkAccelerate(GoalIndex, ref rkWorkAccelerateGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(GoalIndex.ToString(), false);
             }
@@ -607,7 +607,7 @@ namespace ION.Simulation
             }
 
             CItemGainGoal rkItemGainGoal = null;
-            if (!rGoalTable.LookupItemGain(GoalIndex, out rkItemGainGoal))
+            if (!rGoalTable.LookupItemGain(GoalIndex, ref rkItemGainGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -646,7 +646,7 @@ namespace ION.Simulation
             }
 
             CItemTradeGoal rkItemBuyGoal = null;
-            if (!rGoalTable.LookupItemBuy(GoalIndex, out rkItemBuyGoal))
+            if (!rGoalTable.LookupItemBuy(GoalIndex, ref rkItemBuyGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -681,7 +681,7 @@ namespace ION.Simulation
             }
 
             CItemTradeGoal rkItemSellGoal = null;
-            if (!rGoalTable.LookupItemSell(GoalIndex, out rkItemSellGoal))
+            if (!rGoalTable.LookupItemSell(GoalIndex, ref rkItemSellGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -717,7 +717,7 @@ namespace ION.Simulation
             }
 
             CItemLevelGoal rkItemLevelGoal = null;
-            if (!rGoalTable.LookupItemLevel(GoalIndex, out rkItemLevelGoal))
+            if (!rGoalTable.LookupItemLevel(GoalIndex, ref rkItemLevelGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -758,7 +758,7 @@ namespace ION.Simulation
             }
 
             CItemEnchantGoal rkItemEnchantGoal = null;
-            if (!rGoalTable.LookupItemEnchant(GoalIndex, out rkItemEnchantGoal))
+            if (!rGoalTable.LookupItemEnchant(GoalIndex, ref rkItemEnchantGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -815,7 +815,7 @@ namespace ION.Simulation
             }
 
             CItemEquipGoal rkItemEquipGoal = null;
-            if (!rGoalTable.LookupItemEquip(GoalIndex, out rkItemEquipGoal))
+            if (!rGoalTable.LookupItemEquip(GoalIndex, ref rkItemEquipGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -850,7 +850,7 @@ namespace ION.Simulation
             }
 
             CItemUnsealGoal rkItemUnsealGoal = null;
-            if (!rGoalTable.LookupItemUnseal(GoalIndex, out rkItemUnsealGoal))
+            if (!rGoalTable.LookupItemUnseal(GoalIndex, ref rkItemUnsealGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -886,7 +886,7 @@ namespace ION.Simulation
             }
 
             CAvatarGainGoal rGainGoal = null;
-            if (!rGoalTable.LookupAvatarGain(GoalIndex, out rGainGoal))
+            if (!rGoalTable.LookupAvatarGain(GoalIndex, ref rGainGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -937,7 +937,7 @@ namespace ION.Simulation
             }
 
             CAvatarGrowGoal rGrowGoal = null;
-            if (!rGoalTable.LookupAvatarGrow(GoalIndex, out rGrowGoal))
+            if (!rGoalTable.LookupAvatarGrow(GoalIndex, ref rGrowGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -990,7 +990,7 @@ namespace ION.Simulation
             }
 
             CSkillGrowGoal rSkillGoal = null;
-            if (!rGoalTable.LookupSkillGrow(GoalIndex, out rSkillGoal))
+            if (!rGoalTable.LookupSkillGrow(GoalIndex, ref rSkillGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1030,7 +1030,7 @@ namespace ION.Simulation
             }
 
             CAvatarTravelGoal rkAvatarTravelGoal = null;
-            if (!rGoalTable.LookupAvatarTravel(GoalIndex, out rkAvatarTravelGoal))
+            if (!rGoalTable.LookupAvatarTravel(GoalIndex, ref rkAvatarTravelGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1066,7 +1066,7 @@ namespace ION.Simulation
             }
 
             CDungeonClearGoal rkDungeonClearGoal = null;
-            if (!rGoalTable.LookupDungeonClear(GoalIndex, out rkDungeonClearGoal))
+            if (!rGoalTable.LookupDungeonClear(GoalIndex, ref rkDungeonClearGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1102,7 +1102,7 @@ namespace ION.Simulation
             }
 
             CMobHuntingGoal rkMobHuntingGoal = null;
-            if (!rGoalTable.LookupMobHunting(GoalIndex, out rkMobHuntingGoal))
+            if (!rGoalTable.LookupMobHunting(GoalIndex, ref rkMobHuntingGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1137,7 +1137,7 @@ namespace ION.Simulation
             }
 
             CMobHittingGoal rkMobHittingGoal = null;
-            if (!rGoalTable.LookupMobHitting(GoalIndex, out rkMobHittingGoal))
+            if (!rGoalTable.LookupMobHitting(GoalIndex, ref rkMobHittingGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1172,7 +1172,7 @@ namespace ION.Simulation
             }
 
             CAreaHuntingGoal rAreaHuntingGoal = null;
-            if (!rGoalTable.LookupAreaHunting(GoalIndex, out rAreaHuntingGoal))
+            if (!rGoalTable.LookupAreaHunting(GoalIndex, ref rAreaHuntingGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1208,7 +1208,7 @@ namespace ION.Simulation
             }
 
             CBlockCheckGoal rkBlockCheckGoal = null;
-            if (!rGoalTable.LookupBlockCheck(GoalIndex, out rkBlockCheckGoal))
+            if (!rGoalTable.LookupBlockCheck(GoalIndex, ref rkBlockCheckGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1238,7 +1238,7 @@ namespace ION.Simulation
             }
 
             CStatusCheckGoal rkStatusCheckGoal = null;
-            if (!rGoalTable.LookupStatusCheck(GoalIndex, out rkStatusCheckGoal))
+            if (!rGoalTable.LookupStatusCheck(GoalIndex, ref rkStatusCheckGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1273,7 +1273,7 @@ namespace ION.Simulation
             }
 
             CSkillCheckGoal rkSkillCheckGoal = null;
-            if (!rGoalTable.LookupSkillCheck(GoalIndex, out rkSkillCheckGoal))
+            if (!rGoalTable.LookupSkillCheck(GoalIndex, ref rkSkillCheckGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1308,7 +1308,7 @@ namespace ION.Simulation
             }
 
             CSkillUseGoal rkSkillUseGoal = null;
-            if (!rGoalTable.LookupSkillUse(GoalIndex, out rkSkillUseGoal))
+            if (!rGoalTable.LookupSkillUse(GoalIndex, ref rkSkillUseGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1344,7 +1344,7 @@ namespace ION.Simulation
             }
 
             CAvatarTalkGoal rGainGoal = null;
-            if (!rGoalTable.LookupAvatarTalk(GoalIndex, out rGainGoal))
+            if (!rGoalTable.LookupAvatarTalk(GoalIndex, ref rGainGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1391,7 +1391,7 @@ namespace ION.Simulation
             }
 
             CAvatarHuntingGoal rGainGoal = null;
-            if (!rGoalTable.LookupAvatarHunting(GoalIndex, out rGainGoal))
+            if (!rGoalTable.LookupAvatarHunting(GoalIndex, ref rGainGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1438,7 +1438,7 @@ namespace ION.Simulation
             }
 
             CMobTargetingGoal rkMobTargetingGoal = null;
-            if (!rGoalTable.LookupMobTargeting(GoalIndex, out rkMobTargetingGoal))
+            if (!rGoalTable.LookupMobTargeting(GoalIndex, ref rkMobTargetingGoal))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
