@@ -1,0 +1,16 @@
+// The Unity stand-in: UnityEngine.AudioClip, a name and length held (no sound).
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public float length;
+        public int samples;
+        public int channels = 1;
+        public int frequency = 44100;
+
+        public bool isReadyToPlay
+        {
+            get { return true; }
+        }
+    }
+}

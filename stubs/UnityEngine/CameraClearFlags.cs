@@ -1,0 +1,12 @@
+// The Unity stand-in: UnityEngine.CameraClearFlags.
+namespace UnityEngine
+{
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        Color = 2,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+}

@@ -1,0 +1,10 @@
+// The Unity stand-in: UnityEngine.FilterMode.
+namespace UnityEngine
+{
+    public enum FilterMode
+    {
+        Point = 0,
+        Bilinear = 1,
+        Trilinear = 2
+    }
+}

@@ -1,0 +1,12 @@
+// The Unity stand-in: UnityEngine.LogType.
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+}

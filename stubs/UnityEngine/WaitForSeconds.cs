@@ -1,0 +1,13 @@
+// The Unity stand-in: UnityEngine.WaitForSeconds, a coroutine waits this many seconds of game time.
+namespace UnityEngine
+{
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float m_Seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            m_Seconds = seconds;
+        }
+    }
+}
