@@ -1,7 +1,7 @@
 // The Unity stand-in: UnityEngine.AnimationState, the state of one clip in an Animation (time advances while it plays).
 namespace UnityEngine
 {
-    public sealed class AnimationState
+    public sealed class AnimationState : TrackedReference
     {
         internal AnimationClip m_Clip;
         internal string m_Name;

@@ -208,5 +208,10 @@ namespace UnityEngine
         {
             get { return GetComponent<AudioSource>(); }
         }
+
+        public GUIText guiText
+        {
+            get { return GetComponent<GUIText>(); }
+        }
     }
 }

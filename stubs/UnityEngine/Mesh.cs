@@ -10,6 +10,7 @@ namespace UnityEngine
         public Vector3[] normals = new Vector3[0];
         public int[] triangles = new int[0];
         public Bounds bounds;
+        public int subMeshCount = 1;
 
         public int vertexCount
         {
@@ -39,6 +40,50 @@ namespace UnityEngine
                 b.Encapsulate(v);
             }
             bounds = b;
+        }
+
+        public void CombineMeshes(CombineInstance[] combine)
+        {
+            CombineMeshes(combine, true, true);
+        }
+
+        // joins the meshes' vertices, uvs, colours, normals and triangles (moved by each matrix if useMatrices)
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+        {
+            System.Collections.Generic.List<Vector3> v = new System.Collections.Generic.List<Vector3>();
+            System.Collections.Generic.List<Vector2> u = new System.Collections.Generic.List<Vector2>();
+            System.Collections.Generic.List<Color> c = new System.Collections.Generic.List<Color>();
+            System.Collections.Generic.List<Vector3> n = new System.Collections.Generic.List<Vector3>();
+            System.Collections.Generic.List<int> t = new System.Collections.Generic.List<int>();
+            foreach (CombineInstance ci in combine)
+            {
+                Mesh m = ci.mesh;
+                if ((object)m == null)
+                {
+                    continue;
+                }
+                int offset = v.Count;
+                foreach (Vector3 p in m.vertices)
+                {
+                    v.Add(useMatrices ? ci.transform.MultiplyPoint3x4(p) : p);
+                }
+                foreach (Vector3 p in m.normals)
+                {
+                    n.Add(useMatrices ? ci.transform.MultiplyVector(p).normalized : p);
+                }
+                u.AddRange(m.uv);
+                c.AddRange(m.colors);
+                foreach (int i in m.triangles)
+                {
+                    t.Add(i + offset);
+                }
+            }
+            vertices = v.ToArray();
+            uv = u.ToArray();
+            colors = c.ToArray();
+            normals = n.ToArray();
+            triangles = t.ToArray();
+            RecalculateBounds();
         }
 
         public void RecalculateNormals()

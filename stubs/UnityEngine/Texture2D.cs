@@ -124,9 +124,36 @@ namespace UnityEngine
             return true;
         }
 
+        // the screen is blank (nothing is drawn): what is read is the black of an empty frame
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+            {
+                for (int x = 0; x < (int)source.width; x++)
+                {
+                    SetPixel(destX + x, destY + y, Color.black);
+                }
+            }
+        }
+
+        public Color32[] GetPixels32()
+        {
+            Color32[] result = new Color32[m_Pixels.Length];
+            for (int i = 0; i < m_Pixels.Length; i++)
+            {
+                result[i] = m_Pixels[i];
+            }
+            return result;
+        }
+
+        // an image loaded by LoadImage gives its own bytes back; else the pixels are written as an RGBA PNG
         public byte[] EncodeToPNG()
         {
-            return m_Encoded;
+            if (m_Encoded != null && m_Encoded.Length > 0 && m_Encoded[0] == 0x89)
+            {
+                return m_Encoded;
+            }
+            return PngWriter.Write(m_Width, m_Height, GetPixels32());
         }
 
         private static bool ReadSize(byte[] d, out int w, out int h)
