@@ -1183,6 +1183,20 @@ namespace UnityEngine
             ms_Behaviours.RemoveAll(mb => mb.m_Destroyed);
         }
 
+        // a message to every script of the active objects (OnApplicationQuit, OnApplicationPause)
+        internal static void SendToAll(string name, object arg, bool hasArg)
+        {
+            foreach (MonoBehaviour mb in ms_Behaviours.ToArray())
+            {
+                if (mb.m_Destroyed || !mb.m_GameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                object result;
+                Call(mb, name, arg, hasArg, out result);
+            }
+        }
+
         internal static void Reset()
         {
             foreach (GameObject go in SceneObjects())

@@ -73,6 +73,32 @@ namespace UnityEngine
             Time.Advance(deltaTime);
             Input.BeginFrame();
             Engine.Frame();
+            if (QuitRequested)
+            {
+                Quit();
+            }
+        }
+
+        private static bool ms_QuitSent;
+
+        /// <summary>Ends the game as Unity does when the player closes: every script gets
+        /// OnApplicationQuit (once), and QuitRequested is set.</summary>
+        public static void Quit()
+        {
+            QuitRequested = true;
+            if (ms_QuitSent)
+            {
+                return;
+            }
+            ms_QuitSent = true;
+            Engine.SendToAll("OnApplicationQuit", null, false);
+        }
+
+        /// <summary>The application goes to the background (true) or comes back (false): every script
+        /// gets OnApplicationPause(paused).</summary>
+        public static void Pause(bool paused)
+        {
+            Engine.SendToAll("OnApplicationPause", paused, true);
         }
 
         public static void RunFrames(int n)
@@ -137,6 +163,7 @@ namespace UnityEngine
             Engine.Reset();
             Input.Clear();
             QuitRequested = false;
+            ms_QuitSent = false;
         }
 
         internal static void TellLevelLoaded(string name, bool additive)
