@@ -2,17 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ION.Rule;
-using ION.Client.Game;
-using ION.Client;
-using ION.Client.UI;
-using ION.Client.ASSETTYPE;
 using UnityEngine;
-using ION.Client.Utils;
-using ION.Client.UI.PageController;
-using ION.World;
 using ION.Simulation;
 using ION.Rule.GameRule;
-using ION.Client.Sequence;
 public class ActorController_Hero : ActorController_AI
 {
     // 마우스 커서 오브젝트

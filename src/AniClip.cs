@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 
 using ION.Rule;
-using ION.Resource;
-using ION.Client;
 
 /// <summary>
 /// Animation clip entry, read through XmlSerializer from NUMBER, CLIPNAME and ARMED_INFO

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ION.Core;
 using ION.Engine;
 using ION.Presentation;
 using ION.Simulation;

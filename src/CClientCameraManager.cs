@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ION.Core;
 using ION.Presentation;
 using ION.Simulation;
 using ION.Rule;

@@ -5,7 +5,7 @@ using UnityEngine;
 using ION.Network;
 using ION.Share;
 using ION.Rule;
-using ION.Share.ClientData;
+using ION.Engine;
 using ION.Simulation;
 using ION.Task;
 using ION.Presentation;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using ION.Core;
 using ION.Presentation;
 using ION.Simulation;
 using ION.Rule;

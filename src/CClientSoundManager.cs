@@ -4,7 +4,6 @@ using UnityEngine;
 
 using ION;
 using ION.Presentation;
-using ION.Pattern;
 using ION.Rule;
 
 /// <summary>

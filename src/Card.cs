@@ -1,5 +1,4 @@
 using UnityEngine;
-using ION.Core;
 using ION.Rule;
 using ION.Rule.ItemData;
 

@@ -1,8 +1,6 @@
 using System;
-using ION.Core;
 using ION.Rule;
 using ION.Simulation;
-using ION.Simulation.Forge;
 using UnityEngine;
 
 /// <summary>

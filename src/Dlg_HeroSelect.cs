@@ -2,7 +2,6 @@ using UnityEngine;
 
 using ION.Rule;
 using ION.Simulation;
-using ION.Local;
 
 /// <summary>
 /// Hero roster: up to six heroes shown as 3D models, with paging, edit mode and two-step dismissal.

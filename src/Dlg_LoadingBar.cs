@@ -2,8 +2,6 @@ using UnityEngine;
 
 using ION.Share;
 using ION.Simulation;
-using ION.Simulation.Item;
-using ION.Simulation.Skill;
 using ION.Rule;
 
 /// <summary>

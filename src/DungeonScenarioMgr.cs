@@ -1,4 +1,3 @@
-using ION.Client.GameContent;
 using ION.Rule;
 using ION.Share;
 using UnityEngine;

@@ -7,7 +7,6 @@ using ION.Task;
 
 using ION.Simulation;
 
-using ION.Data;
 using DaumMapLibrary;
 
 public class GUIControllerBase

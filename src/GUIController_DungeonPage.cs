@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using ION.Core;
 using ION.Rule;
-using ION.DataModel;
-using ION.Command;
 using ION.Simulation;
 
 using UnityEngine;

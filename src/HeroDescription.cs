@@ -3,7 +3,6 @@ using UnityEngine;
 using ION.Simulation;
 using ION.Share;
 using ION.Rule;
-using ION.Util;
 
 /// <summary>
 /// One roster slot's text: name, level and status, plus a delete button shown only in edit mode.

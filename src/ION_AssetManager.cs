@@ -3,8 +3,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using ION.Core;
-using ION.Core.Util;
 using ION.Rule;
 
 public class ION_AssetManager : MonoBehaviour

@@ -5,6 +5,7 @@ using ION.Share;
 using ION.Network;
 using ION.Task;
 using ION.Simulation;
+using ION.Engine;
 
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ION.Common;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;

@@ -2,7 +2,6 @@ using UnityEngine;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;
-using ION.Core;
 
 /// <summary>
 /// Shows one ability icon per filled socket slot, with a background only when the item has sockets.

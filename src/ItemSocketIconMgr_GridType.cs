@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using ION.Rule;
-using ION.Core;
 using ION.Simulation;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using ION.Core;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;

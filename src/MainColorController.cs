@@ -8,12 +8,8 @@ using ION;
 using ION.Rule;
 using ION.Simulation;
 using ION.Rule.IONShare;
-using ION.Simulation.Command;
-using ION.Simulation.Event;
 using ION.Share;
-using ION.Simulation.Logic;
 using UnityEngine;
-using ION.Simulation.Ability;
 
 
 

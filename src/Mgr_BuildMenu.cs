@@ -1,7 +1,4 @@
 using UnityEngine;
-using ION.Core;
-using ION.Core.Sound;
-using ION.Core.Event;
 
 using ION.Share;
 using ION.Simulation;

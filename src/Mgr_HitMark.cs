@@ -5,7 +5,6 @@ using ION.Share;
 using ION.Simulation;
 
 using TABLE_ID = System.UInt64;
-using ION.Resource;
 
 /// <summary>
 /// Singleton-style manager that builds floating hit marks (damage numbers, hit labels, exp/gold/gem

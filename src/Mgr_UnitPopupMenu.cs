@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ION.Core;
 using ION.Rule;
-using ION.Resource;
-using ION.Script;
 using ION.Share;
 using ION.Simulation;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ION.Core;
 using ION.Rule;
 using ION.Rule.Language;
 using ION.Share;

@@ -2,7 +2,6 @@ using System.Collections;
 
 using UnityEngine;
 
-using ION.Core;
 using ION.Rule;
 using ION.Share;
 using ION.Rule.Language;

@@ -1,2 +1,1 @@
-using ION.Core;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using ION;
 using ION.Share;
-using ION.Version;
 using ION.Rule;
 using ION.Simulation;
 using ION.Network;

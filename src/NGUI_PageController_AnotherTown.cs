@@ -2,14 +2,7 @@ using System;
 
 using UnityEngine;
 
-using ION.Core;
-using ION.Core.Sound;
-using ION.Core.Info;
-using ION.Core.Action;
 
-using ION.Core.Util;
-using ION.Core.Device;
-using ION.Core.Device.Graphic;
 
 using ION.Share;
 using ION.Rule;

@@ -4,8 +4,6 @@ using ION;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;
-using ION.Client;
-using ION.Resources;
 
 public class NGUI_PageController_Dungeon : NGUI_PageControllerBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ION.Core;
 using ION.Rule;
 using ION.Simulation;
 

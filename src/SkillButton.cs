@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 
-using ION.Core;
 using ION.Simulation;
 
 /// <summary>

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using ION.Core;
 using ION.Rule;
-using ION.Resource;
-using ION.Script;
 using ION.Share;
 using ION.Simulation;
 

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using ION.Share;
-using ION.Resource;
-using ION.Script;
 using ION.Simulation;
 
 //! SystemMessage Text Line 1줄 Class

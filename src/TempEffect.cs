@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ION.Core;
 
 /// <summary>
 /// Shared effect definitions. Each field is a single static instance created once, so every caller

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ION.Rule;
-using ION.Core;
 using ION.Simulation;
 
 /// <summary>

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using ION;
 using ION.Rule;
 using ION.Share;
-using ION.CTable.TableLoader;
 using ION.Simulation;
 
 public class UITableHelper : MonoBehaviour

@@ -3,7 +3,6 @@ using UnityEngine;
 
 
 
-using ION.Core;
 using ION.Rule;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using ION.Core;
 using ION.Share;
 using ION.Rule;
 using ION.Simulation;

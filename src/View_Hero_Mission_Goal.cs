@@ -4,7 +4,6 @@ using System.Collections;
 using ION.Simulation;
 using ION.Share;
 using ION.Rule;
-using ION.Util;
 
 /// <summary>
 /// Panel for one mission: its name, one goal item per goal, rewards, and a premium-currency

@@ -3,7 +3,6 @@ using UnityEngine;
 using ION.Simulation;
 using ION.Share;
 using ION.Rule;
-using ION.Util;
 
 /// <summary>
 /// Reward-side panel for a mission: the hero's name line, the mission's second description, and its

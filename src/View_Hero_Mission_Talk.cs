@@ -3,7 +3,6 @@ using UnityEngine;
 using ION.Simulation;
 using ION.Share;
 using ION.Rule;
-using ION.Util;
 
 /// <summary>
 /// Talk panel: the mission description, or the hero's idle line when no mission is given.

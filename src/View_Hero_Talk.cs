@@ -3,7 +3,6 @@ using UnityEngine;
 using ION.Simulation;
 using ION.Share;
 using ION.Rule;
-using ION.Util;
 
 /// <summary>
 /// Talk page of the hero dialog: greeting line, name, voice clip and work state.

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using ION.Core;
 using ION.Rule;
 using ION.Simulation;
 

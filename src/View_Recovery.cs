@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using ION.Core;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;

@@ -4,7 +4,6 @@ using UnityEngine;
 using ION.Rule;
 using ION.Simulation;
 using ION.Share;
-using ION.Unity;
 
 /// <summary>
 /// Preview dialog shown before recruiting a hero. Normal mode pays gold or gems for the chosen

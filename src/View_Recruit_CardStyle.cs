@@ -4,7 +4,6 @@ using UnityEngine;
 using ION.Rule;
 using ION.Simulation;
 using ION.Share;
-using ION.Unity;
 
 /// <summary>
 /// Card list of recruitable hero kinds. Kind 0 is the gem-paid random recruit, and every other kind

@@ -2,7 +2,6 @@ using UnityEngine;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;
-using ION.Unity;
 
 /// <summary>
 /// Skill training tab. The hero selected in HeroFaceView decides which skill panel is shown and

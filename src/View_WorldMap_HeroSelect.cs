@@ -1,7 +1,5 @@
 using UnityEngine;
 using ION.Simulation;
-using ION.Simulation.Item;
-using ION.Simulation.Skill;
 using ION.Rule;
 
 /// <summary>

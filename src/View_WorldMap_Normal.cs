@@ -1,6 +1,5 @@
 using ION.Share;
 using ION.Simulation;
-using ION.Simulation.Land;
 
 
 public class View_WorldMap_Normal : MyUIUnit_MultiViewBase

@@ -2,6 +2,7 @@ using ION;
 using UnityEngine;
 using System.Collections.Generic;
 using ION.Rule;
+using ION.Engine;
 
 namespace ION
 {

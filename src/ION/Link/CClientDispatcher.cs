@@ -1,4 +1,5 @@
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Link
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Link
 {

@@ -2,6 +2,7 @@ using System;
 
 using ION.Rule;
 using ION.Share;
+using ION.Engine;
 
 namespace ION.Network
 {

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Network
 {

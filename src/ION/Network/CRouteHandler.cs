@@ -2,6 +2,7 @@ using System.Net.Sockets;
 using System.Collections.Generic;
 using UnityEngine;
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Network
 {

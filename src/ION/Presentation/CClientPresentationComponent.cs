@@ -2,7 +2,7 @@ using UnityEngine;
 using ION;
 using ION.Math;
 using ION.Rule;
-using ION.Pattern;
+using ION.Engine;
 
 namespace ION.Presentation
 {

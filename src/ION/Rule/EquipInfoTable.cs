@@ -1,5 +1,4 @@
 using System.Collections;
-using ION.Core;
 
 namespace ION.Rule
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 
 using ION.Engine;
-using ION.Editor;
 
 namespace ION.Rule
 {

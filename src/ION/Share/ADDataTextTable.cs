@@ -31,7 +31,7 @@ public class CADDataText
 }
 
 // AD속성 테이블 클래스 구현
-public class CADDataTextTable : ION.Engine.ITable {
+public class CADDataTextTable : ITable {
 	/// <summary>
 	/// Holds entries in file order; every AD node is kept, since no index is read and nothing is
 	/// checked for duplicates.

@@ -5,7 +5,7 @@ using ION.Engine;
 using ION.Rule;
 
 namespace ION.Share {
-public class AbilityEffectDataTable : ION.Engine.ITable
+public class AbilityEffectDataTable : ITable
 {
 	public class Data
 	{

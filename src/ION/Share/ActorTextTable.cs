@@ -36,7 +36,7 @@ public class CActorText
 /// 엑터 테이블 클래스 구현
 /// </summary>
 public class CActorTextTable 
-	: ION.Engine.ITable 
+	: ITable 
 {
 	/// <summary>
 	/// Keyed by boxed uint kind indices; Keys exposes them unsorted.

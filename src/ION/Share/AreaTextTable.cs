@@ -32,7 +32,7 @@ public class CAreaText
 /// 구역 테이블 클래스 구현
 /// </summary>
 public class CAreaTextTable 
-	: ION.Engine.ITable 
+	: ITable 
 {
 	/// <summary>
 	/// Keyed by boxed uint area indices.

@@ -38,7 +38,7 @@ public class CArenaUnit
 /// <summary>
 /// 시리즈 테이블 클래스 구현
 /// </summary>
-public class CArenaUnitTable : ION.Engine.ITable {
+public class CArenaUnitTable : ITable {
 	private Hashtable m_mapData = new Hashtable();        // 시리즈 정보 테이블
 
 	public CArenaUnitTable() 

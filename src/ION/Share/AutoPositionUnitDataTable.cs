@@ -5,7 +5,7 @@ using ION.Engine;
 using ION.Rule;
 
 namespace ION.Share {
-public class AutoPositionUnitDataTable : ION.Engine.ITable 
+public class AutoPositionUnitDataTable : ITable 
 {
 	/// <summary>
 	/// Used only as a set; each value equals its key.

@@ -48,7 +48,7 @@ public class CAvatarUpgrade
 /// <summary>
 /// 아바타 업그레이드 테이블 클래스 구현
 /// </summary>
-public class CAvatarUpgradeTable : ION.Engine.ITable {
+public class CAvatarUpgradeTable : ITable {
 	private Hashtable m_mapData = new Hashtable();        // 업그레이드 정보 테이블
 
 	public CAvatarUpgradeTable() 

@@ -51,7 +51,7 @@ namespace ION.Share
 	 * 
 	 * @remarks 관리 데이터 : CArenaWork
 	 */
-    public class CArenaWorkTable : ION.ITable
+    public class CArenaWorkTable : ITable
     {
         private Hashtable m_mapData = new Hashtable();	/*팩토리 데이터를 관리하기 위한 해쉬 테이블*/
 

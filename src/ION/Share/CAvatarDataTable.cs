@@ -155,7 +155,7 @@ namespace ION.Share {
 	 * 
 	 * @remark 관리 데이터 : CAvatarData 
 	 */
-    public class CAvatarDataTable : ION.ITable
+    public class CAvatarDataTable : ITable
     {
         private Hashtable m_mapData = new Hashtable();	/*!<배틀 아바타를 저장하기 위한 해쉬 테이블 */
 

@@ -1,6 +1,7 @@
 using ION.Share;
 
 using ION.Rule;
+using ION.Engine;
 
 // 클라이언트 Share 패킷 팩토리 클래스 구현
 namespace ION.Share {

@@ -3,7 +3,6 @@ namespace ION.Share {
     using System.Collections.Generic;
 
     using ION.Rule;
-    using ION.Utility;
     using ION.Engine;
 
     /// <summary>

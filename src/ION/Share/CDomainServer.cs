@@ -1,6 +1,5 @@
 namespace ION.Share {
     using ION.Rule;
-    using ION.Utility;
     using ION.Engine;
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Share
 {

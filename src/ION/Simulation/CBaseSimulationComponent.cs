@@ -1,4 +1,4 @@
-using ION.Profile;
+using ION.Engine;
 
 namespace ION.Simulation
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Simulation
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using ION.Rule;
 using ION.Share;
 using ION.Engine;
-using ION.Exception;
 
 namespace ION.Simulation
 {

@@ -4,6 +4,7 @@ namespace ION.Simulation
 {
     using ION.Math;
     using ION.Rule;
+    using ION.Engine;
 
     public partial class CClientSimulationComponent : CBaseSimulationComponent
     {

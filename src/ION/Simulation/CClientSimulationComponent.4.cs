@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ION.Math;
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Simulation
 {

@@ -1,10 +1,6 @@
-using ION.Core;
-using ION.Core.Event;
+using ION.Engine;
 using ION.Math;
-using ION.Math.Linear;
 using ION.Rule;
-using ION.Simulation.Core;
-using ION.Util;
 using UnityEngine;
 
 

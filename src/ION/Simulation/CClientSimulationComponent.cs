@@ -1,8 +1,6 @@
 using System;
-using ION.Core;
-using ION.Sim;
+using ION.Engine;
 using ION.Rule;
-using ION.Logical;
 
 using UnityEngine;
 

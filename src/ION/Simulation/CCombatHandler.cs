@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ION.Rule;
 using ION.Math;
+using ION.Engine;
 using System.Xml.Serialization;
 
 namespace ION.Simulation {

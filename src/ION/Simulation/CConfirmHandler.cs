@@ -1,5 +1,5 @@
 using ION.Rule;
-using ION.Relate;
+using ION.Engine;
 
 namespace ION.Simulation
 {

@@ -1,5 +1,4 @@
 using ION.Rule;
-using ION.Relate;
 
 namespace ION.Simulation
 {

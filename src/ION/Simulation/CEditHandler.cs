@@ -4,6 +4,7 @@ namespace ION.Simulation
 	using ION.Math;
 	using ION.Rule;
 	using ION.Share;
+	using ION.Engine;
 
 	public class CEditHandler : CDomainHandler
 	{

@@ -1,6 +1,5 @@
 namespace ION.Simulation
 {
-    using ION.Resource;
 
     /// <summary>
     /// Enemy stream that can be handled.

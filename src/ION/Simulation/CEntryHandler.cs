@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 
 using ION;
-using ION.Core;
-using ION.Util;
+using ION.Engine;
 using ION.Rule;
 using ION.Share;
 using ION.Math;
-using ION.Security;
 
 using UnityEngine.SceneManagement;
 #endregion

@@ -2,7 +2,6 @@ namespace ION.Simulation
 {
     using System;
     using ION.Math;
-    using ION.Resource;
 
     /// <summary>
     /// Follower stream that can be handled.

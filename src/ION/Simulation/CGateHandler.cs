@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using ION.Core;
+using ION.Engine;
 using ION.Math;
-using ION.Action;
 using ION.Share;
 
-using ION.Core.Event;
-using ION.Core.Share;
-using ION.Core.Utility;
 using ION.Network;
-using ION.Network.Protocol;
 
 using ION.Rule;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using ION.Rule;
 using ION.Share;
-using ION.Kernel;
 
 namespace ION.Simulation
 {

@@ -2,6 +2,7 @@ namespace ION.Simulation
 {
     using ION.Rule;
     using ION.Share;
+    using ION.Engine;
     using DEBUG = ION.Rule.CDebugRule;
 
     /// <summary>

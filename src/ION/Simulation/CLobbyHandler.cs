@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using ION.Rule;
 using ION.Network;
+using ION.Engine;
 
 namespace ION.Simulation
 {

@@ -3,7 +3,6 @@ namespace ION.Simulation
     using System;
     using ION.Engine;
     using ION.Math;
-    using ION.Resource;
     using ION.Rule;
 
     /// <summary>

@@ -1,4 +1,5 @@
 using ION.Rule;
+using ION.Engine;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using ION.Core;
+using ION.Engine;
 using ION.Math;
 using ION.Rule;
 using ION.Rule.Instruction;

@@ -1,7 +1,6 @@
 namespace ION.Simulation
 {
     using System.Diagnostics;
-    using ION.Resource;
 
     /// <summary>
     /// CShapeProxy object that can be handled.

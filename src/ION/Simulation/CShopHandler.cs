@@ -2,6 +2,7 @@ namespace ION.Simulation
 {
     using System.Collections.Generic;
     using ION.Rule;
+    using ION.Engine;
 
     /// <summary>
     /// Applies shop results from the server to the client land; each handler returns false or

@@ -1,5 +1,6 @@
 using System;
 using ION.Rule;
+using ION.Engine;
 
 namespace ION.Simulation
 {

@@ -1,5 +1,5 @@
 namespace ION.Simulation {
-	using ION.Data;
+	using ION.Engine;
 	using ION.Rule;
 	using ION.Share;
 	using System.Collections.Generic;

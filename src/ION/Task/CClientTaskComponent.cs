@@ -2,8 +2,6 @@ namespace ION.Task
 {
     using System;
     using System.Diagnostics;
-    using ION.Client;
-    using ION.Core;
     using ION.Engine;
     using ION.Link;
     using ION.Network;

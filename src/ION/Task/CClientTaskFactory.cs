@@ -1,7 +1,6 @@
 namespace ION.Task
 {
     using System.Diagnostics;
-    using ION.Client;
     using ION.Engine;
     using ION.Link;
     using ION.Network;
