@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using ION.Rule;
 using UnityEngine;
 using ION.Simulation;
-using ION.Rule.GameRule;
+using static ION.Rule.GameRule;
 public class ActorController_Hero : ActorController_AI
 {
     // 마우스 커서 오브젝트

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ION.Rule;
-using ION.Rule.ItemData;
 
 /// <summary>
 /// Weapon data for a character; Clear returns every field to the same defaults the initialisers

@@ -7,7 +7,6 @@ using ION.Task;
 
 using ION.Simulation;
 
-using DaumMapLibrary;
 
 public class GUIControllerBase
     : LoadStepBase

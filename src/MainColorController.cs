@@ -1,13 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.Remoting.Contexts;
-using XKernel.Rule.Data;
-using XKernel.Simulation.Engine;
 using ION;
 using ION.Rule;
 using ION.Simulation;
-using ION.Rule.IONShare;
 using ION.Share;
 using UnityEngine;
 

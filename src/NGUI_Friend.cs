@@ -2,7 +2,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using ION.Rule;
-using ION.Rule.Language;
 using ION.Share;
 using ION.Simulation;
 using UnityEngine;

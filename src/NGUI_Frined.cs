@@ -4,7 +4,6 @@ using UnityEngine;
 
 using ION.Rule;
 using ION.Share;
-using ION.Rule.Language;
 using ION.Simulation;
 
 

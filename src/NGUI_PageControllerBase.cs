@@ -5,7 +5,6 @@ using ION.Share;
 using ION.Rule;
 using ION.Simulation;
 using ION.Network;
-using ION.Rule.Protocol;
 
 
 public class NGUI_PageControllerBase : MonoBehaviour

@@ -8,7 +8,6 @@ using ION.Share;
 using ION.Rule;
 using ION.Simulation;
 
-using ElpisSchemeLoader;
 
 
 /// <summary>
