@@ -90,7 +90,7 @@ public class View_TrainingListPart : MyUIUnit_MultiViewBase, IHeroFaceView
                 if ( caller.IsLevelLock )
                 {
                     Mgr_SystemMessage.SM( 91 );
-                    ION.UI.ION_GameSoundManager.PlaySoundOneshot_ForUI( "Sound/FX/UI/Beep" );
+                    ION_GameSoundManager.PlaySoundOneshot_ForUI( "Sound/FX/UI/Beep" );
                     return;
                 }
 
@@ -106,7 +106,7 @@ public class View_TrainingListPart : MyUIUnit_MultiViewBase, IHeroFaceView
                 GUIController_TownPage controller = GUIController_TownPage.This;
                 controller.DoTraining( userData, idWork, caller.HeroID );
 
-                ION.UI.ION_GameSoundManager.PlaySoundOneshot_ForUI( "Sound/FX/UI/Click" );
+                ION_GameSoundManager.PlaySoundOneshot_ForUI( "Sound/FX/UI/Click" );
             }
         }
     }
