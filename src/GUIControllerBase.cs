@@ -7,7 +7,6 @@ using ION.Task;
 
 using ION.Simulation;
 
-using ION.Data;
 
 public class GUIControllerBase
     : LoadStepBase

@@ -4,12 +4,8 @@ using System.Collections.Generic;
 using ION;
 using ION.Rule;
 using ION.Simulation;
-using ION.Simulation.Command;
-using ION.Simulation.Event;
 using ION.Share;
-using ION.Simulation.Logic;
 using UnityEngine;
-using ION.Simulation.Ability;
 
 
 

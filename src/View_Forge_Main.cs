@@ -4,7 +4,6 @@ using UnityEngine;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;
-using ION.Simulation.Forge;
 
 /// <summary>
 /// Forging screen. The target id is static, so the selection outlives this view's instances. The
