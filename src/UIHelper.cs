@@ -3138,7 +3138,7 @@ public class UIHelper {
 
     public class FriendLevelComparer: IComparer
     {
-        int IComparer.Compare(Object a, Object b)
+        int IComparer.Compare(object a, object b)
         {
             CClientFriend ra = a as CClientFriend;
             CClientFriend rb = b as CClientFriend;
@@ -3148,7 +3148,7 @@ public class UIHelper {
     }
     public class SkillComparer : IComparer
     {
-        int IComparer.Compare(Object a, Object b)
+        int IComparer.Compare(object a, object b)
         {
             CClientSkill ra = a as CClientSkill;
             CClientSkill rb = b as CClientSkill;
@@ -3160,7 +3160,7 @@ public class UIHelper {
 
     public class FriendCPLevelComparer : IComparer
     {
-        int IComparer.Compare(Object a, Object b)
+        int IComparer.Compare(object a, object b)
         {
             CClientFriend ra = a as CClientFriend;
             CClientFriend rb = b as CClientFriend;
