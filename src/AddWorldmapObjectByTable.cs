@@ -21,7 +21,7 @@ public class AddWorldmapObjectByTable : MonoBehaviour
         // spawned ones get their drag component inside the first loop.
         WorldMap_Object[] arrayAreas = GetComponentsInChildren<WorldMap_Object>();
         CWorldmapPositionTable rTable = null;
-        if (false == CClientShareComponent.Instance.LookupTable<CWorldmapPositionTable>(TABLE_TYPE.WORLDMAP_POSITION, out rTable))
+        if (false == CClientShareComponent.Instance.LookupTable<CWorldmapPositionTable>(TABLE_TYPE.WORLDMAP_POSITION, ref rTable))
         {
             CDebugRule.Error();
             return;

@@ -91,19 +91,19 @@ public class ArenaListItem : MonoBehaviour
   {
     if(m_idxArea == 0) return ;     
     ION.Share.CAreaText areatextRecord = null ;
-    if(UITableHelper.instance.AreaTextTable.LookupData(m_idxArea, out  areatextRecord) == false)
+    if(UITableHelper.instance.AreaTextTable.LookupData(m_idxArea, ref  areatextRecord) == false)
     {
       ION.Rule.CDebugRule.Error("m_idxArea : " + m_idxArea) ;
       return ;
     }
     ION.Share.CArenaWorkTable tableArenaWork = null ;
-    if(ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CArenaWorkTable>(ION.Rule.TABLE_TYPE.ARENA_WORK, out tableArenaWork) == false)
+    if(ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CArenaWorkTable>(ION.Rule.TABLE_TYPE.ARENA_WORK, ref tableArenaWork) == false)
     {
       ION.Rule.CDebugRule.Error() ;
       return ;
     }
     ION.Share.CArenaWork ArenaWorkRecord = null ;
-    if(tableArenaWork.LookupData(m_idxArea, out ArenaWorkRecord) == false)
+    if(tableArenaWork.LookupData(m_idxArea, ref ArenaWorkRecord) == false)
     {
       ION.Rule.CDebugRule.Error() ;
       return ;

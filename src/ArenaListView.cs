@@ -33,7 +33,7 @@ public class ArenaListView : MonoBehaviour
     foreach(uint area_work_unit_index in UITableHelper.instance.ArenaUnitTable.Keys)
     {
       ION.Share.CArenaUnit record = null ;
-      if(UITableHelper.instance.ArenaUnitTable.LookupData(area_work_unit_index, out record) == false)
+      if(UITableHelper.instance.ArenaUnitTable.LookupData(area_work_unit_index, ref record) == false)
       {
         ION.Rule.CDebugRule.Error() ;
         continue ;

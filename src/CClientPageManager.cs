@@ -253,7 +253,7 @@ public class CClientPageManager : CPresentationManager
         if (rUnit.StateType != UNIT_STATE_TYPE.UST_RUN)
             return;
         GameObject goUnit = null;
-        if (CSnapshotRule.LookUpGameObject(rUnit, out goUnit))
+        if (CSnapshotRule.LookUpGameObject(rUnit, ref goUnit))
         {
             GameFacility f = goUnit.GetComponent<GameFacility>();
             if (f)
@@ -273,7 +273,7 @@ public class CClientPageManager : CPresentationManager
         if (fNewPercent >= 100)
         {
             GameObject goUnit = null;
-            if (CSnapshotRule.LookUpGameObject(rUnit, out goUnit))
+            if (CSnapshotRule.LookUpGameObject(rUnit, ref goUnit))
             {
                 GameFacility f = goUnit.GetComponent<GameFacility>();
                 if (f)
@@ -292,7 +292,7 @@ public class CClientPageManager : CPresentationManager
         if (eNew == UNIT_STATE_TYPE.UST_RUN)
         {
             GameObject goUnit = null;
-            if (CSnapshotRule.LookUpGameObject(rUnit, out goUnit))
+            if (CSnapshotRule.LookUpGameObject(rUnit, ref goUnit))
             {
                 GameFacility f = goUnit.GetComponent<GameFacility>();
                 if (f)
@@ -309,7 +309,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnUnitCharge(CClientUnit rUnit)
     {
         GameObject goUnit = null;
-        if (CSnapshotRule.LookUpGameObject(rUnit, out goUnit))
+        if (CSnapshotRule.LookUpGameObject(rUnit, ref goUnit))
         {
             GameFacility f = goUnit.GetComponent<GameFacility>();
             if (f)
@@ -701,7 +701,7 @@ public class CClientPageManager : CPresentationManager
     {
         GameObject goSnapshot = null;
 
-        if (!PresentationComponent.SnapshotManager.LookupSnapshot(rActor.Snapshot, out goSnapshot))
+        if (!PresentationComponent.SnapshotManager.LookupSnapshot(rActor.Snapshot, ref goSnapshot))
         {
             return CDebugRule.ErrorReturn(false);
         }
@@ -720,7 +720,7 @@ public class CClientPageManager : CPresentationManager
         if (bAdd)
         {
             GameObject goSnapshot = null;
-            if (!PresentationComponent.SnapshotManager.LookupSnapshot(rAvatar.Snapshot, out goSnapshot))
+            if (!PresentationComponent.SnapshotManager.LookupSnapshot(rAvatar.Snapshot, ref goSnapshot))
             {
                 return CDebugRule.ErrorReturn(false);
             }
@@ -759,19 +759,19 @@ public class CClientPageManager : CPresentationManager
         UIHelper.Log("Item : " + rItem.ItemIndex);
 
         CEquipmentItemTable rEquipmentItemTable = null;
-        if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out rEquipmentItemTable))
+        if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref rEquipmentItemTable))
         {
             return CDebugRule.ErrorReturn(false);
         }
 
         CEquipmentItem rEquipment = null;
-        if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, out rEquipment))
+        if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, ref rEquipment))
         {
             return CDebugRule.ErrorReturn(false);
         }
 
         ActorController acController = null;
-        if (CSnapshotRule.LookUpActorController(rAvatar, out acController))
+        if (CSnapshotRule.LookUpActorController(rAvatar, ref acController))
         {
             acController.OnItemReEquip(rItem, rItem.ItemIndex, rEquipment);
         }
@@ -784,19 +784,19 @@ public class CClientPageManager : CPresentationManager
         UIHelper.Log("Item : " + rItem.ItemIndex);
 
         CEquipmentItemTable rEquipmentItemTable = null;
-        if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out rEquipmentItemTable))
+        if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref rEquipmentItemTable))
         {
             return CDebugRule.ErrorReturn(false);
         }
 
         CEquipmentItem rEquipment = null;
-        if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, out rEquipment))
+        if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, ref rEquipment))
         {
             return CDebugRule.ErrorReturn(false);
         }
 
         ActorController acController = null;
-        if (CSnapshotRule.LookUpActorController(rAvatar, out acController))
+        if (CSnapshotRule.LookUpActorController(rAvatar, ref acController))
         {
             acController.OnItemEquip(rItem, rItem.ItemIndex, rEquipment, false);
         }
@@ -815,19 +815,19 @@ public class CClientPageManager : CPresentationManager
     protected bool OnItemStrip(CClientAvatar rAvatar, CClientItem rItem)
     {
         CEquipmentItemTable rEquipmentItemTable = null;
-        if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out rEquipmentItemTable))
+        if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref rEquipmentItemTable))
         {
             return CDebugRule.ErrorReturn(false);
         }
 
         CEquipmentItem rEquipment = null;
-        if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, out rEquipment))
+        if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, ref rEquipment))
         {
             return CDebugRule.ErrorReturn(false);
         }
 
         ActorController acController = null;
-        if (CSnapshotRule.LookUpActorController(rAvatar, out acController))
+        if (CSnapshotRule.LookUpActorController(rAvatar, ref acController))
         {
             acController.OnItemStrip(rEquipment.SlotType, false);
         }
@@ -857,7 +857,7 @@ public class CClientPageManager : CPresentationManager
     {
         GameObject goSnapshot = null;
 
-        if (!PresentationComponent.SnapshotManager.LookupSnapshot(rItem.Snapshot, out goSnapshot))
+        if (!PresentationComponent.SnapshotManager.LookupSnapshot(rItem.Snapshot, ref goSnapshot))
         {
             return CDebugRule.ErrorReturn(false);
         }
@@ -889,7 +889,7 @@ public class CClientPageManager : CPresentationManager
     {
         GameObject goSnapshot = null;
 
-        if (!PresentationComponent.SnapshotManager.LookupSnapshot(rItem.Snapshot, out goSnapshot))
+        if (!PresentationComponent.SnapshotManager.LookupSnapshot(rItem.Snapshot, ref goSnapshot))
         {
             return CDebugRule.ErrorReturn(false);
         }
@@ -924,7 +924,7 @@ public class CClientPageManager : CPresentationManager
     {
         GameObject goOwner = null;
 
-        if (CSnapshotRule.LookUpGameObject(rMob, out goOwner))
+        if (CSnapshotRule.LookUpGameObject(rMob, ref goOwner))
         {
             Vector3 rTarget = new Vector3();
 
@@ -973,7 +973,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnAvatarSpawn(CSimulationIdentity rAvatarIdentity)
     {
         CClientAvatar rAvatar = null;
-        if (CSnapshotRule.LookUpSimulActor(rAvatarIdentity.Identity, out rAvatar))
+        if (CSnapshotRule.LookUpSimulActor(rAvatarIdentity.Identity, ref rAvatar))
         {
             // The returned object becomes AreaHero before the actor controller lookup below, which
             // finds the controller through the avatar.
@@ -983,7 +983,7 @@ public class CClientPageManager : CPresentationManager
             PresentationComponent.AreaHero.transform.eulerAngles = new Vector3(0.0f, rAvatar.Location.Direction, 0.0f);
 
             ActorController ac = null;
-            CSnapshotRule.LookUpActorController(rAvatar, out ac);
+            CSnapshotRule.LookUpActorController(rAvatar, ref ac);
 
             CClientArea area = SimulationComponent.Area;
 
@@ -1011,7 +1011,7 @@ public class CClientPageManager : CPresentationManager
             }
 
             CEquipmentItemTable rEquipmentItemTable = null;
-            if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out rEquipmentItemTable))
+            if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref rEquipmentItemTable))
             {
                 CDebugRule.Error();
                 return false;
@@ -1024,7 +1024,7 @@ public class CClientPageManager : CPresentationManager
             // but not shown.
             foreach (CClientItem rItem in rAvatar.SlotInventory.IterateContent())
             {
-                if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, out rEquipment))
+                if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, ref rEquipment))
                 {
                     CDebugRule.Error();
                     return false;
@@ -1063,7 +1063,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnActorPublish(CClientActor rActor)
     {
         GameObject goSnapshot = null;
-        if (CSnapshotRule.LookUpGameObject(rActor, out goSnapshot))
+        if (CSnapshotRule.LookUpGameObject(rActor, ref goSnapshot))
         {
             goSnapshot.GetComponent<GameActor>().IsPublish = true;
         }
@@ -1081,7 +1081,7 @@ public class CClientPageManager : CPresentationManager
         CClientAvatar rAvatar = null;
         GameObject goSnapshot = null;
         
-        if (CSnapshotRule.LookUpSimulActor(rAvatarIdentity, out rAvatar))
+        if (CSnapshotRule.LookUpSimulActor(rAvatarIdentity, ref rAvatar))
         {
             goSnapshot = GameMain.ObjectFactory.CreatePlayer(ref rAvatar, false);
 
@@ -1093,7 +1093,7 @@ public class CClientPageManager : CPresentationManager
         // These steps run even when the avatar lookup failed, so rAvatar may be null here and
         // goSnapshot is null in that case.
         ActorController ac = null;
-        CSnapshotRule.LookUpActorController(rAvatar, out ac);
+        CSnapshotRule.LookUpActorController(rAvatar, ref ac);
 
         CClientArea area = SimulationComponent.Area;
 
@@ -1135,10 +1135,10 @@ public class CClientPageManager : CPresentationManager
     {
         CClientAvatar rAvatar = null;
 
-        if (CSnapshotRule.LookUpSimulActor(rAvatarIdentity, out rAvatar))
+        if (CSnapshotRule.LookUpSimulActor(rAvatarIdentity, ref rAvatar))
         {
             CEquipmentItemTable rEquipmentItemTable = null;
-            if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out rEquipmentItemTable))
+            if (!this.ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref rEquipmentItemTable))
             {
                 CDebugRule.Error();
                 return false;
@@ -1148,7 +1148,7 @@ public class CClientPageManager : CPresentationManager
 
             foreach (CClientItem rItem in rAvatar.SlotInventory.IterateContent())
             {
-                if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, out rEquipment))
+                if (!rEquipmentItemTable.LookupData(rItem.ItemIndex, ref rEquipment))
                 {
                     CDebugRule.Error("Error Equip Item : " + rItem.ItemIndex);
                     return false;
@@ -1158,7 +1158,7 @@ public class CClientPageManager : CPresentationManager
                     continue;
 
                 ActorController acController = null;
-                if (CSnapshotRule.LookUpActorController(rAvatar, out acController))
+                if (CSnapshotRule.LookUpActorController(rAvatar, ref acController))
                 {
                     acController.OnItemEquip(rItem, rItem.ItemIndex, rEquipment, false);
                 }
@@ -1181,14 +1181,14 @@ public class CClientPageManager : CPresentationManager
     {
         GameObject goAvatar = null;
 
-        if (CSnapshotRule.LookUpGameActorObject(rAvatarIdentity, out goAvatar))
+        if (CSnapshotRule.LookUpGameActorObject(rAvatarIdentity, ref goAvatar))
         {
             if (goAvatar == PresentationComponent.AreaHero)
             {
                 
                 PresentationComponent.SoundManager.PlaySoundOneshot("Sound/FX/Character Event/Levelup_At_Field", goAvatar.transform.position);
                 CClientAvatar avatar = null;
-                if(CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, out avatar))
+                if(CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, ref avatar))
                 {
                     UIGameCenterHelper.Perform_AvatarGrow(avatar.KindIndex, avatar.Level);
                 }
@@ -1206,7 +1206,7 @@ public class CClientPageManager : CPresentationManager
     {
         ActorController acController = null;
 
-        if (CSnapshotRule.LookUpActorController(rAvatarIdentity, out acController))
+        if (CSnapshotRule.LookUpActorController(rAvatarIdentity, ref acController))
         {
             acController.DoRevival();
 
@@ -1225,7 +1225,7 @@ public class CClientPageManager : CPresentationManager
     {
         GameObject goAvatar = null;
 
-        if (CSnapshotRule.LookUpGameObject(rAvatar, out goAvatar))
+        if (CSnapshotRule.LookUpGameObject(rAvatar, ref goAvatar))
         {
             ActorController ac = goAvatar.GetComponent<ActorController>();
             ac.DoReleaseCombatMode();
@@ -1258,7 +1258,7 @@ public class CClientPageManager : CPresentationManager
     {
         CClientAvatar source = null;
 
-        if (!CClientSimulationComponent.Instance.ActorManager.LookupActor(rSourceIdentity, out source))
+        if (!CClientSimulationComponent.Instance.ActorManager.LookupActor(rSourceIdentity, ref source))
             return true;
 
         EmotionAgent agent = CSnapshotRule.ActorCheckComponent<EmotionAgent>(source);
@@ -1266,7 +1266,7 @@ public class CClientPageManager : CPresentationManager
         CClientAvatar target = null;
 
         //  대상이 없는 경우는 이모션 전체 출력.
-        if (!CClientSimulationComponent.Instance.ActorManager.LookupActor(rTargetIdentity, out target))
+        if (!CClientSimulationComponent.Instance.ActorManager.LookupActor(rTargetIdentity, ref target))
         {
             agent.AddEmotion(idxMotion, source.Name, null);
         }
@@ -1305,7 +1305,7 @@ public class CClientPageManager : CPresentationManager
         if (rMob.ConditionType == CONDITION_TYPE.CONDITION_DEATH)
         {
             ActorController acController = null;
-            if (CSnapshotRule.LookUpActorController(rMob, out acController))
+            if (CSnapshotRule.LookUpActorController(rMob, ref acController))
             {
                 acController.DoDie(false);
             }
@@ -1345,7 +1345,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnMovePoint(ZTOC_MOVE_POINT sOperand)
     {
         GameObject goSource = null;
-        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, out goSource))
+        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, ref goSource))
         {
             ActorController acController = goSource.GetComponent<ActorController>();
 
@@ -1365,7 +1365,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnMoveStop(ZTOC_MOVE_STOP sOperand)
     {
         GameObject goSource = null;
-        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, out goSource))
+        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, ref goSource))
         {
             ActorController acController = goSource.GetComponent<ActorController>();
             acController.DoMoveStop(CUnityRule.ConvertVector3d(sOperand.pt3dSource), sOperand.fDirection);
@@ -1381,13 +1381,13 @@ public class CClientPageManager : CPresentationManager
     protected bool OnMoveTarget(CClientActor SimulActor, ZTOC_MOVE_TARGET sOperand)
     {
         GameObject goSource = null;
-        if (CSnapshotRule.LookUpGameObject(SimulActor, out goSource))
+        if (CSnapshotRule.LookUpGameObject(SimulActor, ref goSource))
         {
             ActorController acController = goSource.GetComponent<ActorController>();
             if (!acController.IsSendPacketEnable())
             {
                 GameObject goTarget = null;
-                CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out goTarget);
+                CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref goTarget);
 
                 acController.DoMoveTarget(CUnityRule.ConvertVector3d(sOperand.pt3dSource), goTarget, CUnityRule.ConvertVector3d(sOperand.pt3dTarget), sOperand.eMoveType, -1.0f);
             }
@@ -1418,12 +1418,12 @@ public class CClientPageManager : CPresentationManager
             }
         }
 
-        if (CSnapshotRule.LookUpGameObject(SimulActor, out goSource))
+        if (CSnapshotRule.LookUpGameObject(SimulActor, ref goSource))
         {
             ActorController acController = goSource.GetComponent<ActorController>();
             {
                 GameObject goTarget = null;
-                CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out goTarget);
+                CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref goTarget);
                 HitInfo pHitInfo = new HitInfo(sOperand);
 
                 acController.DoAttackStart(CUnityRule.ConvertVector3d(sOperand.pt3dPoint), (Int32)sOperand.uAttackType, goTarget, pHitInfo);
@@ -1442,9 +1442,9 @@ public class CClientPageManager : CPresentationManager
         ActorController acController = null;
         GameObject go = null;
 
-        CSnapshotRule.LookUpGameActorObject(sOperand.idSource, out go);
+        CSnapshotRule.LookUpGameActorObject(sOperand.idSource, ref go);
 
-        if (CSnapshotRule.LookUpActorController(sOperand.idTarget, out acController))
+        if (CSnapshotRule.LookUpActorController(sOperand.idTarget, ref acController))
         {
             acController.DoDefence(go, ref sOperand);
         }
@@ -1461,9 +1461,9 @@ public class CClientPageManager : CPresentationManager
         ActorController acController = null;
         GameObject go = null;
 
-        CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out go);
+        CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref go);
 
-        if (CSnapshotRule.LookUpActorController(sOperand.idSource, out acController))
+        if (CSnapshotRule.LookUpActorController(sOperand.idSource, ref acController))
         {
             acController.DoUnderDamage(go, ref sOperand);
         }
@@ -1477,7 +1477,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnCombatDeath(ZTOC_COMBAT_DEATH sOperand)
     {
         ActorController acController = null;
-        if (CSnapshotRule.LookUpActorController(sOperand.idSource, out acController))
+        if (CSnapshotRule.LookUpActorController(sOperand.idSource, ref acController))
         {
             acController.DoDie(true);
         }
@@ -1499,7 +1499,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnSkillState(CClientActor SimulActor, ZTOC_SKILL_STATE sOperand)
     {
         GameObject goSource = null;
-        if (CSnapshotRule.LookUpGameObject(SimulActor, out goSource))
+        if (CSnapshotRule.LookUpGameObject(SimulActor, ref goSource))
         {
             if (sOperand.eSkillResult != SKILL_RESULT.SRESULT_SUCESS)
             {
@@ -1520,7 +1520,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnMobManager(CClientActor SimulActor, CSimulationIdentity rManagerIdentity)
     {
         ActorController acController = null;
-        if (CSnapshotRule.LookUpActorController(SimulActor, out acController))
+        if (CSnapshotRule.LookUpActorController(SimulActor, ref acController))
         {
             acController.DoOwnerChange(rManagerIdentity);
         }
@@ -1531,7 +1531,7 @@ public class CClientPageManager : CPresentationManager
     protected bool OnMobWander(CClientActor SimulActor, ZTOC_MOB_WANDER sOperand)
     {
         ActorController acController = null;
-        if (CSnapshotRule.LookUpActorController(SimulActor, out acController))
+        if (CSnapshotRule.LookUpActorController(SimulActor, ref acController))
         {
             acController.DoAIWander(new CSimulationIdentity(sOperand.idOwner),
                 CUnityRule.ConvertVector3d(sOperand.pt3dSource), CUnityRule.ConvertVector3d(sOperand.pt3dTarget));
@@ -1547,12 +1547,12 @@ public class CClientPageManager : CPresentationManager
     protected bool OnCombatTarget(CClientActor SimulActor, ZTOC_COMBAT_TARGET sOperand)
     {
         ActorController acController = null;
-        if (CSnapshotRule.LookUpActorController(SimulActor, out acController))
+        if (CSnapshotRule.LookUpActorController(SimulActor, ref acController))
         {
             if (sOperand.idTarget != 0)
             {
                 GameObject target = null;
-                if (CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out target))
+                if (CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref target))
                 {
                     acController.DoCombatMode(target);
                 }
@@ -1592,7 +1592,7 @@ public class CClientPageManager : CPresentationManager
 
         if (rCaster != null)
         {
-            CSnapshotRule.LookUpGameObject(rCaster, out goCaster);
+            CSnapshotRule.LookUpGameObject(rCaster, ref goCaster);
         }
 
         DurationAbilityController acCaster = CSnapshotRule.ActorGetComponent<DurationAbilityController>(rTarget);

@@ -118,7 +118,7 @@ public class CSetButtonDescription : MonoBehaviour
         Clear();
 
         CSkillWorkTable rTable = null;
-        if (CClientShareComponent.Instance.LookupTable<CSkillWorkTable>(TABLE_TYPE.SKILL_WORK, out rTable) == false)
+        if (CClientShareComponent.Instance.LookupTable<CSkillWorkTable>(TABLE_TYPE.SKILL_WORK, ref rTable) == false)
         {
             CDebugRule.Error();
             return;

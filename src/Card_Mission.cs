@@ -105,8 +105,8 @@ public class Card_Mission : MonoBehaviour
 		//---------------------------------------------------------------------
 		//
 		uint idxMission = rMission.MissionIndex;
-		CMissionText rText;
-		if(UITableHelper.instance.MissionTextTable.LookupData(idxMission, out rText) == false)
+		CMissionText rText = null;
+		if(UITableHelper.instance.MissionTextTable.LookupData(idxMission, ref rText) == false)
 		{
 			CDebugRule.Error("MissionTextTable Error : idxMission : " + idxMission);
 			return;

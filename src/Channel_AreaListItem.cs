@@ -25,8 +25,8 @@ public class Channel_AreaListItem : MonoBehaviour
 	{
 		m_areaData = data;
 	
-		CAreaText area;
-		if (UITableHelper.instance.AreaTextTable.LookupData(data.idxArea, out area)) {
+		CAreaText area = null;
+		if (UITableHelper.instance.AreaTextTable.LookupData(data.idxArea, ref area)) {
 			Text_Title.text = area.Name;
 		}
 		if (Text_Channel != null) {

@@ -15,8 +15,8 @@ public class Channel_FriendListItem : MonoBehaviour
 	public void SetData(View_AreaChannel.AreaFriendData data)
 	{
 		this.Text_IDName.text = data.strName;
-		CActorText actorText;
-		if (UITableHelper.instance.ActorTextTable.LookupData(data.idxKind, out actorText)) {
+		CActorText actorText = null;
+		if (UITableHelper.instance.ActorTextTable.LookupData(data.idxKind, ref actorText)) {
 			this.Text_ClassName.text = actorText.Name;
 		}
 		// Unlike the name and class labels, the level is always written.

@@ -62,30 +62,30 @@ public class CropList_Item : MonoBehaviour
 
 		UITableHelper TableHelper = UITableHelper.instance;
 		
-		CWorkText textData;
-		if (!TableHelper.WorkTextTable.LookupData(WorkIndex, out textData))
+		CWorkText textData = null;
+		if (!TableHelper.WorkTextTable.LookupData(WorkIndex, ref textData))
 		{
 			CDebugRule.Error("WorkTextTable : " + WorkIndex);
 			return;
 		}
 		
-		CFarmingWork farmingData;
-		if (!TableHelper.FarmingWorkTable.LookupData(WorkIndex, out farmingData))
+		CFarmingWork farmingData = null;
+		if (!TableHelper.FarmingWorkTable.LookupData(WorkIndex, ref farmingData))
 		{
 			CDebugRule.Error("FarmingWorkTable : " + WorkIndex);
 			return;
 		}
 		
 		
-		CWorkData workData;
-		if (!TableHelper.WorkDataTable.LookupData(WorkIndex, out workData))
+		CWorkData workData = null;
+		if (!TableHelper.WorkDataTable.LookupData(WorkIndex, ref workData))
 		{
 			CDebugRule.Error("WorkDataTable : " + WorkIndex);
 			return;
 		}
 		
-		CWorkReward workReward;
-		if (!TableHelper.WorkRewardTable.LookupData(WorkIndex, out workReward))
+		CWorkReward workReward = null;
+		if (!TableHelper.WorkRewardTable.LookupData(WorkIndex, ref workReward))
 		{
 			CDebugRule.Error("WorkRewardTable : " + WorkIndex);
 			return;
@@ -95,12 +95,12 @@ public class CropList_Item : MonoBehaviour
 		Text_CropName.text = textData.Name;
 		
 		bool isEnoughPoint = false;
-		Text_Energy.text = UIHelper.GetString_PriceEp(farmingData.Ep, out isEnoughPoint);
+		Text_Energy.text = UIHelper.GetString_PriceEp(farmingData.Ep, ref isEnoughPoint);
 		// The helpers report "enough", so the flags are the inverse: a lock means the player is
 		// short.
 		m_bLockByEnergy = !isEnoughPoint;
 		
-		Text_Money.text = UIHelper.GetString_PriceGold(farmingData.BuyPrice.Gold,out m_bLockByMoney);
+		Text_Money.text = UIHelper.GetString_PriceGold(farmingData.BuyPrice.Gold,ref m_bLockByMoney);
 		// The out value is flipped in place; until this line it means "enough gold".
 		m_bLockByMoney = !m_bLockByMoney;
 		

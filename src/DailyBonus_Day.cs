@@ -126,14 +126,14 @@ public class DailyBonus_Day : MonoBehaviour
 	public void SetReward(int dayIndex)
 	{
 		CDailyRewardTable dialyRewardTable = null;
-		if ( CClientShareComponent.Instance.LookupTable<CDailyRewardTable>(TABLE_TYPE.DAILY_REWARD, out dialyRewardTable) == false )
+		if ( CClientShareComponent.Instance.LookupTable<CDailyRewardTable>(TABLE_TYPE.DAILY_REWARD, ref dialyRewardTable) == false )
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		CDailyReward dialyReward = null;
-		if ( dialyRewardTable.LookupData((uint)dayIndex, out dialyReward) == false )
+		if ( dialyRewardTable.LookupData((uint)dayIndex, ref dialyReward) == false )
 		{
 			CDebugRule.Error("DailyRewardTable Error : dayIndex : " + dayIndex);
 			return;

@@ -224,7 +224,7 @@ public class Dlg_Chat : MyUIUnit_DLG
 	{
 		MyUIUnitBase unit = null;
 		// Messages are dropped when the dialog unit doesn't exist yet.
-		if ( DlgMgr.instance.LookupUnit( UI_UNIT_ID.Dlg_Chat, out unit ) )
+		if ( DlgMgr.instance.LookupUnit( UI_UNIT_ID.Dlg_Chat, ref unit ) )
 		{
 			Dlg_Chat pDlg_Chat = unit as Dlg_Chat;
 			pDlg_Chat.AddChat_impl( name, message );

@@ -121,7 +121,7 @@ public class Dlg_HeroEffect : MyUIUnit_DLG
                 m_rWingItem = rRandomConfig.rItemBundle;
 
                 CAvatarData temp = null;
-                if (UITableHelper.instance.AvatarDataTable.LookupData(m_idxKind, out temp) == false)
+                if (UITableHelper.instance.AvatarDataTable.LookupData(m_idxKind, ref temp) == false)
                 {
                     CDebugRule.Error();
                     return;
@@ -285,7 +285,7 @@ public class Dlg_HeroEffect : MyUIUnit_DLG
         }
                 
         // If the actor has no text row, the talk box is shown with no new data.
-        if (UITableHelper.instance.ActorTextTable.LookupData(rActorKind, out rData))
+        if (UITableHelper.instance.ActorTextTable.LookupData(rActorKind, ref rData))
         {
             switch (openType)
             {

@@ -43,7 +43,7 @@ public class Dlg_Produce : Dlg_PrefabBase
 		}
 		
 		ION.Share.CProduceUnit tbProduceUnit = null;
-		if(false == UITableHelper.instance.ProduceUnitTable.LookupData(idxUnit, out tbProduceUnit)) {
+		if(false == UITableHelper.instance.ProduceUnitTable.LookupData(idxUnit, ref tbProduceUnit)) {
 			CDebugRule.Error();
 			return;
 		}

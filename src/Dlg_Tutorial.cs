@@ -153,7 +153,7 @@ public class Dlg_Tutorial : MyUIUnit_DLG
 
 
         uint idxTutorial = (uint)UserData;
-        if (UITableHelper.instance.LookupTutorialData(idxTutorial, out m_tutorialData) == false)
+        if (UITableHelper.instance.LookupTutorialData(idxTutorial, ref m_tutorialData) == false)
         {
             CDebugRule.Error("idxTutorial : " + idxTutorial);
             // With no data the dialog stays open with nothing showing; m_tutorialData is left
@@ -712,7 +712,7 @@ public class Dlg_Tutorial : MyUIUnit_DLG
         uint idxTutorial = 0;
         // Mission tutorials pass true to OpenTutorial, unlike the other triggers, and do not check
         // completion here; Show closes completed ones.
-        if (UITableHelper.instance.LookupMissionBeginToTutorial(rMission.MissionIndex, out idxTutorial) == true)
+        if (UITableHelper.instance.LookupMissionBeginToTutorial(rMission.MissionIndex, ref idxTutorial) == true)
         {
             UIOpenHelper.OpenTutorial(idxTutorial, true);
             return true;
@@ -734,7 +734,7 @@ public class Dlg_Tutorial : MyUIUnit_DLG
         }
 
         uint idxTutorial = 0;
-        if (UITableHelper.instance.LookupTutorial_EnterArea(idxArea, out idxTutorial) == true)
+        if (UITableHelper.instance.LookupTutorial_EnterArea(idxArea, ref idxTutorial) == true)
         {
             UIOpenHelper.OpenTutorial(idxTutorial);
             return true;
@@ -756,7 +756,7 @@ public class Dlg_Tutorial : MyUIUnit_DLG
         }
 
         uint idxTutorial = 0;
-        if (UITableHelper.instance.LookupTutorial_OpenUI(idUI, out idxTutorial) == true)
+        if (UITableHelper.instance.LookupTutorial_OpenUI(idUI, ref idxTutorial) == true)
         {
             UIOpenHelper.OpenTutorial(idxTutorial);
             return true;

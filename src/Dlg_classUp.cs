@@ -58,8 +58,8 @@ public class Dlg_ClassUp : MyUIUnit_DLG
 		// If the hero's kind has no upgrade row, series 100 is used so the list still has
 		// something to show.
 		uint idxSeries = 100;
-		CAvatarUpgrade AvatarUpgrade;
-		if (UITableHelper.instance.AvatarUpgradeTable.LookupData(m_idxKind, out AvatarUpgrade))
+		CAvatarUpgrade AvatarUpgrade = null;
+		if (UITableHelper.instance.AvatarUpgradeTable.LookupData(m_idxKind, ref AvatarUpgrade))
 		{
 			idxSeries = AvatarUpgrade.SeriesIndex;
 		}
@@ -70,15 +70,15 @@ public class Dlg_ClassUp : MyUIUnit_DLG
 		Clear();
 		
 		
-		CSeriesDataTable SeriesDataTable;
-		if (!CClientShareComponent.Instance.LookupTable(TABLE_TYPE.SERIES_DATA, out SeriesDataTable))
+		CSeriesDataTable SeriesDataTable = null;
+		if (!CClientShareComponent.Instance.LookupTable(TABLE_TYPE.SERIES_DATA, ref SeriesDataTable))
 		{
 			CDebugRule.Error();
 			return;
 		}
 		
-		CSeriesData SeriesData;
-		if (!SeriesDataTable.LookupData(idxSeries, out SeriesData))
+		CSeriesData SeriesData = null;
+		if (!SeriesDataTable.LookupData(idxSeries, ref SeriesData))
 		{
 			CDebugRule.Error("idxSeries : " + idxSeries);
 			return;
@@ -139,8 +139,8 @@ public class Dlg_ClassUp : MyUIUnit_DLG
 	
 	private void SetDescription(uint idxKind)
 	{
-		CActorText actorText;
-		if (!UITableHelper.instance.ActorTextTable.LookupData(idxKind, out actorText))
+		CActorText actorText = null;
+		if (!UITableHelper.instance.ActorTextTable.LookupData(idxKind, ref actorText))
 		{
 			CDebugRule.Error();
 			return;
@@ -189,8 +189,8 @@ public class Dlg_ClassUp : MyUIUnit_DLG
 		CClientAvatar avatar;
 		if (Land.AvatarInventory.LookupContent(TargetHeroID, out avatar))
 		{
-			CAvatarUpgrade _data;
-			if (!UITableHelper.instance.AvatarUpgradeTable.LookupData(avatar.KindIndex, out _data))
+			CAvatarUpgrade _data = null;
+			if (!UITableHelper.instance.AvatarUpgradeTable.LookupData(avatar.KindIndex, ref _data))
 			{
 				// 해금 연구가 완료되지 않음.
 				MessageBoxMgr.MB_Error(400020001);
@@ -244,7 +244,7 @@ public class Dlg_ClassUp : MyUIUnit_DLG
 			case BEHAVIOR_TYPE.BEHAVIOR_WANDER:
             {
                 int idxSeat = 0;
-                if (!Land.AvatarInventory.LookupSeat(out idxSeat))
+                if (!Land.AvatarInventory.LookupSeat(ref idxSeat))
                 {
                     CDebugRule.Error();
                     return;

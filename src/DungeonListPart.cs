@@ -49,23 +49,23 @@ public class DungeonListPart : MonoBehaviour
 		int uiIndex = 1;
 
 		// 던전 리스트를 만든다.
-		CDungeonUnitTable DungeonUnitTable;
-		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_UNIT, out DungeonUnitTable))
+		CDungeonUnitTable DungeonUnitTable = null;
+		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_UNIT, ref DungeonUnitTable))
 		{
 			CDebugRule.Error();
 			return;
 		}
 
-		CDungeonUnit DungeonUnit;
-		if (!DungeonUnitTable.LookupData(idxExploration, out DungeonUnit))
+		CDungeonUnit DungeonUnit = null;
+		if (!DungeonUnitTable.LookupData(idxExploration, ref DungeonUnit))
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		
-		CDungeonTextTable DungeonTextTable;
-		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_TEXT, out DungeonTextTable))
+		CDungeonTextTable DungeonTextTable = null;
+		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_TEXT, ref DungeonTextTable))
 		{
 			CDebugRule.Error();
 			return;
@@ -86,8 +86,8 @@ public class DungeonListPart : MonoBehaviour
 		uint lastOpenedDungeon = 0;
 		if (m_lastSelectArea != 0)
 		{
-			CDungeonArea DungeonArea;
-			if (UITableHelper.instance.DungeonAreaTable.LookupData(m_lastSelectArea, out DungeonArea))
+			CDungeonArea DungeonArea = null;
+			if (UITableHelper.instance.DungeonAreaTable.LookupData(m_lastSelectArea, ref DungeonArea))
 			{
 				lastOpenedDungeon = DungeonArea.DungeonIndex;
 			}
@@ -100,8 +100,8 @@ public class DungeonListPart : MonoBehaviour
 		{
 			uint idxDungeon = 0;
 			
-			CDungeonArea DungeonArea;
-			if (!UITableHelper.instance.DungeonAreaTable.LookupData(idxArea, out DungeonArea))
+			CDungeonArea DungeonArea = null;
+			if (!UITableHelper.instance.DungeonAreaTable.LookupData(idxArea, ref DungeonArea))
 			{
 				CDebugRule.Error();
 				continue;
@@ -114,8 +114,8 @@ public class DungeonListPart : MonoBehaviour
 				continue;
 			}
 		
-			CDungeonText dungeonText;
-			if (!DungeonTextTable.LookupData(idxDungeon, out dungeonText))
+			CDungeonText dungeonText = null;
+			if (!DungeonTextTable.LookupData(idxDungeon, ref dungeonText))
 			{
 				CDebugRule.Error("DungeonTextTable Error : idxDungeon : " + idxDungeon);
 				continue;

@@ -79,28 +79,28 @@ public class DungeonList_Icon : MonoBehaviour
 	                         uint idxRoom,
 	                         uint idxArea)
 	{
-		string textNotice;
-		bool isEvent = DownLoadOptionTable.This.LookupEventDungeonText(idxDungeon, out textNotice);
+		string textNotice = null;
+		bool isEvent = DownLoadOptionTable.This.LookupEventDungeonText(idxDungeon, ref textNotice);
 		
 		m_idxDungeon = idxDungeon;
 		m_idxArea = idxArea;
 
-		CDungeonTextTable DungeonTextTable;
-		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_TEXT, out DungeonTextTable))
+		CDungeonTextTable DungeonTextTable = null;
+		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_TEXT, ref DungeonTextTable))
 		{
 			CDebugRule.Error();
 			return;
 		}
 		
-		CDungeonText dungeonText;
-		if (!DungeonTextTable.LookupData(idxDungeon, out dungeonText))
+		CDungeonText dungeonText = null;
+		if (!DungeonTextTable.LookupData(idxDungeon, ref dungeonText))
 		{
 			CDebugRule.Error("DungeonTextTable Error : idxDungeon : " + idxDungeon);
 			return;
 		}
 
-		CDungeonRoomText dungeonRoomText;
-		if (!dungeonText.LookupData(idxRoom, out dungeonRoomText))
+		CDungeonRoomText dungeonRoomText = null;
+		if (!dungeonText.LookupData(idxRoom, ref dungeonRoomText))
 		{
 			CDebugRule.Error();
 			return;
@@ -138,15 +138,15 @@ public class DungeonList_Icon : MonoBehaviour
 		}
 
 		
-		CDungeonWorkTable DungeonWorkTable;
-		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_WORK, out DungeonWorkTable))
+		CDungeonWorkTable DungeonWorkTable = null;
+		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_WORK, ref DungeonWorkTable))
 		{
 			CDebugRule.Error();
 			return;
 		}
 		
-		CDungeonWork dungeonWork;
-		if (!DungeonWorkTable.LookupData(m_idxArea, out dungeonWork))
+		CDungeonWork dungeonWork = null;
+		if (!DungeonWorkTable.LookupData(m_idxArea, ref dungeonWork))
 		{
 			CDebugRule.Error();
 			return;
@@ -226,8 +226,8 @@ public class DungeonList_Icon : MonoBehaviour
 		}
 		
 		
-		CDungeonUnitTable DungeonUnitTable;
-		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_UNIT, out DungeonUnitTable))
+		CDungeonUnitTable DungeonUnitTable = null;
+		if (!ShareComponent.LookupTable(TABLE_TYPE.DUNGEON_UNIT, ref DungeonUnitTable))
 		{
 			CDebugRule.Error();
 			return;
@@ -236,8 +236,8 @@ public class DungeonList_Icon : MonoBehaviour
 		// The previous exploration level's unit decides which rooms were already available.
 		// Example: level 4 compares against unit 3.
 		uint i = idxMaxExploration - 1;
-		CDungeonUnit DungeonUnit;
-		if (!DungeonUnitTable.LookupData(i, out DungeonUnit))
+		CDungeonUnit DungeonUnit = null;
+		if (!DungeonUnitTable.LookupData(i, ref DungeonUnit))
 		{
 			CDebugRule.Error();
 			return;

@@ -32,7 +32,7 @@ public class DungeonMap_Boss : MonoBehaviour
 		CDungeonAreaTable rDungeonAreaTable = UITableHelper.instance.DungeonAreaTable;
 
 		CDungeonArea rDungeonArea = null;
-		if ( rDungeonAreaTable.LookupData(AreaIndex, out rDungeonArea) == false )
+		if ( rDungeonAreaTable.LookupData(AreaIndex, ref rDungeonArea) == false )
 		{
 			CDebugRule.Error();
 			return;
@@ -42,7 +42,7 @@ public class DungeonMap_Boss : MonoBehaviour
 		{
 			CDungeonRoomText rDungeonRoomText = null;
 			CDungeonTextTable rDungeonTextTable = UITableHelper.instance.DungeonTextTable;
-			if (rDungeonTextTable.LookupData(rDungeonArea.DungeonIndex, rDungeonArea.RoomIndex, out rDungeonRoomText) == false)
+			if (rDungeonTextTable.LookupData(rDungeonArea.DungeonIndex, rDungeonArea.RoomIndex, ref rDungeonRoomText) == false)
 			{
 				CDebugRule.Error("DungeonTextTable Error : dungeonData : " + rDungeonArea);
 				return;

@@ -27,7 +27,7 @@ public class DungeonMissionClearIconMgr : MonoBehaviour
         Clear();
 
         List<CClientMission> arrayRet = new List<CClientMission>();
-        UIHelper.LookupCurrentMission(MISSION_TYPE.MISSION_DUNGEON, out arrayRet);
+        UIHelper.LookupCurrentMission(MISSION_TYPE.MISSION_DUNGEON, ref arrayRet);
 
         foreach (CClientMission rMission in arrayRet)
         {

@@ -21,7 +21,7 @@ public class DungeonMissionStepMgr : MonoBehaviour
         Clear();
 
         CDungeonMissionTable rTable = null;
-        if (false == CClientShareComponent.Instance.LookupTable<CDungeonMissionTable>(TABLE_TYPE.DUNGEON_MISSION, out rTable))
+        if (false == CClientShareComponent.Instance.LookupTable<CDungeonMissionTable>(TABLE_TYPE.DUNGEON_MISSION, ref rTable))
         {
             CDebugRule.Error();
             return;
@@ -29,14 +29,14 @@ public class DungeonMissionStepMgr : MonoBehaviour
 
         CDungeonMission rMission = null;
         // An area without a mission row leaves the grid empty, since Clear already ran.
-        if (false == rTable.LookupData(idxArea, out rMission))
+        if (false == rTable.LookupData(idxArea, ref rMission))
             return;
         
         // Zero means no current mission; the loop then treats every step as cleared.
         uint MissionIndex_Current = 0;
         
         CClientMission rMission_Current = null;
-        if (UIHelper.LookupCurrentMission(idxArea, out rMission_Current))
+        if (UIHelper.LookupCurrentMission(idxArea, ref rMission_Current))
         {
             MissionIndex_Current = rMission_Current.MissionIndex;
         }

@@ -19,21 +19,21 @@ public class DungeonScenarioMgr : MonoBehaviour
         CDungeonScenario rDungeonScenario = null;
         // Any failed lookup stops here, after the model was already cleared, so the view is left
         // empty.
-        if (false == UITableHelper.instance.LookupDungeonScenario(idxArea, out rDungeonScenario))
+        if (false == UITableHelper.instance.LookupDungeonScenario(idxArea, ref rDungeonScenario))
         {
             CDebugRule.Error();
             return;
         }
 
         CScenarioTextTable rScenarioTextTable = null;
-        if (false == CClientShareComponent.Instance.LookupTable<CScenarioTextTable>(TABLE_TYPE.SCENARIO_TEXT, out rScenarioTextTable))
+        if (false == CClientShareComponent.Instance.LookupTable<CScenarioTextTable>(TABLE_TYPE.SCENARIO_TEXT, ref rScenarioTextTable))
         {
             CDebugRule.Error();
             return;
         }
 
         CScenarioText rScenarioText = null;
-        if (false == rScenarioTextTable.LookupData(rDungeonScenario.idxScenario, out rScenarioText))
+        if (false == rScenarioTextTable.LookupData(rDungeonScenario.idxScenario, ref rScenarioText))
         {
             CDebugRule.Error();
             return;

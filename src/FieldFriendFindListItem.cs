@@ -96,7 +96,7 @@ public class FieldFriendFindListItem : MonoBehaviour
 		uint idxArea = m_FriendAreaConfig.idxArea;
 		
 		CAreaText areaText = null;
-		if(!UITableHelper.instance.AreaTextTable.LookupData(idxArea, out areaText))
+		if(!UITableHelper.instance.AreaTextTable.LookupData(idxArea, ref areaText))
 		{
 			CDebugRule.Error("idxArea : " + idxArea);
 			return;
@@ -104,14 +104,14 @@ public class FieldFriendFindListItem : MonoBehaviour
 		
 		//Find
 		CAreaDataTable areaDataTable = null;
-		if(!CClientShareComponent.Instance.LookupTable<CAreaDataTable>(TABLE_TYPE.AREA_DATA, out areaDataTable))
+		if(!CClientShareComponent.Instance.LookupTable<CAreaDataTable>(TABLE_TYPE.AREA_DATA, ref areaDataTable))
 		{
 			CDebugRule.Error();
 			return;
 		}
 		
 		CAreaData areaData = null;
-		if(!areaDataTable.LookupData(idxArea, out areaData))
+		if(!areaDataTable.LookupData(idxArea, ref areaData))
 		{
 			CDebugRule.Error();
 			return;
@@ -124,7 +124,7 @@ public class FieldFriendFindListItem : MonoBehaviour
 		int gem = 0;
 		CItemBundle item = null;//道具花费
 		
-		if(!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, out areaType, out ep, out gold, out gem, out item))
+		if(!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref areaType, ref ep, ref gold, ref gem, ref item))
 		{
 			CDebugRule.Error();
 			return;

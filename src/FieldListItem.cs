@@ -78,7 +78,7 @@ public class FieldListItem : MonoBehaviour {
 		if(m_idxArea == 0) return ;
 
 		CAreaText areaText = null;
-		if(!UITableHelper.instance.AreaTextTable.LookupData(m_idxArea, out areaText))
+		if(!UITableHelper.instance.AreaTextTable.LookupData(m_idxArea, ref areaText))
 		{
 			CDebugRule.Error("m_idxArea : " + m_idxArea);
 			return ;
@@ -89,14 +89,14 @@ public class FieldListItem : MonoBehaviour {
 		areaIcon.SetIconIndex(areaText.idxIcon, true);
 		//Find
 		CAreaDataTable areaDataTable = null;
-		if(!CClientShareComponent.Instance.LookupTable<CAreaDataTable>(TABLE_TYPE.AREA_DATA, out areaDataTable))
+		if(!CClientShareComponent.Instance.LookupTable<CAreaDataTable>(TABLE_TYPE.AREA_DATA, ref areaDataTable))
 		{
 			CDebugRule.Error(); 
 			return;
 		}
 		
 		CAreaData areaData = null;
-		if(!areaDataTable.LookupData(m_idxArea, out areaData))
+		if(!areaDataTable.LookupData(m_idxArea, ref areaData))
 		{
 			CDebugRule.Error();
 			return;
@@ -133,14 +133,14 @@ public class FieldListItem : MonoBehaviour {
 	private void SetData_Dungeon()
 	{
 		CDungeonWorkTable table = null;
-		if(!CClientShareComponent.Instance.LookupTable<CDungeonWorkTable>(TABLE_TYPE.DUNGEON_WORK, out table))
+		if(!CClientShareComponent.Instance.LookupTable<CDungeonWorkTable>(TABLE_TYPE.DUNGEON_WORK, ref table))
 		{
 			CDebugRule.Error();
 			return ;
 		}
 		
 		CDungeonWork work = null;
-		if(!table.LookupData(m_idxArea, out work))  
+		if(!table.LookupData(m_idxArea, ref work))  
 		{
 			CDebugRule.Error();
 			return ;
@@ -153,14 +153,14 @@ public class FieldListItem : MonoBehaviour {
 	private void SetData_Field()
 	{
 		CFieldWorkTable table = null;
-		if(!CClientShareComponent.Instance.LookupTable<CFieldWorkTable>(TABLE_TYPE.FIELD_WORK, out table))
+		if(!CClientShareComponent.Instance.LookupTable<CFieldWorkTable>(TABLE_TYPE.FIELD_WORK, ref table))
 		{
 			CDebugRule.Error();
 			return ;
 		}
 		
 		CFieldWork work = null;
-		if(!table.LookupData(m_idxArea, out work))  
+		if(!table.LookupData(m_idxArea, ref work))  
 		{
 			CDebugRule.Error();
 			return ;
@@ -173,14 +173,14 @@ public class FieldListItem : MonoBehaviour {
 	private void SetData_Arena()
 	{
 		CArenaWorkTable table = null;
-		if(!CClientShareComponent.Instance.LookupTable<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK, out table))
+		if(!CClientShareComponent.Instance.LookupTable<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK, ref table))
 		{
 			CDebugRule.Error();
 			return ;
 		}
 		
 		CArenaWork work = null;
-		if(!table.LookupData(m_idxArea, out work))  
+		if(!table.LookupData(m_idxArea, ref work))  
 		{
 			CDebugRule.Error();
 			return ;

@@ -36,7 +36,7 @@ public class FieldListView : MonoBehaviour
 		if(NGUI_Main.IsTest == false)
 		{
 			CClientUnit unitField = null;
-			if(!CClientSimulationComponent.Instance.Land.LookupUnit(UNIT_ROLE_TYPE.URT_FIELD, out unitField))
+			if(!CClientSimulationComponent.Instance.Land.LookupUnit(UNIT_ROLE_TYPE.URT_FIELD, ref unitField))
 			{
 				CDebugRule.Error();
 			}
@@ -47,7 +47,7 @@ public class FieldListView : MonoBehaviour
 		
 		CFieldUnit field = null;
 		// With no table entry for the level the list stays empty.
-		if(!UITableHelper.instance.FieldUnitTable.LookupData(fieldLevel, out field))
+		if(!UITableHelper.instance.FieldUnitTable.LookupData(fieldLevel, ref field))
 			return;
 		
 		int index = 0;

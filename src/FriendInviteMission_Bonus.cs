@@ -41,7 +41,7 @@ public class FriendInviteMission_Bonus : MonoBehaviour
 	void Start()
 	{
 		CMissionData rMissionData = null;
-		if (UITableHelper.instance.MissionDataTable.LookupData((uint)MissionIndex, out rMissionData) == false)
+		if (UITableHelper.instance.MissionDataTable.LookupData((uint)MissionIndex, ref rMissionData) == false)
 		{
 			CDebugRule.Error("MissionIndex error : " + MissionIndex);
 			return;
@@ -52,14 +52,14 @@ public class FriendInviteMission_Bonus : MonoBehaviour
 		uint idxGoal = rMissionData.GoalList[0];
 
 		CCommunityGoalTable rCommunityGoalTable = null;
-		if (ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, out rCommunityGoalTable) == false)
+		if (ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, ref rCommunityGoalTable) == false)
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		CFriendInviteGoal rFriendInviteGoal = null;
-		if (rCommunityGoalTable.LookupFriendInvite(idxGoal, out rFriendInviteGoal) == false)
+		if (rCommunityGoalTable.LookupFriendInvite(idxGoal, ref rFriendInviteGoal) == false)
 		{
 			CDebugRule.Error("idxGoal error : " + idxGoal);
 			return;
@@ -155,14 +155,14 @@ public class FriendInviteMission_Bonus : MonoBehaviour
 		uint idxMission = (uint)missionIndex;
 
 		CMissionRewardTable rMissionRewardTable = null;
-		if (ShareComponent.LookupTable<CMissionRewardTable>(TABLE_TYPE.MISSION_REWARD, out rMissionRewardTable) == false)
+		if (ShareComponent.LookupTable<CMissionRewardTable>(TABLE_TYPE.MISSION_REWARD, ref rMissionRewardTable) == false)
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		CMissionReward rMissionReward = null;
-		if (rMissionRewardTable.LookupData(idxMission, out rMissionReward) == false)
+		if (rMissionRewardTable.LookupData(idxMission, ref rMissionReward) == false)
 		{
 			CDebugRule.Error("rMisisonRewardTable Error : idxMission : " + idxMission);
 			return;

@@ -104,10 +104,10 @@ public class GUIController_DungeonPage : GUIControllerBase
         if (rHelperIdentity.IsEmpty() == false && rAvatarIdentity.IsSame(rHelperIdentity) == false)
         {
             CClientAvatar rHelperAvatar = null;
-            if (SimulationComponent.ActorManager.LookupActor<CClientAvatar>(rHelperIdentity, out rHelperAvatar) == false) return true;
+            if (SimulationComponent.ActorManager.LookupActor<CClientAvatar>(rHelperIdentity, ref rHelperAvatar) == false) return true;
 
             CClientAvatar rAvatar = null;
-            if (SimulationComponent.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, out rAvatar) == false) return true;
+            if (SimulationComponent.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, ref rAvatar) == false) return true;
 
             Mgr_SystemMessage.SM(410040017, UIHelper.NickName(rHelperAvatar), UIHelper.NickName(rAvatar));
         }
@@ -186,7 +186,7 @@ public class GUIController_DungeonPage : GUIControllerBase
             CClientActor clientActor = null;
             // Looking up an unknown actor is logged as an error and reported as unhandled by
             // returning false.
-            if (SimulationComponent.ActorManager.LookupActor<CClientActor>(simulIdentity, out clientActor) == false)
+            if (SimulationComponent.ActorManager.LookupActor<CClientActor>(simulIdentity, ref clientActor) == false)
             {
                 CDebugRule.Error();
                 return false;

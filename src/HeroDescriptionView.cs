@@ -88,7 +88,7 @@ public class HeroDescriptionView : MonoBehaviour
         {
             // 직업 이름, 행동 묘사, 현재 값, 현재 HP, 현재 XP, 최종 값
             string workState = string.Empty;
-            UIHelper.LookupAvatarStatusString(avatarInfo, out workState, UseWorkStateColor);
+            UIHelper.LookupAvatarStatusString(avatarInfo, ref workState, UseWorkStateColor);
 
             string class_Name = UIHelper.GetAvatarName(avatarInfo, avatarInfo.Level);
 

@@ -137,15 +137,15 @@ public class HeroFaceView : MonoBehaviour
         // no buttons built and the index left unchanged.
         if (SeriesIndex != 0)
         {
-            CSeriesDataTable oSeriesTable;
-            if (CClientShareComponent.Instance.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, out oSeriesTable) == false)
+            CSeriesDataTable oSeriesTable = null;
+            if (CClientShareComponent.Instance.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, ref oSeriesTable) == false)
             {
                 return;
             }
 
-            CSeriesData seriesData;
+            CSeriesData seriesData = null;
 
-            if (oSeriesTable.LookupData(SeriesIndex, out seriesData) == false)
+            if (oSeriesTable.LookupData(SeriesIndex, ref seriesData) == false)
             {
                 return;
             }

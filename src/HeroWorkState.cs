@@ -42,7 +42,7 @@ public class HeroWorkState : MonoBehaviour
 
 		string strConditionWork = string.Empty;
 
-		UIHelper.LookupAvatarStatusString(rAvatar, out strConditionWork, false);
+		UIHelper.LookupAvatarStatusString(rAvatar, ref strConditionWork, false);
 
 		switch (rAvatar.ConditionType)
 		{

@@ -171,7 +171,7 @@ public class House_SkillDescriptionPart : MonoBehaviour
                 {
 
                     CSkillText skillText = null;
-                    if (UITableHelper.instance.SkillTextTable.LookupData(clientSkill.SkillIndex, out skillText))
+                    if (UITableHelper.instance.SkillTextTable.LookupData(clientSkill.SkillIndex, ref skillText))
                     {
                         if (Text_SkillName != null)
                         {
@@ -188,7 +188,7 @@ public class House_SkillDescriptionPart : MonoBehaviour
                             CSkillAbilityDescription one = null;
                             // If the table has no entry for the current level, the ability label
                             // keeps its previous text.
-                            if (skillText.LookupData(clientSkill.Level, out one))
+                            if (skillText.LookupData(clientSkill.Level, ref one))
                             {
                                 Text_SkillAblility.text = one.Desciption;
                             }

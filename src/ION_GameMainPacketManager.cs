@@ -266,7 +266,7 @@ public class ION_GameMainPacketManager
         if (rUnit.StateType == UNIT_STATE_TYPE.UST_RUN)
         {
             GameObject rObject = null;
-            if (CSnapshotRule.LookUpGameObject(rUnit, out rObject) == true)
+            if (CSnapshotRule.LookUpGameObject(rUnit, ref rObject) == true)
             {
                 GameFacility rFacility = rObject.GetComponent<GameFacility>();
                 if (rFacility)
@@ -282,7 +282,7 @@ public class ION_GameMainPacketManager
         if (rUnit.StateType == UNIT_STATE_TYPE.UST_RUN && fNewPercent >= 100.0f)
         {
             GameObject rObject = null;
-            if (CSnapshotRule.LookUpGameObject(rUnit, out rObject) == true)
+            if (CSnapshotRule.LookUpGameObject(rUnit, ref rObject) == true)
             {
                 GameFacility rFacility = rObject.GetComponent<GameFacility>();
                 if (rFacility)
@@ -298,7 +298,7 @@ public class ION_GameMainPacketManager
         if (eNew == UNIT_STATE_TYPE.UST_RUN)
         {
             GameObject rObject = null;
-            if (CSnapshotRule.LookUpGameObject(rUnit, out rObject) == true)
+            if (CSnapshotRule.LookUpGameObject(rUnit, ref rObject) == true)
             {
                 GameFacility rFacility = rObject.GetComponent<GameFacility>();
                 if (rFacility)
@@ -315,7 +315,7 @@ public class ION_GameMainPacketManager
     protected bool OnUnitCharge(CClientUnit rUnit)
     {
         GameObject rObject = null;
-        if (CSnapshotRule.LookUpGameObject(rUnit, out rObject) == true)
+        if (CSnapshotRule.LookUpGameObject(rUnit, ref rObject) == true)
         {
             GameFacility rFacility = rObject.GetComponent<GameFacility>();
             if (rFacility)
@@ -713,17 +713,17 @@ public class ION_GameMainPacketManager
         UIHelper.Log("Item : " + rItem.ItemIndex);
         CEquipmentItemTable rItemTable = null;
         // A missing table or item entry aborts with an error before any visual change.
-        if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, out rItemTable) == false)
+        if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, ref rItemTable) == false)
             return CDebugRule.ErrorReturn<bool>(false);
 
         CEquipmentItem rItemData = null;
-        if (rItemTable.LookupData(rItem.ItemIndex, out rItemData) == false)
+        if (rItemTable.LookupData(rItem.ItemIndex, ref rItemData) == false)
             return CDebugRule.ErrorReturn<bool>(false);
 
         ActorController rController = null;
         // The controller may be absent, for example when the avatar has no scene object. The item
         // data is still validated.
-        if (CSnapshotRule.LookUpActorController(rAvatar, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(rAvatar, ref rController) == true)
         {
             rController.OnItemReEquip(rItem, rItem.ItemIndex, rItemData);
         }
@@ -735,15 +735,15 @@ public class ION_GameMainPacketManager
     {
         UIHelper.Log("Item : " + rItem.ItemIndex);
         CEquipmentItemTable rItemTable = null;
-        if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, out rItemTable) == false)
+        if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, ref rItemTable) == false)
             return CDebugRule.ErrorReturn<bool>(false);
 
         CEquipmentItem rItemData = null;
-        if (rItemTable.LookupData(rItem.ItemIndex, out rItemData) == false)
+        if (rItemTable.LookupData(rItem.ItemIndex, ref rItemData) == false)
             return CDebugRule.ErrorReturn<bool>(false);
 
         ActorController rController = null;
-        if (CSnapshotRule.LookUpActorController(rAvatar, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(rAvatar, ref rController) == true)
         {
             rController.OnItemEquip(rItem, rItem.ItemIndex, rItemData, false);
         }
@@ -760,15 +760,15 @@ public class ION_GameMainPacketManager
     protected bool OnItemStrip(CClientAvatar rAvatar, CClientItem rItem)
     {
         CEquipmentItemTable rItemTable = null;
-        if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, out rItemTable) == false)
+        if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, ref rItemTable) == false)
             return CDebugRule.ErrorReturn<bool>(false);
 
         CEquipmentItem rItemData = null;
-        if (rItemTable.LookupData(rItem.ItemIndex, out rItemData) == false)
+        if (rItemTable.LookupData(rItem.ItemIndex, ref rItemData) == false)
             return CDebugRule.ErrorReturn<bool>(false);
 
         ActorController rController = null;
-        if (CSnapshotRule.LookUpActorController(rAvatar, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(rAvatar, ref rController) == true)
         {
             // Stripping uses the slot type from the table data, not from the client item.
             rController.OnItemStrip(rItemData.SlotType, false);
@@ -848,7 +848,7 @@ public class ION_GameMainPacketManager
     protected bool OnItemCall(CClientMob rMob, CSimulationIdentity rItemIdentity)
     {
         GameObject rObject = null;
-        bool result = CSnapshotRule.LookUpGameObject(rMob, out rObject);
+        bool result = CSnapshotRule.LookUpGameObject(rMob, ref rObject);
         if (result == true)
         {
             Vector3 desiredPosition;
@@ -893,7 +893,7 @@ public class ION_GameMainPacketManager
     {
         CClientAvatar rAvatar = null;
         // An unknown identity is ignored and still returns true.
-        if (CSnapshotRule.LookUpSimulActor<CClientAvatar>(rAvatarIdentity.Identity, out rAvatar) == true)
+        if (CSnapshotRule.LookUpSimulActor<CClientAvatar>(rAvatarIdentity.Identity, ref rAvatar) == true)
         {
             GameMain.ms_Hero = GameMain.ObjectFactory.CreatePlayer(ref rAvatar, true);
             GameMain.ms_Hero.transform.position = CUnityRule.ConvertVector(rAvatar.Location.SourcePoint);
@@ -902,7 +902,7 @@ public class ION_GameMainPacketManager
 
             ActorController rController = null;
             // The controller can be null. Every later use checks it.
-            CSnapshotRule.LookUpActorController(rAvatar, out rController);
+            CSnapshotRule.LookUpActorController(rAvatar, ref rController);
 
             CClientArea rArea = SimulationComponent.Area;
             // Wing hiding and the keeper laser only apply in player-kill areas. The laser only
@@ -928,7 +928,7 @@ public class ION_GameMainPacketManager
             }
 
             CEquipmentItemTable rItemTable = null;
-            if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, out rItemTable) == false)
+            if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, ref rItemTable) == false)
             {
                 CDebugRule.Error();
                 return false;
@@ -940,7 +940,7 @@ public class ION_GameMainPacketManager
             {
                 // Every slot item, even a hidden one, must exist in the equipment table. One
                 // missing entry stops the spawn with false, and no dynashots are applied.
-                if (rItemTable.LookupData(rItem.ItemIndex, out rItemData) == false)
+                if (rItemTable.LookupData(rItem.ItemIndex, ref rItemData) == false)
                 {
                     CDebugRule.Error();
                     return false;
@@ -981,7 +981,7 @@ public class ION_GameMainPacketManager
     {
         GameObject rObject = null;
 
-        if (CSnapshotRule.LookUpGameObject(rActor, out rObject) == true)
+        if (CSnapshotRule.LookUpGameObject(rActor, ref rObject) == true)
         {
             GameActor rGameActor = rObject.GetComponent<GameActor>();
             // Marks the actor as published only if its scene object exists.
@@ -996,7 +996,7 @@ public class ION_GameMainPacketManager
         CClientAvatar rAvatar = null;
         GameObject rObject = null;
         // Other players are created with false, the flag the local hero passes as true.
-        if (CSnapshotRule.LookUpSimulActor<CClientAvatar>(rAvatarIdentity, out rAvatar) == true)
+        if (CSnapshotRule.LookUpSimulActor<CClientAvatar>(rAvatarIdentity, ref rAvatar) == true)
         {
             // 캐릭터 생성
             rObject = GameMain.ObjectFactory.CreatePlayer(ref rAvatar, false);
@@ -1005,7 +1005,7 @@ public class ION_GameMainPacketManager
         }
 
         ActorController rController = null;
-        CSnapshotRule.LookUpActorController(rAvatar, out rController);
+        CSnapshotRule.LookUpActorController(rAvatar, ref rController);
 
         CClientArea rArea = SimulationComponent.Area;
         if (rArea != null && rArea.IsPlayerKill)
@@ -1039,10 +1039,10 @@ public class ION_GameMainPacketManager
     protected bool OnAvatarLook(CSimulationIdentity rAvatarIdentity)
     {
         CClientAvatar rAvatar = null;
-        if (CSnapshotRule.LookUpSimulActor<CClientAvatar>(rAvatarIdentity, out rAvatar) == true)
+        if (CSnapshotRule.LookUpSimulActor<CClientAvatar>(rAvatarIdentity, ref rAvatar) == true)
         {
             CEquipmentItemTable rItemTable = null;
-            if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, out rItemTable) == false)
+            if (ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, ref rItemTable) == false)
             {
                 CDebugRule.Error();
                 return false;
@@ -1054,7 +1054,7 @@ public class ION_GameMainPacketManager
             // refresh at that item.
             foreach (CClientItem rItem in rAvatar.SlotInventory.IterateContent())
             {
-                if (rItemTable.LookupData(rItem.ItemIndex, out rItemData) == false)
+                if (rItemTable.LookupData(rItem.ItemIndex, ref rItemData) == false)
                 {
                     CDebugRule.Error("Error Equip Item : " + rItem.ItemIndex);
                     return false;
@@ -1064,7 +1064,7 @@ public class ION_GameMainPacketManager
                     continue;
 
                 ActorController rController = null;
-                if (CSnapshotRule.LookUpActorController(rAvatar, out rController) == true)
+                if (CSnapshotRule.LookUpActorController(rAvatar, ref rController) == true)
                 {
                     rController.OnItemEquip(rItem, rItem.ItemIndex, rItemData, false);
                 }
@@ -1085,7 +1085,7 @@ public class ION_GameMainPacketManager
     protected bool OnAvatarPromote(CSimulationIdentity rAvatarIdentity)
     {
         GameObject rObject = null;
-        if (CSnapshotRule.LookUpGameActorObject(rAvatarIdentity, out rObject) == true)
+        if (CSnapshotRule.LookUpGameActorObject(rAvatarIdentity, ref rObject) == true)
         {
             // Sound and achievement only for the local hero. Every promoted actor with a scene
             // object gets both level-up effects.
@@ -1094,7 +1094,7 @@ public class ION_GameMainPacketManager
                 ION_GameSoundManager.PlaySoundOneshot("Sound/FX/Character Event/Levelup_At_Field", rObject.transform.position);
 
                 CClientAvatar rAvatar = null;
-                if (CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, out rAvatar) == true)
+                if (CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, ref rAvatar) == true)
                 {
                     UIGameCenterHelper.Perform_AvatarGrow(rAvatar.KindIndex,rAvatar.Level);
                 }
@@ -1109,7 +1109,7 @@ public class ION_GameMainPacketManager
     protected bool OnAvatarRevival(CSimulationIdentity rHelper, CSimulationIdentity rAvatarIdentity)
     {
         ActorController rController = null;
-        if (CSnapshotRule.LookUpActorController(rAvatarIdentity, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(rAvatarIdentity, ref rController) == true)
         {
             rController.DoRevival();
             ION_GameSoundManager.PlaySoundOneshot("Sound/FX/Character Event/Rebirth", rController.transform.position);
@@ -1121,7 +1121,7 @@ public class ION_GameMainPacketManager
     protected bool OnAvatarTeleport(CClientAvatar rAvatar)
     {
         GameObject rObject = null;
-        if (CSnapshotRule.LookUpGameObject(rAvatar, out rObject) == true)
+        if (CSnapshotRule.LookUpGameObject(rAvatar, ref rObject) == true)
         {
             ActorController rController = rObject.GetComponent<ActorController>();
 
@@ -1152,7 +1152,7 @@ public class ION_GameMainPacketManager
     {
         CClientAvatar rSourceAvatar = null;
         // Emotions from an unknown avatar are ignored.
-        if (CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rSourceIdentity, out rSourceAvatar) == false)
+        if (CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rSourceIdentity, ref rSourceAvatar) == false)
             return true;
 
         EmotionAgent rSourceEmotion = rSourceAvatar.ActorCheckComponent<EmotionAgent>();
@@ -1160,7 +1160,7 @@ public class ION_GameMainPacketManager
         CClientAvatar rTargetAvatar = null;
         // With no target identity, or an unknown target, the emotion is shown with the source name
         // only.
-        if (rTargetIdentity == null || CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rTargetIdentity, out rTargetAvatar) == false)
+        if (rTargetIdentity == null || CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(rTargetIdentity, ref rTargetAvatar) == false)
         {
             rSourceEmotion.AddEmotion(idxEmotion, rSourceAvatar.Name);
             return true;
@@ -1192,7 +1192,7 @@ public class ION_GameMainPacketManager
         if (rMob.ConditionType == CONDITION_TYPE.CONDITION_DEATH)
         {
             ActorController rController = null;
-            if (CSnapshotRule.LookUpActorController(rMob, out rController) == true)
+            if (CSnapshotRule.LookUpActorController(rMob, ref rController) == true)
             {
                 rController.DoDie(false);
             }
@@ -1223,7 +1223,7 @@ public class ION_GameMainPacketManager
     protected bool OnMovePoint(ZTOC_MOVE_POINT sOperand)
     {
         GameObject rObject = null;
-        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, out rObject) == true)
+        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, ref rObject) == true)
         {
             ActorController rController = rObject.GetComponent<ActorController>();
 
@@ -1242,7 +1242,7 @@ public class ION_GameMainPacketManager
     protected bool OnMoveStop(ZTOC_MOVE_STOP sOperand)
     {
         GameObject rObject = null;
-        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, out rObject) == true)
+        if (CSnapshotRule.LookUpGameActorObject(sOperand.idSource, ref rObject) == true)
         {
             ActorController rController = rObject.GetComponent<ActorController>();
             rController.DoMoveStop(CUnityRule.ConvertVector3d(sOperand.pt3dSource), sOperand.fDirection);
@@ -1254,7 +1254,7 @@ public class ION_GameMainPacketManager
     protected bool OnMoveTarget(CClientActor SimulActor, ZTOC_MOVE_TARGET sOperand)
     {
         GameObject rObject = null;
-        if (CSnapshotRule.LookUpGameObject(SimulActor, out rObject) == true)
+        if (CSnapshotRule.LookUpGameObject(SimulActor, ref rObject) == true)
         {
             ActorController rController = rObject.GetComponent<ActorController>();
             // Same rule as point moves: locally controlled actors ignore their own echoed target
@@ -1262,7 +1262,7 @@ public class ION_GameMainPacketManager
             if (rController.IsSendPacketEnable() == false)
             {
                 GameObject rTarget = null;
-                CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out rTarget);
+                CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref rTarget);
 
                 rController.DoMoveTarget(CUnityRule.ConvertVector3d(sOperand.pt3dSource), rTarget, CUnityRule.ConvertVector3d(sOperand.pt3dTarget), sOperand.eMoveType);
             }
@@ -1289,12 +1289,12 @@ public class ION_GameMainPacketManager
             }
         }
 
-        if (CSnapshotRule.LookUpGameObject(SimulActor, out rObject) == true)
+        if (CSnapshotRule.LookUpGameObject(SimulActor, ref rObject) == true)
         {
             ActorController rController = rObject.GetComponent<ActorController>();
 
             GameObject rTarget = null;
-            CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out rTarget);
+            CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref rTarget);
 
             HitInfo hitInfo = new HitInfo(sOperand);
             rController.DoAttackStart(CUnityRule.ConvertVector3d(sOperand.pt3dPoint), (int)sOperand.uAttackType, rTarget, hitInfo);
@@ -1307,11 +1307,11 @@ public class ION_GameMainPacketManager
     {
         ActorController rController = null;
         GameObject rSource = null;
-        CSnapshotRule.LookUpGameActorObject(sOperand.idSource, out rSource);
+        CSnapshotRule.LookUpGameActorObject(sOperand.idSource, ref rSource);
 
         // Defence runs on the target's controller and damage on the source's controller. The other
         // side's object may be null.
-        if (CSnapshotRule.LookUpActorController(sOperand.idTarget, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(sOperand.idTarget, ref rController) == true)
         {
             rController.DoDefence(rSource, ref sOperand);
         }
@@ -1323,9 +1323,9 @@ public class ION_GameMainPacketManager
     {
         ActorController rController = null;
         GameObject rTarget = null;
-        CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out rTarget);
+        CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref rTarget);
 
-        if (CSnapshotRule.LookUpActorController(sOperand.idSource, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(sOperand.idSource, ref rController) == true)
         {
             rController.DoUnderDamage(rTarget, ref sOperand);
         }
@@ -1336,7 +1336,7 @@ public class ION_GameMainPacketManager
     protected bool OnCombatDeath (ZTOC_COMBAT_DEATH sOperand)
     {
         ActorController rController = null;
-        if (CSnapshotRule.LookUpActorController(sOperand.idSource, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(sOperand.idSource, ref rController) == true)
         {
             rController.DoDie();
         }
@@ -1353,7 +1353,7 @@ public class ION_GameMainPacketManager
     protected bool OnSkillState(CClientActor SimulActor, ZTOC_SKILL_STATE sOperand)
     {
         GameObject rObject = null;
-        if (CSnapshotRule.LookUpGameObject(SimulActor, out rObject) == false)
+        if (CSnapshotRule.LookUpGameObject(SimulActor, ref rObject) == false)
             return true;
 
         // Only a successful skill result runs the skill. Any other result cancels it on the
@@ -1375,7 +1375,7 @@ public class ION_GameMainPacketManager
     protected bool OnMobManager(CClientActor SimulActor, CSimulationIdentity rManagerIdentity)
     {
         ActorController rController = null;
-        if (CSnapshotRule.LookUpActorController(SimulActor, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(SimulActor, ref rController) == true)
         {
             rController.DoOwnerChange(rManagerIdentity);
         }
@@ -1386,7 +1386,7 @@ public class ION_GameMainPacketManager
     protected bool OnMobWander(CClientActor SimulActor, ZTOC_MOB_WANDER sOperand)
     {
         ActorController rController = null;
-        if (CSnapshotRule.LookUpActorController(SimulActor, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(SimulActor, ref rController) == true)
         {
             rController.DoAIWander(
                 new CSimulationIdentity(sOperand.idOwner), 
@@ -1401,14 +1401,14 @@ public class ION_GameMainPacketManager
     protected bool OnCombatTarget(CClientActor SimulActor, ZTOC_COMBAT_TARGET sOperand)
     {
         ActorController rController = null;
-        if (CSnapshotRule.LookUpActorController(SimulActor, out rController) == true)
+        if (CSnapshotRule.LookUpActorController(SimulActor, ref rController) == true)
         {
             // A target id of 0 means leave combat. An unknown nonzero target still enters combat
             // mode, just without a target object.
             if (sOperand.idTarget != 0)
             {
                 GameObject rTarget = null;
-                if (CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, out rTarget) == true)
+                if (CSnapshotRule.LookUpGameActorObject(sOperand.idTarget, ref rTarget) == true)
                     rController.DoCombatMode(rTarget);
                 else
                     rController.DoCombatMode();
@@ -1436,7 +1436,7 @@ public class ION_GameMainPacketManager
     {
         GameObject rCasterObject = null;
         if (rCaster != null)
-            CSnapshotRule.LookUpGameObject(rCaster, out rCasterObject);
+            CSnapshotRule.LookUpGameObject(rCaster, ref rCasterObject);
 
         DurationAbilityController rDurationAbilityController = CSnapshotRule.ActorGetComponent<DurationAbilityController>(rTarget);
 

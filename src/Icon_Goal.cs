@@ -78,8 +78,8 @@ public class Icon_Goal : MonoBehaviour
 
         //
 		uint idxGoal = GoalIndex;
-		CGoalText rText;
-		if(UITableHelper.instance.GoalTextTable.LookupData(idxGoal, out rText)==false)
+		CGoalText rText = null;
+		if(UITableHelper.instance.GoalTextTable.LookupData(idxGoal, ref rText)==false)
 		{			
 			CDebugRule.Error("GoalTextTable Error : idxGoal : " + idxGoal);
 			return;
@@ -166,8 +166,8 @@ public class Icon_Goal : MonoBehaviour
 		{
 			//	
 			uint idxGoal = TargetGoal.GoalIndex;
-			CGoalText rText;
-			if(UITableHelper.instance.GoalTextTable.LookupData(idxGoal, out rText)==false)
+			CGoalText rText = null;
+			if(UITableHelper.instance.GoalTextTable.LookupData(idxGoal, ref rText)==false)
 			{
 				CDebugRule.Error("GoalTextTable Error : idxGoal : " + idxGoal);
 				return;

@@ -61,14 +61,14 @@ public class InAppUnityScript : MonoBehaviour
 	private static IONLIB_CODEBASE.Share.CProductData GetProductData()
 	{
 		IONLIB_CODEBASE.Share.CProductDataTable rProductDataTable = null;
-		if(IONLIB_CODEBASE.Share.CClientShareComponent.Instance.LookupTable<IONLIB_CODEBASE.Share.CProductDataTable>(IONLIB_CODEBASE.Rule.TABLE_TYPE.PRODUCT_DATA, out rProductDataTable))
+		if(IONLIB_CODEBASE.Share.CClientShareComponent.Instance.LookupTable<IONLIB_CODEBASE.Share.CProductDataTable>(IONLIB_CODEBASE.Rule.TABLE_TYPE.PRODUCT_DATA, ref rProductDataTable))
 		{
 			IONLIB_CODEBASE.Share.CProductData rProductData = null;
 			switch(VersionSetting.CURRENT_MARKET)
 			{
 				case VersionSetting.MARKET.UNITY_GLOBAL_GOOGLE:
 				{
-					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_GLOBAL_GOOGLE, out rProductData))
+					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_GLOBAL_GOOGLE, ref rProductData))
 					{
 						IONLIB_CODEBASE.Rule.CDebugRule.Error();
 						return null;
@@ -77,7 +77,7 @@ public class InAppUnityScript : MonoBehaviour
 				break;
 				case VersionSetting.MARKET.UNITY_GLOBAL_GOOGLE_CN:
 				{
-					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_GLOBAL_GOOGLE_CN, out rProductData))
+					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_GLOBAL_GOOGLE_CN, ref rProductData))
 					{
 						IONLIB_CODEBASE.Rule.CDebugRule.Error();
 						return null;
@@ -86,7 +86,7 @@ public class InAppUnityScript : MonoBehaviour
 				break;
 				case VersionSetting.MARKET.UNITY_KAKAO:
 				{
-					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_KAKAO, out rProductData))
+					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_KAKAO, ref rProductData))
 					{
 						IONLIB_CODEBASE.Rule.CDebugRule.Error();
 						return null;
@@ -95,7 +95,7 @@ public class InAppUnityScript : MonoBehaviour
 				break;
 				case VersionSetting.MARKET.UNITY_IPHONE_GLOBAL:
 				{
-					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.IOS_GLOBAL, out rProductData))
+					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.IOS_GLOBAL, ref rProductData))
 					{
 						IONLIB_CODEBASE.Rule.CDebugRule.Error();
 						return null;
@@ -104,7 +104,7 @@ public class InAppUnityScript : MonoBehaviour
 				break;
 				case VersionSetting.MARKET.UNITY_IPHONE_KAKAO:
 				{
-					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.IOS_KAKAO, out rProductData))
+					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.IOS_KAKAO, ref rProductData))
 					{
 						IONLIB_CODEBASE.Rule.CDebugRule.Error();
 						return null;
@@ -113,7 +113,7 @@ public class InAppUnityScript : MonoBehaviour
 				break;
 				case VersionSetting.MARKET.UNITY_OLLEH:
 				{
-					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_OLLEH, out rProductData))
+					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_OLLEH, ref rProductData))
 					{
 						IONLIB_CODEBASE.Rule.CDebugRule.Error();
 						return null;
@@ -122,7 +122,7 @@ public class InAppUnityScript : MonoBehaviour
 				break;
 				case VersionSetting.MARKET.UNITY_TSTORE:
 				{
-					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_TSTORE, out rProductData))
+					if(!rProductDataTable.LookupData(IONLIB_CODEBASE.Rule.MARKET_TYPE.AND_TSTORE, ref rProductData))
 					{
 						IONLIB_CODEBASE.Rule.CDebugRule.Error();
 						return null;
@@ -462,11 +462,11 @@ public class InAppUnityScript : MonoBehaviour
 			// This returns without sending a receipt only when the product and the price table are
 			// both found but the price row is missing. Otherwise rCashPrice may stay null and the
 			// receipt is still sent.
-			if(rProductData != null && rProductData.LookupData(pid, out rProductItem) && IONLIB_CODEBASE.Share.CClientShareComponent.Instance != null)
+			if(rProductData != null && rProductData.LookupData(pid, ref rProductItem) && IONLIB_CODEBASE.Share.CClientShareComponent.Instance != null)
 			{
 				IONLIB_CODEBASE.Share.CCashPriceTable rCashPriceTable = null;
-				if(IONLIB_CODEBASE.Share.CClientShareComponent.Instance.LookupTable<IONLIB_CODEBASE.Share.CCashPriceTable>(IONLIB_CODEBASE.Rule.TABLE_TYPE.CASH_PRICE, out rCashPriceTable)
-					&& !rCashPriceTable.LookupData(rProductItem.ItemIndex, out rCashPrice))
+				if(IONLIB_CODEBASE.Share.CClientShareComponent.Instance.LookupTable<IONLIB_CODEBASE.Share.CCashPriceTable>(IONLIB_CODEBASE.Rule.TABLE_TYPE.CASH_PRICE, ref rCashPriceTable)
+					&& !rCashPriceTable.LookupData(rProductItem.ItemIndex, ref rCashPrice))
 				{
 					IONLIB_CODEBASE.Rule.CDebugRule.Log(IONLIB_CODEBASE.Rule.LOG_TYPE.ERROR, "BUY_SUCCESS() Error!");	
 					return;	

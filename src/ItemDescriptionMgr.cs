@@ -101,7 +101,7 @@ public class ItemDescriptionMgr : MonoBehaviour
 			CItemData citemData = null;
 			// Price is written only for items found in the data table, otherwise the cleared label
 			// stays as is.
-			if ((UITableHelper.instance.ItemDataTable.LookupData(idxItem, out citemData)))
+			if ((UITableHelper.instance.ItemDataTable.LookupData(idxItem, ref citemData)))
 			{
 				this.Text_Price.text = UITableHelper.instance.GetItemPrice(idxItem, nNumber).ToString();
 			}

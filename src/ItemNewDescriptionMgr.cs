@@ -90,7 +90,7 @@ public class ItemNewDescriptionMgr : MonoBehaviour
 		if (this.Text_Price != null)
 		{
 			CItemData citemData = null;
-			if ((UITableHelper.instance.ItemDataTable.LookupData(idxItem, out citemData)))
+			if ((UITableHelper.instance.ItemDataTable.LookupData(idxItem, ref citemData)))
 			{
 				this.Text_Price.text = UITableHelper.instance.GetItemPrice(idxItem, nNumber).ToString();
 			}

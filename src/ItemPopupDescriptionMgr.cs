@@ -365,7 +365,7 @@ public class ItemPopupDescriptionMgr : MonoBehaviour
 		if (Text_Price != null)
 		{
 			CItemData rData = null;
-			if (UITableHelper.instance.ItemDataTable.LookupData(idxItem, out rData))
+			if (UITableHelper.instance.ItemDataTable.LookupData(idxItem, ref rData))
 			{
 				Text_Price.text = UITableHelper.instance.GetItemPrice(idxItem, nNumber).ToString();
 			}
@@ -706,7 +706,7 @@ public class ItemPopupDescriptionMgr : MonoBehaviour
 		if( TargetItem != null && UIOpenHelper.OpenDlgByUnit(UNIT_ROLE_TYPE.URT_ENCHANT) )
 		{
 			MyUIUnitBase unitBase= null;
-			if ( DlgMgr.instance.LookupUnit( UI_UNIT_ID.Dlg_EnchantUI, out unitBase ) == true )
+			if ( DlgMgr.instance.LookupUnit( UI_UNIT_ID.Dlg_EnchantUI, ref unitBase ) == true )
 			{
 				View_EnchantUI.Config config = new View_EnchantUI.Config();
 				config.idTarget = TargetItem.Self;

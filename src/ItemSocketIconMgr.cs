@@ -54,7 +54,7 @@ public class ItemSocketIconMgr : MonoBehaviour
 	{
 		CSocketLink rSocketText = null;
 		// An unknown socket index is logged and its icon stays cleared.
-		if (UITableHelper.instance.SocketLinkTable.LookupData(idxSocket, out rSocketText) == false)
+		if (UITableHelper.instance.SocketLinkTable.LookupData(idxSocket, ref rSocketText) == false)
 		{
 			CDebugRule.Error("SocketTextTable error ==> idxSocket : " + idxSocket);
 			return;

@@ -270,7 +270,7 @@ public class MessageBoxMgr {
 	static public void MB_Revival_PvP_Type2(CSimulationIdentity idTarget)
 	{
 		CClientAvatar rTarget														= null;
-		if(CClientSimulationComponent.Instance.ActorManager.LookupActor(idTarget, out rTarget) == false) return;
+		if(CClientSimulationComponent.Instance.ActorManager.LookupActor(idTarget, ref rTarget) == false) return;
 		// Actors that are not published are ignored, so nothing is shown for them.
 		if(rTarget.IsPublish == false) return;
 
@@ -336,14 +336,14 @@ public class MessageBoxMgr {
 		if(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_MessageBox, ref rUI) == true)
 		{
 			CClientAvatar rTarget													= null;
-			if(CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(idTarget, out rTarget) == false) return;
+			if(CClientSimulationComponent.Instance.ActorManager.LookupActor<CClientAvatar>(idTarget, ref rTarget) == false) return;
 			if(rTarget.IsPublish == false) return;
 			//쓰러진 동료만 선택해야 합니다
 			if(rTarget.ConditionType != CONDITION_TYPE.CONDITION_DEATH) return;
 
 
 			int																	nGemPrice				= 0;
-			rTarget.PriceHelp(out nGemPrice);
+			rTarget.PriceHelp(ref nGemPrice);
 
 			View_MB_OkCancel_Price.Config			rConfig				= new View_MB_OkCancel_Price.Config();
 			string																strTmp				= UIHelper.STR(410040008, UIHelper.NickName(rTarget));
@@ -406,7 +406,7 @@ public class MessageBoxMgr {
 		string													strMessage		= string.Empty;
 		CActorText												rActorText		= null;
 		// If the hero's kind is not in the text table, this returns an empty string.
-		if(UITableHelper.instance.ActorTextTable.LookupData(rHero.KindIndex, out rActorText) == true)
+		if(UITableHelper.instance.ActorTextTable.LookupData(rHero.KindIndex, ref rActorText) == true)
 		{
 			strMessage											= UIHelper.STR(123, rActorText.Name, rHero.Level);
 		}

@@ -52,11 +52,11 @@ public class Mgr_CallBack : MonoBehaviour
         if (false == Land.MissionInventory.LookupContent<CClientMission>(idMission, out Mission))
         { return; }
 
-        CMissionDataTable MissionTable;
-        if (ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, out MissionTable))
+        CMissionDataTable MissionTable = null;
+        if (ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, ref MissionTable))
         {
-            CMissionData data;
-            if (false == MissionTable.LookupData(Mission.MissionIndex, out data))
+            CMissionData data = null;
+            if (false == MissionTable.LookupData(Mission.MissionIndex, ref data))
             {
                 CDebugRule.Error();
                 return;
@@ -91,8 +91,8 @@ public class Mgr_CallBack : MonoBehaviour
 
         if (hero != null && hero.ConditionType == CONDITION_TYPE.CONDITION_DEATH)
         {
-            int needGem;
-            hero.PriceRevival(out needGem);
+            int needGem = 0;
+            hero.PriceRevival(ref needGem);
 
             CClientLand Land = SimulationComponent.Land;
 
@@ -195,7 +195,7 @@ public class Mgr_CallBack : MonoBehaviour
             int needGEM = 0;
             CItemBundle needItem = null;
 
-            if (!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, out sortType, out needEnergy, out needText, out needGEM, out needItem))
+            if (!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref sortType, ref needEnergy, ref needText, ref needGEM, ref needItem))
                 CDebugRule.ErrorReturn<bool>(false);
 
             if (!land.Money.IsEnoughGem(needGEM))
@@ -299,7 +299,7 @@ public class Mgr_CallBack : MonoBehaviour
 
         // 페이스북 계정 친구를 불러왔으면 view에 뿌려주자.
         MyUIUnitBase unit = null;
-        if (DlgMgr.instance.LookupView(UI_UNIT_ID.Dlg_New_Friend, UI_UNIT_ID.View_New_FriendInvite, out unit))
+        if (DlgMgr.instance.LookupView(UI_UNIT_ID.Dlg_New_Friend, UI_UNIT_ID.View_New_FriendInvite, ref unit))
         {
             CDebugRule.Assert("Callback_FacebookFriend()", unit != null);
 

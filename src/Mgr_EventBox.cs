@@ -226,7 +226,7 @@ public class Mgr_EventBox : MyUIUnitBase
         if (IsOpenedEventBox())
         {
             MyUIUnitBase Unit = null;
-            if (DlgMgr.instance.LookupUnit(CurrentBoxID, out Unit))
+            if (DlgMgr.instance.LookupUnit(CurrentBoxID, ref Unit))
             {
                 Unit.Escape();
                 return true;

@@ -53,8 +53,8 @@ public class MissionRewardMgr : MonoBehaviour
 		Clear();
 
 		//
-		CMissionReward rMissionReward;
-		if(UITableHelper.instance.MissionRewardTable.LookupData(idxMission, out rMissionReward)==false)
+		CMissionReward rMissionReward = null;
+		if(UITableHelper.instance.MissionRewardTable.LookupData(idxMission, ref rMissionReward)==false)
 		{
 			CDebugRule.Error();
 			return;
@@ -128,16 +128,16 @@ public class MissionRewardMgr : MonoBehaviour
 		Clear();
 
 		//
-		CDungeonRewardTable rRewardTable;
-		if( ! CClientShareComponent.Instance.LookupTable<CDungeonRewardTable>(TABLE_TYPE.DUNGEON_REWARD, out rRewardTable) )
+		CDungeonRewardTable rRewardTable = null;
+		if( ! CClientShareComponent.Instance.LookupTable<CDungeonRewardTable>(TABLE_TYPE.DUNGEON_REWARD, ref rRewardTable) )
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		//
-		CDungeonReward rReward;
-		if(rRewardTable.LookupData(idxArea, out rReward)==false)
+		CDungeonReward rReward = null;
+		if(rRewardTable.LookupData(idxArea, ref rReward)==false)
 		{
 			CDebugRule.Error("DungeonRewardTable Error : idxArea : " + idxArea);
 			return;
@@ -170,16 +170,16 @@ public class MissionRewardMgr : MonoBehaviour
 		Clear();
 
 		//
-		CDailyRewardTable rRewardTable;
-		if( ! CClientShareComponent.Instance.LookupTable<CDailyRewardTable>(TABLE_TYPE.DAILY_REWARD, out rRewardTable) )
+		CDailyRewardTable rRewardTable = null;
+		if( ! CClientShareComponent.Instance.LookupTable<CDailyRewardTable>(TABLE_TYPE.DAILY_REWARD, ref rRewardTable) )
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		//
-		CDailyReward rReward;
-		if(rRewardTable.LookupData(idxDaily, out rReward)==false)
+		CDailyReward rReward = null;
+		if(rRewardTable.LookupData(idxDaily, ref rReward)==false)
 		{
 			CDebugRule.Error("DailyRewardTable Error : idxDaily : " + idxDaily);
 			return;

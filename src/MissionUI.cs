@@ -59,10 +59,10 @@ public class MissionUI : MonoBehaviour
 		int numMaxGoal = 0;
 
 		//
-		CClientMission rMission;
+		CClientMission rMission = null;
 		// A mission found in the simulation is in progress; otherwise it is either already done or
 		// not yet reached.
-		if (UIHelper.LookupSimulMission(idxMission, out rMission) == true)
+		if (UIHelper.LookupSimulMission(idxMission, ref rMission) == true)
 		{
 			//	진행중 Mission
 			numMaxGoal = rMission.GoalInventory.SizeContent();
@@ -97,8 +97,8 @@ public class MissionUI : MonoBehaviour
 			NGUITools.SetActive_NullCheck(lock_Early, !bAlreadyComplete);
 			
 			//
-			CMissionData rMissionData;
-			if (UITableHelper.instance.MissionDataTable.LookupData(idxMission, out rMissionData) == false)
+			CMissionData rMissionData = null;
+			if (UITableHelper.instance.MissionDataTable.LookupData(idxMission, ref rMissionData) == false)
 			{
 				CDebugRule.Error();
 				return;
@@ -138,8 +138,8 @@ public class MissionUI : MonoBehaviour
 		}
 		
 		//
-		CMissionText rText;
-		if(UITableHelper.instance.MissionTextTable.LookupData(idxMission, out rText)==false)
+		CMissionText rText = null;
+		if(UITableHelper.instance.MissionTextTable.LookupData(idxMission, ref rText)==false)
 		{			
 			CDebugRule.Error("MissionTextTable Error : idxMission : " + idxMission);
 			return;
@@ -179,15 +179,15 @@ public class MissionUI : MonoBehaviour
 			CClientLand rLand = SimulationComponent.Land;
 			CDebugRule.Assert(string.Empty, rLand != null);
 			
-			CMissionDataTable rMissionDataTable;
-			if(ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, out rMissionDataTable) == false)
+			CMissionDataTable rMissionDataTable = null;
+			if(ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, ref rMissionDataTable) == false)
 			{
 				CDebugRule.Error();
 				return;
 			}
 
-			CMissionData rMissionData;
-			if(rMissionDataTable.LookupData(idxMission, out rMissionData) == false)
+			CMissionData rMissionData = null;
+			if(rMissionDataTable.LookupData(idxMission, ref rMissionData) == false)
 			{
 				CDebugRule.Error();
 				return;

@@ -401,9 +401,9 @@ public class NGUI_Main : MonoBehaviour
 		m_nInventoryMaxCount = 40;
 		if(!IsTest) {
 			CClientUnit p = null;
-			if(CClientSimulationComponent.Instance.Land.LookupUnit(UNIT_ROLE_TYPE.URT_HOUSE, out p)) {
+			if(CClientSimulationComponent.Instance.Land.LookupUnit(UNIT_ROLE_TYPE.URT_HOUSE, ref p)) {
 				CHouseUnit pTable = null;
-				if(UITableHelper.instance.HouseUnitTable.LookupData(p.Level, out pTable)) {
+				if(UITableHelper.instance.HouseUnitTable.LookupData(p.Level, ref pTable)) {
 					m_nInventoryMaxCount = pTable.SlotNumber;
 				}
 			}

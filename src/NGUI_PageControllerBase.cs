@@ -509,8 +509,8 @@ public class NGUI_PageControllerBase : MonoBehaviour
     
     protected bool OnMissionComplete(CClientMission rMission)
     {
-        CMissionText rMissionText;
-        if (UITableHelper.instance.MissionTextTable.LookupData(rMission.MissionIndex, out rMissionText))
+        CMissionText rMissionText = null;
+        if (UITableHelper.instance.MissionTextTable.LookupData(rMission.MissionIndex, ref rMissionText))
         {
             string strMessage = UIHelper.STR(400060006u, rMissionText.Name);
             Mgr_SystemMessage.SM(strMessage);
@@ -555,7 +555,7 @@ public class NGUI_PageControllerBase : MonoBehaviour
     {
         View_PrefabBase vpb = null;
 
-        if (DlgMgr.instance.Lookup_PrefabbaseView(UI_UNIT_ID.Dlg_DungeonFriend, out vpb))
+        if (DlgMgr.instance.Lookup_PrefabbaseView(UI_UNIT_ID.Dlg_DungeonFriend, ref vpb))
         {
             View_Dungeon_Friend_Help helpNPC = vpb as View_Dungeon_Friend_Help;
             if (helpNPC != null && helpNPC.ParentDlg.IsShow)
@@ -996,8 +996,8 @@ public class NGUI_PageControllerBase : MonoBehaviour
 
 		var land = CClientSimulationComponent.Instance.Land;
 
-		CClientUnit rPlaypen;
-		if(land.LookupUnit(UNIT_ROLE_TYPE.URT_RECRUIT ,out rPlaypen))
+		CClientUnit rPlaypen = null;
+		if(land.LookupUnit(UNIT_ROLE_TYPE.URT_RECRUIT ,ref rPlaypen))
 		{
 			obj = ION_ObjectManager.FindObject(rPlaypen.Snapshot);
 			if (obj != null)

@@ -192,7 +192,7 @@ public class NGUI_PageController_Dungeon : NGUI_PageControllerBase
         CAreaText itemAreaText = null;
         // When the area text is missing, the ErrorReturn result is discarded, so the friend-call
         // window still opens.
-        if (UITableHelper.instance.AreaTextTable.LookupData(rData.idxArea, out itemAreaText) == false) ION.Rule.CDebugRule.ErrorReturn<bool>(false);
+        if (UITableHelper.instance.AreaTextTable.LookupData(rData.idxArea, ref itemAreaText) == false) ION.Rule.CDebugRule.ErrorReturn<bool>(false);
 
         UIOpenHelper.OpenFriendCall(rData);
 
@@ -275,7 +275,7 @@ public class NGUI_PageController_Dungeon : NGUI_PageControllerBase
         if (rAvatarIdentity.IsSame(rHero.Self) == false)
         {
             CClientAvatar rAvatar = null;
-            if (SimulationComponent.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, out rAvatar) == true)
+            if (SimulationComponent.ActorManager.LookupActor<CClientAvatar>(rAvatarIdentity, ref rAvatar) == true)
             {
                 Mgr_SystemMessage.SM(100043, UIHelper.NickName(rAvatar), UITableHelper.instance.GetItemName(rItem));
             }
@@ -533,13 +533,13 @@ public class NGUI_PageController_Dungeon : NGUI_PageControllerBase
             case AREA_SORT_TYPE.RST_DUNGEON:
             {
                 CDungeonAreaTable pTable = null;
-                if (ShareComponent.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, out pTable) == false) { CDebugRule.Error(); return; }
+                if (ShareComponent.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, ref pTable) == false) { CDebugRule.Error(); return; }
 
                 CDungeonArea pDungeonArea = null;
-                if (pTable.LookupData(pClientArea.AreaIndex, out pDungeonArea) == false) { CDebugRule.Error(); return; }
+                if (pTable.LookupData(pClientArea.AreaIndex, ref pDungeonArea) == false) { CDebugRule.Error(); return; }
 
                 CDungeonStageText pDungeonStageText = null;
-                if (UITableHelper.instance.LookupDungeonStageText(pDungeonArea, pClientArea.StageIndex, out pDungeonStageText) == true && pDungeonStageText.BossIndex != 0)
+                if (UITableHelper.instance.LookupDungeonStageText(pDungeonArea, pClientArea.StageIndex, ref pDungeonStageText) == true && pDungeonStageText.BossIndex != 0)
                 {
                     UIOpenHelper.OpenNpcEffect(pDungeonStageText);
                 }
@@ -592,7 +592,7 @@ public class NGUI_PageController_Dungeon : NGUI_PageControllerBase
             {
                 uint uArea = pClientArea.AreaIndex;
                 CAreaText rAreaText = null;
-                if (UITableHelper.instance.AreaTextTable.LookupData(uArea, out rAreaText) == true)
+                if (UITableHelper.instance.AreaTextTable.LookupData(uArea, ref rAreaText) == true)
                 {
                     // The area's object number from its identity is passed to the field and arena
                     // entry messages along with the area name.
@@ -609,7 +609,7 @@ public class NGUI_PageController_Dungeon : NGUI_PageControllerBase
             {
                 uint uArea = pClientArea.AreaIndex;
                 CAreaText rAreaText = null;
-                if (UITableHelper.instance.AreaTextTable.LookupData(uArea, out rAreaText) == true)
+                if (UITableHelper.instance.AreaTextTable.LookupData(uArea, ref rAreaText) == true)
                 {
                     uint uEach = pClientArea.Self.Object;
                     MessageBoxMgr.MB_OK(UIHelper.STR(410040012, rAreaText.Name, uEach));

@@ -142,14 +142,14 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
     public bool OnLandReward(uint idxDaily)
     {
         CDailyRewardTable cTable = null;
-        if (false == ShareComponent.LookupTable<CDailyRewardTable>(TABLE_TYPE.DAILY_REWARD, out cTable))
+        if (false == ShareComponent.LookupTable<CDailyRewardTable>(TABLE_TYPE.DAILY_REWARD, ref cTable))
         {
             CDebugRule.Error(TABLE_TYPE.DAILY_REWARD.ToString());
             return false;
         }
 
         CDailyReward cData = null;
-        if (false == cTable.LookupData(idxDaily, out cData))
+        if (false == cTable.LookupData(idxDaily, ref cData))
         {
             CDebugRule.Error("DailyTable errer idxDaily : " + idxDaily);
             return false;
@@ -356,10 +356,10 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
         if (true == UISavedValue.SavedList_SendedFriendProfile.IsExist(strUID))
         {
             View_PrefabBase cPrefabView = null;
-            if (DlgMgr.instance.Lookup_PrefabbaseView(UI_UNIT_ID.Dlg_New_Friend, out cPrefabView))
+            if (DlgMgr.instance.Lookup_PrefabbaseView(UI_UNIT_ID.Dlg_New_Friend, ref cPrefabView))
             {
                 MyUIUnitBase cUnit = null;
-                if (cPrefabView.LookupView(UI_UNIT_ID.View_New_FriendRank, out cUnit))
+                if (cPrefabView.LookupView(UI_UNIT_ID.View_New_FriendRank, ref cUnit))
                 {
                     // The cast result is used without a null check, so the view registered as
                     // View_New_FriendRank must be a View_New_Friend_Rank.
@@ -582,7 +582,7 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
                     {
                         ION.Share.CDungeonText cData = null;
 
-                        if (UITableHelper.instance.DungeonTextTable.LookupData(nDungeon, out cData ))
+                        if (UITableHelper.instance.DungeonTextTable.LookupData(nDungeon, ref cData ))
                         {
 							if( cData.IsEventDungeon )
 							{
@@ -688,7 +688,7 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
         if (rMission.IsComplete())
         {
             CMissionText rMissionText = null;
-            if (UITableHelper.instance.MissionTextTable.LookupData(rMission.MissionIndex, out rMissionText))
+            if (UITableHelper.instance.MissionTextTable.LookupData(rMission.MissionIndex, ref rMissionText))
             {
             }
         }
@@ -743,7 +743,7 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
         MyUIUnitBase now_unit = null;
         // Channel results are added only while the area channel dialog is open. Otherwise they are
         // dropped.
-        if (true == DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_AreaChannel, out now_unit))
+        if (true == DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_AreaChannel, ref now_unit))
         {
             Dlg_PrefabBase cPrefabUnit = now_unit as Dlg_PrefabBase;
             ION.Rule.CDebugRule.Assert(string.Empty, null != cPrefabUnit);
@@ -763,7 +763,7 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
         base.OnAreaSearch(rAreaIdentity, strName, idxKind, uLevel);
 
         MyUIUnitBase now_unit = null;
-        if (true == DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_AreaChannel, out now_unit))
+        if (true == DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_AreaChannel, ref now_unit))
         {
             Dlg_PrefabBase cPrefabUnit = now_unit as Dlg_PrefabBase;
             ION.Rule.CDebugRule.Assert(string.Empty, null != cPrefabUnit);
@@ -929,7 +929,7 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
                 if (false == CSendedWorkListMgr.IsExistSendDoWork(rUnit))
                 {
                     CClientWork rWork = null;
-                    if (UIHelper.LookupWork(rUnit, out rWork))
+                    if (UIHelper.LookupWork(rUnit, ref rWork))
                     {
                         UIOpenHelper.OpenStatusbar(rWork.Self);
                     }
@@ -1041,7 +1041,7 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
 
         // A recruit slot is bought only when the next slot item exists and the money is enough. No
         // purchase is made while an area is active.
-        if (UIHelper.LookupNextSlotItem(out idxItem, out eMoney)
+        if (UIHelper.LookupNextSlotItem(ref idxItem, ref eMoney)
             && UIHelper.IsEnoughMoneyForBuyItem(idxItem, eMoney, true) )
         {
             if (SimulationComponent.IsExistArea())

@@ -70,7 +70,7 @@ public class ProduceList_Item : MonoBehaviour
 		UITableHelper tableHelper = UITableHelper.instance;
 		
 		CWorkReward tbWorkReward = null;
-		if(false == tableHelper.WorkRewardTable.LookupData(WorkIndex, out tbWorkReward)) {
+		if(false == tableHelper.WorkRewardTable.LookupData(WorkIndex, ref tbWorkReward)) {
 			CDebugRule.Error("WorkRewardTable : " + WorkIndex);
 			return;
 		}

@@ -31,13 +31,13 @@ public class ProduceList_Item_Series : MonoBehaviour {
 		m_idxSeries = idxSeries;
 		
 		CSeriesTextTable tbSeriesText = null;
-		if(false == CClientShareComponent.Instance.LookupTable<CSeriesTextTable>(TABLE_TYPE.SERIES_TEXT, out tbSeriesText)) {
+		if(false == CClientShareComponent.Instance.LookupTable<CSeriesTextTable>(TABLE_TYPE.SERIES_TEXT, ref tbSeriesText)) {
 			CDebugRule.Error();
 			return;
 		}
 		
 		CSeriesText rSeriesText = null;
-		if(false == tbSeriesText.LookupData(idxSeries, out rSeriesText)) {
+		if(false == tbSeriesText.LookupData(idxSeries, ref rSeriesText)) {
 			CDebugRule.Error();
 			return;
 		}

@@ -15,14 +15,14 @@ public class ProductBonusPart : MonoBehaviour
 	{
 		CProductData rProductData = null;
 		CURRENCY_TYPE eCurrencyType = CURRENCY_TYPE.USD;
-		if (UITableHelper.instance.LookupProductData(ref eCurrencyType, out rProductData) == false)
+		if (UITableHelper.instance.LookupProductData(ref eCurrencyType, ref rProductData) == false)
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		CProductItem rProductItem = null;
-		if (rProductData.LookupData(strProduct, out rProductItem) == false)
+		if (rProductData.LookupData(strProduct, ref rProductItem) == false)
 		{
 			CDebugRule.Error();
 			return;

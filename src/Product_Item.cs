@@ -56,7 +56,7 @@ public class Product_Item : MonoBehaviour
 		UITableHelper tableHelper = UITableHelper.instance;
 		
 		CWorkReward tbWorkReward = null;
-		if(false == tableHelper.WorkRewardTable.LookupData(WorkIndex, out tbWorkReward)) {
+		if(false == tableHelper.WorkRewardTable.LookupData(WorkIndex, ref tbWorkReward)) {
 			CDebugRule.Error("WorkRewardTable : " + WorkIndex);
 			return;
 		}

@@ -81,7 +81,7 @@ public class Product_MaterialCard : MonoBehaviour
 		Clear();
 		
 		CProduceWork tbProduceWork = null;
-		if(UITableHelper.instance.ProduceWorkTable.LookupData(WorkIndex, out tbProduceWork)) {
+		if(UITableHelper.instance.ProduceWorkTable.LookupData(WorkIndex, ref tbProduceWork)) {
 			foreach(CItemBundle bundle in tbProduceWork.ItemList) {
 				m_MaterialItem = bundle;
 				break;

@@ -119,7 +119,7 @@ public class TutorialBGMgr : MonoBehaviour
 
 
         CClientUnit rUnit = null;
-        if (CClientSimulationComponent.Instance.Land.LookupUnit(eType, out rUnit) == true)
+        if (CClientSimulationComponent.Instance.Land.LookupUnit(eType, ref rUnit) == true)
         {
             SetPosition(rUnit);
         }
@@ -135,7 +135,7 @@ public class TutorialBGMgr : MonoBehaviour
 
 
         CClientUnit rUnit = null;
-        if (UIHelper.LookupUnitByIndex(idxUnit, out rUnit) == true)
+        if (UIHelper.LookupUnitByIndex(idxUnit, ref rUnit) == true)
         {
             SetPosition(rUnit);
         }

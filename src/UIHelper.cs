@@ -107,7 +107,7 @@ public class UIHelper {
     public static void SetMoney(CShopItem rShopItem, GameObject objCash, GameObject objGem, GameObject objGold)
     {
         CItemData rItemData = null;
-        if (!UITableHelper.instance.ItemDataTable.LookupData(rShopItem.ItemIndex, out rItemData))
+        if (!UITableHelper.instance.ItemDataTable.LookupData(rShopItem.ItemIndex, ref rItemData))
         {
             CDebugRule.Error();
             return;
@@ -116,14 +116,14 @@ public class UIHelper {
         switch ((MONEY_TYPE)rShopItem.MoneyType)
         {
             case MONEY_TYPE.MONEY_GOLD:
-                CGoldPriceTable rGoldPriceTable;
-                if (!CClientShareComponent.Instance.LookupTable<CGoldPriceTable>(TABLE_TYPE.GOLD_PRICE, out rGoldPriceTable))
+                CGoldPriceTable rGoldPriceTable = null;
+                if (!CClientShareComponent.Instance.LookupTable<CGoldPriceTable>(TABLE_TYPE.GOLD_PRICE, ref rGoldPriceTable))
                 {
                     CDebugRule.Error();
                     return;
                 }
-                CGoldPrice rGoldPrice;
-                if (!rGoldPriceTable.LookupData(rShopItem.ItemIndex, out rGoldPrice))
+                CGoldPrice rGoldPrice = null;
+                if (!rGoldPriceTable.LookupData(rShopItem.ItemIndex, ref rGoldPrice))
                 {
                     CDebugRule.Error();
                     return;
@@ -140,14 +140,14 @@ public class UIHelper {
                 gold_total_num.text = (rGoldPrice.Gold * nCount).ToString();
                 break;
             case MONEY_TYPE.MONEY_GEM:
-                CGemPriceTable rGemPriceTable;
-                if (!CClientShareComponent.Instance.LookupTable<CGemPriceTable>(TABLE_TYPE.GEM_PRICE, out rGemPriceTable))
+                CGemPriceTable rGemPriceTable = null;
+                if (!CClientShareComponent.Instance.LookupTable<CGemPriceTable>(TABLE_TYPE.GEM_PRICE, ref rGemPriceTable))
                 {
                     CDebugRule.Error();
                     return;
                 }
-                CGemPrice rGemPrice;
-                if (!rGemPriceTable.LookupData(rShopItem.ItemIndex, out rGemPrice))
+                CGemPrice rGemPrice = null;
+                if (!rGemPriceTable.LookupData(rShopItem.ItemIndex, ref rGemPrice))
                 {
                     CDebugRule.Error();
                     return;
@@ -167,14 +167,14 @@ public class UIHelper {
                 NGUITools.SetActive(objGem, false);
                 NGUITools.SetActive(objGold, false);
 
-                CCashPriceTable rGoldPriceTable1;
-                if (!CClientShareComponent.Instance.LookupTable<CCashPriceTable>(TABLE_TYPE.CASH_PRICE, out rGoldPriceTable1))
+                CCashPriceTable rGoldPriceTable1 = null;
+                if (!CClientShareComponent.Instance.LookupTable<CCashPriceTable>(TABLE_TYPE.CASH_PRICE, ref rGoldPriceTable1))
                 {
                     CDebugRule.Error();
                     return;
                 }
-                CCashPrice rCashPrice;
-                if (!rGoldPriceTable1.LookupData(rShopItem.ItemIndex, out rCashPrice))
+                CCashPrice rCashPrice = null;
+                if (!rGoldPriceTable1.LookupData(rShopItem.ItemIndex, ref rCashPrice))
                 {
                     CDebugRule.Log(LOG_TYPE.ERROR, "SetMoney() Error!");
                     return;
@@ -294,7 +294,7 @@ public class UIHelper {
     public static bool IsEnoughMoneyForBuyItem(uint idxItem, MONEY_TYPE eMoneyType, bool bErrorMsg )
     {
         ION.Share.CItemData rItemData = null;
-        if (!UITableHelper.instance.ItemDataTable.LookupData(idxItem, out rItemData))
+        if (!UITableHelper.instance.ItemDataTable.LookupData(idxItem, ref rItemData))
         {
             CDebugRule.Error("Check ItemDataTree " + idxItem);
             return false;
@@ -304,14 +304,14 @@ public class UIHelper {
         switch (eMoneyType)
         {
             case MONEY_TYPE.MONEY_GOLD:
-                CGoldPriceTable rGoldPriceTable;
+                CGoldPriceTable rGoldPriceTable = null;
                 if (!CClientShareComponent.Instance.LookupTable<CGoldPriceTable>(TABLE_TYPE.GOLD_PRICE,
-                    out rGoldPriceTable))
+                    ref rGoldPriceTable))
                 {
                     return CDebugRule.ErrorReturn<bool>(false);
                 }
-                CGoldPrice rGoldPrice;
-                if (!rGoldPriceTable.LookupData(idxItem, out rGoldPrice))
+                CGoldPrice rGoldPrice = null;
+                if (!rGoldPriceTable.LookupData(idxItem, ref rGoldPrice))
                 {
                     return CDebugRule.ErrorReturn<bool>(false);
                 }
@@ -325,14 +325,14 @@ public class UIHelper {
                 }
                 break;
             case MONEY_TYPE.MONEY_GEM:
-                CGemPriceTable rGemPriceTable;
+                CGemPriceTable rGemPriceTable = null;
                 if (!CClientShareComponent.Instance.LookupTable<CGemPriceTable>(TABLE_TYPE.GEM_PRICE,
-                    out rGemPriceTable))
+                    ref rGemPriceTable))
                 {
                     return CDebugRule.ErrorReturn<bool>(false);
                 }
-                CGemPrice rGemPrice;
-                if (!rGemPriceTable.LookupData(idxItem, out rGemPrice))
+                CGemPrice rGemPrice = null;
+                if (!rGemPriceTable.LookupData(idxItem, ref rGemPrice))
                 {
                     return CDebugRule.ErrorReturn<bool>(false);
                 }
@@ -545,7 +545,7 @@ public class UIHelper {
                 MyUIUnitBase uiUnit = null;
 
 
-                if (DlgMgr.instance.LookupUnit(eUI, out uiUnit))
+                if (DlgMgr.instance.LookupUnit(eUI, ref uiUnit))
                 {
                     MyUIUnit_DLG uiDlg = uiUnit as MyUIUnit_DLG;
                     if (uiDlg == null || uiDlg.TitleStringID == 0)
@@ -813,7 +813,7 @@ public class UIHelper {
         {
             case ITEM_SORT_TYPE.IST_UTILITY:
                 CUtilityItem rUtilityItem = null;
-                if (UITableHelper.instance.UtilityItemTable.LookupData(idxItem, out rUtilityItem) &&
+                if (UITableHelper.instance.UtilityItemTable.LookupData(idxItem, ref rUtilityItem) &&
                     rUtilityItem.UtilityType == UTILITY_TYPE.UTILITY_ENERGY)
                     return false;
                 break;
@@ -825,15 +825,15 @@ public class UIHelper {
 
     public static bool IsSeries(uint idxKind, uint idxSeries)
     {
-        CSeriesDataTable rSeriesDataTable;
+        CSeriesDataTable rSeriesDataTable = null;
         if (!CClientShareComponent.Instance.LookupTable<CSeriesDataTable>(
-            TABLE_TYPE.SERIES_DATA, out rSeriesDataTable))
+            TABLE_TYPE.SERIES_DATA, ref rSeriesDataTable))
         {
             return CDebugRule.ErrorReturn<bool>(false);
         }
 
-        CSeriesData rSeriesData;
-        if (!rSeriesDataTable.LookupData(idxSeries, out rSeriesData))
+        CSeriesData rSeriesData = null;
+        if (!rSeriesDataTable.LookupData(idxSeries, ref rSeriesData))
         {
             return CDebugRule.ErrorReturn<bool>(false);
         }
@@ -1026,8 +1026,8 @@ public class UIHelper {
 
     public static string STR(uint idxMessage, params object[] param)
     {
-        ION.Share.CMessageText messageData;
-        if (UITableHelper.instance.MessageTextTable.LookupData(idxMessage,out messageData))
+        ION.Share.CMessageText messageData = null;
+        if (UITableHelper.instance.MessageTextTable.LookupData(idxMessage,ref messageData))
         {
             string msg = messageData.Text;
 
@@ -1068,8 +1068,8 @@ public class UIHelper {
 
     public static string UI_STR(uint idxMessage, params object[] param)
     {
-        ION.Share.CMessageText messageData;
-        if (UITableHelper.instance.UITextTable.LookupData(idxMessage, out messageData))
+        ION.Share.CMessageText messageData = null;
+        if (UITableHelper.instance.UITextTable.LookupData(idxMessage, ref messageData))
         {
             string msg = messageData.Text;
 
@@ -1248,7 +1248,7 @@ public class UIHelper {
             {
                 // AvatarUpgradeSeries 미션이 있다 체크 한다 ...
                 CMissionText rMissionText = null;
-                if (UITableHelper.instance.MissionTextTable.LookupData(targetMission.MissionIndex, out rMissionText) &&
+                if (UITableHelper.instance.MissionTextTable.LookupData(targetMission.MissionIndex, ref rMissionText) &&
                     rMissionText.AvatarUpgradeSeries != 0)
                 {
                     if (NGUI_Main.Instance.PageController.IsTown())
@@ -1282,7 +1282,7 @@ public class UIHelper {
         // 아이템의 경우 인벤토리 창의 가용 공간을 비교하여 변수로 결과를 받게 하고, 공간이 부족하면 에러메시지를 출력하게 한다
         CMissionReward rMissionReward = null;
         if (UITableHelper.instance.MissionRewardTable.LookupData(
-            targetMission.MissionIndex, out rMissionReward))
+            targetMission.MissionIndex, ref rMissionReward))
         {
             int nCount = rMissionReward.ItemList.Count;
             // Two or more reward items need that many free slots. A single item may also fit into
@@ -1350,7 +1350,7 @@ public class UIHelper {
             if (rMission.IsComplete())
             {
                 CMissionText rMissionText = null;
-                if (UITableHelper.instance.MissionTextTable.LookupData(rMission.MissionIndex, out rMissionText))
+                if (UITableHelper.instance.MissionTextTable.LookupData(rMission.MissionIndex, ref rMissionText))
                 {
                     if (rMissionText.AvatarUpgradeSeries != 0)
                     {
@@ -1411,7 +1411,7 @@ public class UIHelper {
         if (rLand.WorkInventory.LookupWork(rAvatar.Self, out rWork))
         {
             CWorkText rWorkText = null;
-            if (UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, out rWorkText))
+            if (UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, ref rWorkText))
             {
                 Mgr_SystemMessage.SM(410010001, rWorkText.Description2);
                 ION_GameSoundManager.PlaySoundOneshot_ForUI("Sound/FX/UI/Beep");
@@ -1465,7 +1465,7 @@ public class UIHelper {
         if (rLand.WorkInventory.LookupWork(rAvatar.Self, out rWork))
         {
             CWorkText rWorkText = null;
-            if (UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, out rWorkText))
+            if (UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, ref rWorkText))
             {
                 strMsg = STR(410010001, rWorkText.Description2);
             }
@@ -1519,7 +1519,7 @@ public class UIHelper {
         if (rLand.WorkInventory.LookupWork(rAvatar.Self, out rWork))
         {
             CWorkText rWorkText = null;
-            if (UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, out rWorkText))
+            if (UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, ref rWorkText))
             {
                 strStatus = rWorkText.Description2;
                 if (bColor)
@@ -1600,14 +1600,14 @@ public class UIHelper {
                 if (rLand.WorkInventory.LookupWork(rAvatar.Self, out rWork))
                 {
                     CWorkText pText = null;
-                    if (!UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, out pText))
+                    if (!UITableHelper.instance.WorkTextTable.LookupData(rWork.WorkIndex, ref pText))
                     {
                         CDebugRule.Error();
                         return strState;
                     }
 
                     CWorkData pData = null;
-                    if (!UITableHelper.instance.WorkDataTable.LookupData(rWork.WorkIndex, out pData))
+                    if (!UITableHelper.instance.WorkDataTable.LookupData(rWork.WorkIndex, ref pData))
                     {
                         CDebugRule.Error();
                         return strState;
@@ -1666,7 +1666,7 @@ public class UIHelper {
     public static bool LookupNextSlotItem( ref UInt32 rItemIndex, ref MONEY_TYPE rMoneyType)
     {
         CSlotItemTable rSlotItemTable = null;
-        if (!CClientShareComponent.Instance.LookupTable<CSlotItemTable>(TABLE_TYPE.SLOT_ITEM, out rSlotItemTable))
+        if (!CClientShareComponent.Instance.LookupTable<CSlotItemTable>(TABLE_TYPE.SLOT_ITEM, ref rSlotItemTable))
         {
             return CDebugRule.ErrorReturn<bool>(false);
         }
@@ -1682,7 +1682,7 @@ public class UIHelper {
 
         rItemIndex = (uint)rSlotItemTable.SlotItemList[rLand.SlotNumber];
         CSlotItem rSlotItem = null;
-        if (!rSlotItemTable.LookupData(rItemIndex, out rSlotItem))
+        if (!rSlotItemTable.LookupData(rItemIndex, ref rSlotItem))
         {
             return CDebugRule.ErrorReturn<bool>(false);
         }
@@ -1764,14 +1764,14 @@ public class UIHelper {
                 switch (eMoneyType)
                 {
                     case MONEY_TYPE.MONEY_GOLD:
-                        CGoldPriceTable rGoldPriceTable;
+                        CGoldPriceTable rGoldPriceTable = null;
                         if (!CClientShareComponent.Instance.LookupTable<CGoldPriceTable>(
-                            TABLE_TYPE.GOLD_PRICE, out rGoldPriceTable))
+                            TABLE_TYPE.GOLD_PRICE, ref rGoldPriceTable))
                         {
                             return CDebugRule.ErrorReturn<bool>(false);
                         }
-                        CGoldPrice rGoldPrice;
-                        if (!rGoldPriceTable.LookupData(idxItem, out rGoldPrice))
+                        CGoldPrice rGoldPrice = null;
+                        if (!rGoldPriceTable.LookupData(idxItem, ref rGoldPrice))
                         {
                             return CDebugRule.ErrorReturn<bool>(false);
                         }
@@ -1779,14 +1779,14 @@ public class UIHelper {
                         bEmerald = false;
                         break;
                     case MONEY_TYPE.MONEY_GEM:
-                        CGemPriceTable rGemPriceTable;
+                        CGemPriceTable rGemPriceTable = null;
                         if (!CClientShareComponent.Instance.LookupTable<CGemPriceTable>(
-                            TABLE_TYPE.GEM_PRICE, out rGemPriceTable))
+                            TABLE_TYPE.GEM_PRICE, ref rGemPriceTable))
                         {
                             return CDebugRule.ErrorReturn<bool>(false);
                         }
-                        CGemPrice rGemPrice;
-                        if (!rGemPriceTable.LookupData(idxItem, out rGemPrice))
+                        CGemPrice rGemPrice = null;
+                        if (!rGemPriceTable.LookupData(idxItem, ref rGemPrice))
                         {
                             return CDebugRule.ErrorReturn<bool>(false);
                         }
@@ -1992,7 +1992,7 @@ public class UIHelper {
         foreach (CClientItem rItem in rLand.ItemInventory.IterateContent())
         {
             if (rItem.SortType == ITEM_SORT_TYPE.IST_MATERIAL &&
-                UITableHelper.instance.MaterialItemTable.LookupData(rItem.ItemIndex, out rMaterialItem))
+                UITableHelper.instance.MaterialItemTable.LookupData(rItem.ItemIndex, ref rMaterialItem))
             {
                 switch (rMaterialItem.MaterialType)
                 {
@@ -2013,7 +2013,7 @@ public class UIHelper {
         foreach (CClientItem rItem in rLand.ItemInventory.IterateContent())
         {
             if (rItem.SortType == ITEM_SORT_TYPE.IST_MATERIAL &&
-                UITableHelper.instance.MaterialItemTable.LookupData(rItem.ItemIndex, out rMaterialItem))
+                UITableHelper.instance.MaterialItemTable.LookupData(rItem.ItemIndex, ref rMaterialItem))
             {
                 if (rMaterialItem.MaterialType == MATERIAL_TYPE.MATERIAL_ACCESSARY_SWITCH)
                 {
@@ -2056,7 +2056,7 @@ public class UIHelper {
         }
 
         GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
-        if (!UITableHelper.instance.LookupItemGrade(idxItem, out eGrade))
+        if (!UITableHelper.instance.LookupItemGrade(idxItem, ref eGrade))
         {
             return false;
         }
@@ -2348,18 +2348,18 @@ public class UIHelper {
                 break;
             case AREA_SORT_TYPE.RST_DUNGEON:
                 CDungeonAreaTable pDungeonTable = null;
-                if( !CClientShareComponent.Instance.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, out pDungeonTable))
+                if( !CClientShareComponent.Instance.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, ref pDungeonTable))
                 {
                     return CDebugRule.ErrorReturn<bool>(false);
                 }
                 CDungeonArea dungeonArea = null;
-                if( !pDungeonTable.LookupData(pArea.AreaIndex, out dungeonArea))
+                if( !pDungeonTable.LookupData(pArea.AreaIndex, ref dungeonArea))
                 {
                     return CDebugRule.ErrorReturn<bool>(false);
                 }
 
                 CDungeonStageText stageText = null;
-                if (UITableHelper.instance.LookupDungeonStageText(dungeonArea, pArea.StageIndex, out stageText))
+                if (UITableHelper.instance.LookupDungeonStageText(dungeonArea, pArea.StageIndex, ref stageText))
                 {
                     if (stageText.BossIndex != 0)
                     {
@@ -2388,7 +2388,7 @@ public class UIHelper {
     private static string GetHeroTalk_impl(uint idxKind, bool bHero )
     {
         CActorText pActorText = null;
-        if( UITableHelper.instance.ActorTextTable.LookupData(idxKind, out pActorText ))
+        if( UITableHelper.instance.ActorTextTable.LookupData(idxKind, ref pActorText ))
         {
             // Only the hero list is checked for being empty. An empty friend list would make
             // Random.Range return 0 and the indexing throw.
@@ -2461,12 +2461,12 @@ public class UIHelper {
             return false;
         }
         CMissionData rMissionData = null;
-        if (UITableHelper.instance.MissionDataTable.LookupData(idxMission, out rMissionData))
+        if (UITableHelper.instance.MissionDataTable.LookupData(idxMission, ref rMissionData))
         {
             foreach (uint idxGoal in rMissionData.GoalList)
             { 
                 CGoalData rGoalData = null;
-                if (UITableHelper.instance.GoalDataTable.LookupData(idxGoal, out rGoalData))
+                if (UITableHelper.instance.GoalDataTable.LookupData(idxGoal, ref rGoalData))
                 {
                     if (rGoalData.GoalType == eGoalType)
                     {
@@ -2613,13 +2613,13 @@ public class UIHelper {
         }
         // 불허 던전과 허용 던전을 분리한다
         CDungeonUnitTable rDungeonUnitTable = null;
-        if (!CClientShareComponent.Instance.LookupTable<CDungeonUnitTable>(TABLE_TYPE.DUNGEON_UNIT, out rDungeonUnitTable))
+        if (!CClientShareComponent.Instance.LookupTable<CDungeonUnitTable>(TABLE_TYPE.DUNGEON_UNIT, ref rDungeonUnitTable))
         {
             CDebugRule.Error();
             return false;
         }
         CDungeonUnit rDungeonUnit = null;
-        if (!rDungeonUnitTable.LookupData(idxExploration, out rDungeonUnit))
+        if (!rDungeonUnitTable.LookupData(idxExploration, ref rDungeonUnit))
         {
             CDebugRule.Error();
             return false;
@@ -2641,7 +2641,7 @@ public class UIHelper {
     public static uint GetUnionIndex(uint idxItem)
     {
         CEquipmentItem rItemData = null;
-        if (!UITableHelper.instance.EquipmentItemTable.LookupData(idxItem, out rItemData))
+        if (!UITableHelper.instance.EquipmentItemTable.LookupData(idxItem, ref rItemData))
         {
             return 0;
         }
@@ -2661,13 +2661,13 @@ public class UIHelper {
             return false;
         }
         CItemSetTable rItemSetTable = null;
-        if (!CClientShareComponent.Instance.LookupTable<CItemSetTable>(TABLE_TYPE.ITEM_SET, out rItemSetTable))
+        if (!CClientShareComponent.Instance.LookupTable<CItemSetTable>(TABLE_TYPE.ITEM_SET, ref rItemSetTable))
         {
             CDebugRule.Error();
             return false;
         }
         CItemSet rItemSet = null;
-        if (!rItemSetTable.LookupData(idxUnion, out rItemSet))
+        if (!rItemSetTable.LookupData(idxUnion, ref rItemSet))
         {
             CDebugRule.Error();
             return false;
@@ -2696,13 +2696,13 @@ public class UIHelper {
     public static bool LookupCurrentMission(uint idxArea, ref CClientMission rMission)
     {
         CDungeonMissionTable rDungeonMissionTable = null;
-        if (!CClientShareComponent.Instance.LookupTable<CDungeonMissionTable>(TABLE_TYPE.DUNGEON_MISSION, out rDungeonMissionTable))
+        if (!CClientShareComponent.Instance.LookupTable<CDungeonMissionTable>(TABLE_TYPE.DUNGEON_MISSION, ref rDungeonMissionTable))
         {
             CDebugRule.Error();
             return false;
         }
         CDungeonMission rDungeonMission = null;
-        if (!rDungeonMissionTable.LookupData(idxArea, out rDungeonMission))
+        if (!rDungeonMissionTable.LookupData(idxArea, ref rDungeonMission))
         {
             return false;
         }
@@ -2758,13 +2758,13 @@ public class UIHelper {
     {
         uint idxExploration = UIHelper.GetCurrentExplorationIndex();
         CDungeonUnitTable rDungeonUnitTable = null;
-        if (!CClientShareComponent.Instance.LookupTable<CDungeonUnitTable>(TABLE_TYPE.DUNGEON_UNIT, out rDungeonUnitTable))
+        if (!CClientShareComponent.Instance.LookupTable<CDungeonUnitTable>(TABLE_TYPE.DUNGEON_UNIT, ref rDungeonUnitTable))
         {
             CDebugRule.Error();
             return false;
         }
         CDungeonUnit rDungeonUnit = null;
-        if( !rDungeonUnitTable.LookupData( idxExploration, out rDungeonUnit))
+        if( !rDungeonUnitTable.LookupData( idxExploration, ref rDungeonUnit))
         {
             CDebugRule.Error();
             return false;

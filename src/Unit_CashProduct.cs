@@ -76,13 +76,13 @@ public class Unit_CashProduct : MonoBehaviour {
 		// A missing price table or price row logs and returns early, leaving the labels as the
 		// prefab had them.
 		ION.Share.CCashPriceTable pCashPriceTable = null;
-		if ( !ShareComponent.LookupTable( TABLE_TYPE.CASH_PRICE, out pCashPriceTable ) ) {
+		if ( !ShareComponent.LookupTable( TABLE_TYPE.CASH_PRICE, ref pCashPriceTable ) ) {
 			CDebugRule.Error();
 			return;
 		}
 			
 		ION.Share.CCashPrice pCashPrice = null;
-		if ( !pCashPriceTable.LookupData( idxItem, out pCashPrice ) ) {
+		if ( !pCashPriceTable.LookupData( idxItem, ref pCashPrice ) ) {
 			CDebugRule.Error();
 			return;
 		}
@@ -117,7 +117,7 @@ public class Unit_CashProduct : MonoBehaviour {
 		
 		
 		ION.Share.CMoneyItem pMoneyItem = null;
-		if ( !UITableHelper.instance.MoneyItemTable.LookupData( idxItem, out pMoneyItem ) ) {
+		if ( !UITableHelper.instance.MoneyItemTable.LookupData( idxItem, ref pMoneyItem ) ) {
 			CDebugRule.Error();
 			return;
 		}

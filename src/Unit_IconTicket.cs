@@ -109,7 +109,7 @@ public class Unit_IconTicket : Unit_IconBase
         else if (m_itemIndex != idxItem)
         {
             ION.Share.CTicketIcon data = null;
-            if (UITableHelper.instance.TicketIconTable.LookupData(idxItem, out data) == true)
+            if (UITableHelper.instance.TicketIconTable.LookupData(idxItem, ref data) == true)
             {
                 SetIconIndex(data.TicketIcon, bMakePixelPerfect);
 
@@ -125,8 +125,8 @@ public class Unit_IconTicket : Unit_IconBase
 
             if (ButtonScale)
             { // 기본사운드 대신 지정사운드로 바꾼다.
-                ION.Share.CItemText itemData;
-                if (UITableHelper.instance.ItemTextTable.LookupData((uint)idxItem, out itemData) == true)
+                ION.Share.CItemText itemData = null;
+                if (UITableHelper.instance.ItemTextTable.LookupData((uint)idxItem, ref itemData) == true)
                 {
                     // An item with no sound path keeps whatever sound the button already had.
                     if(false == string.IsNullOrEmpty(itemData.SoundPath))

@@ -32,7 +32,7 @@ public class Unit_IconWork : Unit_IconBase
         }
 
         CWorkData workData = null;
-        if (UITableHelper.instance.WorkDataTable.LookupData(idxWork, out workData) == true)
+        if (UITableHelper.instance.WorkDataTable.LookupData(idxWork, ref workData) == true)
         {
             IconIndex = workData.IconIndex;
         }

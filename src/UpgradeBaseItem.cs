@@ -16,7 +16,7 @@ public class UpgradeBaseItem : MonoBehaviour {
         // 101 is used when the game runs in test mode or when no unit of this role is found.
         uint itemIndex = 101;
         ION.Simulation.CClientUnit rClientUnit = null;
-        if(NGUI_Main.IsTest == false  && ION.Simulation.CClientSimulationComponent.Instance.Land.LookupUnit(eRoleType, out rClientUnit))
+        if(NGUI_Main.IsTest == false  && ION.Simulation.CClientSimulationComponent.Instance.Land.LookupUnit(eRoleType, ref rClientUnit))
         {
             itemIndex = rClientUnit.ItemIndex;
         }

@@ -73,8 +73,8 @@ public class View_AreaChannel : View_PrefabBase
 		// here.
 		InputConfig config = (InputConfig)UserData;
 		if (config != null) {
-			CAreaText area;
-			if (UITableHelper.instance.AreaTextTable.LookupData(config.idxArea, out area)) {
+			CAreaText area = null;
+			if (UITableHelper.instance.AreaTextTable.LookupData(config.idxArea, ref area)) {
 				Text_Title.text = area.Name;
 			}
 		}
@@ -277,14 +277,14 @@ public class View_AreaChannel : View_PrefabBase
 		Grid_Friend.repositionNow = true;
 		
 		// Energy Cost Check
-		CFieldWorkTable tbFiedWork;
-		if (!ShareComponent.LookupTable<CFieldWorkTable>(TABLE_TYPE.FIELD_WORK, out tbFiedWork)) {
+		CFieldWorkTable tbFiedWork = null;
+		if (!ShareComponent.LookupTable<CFieldWorkTable>(TABLE_TYPE.FIELD_WORK, ref tbFiedWork)) {
 			CDebugRule.Error();
 			return;
 		}
 		
-		CFieldWork fieldWork;
-		if(!tbFiedWork.LookupData(channelData.idxArea, out fieldWork)) {
+		CFieldWork fieldWork = null;
+		if(!tbFiedWork.LookupData(channelData.idxArea, ref fieldWork)) {
 			CDebugRule.Error();
 			return;
 		}
@@ -325,14 +325,14 @@ public class View_AreaChannel : View_PrefabBase
 	/// </summary>
 	private bool IsEnableCapacity(uint idxArea, int nAvatarNumber)
 	{
-		CAreaDataTable areaData;
-		if (!this.ShareComponent.LookupTable<CAreaDataTable>(TABLE_TYPE.AREA_DATA, out areaData))
+		CAreaDataTable areaData = null;
+		if (!this.ShareComponent.LookupTable<CAreaDataTable>(TABLE_TYPE.AREA_DATA, ref areaData))
 		{
 			return CDebugRule.ErrorReturn<bool>(false);
 		}
 
-		CAreaData data;
-		if (!areaData.LookupData(idxArea, out data))
+		CAreaData data = null;
+		if (!areaData.LookupData(idxArea, ref data))
 		{
 			return CDebugRule.ErrorReturn<bool>(false);
 		}

@@ -172,7 +172,7 @@ public class View_ArenaList : MyUIUnit_MultiViewBase, IHeroFaceView
       int gold      = 0 ;
       int gem       = 0 ;
       CItemBundle item = null;
-      if(UITableHelper.instance.LookupEnergyForGotoArea(idxArea, out sortArea, out energy, out gold, out gem, out item ) == false )
+      if(UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref sortArea, ref energy, ref gold, ref gem, ref item ) == false )
       {
         return CDebugRule.ErrorReturn<bool>(false);
       }

@@ -94,8 +94,8 @@ public class View_CropList : View_PrefabBase
 			
 			if (TextTitle != null)
 			{
-				CItemText itemText;
-				if (UITableHelper.instance.ItemTextTable.LookupData(facility.UnitIndex, out itemText))
+				CItemText itemText = null;
+				if (UITableHelper.instance.ItemTextTable.LookupData(facility.UnitIndex, ref itemText))
 				{
 					TextTitle.text = itemText.Name;
 				}
@@ -110,8 +110,8 @@ public class View_CropList : View_PrefabBase
 			facilityKind = facility.UnitIndex;
 		}
 		
-		CFarmingUnit unit;
-		if (!UITableHelper.instance.FarmingUnitTable.LookupData(facilityKind, out unit))
+		CFarmingUnit unit = null;
+		if (!UITableHelper.instance.FarmingUnitTable.LookupData(facilityKind, ref unit))
 		{
 			CDebugRule.Error();
 			return;

@@ -93,7 +93,7 @@ public class View_DungeonInventory : View_PrefabBase
     void SetText_InventoryCount()
     {
         int nEmptyCount = 0;
-        if (UIHelper.IsEnoughInventory(0, out nEmptyCount))
+        if (UIHelper.IsEnoughInventory(0, ref nEmptyCount))
         {
             Text_InventoryCount.text = string.Format("{0}/{1}", nEmptyCount, NGUI_Main.Instance.InventoryMaxCount);
         }

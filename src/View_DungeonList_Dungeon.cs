@@ -85,8 +85,8 @@ public class View_DungeonList_Dungeon : MyUIUnit_MultiViewBase, IHeroFaceView
         DungeonList_Icon di = go.GetComponent<DungeonList_Icon>();
         uint areaIndex = di.AreaIndex;
 
-        CDungeonArea Area;
-        if (UITableHelper.instance.DungeonAreaTable.LookupData(areaIndex, out Area))
+        CDungeonArea Area = null;
+        if (UITableHelper.instance.DungeonAreaTable.LookupData(areaIndex, ref Area))
         {
             UIOpenHelper.OpenPopupDungeonMap(HeroFaceView.HeroID, Area.DungeonIndex, (GameObject)UserData);
             return;

@@ -143,11 +143,11 @@ public class View_Dungeon_DungeonStageMark : MyUIUnitBase
                 case AREA_SORT_TYPE.RST_DUNGEON:
                     {
                         CDungeonAreaTable rAreaTable = null;
-                        if (ShareComponent.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, out rAreaTable) == false)
+                        if (ShareComponent.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, ref rAreaTable) == false)
                             return CDebugRule.ErrorReturn<bool>(false);
 
                         CDungeonArea rArea2 = null;
-                        if (rAreaTable.LookupData(rArea.AreaIndex, out rArea2) == false)
+                        if (rAreaTable.LookupData(rArea.AreaIndex, ref rArea2) == false)
                             return CDebugRule.ErrorReturn<bool>(false);
 
                         stage_index = rArea.StageIndex;
@@ -277,11 +277,11 @@ public class View_Dungeon_DungeonStageMark : MyUIUnitBase
             case AREA_SORT_TYPE.RST_DUNGEON:
                 {
                     CDungeonAreaTable rAreaTable = null;
-                    if (ShareComponent.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, out rAreaTable) == false)
+                    if (ShareComponent.LookupTable<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA, ref rAreaTable) == false)
                         return;
 
                     CDungeonArea rArea2 = null;
-                    if (rAreaTable.LookupData(rArea.AreaIndex, out rArea2) == false)
+                    if (rAreaTable.LookupData(rArea.AreaIndex, ref rArea2) == false)
                         return;
 
                     uint stage_index = rArea.StageIndex;

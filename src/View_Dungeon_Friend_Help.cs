@@ -202,7 +202,7 @@ public class View_Dungeon_Friend_Help : View_PrefabBase
 
 		FriendCard_KaKao_Help FriendCard = go.GetComponent<FriendCard_KaKao_Help>();
 		CClientFriend Friend = null;
-		if(FriendCard.LookupFriend(out Friend) == false){
+		if(FriendCard.LookupFriend(ref Friend) == false){
 			CDebugRule.Error();
 			return;
 		}

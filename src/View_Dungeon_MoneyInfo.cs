@@ -100,7 +100,7 @@ public class View_Dungeon_MoneyInfo : MyUIUnitBase
             uint nAreaIndex = Area.AreaIndex;
 
             CAreaText AreaText = null;
-            if (UITableHelper.instance.AreaTextTable.LookupData(nAreaIndex, out AreaText))
+            if (UITableHelper.instance.AreaTextTable.LookupData(nAreaIndex, ref AreaText))
             {
                 textFieldName.text = AreaText.Name;
             }

@@ -179,7 +179,7 @@ public class View_Dungeon_PotionButton : MyUIUnitBase
 			CClientItem cClientItem = null;
 			// LookMinimumItemFromLandInventory picks one stack of that item; if none is found, the
 			// not-owned message is shown instead.
-			if (!NGUI_Main.IsTest && UIHelper.LookMinimumItemFromLandInventory(idxItem, out cClientItem))
+			if (!NGUI_Main.IsTest && UIHelper.LookMinimumItemFromLandInventory(idxItem, ref cClientItem))
 			{
 				CClientAvatar hero = CClientSimulationComponent.Instance.Hero;
 				// The sound plays even when the send fails; the failure only reports a debug
@@ -281,8 +281,8 @@ public class View_Dungeon_PotionButton : MyUIUnitBase
 				{
 					if (cClientItem.SortType == ITEM_SORT_TYPE.IST_UTILITY)
 					{
-						CUtilityItem cUtilityItem;
-						if (UITableHelper.instance.UtilityItemTable.LookupData(cClientItem.ItemIndex, out cUtilityItem) && cUtilityItem.UtilityType == UTILITY_TYPE.UTILITY_POTION && arrayList.IndexOf(cClientItem.ItemIndex) == -1)
+						CUtilityItem cUtilityItem = null;
+						if (UITableHelper.instance.UtilityItemTable.LookupData(cClientItem.ItemIndex, ref cUtilityItem) && cUtilityItem.UtilityType == UTILITY_TYPE.UTILITY_POTION && arrayList.IndexOf(cClientItem.ItemIndex) == -1)
 						{
 							arrayList.Add(cClientItem.ItemIndex);
 						}
@@ -383,8 +383,8 @@ public class View_Dungeon_PotionButton : MyUIUnitBase
 				// Only the first box found sets the icon; the loop always breaks after one item.
 				foreach (CClientItem cClientItem in area.GachaInventory.IterateContent())
 				{
-					CGachaIcon cGachaIcon;
-					if (UITableHelper.instance.LookupGachaBox(cClientItem.ItemIndex, out cGachaIcon))
+					CGachaIcon cGachaIcon = null;
+					if (UITableHelper.instance.LookupGachaBox(cClientItem.ItemIndex, ref cGachaIcon))
 					{
 						this.DungeonBoxIcon.SetIconIndex(cGachaIcon.idxIcon, false);
 					}

@@ -81,7 +81,7 @@ public class View_Dungeon_SkillButtons : MyUIUnitBase
 			CSkillData cskillData = null;
 			foreach (uint num2 in UITableHelper.instance.SkillDataTable.Keys)
 			{
-				if (UITableHelper.instance.SkillDataTable.LookupData(num2, out cskillData) && cskillData.IconIndex == 0u)
+				if (UITableHelper.instance.SkillDataTable.LookupData(num2, ref cskillData) && cskillData.IconIndex == 0u)
 				{
 					continue;
 				}

@@ -20,7 +20,7 @@ public class View_Dungeon_TestButtons : MyUIUnitBase
 	private void OnClick_OpenChangeItemDlg()
 	{
 		CDungeonStageText cdungeonStageText = null;
-		if (UITableHelper.instance.LookupDungeonStageText(1u, 1u, 4u, out cdungeonStageText))
+		if (UITableHelper.instance.LookupDungeonStageText(1u, 1u, 4u, ref cdungeonStageText))
 		{
 			UIOpenHelper.OpenNpcEffect(cdungeonStageText);
 		}

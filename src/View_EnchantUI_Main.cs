@@ -424,7 +424,7 @@ public class View_EnchantUI_Main : MyUIUnit_MultiViewBase
 			
 			ION.Simulation.CClientItem pStone						= null;
 			// If the stone cannot be found nothing is sent, yet the view still closes.
-			if ( UIHelper.LookItemFromLandInventory(mItemNumer_Stone, out pStone) == true )
+			if ( UIHelper.LookItemFromLandInventory(mItemNumer_Stone, ref pStone) == true )
 			{
 				SimulationComponent.SendWorkEnchant( m_TargetItem.Self, pStone.Self);
 			}

@@ -186,7 +186,7 @@ public class View_Enchant_BottomType : View_PrefabBase
 					continue;
 				}
 				
-				if(UITableHelper.instance.MaterialItemTable.LookupData(pItem.ItemIndex, out pMaterial) == false)
+				if(UITableHelper.instance.MaterialItemTable.LookupData(pItem.ItemIndex, ref pMaterial) == false)
 				{
 					continue;
 				}
@@ -356,7 +356,7 @@ public class View_Enchant_BottomType : View_PrefabBase
 		ION.Simulation.CClientItem pItemStone	= StoneItem_Icon.TargetItem;
 		
 		ION.Share.CMaterialItem pMaterial	= null;
-		if(UITableHelper.instance.MaterialItemTable.LookupData(pItemStone.ItemIndex, out pMaterial) == true)
+		if(UITableHelper.instance.MaterialItemTable.LookupData(pItemStone.ItemIndex, ref pMaterial) == true)
 		{
 			// Saved before sending so the result can be judged against it once the server answers
 			// in OnWorkEnchant.
@@ -500,7 +500,7 @@ public class View_Enchant_BottomType : View_PrefabBase
 			if(NGUI_Main.IsTest == false)
 			{
 				// Only used to learn whether an avatar has the item equipped.
-				UIHelper.FindItemByID( rTargetItem.Self, out bEquiped );
+				UIHelper.FindItemByID( rTargetItem.Self, ref bEquiped );
 			}
 			
 			var pPrice									= new ION.Rule.CMoneyBundle();
@@ -514,7 +514,7 @@ public class View_Enchant_BottomType : View_PrefabBase
 			}
 			
 			bool bSatisfy						= false;
-			TextMoney.text						= UIHelper.GetString_PriceGold(pPrice.Gold, out bSatisfy);
+			TextMoney.text						= UIHelper.GetString_PriceGold(pPrice.Gold, ref bSatisfy);
 			
 			TextGuide.text									= UIHelper.STR(400030006);
 		}

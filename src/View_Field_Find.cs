@@ -256,7 +256,7 @@ public class View_Field_Find : MyUIUnit_MultiViewBase, IHeroFaceView
 			int gem = 0;
 			CItemBundle item = null;//道具花费
 			
-			if(!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, out areaType, out ep, out gold, out gem, out item))
+			if(!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref areaType, ref ep, ref gold, ref gem, ref item))
 			{
 				CDebugRule.ErrorReturn(false);
 			}

@@ -206,7 +206,7 @@ public class View_Field_Hunt : MyUIUnit_MultiViewBase, IHeroFaceView
 
 		// A missing table row for the area is reported as an internal error, not as a message to
 		// the player.
-		if (!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, out areaType, out nEnergy, out nCost_Gold, out nCost_Gem, out itemBundle))
+		if (!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref areaType, ref nEnergy, ref nCost_Gold, ref nCost_Gem, ref itemBundle))
 		{
 			return CDebugRule.ErrorReturn(false);
 		}

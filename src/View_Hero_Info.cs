@@ -61,7 +61,7 @@ public class View_Hero_Info : MyUIUnit_MultiViewBase
 
 		#region Name & Level 표시
 		CActorText Text_Actor = null;
-		if (UITableHelper.instance.ActorTextTable.LookupData(rAvatar.KindIndex, out Text_Actor) == false)
+		if (UITableHelper.instance.ActorTextTable.LookupData(rAvatar.KindIndex, ref Text_Actor) == false)
 		{
 			CDebugRule.Error();
 			return;
@@ -83,10 +83,10 @@ public class View_Hero_Info : MyUIUnit_MultiViewBase
 
 		// The rank stars follow the worn wing item's rank; without one the rank is 1.
 		CClientItem wingItem = null;
-		if (UIHelper.GetAvatarWingItem(rAvatar, out wingItem) == true)
+		if (UIHelper.GetAvatarWingItem(rAvatar, ref wingItem) == true)
 		{
 			CItemText Text_Item = null;
-			if (UITableHelper.instance.ItemTextTable.LookupData(wingItem.ItemIndex, out Text_Item) == false)
+			if (UITableHelper.instance.ItemTextTable.LookupData(wingItem.ItemIndex, ref Text_Item) == false)
 			{
 				CDebugRule.Error();
 				return;
@@ -210,7 +210,7 @@ public class View_Hero_Info : MyUIUnit_MultiViewBase
 		CClientUnit rUnit = null;
 		// Focuses the recruit facility before deleting, if there is one; rUnitObject may stay null
 		// and is passed on as is.
-		if( CClientSimulationComponent.Instance.Land.LookupUnit( UNIT_ROLE_TYPE.URT_RECRUIT, out rUnit ) )
+		if( CClientSimulationComponent.Instance.Land.LookupUnit( UNIT_ROLE_TYPE.URT_RECRUIT, ref rUnit ) )
 		{
 			rUnitObject = ION_ObjectManager.FindObject( rUnit.Snapshot );
 			

@@ -20,7 +20,7 @@ public class View_House_CardStyle : View_MultiViewBase
         if ( NGUI_Main.IsTest == false )
         {
             CClientUnit uintHouse = null;
-            if ( CClientSimulationComponent.Instance.Land.LookupUnit( UNIT_ROLE_TYPE.URT_HOUSE, out uintHouse ) )
+            if ( CClientSimulationComponent.Instance.Land.LookupUnit( UNIT_ROLE_TYPE.URT_HOUSE, ref uintHouse ) )
             {
                 UICheckbox tabHouseUI = m_Tabs[ 0 ];
                 // Tab 0 is assumed to be the house tab; an unfinished house disables it and closes
@@ -79,7 +79,7 @@ public class View_House_CardStyle : View_MultiViewBase
     {
         int currentCount = 0;
         // Over capacity the count is wrapped in red NGUI markup, e.g. "(12/10)" with 12 in red.
-        if ( UIHelper.IsEnoughInventory( 0, out currentCount ) )
+        if ( UIHelper.IsEnoughInventory( 0, ref currentCount ) )
         {
             Text_Title.text = m_UIName + string.Format( "({0}/{1})", currentCount, NGUI_Main.Instance.InventoryMaxCount );
         }

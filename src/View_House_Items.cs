@@ -364,7 +364,7 @@ public class View_House_Items : MyUIUnit_MultiViewBase
             case ITEM_SORT_TYPE.IST_MATERIAL:
                 {
                     CMaterialItem material = null;
-                    if (!UITableHelper.instance.MaterialItemTable.LookupData(rItem.ItemIndex, out material))
+                    if (!UITableHelper.instance.MaterialItemTable.LookupData(rItem.ItemIndex, ref material))
                     {
                         // A material missing from the table is reported and gets the None kind, so
                         // no tab shows it.

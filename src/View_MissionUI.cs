@@ -100,7 +100,7 @@ public class View_MissionUI : View_PrefabBase
 		uint idxMission = rMission.MissionIndex;
 
 		CMissionText rMissionText = null;
-		if (UITableHelper.instance.MissionTextTable.LookupData(idxMission, out rMissionText) == false)
+		if (UITableHelper.instance.MissionTextTable.LookupData(idxMission, ref rMissionText) == false)
 		{
 			CDebugRule.Error("MissionTextTable Error : idxMission : " + idxMission);
 			return;
@@ -170,7 +170,7 @@ public class View_MissionUI : View_PrefabBase
 			CDebugRule.Assert(string.Empty, activeLand != null);
 
 			CMissionDataTable rMissionDataTable = null;
-			if (ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, out rMissionDataTable) == false)
+			if (ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, ref rMissionDataTable) == false)
 			{
 				CDebugRule.Error();
 				return;
@@ -178,7 +178,7 @@ public class View_MissionUI : View_PrefabBase
 
 
 			CMissionData rMissionData = null;
-			if (rMissionDataTable.LookupData(idxMission, out rMissionData) == false)
+			if (rMissionDataTable.LookupData(idxMission, ref rMissionData) == false)
 			{
 				CDebugRule.Error();
 				return;
@@ -230,14 +230,14 @@ public class View_MissionUI : View_PrefabBase
 			}
 
 			CMissionDataTable rMissionDataTable = null;
-			if (ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, out rMissionDataTable) == false)
+			if (ShareComponent.LookupTable<CMissionDataTable>(TABLE_TYPE.MISSION_DATA, ref rMissionDataTable) == false)
 			{
 				CDebugRule.Error();
 				return;
 			}
 
 			CMissionData rMissionData = null;
-			if (rMissionDataTable.LookupData(rMission.MissionIndex, out rMissionData) == false)
+			if (rMissionDataTable.LookupData(rMission.MissionIndex, ref rMissionData) == false)
 			{
 				CDebugRule.Error();
 				return;

@@ -28,8 +28,8 @@ public class View_NewHeroUI : View_MultiViewBase
         m_ItemPopupMgr.isUseEnchantButton = true;
         m_ItemPopupMgr.Close();
 
-        MyUIUnitBase rView;
-        if (!LookupView(UI_UNIT_ID.View_NewHeroUI_Equip, out rView))
+        MyUIUnitBase rView = null;
+        if (!LookupView(UI_UNIT_ID.View_NewHeroUI_Equip, ref rView))
         {
             ION.Rule.CDebugRule.Error();
             return;

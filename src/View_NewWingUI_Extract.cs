@@ -106,7 +106,7 @@ public class View_NewWingUI_Extract : MyUIUnit_MultiViewBase
 
         CExtractWork table_data = null;
         // A missing row leaves the previous gem price and label in place.
-        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_PREMIUM, max_index, out table_data) == false)
+        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_PREMIUM, max_index, ref table_data) == false)
         {
             CDebugRule.Error();
             return;
@@ -129,7 +129,7 @@ public class View_NewWingUI_Extract : MyUIUnit_MultiViewBase
         uint idx_work_extarct = 0;
 
         CExtractWork table_data = null;
-        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_COMMON, idx_work_extarct, out table_data) == false)
+        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_COMMON, idx_work_extarct, ref table_data) == false)
         {
             CDebugRule.Error();
             return;

@@ -114,7 +114,7 @@ public class View_NewWingUI_Upgrade : MyUIUnit_MultiViewBase
 
             // On a failed lookup the target is already set and shown but the price and step are
             // not updated.
-            if (!UITableHelper.instance.LookupUpgradeTargetItem(rItem.ItemIndex, out m_idxCompleteItem))
+            if (!UITableHelper.instance.LookupUpgradeTargetItem(rItem.ItemIndex, ref m_idxCompleteItem))
             {
                 CDebugRule.Error();
                 return;
@@ -247,7 +247,7 @@ public class View_NewWingUI_Upgrade : MyUIUnit_MultiViewBase
         }
 
         CUpgradeMenu table_data = null;
-        if(UITableHelper.instance.UpgradeMenuTable.LookupData(m_TargetItem.ItemIndex, out table_data) == false)
+        if(UITableHelper.instance.UpgradeMenuTable.LookupData(m_TargetItem.ItemIndex, ref table_data) == false)
         {
             CDebugRule.Error("UpgradeMenuTable error!!! itemIndex : " + m_TargetItem.ItemIndex);
             return;

@@ -326,7 +326,7 @@ public class View_New_Friend_Rank : MyUIUnit_MultiViewBase
         Unit_NewFriend_Rank rank = go.GetComponent<Unit_NewFriend_Rank>();
         ION.Simulation.CClientFriend rFriend = null;
 
-        if (rank.LookupFriend(out rFriend) == true)
+        if (rank.LookupFriend(ref rFriend) == true)
         {
             ION.Rule.CDebugRule.Log(ION.Rule.LOG_TYPE.DEBUG, string.Format("Friend : {0}, visitPercent : {1}, visitTime : {2}", rFriend.Nickname, rFriend.VisitPercent, rFriend.VisitTime));
 

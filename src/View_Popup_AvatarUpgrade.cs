@@ -29,7 +29,7 @@ public class View_Popup_AvatarUpgrade : View_PrefabBase
 		string strText = string.Empty;
 
 		CActorText rActorText = null;
-		if ( UITableHelper.instance.ActorTextTable.LookupData(idxKind, out rActorText) )
+		if ( UITableHelper.instance.ActorTextTable.LookupData(idxKind, ref rActorText) )
 		{
 			strText = rActorText.Upgrade;
 			// Adds a literal backslash followed by n, not an actual newline character; the label
@@ -38,14 +38,14 @@ public class View_Popup_AvatarUpgrade : View_PrefabBase
 		}
 
 		CUpgradeRewardTable rUpgradeRewardTable = null;
-		if (CClientShareComponent.Instance.LookupTable<CUpgradeRewardTable>(TABLE_TYPE.UPGRADE_REWARD, out rUpgradeRewardTable) == false)
+		if (CClientShareComponent.Instance.LookupTable<CUpgradeRewardTable>(TABLE_TYPE.UPGRADE_REWARD, ref rUpgradeRewardTable) == false)
 		{
 			CDebugRule.Error();
 			return;
 		}
 
 		CUpgradeReward rUpgradeReward = null;
-		if (rUpgradeRewardTable.LookupData(idxKind, out rUpgradeReward) == false)
+		if (rUpgradeRewardTable.LookupData(idxKind, ref rUpgradeReward) == false)
 		{
 			CDebugRule.Error();
 			return;

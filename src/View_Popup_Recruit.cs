@@ -75,7 +75,7 @@ public class View_Popup_Recruit : View_PrefabBase
 		Clear();
 		
 		CActorText tbActorText = null;
-		if(false == UITableHelper.instance.ActorTextTable.LookupData(idxKind, out tbActorText)) {
+		if(false == UITableHelper.instance.ActorTextTable.LookupData(idxKind, ref tbActorText)) {
 			CDebugRule.Error();
 			return;	
 		}
@@ -141,7 +141,7 @@ public class View_Popup_Recruit : View_PrefabBase
 	void SetMoney() {
 		CRecruitUnit recruitUnit = null;
 		
-		if(false == UITableHelper.instance.RecruitUnitTable.LookupData(m_CurrentKindIndex, out recruitUnit)) {
+		if(false == UITableHelper.instance.RecruitUnitTable.LookupData(m_CurrentKindIndex, ref recruitUnit)) {
 			CDebugRule.Error("No found actorText!!! [Kind Index : " + m_CurrentKindIndex + "]");
 			return;
 		}
@@ -150,7 +150,7 @@ public class View_Popup_Recruit : View_PrefabBase
 		
 		switch(recruitUnit.MoneyType) {
 		case MONEY_TYPE.MONEY_GOLD:
-			Text_Money.text = UIHelper.GetString_PriceGold((int)recruitUnit.Gold, out IsEnoughMoney);
+			Text_Money.text = UIHelper.GetString_PriceGold((int)recruitUnit.Gold, ref IsEnoughMoney);
 			break;
 		case MONEY_TYPE.MONEY_CASH:
 		default:

@@ -186,7 +186,7 @@ public class View_Prayer : MyUIUnit_MultiViewBase, IHeroFaceView
 		Text_Time.text = UIHelper.GetTimeString(restTime);	
 		
 		// 기도 골드 필요
-		rAvatar.PricePray(out m_uGold);
+		rAvatar.PricePray(ref m_uGold);
 		buttonDescription.SetMoney(m_uGold);
 	}
 	
@@ -206,7 +206,7 @@ public class View_Prayer : MyUIUnit_MultiViewBase, IHeroFaceView
 	/// </summary>
 	bool LookupRevivalWorkData(out uint idxWork, out CRevivalWork rWorkData) {
 		CRevivalWorkTable tbRevivalWork = null;
-		if(!ShareComponent.LookupTable(TABLE_TYPE.REVIVAL_WORK, out tbRevivalWork)) {
+		if(!ShareComponent.LookupTable(TABLE_TYPE.REVIVAL_WORK, ref tbRevivalWork)) {
 			idxWork = 0;
 			rWorkData = null;
 			return CDebugRule.ErrorReturn(false);
@@ -220,7 +220,7 @@ public class View_Prayer : MyUIUnit_MultiViewBase, IHeroFaceView
 		
 		CDebugRule.Assert(string.Empty, (idxWork != 0));
 		
-		return tbRevivalWork.LookupData(idxWork, out rWorkData);
+		return tbRevivalWork.LookupData(idxWork, ref rWorkData);
 	}
 	
 	#endregion

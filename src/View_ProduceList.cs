@@ -115,7 +115,7 @@ public class View_ProduceList : View_PrefabBase
 		
 		// Get Provide Unit Table
 		CProduceUnit tbProduceUnit = null;
-		if(false == UITableHelper.instance.ProduceUnitTable.LookupData(idxUnit, out tbProduceUnit)) {
+		if(false == UITableHelper.instance.ProduceUnitTable.LookupData(idxUnit, ref tbProduceUnit)) {
 			CDebugRule.Error();
 			return;
 		}
@@ -225,13 +225,13 @@ public class View_ProduceList : View_PrefabBase
 		
 		// 생산가능 재료 확인
 		CProduceWorkTable tbProduceWork = null;
-		if(false == CClientShareComponent.Instance.LookupTable(TABLE_TYPE.PRODUCE_WORK, out tbProduceWork)) {
+		if(false == CClientShareComponent.Instance.LookupTable(TABLE_TYPE.PRODUCE_WORK, ref tbProduceWork)) {
 			CDebugRule.Error();
 			return false;
 		}
 		
 		CProduceWork rProduceWork = null;
-		if(false == tbProduceWork.LookupData(idxWork, out rProduceWork)) {
+		if(false == tbProduceWork.LookupData(idxWork, ref rProduceWork)) {
 			CDebugRule.Error();
 			return false;
 		}
@@ -257,7 +257,7 @@ public class View_ProduceList : View_PrefabBase
 				// 재료가 없습니다.
 				CItemText tb_ItemText = null;
 				string strItemName;
-				if(UITableHelper.instance.ItemTextTable.LookupData(mergeItemBundle.ItemIndex, out tb_ItemText)) {
+				if(UITableHelper.instance.ItemTextTable.LookupData(mergeItemBundle.ItemIndex, ref tb_ItemText)) {
 					strItemName = tb_ItemText.Name;	
 				}
 				else {
@@ -327,13 +327,13 @@ public class View_ProduceList : View_PrefabBase
 		
 		// Level Lock
 		CProduceWorkTable tbProduceWork = null;
-		if(false == CClientShareComponent.Instance.LookupTable(TABLE_TYPE.PRODUCE_WORK, out tbProduceWork)) {
+		if(false == CClientShareComponent.Instance.LookupTable(TABLE_TYPE.PRODUCE_WORK, ref tbProduceWork)) {
 			CDebugRule.Error();
 			return;
 		}
 		
 		CProduceWork rProduceWork = null;
-		if(false == tbProduceWork.LookupData(idWork, out rProduceWork)) {
+		if(false == tbProduceWork.LookupData(idWork, ref rProduceWork)) {
 			CDebugRule.Error();
 			return;	
 		}
@@ -358,7 +358,7 @@ public class View_ProduceList : View_PrefabBase
 		
 		// Reward
 		CWorkReward rWorkReward = null;
-		if(false == UITableHelper.instance.WorkRewardTable.LookupData(idWork, out rWorkReward)) {
+		if(false == UITableHelper.instance.WorkRewardTable.LookupData(idWork, ref rWorkReward)) {
 			CDebugRule.Error();
 			return;	
 		}

@@ -86,11 +86,11 @@ public class View_ProduceList_Item : View_PrefabBase
 
         /* Setting Product-List {{ */
 
-        CProduceUnit cProduceUnit;
+        CProduceUnit cProduceUnit = null;
 
         // An unknown unit leaves the product list empty; the title has already been set by this
         // point.
-        if (false == UITableHelper.instance.ProduceUnitTable.LookupData(unitType, out cProduceUnit))
+        if (false == UITableHelper.instance.ProduceUnitTable.LookupData(unitType, ref cProduceUnit))
         {
             CDebugRule.Error();
             return;
@@ -98,11 +98,11 @@ public class View_ProduceList_Item : View_PrefabBase
 
         foreach (uint target in cProduceUnit.WorkList)
         {
-            CWorkReward cWorkReward;
+            CWorkReward cWorkReward = null;
 
             // One missing reward row aborts the whole build, so groups that were already filled
             // keep only part of the unit's work list.
-            if (false == UITableHelper.instance.WorkRewardTable.LookupData(target, out cWorkReward))
+            if (false == UITableHelper.instance.WorkRewardTable.LookupData(target, ref cWorkReward))
             {
                 CDebugRule.Error();
                 return;
@@ -267,7 +267,7 @@ public class View_ProduceList_Item : View_PrefabBase
 		
 		CProduceWorkTable rTable	= null;
 		
-		if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, out rTable))
+		if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, ref rTable))
 		{
 			CDebugRule.Error();
 			return false;
@@ -275,7 +275,7 @@ public class View_ProduceList_Item : View_PrefabBase
 		
 		CProduceWork rWork	= null;
 		
-		if (!rTable.LookupData(idxWork, out rWork))
+		if (!rTable.LookupData(idxWork, ref rWork))
 		{
 			CDebugRule.Error();
 			return false;
@@ -306,7 +306,7 @@ public class View_ProduceList_Item : View_PrefabBase
                 CItemText itemText = null;
                 string strName = null;
 
-                if (true == UITableHelper.instance.ItemTextTable.LookupData(temp.ItemIndex, out itemText))
+                if (true == UITableHelper.instance.ItemTextTable.LookupData(temp.ItemIndex, ref itemText))
                 {
                     strName = itemText.Name;
                 }
@@ -407,7 +407,7 @@ public class View_ProduceList_Item : View_PrefabBase
 
         CProduceWorkTable rTable = null;
 
-        if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, out rTable))
+        if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, ref rTable))
         {
             CDebugRule.Error();
             return;
@@ -415,7 +415,7 @@ public class View_ProduceList_Item : View_PrefabBase
 
         CProduceWork rWork = null;
 
-        if (!rTable.LookupData(idxWork, out rWork))
+        if (!rTable.LookupData(idxWork, ref rWork))
         {
             CDebugRule.Error();
             return;
@@ -437,11 +437,11 @@ public class View_ProduceList_Item : View_PrefabBase
         NGUITools.SetActive(LockObject, m_bLock);
 
         // 보상 수량
-        CWorkReward cWorkReward;
+        CWorkReward cWorkReward = null;
 
         // If the reward row is missing, the button state and material list keep the values from
         // the previous work.
-        if (false == UITableHelper.instance.WorkRewardTable.LookupData(idxWork, out cWorkReward))
+        if (false == UITableHelper.instance.WorkRewardTable.LookupData(idxWork, ref cWorkReward))
         {
             CDebugRule.Error();
             return;
@@ -475,9 +475,9 @@ public class View_ProduceList_Item : View_PrefabBase
     {
         Clear_MaterialList();
 
-        CProduceWork cProduceWork;
+        CProduceWork cProduceWork = null;
 
-        if (UITableHelper.instance.ProduceWorkTable.LookupData(idxWork, out cProduceWork))
+        if (UITableHelper.instance.ProduceWorkTable.LookupData(idxWork, ref cProduceWork))
         {
             foreach (CItemBundle item in cProduceWork.ItemList)
             {

@@ -82,9 +82,9 @@ public class View_ProduceList_Posion : View_PrefabBase
         /*  Setting Product-List {{ */
         
         // CProduceUnitTable에서 unitIndex에 해당하는 ProduceUnit 조회
-        CProduceUnit cProduceUnit;
+        CProduceUnit cProduceUnit = null;
         
-        if (false == UITableHelper.instance.ProduceUnitTable.LookupData(unitType, out cProduceUnit))
+        if (false == UITableHelper.instance.ProduceUnitTable.LookupData(unitType, ref cProduceUnit))
         {
             CDebugRule.Error();
             return;
@@ -92,9 +92,9 @@ public class View_ProduceList_Posion : View_PrefabBase
 
         foreach (uint idxNode in cProduceUnit.WorkList)
         {
-            CWorkReward cWorkReward;
+            CWorkReward cWorkReward = null;
 
-            if (false == UITableHelper.instance.WorkRewardTable.LookupData(idxNode, out cWorkReward))
+            if (false == UITableHelper.instance.WorkRewardTable.LookupData(idxNode, ref cWorkReward))
             {
                 CDebugRule.Error();
                 return;
@@ -274,7 +274,7 @@ public class View_ProduceList_Posion : View_PrefabBase
 		
 		CProduceWorkTable rTable	= null;
 		
-		if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, out rTable))
+		if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, ref rTable))
 		{
 			CDebugRule.Error();
 			return false;
@@ -282,7 +282,7 @@ public class View_ProduceList_Posion : View_PrefabBase
 		
 		CProduceWork rWork	= null;
 		
-		if (!rTable.LookupData(idxWork, out rWork))
+		if (!rTable.LookupData(idxWork, ref rWork))
 		{
 			CDebugRule.Error();
 			return false;
@@ -313,7 +313,7 @@ public class View_ProduceList_Posion : View_PrefabBase
                 CItemText itemText = null;
                 string strName = null;
 
-                if (true == UITableHelper.instance.ItemTextTable.LookupData(temp.ItemIndex, out itemText))
+                if (true == UITableHelper.instance.ItemTextTable.LookupData(temp.ItemIndex, ref itemText))
                 {
                     strName = itemText.Name;
                 }
@@ -403,7 +403,7 @@ public class View_ProduceList_Posion : View_PrefabBase
 
         CProduceWorkTable rTable = null;
 
-        if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, out rTable))
+        if (!ShareComponent.LookupTable<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK, ref rTable))
         {
             CDebugRule.Error();
             return;
@@ -411,7 +411,7 @@ public class View_ProduceList_Posion : View_PrefabBase
 
         CProduceWork rWork = null;
 
-        if (!rTable.LookupData(idxWork, out rWork))
+        if (!rTable.LookupData(idxWork, ref rWork))
         {
             CDebugRule.Error();
             return;
@@ -431,9 +431,9 @@ public class View_ProduceList_Posion : View_PrefabBase
         NGUITools.SetActive(LockObject, m_bLock);
 
         // 보상 수량
-        CWorkReward cWorkReward;
+        CWorkReward cWorkReward = null;
 
-        if (false == UITableHelper.instance.WorkRewardTable.LookupData(idxWork, out cWorkReward))
+        if (false == UITableHelper.instance.WorkRewardTable.LookupData(idxWork, ref cWorkReward))
         {
             CDebugRule.Error();
             return;
@@ -464,9 +464,9 @@ public class View_ProduceList_Posion : View_PrefabBase
 
         uint idxWork = workWithNumber.idxWork;
 
-        CProduceWork cProduceWork;
+        CProduceWork cProduceWork = null;
 
-        if (UITableHelper.instance.ProduceWorkTable.LookupData(idxWork, out cProduceWork))
+        if (UITableHelper.instance.ProduceWorkTable.LookupData(idxWork, ref cProduceWork))
         {
             foreach (CItemBundle item in cProduceWork.ItemList)
             {

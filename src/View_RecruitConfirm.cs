@@ -231,7 +231,7 @@ public class View_RecruitConfirm : View_PrefabBase
             CRecruitUnit cRecruitUnit = null;
             // Random recruitment always prices with the table row for kind 0, and that row must be
             // priced in gems.
-            if (!UITableHelper.instance.RecruitUnitTable.LookupData(0u, out cRecruitUnit))
+            if (!UITableHelper.instance.RecruitUnitTable.LookupData(0u, ref cRecruitUnit))
             {
                 CDebugRule.Error();
                 return;
@@ -306,7 +306,7 @@ public class View_RecruitConfirm : View_PrefabBase
     private void DoRecruitAvatar()
     {
         CRecruitUnit cRecruitUnit = null;
-        if (!UITableHelper.instance.RecruitUnitTable.LookupData(0u, out cRecruitUnit))
+        if (!UITableHelper.instance.RecruitUnitTable.LookupData(0u, ref cRecruitUnit))
         {
             CDebugRule.Error();
             return;
@@ -346,7 +346,7 @@ public class View_RecruitConfirm : View_PrefabBase
         {
             idx = this.TargetKindIndex;
         }
-        if (!UITableHelper.instance.RecruitUnitTable.LookupData(idx, out rRecruitUnit))
+        if (!UITableHelper.instance.RecruitUnitTable.LookupData(idx, ref rRecruitUnit))
         {
             CDebugRule.Error("No found RecruitUnitTable!!! [Kind Index : " + this.TargetKindIndex + "]");
             return false;

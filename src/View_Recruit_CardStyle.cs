@@ -114,7 +114,7 @@ public class View_Recruit_CardStyle : MyUIUnit_MultiViewBase
                 if (UIHelper.CanRecruit())
                 {
                     CRecruitUnit cRecruitUnit = null;
-                    if (!UITableHelper.instance.RecruitUnitTable.LookupData(component2.KindIndex, out cRecruitUnit))
+                    if (!UITableHelper.instance.RecruitUnitTable.LookupData(component2.KindIndex, ref cRecruitUnit))
                     {
                         CDebugRule.Error();
                     }
@@ -139,7 +139,7 @@ public class View_Recruit_CardStyle : MyUIUnit_MultiViewBase
     private void SetRecruitDescription(uint idxKind)
     {
         CRecruitText cRecruitText = null;
-        if (!UITableHelper.instance.RecruitTextTable.LookupData(idxKind, out cRecruitText))
+        if (!UITableHelper.instance.RecruitTextTable.LookupData(idxKind, ref cRecruitText))
         {
             CDebugRule.Error();
             return;
@@ -156,7 +156,7 @@ public class View_Recruit_CardStyle : MyUIUnit_MultiViewBase
     {
         CDebugRule.Log(LOG_TYPE.DEBUG, "View_Recruit_CardStyle::DoRecruitAvatar()");
         CRecruitUnit cRecruitUnit = null;
-        if (!UITableHelper.instance.RecruitUnitTable.LookupData(idxKind, out cRecruitUnit))
+        if (!UITableHelper.instance.RecruitUnitTable.LookupData(idxKind, ref cRecruitUnit))
         {
             CDebugRule.Error();
             return;

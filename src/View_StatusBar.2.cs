@@ -128,7 +128,7 @@ public class View_StatusBar_Progress : MyUIUnit_MultiViewBase
                         if ( ION.Simulation.CClientSimulationComponent.Instance.Land.AvatarInventory.LookupContent( prWork.AvatarIdentity, out clien_avatar ) )
                         {
                             ION.Share.CAvatarData avatarData = null;
-                            if ( UITableHelper.instance.AvatarDataTable.LookupData( clien_avatar.KindIndex, out avatarData ) )
+                            if ( UITableHelper.instance.AvatarDataTable.LookupData( clien_avatar.KindIndex, ref avatarData ) )
                                 this.Icon.IconIndex = avatarData.FaceIconIndex;
                         }
                         break;
@@ -136,7 +136,7 @@ public class View_StatusBar_Progress : MyUIUnit_MultiViewBase
                 default:
                     {
                         ION.Share.CWorkReward workReward = null;
-                        if ( UITableHelper.instance.WorkRewardTable.LookupData( prWork.WorkIndex, out workReward ) )
+                        if ( UITableHelper.instance.WorkRewardTable.LookupData( prWork.WorkIndex, ref workReward ) )
                         {
                             this.Icon.IconIndex = workReward.IconIndex;
                         }
@@ -145,7 +145,7 @@ public class View_StatusBar_Progress : MyUIUnit_MultiViewBase
             }
 
             ION.Share.CWorkText text = null;
-            if ( UITableHelper.instance.WorkTextTable.LookupData( prWork.WorkIndex, out text ) )
+            if ( UITableHelper.instance.WorkTextTable.LookupData( prWork.WorkIndex, ref text ) )
             {
                 this.Text_Title.text = text.Description;
             }
@@ -500,7 +500,7 @@ public class View_StatusBar_RunType : MyUIUnit_MultiViewBase
         this.IconMgr.SetItem( pUnit.ItemIndex );
 
         ION.Share.CUnitItem pItem = null;
-        if ( !UITableHelper.instance.UnitItemTable.LookupData( pUnit.ItemIndex, out pItem ) )
+        if ( !UITableHelper.instance.UnitItemTable.LookupData( pUnit.ItemIndex, ref pItem ) )
         {
             ION.Rule.CDebugRule.Error();
             return;
@@ -510,13 +510,13 @@ public class View_StatusBar_RunType : MyUIUnit_MultiViewBase
 
         {
             ION.Share.CMasteryWorkTable rMasteryTable = null;
-            if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CMasteryWorkTable>( ION.Rule.TABLE_TYPE.MASTERY_WORK, out rMasteryTable ) )
+            if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CMasteryWorkTable>( ION.Rule.TABLE_TYPE.MASTERY_WORK, ref rMasteryTable ) )
             {
                 ION.Rule.CDebugRule.Error();
                 return;
             }
             ION.Share.CMasteryWork needData = null;
-            if ( !rMasteryTable.LookupData( pUnit.ItemIndex, out needData ) )
+            if ( !rMasteryTable.LookupData( pUnit.ItemIndex, ref needData ) )
             {
                 ION.Rule.CDebugRule.Error();
                 return;
@@ -678,7 +678,7 @@ public class View_StatusBar_Status : MyUIUnit_MultiViewBase
         
 
         ION.Share.CItemText itemText = null;
-        if ( UITableHelper.instance.ItemTextTable.LookupData( itemIndex, out itemText ) )
+        if ( UITableHelper.instance.ItemTextTable.LookupData( itemIndex, ref itemText ) )
         {
             this.Text_Title.text = itemText.Name;
             this.Text_Description1.text = itemText.Description;

@@ -345,7 +345,7 @@ public class View_TownMenuBar : MyUIUnitBase
 
 		ION.Simulation.CClientGoal pGoal = null;
 		ION.Simulation.CClientMission pMission = null;
-		if (UIHelper.LookupFriendInviteMissionGoal(out pMission, out pGoal))
+		if (UIHelper.LookupFriendInviteMissionGoal(ref pMission, ref pGoal))
 		{
 			UIOpenHelper.OpenPopup_FreindInviteMission(pMission.Self);
 		} else {

@@ -52,7 +52,7 @@ public class TrainingListPart : MonoBehaviour
         int Index = 1;
 
         ION.Share.CTrainingUnit pData = null;
-        if ( UITableHelper.instance.TrainingUnitTable.LookupData( idxUnit , out pData ) )
+        if ( UITableHelper.instance.TrainingUnitTable.LookupData( idxUnit , ref pData ) )
         {
             Grid_TrainingList.FocusItemIndex = 0;
             // Resets the scroll position saved in Start before adding new entries.
@@ -152,21 +152,21 @@ public class TrainingList_Item : MonoBehaviour
 
 		ION.Share.CWorkText pWorkText = null;
 		if( kTable.WorkTextTable.LookupData( 
-			m_idxWork, out pWorkText ) == false )
+			m_idxWork, ref pWorkText ) == false )
 		{
 			ION.Rule.CDebugRule.Error( "WorkTextTable : " + m_idxWork );
 			return;
 		}
 
         ION.Share.CTrainingWork pTrainingWork = null;
-        if ( kTable.TrainingWorkTable.LookupData( m_idxWork, out pTrainingWork ) == false )
+        if ( kTable.TrainingWorkTable.LookupData( m_idxWork, ref pTrainingWork ) == false )
         {
             ION.Rule.CDebugRule.Error( "TrainingWorkTable : " + m_idxWork );
             return;
         }
 		
 		ION.Share.CWorkData pData = null;
-		if ( kTable.WorkDataTable.LookupData( m_idxWork, out pData ) == false )
+		if ( kTable.WorkDataTable.LookupData( m_idxWork, ref pData ) == false )
 		{
 			ION.Rule.CDebugRule.Error( "WorkDataTable : " + m_idxWork );
 			return;
@@ -174,14 +174,14 @@ public class TrainingList_Item : MonoBehaviour
 
 
 		ION.Share.CGrowRewardTable _Table = null;
-		if ( ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CGrowRewardTable>( ION.Rule.TABLE_TYPE.GROW_REWARD, out _Table ) == false )
+		if ( ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CGrowRewardTable>( ION.Rule.TABLE_TYPE.GROW_REWARD, ref _Table ) == false )
 		{
 			ION.Rule.CDebugRule.Error();
 			return;
 		}
 
-		ION.Share.CGrowReward rGrowReward;
-		if ( _Table.LookupData( m_idxWork, out rGrowReward ) == false )
+		ION.Share.CGrowReward rGrowReward = null;
+		if ( _Table.LookupData( m_idxWork, ref rGrowReward ) == false )
 		{
 			ION.Rule.CDebugRule.Error( "rGrowRewardTable : " + m_idxWork );
 			return;
@@ -200,7 +200,7 @@ public class TrainingList_Item : MonoBehaviour
 			  bool bLock = true;
 			  // bLock comes back true when the hero meets the level, so the level lock is its
 			  // inverse.
-			  UIHelper.GetString_NeedLevel( m_idHero, pTrainingWork.Level, out bLock );
+			  UIHelper.GetString_NeedLevel( m_idHero, pTrainingWork.Level, ref bLock );
 			  m_bLockByLevel = ( false == bLock );
 
 				  // The lock mark is always hidden; a level lock only sets the level shown on it.

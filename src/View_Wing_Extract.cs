@@ -43,7 +43,7 @@ public class View_Wing_Extract : MyUIUnit_MultiViewBase
         uint idx_work_extarct = 0;
 
         CExtractWork table_data = null;
-        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_COMMON, idx_work_extarct, out table_data) == false)
+        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_COMMON, idx_work_extarct, ref table_data) == false)
         {
             CDebugRule.Error();
             return;
@@ -62,7 +62,7 @@ public class View_Wing_Extract : MyUIUnit_MultiViewBase
             }
         }
 
-        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_PREMIUM, idx_work_extarct, out table_data) == false)
+        if (UITableHelper.instance.ExtractWorkTable.LookupData(EXTRACT_TYPE.EXTRACT_PREMIUM, idx_work_extarct, ref table_data) == false)
         {
             CDebugRule.Error();
             return;

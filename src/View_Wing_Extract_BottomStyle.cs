@@ -32,7 +32,7 @@ public class View_Wing_Extract_BottomStyle : MyUIUnit_MultiViewBase
 		// StepIndex among the targets.
 		uint idxOption = 0;
 		CExtractWork extract = null;
-		if( !UITableHelper.instance.ExtractWorkTable.LookupData( EXTRACT_TYPE.EXTRACT_COMMON, idxOption, out extract ))
+		if( !UITableHelper.instance.ExtractWorkTable.LookupData( EXTRACT_TYPE.EXTRACT_COMMON, idxOption, ref extract ))
 		{
 			CDebugRule.Error();
 			return;
@@ -48,7 +48,7 @@ public class View_Wing_Extract_BottomStyle : MyUIUnit_MultiViewBase
 				idxOption = item.StepIndex;
 		}
 
-		if( !UITableHelper.instance.ExtractWorkTable.LookupData( EXTRACT_TYPE.EXTRACT_PREMIUM, idxOption, out extract ))
+		if( !UITableHelper.instance.ExtractWorkTable.LookupData( EXTRACT_TYPE.EXTRACT_PREMIUM, idxOption, ref extract ))
 		{
 			CDebugRule.Error();
 			return;

@@ -82,7 +82,7 @@ public class View_Wing_Upgrade : MyUIUnit_MultiViewBase
         m_TargetItem = rItem;
 
         uint idCompleteItem = 0;
-        if (!UITableHelper.instance.LookupUpgradeTargetItem(rItem.ItemIndex, out idCompleteItem))
+        if (!UITableHelper.instance.LookupUpgradeTargetItem(rItem.ItemIndex, ref idCompleteItem))
         {
             CDebugRule.Error();
             return;
@@ -254,7 +254,7 @@ public class View_Wing_Upgrade : MyUIUnit_MultiViewBase
             return;
 
         CUpgradeMenu upgradeMenu = null; 
-        if (!UITableHelper.instance.UpgradeMenuTable.LookupData(m_TargetItem.ItemIndex, out upgradeMenu))
+        if (!UITableHelper.instance.UpgradeMenuTable.LookupData(m_TargetItem.ItemIndex, ref upgradeMenu))
         {
             CDebugRule.Error("UpgradeMenuTable error!!! itemIndex : " + m_TargetItem.ItemIndex);
 

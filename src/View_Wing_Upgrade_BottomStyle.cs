@@ -70,7 +70,7 @@ public class View_Wing_Upgrade_BottomStyle : MyUIUnit_MultiViewBase
 		sourceIcon.SetSimulItem( rItem );
 
 		uint idCompleteItem = 0;
-		if( !UITableHelper.instance.LookupUpgradeTargetItem( rItem.ItemIndex, out idCompleteItem ))
+		if( !UITableHelper.instance.LookupUpgradeTargetItem( rItem.ItemIndex, ref idCompleteItem ))
 		{
 			CDebugRule.Error();
 			return;
@@ -135,7 +135,7 @@ public class View_Wing_Upgrade_BottomStyle : MyUIUnit_MultiViewBase
 
 		CUpgradeMenu upgradeMenu = null; 
 		// m_TargetItem must be set before this runs; it is only called after SetSelectedItem.
-		if( !UITableHelper.instance.UpgradeMenuTable.LookupData( m_TargetItem.ItemIndex, out upgradeMenu ))
+		if( !UITableHelper.instance.UpgradeMenuTable.LookupData( m_TargetItem.ItemIndex, ref upgradeMenu ))
 		{
 			CDebugRule.Error( "UpgradeMenuTable error!!! itemIndex : " + m_TargetItem.ItemIndex );
 			

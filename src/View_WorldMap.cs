@@ -154,7 +154,7 @@ public class View_WorldMap : View_MultiViewBase
         CDebugRule.Log(LOG_TYPE.DEBUG, "idxExploration : " + idxExploration);
 
         CDungeonUnitTable rTable = null;
-        if (false == CClientShareComponent.Instance.LookupTable<CDungeonUnitTable>(TABLE_TYPE.DUNGEON_UNIT, out rTable))
+        if (false == CClientShareComponent.Instance.LookupTable<CDungeonUnitTable>(TABLE_TYPE.DUNGEON_UNIT, ref rTable))
         {
             CDebugRule.Error();
             return;
@@ -162,7 +162,7 @@ public class View_WorldMap : View_MultiViewBase
 
 
         CDungeonUnit rUnit = null;
-        if (false == rTable.LookupData(idxExploration, out rUnit))
+        if (false == rTable.LookupData(idxExploration, ref rUnit))
         {
             CDebugRule.Error("DungeonUnitTable Error!!, idxExploration : " + idxExploration);
             return;
@@ -171,7 +171,7 @@ public class View_WorldMap : View_MultiViewBase
 
         CDungeonUnit rUnit_Prev = null;
         // Exploration 1 has no previous unit, so every area in it counts as newly opened.
-        if (idxExploration > 1 && false == rTable.LookupData(idxExploration-1, out rUnit_Prev))
+        if (idxExploration > 1 && false == rTable.LookupData(idxExploration-1, ref rUnit_Prev))
         {
             CDebugRule.Error();
             return;

@@ -29,7 +29,7 @@ public class WingUI_ExtractListPart : RemoteOpenClose
 		// If the lookup fails, upgradeMenu stays null and the loop below throws when it reads
 		// ItemList.
 		CUpgradeMenu upgradeMenu = null; 
-		if( !UITableHelper.instance.UpgradeMenuTable.LookupData( rTargetWing.ItemIndex, out upgradeMenu ))
+		if( !UITableHelper.instance.UpgradeMenuTable.LookupData( rTargetWing.ItemIndex, ref upgradeMenu ))
 		{
 			CDebugRule.Error();
 		}

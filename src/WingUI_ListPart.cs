@@ -98,7 +98,7 @@ public class WingUI_ListPart : RemoteOpenClose
 
         CUpgradeMenu upgradeMenu = null;
         // On a failed lookup, upgradeMenu is null and the ItemList read below throws.
-        if (!UITableHelper.instance.UpgradeMenuTable.LookupData(rTargetWing.ItemIndex, out upgradeMenu))
+        if (!UITableHelper.instance.UpgradeMenuTable.LookupData(rTargetWing.ItemIndex, ref upgradeMenu))
         {
             CDebugRule.Error();
         }

@@ -18,7 +18,7 @@ public class WorldMap_HeroWorkState : MonoBehaviour
 
         // The label is shown only when this returns false; when it returns true the object is
         // hidden.
-        bool isShowingStatusText = UIHelper.LookupAvatarStatusString(rAvatar, out sWorkStatus, false);
+        bool isShowingStatusText = UIHelper.LookupAvatarStatusString(rAvatar, ref sWorkStatus, false);
         if (isShowingStatusText == false)
         {
             WorkType_TextWork.text = sWorkStatus;

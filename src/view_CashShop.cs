@@ -46,7 +46,7 @@ public class View_CashShop : MyUIUnit_MultiViewBase
 		ION.Share.CProductData pProductData = null;
 
 		CURRENCY_TYPE currencyType = CURRENCY_TYPE.USD;
-		UITableHelper.instance.LookupProductData( out currencyType, out pProductData );
+		UITableHelper.instance.LookupProductData( ref currencyType, ref pProductData );
 		
 		// The Lebi flag overrides the currency returned by the product lookup.
 		if ( InAppUnityScript.s_isLebi )
@@ -56,7 +56,7 @@ public class View_CashShop : MyUIUnit_MultiViewBase
 		
 		// ProductRewardTable
 		ION.Share.CProductRewardTable productRewardTable = null;
-		if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CProductRewardTable>( ION.Rule.TABLE_TYPE.PRODUCT_REWARD, out productRewardTable ) ) {
+		if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CProductRewardTable>( ION.Rule.TABLE_TYPE.PRODUCT_REWARD, ref productRewardTable ) ) {
 			CDebugRule.Error();
 			return;
 		}
@@ -68,10 +68,10 @@ public class View_CashShop : MyUIUnit_MultiViewBase
 		foreach (string strKey in iter.DataList)
 		{
 			// A product key present in the reward table marks the row as a market event.
-			bool bMarketEvent = productRewardTable.LookupData( strKey, out productReward );
+			bool bMarketEvent = productRewardTable.LookupData( strKey, ref productReward );
 			
 			ION.Share.CProductItem productItem = null;
-			if ( !pProductData.LookupData( strKey, out productItem ) ) {
+			if ( !pProductData.LookupData( strKey, ref productItem ) ) {
 				continue;
 			}
 			
@@ -79,7 +79,7 @@ public class View_CashShop : MyUIUnit_MultiViewBase
 			
 			// MoneyItemTable
 			ION.Share.CMoneyItem pMoneyItem = null;
-			if ( !UITableHelper.instance.MoneyItemTable.LookupData( idxItem, out pMoneyItem ) ) {
+			if ( !UITableHelper.instance.MoneyItemTable.LookupData( idxItem, ref pMoneyItem ) ) {
 				CDebugRule.Error();
 				continue;
 			}

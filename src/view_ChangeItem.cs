@@ -160,27 +160,27 @@ public class View_ChangeItem : View_PrefabBase
 		}
 
 		ION.Share.CEquipmentItemTable pTable = null;
-		if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CEquipmentItemTable>( TABLE_TYPE.EQUIPMENT_ITEM, out pTable ) ) {
+		if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CEquipmentItemTable>( TABLE_TYPE.EQUIPMENT_ITEM, ref pTable ) ) {
 			CDebugRule.Error();
 			return;
 		}
 		
 		ION.Share.CEquipmentItem pEquipItem = null;
-		if ( !pTable.LookupData( pItem.ItemIndex, out pEquipItem ) ) {
+		if ( !pTable.LookupData( pItem.ItemIndex, ref pEquipItem ) ) {
 			CDebugRule.Error( "EquipmenuItemTable error : idxItem :" + pItem.ItemIndex );
 			return;
 		}
 		
 	
 		ION.Share.CExchangeUnitTable pTable3 = null;
-		if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CExchangeUnitTable>( TABLE_TYPE.EXCHANGE_UNIT, out pTable3 ) ) {
+		if ( !ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CExchangeUnitTable>( TABLE_TYPE.EXCHANGE_UNIT, ref pTable3 ) ) {
 			CDebugRule.Error();
 			return;
 		}
 		
 		ION.Share.CExchangeUnit pExchangeUnit = null;
 		// The exchange group is found by slot, grade and step of the source item.
-		if ( !pTable3.LookupData( pItem.SlotType, pEquipItem.GradeType, pEquipItem.StepIndex, out pExchangeUnit ) ) {
+		if ( !pTable3.LookupData( pItem.SlotType, pEquipItem.GradeType, pEquipItem.StepIndex, ref pExchangeUnit ) ) {
 			CDebugRule.Error( "TABLE_TYPE.EXCHANGE_UNIT error : idxItem : " + pItem.ItemIndex );
 			return;
 		}

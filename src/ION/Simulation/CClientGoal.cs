@@ -82,7 +82,7 @@ namespace ION.Simulation
             IsComplete = rkGoalStream.bComplete;
 
             CGoalDataTable rDataTable = null;
-            if (!ShareComponent.LookupTable<CGoalDataTable>(TABLE_TYPE.GOAL_DATA, out rDataTable))
+            if (!ShareComponent.LookupTable<CGoalDataTable>(TABLE_TYPE.GOAL_DATA, ref rDataTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -129,7 +129,7 @@ namespace ION.Simulation
             }
 
             CCommunityGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -160,7 +160,7 @@ namespace ION.Simulation
             }
 
             CCommunityGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -188,7 +188,7 @@ namespace ION.Simulation
             }
 
             CCommunityGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -216,7 +216,7 @@ namespace ION.Simulation
             }
 
             CCommunityGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -244,7 +244,7 @@ namespace ION.Simulation
             }
 
             CCommunityGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CCommunityGoalTable>(TABLE_TYPE.COMMUNITY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -276,7 +276,7 @@ namespace ION.Simulation
             }
 
             CUnitGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CUnitGoalTable>(TABLE_TYPE.UNIT_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CUnitGoalTable>(TABLE_TYPE.UNIT_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -311,7 +311,7 @@ namespace ION.Simulation
             }
 
             CUnitGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CUnitGoalTable>(TABLE_TYPE.UNIT_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CUnitGoalTable>(TABLE_TYPE.UNIT_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -353,7 +353,7 @@ namespace ION.Simulation
             }
 
             CUnitGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CUnitGoalTable>(TABLE_TYPE.UNIT_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CUnitGoalTable>(TABLE_TYPE.UNIT_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -390,7 +390,7 @@ namespace ION.Simulation
             }
 
             CWorkGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -425,7 +425,7 @@ namespace ION.Simulation
             }
 
             CWorkGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -460,7 +460,7 @@ namespace ION.Simulation
             }
 
             CWorkGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -495,7 +495,7 @@ namespace ION.Simulation
             }
 
             CWorkGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -530,7 +530,7 @@ namespace ION.Simulation
             }
 
             CWorkGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -565,7 +565,7 @@ namespace ION.Simulation
             }
 
             CWorkGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CWorkGoalTable>(TABLE_TYPE.WORK_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -601,7 +601,7 @@ namespace ION.Simulation
             }
 
             CItemGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -640,7 +640,7 @@ namespace ION.Simulation
             }
 
             CItemGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -675,7 +675,7 @@ namespace ION.Simulation
             }
 
             CItemGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -711,7 +711,7 @@ namespace ION.Simulation
             }
 
             CItemGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -752,7 +752,7 @@ namespace ION.Simulation
             }
 
             CItemGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -809,7 +809,7 @@ namespace ION.Simulation
             }
 
             CItemGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -844,7 +844,7 @@ namespace ION.Simulation
             }
 
             CItemGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CItemGoalTable>(TABLE_TYPE.ITEM_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -880,7 +880,7 @@ namespace ION.Simulation
             }
 
             CGrowGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CGrowGoalTable>(TABLE_TYPE.GROW_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CGrowGoalTable>(TABLE_TYPE.GROW_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -894,13 +894,13 @@ namespace ION.Simulation
             // A second table is needed because the goal row stores only SeriesIndex. A missing
             // series table or series row is an error, not a mismatch.
             CSeriesDataTable rDataTable = null;
-            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, out rDataTable))
+            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, ref rDataTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
 
             CSeriesData rSeriesData = null;
-            if (!rDataTable.LookupData(rGainGoal.SeriesIndex, out rSeriesData))
+            if (!rDataTable.LookupData(rGainGoal.SeriesIndex, ref rSeriesData))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -931,7 +931,7 @@ namespace ION.Simulation
             }
 
             CGrowGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CGrowGoalTable>(TABLE_TYPE.GROW_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CGrowGoalTable>(TABLE_TYPE.GROW_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -943,13 +943,13 @@ namespace ION.Simulation
             }
 
             CSeriesDataTable rDataTable = null;
-            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, out rDataTable))
+            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, ref rDataTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
 
             CSeriesData rSeriesData = null;
-            if (!rDataTable.LookupData(rGrowGoal.SeriesIndex, out rSeriesData))
+            if (!rDataTable.LookupData(rGrowGoal.SeriesIndex, ref rSeriesData))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -984,7 +984,7 @@ namespace ION.Simulation
             }
 
             CGrowGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CGrowGoalTable>(TABLE_TYPE.GROW_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CGrowGoalTable>(TABLE_TYPE.GROW_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1024,7 +1024,7 @@ namespace ION.Simulation
             }
 
             CDutyGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1060,7 +1060,7 @@ namespace ION.Simulation
             }
 
             CDutyGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1096,7 +1096,7 @@ namespace ION.Simulation
             }
 
             CDutyGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1131,7 +1131,7 @@ namespace ION.Simulation
             }
 
             CDutyGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1166,7 +1166,7 @@ namespace ION.Simulation
             }
 
             CDutyGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1202,7 +1202,7 @@ namespace ION.Simulation
             }
 
             CEtcGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1232,7 +1232,7 @@ namespace ION.Simulation
             }
 
             CEtcGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1267,7 +1267,7 @@ namespace ION.Simulation
             }
 
             CEtcGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1302,7 +1302,7 @@ namespace ION.Simulation
             }
 
             CEtcGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1338,7 +1338,7 @@ namespace ION.Simulation
             }
 
             CEtcGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1350,13 +1350,13 @@ namespace ION.Simulation
             }
 
             CSeriesDataTable rDataTable = null;
-            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, out rDataTable))
+            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, ref rDataTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
 
             CSeriesData rSeriesData = null;
-            if (!rDataTable.LookupData(rGainGoal.SeriesIndex, out rSeriesData))
+            if (!rDataTable.LookupData(rGainGoal.SeriesIndex, ref rSeriesData))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1385,7 +1385,7 @@ namespace ION.Simulation
             }
 
             CEtcGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1397,13 +1397,13 @@ namespace ION.Simulation
             }
 
             CSeriesDataTable rDataTable = null;
-            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, out rDataTable))
+            if (!ShareComponent.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, ref rDataTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
 
             CSeriesData rSeriesData = null;
-            if (!rDataTable.LookupData(rGainGoal.SeriesIndex, out rSeriesData))
+            if (!rDataTable.LookupData(rGainGoal.SeriesIndex, ref rSeriesData))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -1432,7 +1432,7 @@ namespace ION.Simulation
             }
 
             CEtcGoalTable rGoalTable = null;
-            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, out rGoalTable))
+            if (!ShareComponent.LookupTable<CEtcGoalTable>(TABLE_TYPE.ETC_GOAL, ref rGoalTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }

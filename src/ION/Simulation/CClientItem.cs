@@ -383,7 +383,7 @@ namespace ION.Simulation
             CEnchantWork data = null;
             // The cost row is keyed by the level the item will reach, Level + 1, so an item
             // already at the table's last level finds no row and the price lookup fails.
-            if (!table.LookupData(this.Level + 1, out data))
+            if (!table.LookupData(this.Level + 1, ref data))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -393,7 +393,7 @@ namespace ION.Simulation
                 return CDebugRule.ErrorReturn<bool>(false);
             }
             CEquipmentItem item2 = null;
-            if (!table2.LookupData(this.ItemIndex, out item2))
+            if (!table2.LookupData(this.ItemIndex, ref item2))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -437,7 +437,7 @@ namespace ION.Simulation
             }
             // Item data must be resolved before the switch, because SortType reads it; looking up
             // by ItemIndex means ItemIndex must already be set from the stream.
-            if (!table.LookupData(this.ItemIndex, out this.m_rItemData))
+            if (!table.LookupData(this.ItemIndex, ref this.m_rItemData))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -454,7 +454,7 @@ namespace ION.Simulation
                     {
                         return CDebugRule.ErrorReturn<bool>(false);
                     }
-                    if (!table2.LookupData(this.ItemIndex, out this.m_rEquipmentItem))
+                    if (!table2.LookupData(this.ItemIndex, ref this.m_rEquipmentItem))
                     {
                         return CDebugRule.ErrorReturn<bool>(false);
                     }
@@ -468,7 +468,7 @@ namespace ION.Simulation
                         return CDebugRule.ErrorReturn<bool>(false);
                     }
                     CMaterialItem item = null;
-                    if (!table3.LookupData(this.ItemIndex, out item))
+                    if (!table3.LookupData(this.ItemIndex, ref item))
                     {
                         return CDebugRule.ErrorReturn<bool>(false);
                     }

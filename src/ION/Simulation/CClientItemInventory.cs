@@ -63,13 +63,13 @@ namespace ION.Simulation
             }
 
             CSeriesDataTable pSeriesTable = null;
-            if (!CClientShareComponent.Instance.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, out pSeriesTable))
+            if (!CClientShareComponent.Instance.LookupTable<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA, ref pSeriesTable))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
 
             CSeriesData pSeriesData = null;
-            if (!pSeriesTable.LookupData(pItem.SeriesIndex, out pSeriesData))
+            if (!pSeriesTable.LookupData(pItem.SeriesIndex, ref pSeriesData))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }

@@ -61,14 +61,14 @@ namespace ION.Simulation
         {
             CSkillDataTable pSkillTable = null;
             // If the skill table or skill entry is missing, the list stays empty and Size is 0.
-            if (ShareComponent.LookupTable<CSkillDataTable>(TABLE_TYPE.SKILL_DATA, out pSkillTable) == false)
+            if (ShareComponent.LookupTable<CSkillDataTable>(TABLE_TYPE.SKILL_DATA, ref pSkillTable) == false)
             {
                 CDebugRule.Error();
                 return;
             }
 
             CSkillData pSkillData = null;
-            if (pSkillTable.LookupData(idxSkill, out pSkillData) == false)
+            if (pSkillTable.LookupData(idxSkill, ref pSkillData) == false)
             {
                 CDebugRule.Error();
                 return;
@@ -262,7 +262,7 @@ namespace ION.Simulation
         {
             CUnitItemTable pUnitItemTable = null;
             // If the unit-item table is missing, the list stays empty.
-            if (ShareComponent.LookupTable<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM, out pUnitItemTable) == false)
+            if (ShareComponent.LookupTable<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM, ref pUnitItemTable) == false)
             {
                 CDebugRule.Error();
                 return;
@@ -277,7 +277,7 @@ namespace ION.Simulation
                     continue;
                 }
 
-                if (pUnitItemTable.LookupData(pItem.ItemIndex, out pUnitItem) == false)
+                if (pUnitItemTable.LookupData(pItem.ItemIndex, ref pUnitItem) == false)
                 {
                     CDebugRule.Error();
                     // A unit item missing from the table stops the scan, so items already added

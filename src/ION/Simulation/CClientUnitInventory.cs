@@ -447,7 +447,7 @@ namespace ION.Simulation
             // The owning land is needed to reach its work inventory. If it is missing, saving
             // stops before any state is changed.
             CClientLand pOwner = null;
-            if (SimulationComponent.LandManager.LookupLand<CClientLand>(Owner, out pOwner) == false)
+            if (SimulationComponent.LandManager.LookupLand<CClientLand>(Owner, ref pOwner) == false)
             {
                 CDebugRule.Error();
                 return;

@@ -39,7 +39,7 @@ namespace ION.Simulation
 
             // 소유지 불러오기
             CClientLand pLand = null;
-            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, out pLand) == false)
+            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, ref pLand) == false)
             {
                 throw new CSimulationException("CClientWorkInventory::RequestWork", 3);
             }
@@ -90,7 +90,7 @@ namespace ION.Simulation
             {
                 // 소유지 불러오기
                 CClientLand pLand = null;
-                if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, out pLand) == false)
+                if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, ref pLand) == false)
                 {
                     return CDebugRule.ErrorReturn(false);
                 }
@@ -153,7 +153,7 @@ namespace ION.Simulation
 
             // 소유지 불러오기
             CClientLand pLand = null;
-            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, out pLand) == false)
+            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, ref pLand) == false)
             {
                 return CDebugRule.ErrorReturn(false);
             }
@@ -228,7 +228,7 @@ namespace ION.Simulation
 
             // 소유지 불러오기
             CClientLand pLand = null;
-            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, out pLand) == false)
+            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, ref pLand) == false)
             {
                 return CDebugRule.ErrorReturn(false);
             }
@@ -256,7 +256,7 @@ namespace ION.Simulation
 
             // 소유지 불러오기
             CClientLand pLand = null;
-            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, out pLand) == false)
+            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, ref pLand) == false)
             {
                 return CDebugRule.ErrorReturn(false);
             }
@@ -285,7 +285,7 @@ namespace ION.Simulation
 
             // 소유지 불러오기
             CClientLand pLand = null;
-            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, out pLand) == false)
+            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, ref pLand) == false)
             {
                 throw new CSimulationException("CClientWorkInventory::AddAvatar", 1);
             }
@@ -336,7 +336,7 @@ namespace ION.Simulation
 
             // 소유지 불러오기
             CClientLand pLand = null;
-            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, out pLand) == false)
+            if (SimulationComponent.LandManager.LookupLand<CClientLand>(this.Owner, ref pLand) == false)
             {
                 return CDebugRule.ErrorReturn(false);
             }

@@ -59,7 +59,7 @@ namespace ION.Simulation {
             CClientItem kPublisher = null;
             // An item that is not in the cell at the reported point is skipped rather than thrown,
             // since the lookup is keyed by both the point and the identity.
-            if(!kArea.CellInventory.LookupContent(kPoint, kIdentity, out kPublisher))
+            if(!kArea.CellInventory.LookupContent(kPoint, kIdentity, ref kPublisher))
                 return SkipError();
 
             CSimulationIdentity kUniqueKey = new CSimulationIdentity(kStream.idAvatar); CDebugRule.Assert(kUniqueKey != null);
@@ -81,7 +81,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kMobIdentity = new CSimulationIdentity(kStream.idMob); CDebugRule.Assert(kMobIdentity != null);
             CClientMob kMob = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kMobIdentity, out kMob))
+            if(!SimulationComponent.ActorManager.LookupActor(kMobIdentity, ref kMob))
                 return SkipError();
 
             // 강제적으로 종속관계를 형성하기 때문에 문제가 없다.
@@ -101,7 +101,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kAreaIdentity = new CSimulationIdentity(kStream.idArea);CDebugRule.Assert(kAreaIdentity != null);
             CClientArea kArea = null;
-            if(!SimulationComponent.AreaManager.LookupArea(kAreaIdentity, out kArea))
+            if(!SimulationComponent.AreaManager.LookupArea(kAreaIdentity, ref kArea))
                 throw new CSimulationException("CCombatHandler::OnItemKeep", 1);
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idItem); CDebugRule.Assert(kIdentity != null);
@@ -133,7 +133,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kAreaIdentity = new CSimulationIdentity(kStream.idArea); CDebugRule.Assert(kAreaIdentity != null);
             CClientArea kArea = null;
-            if(!SimulationComponent.AreaManager.LookupArea(kAreaIdentity, out kArea))
+            if(!SimulationComponent.AreaManager.LookupArea(kAreaIdentity, ref kArea))
                 throw new CSimulationException("CCombatHandler::OnItemPull", 1);
 
             CSimulationIdentity kItemIdentity = new CSimulationIdentity(kStream.idItem); CDebugRule.Assert(kItemIdentity != null);
@@ -159,7 +159,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kAvatarIdentity = new CSimulationIdentity(kStream.idAvatar); CDebugRule.Assert(kAvatarIdentity != null);
             CClientActor kAvatar = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, out kAvatar))
+            if(!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, ref kAvatar))
                 return SkipError();
 
             if(!IsPublish(kAvatar)) return SkipError();
@@ -176,7 +176,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kAvatarIdentity = new CSimulationIdentity(kStream.idAvatar); CDebugRule.Assert(kAvatarIdentity != null);
             CClientActor kAvatar = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, out kAvatar))
+            if(!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, ref kAvatar))
                 return SkipError();
 
             if(!IsPublish(kAvatar)) return SkipError();
@@ -292,7 +292,7 @@ namespace ION.Simulation {
             CSimulationIdentity kTargetIdentity = new CSimulationIdentity(kStream.idTarget); CDebugRule.Assert(kTargetIdentity != null);
             CSimulationIdentity kCasterIdentity = new CSimulationIdentity(kStream.idCaster); CDebugRule.Assert(kCasterIdentity != null);
             CClientActor kTarget = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kTargetIdentity, out kTarget))
+            if(!SimulationComponent.ActorManager.LookupActor(kTargetIdentity, ref kTarget))
                 return SkipError();
 
             if(IsPublish(kTarget))
@@ -316,7 +316,7 @@ namespace ION.Simulation {
                 CClientActor kCaster = null;
                 // A missing caster is tolerated. kCaster stays null and is passed to the
                 // notification as is, so the listener must accept a null caster.
-                if(!SimulationComponent.ActorManager.LookupActor(kCasterIdentity, out kCaster)) { }
+                if(!SimulationComponent.ActorManager.LookupActor(kCasterIdentity, ref kCaster)) { }
 
                 if(!SimulationComponent.OnDynashotActive.Invoke(kCaster, kTarget, kIdentity, kStream.idxAbility, 
                     kStream.eSortType, kStream.eAbilityType, true))
@@ -332,7 +332,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kTargetIdentity = new CSimulationIdentity(kStream.idTarget); CDebugRule.Assert(kTargetIdentity != null);
             CClientActor kTarget = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kTargetIdentity, out kTarget))
+            if(!SimulationComponent.ActorManager.LookupActor(kTargetIdentity, ref kTarget))
                 return SkipError();
 
             if(IsPublish(kTarget))
@@ -361,7 +361,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kTargetIdentity = new CSimulationIdentity(kStream.idTarget); CDebugRule.Assert(kTargetIdentity != null);
             CClientActor kTarget = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kTargetIdentity, out kTarget))
+            if(!SimulationComponent.ActorManager.LookupActor(kTargetIdentity, ref kTarget))
                 return SkipError();
 
             if(IsPublish(kTarget))
@@ -392,7 +392,7 @@ namespace ION.Simulation {
             CSimulationIdentity kSourceIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kSourceIdentity != null);
 
             CClientMob kSource = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, out kSource))
+            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, ref kSource))
                 return SkipError();
 
             // Aggro entries are recorded only for mobs that are currently spawned. Messages for an
@@ -421,7 +421,7 @@ namespace ION.Simulation {
             CSimulationIdentity kSourceIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kSourceIdentity != null);
 
             CClientMob kSource = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, out kSource))
+            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, ref kSource))
                 return SkipError();
 
             if(kSource.IsSpawn)
@@ -441,7 +441,7 @@ namespace ION.Simulation {
             CSimulationIdentity kSourceIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kSourceIdentity != null);
 
             CClientMob kSource = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, out kSource))
+            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, ref kSource))
                 return SkipError();
 
             if(kSource.IsSpawn)
@@ -511,7 +511,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kAvatarIdentity = new CSimulationIdentity(kStream.idAvatar); CDebugRule.Assert(kAvatarIdentity != null);
             CClientAvatar kAvatar = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, out kAvatar))
+            if(!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, ref kAvatar))
                 return SkipError();
 
             if(!IsPublish(kAvatar)) return SkipError();
@@ -547,7 +547,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kAvatarIdentity = new CSimulationIdentity(kStream.idTarget); CDebugRule.Assert(kAvatarIdentity != null);
             CClientAvatar kAvatar = null;
-            if (!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, out kAvatar))
+            if (!SimulationComponent.ActorManager.LookupActor(kAvatarIdentity, ref kAvatar))
                 return SkipError();
 
             if (!IsPublish(kAvatar)) return SkipError();
@@ -593,7 +593,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientAvatar kAvatar = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kAvatar))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kAvatar))
                 return SkipError();
 
             if(!IsPublish(kAvatar)) return SkipError();
@@ -612,7 +612,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idMob); CDebugRule.Assert(kIdentity != null);
             CClientMob kMob = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kMob)) 
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kMob)) 
                 return SkipError();
 
             if(!IsPublish(kMob)) return SkipError();
@@ -632,7 +632,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idMob); CDebugRule.Assert(kIdentity != null);
             CClientMob kMob = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kMob))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kMob))
                 return SkipError();
 
             if(!IsPublish(kMob)) return SkipError();
@@ -650,7 +650,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kMobIdentity = new CSimulationIdentity(kStream.idMob); CDebugRule.Assert(kMobIdentity != null);
             CClientActor kMob = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kMobIdentity, out kMob))
+            if(!SimulationComponent.ActorManager.LookupActor(kMobIdentity, ref kMob))
                 return SkipError();
 
             if(!IsPublish(kMob)) return SkipError();
@@ -669,7 +669,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idMob); CDebugRule.Assert(kIdentity != null);
             CClientMob kMob = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kMob))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kMob))
                 return SkipError();
 
             // Agro가 종결, 기존 Agro가 삭제되었으니 초기화
@@ -688,7 +688,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientActor kSubscriber = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kSubscriber))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kSubscriber))
                 return SkipError();
 
             if(!IsPublish(kSubscriber)) return SkipError();
@@ -713,7 +713,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientActor kSubscriber = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kSubscriber))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kSubscriber))
                 return SkipError();
 
             if(!IsPublish(kSubscriber)) return SkipError();
@@ -735,7 +735,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientActor kSubscriber = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kSubscriber))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kSubscriber))
                 return SkipError();
 
             if(!IsPublish(kSubscriber)) return SkipError();
@@ -758,7 +758,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientActor kSubscriber = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kSubscriber))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kSubscriber))
                 return SkipError();
 
             if(!IsPublish(kSubscriber)) return SkipError();
@@ -801,7 +801,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientActor kSubscriber = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kSubscriber))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kSubscriber))
                 return SkipError();
 
             // Attack, damage and death messages for actors that are not published are accepted
@@ -836,7 +836,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientActor kSubscriber = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kSubscriber))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kSubscriber))
                 return SkipError();
 
             if(IsPublish(kSubscriber))
@@ -873,7 +873,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kIdentity != null);
             CClientActor kSubscriber = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, out kSubscriber))
+            if(!SimulationComponent.ActorManager.LookupActor(kIdentity, ref kSubscriber))
                 return SkipError();
 
             if(IsPublish(kSubscriber))
@@ -932,7 +932,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kSourceIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kSourceIdentity != null);
             CClientActor kSource = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, out kSource))
+            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, ref kSource))
                 return SkipError();
 
             // Ghost만 이펙트를 연출한다. Mob은 뿌려주지 않는다.
@@ -964,7 +964,7 @@ namespace ION.Simulation {
             {
                 CSimulationIdentity kSourceIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kSourceIdentity != null);
                 CClientActor kSource = null;
-                if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, out kSource))
+                if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, ref kSource))
                     return OverdueReturn();
 
                 if(!IsPublish(kSource)) return OverdueReturn();
@@ -983,7 +983,7 @@ namespace ION.Simulation {
 
             CSimulationIdentity kSourceIdentity = new CSimulationIdentity(kStream.idSource); CDebugRule.Assert(kSourceIdentity != null);
             CClientActor kSource = null;
-            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, out kSource))
+            if(!SimulationComponent.ActorManager.LookupActor(kSourceIdentity, ref kSource))
                 return SkipError();
 
             if(!IsPublish(kSource)) return SkipError();

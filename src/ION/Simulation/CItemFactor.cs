@@ -30,24 +30,24 @@ namespace ION.Simulation
 			CEquipmentAbilityTable tableAbility = null;
 			// A missing table is reported through CDebugRule and gives 0, so the screen shows zero
 			// instead of throwing.
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
             // A missing ability row quietly yields 0 rather than an error report, so items with no
             // equipment ability show zero. AbilityIndex also returns 0 when the item has no bundle
             // of this sort.
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			CEquipmentItemTable tableItem = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out tableItem))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref tableItem))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			// A missing item row is not treated as an error: the plain table value is returned
 			// without any level bonus, because the slot and apply type cannot be checked.
 			CEquipmentItem dataItem = null;
-			if (!tableItem.LookupData(idxItem, out dataItem))
+			if (!tableItem.LookupData(idxItem, ref dataItem))
 				return dataAbility.nKAP;
 
 			// Only weapons that are neither marble nor stick gain the upgrade bonus on this stat;
@@ -67,19 +67,19 @@ namespace ION.Simulation
 		public static Int32 CalcKMP(UInt32 idxItem, Int32 uLevel)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			CEquipmentItemTable tableItem = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out tableItem))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref tableItem))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentItem dataItem = null;
-			if (!tableItem.LookupData(idxItem, out dataItem))
+			if (!tableItem.LookupData(idxItem, ref dataItem))
 				return dataAbility.nKMP;
 			// Only weapons whose apply type is marble or stick gain the upgrade bonus here, the
 			// exact complement of the weapon rule in CalcKAP, so a given weapon's bonus lands in
@@ -97,19 +97,19 @@ namespace ION.Simulation
 		public static Int32 CalcKDP(UInt32 idxItem, Int32 uLevel)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			CEquipmentItemTable tableItem = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, out tableItem))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ITEM, ref tableItem))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentItem dataItem = null;
-			if (!tableItem.LookupData(idxItem, out dataItem))
+			if (!tableItem.LookupData(idxItem, ref dataItem))
 				return dataAbility.nKDP;
 
 			// Only armour gains the upgrade bonus on this stat, using the same truncated level
@@ -127,11 +127,11 @@ namespace ION.Simulation
 		public static Int32 CalcKH(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKH;
@@ -139,11 +139,11 @@ namespace ION.Simulation
 		public static Int32 CalcKAR(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKAR;
@@ -151,11 +151,11 @@ namespace ION.Simulation
 		public static Int32 CalcKER(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKER;
@@ -163,11 +163,11 @@ namespace ION.Simulation
 		public static Int32 CalcKCR(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKCR;
@@ -175,11 +175,11 @@ namespace ION.Simulation
 		public static Int32 CalcKIR(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKIR;
@@ -187,11 +187,11 @@ namespace ION.Simulation
 		public static Int32 CalcKFR(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKFR;
@@ -199,11 +199,11 @@ namespace ION.Simulation
 		public static Int32 CalcKMR(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKMR;
@@ -211,11 +211,11 @@ namespace ION.Simulation
 		public static Int32 CalcKB(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKB;
@@ -223,11 +223,11 @@ namespace ION.Simulation
 		public static Int32 CalcKSD(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKSD;
@@ -239,11 +239,11 @@ namespace ION.Simulation
 		public static Single CalcKOS(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.fKOS;
@@ -251,11 +251,11 @@ namespace ION.Simulation
 		public static Single CalcKDS(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.fKDS;
@@ -263,11 +263,11 @@ namespace ION.Simulation
 		public static Single CalcKAS(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.fKAS;
@@ -275,11 +275,11 @@ namespace ION.Simulation
 		public static Int32 CalcKLP(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKLP;
@@ -290,11 +290,11 @@ namespace ION.Simulation
 		public static Int32 CalcKPR(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKP;
@@ -302,11 +302,11 @@ namespace ION.Simulation
 		public static Int32 CalcKPF(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKPF;
@@ -314,11 +314,11 @@ namespace ION.Simulation
 		public static Int32 CalcKCC(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKCC;
@@ -326,11 +326,11 @@ namespace ION.Simulation
 		public static Int32 CalcKCD(UInt32 idxItem)
 		{
 			CEquipmentAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.EQUIPMENT_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Int32>(0);
 
 			CEquipmentAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref dataAbility))
 				return 0;
 
 			return dataAbility.nKCD;
@@ -345,11 +345,11 @@ namespace ION.Simulation
 		public static Single CalcAPM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fAPM;
@@ -357,11 +357,11 @@ namespace ION.Simulation
 		public static Single CalcMPM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fMPM;
@@ -369,11 +369,11 @@ namespace ION.Simulation
 		public static Single CalcDPM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fDPM;
@@ -381,11 +381,11 @@ namespace ION.Simulation
 		public static Single CalcHM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fHM;
@@ -393,11 +393,11 @@ namespace ION.Simulation
 		public static Single CalcARM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fARM;
@@ -405,11 +405,11 @@ namespace ION.Simulation
 		public static Single CalcERM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fERM;
@@ -417,11 +417,11 @@ namespace ION.Simulation
 		public static Single CalcCRM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fCRM;
@@ -429,11 +429,11 @@ namespace ION.Simulation
 		public static Single CalcIRM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fIRM;
@@ -441,11 +441,11 @@ namespace ION.Simulation
 		public static Single CalcFRM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fFRM;
@@ -453,11 +453,11 @@ namespace ION.Simulation
 		public static Single CalcMRM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fMRM;
@@ -465,11 +465,11 @@ namespace ION.Simulation
 		public static Single CalcBM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fBM;
@@ -477,11 +477,11 @@ namespace ION.Simulation
 		public static Single CalcSDM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fSDM;
@@ -489,11 +489,11 @@ namespace ION.Simulation
 		public static Single CalcOSM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fOSM;
@@ -501,11 +501,11 @@ namespace ION.Simulation
 		public static Single CalcASM(UInt32 idxItem)
 		{
 			CMasteryAbilityTable tableAbility = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, out tableAbility))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.MASTERY_ABILITY, ref tableAbility))
 				return CDebugRule.ErrorReturn<Single>(0);
 
 			CMasteryAbility dataAbility = null;
-            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), out dataAbility))
+            if (!tableAbility.LookupData(AbilityIndex(idxItem, ABILITY_SORT_TYPE.BST_MASTERY), ref dataAbility))
 				return 0;
 
 			return dataAbility.fASM;
@@ -518,11 +518,11 @@ namespace ION.Simulation
         public static UInt32 AbilityIndex(UInt32 idxItem, ABILITY_SORT_TYPE eSortType)
 		{
 			CItemLinkTable tableLink = null;
-			if (!ShareComponent.LookupTable(TABLE_TYPE.ITEM_LINK, out tableLink))
+			if (!ShareComponent.LookupTable(TABLE_TYPE.ITEM_LINK, ref tableLink))
 				return CDebugRule.ErrorReturn<UInt32>(0);
 
 			CItemLink dataLink = null;
-			if (!tableLink.LookupData(idxItem, out dataLink))
+			if (!tableLink.LookupData(idxItem, ref dataLink))
 				return CDebugRule.ErrorReturn<UInt32>(0);
 
 			foreach (CAbilityBundle bundle in dataLink.AbilityList)

@@ -32,7 +32,7 @@ namespace ION.Simulation
 			}
 
 			CNetworkHandler pHandler = null;
-			if (NetworkComponent.SocketManager.LookupHandler(DAEMON_TYPE.LOBBY, out pHandler) == false)
+			if (NetworkComponent.SocketManager.LookupHandler(DAEMON_TYPE.LOBBY, ref pHandler) == false)
 			{
 				throw new CSimulationException("CLobbyHandler::OnLobbyAccept", 2);
 			}
@@ -53,7 +53,7 @@ namespace ION.Simulation
 			rInstruction.GetOperand(ref sPing);
 
 			CNetworkHandler pHandler = null;
-			if (NetworkComponent.SocketManager.LookupHandler(DAEMON_TYPE.LOBBY, out pHandler) == false)
+			if (NetworkComponent.SocketManager.LookupHandler(DAEMON_TYPE.LOBBY, ref pHandler) == false)
 			{
 				throw new CSimulationException("CLobbyHandler::OnLobbyPing");
 			}

@@ -79,7 +79,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientActor actor = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out actor))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref actor))
             {
             }
             else
@@ -131,7 +131,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientActor actor = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out actor))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref actor))
             {
             }
             else
@@ -180,7 +180,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientActor actor = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out actor))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref actor))
             {
             }
             else
@@ -223,7 +223,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref avatar))
             {
             }
             else
@@ -269,7 +269,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref avatar))
             {
             }
             else
@@ -325,7 +325,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref avatar))
             {
             }
             else
@@ -363,7 +363,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref avatar))
             {
             }
             else
@@ -395,7 +395,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idActor);
 
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idActor, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idActor, ref avatar))
             {
             }
             else
@@ -744,7 +744,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != pointSource);
 
             CClientItem clientItem = null;
-            if (area.CellInventory.LookupContent(pointSource, idItem, out clientItem))
+            if (area.CellInventory.LookupContent(pointSource, idItem, ref clientItem))
             {
                 // Listeners are told before the detach, while the item is still in the cell.
                 if (SimulationComponent.OnItemDetach(clientItem))
@@ -790,7 +790,7 @@ namespace ION.Simulation
             CSimulationIdentity idAvatar = new CSimulationIdentity(est.idAvatar);
             CDebugRule.Assert(null != idAvatar);
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idAvatar, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idAvatar, ref avatar))
             {
             }
             else
@@ -871,7 +871,7 @@ namespace ION.Simulation
             CSimulationIdentity idAvatar = new CSimulationIdentity(est.idAvatar);
             CDebugRule.Assert(null != idAvatar);
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idAvatar, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idAvatar, ref avatar))
             {
             }
             else
@@ -963,7 +963,7 @@ namespace ION.Simulation
             }
 
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idAvatar, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idAvatar, ref avatar))
             {
             }
             else
@@ -1016,7 +1016,7 @@ namespace ION.Simulation
             CDebugRule.Assert(null != idAvatar);
 
             CClientAvatar avatar = null;
-            if (SimulationComponent.ActorManager.LookupActor(idAvatar, out avatar))
+            if (SimulationComponent.ActorManager.LookupActor(idAvatar, ref avatar))
             {
             }
             else

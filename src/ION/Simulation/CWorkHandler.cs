@@ -75,11 +75,11 @@ namespace ION.Simulation {
 			CWorkDataTable	kWorkTable = null;
 			// The end time comes from the local work table, so the idxWork the server sends must
 			// exist in this client's table.
-			if(false == ShareComponent.LookupTable<CWorkDataTable>(TABLE_TYPE.WORK_DATA, out kWorkTable)) {
+			if(false == ShareComponent.LookupTable<CWorkDataTable>(TABLE_TYPE.WORK_DATA, ref kWorkTable)) {
 				return CDebugRule.ErrorReturn(false);
 			}
 			CWorkData		wdWork = null;
-			if(false == kWorkTable.LookupData(idxWork, out wdWork)) {
+			if(false == kWorkTable.LookupData(idxWork, ref wdWork)) {
 				return CDebugRule.ErrorReturn(false);
 			}
 			// << Create
@@ -294,11 +294,11 @@ namespace ION.Simulation {
 			CSimulationIdentity	kAvatarIdentity = new CSimulationIdentity(SOB_TYPE.AVATAR, pkAvatar, usShardKey);
 			CDebugRule.Assert(null != kAvatarIdentity);
 			CWorkDataTable		kWorkTable = null;
-			if(false == ShareComponent.LookupTable<CWorkDataTable>(TABLE_TYPE.WORK_DATA, out kWorkTable)) {
+			if(false == ShareComponent.LookupTable<CWorkDataTable>(TABLE_TYPE.WORK_DATA, ref kWorkTable)) {
 				return CDebugRule.ErrorReturn(false);
 			}
 			CWorkData			wdWork = null;
-			if(false == kWorkTable.LookupData(idxWork, out wdWork)) {
+			if(false == kWorkTable.LookupData(idxWork, ref wdWork)) {
 				return CDebugRule.ErrorReturn(false);
 			}
 			// << Create
@@ -686,7 +686,7 @@ namespace ION.Simulation {
 			kIdentity = new CSimulationIdentity(SOB_TYPE.ITEM, pkItem, usShardKey);
 			CDebugRule.Assert(null != kIdentity);
 			CClientAvatar	kAvatar = null;
-			if(false == FindItem(kIdentity, out kItem, out kAvatar)) {
+			if(false == FindItem(kIdentity, ref kItem, ref kAvatar)) {
 				throw new CSimulationException("CWorkHandler::OnWorkForge", 4);
 			}
 			// An item that already has more than 5 sockets fails before its socket list is
@@ -863,7 +863,7 @@ namespace ION.Simulation {
 			kIdentity = new CSimulationIdentity(SOB_TYPE.ITEM, sUpgrade.pkItem, usShardKey);
 			CDebugRule.Assert(null != kIdentity);
 			CClientAvatar		kAvatar = null;
-			if(false == FindItem(kIdentity, out kItem, out kAvatar)) {
+			if(false == FindItem(kIdentity, ref kItem, ref kAvatar)) {
 				throw new CSimulationException("CWorkHandler::OnWorkUpgrade", 4);
 			}
 			// An upgrade keeps level and count, so a mismatch means local state diverged and the
