@@ -42,7 +42,7 @@ namespace UnityEngine
         private static List<Coroutine> ms_Coroutines = new List<Coroutine>();
         private static List<InvokeEntry> ms_Invokes = new List<InvokeEntry>();
         private static List<DestroyEntry> ms_Destroys = new List<DestroyEntry>();
-        private static Dictionary<string, MethodInfo[]> ms_Methods = new Dictionary<string, MethodInfo[]>();
+        private static Dictionary<(Type, string), MethodInfo[]> ms_Methods = new Dictionary<(Type, string), MethodInfo[]>();
         private static Dictionary<string, Type> ms_TypesByName;
 
         // ---- objects of the scene
@@ -375,7 +375,7 @@ namespace UnityEngine
 
         private static MethodInfo[] Methods(Type type, string name)
         {
-            string key = type.AssemblyQualifiedName + ":" + name;
+            (Type, string) key = (type, name);
             MethodInfo[] found;
             if (ms_Methods.TryGetValue(key, out found))
             {
@@ -581,7 +581,10 @@ namespace UnityEngine
                     e.m_Cancelled = true;
                 }
                 object result;
-                Call(e.m_Owner, e.m_Method, null, false, out result);
+                if (!Call(e.m_Owner, e.m_Method, null, false, out result))
+                {
+                    Debug.LogError("Trying to Invoke method: " + e.m_Owner.GetType().Name + "." + e.m_Method + " couldn't be called.");
+                }
             }
             ms_Invokes.RemoveAll(e => e.m_Cancelled);
         }
