@@ -124,46 +124,42 @@ namespace UnityEngine
             return null;
         }
 
+        private static int ms_AssemblyCount;
+
+        // a script's type by its bare name, from every assembly loaded (the index is rebuilt when more are loaded)
         internal static Type FindType(string name, Type baseType)
         {
-            if (ms_TypesByName == null)
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            if (ms_TypesByName == null || assemblies.Length != ms_AssemblyCount)
             {
+                ms_AssemblyCount = assemblies.Length;
                 ms_TypesByName = new Dictionary<string, Type>();
+                foreach (Assembly asm in assemblies)
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = asm.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        types = e.Types;
+                    }
+                    foreach (Type t in types)
+                    {
+                        if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition && !ms_TypesByName.ContainsKey(t.Name))
+                        {
+                            ms_TypesByName[t.Name] = t;
+                        }
+                    }
+                }
             }
             Type found;
-            if (ms_TypesByName.TryGetValue(name, out found))
+            if (ms_TypesByName.TryGetValue(name, out found) && baseType.IsAssignableFrom(found))
             {
                 return found;
             }
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try
-                {
-                    types = asm.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types;
-                }
-                foreach (Type t in types)
-                {
-                    if (t != null && t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
-                    {
-                        found = t;
-                        break;
-                    }
-                }
-                if (found != null)
-                {
-                    break;
-                }
-            }
-            if (found != null)
-            {
-                ms_TypesByName[name] = found;
-            }
-            return found;
+            return null;
         }
 
         // ---- components and the messages of their life
@@ -891,6 +887,13 @@ namespace UnityEngine
             }
             if ((object)source == null)
             {
+                Material material = original as Material;
+                if ((object)material != null)
+                {
+                    Material m = new Material(material);
+                    m.name = material.name + "(Clone)";
+                    return m;
+                }
                 Object copy = original.CloneShallow();
                 copy.m_Destroyed = false;
                 copy.name = original.name + "(Clone)";
@@ -926,7 +929,7 @@ namespace UnityEngine
                 ct.m_LocalPosition = position;
                 ct.m_LocalRotation = rotation;
             }
-            else if (!source.m_IsAsset)
+            else if (!source.m_IsAsset && (object)parent == null)
             {
                 ct.m_LocalPosition = source.m_Transform.position;
                 ct.m_LocalRotation = source.m_Transform.rotation;

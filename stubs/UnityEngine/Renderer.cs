@@ -86,7 +86,9 @@ namespace UnityEngine
             {
                 if ((object)m_Materials[i] != null)
                 {
-                    m_Materials[i] = new Material(m_Materials[i]);
+                    Material shared = m_Materials[i];
+                    m_Materials[i] = new Material(shared);
+                    m_Materials[i].name = shared.name + " (Instance)";
                 }
             }
         }
