@@ -157,6 +157,18 @@ namespace UnityEngine
             Input.QueueKey(key);
         }
 
+        /// <summary>Every object of the scene (not the assets Resources.Load gives), active or not, in the order made.</summary>
+        public static GameObject[] SceneObjects()
+        {
+            return Engine.SceneObjects().ToArray();
+        }
+
+        /// <summary>The objects of the scene that have no parent, in the order made.</summary>
+        public static GameObject[] RootObjects()
+        {
+            return Engine.SceneObjects().FindAll(go => (object)go.transform.parent == null).ToArray();
+        }
+
         /// <summary>Destroys every object of the scene at once and clears the loop's lists and input (for tests).</summary>
         public static void Reset()
         {

@@ -69,6 +69,20 @@ namespace UnityEngine
 
         private void Send(HttpRequestMessage request)
         {
+            if (request.RequestUri != null && request.RequestUri.IsAbsoluteUri && request.RequestUri.IsFile)
+            {
+                // a local file, as Unity's WWW reads file:// links
+                m_Done = true;
+                try
+                {
+                    m_Bytes = System.IO.File.ReadAllBytes(request.RequestUri.LocalPath);
+                }
+                catch (Exception e)
+                {
+                    m_Error = e.Message;
+                }
+                return;
+            }
             try
             {
                 m_Task = ms_Client.SendAsync(request);
