@@ -51,29 +51,34 @@ namespace UnityEngine
 
         private static Vector3 ToEuler(Quaternion q)
         {
-            // rotation matrix entries of q = Ry * Rx * Rz
-            float m12 = 2f * (q.y * q.z - q.w * q.x);
-            float sx = Mathf.Clamp(-m12, -1f, 1f);
-            float ex = Mathf.Asin(sx);
-            float ey;
-            float ez;
-            if (Mathf.Abs(sx) < 0.9999f)
+            // the rotation matrix of q = Ry * Rx * Rz, in double precision
+            double x = q.x, y = q.y, z = q.z, w = q.w;
+            double n = x * x + y * y + z * z + w * w;
+            if (n > 0.0)
             {
-                float m02 = 2f * (q.x * q.z + q.w * q.y);
-                float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-                float m10 = 2f * (q.x * q.y + q.w * q.z);
-                float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-                ey = Mathf.Atan2(m02, m22);
-                ez = Mathf.Atan2(m10, m11);
+                n = 1.0 / System.Math.Sqrt(n);
+                x *= n;
+                y *= n;
+                z *= n;
+                w *= n;
+            }
+            double m12 = 2.0 * (y * z - w * x);
+            double sx = System.Math.Max(-1.0, System.Math.Min(1.0, -m12));
+            double ex = System.Math.Asin(sx);
+            double ey;
+            double ez;
+            if (System.Math.Abs(sx) < 0.9999999)
+            {
+                ey = System.Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
+                ez = System.Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
             }
             else
             {
-                float m01 = 2f * (q.x * q.y - q.w * q.z);
-                float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-                ey = 0f;
-                ez = Mathf.Atan2(-m01, m00);
+                ey = 0.0;
+                ez = System.Math.Atan2(-2.0 * (x * y - w * z), 1.0 - 2.0 * (y * y + z * z));
             }
-            return new Vector3(MakePositive(ex * Mathf.Rad2Deg), MakePositive(ey * Mathf.Rad2Deg), MakePositive(ez * Mathf.Rad2Deg));
+            double k = 180.0 / System.Math.PI;
+            return new Vector3(MakePositive((float)(ex * k)), MakePositive((float)(ey * k)), MakePositive((float)(ez * k)));
         }
 
         private static float MakePositive(float angle)
@@ -87,7 +92,7 @@ namespace UnityEngine
             {
                 angle = 0f;
             }
-            return angle;
+            return angle + 0f;
         }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
