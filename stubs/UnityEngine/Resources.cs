@@ -43,6 +43,41 @@ namespace UnityEngine
             return found;
         }
 
+        // the file at this path under the Resources folder; as in Unity, the case of the names doesn't matter
+        private static string FindFile(string path)
+        {
+            string exact = Path.Combine(PlayerLoop.ResourcesFolder, path);
+            if (File.Exists(exact))
+            {
+                return exact;
+            }
+            string dir = PlayerLoop.ResourcesFolder;
+            string[] parts = path.Split('/', '\\');
+            for (int i = 0; i < parts.Length; i++)
+            {
+                if (!Directory.Exists(dir))
+                {
+                    return null;
+                }
+                string next = null;
+                IEnumerable<string> entries = i == parts.Length - 1 ? Directory.EnumerateFiles(dir) : Directory.EnumerateDirectories(dir);
+                foreach (string entry in entries)
+                {
+                    if (string.Equals(Path.GetFileName(entry), parts[i], StringComparison.OrdinalIgnoreCase))
+                    {
+                        next = entry;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    return null;
+                }
+                dir = next;
+            }
+            return dir;
+        }
+
         private static string LastPart(string path)
         {
             int slash = path.LastIndexOf('/');
@@ -56,10 +91,11 @@ namespace UnityEngine
             {
                 foreach (string ext in ms_Extensions)
                 {
-                    string file = Path.Combine(PlayerLoop.ResourcesFolder, path + ext);
-                    if (File.Exists(file))
+                    string file = FindFile(path + ext);
+                    if (file != null)
                     {
-                        return new TextAsset(name, File.ReadAllBytes(file));
+                        string fileName = Path.GetFileName(file);
+                        return new TextAsset(fileName.Substring(0, fileName.Length - ext.Length), File.ReadAllBytes(file));
                     }
                 }
                 if (type == typeof(TextAsset))
