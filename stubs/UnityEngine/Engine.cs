@@ -875,7 +875,7 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent, bool setPose, Vector3 position, Quaternion rotation)
         {
-            if ((object)original == null)
+            if (!Object.IsAlive(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }

@@ -306,6 +306,7 @@ namespace UnityEngine
                     return;
                 }
             }
+            bool wasActive = m_GameObject.activeInHierarchy;
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
@@ -326,7 +327,10 @@ namespace UnityEngine
                 localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
             hasChanged = true;
-            Engine.OnParentChanged(m_GameObject);
+            if (m_GameObject.activeInHierarchy != wasActive)
+            {
+                Engine.OnParentChanged(m_GameObject);
+            }
         }
 
         public Transform root
