@@ -166,7 +166,7 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+            if (type == null || !typeof(Component).IsAssignableFrom(type) || !CanAdd(type))
             {
                 Debug.LogError("AddComponent: can't add " + (type == null ? "null" : type.Name));
                 return null;
@@ -197,6 +197,13 @@ namespace UnityEngine
                 SyncBehaviour(b);
             }
             return c;
+        }
+
+        // the bases Unity won't add by themselves
+        private static bool CanAdd(Type type)
+        {
+            return !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
+                && type != typeof(Collider) && type != typeof(Renderer) && type != typeof(GUIElement);
         }
 
         private static Component CreateComponent(GameObject go, Type type)
@@ -246,7 +253,7 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        if (ft.IsAbstract || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
+                        if ((ft != typeof(GameObject) && !CanAdd(ft)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
                         {
                             continue;
                         }
