@@ -1,19 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.Remoting.Contexts;
-using XKernel.Rule.Data;
-using XKernel.Simulation.Engine;
 using ION;
 using ION.Rule;
 using ION.Simulation;
-using ION.Rule.IONShare;
-using ION.Simulation.Command;
-using ION.Simulation.Event;
 using ION.Share;
-using ION.Simulation.Logic;
 using UnityEngine;
-using ION.Simulation.Ability;
 
 
 

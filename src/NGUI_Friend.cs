@@ -1,9 +1,7 @@
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ION.Core;
 using ION.Rule;
-using ION.Rule.Language;
 using ION.Share;
 using ION.Simulation;
 using UnityEngine;

@@ -2,10 +2,8 @@ using System.Collections;
 
 using UnityEngine;
 
-using ION.Core;
 using ION.Rule;
 using ION.Share;
-using ION.Rule.Language;
 using ION.Simulation;
 
 

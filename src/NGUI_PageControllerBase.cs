@@ -2,11 +2,9 @@ using System;
 using UnityEngine;
 using ION;
 using ION.Share;
-using ION.Version;
 using ION.Rule;
 using ION.Simulation;
 using ION.Network;
-using ION.Rule.Protocol;
 
 
 public class NGUI_PageControllerBase : MonoBehaviour

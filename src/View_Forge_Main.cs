@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ION.Rule;
-using ION.Rule.Language;
 using ION.Share;
 using ION.Simulation;
-using ION.Simulation.Forge;
 
 /// <summary>
 /// Forging screen. The target id is static, so the selection outlives this view's instances. The

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using ION.Core;
+using ION.Engine;
 using ION.Math;
 using ION.Rule;
-using ION.Rule.Instruction;
 
 namespace ION.Simulation
 {
