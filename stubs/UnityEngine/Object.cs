@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public Object()
         {
-            m_InstanceID = ++ms_NextInstanceID;
+            m_InstanceID = System.Threading.Interlocked.Increment(ref ms_NextInstanceID);
         }
 
         public string name
@@ -44,7 +44,7 @@ namespace UnityEngine
         internal Object CloneShallow()
         {
             Object o = (Object)MemberwiseClone();
-            o.m_InstanceID = ++ms_NextInstanceID;
+            o.m_InstanceID = System.Threading.Interlocked.Increment(ref ms_NextInstanceID);
             return o;
         }
 
