@@ -42,7 +42,7 @@ namespace UnityEngine
         private static List<Coroutine> ms_Coroutines = new List<Coroutine>();
         private static List<InvokeEntry> ms_Invokes = new List<InvokeEntry>();
         private static List<DestroyEntry> ms_Destroys = new List<DestroyEntry>();
-        private static Dictionary<string, MethodInfo[]> ms_Methods = new Dictionary<string, MethodInfo[]>();
+        private static Dictionary<(Type, string), MethodInfo[]> ms_Methods = new Dictionary<(Type, string), MethodInfo[]>();
         private static Dictionary<string, Type> ms_TypesByName;
 
         // ---- objects of the scene
@@ -124,53 +124,49 @@ namespace UnityEngine
             return null;
         }
 
+        private static int ms_AssemblyCount;
+
+        // a script's type by its bare name, from every assembly loaded (the index is rebuilt when more are loaded)
         internal static Type FindType(string name, Type baseType)
         {
-            if (ms_TypesByName == null)
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            if (ms_TypesByName == null || assemblies.Length != ms_AssemblyCount)
             {
+                ms_AssemblyCount = assemblies.Length;
                 ms_TypesByName = new Dictionary<string, Type>();
+                foreach (Assembly asm in assemblies)
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = asm.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        types = e.Types;
+                    }
+                    foreach (Type t in types)
+                    {
+                        if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition && !ms_TypesByName.ContainsKey(t.Name))
+                        {
+                            ms_TypesByName[t.Name] = t;
+                        }
+                    }
+                }
             }
             Type found;
-            if (ms_TypesByName.TryGetValue(name, out found))
+            if (ms_TypesByName.TryGetValue(name, out found) && baseType.IsAssignableFrom(found))
             {
                 return found;
             }
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try
-                {
-                    types = asm.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types;
-                }
-                foreach (Type t in types)
-                {
-                    if (t != null && t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
-                    {
-                        found = t;
-                        break;
-                    }
-                }
-                if (found != null)
-                {
-                    break;
-                }
-            }
-            if (found != null)
-            {
-                ms_TypesByName[name] = found;
-            }
-            return found;
+            return null;
         }
 
         // ---- components and the messages of their life
 
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+            if (type == null || !typeof(Component).IsAssignableFrom(type) || !CanAdd(type))
             {
                 Debug.LogError("AddComponent: can't add " + (type == null ? "null" : type.Name));
                 return null;
@@ -201,6 +197,13 @@ namespace UnityEngine
                 SyncBehaviour(b);
             }
             return c;
+        }
+
+        // the bases Unity won't add by themselves
+        private static bool CanAdd(Type type)
+        {
+            return !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
+                && type != typeof(Collider) && type != typeof(Renderer) && type != typeof(GUIElement);
         }
 
         private static Component CreateComponent(GameObject go, Type type)
@@ -250,7 +253,7 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        if (ft.IsAbstract || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
+                        if ((ft != typeof(GameObject) && !CanAdd(ft)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
                         {
                             continue;
                         }
@@ -375,7 +378,7 @@ namespace UnityEngine
 
         private static MethodInfo[] Methods(Type type, string name)
         {
-            string key = type.AssemblyQualifiedName + ":" + name;
+            (Type, string) key = (type, name);
             MethodInfo[] found;
             if (ms_Methods.TryGetValue(key, out found))
             {
@@ -581,7 +584,10 @@ namespace UnityEngine
                     e.m_Cancelled = true;
                 }
                 object result;
-                Call(e.m_Owner, e.m_Method, null, false, out result);
+                if (!Call(e.m_Owner, e.m_Method, null, false, out result))
+                {
+                    Debug.LogError("Trying to Invoke method: " + e.m_Owner.GetType().Name + "." + e.m_Method + " couldn't be called.");
+                }
             }
             ms_Invokes.RemoveAll(e => e.m_Cancelled);
         }
@@ -876,7 +882,7 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent, bool setPose, Vector3 position, Quaternion rotation)
         {
-            if ((object)original == null)
+            if (!Object.IsAlive(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
@@ -888,6 +894,13 @@ namespace UnityEngine
             }
             if ((object)source == null)
             {
+                Material material = original as Material;
+                if ((object)material != null)
+                {
+                    Material m = new Material(material);
+                    m.name = material.name + "(Clone)";
+                    return m;
+                }
                 Object copy = original.CloneShallow();
                 copy.m_Destroyed = false;
                 copy.name = original.name + "(Clone)";
@@ -923,7 +936,7 @@ namespace UnityEngine
                 ct.m_LocalPosition = position;
                 ct.m_LocalRotation = rotation;
             }
-            else if (!source.m_IsAsset)
+            else if (!source.m_IsAsset && (object)parent == null)
             {
                 ct.m_LocalPosition = source.m_Transform.position;
                 ct.m_LocalRotation = source.m_Transform.rotation;
