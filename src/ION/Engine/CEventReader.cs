@@ -44,6 +44,34 @@ namespace ION.Engine
             get { return m_bContinue; }
         }
 
+        /// <summary>
+        /// The frame past its size bytes, ending where the operand ends.
+        /// </summary>
+        public byte[] Buffer
+        {
+            get
+            {
+                int nLength = OPERAND_OFFSET + OperandLength;
+                if (m_aPayload.Length == nLength)
+                {
+                    return m_aPayload;
+                }
+
+                byte[] aBuffer = new byte[nLength];
+                Array.Copy(m_aPayload, aBuffer, System.Math.Min(nLength, m_aPayload.Length));
+                return aBuffer;
+            }
+        }
+
+        /// <summary>
+        /// The UInt64 object identity at the start of the operand: the header of a list operand
+        /// read with GetOperand(0x08, ...).
+        /// </summary>
+        public UInt64 ObjectIdentity
+        {
+            get { return OperandLength < sizeof(UInt64) ? 0UL : BitConverter.ToUInt64(m_aPayload, OPERAND_OFFSET); }
+        }
+
         public void SetPayload(byte[] aBuffer, int nCount)
         {
             SetPayload(aBuffer, nCount, 0);
@@ -88,15 +116,24 @@ namespace ION.Engine
         /// </summary>
         public bool GetOperand<T>(ref List<T> lstOperand)
         {
-            if (OperandLength < 1)
+            return GetOperand<T>(0, ref lstOperand);
+        }
+
+        /// <summary>
+        /// Reads a list operand that starts with a header of nHeaderSize bytes (ObjectIdentity
+        /// reads it): the header, the fragment byte, then as many whole entries as the frame holds.
+        /// </summary>
+        public bool GetOperand<T>(int nHeaderSize, ref List<T> lstOperand)
+        {
+            if (OperandLength < nHeaderSize + 1)
             {
                 return false;
             }
 
-            m_bContinue = m_aPayload[OPERAND_OFFSET] != 0;
+            m_bContinue = m_aPayload[OPERAND_OFFSET + nHeaderSize] != 0;
 
             int nSize = Marshal.SizeOf(typeof(T));
-            int nOffset = OPERAND_OFFSET + 1;
+            int nOffset = OPERAND_OFFSET + nHeaderSize + 1;
             while (nOffset + nSize <= OPERAND_OFFSET + OperandLength)
             {
                 lstOperand.Add(ConvertFromBytes<T>(m_aPayload, nOffset, nSize));

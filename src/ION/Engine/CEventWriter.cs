@@ -9,7 +9,9 @@ namespace ION.Engine
     /// [0] UInt16 size of the whole frame, counting these two bytes; [2] UInt16 magic index;
     /// [4] UInt16 opcode; [6] the operand. All numbers are little-endian. The operand is the
     /// message struct as the marshaller lays it out, or, for a list, one fragment byte (non-zero
-    /// when more fragments of the list follow) and then the entries one after another. Only the
+    /// when more fragments of the list follow) and then the entries one after another; a list read
+    /// with a header (CEventReader.GetOperand(0x08, ...)) has the header, the UInt64 object
+    /// identity, before its fragment byte. An event with no operand is the header alone. Only the
     /// operand is encrypted.
     /// </summary>
     public class CEventWriter : CInstruction
@@ -21,6 +23,14 @@ namespace ION.Engine
 
         private byte[] m_aBuffer;
         private int m_nSize = HEADER_SIZE;
+
+        /// <summary>
+        /// A writer for an event that carries no operand.
+        /// </summary>
+        public CEventWriter()
+            : this(0)
+        {
+        }
 
         /// <summary>
         /// nOperandSize is the expected operand length; the buffer grows if the operand is longer.
@@ -46,6 +56,14 @@ namespace ION.Engine
         public ushort Magic
         {
             get { return BitConverter.ToUInt16(m_aBuffer, 2); }
+        }
+
+        /// <summary>
+        /// An event with no operand: the opcode alone.
+        /// </summary>
+        public void SetBody(OPCODE_TYPE eOpcode)
+        {
+            SetOpcode(eOpcode);
         }
 
         public void SetBody<T>(OPCODE_TYPE eOpcode, T tOperand)

@@ -3,6 +3,7 @@ namespace ION.Simulation {
 	using ION.Rule;
 	using ION.Share;
 	using System.Collections.Generic;
+	using CSimulationManager = ION.Simulation.CClientObjectFactory;
 
 	public class CWorkHandler : CDomainHandler {
 		#region Operation
