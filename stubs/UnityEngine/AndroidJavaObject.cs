@@ -45,10 +45,6 @@ namespace UnityEngine
             return default(FieldType);
         }
 
-        public void SetStatic<FieldType>(string fieldName, FieldType val)
-        {
-        }
-
         public void Dispose()
         {
         }

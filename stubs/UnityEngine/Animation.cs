@@ -9,10 +9,7 @@ namespace UnityEngine
         [SerializeField]
         private AnimationClip m_Clip;
         private List<AnimationState> m_States = new List<AnimationState>();
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
-        public bool animatePhysics;
-        public AnimationCullingType cullingType;
 
         public AnimationClip clip
         {
@@ -65,17 +62,6 @@ namespace UnityEngine
             return s != null && s.enabled;
         }
 
-        public int GetClipCount()
-        {
-            return m_States.Count;
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState s = GetState(name);
-            return s != null ? s.m_Clip : null;
-        }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             AnimationState s = GetState(newName);
@@ -87,16 +73,6 @@ namespace UnityEngine
             }
             s.m_Clip = clip;
             s.wrapMode = (object)clip != null ? clip.wrapMode : WrapMode.Default;
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            m_States.RemoveAll(s => s.m_Name == clipName);
-        }
-
-        public void RemoveClip(AnimationClip clip)
-        {
-            m_States.RemoveAll(s => ReferenceEquals(s.m_Clip, clip));
         }
 
         public bool Play()
@@ -169,35 +145,6 @@ namespace UnityEngine
             }
         }
 
-        public AnimationState PlayQueued(string animation)
-        {
-            return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue)
-        {
-            return PlayQueued(animation, queue, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
-        {
-            if (queue == QueueMode.PlayNow || !isPlaying)
-            {
-                Play(animation, mode);
-            }
-            return GetState(animation);
-        }
-
-        public AnimationState CrossFadeQueued(string animation)
-        {
-            return PlayQueued(animation);
-        }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
-        {
-            return PlayQueued(animation, queue);
-        }
-
         public void Stop()
         {
             foreach (AnimationState s in m_States)
@@ -213,23 +160,6 @@ namespace UnityEngine
             if (s != null)
             {
                 s.enabled = false;
-                s.time = 0f;
-            }
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_States)
-            {
-                s.time = 0f;
-            }
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = GetState(name);
-            if (s != null)
-            {
                 s.time = 0f;
             }
         }

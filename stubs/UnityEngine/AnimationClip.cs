@@ -7,18 +7,12 @@ namespace UnityEngine
     {
         private List<AnimationEvent> m_Events = new List<AnimationEvent>();
         public float length;
-        public float frameRate = 30f;
         public WrapMode wrapMode;
 
         public AnimationEvent[] events
         {
             get { return m_Events.ToArray(); }
             set { m_Events = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
-        }
-
-        public void AddEvent(AnimationEvent evt)
-        {
-            m_Events.Add(evt);
         }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public int intParameter;
         public Object objectReferenceParameter;
         public float time;
-        public SendMessageOptions messageOptions;
         internal AnimationState m_State;
 
         public AnimationState animationState

@@ -11,7 +11,6 @@ namespace UnityEngine
         public float time;
         public WrapMode wrapMode;
         public int layer;
-        public AnimationBlendMode blendMode;
 
         public AnimationClip clip
         {
@@ -27,26 +26,6 @@ namespace UnityEngine
         public float length
         {
             get { return (object)m_Clip != null ? m_Clip.length : 0f; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
-        public float normalizedSpeed
-        {
-            get { return length > 0f ? speed / length : 0f; }
-            set { speed = value * length; }
-        }
-
-        public void AddMixingTransform(Transform mix)
-        {
-        }
-
-        public void AddMixingTransform(Transform mix, bool recursive)
-        {
         }
     }
 }

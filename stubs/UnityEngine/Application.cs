@@ -16,12 +16,6 @@ namespace UnityEngine
         private static int ms_LoadedLevel;
         internal static string ms_LastUrl;
 
-        public static event LogCallback logMessageReceived
-        {
-            add { ms_LogCallbacks.Add(value); }
-            remove { ms_LogCallbacks.Remove(value); }
-        }
-
         public static void RegisterLogCallback(LogCallback handler)
         {
             ms_LogCallbacks.Clear();
@@ -29,11 +23,6 @@ namespace UnityEngine
             {
                 ms_LogCallbacks.Add(handler);
             }
-        }
-
-        public static void RegisterLogCallbackThreaded(LogCallback handler)
-        {
-            RegisterLogCallback(handler);
         }
 
         internal static void Tell(string condition, string stackTrace, LogType type)
@@ -59,24 +48,9 @@ namespace UnityEngine
             get { return false; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static bool isWebPlayer
-        {
-            get { return false; }
-        }
-
         public static bool isLoadingLevel
         {
             get { return false; }
-        }
-
-        public static string unityVersion
-        {
-            get { return "4.6.0f1"; }
         }
 
         public static SystemLanguage systemLanguage
@@ -84,23 +58,11 @@ namespace UnityEngine
             get { return SystemLanguage.English; }
         }
 
-        public static NetworkReachability internetReachability
-        {
-            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-        }
-
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         public static string dataPath
         {
             get { return AppContext.BaseDirectory; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
         }
 
         public static string persistentDataPath
@@ -108,16 +70,6 @@ namespace UnityEngine
             get
             {
                 string path = Path.Combine(PlayerLoop.DataFolder, "Persistent");
-                Directory.CreateDirectory(path);
-                return path;
-            }
-        }
-
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string path = Path.Combine(PlayerLoop.DataFolder, "Cache");
                 Directory.CreateDirectory(path);
                 return path;
             }
@@ -133,11 +85,6 @@ namespace UnityEngine
             get { return ms_LoadedLevelName; }
         }
 
-        public static int levelCount
-        {
-            get { return ms_Levels.Count; }
-        }
-
         public static void OpenURL(string url)
         {
             ms_LastUrl = url;
@@ -147,20 +94,6 @@ namespace UnityEngine
         public static void Quit()
         {
             PlayerLoop.QuitRequested = true;
-        }
-
-        public static void CaptureScreenshot(string filename)
-        {
-        }
-
-        public static bool CanStreamedLevelBeLoaded(string levelName)
-        {
-            return true;
-        }
-
-        public static bool CanStreamedLevelBeLoaded(int levelIndex)
-        {
-            return true;
         }
 
         public static void LoadLevel(string name)

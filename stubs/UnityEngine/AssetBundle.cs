@@ -5,11 +5,6 @@ namespace UnityEngine
 {
     public sealed class AssetBundle : Object
     {
-        public Object mainAsset
-        {
-            get { return null; }
-        }
-
         public Object Load(string name)
         {
             return Resources.Load(name);
@@ -34,11 +29,6 @@ namespace UnityEngine
 
         public void Unload(bool unloadAllLoadedObjects)
         {
-        }
-
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
-        {
-            return new AssetBundle();
         }
     }
 }

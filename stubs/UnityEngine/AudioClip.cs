@@ -6,11 +6,5 @@ namespace UnityEngine
         public float length;
         public int samples;
         public int channels = 1;
-        public int frequency = 44100;
-
-        public bool isReadyToPlay
-        {
-            get { return true; }
-        }
     }
 }

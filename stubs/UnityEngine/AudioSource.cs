@@ -11,16 +11,9 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool mute;
-        public bool playOnAwake = true;
         public float time;
-        public float panLevel;
         public float pan;
-        public float minDistance = 1f;
-        public float maxDistance = 500f;
         public int priority = 128;
-        public bool ignoreListenerVolume;
-        public bool ignoreListenerPause;
-        public AudioRolloffMode rolloffMode;
 
         public AudioClip clip
         {
@@ -45,19 +38,6 @@ namespace UnityEngine
             Play();
         }
 
-        public void PlayDelayed(float delay)
-        {
-            Play();
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
-
         public void Stop()
         {
             m_Playing = false;
@@ -66,14 +46,6 @@ namespace UnityEngine
         public void Pause()
         {
             m_Playing = false;
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-        {
         }
     }
 }

@@ -27,11 +27,8 @@ namespace UnityEngine
         [SerializeField]
         private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
         private float m_Aspect = -1f;
-        public RenderTexture targetTexture;
-        public bool useOcclusionCulling = true;
 
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-        public bool isOrthoGraphic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
         public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
@@ -39,8 +36,6 @@ namespace UnityEngine
         public float near { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
         public float far { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
-        public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-        public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
         public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 
         public Rect rect
@@ -55,9 +50,6 @@ namespace UnityEngine
             set { m_Rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-
         public float aspect
         {
             get
@@ -70,11 +62,6 @@ namespace UnityEngine
                 return r.height > 0f ? r.width / r.height : 1f;
             }
             set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         public static Camera main
@@ -100,11 +87,6 @@ namespace UnityEngine
         public static Camera[] allCameras
         {
             get { return Running().ToArray(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return Running().Count; }
         }
 
         private static List<Camera> Running()
@@ -192,10 +174,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             return ViewportPointToRay(ScreenToViewportPoint(position));
-        }
-
-        public void Render()
-        {
         }
     }
 }

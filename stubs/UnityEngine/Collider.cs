@@ -11,12 +11,6 @@ namespace UnityEngine
         public PhysicMaterial sharedMaterial;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-
-        public Rigidbody attachedRigidbody
-        {
-            get { return GetComponent<Rigidbody>(); }
-        }
 
         public virtual Bounds bounds
         {
@@ -27,11 +21,6 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             return false;
-        }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            return bounds.ClosestPoint(position);
         }
     }
 }

@@ -13,15 +13,5 @@ namespace UnityEngine
         {
             this.name = name;
         }
-
-        public bool dynamic
-        {
-            get { return true; }
-        }
-
-        public bool HasCharacter(char c)
-        {
-            return true;
-        }
     }
 }

@@ -90,12 +90,6 @@ namespace UnityEngine
             Engine.SyncActivity(this);
         }
 
-        public void SetActiveRecursively(bool state)
-        {
-            SetActiveTree(this, state);
-            Engine.SyncActivity(this);
-        }
-
         private static void SetActiveTree(GameObject go, bool state)
         {
             go.m_ActiveSelf = state;
@@ -244,47 +238,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                Component c = t.m_GameObject.GetComponent(type);
-                if ((object)c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                t.m_GameObject.CollectComponents(typeof(T), list, false, true);
-            }
-            return list.ToArray();
-        }
-
         internal void CollectComponents<T>(Type type, List<T> list, bool children, bool includeInactive)
         {
             if (children && !includeInactive && !activeInHierarchy)
@@ -325,34 +278,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Engine.SendMessage(this, methodName, value, true, options);
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-            {
-                received |= Engine.SendMessage(t.m_GameObject, methodName, value, true, SendMessageOptions.DontRequireReceiver);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
         }
 
         public void BroadcastMessage(string methodName)

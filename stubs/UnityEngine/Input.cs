@@ -33,12 +33,7 @@ namespace UnityEngine
         private static HashSet<KeyCode> ms_KeysUp = new HashSet<KeyCode>();
         private static Vector3 ms_MousePosition;
 
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; }
-        public static string inputString { get { return string.Empty; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static bool anyKey { get { return ms_KeysHeld.Count > 0 || ms_MouseHeld[0] || ms_MouseHeld[1] || ms_MouseHeld[2]; } }
-        public static bool anyKeyDown { get { return ms_KeysDown.Count > 0 || ms_MouseDown[0] || ms_MouseDown[1] || ms_MouseDown[2]; } }
         public static Vector3 mousePosition { get { return ms_MousePosition; } }
         public static int touchCount { get { return ms_Touches.Count; } }
         public static Touch[] touches { get { return ms_Touches.ToArray(); } }
@@ -46,11 +41,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             return ms_Touches[index];
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button >= 0 && button < 3 && ms_MouseHeld[button];
         }
 
         public static bool GetMouseButtonDown(int button)
@@ -63,44 +53,14 @@ namespace UnityEngine
             return button >= 0 && button < 3 && ms_MouseUp[button];
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return ms_KeysHeld.Contains(key);
-        }
-
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return ms_KeysDown.Contains(key);
-        }
-
         public static bool GetKeyUp(KeyCode key)
         {
             return ms_KeysUp.Contains(key);
         }
 
-        public static float GetAxis(string axisName)
-        {
-            return 0f;
-        }
-
         public static float GetAxisRaw(string axisName)
         {
             return 0f;
-        }
-
-        public static bool GetButton(string buttonName)
-        {
-            return false;
-        }
-
-        public static bool GetButtonDown(string buttonName)
-        {
-            return false;
-        }
-
-        public static bool GetButtonUp(string buttonName)
-        {
-            return false;
         }
 
         internal static void QueueTouch(Vector2 position)

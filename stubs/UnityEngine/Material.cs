@@ -55,27 +55,10 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
         public int renderQueue
         {
             get { return m_RenderQueue >= 0 ? m_RenderQueue : ((object)shader != null ? shader.renderQueue : 2000); }
             set { m_RenderQueue = value; }
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName) || m_Vectors.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName);
         }
 
         public void SetColor(string propertyName, Color color)
@@ -89,28 +72,6 @@ namespace UnityEngine
             return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white;
         }
 
-        public void SetFloat(string propertyName, float value)
-        {
-            m_Floats[propertyName] = value;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return m_Floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
-        public void SetVector(string propertyName, Vector4 vector)
-        {
-            m_Vectors[propertyName] = vector;
-        }
-
-        public Vector4 GetVector(string propertyName)
-        {
-            Vector4 v;
-            return m_Vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero;
-        }
-
         public void SetTexture(string propertyName, Texture texture)
         {
             m_Textures[propertyName] = texture;
@@ -120,28 +81,6 @@ namespace UnityEngine
         {
             Texture t;
             return m_Textures.TryGetValue(propertyName, out t) ? t : null;
-        }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset)
-        {
-            m_Offsets[propertyName] = offset;
-        }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            Vector2 v;
-            return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-        }
-
-        public void SetTextureScale(string propertyName, Vector2 scale)
-        {
-            m_Scales[propertyName] = scale;
-        }
-
-        public Vector2 GetTextureScale(string propertyName)
-        {
-            Vector2 v;
-            return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
         }
     }
 }

@@ -12,11 +12,6 @@ namespace UnityEngine
         public Bounds bounds;
         public int subMeshCount = 1;
 
-        public int vertexCount
-        {
-            get { return vertices.Length; }
-        }
-
         public void Clear()
         {
             vertices = new Vector3[0];
@@ -84,18 +79,6 @@ namespace UnityEngine
             normals = n.ToArray();
             triangles = t.ToArray();
             RecalculateBounds();
-        }
-
-        public void RecalculateNormals()
-        {
-        }
-
-        public void Optimize()
-        {
-        }
-
-        public void MarkDynamic()
-        {
         }
     }
 }

@@ -4,7 +4,5 @@ namespace UnityEngine
     public sealed class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
-        public bool smoothSphereCollisions;
     }
 }

@@ -227,10 +227,5 @@ namespace UnityEngine
             }
             return result;
         }
-
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            return FindObjectsOfType(type);
-        }
     }
 }

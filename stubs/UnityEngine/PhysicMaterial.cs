@@ -3,8 +3,5 @@ namespace UnityEngine
 {
     public class PhysicMaterial : Object
     {
-        public float bounciness;
-        public float dynamicFriction;
-        public float staticFriction;
     }
 }

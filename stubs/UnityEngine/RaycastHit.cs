@@ -13,6 +13,5 @@ namespace UnityEngine
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return (object)m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody rigidbody { get { return null; } }
     }
 }

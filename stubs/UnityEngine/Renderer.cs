@@ -8,12 +8,6 @@ namespace UnityEngine
         [SerializeField]
         private Material[] m_Materials = new Material[0];
         private bool m_Instanced;
-        public bool castShadows = true;
-        public bool receiveShadows = true;
-        public int sortingOrder;
-        public int sortingLayerID;
-        public string sortingLayerName = "Default";
-        public int lightmapIndex = -1;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 

@@ -9,11 +9,6 @@ namespace UnityEngine
 
         public int renderQueue = 2000;
 
-        public bool isSupported
-        {
-            get { return true; }
-        }
-
         public static Shader Find(string name)
         {
             if (name == null)
@@ -28,11 +23,6 @@ namespace UnityEngine
                 ms_Shaders[name] = s;
             }
             return s;
-        }
-
-        public static int PropertyToID(string name)
-        {
-            return name.GetHashCode();
         }
     }
 }

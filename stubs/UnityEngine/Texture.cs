@@ -5,10 +5,7 @@ namespace UnityEngine
     {
         internal int m_Width;
         internal int m_Height;
-        public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public int anisoLevel = 1;
-        public float mipMapBias;
 
         public virtual int width
         {

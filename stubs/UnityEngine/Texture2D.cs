@@ -7,7 +7,6 @@ namespace UnityEngine
         private Color[] m_Pixels;
         private byte[] m_Encoded;
         public TextureFormat format = TextureFormat.RGBA32;
-        public int mipmapCount = 1;
 
         public Texture2D(int width, int height)
             : this(width, height, TextureFormat.RGBA32, true)
@@ -22,67 +21,12 @@ namespace UnityEngine
             m_Pixels = new Color[width * height];
         }
 
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                for (int i = 0; i < t.m_Pixels.Length; i++)
-                {
-                    t.m_Pixels[i] = Color.white;
-                }
-                return t;
-            }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                for (int i = 0; i < t.m_Pixels.Length; i++)
-                {
-                    t.m_Pixels[i] = Color.black;
-                }
-                return t;
-            }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0)
-            {
-                return Color.clear;
-            }
-            x = Mathf.Clamp(x, 0, m_Width - 1);
-            y = Mathf.Clamp(y, 0, m_Height - 1);
-            return m_Pixels[y * m_Width + x];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
             {
                 m_Pixels[y * m_Width + x] = color;
             }
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_Pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length == m_Pixels.Length)
-            {
-                m_Pixels = (Color[])colors.Clone();
-            }
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * m_Width), (int)(v * m_Height));
         }
 
         public void Apply()

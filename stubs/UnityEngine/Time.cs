@@ -14,28 +14,16 @@ namespace UnityEngine
 
         public static float time { get { return ms_Time; } }
         public static float deltaTime { get { return ms_DeltaTime; } }
-        public static float smoothDeltaTime { get { return ms_DeltaTime; } }
-        public static float unscaledTime { get { return ms_UnscaledTime; } }
-        public static float unscaledDeltaTime { get { return ms_UnscaledDeltaTime; } }
         public static float realtimeSinceStartup { get { return ms_UnscaledTime; } }
         public static float fixedTime { get { return ms_Time; } }
         public static float timeSinceLevelLoad { get { return ms_Time - ms_LevelLoadTime; } }
         public static int frameCount { get { return ms_FrameCount; } }
-        public static int renderedFrameCount { get { return ms_FrameCount; } }
 
         public static float timeScale
         {
             get { return ms_TimeScale; }
             set { ms_TimeScale = value < 0f ? 0f : value; }
         }
-
-        public static float fixedDeltaTime
-        {
-            get { return ms_FixedDeltaTime; }
-            set { ms_FixedDeltaTime = value; }
-        }
-
-        public static float maximumDeltaTime { get; set; } = 0.33333334f;
 
         internal static void Advance(float deltaTime)
         {

@@ -10,11 +10,8 @@ namespace UnityEngine
         internal int m_TapCount;
         internal TouchPhase m_Phase;
 
-        public int fingerId { get { return m_FingerId; } set { m_FingerId = value; } }
         public Vector2 position { get { return m_Position; } set { m_Position = value; } }
-        public Vector2 deltaPosition { get { return m_DeltaPosition; } set { m_DeltaPosition = value; } }
         public float deltaTime { get { return m_DeltaTime; } set { m_DeltaTime = value; } }
-        public int tapCount { get { return m_TapCount; } set { m_TapCount = value; } }
         public TouchPhase phase { get { return m_Phase; } set { m_Phase = value; } }
     }
 }

@@ -20,20 +20,6 @@ namespace UnityEngine
             AddField(fieldName, i.ToString());
         }
 
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddField(fieldName, Convert.ToBase64String(contents));
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                m_Headers["Content-Type"] = contentType;
-                return m_Headers;
-            }
-        }
-
         internal string contentType
         {
             get { return "application/x-www-form-urlencoded"; }
