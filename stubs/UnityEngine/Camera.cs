@@ -19,11 +19,7 @@ namespace UnityEngine
         [SerializeField]
         private float m_Depth;
         [SerializeField]
-        private int m_CullingMask = -1;
-        [SerializeField]
         private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-        [SerializeField]
-        private Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         [SerializeField]
         private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
         private float m_Aspect = -1f;

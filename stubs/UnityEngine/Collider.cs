@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         [SerializeField]
         private bool m_Enabled = true;
-        [SerializeField]
-        private bool m_IsTrigger;
         public PhysicMaterial material;
         public PhysicMaterial sharedMaterial;
 

@@ -52,7 +52,6 @@ namespace UnityEngine
             if (!go.m_IsAsset)
             {
                 ms_Objects.Add(go);
-                go.m_Registered = true;
             }
         }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_DontDestroyOnLoad;
-        internal bool m_Registered;
         private string m_Tag = "Untagged";
         private int m_Layer;
         public bool isStatic;

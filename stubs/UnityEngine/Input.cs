@@ -145,11 +145,8 @@ namespace UnityEngine
         private static Touch MakeTouch(Vector2 position, TouchPhase phase)
         {
             Touch t = new Touch();
-            t.m_FingerId = 0;
             t.m_Position = position;
-            t.m_DeltaPosition = Vector2.zero;
             t.m_DeltaTime = Time.deltaTime;
-            t.m_TapCount = 1;
             t.m_Phase = phase;
             return t;
         }

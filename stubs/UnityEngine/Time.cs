@@ -10,7 +10,6 @@ namespace UnityEngine
         internal static float ms_LevelLoadTime;
         internal static int ms_FrameCount;
         private static float ms_TimeScale = 1f;
-        private static float ms_FixedDeltaTime = 0.02f;
 
         public static float time { get { return ms_Time; } }
         public static float deltaTime { get { return ms_DeltaTime; } }

@@ -3,11 +3,8 @@ namespace UnityEngine
 {
     public struct Touch
     {
-        internal int m_FingerId;
         internal Vector2 m_Position;
-        internal Vector2 m_DeltaPosition;
         internal float m_DeltaTime;
-        internal int m_TapCount;
         internal TouchPhase m_Phase;
 
         public Vector2 position { get { return m_Position; } set { m_Position = value; } }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class WWWForm
     {
         private List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-        private Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
         public void AddField(string fieldName, string value)
         {
