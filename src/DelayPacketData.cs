@@ -21,7 +21,7 @@ public class DelayPacketData
 public class DelayPacketData_OnVisitReward : DelayPacketData
 {
 	public int 							mEp				= 0;
-	public ION.Rule.PRICE_MONEY			mMoney			= null;
+	public ION.Rule.PRICE_MONEY			mMoney			= new ION.Rule.PRICE_MONEY();
 
 	public DelayPacketData_OnVisitReward(DelegatePacketProcess del)
 		: base(del)

@@ -77,10 +77,10 @@ public class FieldFriendFindListItem : MonoBehaviour
 		
 		CClientLand land = CClientSimulationComponent.Instance.Land;
 		CClientFriend friend = null;
-		CSimulationIdentity id = new CSimulationIdentity(SOB_TYPE.RELATION, m_FriendAreaConfig.pkAccount);
+		CSimulationIdentity id = new CSimulationIdentity(SOB_TYPE.FRIEND, m_FriendAreaConfig.pkAccount);
 		CDebugRule.Assert(string.Empty, id != null);
 		
-		// The lookup is by account key wrapped as a relation identity.
+		// The lookup is by account key wrapped as a friend identity.
 		if(!land.FriendInventory.LookupContent(id, out friend))
 			return;
 		

@@ -644,9 +644,9 @@ public class NpcAI : ActorController_AI
                 //
                 if (null != rMyTargetIdentity)
                 {
-                    // The current target's object id is rebuilt as an NPC-type identity to look it
-                    // up in the enemy inventory.
-                    CSimulationIdentity rNpcIdentity = new CSimulationIdentity((SOB_TYPE)((ushort)SOB_TYPE.SOB_TYPE_NPC), rMyTargetIdentity.Object);
+                    // The current target's object id is rebuilt as an enemy-type identity to look
+                    // it up in the enemy inventory.
+                    CSimulationIdentity rNpcIdentity = new CSimulationIdentity((SOB_TYPE)((ushort)SOB_TYPE.ENEMY), rMyTargetIdentity.Object);
                     CClientEnemy rOldEnemy = null;
                     // If the current target is not in the enemy inventory, switches straight to
                     // the checked enemy.

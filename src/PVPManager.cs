@@ -162,7 +162,7 @@ public class PVPManager : MonoBehaviour
 					ActorController	Arena_actor = m_TargetObject.GetComponent<ActorController>();
 					
 					if(Arena_actor)
-						Arena_actor.DoDestroy((int)CONDITION_TARGET_UNIT.ARENA_STATE_TARGET_HP_STATE_2);
+						Arena_actor.DoDestroy((int)ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_HP_STATE_2);
 				}
 			}
 			break;
@@ -173,7 +173,7 @@ public class PVPManager : MonoBehaviour
 					ActorController	Arena_actor = m_TargetObject.GetComponent<ActorController>();
 					
 					if(Arena_actor)
-						Arena_actor.DoDestroy((int)CONDITION_TARGET_UNIT.ARENA_STATE_TARGET_HP_STATE_3);
+						Arena_actor.DoDestroy((int)ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_HP_STATE_3);
 				}
 			}
 			break;
@@ -210,7 +210,7 @@ public class PVPManager : MonoBehaviour
 					ActorController	Arena_actor = m_TargetObject.GetComponent<ActorController>();
 					
 					if(Arena_actor)
-						Arena_actor.DoDestroy((int)CONDITION_TARGET_UNIT.ARENA_STATE_TARGET_HP_STATE_2);
+						Arena_actor.DoDestroy((int)ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_HP_STATE_2);
 				}
 			}
 			break;
@@ -221,7 +221,7 @@ public class PVPManager : MonoBehaviour
 					ActorController	Arena_actor = m_TargetObject.GetComponent<ActorController>();
 					
 					if(Arena_actor)
-						Arena_actor.DoDestroy((int)CONDITION_TARGET_UNIT.ARENA_STATE_TARGET_HP_STATE_3);
+						Arena_actor.DoDestroy((int)ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_HP_STATE_3);
 				}
 			}
 			break;

@@ -830,12 +830,12 @@ public sealed class SkillAgent : ActorAgentBase
 	}
 	
 	/// <summary>
-	/// With AT_NONE no ability is required; otherwise the actor must carry at least one ability of
-	/// the required type.
+	/// With DUR_UNKNOWN (no ability set) no ability is required; otherwise the actor must carry at
+	/// least one ability of the required type.
 	/// </summary>
 	private ION.Rule.SKILL_RESULT CanUserDynashot(GameActor actor)
 	{
-		if (m_rSkillCondition.UseCondition.AbilityType != ION.Rule.ABILITY_TYPE.AT_NONE)
+		if (m_rSkillCondition.UseCondition.AbilityType != ION.Rule.DURANTION_ABILITY_TYPE.DUR_UNKNOWN)
 		{
 			foreach (ION.Simulation.CClientDynashot dynashot in actor.SimulActor.DynashotInventory.IterateContent())
 			{
@@ -855,7 +855,7 @@ public sealed class SkillAgent : ActorAgentBase
 	
 	private ION.Rule.SKILL_RESULT CanUser_Weapon(GameActor owner)
 	{
-		if (m_rSkillCondition.UseCondition.EquipItem == ION.Rule.EQUIP_ITEM.EI_NONE)
+		if (m_rSkillCondition.UseCondition.EquipItem == ION.Rule.APPLY_TYPE.APPLY_UNKNOWN)
 		{
 			return ION.Rule.SKILL_RESULT.SRESULT_SUCESS;
 		}
@@ -941,7 +941,7 @@ public sealed class SkillAgent : ActorAgentBase
 	
 	private ION.Rule.SKILL_RESULT CanTargetDynashot(GameActor actor)
 	{
-		if (m_rSkillCondition.TargetCondition.AbilityType != ION.Rule.ABILITY_TYPE.AT_NONE)
+		if (m_rSkillCondition.TargetCondition.AbilityType != ION.Rule.DURANTION_ABILITY_TYPE.DUR_UNKNOWN)
 		{
 			foreach (ION.Simulation.CClientDynashot dynashot in actor.SimulActor.DynashotInventory.IterateContent())
 			{

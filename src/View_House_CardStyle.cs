@@ -47,13 +47,13 @@ public class View_House_CardStyle : View_MultiViewBase
             // Only farm and trade tabs set a title; other tab IDs keep the previous name.
             switch ( current.ID )
             {
-                case ( int )UNIT_ROLE_TYPE.URT_FARM:
+                case ( int )UNIT_ROLE_TYPE.URT_FARMING:
                     {
                         m_UIName = UIHelper.StaticText( ( uint )VarMessage.NEW_MSG_TILL );
                     }
                     break;
 
-                case ( int )UNIT_ROLE_TYPE.URT_TRADE:
+                case ( int )UNIT_ROLE_TYPE.URT_EXCHANGE:
                     {
                         m_UIName = UIHelper.StaticText( ( uint )VarMessage.NEW_MSG_SHOP );
                     }

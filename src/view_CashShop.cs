@@ -118,9 +118,9 @@ public class View_CashShop : MyUIUnit_MultiViewBase
 			
 			Unit_CashProduct unitCashProduct = pObject.GetComponent<Unit_CashProduct>();
 			
-			// The sale money type is won under Lebi and dollars otherwise, independent of the
-			// shown currency.
-			unitCashProduct.SetData( strKey, currencyType, idxItem, (InAppUnityScript.s_isLebi) ? MONEY_TYPE.MONEY_WON : MONEY_TYPE.MONEY_DOLLOR, bMarketEvent );
+			// The sale money type is Lebi (won) under Lebi and cash (dollars) otherwise,
+			// independent of the shown currency.
+			unitCashProduct.SetData( strKey, currencyType, idxItem, (InAppUnityScript.s_isLebi) ? MONEY_TYPE.MONEY_LEBI : MONEY_TYPE.MONEY_CASH, bMarketEvent );
 			
 			m_listUnit.Add( unitCashProduct );
 		}

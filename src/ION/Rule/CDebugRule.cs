@@ -67,6 +67,14 @@ namespace ION.Rule
             }
         }
 
+        public static void Assert(bool bCondition, string strMessage)
+        {
+            if (!bCondition)
+            {
+                Log(LOG_TYPE.ASSERT, "Assert failed: " + strMessage + " (" + Caller() + ")");
+            }
+        }
+
         public static T ErrorReturn<T>(T tValue)
         {
             Log(LOG_TYPE.ERROR, "Error return " + tValue + " at " + Caller());

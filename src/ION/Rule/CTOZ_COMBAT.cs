@@ -15,8 +15,8 @@ namespace ION.Rule
         [MarshalAs( UnmanagedType.U8 )]
         public ulong idTarget;
         public POINT_3D<float> pt3dSource;
-        [MarshalAs( UnmanagedType.I4 )]
-        public int uAttackType;
+        [MarshalAs( UnmanagedType.U4 )]
+        public uint uAttackType;
         [MarshalAs( UnmanagedType.R4 )]
         public float fDirection;
         [MarshalAs( UnmanagedType.R4 )]
@@ -44,8 +44,8 @@ namespace ION.Rule
         public ulong idSource;
         [MarshalAs( UnmanagedType.U8 )]
         public ulong idTarget;
-        [MarshalAs( UnmanagedType.I4 )]
-        public int uAttackType;
+        [MarshalAs( UnmanagedType.U4 )]
+        public uint uAttackType;
 
         /// <summary>
         /// Bytes of the operand.

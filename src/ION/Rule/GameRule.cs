@@ -20,6 +20,8 @@ namespace ION.Rule
             CS_REQUEST_ATTACK 	= 0x00000004,
             CS_COMBAT_PAUSE 	= 0x00000005,
             CS_ALL 				= 0x00000006,
+
+            CS_INIT 			= CS_UNKNOWN,
         }
         
         /// <summary>

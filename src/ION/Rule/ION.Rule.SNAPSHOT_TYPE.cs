@@ -11,6 +11,8 @@ namespace ION.Rule
 		Type_Item,
         Type_Map,
         Type_Facility, 
+
+        Type_UnKonwn = Type_UnKnown,
        
 	}
 }

@@ -37,5 +37,26 @@ namespace ION.Rule
         /// End marker; it stays one above the highest real type.
         /// </summary>
         ALL								= 27,
+
+        // Other spellings the handlers use for the same members.
+        SOB_AVATAR						= AVATAR,
+        SOB_ITEM						= ITEM,
+        SOB_SKILL						= SKILL,
+        SOB_MISSION						= MISSION,
+        SOB_GOAL						= GOAL,
+        SOT_UNIT						= UNIT,
+        SOT_ITEM						= ITEM,
+        SOT_AVATAR						= AVATAR,
+        ST_NOTE							= NOTE,
+        ST_ITEM							= ITEM,
+        T_FRIEND						= FRIEND,
+        T_AVATAR						= AVATAR,
+        T_UNION							= UNION,
+        T_MISSION						= MISSION,
+        T_GOAL							= GOAL,
+        CLIENT_LAND						= LAND,
+        CLIENT_FRIEND					= FRIEND,
+        CLIENT_MISSION					= MISSION,
+        CLIENT_GOAL						= GOAL,
 	}
 }

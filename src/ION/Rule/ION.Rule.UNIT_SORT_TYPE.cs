@@ -14,5 +14,7 @@ namespace ION.Rule
 		UST_TILE,
 
 		UST_ALL,
+
+		UST_INIT = UST_UNKNOWN,
 	}
 }

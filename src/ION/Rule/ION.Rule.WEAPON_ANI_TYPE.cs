@@ -11,6 +11,8 @@ namespace ION.Rule
         WAT_TWO_HAND_SWORD,
         WAT_DAGGER,
         WAT_STICK,
-        WAT_BOW
+        WAT_BOW,
+
+        NONE = WAT_UNKNOWN,
     }
 }

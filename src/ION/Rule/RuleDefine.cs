@@ -860,6 +860,8 @@ namespace ION.Rule
 		RACE_KEEPER = 6,						// 종족종류/파수꾼
 
 		RACE_ALL = 7,  // 종족종류/모두
+
+		RT_NONE = RACE_UNKNOWN,				// the AI's spelling of no race
 	}
 	/// <summary>
 	/// Only two behaviour patterns exist, 1 and 2. PATTERN_ALL = 3 is the sentinel.

@@ -27,7 +27,7 @@ namespace ION.Simulation
 				for (int nIndex = 0; nIndex < aFriend.Length; ++nIndex)
 				{
 					// 标识
-					CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_AVATAR,
+					CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND,
 						aFriend[nIndex].pkAccount);
 					CDebugRule.Assert(rIdentity != null);
 
@@ -74,7 +74,7 @@ namespace ION.Simulation
 					continue;
 					
 				// 标识
-				CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_AVATAR,
+				CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND,
 					aFriend[nIndex].pkAccount);
 				CDebugRule.Assert(rIdentity != null);
 
@@ -107,7 +107,7 @@ namespace ION.Simulation
 			CDebugRule.Assert(rOwner != null);
 
 			// 标识
-			CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_AVATAR, yMessage.pkAccount);
+			CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND, yMessage.pkAccount);
 			CDebugRule.Assert(rIdentity != null);
 
 			// 创建
@@ -168,7 +168,7 @@ namespace ION.Simulation
 			CDebugRule.Assert(rOwner != null);
 
 			// 朋友标识
-			CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_AVATAR, yMessage.pkAccount);
+			CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND, yMessage.pkAccount);
 			CDebugRule.Assert(rIdentity != null);
 
 			// 查找
@@ -240,7 +240,7 @@ namespace ION.Simulation
 			CDebugRule.Assert(rOwner != null);
 
 			// 朋友标识
-			CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_AVATAR, yMessage.pkAccount);
+			CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND, yMessage.pkAccount);
 			CDebugRule.Assert(rIdentity != null);
 
 			// 查找
@@ -281,7 +281,7 @@ namespace ION.Simulation
 			CDebugRule.Assert(rOwner != null);
 
 			// 朋友标识
-			CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_AVATAR, yMessage.pkAccount);
+			CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND, yMessage.pkAccount);
 			CDebugRule.Assert(rIdentity != null);
 
 			// 查找
@@ -322,7 +322,7 @@ namespace ION.Simulation
 			CDebugRule.Assert(rOwner != null);
 
 			// 朋友标识
-			CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_AVATAR, yMessage.pkAccount);
+			CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND, yMessage.pkAccount);
 			CDebugRule.Assert(rIdentity != null);
 
 			// 查找
@@ -345,11 +345,11 @@ namespace ION.Simulation
 			rOwner.Ep.SetPoint(yMessage.sEp);
 
 			// 增加金钱
-			int nDeltaGem = rOwner.Money.OffsetGem((uint)yMessage.sMoney.uGem);
+			int nDeltaGem = rOwner.Money.OffsetGem(yMessage.sMoney.uGem);
 			// OffsetGem is read before SetMoney so the reported delta is against the old balance;
 			// moving SetMoney above these calls would make both deltas come from the new totals.
 			CDebugRule.Assert(nDeltaGem >= 0);
-			int nDeltaGold = rOwner.Money.OffsetGold((uint)yMessage.sMoney.uGold);
+			int nDeltaGold = rOwner.Money.OffsetGold(yMessage.sMoney.uGold);
 			CDebugRule.Assert(nDeltaGold >= 0);
 			// The reply carries the full money state, so it replaces the local amounts rather than
 			// adding the offsets.
@@ -376,7 +376,7 @@ namespace ION.Simulation
 			ushort cShard = ClientOption.ShardKey;
 
 			// 标识
-			CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_HOMELAND,
+			CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.LAND,
 				yMessage.pkAvatar, cShard);
 			CDebugRule.Assert(rIdentity != null);
 
@@ -418,7 +418,7 @@ namespace ION.Simulation
 			for (int nIndex = 0; nIndex < aFollower.Length; nIndex++)
 			{
 				// 标识
-				CSimulationIdentity rIdentity = new CSimulationIdentity((ushort)SOB_TYPE.SOB_FOLLOWER,
+				CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FOLLOWER,
 					aFollower[nIndex].pkAccount);
 				CDebugRule.Assert(rIdentity != null);
 

@@ -3,6 +3,11 @@ namespace ION.Simulation {
 	using ION.Rule;
 	using ION.Share;
 	using System.Collections.Generic;
+	// The money, point and item records and the object factory under the names this file uses.
+	using CLAND_MONEY = ION.Rule.PRICE_MONEY;
+	using CLAND_FORM = ION.Rule.LIST_ITEM_DATA;
+	using CSPOINT = ION.Rule.LIMIT_POINT;
+	using CSimulationManager = ION.Simulation.CClientObjectFactory;
 
 	public class CWorkHandler : CDomainHandler {
 		#region Operation
@@ -17,7 +22,7 @@ namespace ION.Simulation {
 			CLAND_MONEY		sMoney = dData.sMoney;
 			LIST_ITEM_FORM[]	aItem = dData.aItem;
 			uint			pkUnit = dData.pkUnit;
-			byte 			idxWork = dData.idxWork;
+			uint 			idxWork = dData.idxWork;
 			CSimulationIdentity	kIdentity = null;
 			ushort			usShardKey = ClientOption.ShardKey;
 			// << Check
@@ -63,7 +68,7 @@ namespace ION.Simulation {
 		/// </summary>
 		public bool	OnWorkProduce(CDocumentReader rInstruction) {
 			DTOC_WORK_PRODUCE	dData = new DTOC_WORK_PRODUCE(rInstruction.Operand);
-			byte			idxWork = dData.idxWork;
+			uint			idxWork = dData.idxWork;
 			uint			pkWork = dData.pkWork;
 			uint			pkUnit = dData.pkUnit;
 			CSimulationManager	rManager = SimulationComponent.ObjectFactory;
@@ -120,9 +125,9 @@ namespace ION.Simulation {
 		public bool	OnWorkHarvest(CDocumentReader rInstruction) {
 			DTOC_WORK_HARVEST	dData = new DTOC_WORK_HARVEST(rInstruction.Operand);
 			CLAND_MONEY			sMoney = dData.sMoney;
-			uint				nXp = dData.nXp;
+			int					nXp = dData.nXp;
 			uint				pkWork = dData.pkWork;
-			byte				nLevel = dData.nLevel;
+			int					nLevel = dData.nLevel;
 			CSPOINT				sXp = dData.sXp;
 			CSPOINT				sEp = dData.sEp;
 			LIST_ITEM_DATA[]	aItem = dData.aItem;
@@ -250,7 +255,7 @@ namespace ION.Simulation {
 		/// </summary>
 		public bool	OnWorkJoin(CDocumentReader rInstruction) {
 			DTOC_WORK_JOIN		dData = new DTOC_WORK_JOIN(rInstruction.Operand);
-			byte				idxWork = dData.idxWork;
+			uint				idxWork = dData.idxWork;
 			uint				pkUnit = dData.pkUnit;
 			uint				pkAvatar = dData.pkAvatar;
 			CLAND_MONEY			sMoney = dData.sMoney;
@@ -281,7 +286,7 @@ namespace ION.Simulation {
 		/// </summary>
 		public bool	OnWorkTrain(CDocumentReader rInstruction) {
 			DTOC_WORK_TRAIN		dData = new DTOC_WORK_TRAIN(rInstruction.Operand);
-			byte				idxWork = dData.idxWork;
+			uint				idxWork = dData.idxWork;
 			uint				pkWork = dData.pkWork;
 			uint				pkUnit = dData.pkUnit;
 			uint				pkAvatar = dData.pkAvatar;
@@ -346,7 +351,7 @@ namespace ION.Simulation {
 		public bool	OnWorkWithdraw(CDocumentReader rInstruction) {
 			DTOC_WORK_WITHDRAW	dData = new DTOC_WORK_WITHDRAW(rInstruction.Operand);
 			uint				pkAvatar = dData.pkAvatar;
-			ushort				nLevel = dData.nLevel;
+			int					nLevel = dData.nLevel;
 			CSPOINT				sXp = dData.sXp;
 			LIST_SKILL_DATA[]	aSkill = dData.aSkill;
 			CSPOINT				sEp = dData.sEp;
@@ -476,7 +481,7 @@ namespace ION.Simulation {
 			DTOC_WORK_ENCHANT	dData = new DTOC_WORK_ENCHANT(rInstruction.Operand);
 			CLAND_MONEY			sMoney = dData.sMoney;
 			uint				pkItem = dData.pkItem;
-			ushort				nLevel = dData.nLevel;
+			int					nLevel = dData.nLevel;
 			List<uint>			ltSocket = new List<uint>(dData.aSocket);
 			LIST_ITEM_FORM[]	aItem = dData.aItem;
 			CSimulationIdentity	kIdentity = null;
@@ -552,7 +557,7 @@ namespace ION.Simulation {
 			DTOC_WORK_INTENSIFY	dData = new DTOC_WORK_INTENSIFY(rInstruction.Operand);
 			CLAND_MONEY			sMoney = dData.sMoney;
 			uint				pkItem = dData.pkItem;
-			ushort				nLevel = dData.nLevel;
+			int					nLevel = dData.nLevel;
 			List<uint>			ltSocket = new List<uint>(dData.aSocket);
 			LIST_ITEM_FORM[]	aItem = dData.aItem;
 			CSimulationIdentity	kIdentity = null;
@@ -615,7 +620,7 @@ namespace ION.Simulation {
 			DTOC_WORK_REINFORCE	dData = new DTOC_WORK_REINFORCE(rInstruction.Operand);
 			CLAND_MONEY			sMoney = dData.sMoney;
 			uint				pkItem = dData.pkItem;
-			ushort				nLevel = dData.nLevel;
+			int					nLevel = dData.nLevel;
 			List<uint>			ltSocket = new List<uint>(dData.aSocket);
 			CSimulationIdentity	kIdentity = null;
 			ushort				usShardKey = ClientOption.ShardKey;
@@ -905,7 +910,7 @@ namespace ION.Simulation {
 		/// </summary>
 		public bool OnWorkNavigate(CDocumentReader rInstruction) {
 			DTOC_WORK_NAVIGATE	dData = new DTOC_WORK_NAVIGATE(rInstruction.Operand);
-			byte				idxArea = dData.idxArea;
+			uint				idxArea = dData.idxArea;
 			bool				bSecret = dData.bSecret;
 			uint				pkAvatar = dData.pkAvatar;
 			LIST_ADDRESS_DATA	sAddressData = dData.sAddressData;
@@ -925,7 +930,7 @@ namespace ION.Simulation {
 		public bool OnWorkRevival(CDocumentReader rInstruction) {
 			DTOC_WORK_REVIVAL	dData = new DTOC_WORK_REVIVAL(rInstruction.Operand);
 			uint				pkAvatar = dData.pkAvatar;
-			uint				nCountdown = dData.nCountdown;
+			int					nCountdown = dData.nCountdown;
 			ushort				usShardKey = ClientOption.ShardKey;
 			// << Process
 			CClientLand			kLand = SimulationComponent.Land;
@@ -966,7 +971,7 @@ namespace ION.Simulation {
 		public bool OnWorkAccelerate(CDocumentReader rInstruction) {
 			DTOC_WORK_ACCELERATE dData = new DTOC_WORK_ACCELERATE(rInstruction.Operand);
 			uint				pkWork = dData.pkWork;
-			uint				nCountdown = dData.nCountdown;
+			int					nCountdown = dData.nCountdown;
 			CLAND_MONEY			sMoney = dData.sMoney;
 			CClientLand			kLand = SimulationComponent.Land;
 			CDebugRule.Assert(null != kLand);
