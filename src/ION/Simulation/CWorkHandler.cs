@@ -3,13 +3,10 @@ namespace ION.Simulation {
 	using ION.Rule;
 	using ION.Share;
 	using System.Collections.Generic;
-<<<<<<< HEAD
-=======
 	// The money, point and item records and the object factory under the names this file uses.
 	using CLAND_MONEY = ION.Rule.PRICE_MONEY;
 	using CLAND_FORM = ION.Rule.LIST_ITEM_DATA;
 	using CSPOINT = ION.Rule.LIMIT_POINT;
->>>>>>> rule
 	using CSimulationManager = ION.Simulation.CClientObjectFactory;
 
 	public class CWorkHandler : CDomainHandler {
