@@ -20,7 +20,7 @@ public class GameItem : ION_Object
 
         // Runs after base.Awake so this type overrides the one the base may set, and the object is
         // already registered with the object manager.
-        m_Object_Type = Rule.SNAPSHOT_TYPE.Type_Item;
+        m_Object_Type = ION.Rule.SNAPSHOT_TYPE.Type_Item;
     }
 
     public CClientItem SimulItem

@@ -146,7 +146,7 @@ public class Icon_Goal : MonoBehaviour
                 // Shown first, then hidden again below if the goal has no shortcut type.
                 NGUITools.SetActive(shortcutButton, true);
 
-				if( rText.ShortcutType != SHORTCUT_TYPE.SHORTCUT_NONE )
+				if( rText.ShortcutType != SHORT_CUT_TYPE.Unknown )
 				{
 	                NGUITools.SetActive(shortcutButton, true);
 					UIHelper.SetText_ShortCut(TextShoutcutTitle, rText.ShortcutType, rText.ShotcutData);

@@ -69,6 +69,11 @@ public class MessageBoxMgr {
 		MB_OK(UIHelper.STR(nStringID));
 	}
 
+	static public void MB_OK(BRASANOR_Text_Table_Manager.TextName eText)
+	{
+		MB_OK(BRASANOR_Text_Table_Manager.GetText(eText));
+	}
+
 	static public void MB_Error (string message)
 	{
 		MB_Error(message, null, null, null);		

@@ -5,6 +5,15 @@ using ION;
 
 public class View_NewFriend : View_MultiViewBase
 {
+	/// <summary>
+	/// Tab IDs of this window (the Dlg_New_Friend unit), 1-based as View_MultiViewBase numbers its
+	/// tabs; UIHelper.ShortcutData_TabIndex takes one to open the window on that tab.
+	/// </summary>
+	public enum eTAB
+	{
+		FRIEND_CALL = 3,
+	}
+
 	void OnClick_Hub()
 	{
 		UIOpenHelper.OpenHubWeb();

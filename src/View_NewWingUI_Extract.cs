@@ -11,6 +11,15 @@ using ION.Rule;
 /// </summary>
 public class View_NewWingUI_Extract : MyUIUnit_MultiViewBase
 {
+    /// <summary>
+    /// IDs of the price sub-tabs (gold, premium gems) set on their checkboxes.
+    /// </summary>
+    private enum INDEX
+    {
+        SUB_TAB_GOLD = 1,
+        SUB_TAB_PREMIUM = 2,
+    }
+
   /// <summary>
   /// Number of wings an extraction needs; drives the enable check, the description text and the
   /// slider fraction.

@@ -108,7 +108,7 @@ public class View_Popup_FriendInviteMission : View_PrefabBase
 		    {
 		    	// The tab index must be set before the dialog opens, so that the dialog opens on
 		    	// that tab.
-		    	UIHelper.ShortcutData_TabIndex = (int)Dlg_New_Friend.eTAB.FRIEND_CALL;
+		    	UIHelper.ShortcutData_TabIndex = (int)View_NewFriend.eTAB.FRIEND_CALL;
 		    	DlgMgr.instance.OpenUnit( UI_UNIT_ID.Dlg_New_Friend );
 		    }
 		} // if

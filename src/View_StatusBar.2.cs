@@ -605,7 +605,7 @@ public class View_StatusBar_RunType : MyUIUnit_MultiViewBase
     /// </summary>
     private void OnClick_Accelerating()
     {
-        if ( UI.UISavedValue.IsSended_UnitCharge == true )
+        if ( UISavedValue.IsSended_UnitCharge == true )
         {
             return;
         }
@@ -630,7 +630,7 @@ public class View_StatusBar_RunType : MyUIUnit_MultiViewBase
             }
 
             ION.Simulation.CClientSimulationComponent.Instance.SendUnitCharge( TargetID );
-            UI.UISavedValue.IsSended_UnitCharge = true;
+            UISavedValue.IsSended_UnitCharge = true;
         }
     }
 

@@ -44,10 +44,10 @@ public class TrainingListPart : MonoBehaviour
         Clear();
 
         // shortcutWorkIndex 의 사용 용도: 마구간계통 - '마도사' 가 아직 오픈 되지 않았을때 ---> shortcut으로 '정비사'를 사용해야 한다.
-        uint shortcutWorkIndex = UI.UISavedValue.TrainingWorkIndex;
+        uint shortcutWorkIndex = UISavedValue.TrainingWorkIndex;
         ION.Rule.CDebugRule.Log( ION.Rule.LOG_TYPE.WARNING, "shortcutWorkIndex : " + shortcutWorkIndex );
         // The shortcut is used once: cleared here so later rebuilds preselect nothing.
-        UI.UISavedValue.TrainingWorkIndex = 0;
+        UISavedValue.TrainingWorkIndex = 0;
         // Starts at 1 because 0 in FocusItemIndex means no item is focused.
         int Index = 1;
 

@@ -8,7 +8,7 @@ namespace ION.Rule {
     public class CSystemRule {
 
         public static MARKET_TYPE GetCurrentMarketType() {
-            return VersionSetting.CURRENT_MARKET;
+            return VersionSetting.CURRENT_MARKET_TYPE;
         }
 
         public static string GetOSVersion() {

@@ -1051,7 +1051,7 @@ namespace ION.Simulation
             rAvatar.Lp = new CPointProxy(rInstance.sLp);
             rAvatar.Speed.SetSpeed(rInstance.fTOS, rInstance.fTDS, rInstance.fTAS, rInstance.fTAD, rInstance.fTCC);
             // The team index is cast straight to the table's enum with no range check.
-            rAvatar.TeamIndex = (CTeamInfoTable.TEAM_INDEX)rInstance.idxTeam;
+            rAvatar.TeamIndex = (int)(CTeamInfoTable.TEAM_INDEX)rInstance.idxTeam;
 
             if( !rAvatar.Spawn() )
             {
@@ -1226,7 +1226,7 @@ namespace ION.Simulation
             rAvatar.Mp = new CPointProxy(rInstance.sMp);
             rAvatar.Lp = new CPointProxy(rInstance.sLp);
             rAvatar.KillNumber = rInstance.nKill;
-            rAvatar.TeamIndex = (CTeamInfoTable.TEAM_INDEX)rInstance.idxTeam;
+            rAvatar.TeamIndex = (int)(CTeamInfoTable.TEAM_INDEX)rInstance.idxTeam;
             rAvatar.IsGuest = rInstance.bGuest;
             rAvatar.Location.SetLocation(rInstance.pt3dSource, rInstance.pt3dSource, rInstance.fDirection);
             rAvatar.Speed.SetSpeed(rInstance.fTOS, rInstance.fTDS, rInstance.fTAS, rInstance.fTAD, rInstance.fTCC);
@@ -1537,7 +1537,7 @@ namespace ION.Simulation
             // SetSpeed.
             rMob.Speed = new CSpeedProxy(rInstance.fTOS, rInstance.fTDS, rInstance.fTAS, rInstance.fTAD, rInstance.fTCC);
             rMob.RespawnPoint = new CPoint3d(rInstance.pt3dRespawn);
-            rMob.TeamIndex = (CTeamInfoTable.TEAM_INDEX)rInstance.idxTeam;
+            rMob.TeamIndex = (int)(CTeamInfoTable.TEAM_INDEX)rInstance.idxTeam;
 
             if( !SimulationComponent.ActorManager.AddActor(rMob) )
             {

@@ -1,0 +1,21 @@
+/// <summary>
+/// Fixed rows of the icon list table (Table/IconListTree) that the code names directly.
+/// </summary>
+public enum EIconIndex : uint
+{
+    LOADING_RANDOM_AVATAR_1 = 9301,
+    LOADING_RANDOM_AVATAR_2 = 9302,
+    LOADING_RANDOM_AVATAR_3 = 9303,
+    LOADING_RANDOM_AVATAR_4 = 9304,
+    LOADING_RANDOM_AVATAR_5 = 9305,
+    LOADING_RANDOM_AVATAR_6 = 9306,
+    LOADING_RANDOM_AVATAR_7 = 9307,
+
+    LOADING_RANDOM_BG_1 = 9401,
+    LOADING_RANDOM_BG_2 = 9402,
+    LOADING_RANDOM_BG_3 = 9403,
+    LOADING_RANDOM_BG_4 = 9404,
+    LOADING_RANDOM_BG_5 = 9405,
+    LOADING_RANDOM_BG_6 = 9406,
+    LOADING_RANDOM_BG_7 = 9407,
+}
