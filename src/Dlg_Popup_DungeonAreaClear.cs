@@ -1,5 +1,6 @@
 using UnityEngine;
 using ION.Simulation;
+using ION.Rule;
 
 
 public class Dlg_Popup_DungeonAreaClear : MyUIUnit_DLG {

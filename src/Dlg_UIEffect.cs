@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using ION.Rule;
 
 /// <summary>
 /// Dialog that picks its view prefab from Effects by the EffectType in its Config before the base

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ION.Rule;
 
 public class HeroFaceViewMgr : MonoBehaviour
 {

@@ -1,6 +1,16 @@
 using UnityEngine;
 
 public class PrologueController : MonoBehaviour {
+	/// <summary>
+	/// Numbers OnSceneEnd takes: the end of scene 1 goes on to Prologue_S2, the end of scene 2
+	/// closes the prologue for the main game.
+	/// </summary>
+	public enum SceneIndex
+	{
+		PROLOGUE_S2 = 1,
+		MAIN = 2,
+	}
+
 	static  bool m_bIntroEnd = false;
 	public static bool IntroEnd { 
 		get { return m_bIntroEnd;} 

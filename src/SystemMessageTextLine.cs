@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using ION.Share;
 using ION.Simulation;
+using ION.Rule;
 
 //! SystemMessage Text Line 1줄 Class
 public class SystemMessageTextLine : MonoBehaviour

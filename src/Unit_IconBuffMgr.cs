@@ -3,6 +3,7 @@ using System;
 
 using ION.Simulation;
 using ION.Share;
+using ION.Rule;
 
 /// <summary>
 /// Shows a buff icon and its mask, and makes them blink when fewer than 5 seconds of the buff
