@@ -423,7 +423,7 @@ public class ActorController : MonoBehaviour
         gameActor.SetSnapShotShow(false);
     }
 
-    public virtual void DoDie(bool bStart)
+    public virtual void DoDie(bool bStart = true)
     {
         // Stop any movement first so the move agent does not keep sliding the corpse.
         if (m_MoveAgent.IsMove)
@@ -1070,7 +1070,7 @@ public class ActorController : MonoBehaviour
         return false;
     }
 
-    public virtual bool DoMoveTarget(Vector3 startPoint, GameObject targetObject, Vector3 targetPos, MOVE_TYPE eMoveType, float fTargetGap)
+    public virtual bool DoMoveTarget(Vector3 startPoint, GameObject targetObject, Vector3 targetPos, MOVE_TYPE eMoveType, float fTargetGap = -1.0f)
     {
         if (m_GameActor.isDie)
         {

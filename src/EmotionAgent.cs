@@ -9,7 +9,7 @@ public class EmotionAgent : ActorAgentBase
     /// <summary>
     /// Posts the emote text to chat and replaces any earlier emote effect on this actor.
     /// </summary>
-    public void AddEmotion(uint idxEmotion, string rSourceName, string rTargetName)
+    public void AddEmotion(uint idxEmotion, string rSourceName, string rTargetName = null)
     {
         EMotionData pEmotion = EmotionDataTable.This.FindData(idxEmotion);
         if(pEmotion != null)

@@ -35,7 +35,7 @@ public class HeroEquipItems : MonoBehaviour {
             
         if( null != rHero )
         {
-            foreach (var rItem in rHero.SlotInventory.IterateContent())
+            foreach (ION.Simulation.CClientItem rItem in rHero.SlotInventory.IterateContent())
             {
                 // Items whose slot type has no matching child slot are not shown.
                 if (m_EquipItems.ContainsKey(rItem.SlotType))

@@ -16,7 +16,7 @@ public class ItemSetDescriptionMgr : MonoBehaviour
 	/// Rebuilds both labels from the ITEM_SET and UNION_LINK tables. If a lookup fails it returns
 	/// early, leaving the panel open with only titles or partial text.
 	/// </summary>
-	public virtual void SetUnionIndex( uint idxUnion, bool bEquip )
+	public virtual void SetUnionIndex( uint idxUnion, bool bEquip = true )
 	{
 		Open();
 		Clear();

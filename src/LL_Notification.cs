@@ -137,7 +137,7 @@ SortedList avatarTrainingLists = new SortedList();
 /////////////////////////////////////////
 // Start
 
-IEnumerable<CClientUnit> _allunitIter = land.UnitInventory.IterateContent();
+IEnumerable<CSimulationObject> _allunitIter = land.UnitInventory.IterateContent();
 foreach( CClientUnit rUnit in _allunitIter )
 {
 if ( !rUnit.IsFinish ) // Building Complete

@@ -32,7 +32,7 @@ public class LandEquipItems : MonoBehaviour
         ION.Simulation.CClientLand rLand = ION.Simulation.CClientSimulationComponent.Instance.Land;
         bool bLock = false;
 
-        foreach (var rItem in rLand.ItemInventory.IterateContent())
+        foreach (ION.Simulation.CClientItem rItem in rLand.ItemInventory.IterateContent())
         {
             if (false == IsTargetType(rItem))
                 continue;

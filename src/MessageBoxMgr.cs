@@ -54,7 +54,7 @@ public class MessageBoxMgr {
 		Mgr_EventBox.AddQueue_Sound(UI_UNIT_ID.Dlg_MessageBox, rConfig, "Sound/FX/UI/Beep");
 	}
 
-	static public void MB_OK(string message, GameObject eventGameObject, string eventFunctionName, object userData)
+	static public void MB_OK(string message, GameObject eventGameObject, string eventFunctionName, object userData = null)
 	{
 		MB_impl (message, "Sound/FX/UI/Alerts", eventGameObject, eventFunctionName, userData);
 	}
@@ -190,7 +190,7 @@ public class MessageBoxMgr {
 		MB_OkCancel(message, eventGameObject, eventFunctionName, userData);
 	}
 
-	static public void MB_OkCancel(string message, GameObject eventGameObject, string eventFunctionName, object userData)
+	static public void MB_OkCancel(string message, GameObject eventGameObject, string eventFunctionName, object userData = null)
 	{
 		View_MB_TwoButton.Config				rConfig				= new View_MB_TwoButton.Config();
 		
@@ -369,7 +369,7 @@ public class MessageBoxMgr {
 		// keeps this same object and reads it later.
 		rConfig.bReverse							= true;
 	}
-	static public void MB_OkCancel_Price(string message, GameObject eventGameObject, string eventFunctionName, object userData, int price, bool isGem)
+	static public void MB_OkCancel_Price(string message, GameObject eventGameObject, string eventFunctionName, object userData, int price, bool isGem = false)
 	{
 		// Always passes bEnough as true, so these overloads never mark the price as unaffordable.
 		MB_OkCancel_Price(message, eventGameObject, eventFunctionName, userData, price, isGem, true);

@@ -516,7 +516,7 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
                 {
                     int nLanguageType = (int)CSystemRule.GetGameLanguageType_Wiki(ION.CClientOption.Instance.LocalizationType);
 
-                    string strNotice = NGUI_Main.s_NoticeData.GetNotice(nLanguageType);
+                    string strNotice = NGUI_Main.s_NoticeData.GetNotice((LANGUAGE_FOR_GAME)nLanguageType);
                     UIOpenHelper.OpenNotice(strNotice);
                 }
 

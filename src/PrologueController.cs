@@ -1,6 +1,12 @@
 using UnityEngine;
 
 public class PrologueController : MonoBehaviour {
+	// The number OnSceneEnd takes: MAIN ends the prologue, as the end of scene 2 does.
+	public enum SceneIndex
+	{
+		MAIN = 2,
+	}
+
 	static  bool m_bIntroEnd = false;
 	public static bool IntroEnd { 
 		get { return m_bIntroEnd;} 

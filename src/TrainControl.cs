@@ -100,7 +100,7 @@ public class TrainControl : MonoBehaviour
 	}
 
 	// targetTransform 으로 감
-	public void StartTrain(GameObject TrannigObject, Transform targetTransform, bool bDestroy)
+	public void StartTrain(GameObject TrannigObject, Transform targetTransform, bool bDestroy = false)
     {
 		Vector3 currentPos = m_ThisTransform.position;
         m_TargetPosition = targetTransform.position;

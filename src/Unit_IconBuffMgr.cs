@@ -104,7 +104,7 @@ public class Unit_IconBuffMgr : MonoBehaviour
 		SetAbility(AbilityIndex, bMakePixelPerfect);
 	}
 	
-	public void SetAbility(UInt32 idxAbility, bool bMakePixelPerfect)
+	public void SetAbility(UInt32 idxAbility, bool bMakePixelPerfect = false)
 	{
 		if(idxAbility == 0)
 		{

@@ -39,7 +39,7 @@ public class View_MB_EnergyEmpty : View_PrefabBase {
 		Close();
 
 		//	상점으로..
-		UIHelper.OnClick_Shotcut(ION.Rule.SHORT_CUT_TYPE.OPEN_MENU, UI_UNIT_ID.Dlg_CashShop, Dlg_CashShop.eTAP_CATEGORY.TAP_GEM, true);
+		UIHelper.OnClick_Shotcut(ION.Rule.SHORT_CUT_TYPE.OPEN_MENU, UI_UNIT_ID.Dlg_CashShop, (int)Dlg_CashShop.Type.GEM, true);
 	}
 
 	void OnClick_ReturnTown()

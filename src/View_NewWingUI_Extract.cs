@@ -113,7 +113,7 @@ public class View_NewWingUI_Extract : MyUIUnit_MultiViewBase
         }
 
         m_ExtractPrice.Gem = table_data.ExpensePrice.Gem;
-        textGem.text = UIHelper.GetString_PriceGem((uint)m_ExtractPrice.Gem);
+        textGem.text = UIHelper.GetString_PriceGem(m_ExtractPrice.Gem);
     }
 
     /// <summary>
@@ -136,7 +136,7 @@ public class View_NewWingUI_Extract : MyUIUnit_MultiViewBase
         }
 
         m_ExtractPrice.Gold = table_data.ExpensePrice.Gold;
-        textGold.text = UIHelper.GetString_PriceGold((uint)m_ExtractPrice.Gold);
+        textGold.text = UIHelper.GetString_PriceGold(m_ExtractPrice.Gold);
 
         CheckPriceGem();
 

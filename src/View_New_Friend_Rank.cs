@@ -269,7 +269,7 @@ public class View_New_Friend_Rank : MyUIUnit_MultiViewBase
 
         // Admitted friends go in before any other state, so the first batch sized by the admitted
         // count covers them.
-        foreach (var rFriend in land.FriendInventory.IterateContent())
+        foreach (ION.Simulation.CClientFriend rFriend in land.FriendInventory.IterateContent())
         {
             if (rFriend.StateType == ION.Rule.FRIEND_STATE_TYPE.FS_ADMIT)
             {
@@ -281,7 +281,7 @@ public class View_New_Friend_Rank : MyUIUnit_MultiViewBase
             }
         }
 
-        foreach (var rFriend in land.FriendInventory.IterateContent())
+        foreach (ION.Simulation.CClientFriend rFriend in land.FriendInventory.IterateContent())
         {
             if (rFriend.StateType != ION.Rule.FRIEND_STATE_TYPE.FS_ADMIT)
             {

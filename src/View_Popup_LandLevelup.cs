@@ -114,7 +114,7 @@ public class View_Popup_LandLevelup : View_PrefabBase
 
 		CLandLevel				m_LandLevel				= null;
 
-		if( m_LandLevelTable.LookupData( (uint)level, ref m_LandLevel ) == false )
+		if( m_LandLevelTable.LookupData( level, ref m_LandLevel ) == false )
 		{
 			CDebugRule.Error();
 			return;

@@ -213,6 +213,7 @@ public class View_Prayer : MyUIUnit_MultiViewBase, IHeroFaceView
 		}
 		
 		idxWork = 0;
+		rWorkData = null;
 		foreach(uint value in tbRevivalWork.Keys) {
 			idxWork = value;
 			break;

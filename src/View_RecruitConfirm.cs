@@ -342,6 +342,7 @@ public class View_RecruitConfirm : View_PrefabBase
     private bool LookupRecruitText(out CRecruitUnit rRecruitUnit)
     {
         uint idx = 0u;
+        rRecruitUnit = null;
         if (this.OpenType == View_RecruitConfirm.OPEN_DLG_TYPE.Normal)
         {
             idx = this.TargetKindIndex;

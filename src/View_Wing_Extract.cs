@@ -50,7 +50,7 @@ public class View_Wing_Extract : MyUIUnit_MultiViewBase
         }
 
         m_ExtractPrice.Gold = table_data.ExpensePrice.Gold;
-        textGold.text = UIHelper.GetString_PriceGold((uint)m_ExtractPrice.Gold);
+        textGold.text = UIHelper.GetString_PriceGold(m_ExtractPrice.Gold);
 
         
         foreach (CClientItem item in m_TargetItems)
@@ -69,7 +69,7 @@ public class View_Wing_Extract : MyUIUnit_MultiViewBase
         }
 
         m_ExtractPrice.Gem = table_data.ExpensePrice.Gem;
-        textGem.text = UIHelper.GetString_PriceGem((uint)m_ExtractPrice.Gem);
+        textGem.text = UIHelper.GetString_PriceGem(m_ExtractPrice.Gem);
         
         SetDescription();
 

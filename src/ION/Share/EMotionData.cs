@@ -87,9 +87,9 @@ namespace ION.Share
         /// <summary>
         /// This is the live key view, so it reflects any later change to the table.
         /// </summary>
-        public Dictionary<uint, EMotionData>.KeyCollection GetEmotions()
+        public uint[] GetEmotions()
         {
-            return m_Data.Keys;
+            return new List<uint>(m_Data.Keys).ToArray();
         }
     }
 }

@@ -376,7 +376,7 @@ namespace ION.Simulation
         public bool PriceEnchant(ref CMoneyBundle rMoneyBundle)
         {
             CEnchantWorkTable table = null;
-            if (!base.ShareComponent.LookupTable<CEnchantWorkTable>(TABLE_TYPE.ENCHANT_WORK, out table))
+            if (!ShareComponent.LookupTable<CEnchantWorkTable>(TABLE_TYPE.ENCHANT_WORK, ref table))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -388,7 +388,7 @@ namespace ION.Simulation
                 return CDebugRule.ErrorReturn<bool>(false);
             }
             CEquipmentItemTable table2 = null;
-            if (!base.ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, out table2))
+            if (!ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, ref table2))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -431,7 +431,7 @@ namespace ION.Simulation
             this.SourcePoint = stream.pt3dSource;
             this.Direction = stream.fDirection;
             CItemDataTable table = null;
-            if (!base.ShareComponent.LookupTable<CItemDataTable>(TABLE_TYPE.ITEM_DATA, out table))
+            if (!ShareComponent.LookupTable<CItemDataTable>(TABLE_TYPE.ITEM_DATA, ref table))
             {
                 return CDebugRule.ErrorReturn<bool>(false);
             }
@@ -450,7 +450,7 @@ namespace ION.Simulation
                 case ITEM_SORT_TYPE.IST_EQUIPMENT:
                 {
                     CEquipmentItemTable table2 = null;
-                    if (!base.ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, out table2))
+                    if (!ShareComponent.LookupTable<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM, ref table2))
                     {
                         return CDebugRule.ErrorReturn<bool>(false);
                     }
@@ -463,7 +463,7 @@ namespace ION.Simulation
                 case ITEM_SORT_TYPE.IST_MATERIAL:
                 {
                     CMaterialItemTable table3 = null;
-                    if (!base.ShareComponent.LookupTable<CMaterialItemTable>(TABLE_TYPE.MATERIAL_ITEM, out table3))
+                    if (!ShareComponent.LookupTable<CMaterialItemTable>(TABLE_TYPE.MATERIAL_ITEM, ref table3))
                     {
                         return CDebugRule.ErrorReturn<bool>(false);
                     }

@@ -1493,7 +1493,7 @@ namespace ION.Simulation
 		public Boolean IsComplete()
 		{
 			// Goal 리스트
-			foreach (var rGoal in GoalInventory.IterateContent())
+			foreach (CClientGoal rGoal in GoalInventory.IterateContent())
 			{
 				if (rGoal.IsComplete == false)
 					return false;

@@ -171,7 +171,7 @@ namespace ION.Simulation
 			return OnWorkState( WORK_STATE_TYPE.WS_IDLE, true );
 		}
 
-		public bool Update( CShareTimer rTimer, bool bDelegate )
+		public bool Update( CShareTimer rTimer, bool bDelegate = false )
 		{
 			CDebugRule.Assert( rTimer != null );
 

@@ -345,11 +345,11 @@ namespace ION.Simulation
 			rOwner.Ep.SetPoint(yMessage.sEp);
 
 			// 增加金钱
-			int nDeltaGem = rOwner.Money.OffsetGem((uint)yMessage.sMoney.uGem);
+			int nDeltaGem = rOwner.Money.OffsetGem(yMessage.sMoney.uGem);
 			// OffsetGem is read before SetMoney so the reported delta is against the old balance;
 			// moving SetMoney above these calls would make both deltas come from the new totals.
 			CDebugRule.Assert(nDeltaGem >= 0);
-			int nDeltaGold = rOwner.Money.OffsetGold((uint)yMessage.sMoney.uGold);
+			int nDeltaGold = rOwner.Money.OffsetGold(yMessage.sMoney.uGold);
 			CDebugRule.Assert(nDeltaGold >= 0);
 			// The reply carries the full money state, so it replaces the local amounts rather than
 			// adding the offsets.

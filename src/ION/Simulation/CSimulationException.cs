@@ -4,6 +4,11 @@ namespace ION.Simulation
 {
     public class CSimulationException : Exception
     {
+        public enum EXCUSE
+        {
+            CANT_ATTACH_ITEM,
+        }
+
         public CSimulationException(string strMessage)
             : base(strMessage)
         {
