@@ -1283,7 +1283,7 @@ public class GUIController_TownPage : GUIControllerBase
 		CClientWork rClientWork = null;
 		// Dismissal is blocked while the hero has server-side work or a pending local request from
 		// a gauge bar. Error message 124 covers both cases.
-		if (rClientLand.WorkInventory.LookupWork(idAvatar, ref rClientWork) 
+		if (rClientLand.WorkInventory.LookupWork(idAvatar, out rClientWork) 
 			|| IsHeroReadyTraining(idAvatar))
 		{
 			toast = 124; //can not dismiss - in working

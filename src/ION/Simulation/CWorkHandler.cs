@@ -206,7 +206,7 @@ namespace ION.Simulation {
 			}
 			kLand.Money.SetMoney(sMoney);
 			// Finish
-			if(false == SimulationComponent.OnWorkHarvest(kIdentity, nXp, nGold, nGem)) {
+			if(false == SimulationComponent.OnWorkHarvest(kIdentity, (int)nXp, nGold, nGem)) {
 				throw new CSimulationException("CWorkHandler::OnWorkHarvest", 6);
 			}
 			// The sort type is read before ReceiveWork takes the job out of the inventory. The
@@ -934,7 +934,7 @@ namespace ION.Simulation {
 			kLand.Money.SetMoney(dData.sMoney);
 			CSimulationIdentity	kIdentity = new CSimulationIdentity(SOB_TYPE.AVATAR, pkAvatar, usShardKey);
 			CDebugRule.Assert(null != kIdentity);
-			if(false == kLand.AvatarInventory.AccelerateAvatar(kIdentity, nCountdown)) {
+			if(false == kLand.AvatarInventory.AccelerateAvatar(kIdentity, (int)nCountdown)) {
 				throw new CSimulationException("CWorkHandler::OnWorkRevival", 1);
 			}
 			if(false == SimulationComponent.OnAvatarAccelerate(kIdentity)) {
@@ -973,7 +973,7 @@ namespace ION.Simulation {
 			kLand.Money.SetMoney(sMoney);
 			CSimulationIdentity	kIdentity = new CSimulationIdentity(SOB_TYPE.WORK, pkWork);
 			CDebugRule.Assert(null != kIdentity);
-			if(false == kLand.WorkInventory.AccelerateWork(kIdentity, nCountdown)) {
+			if(false == kLand.WorkInventory.AccelerateWork(kIdentity, (int)nCountdown)) {
 				throw new CSimulationException("CWorkHandler::OnWorkAccelerate", 1);
 			}
 			if(false == SimulationComponent.OnWorkAccelerate(kIdentity)) {
