@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class WWWForm
     {
         private List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-        private Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
         public void AddField(string fieldName, string value)
         {
@@ -18,20 +17,6 @@ namespace UnityEngine
         public void AddField(string fieldName, int i)
         {
             AddField(fieldName, i.ToString());
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddField(fieldName, Convert.ToBase64String(contents));
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                m_Headers["Content-Type"] = contentType;
-                return m_Headers;
-            }
         }
 
         internal string contentType
