@@ -145,12 +145,23 @@ public static class PlayerScene
                 return string.Empty;
             case "tap":
             {
-                GameObject go = Find(arg);
+                // tap <path> <function>: a tap on the button the prefab would have wired there (its
+                // UIButtonMessage calls the function on the object); prefabs are not written.
+                string[] pathFunction = arg.Split(new char[] { ' ' }, 2);
+                GameObject go = Find(pathFunction[0]);
                 if (go == null)
                 {
-                    return "no object " + arg + "\n";
+                    return "no object " + pathFunction[0] + "\n";
                 }
-                return UICamera.Tap(go) ? string.Empty : arg + " can't be touched\n";
+                if (!UICamera.Tap(go))
+                {
+                    return pathFunction[0] + " can't be touched\n";
+                }
+                if (pathFunction.Length > 1)
+                {
+                    go.SendMessage(pathFunction[1].Trim(), go, SendMessageOptions.DontRequireReceiver);
+                }
+                return string.Empty;
             }
             case "type":
             {
@@ -164,7 +175,7 @@ public static class PlayerScene
                 return UICamera.Type(go, text) ? string.Empty : pathText[0] + " takes no text\n";
             }
             default:
-                return "commands: tap <path>, type <path> <text>, screen, frames N, quit\n";
+                return "commands: tap <path> [function], type <path> <text>, screen, frames N, quit\n";
         }
     }
 }

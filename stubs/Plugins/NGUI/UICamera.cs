@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Sends NGUI's touch events to the object that is touched, and to the generic event handler.
 /// </summary>
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
     /// <summary>
