@@ -9,13 +9,15 @@ using UnityEngine;
 
 public static class PlayerScene
 {
-    /// <summary>The scene Unity opens first: the UI root with NGUI_Main, and Starter.</summary>
+    /// <summary>The scene Unity opens first: the UI root with NGUI_Main and Starter, and the managers
+    /// under it that NGUI_Main uses at once (UITableHelper in Awake, DlgMgr in Start).</summary>
     public const string FirstLevel = "Main";
 
-    /// <summary>Level name -> the script types its root object carries, in the order they wake.</summary>
+    /// <summary>Level name -> its objects in the order they wake, each named after its first script
+    /// ("A+B": one object with scripts A and B). The last is the level's root; the others go under it.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
     {
-        { "Main", new string[] { "NGUI_Main", "Starter" } },
+        { "Main", new string[] { "UITableHelper", "DlgMgr", "NGUI_Main+Starter" } },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
@@ -51,22 +53,32 @@ public static class PlayerScene
 
     private static void OnLevelLoaded(string name, bool additive)
     {
-        string[] scripts;
-        if (!Levels.TryGetValue(name, out scripts))
+        string[] objects;
+        if (!Levels.TryGetValue(name, out objects))
         {
             Debug.Log("Player: level " + name + " has no root script here");
             return;
         }
-        GameObject root = new GameObject(scripts[0]);
-        foreach (string typeName in scripts)
+        GameObject[] made = new GameObject[objects.Length];
+        for (int i = 0; i < objects.Length; i++)
         {
-            Type type = GameAssembly.GetType(typeName);
-            if (type == null || !typeof(Component).IsAssignableFrom(type))
+            string[] scripts = objects[i].Split('+');
+            made[i] = new GameObject(scripts[0]);
+            foreach (string typeName in scripts)
             {
-                Debug.LogError("Player: level " + name + ": no script " + typeName + " in the Game assembly");
-                continue;
+                Type type = GameAssembly.GetType(typeName);
+                if (type == null || !typeof(Component).IsAssignableFrom(type))
+                {
+                    Debug.LogError("Player: level " + name + ": no script " + typeName + " in the Game assembly");
+                    continue;
+                }
+                made[i].AddComponent(type);
             }
-            root.AddComponent(type);
+        }
+        GameObject root = made[objects.Length - 1];
+        for (int i = 0; i < objects.Length - 1; i++)
+        {
+            made[i].transform.parent = root.transform;
         }
     }
 
