@@ -9,21 +9,11 @@ using ION.Share;
 namespace Server
 {
     /// <summary>
-    /// What a web session knows: the account that logged in on it.
-    /// </summary>
-    public class CServerSession
-    {
-        public string       idSession;
-        public uint         pkAccount;
-        public ushort       idxMagic;
-    }
-
-    /// <summary>
     /// Answers each document the client sends with the document its handler for the reply reads
     /// (the DTOC_* structs in src/ION/Rule name the fields). A request with no reply the client
     /// waits for answers nothing (eReply stays UNKNOWN).
     /// </summary>
-    public partial class CServerDomain
+    public partial class CServerDomain : IServerDocumentHandler
     {
         private CServerWorld    m_rWorld;
         private CServerTables   m_rTables;

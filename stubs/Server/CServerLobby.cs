@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 
+using ION.Engine;
 using ION.Rule;
 using ION.Simulation;
 
@@ -18,13 +19,11 @@ namespace Server
         public const uint LOCAL_ADDRESS = 0x7F000001u;
 
         private CServerWorld    m_rWorld;
-        private CServerTables   m_rTables;
         private CServerOption   m_rOption;
 
-        public CServerLobby(CServerWorld rWorld, CServerTables rTables, CServerOption rOption)
+        public CServerLobby(CServerWorld rWorld, CServerOption rOption)
         {
             m_rWorld = rWorld;
-            m_rTables = rTables;
             m_rOption = rOption;
         }
 
@@ -61,7 +60,8 @@ namespace Server
                         CTOL_AREA_VERIFY sVerify = new CTOL_AREA_VERIFY();
                         rInstruction.GetOperand(ref sVerify);
                         rConnection.pkAccount = sVerify.pkAccount;
-                        rConnection.Send(OPCODE_TYPE.LTOC_AREA_VERIFY, new LTOC_AREA_VERIFY());
+                        // The client's OnAreaVerify reads no operand.
+                        rConnection.Send(OPCODE_TYPE.LTOC_AREA_VERIFY);
                     }
                     break;
 

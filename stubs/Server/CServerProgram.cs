@@ -16,11 +16,11 @@ namespace Server
 
             CServerWorld rWorld = new CServerWorld();
             CServerDomain rDomain = new CServerDomain(rWorld, rTables, rOption);
-            CServerWeb rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables));
+            CServerWeb rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
             rWeb.Start();
 
-            CServerSocket rLobby = new CServerSocket("lobby", rOption.Host, rOption.LobbyPort, rTables, new CServerLobby(rWorld, rTables, rOption));
-            CServerSocket rZone = new CServerSocket("zone", rOption.Host, rOption.ZonePort, rTables, new CServerZone(rWorld, rTables, rOption));
+            CServerSocket rLobby = new CServerSocket("lobby", rOption.Host, rOption.LobbyPort, rTables.License, new CServerLobby(rWorld, rOption));
+            CServerSocket rZone = new CServerSocket("zone", rOption.Host, rOption.ZonePort, rTables.License, new CServerZone(rWorld, rTables, rOption));
             rLobby.Start();
             rZone.Start();
 

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
+using ION.Engine;
 using ION.Rule;
 
 namespace Server
@@ -28,17 +29,17 @@ namespace Server
         private const ushort REPLY_MAGIC = 13;
 
         private Socket          m_rPeer;
-        private CServerTables   m_rTables;
+        private Func<ushort, string> m_fnLicense;
         private ushort          m_idxMagic;
 
         public uint             pkAccount;
         public uint             idAvatar;
         public object           Tag;
 
-        public CServerConnection(Socket rPeer, CServerTables rTables)
+        public CServerConnection(Socket rPeer, Func<ushort, string> fnLicense)
         {
             m_rPeer = rPeer;
-            m_rTables = rTables;
+            m_fnLicense = fnLicense;
         }
 
         /// <summary>
@@ -53,7 +54,7 @@ namespace Server
         public void Send(CEventWriter rWriter)
         {
             rWriter.SetHeader(REPLY_MAGIC);
-            rWriter.EncryptPayload(m_rTables.License(REPLY_MAGIC));
+            rWriter.EncryptPayload(m_fnLicense(REPLY_MAGIC));
             lock (m_rPeer)
             {
                 try { m_rPeer.Send(rWriter.Buffer, 0, rWriter.Size, SocketFlags.None); }
@@ -69,8 +70,18 @@ namespace Server
         }
 
         /// <summary>
-        /// Sends a list the way the client reads one (a fragment number before the entries, as
-        /// CClientSimulationComponent.SendAreaFriend writes it), in as many events as the client's
+        /// An event whose handler reads no operand: it goes out as an empty list (the fragment byte only).
+        /// </summary>
+        public void Send(OPCODE_TYPE eOpcode)
+        {
+            CEventWriter rWriter = new CEventWriter(1);
+            rWriter.SetBody<byte>(eOpcode, new List<byte>());
+            Send(rWriter);
+        }
+
+        /// <summary>
+        /// Sends a list the way the client reads one (a fragment byte before the entries, non-zero while
+        /// more fragments follow), in as many events as the client's
         /// 1028-byte receive buffer takes.
         /// </summary>
         public void SendList<T>(OPCODE_TYPE eOpcode, List<T> ltOperand) where T : struct
@@ -82,7 +93,7 @@ namespace Server
             {
                 List<T> ltPart = ltOperand.GetRange(nIndex, System.Math.Min(nPerEvent, ltOperand.Count - nIndex));
                 CEventWriter rWriter = new CEventWriter(1 + ltPart.Count * nEntry);
-                rWriter.SetBody<T>(eOpcode, ltPart);
+                rWriter.SetBody<T>(eOpcode, ltPart, nIndex + ltPart.Count < ltOperand.Count);
                 Send(rWriter);
                 nIndex += ltPart.Count;
             }
@@ -101,14 +112,14 @@ namespace Server
                 while (true)
                 {
                     if (!Read(aHeader, 2)) { break; }
-                    short shSize = BitConverter.ToInt16(aHeader, 0);
+                    ushort shSize = BitConverter.ToUInt16(aHeader, 0);
                     if (shSize < 2) { break; }
                     byte[] aBody = new byte[shSize - 2];
                     if (!Read(aBody, aBody.Length)) { break; }
 
                     CEventReader rReader = new CEventReader(shSize);
                     rReader.SetPayload(aBody, aBody.Length);
-                    rReader.DecryptPayload(m_rTables.License(rReader.Magic));
+                    rReader.DecryptPayload(m_fnLicense(rReader.Magic));
                     m_idxMagic = (ushort)(rReader.Magic + 1);
                     rHandler.Execute(this, rReader);
                 }
@@ -147,13 +158,13 @@ namespace Server
         private string              m_strName;
         private TcpListener         m_rListener;
         private IServerEventHandler m_rHandler;
-        private CServerTables       m_rTables;
+        private Func<ushort, string> m_fnLicense;
 
-        public CServerSocket(string strName, string strHost, int nPort, CServerTables rTables, IServerEventHandler rHandler)
+        public CServerSocket(string strName, string strHost, int nPort, Func<ushort, string> fnLicense, IServerEventHandler rHandler)
         {
             m_strName = strName;
             m_rListener = new TcpListener(IPAddress.Parse(strHost), nPort);
-            m_rTables = rTables;
+            m_fnLicense = fnLicense;
             m_rHandler = rHandler;
         }
 
@@ -179,7 +190,7 @@ namespace Server
                 catch (Exception) { return; }
 
                 Console.WriteLine(m_strName + ": connection from " + rPeer.RemoteEndPoint);
-                CServerConnection rConnection = new CServerConnection(rPeer, m_rTables);
+                CServerConnection rConnection = new CServerConnection(rPeer, m_fnLicense);
                 Thread rThread = new Thread(() =>
                 {
                     m_rHandler.OnOpen(rConnection);

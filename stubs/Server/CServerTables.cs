@@ -2,8 +2,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Text.Json;
+
+using ION.Engine;
 
 using ION.Rule;
 using ION.Share;
@@ -21,6 +22,7 @@ namespace Server
         public const int MONEY_GEM = 2;
 
         private Dictionary<TABLE_TYPE, ITable> m_mapTable = new Dictionary<TABLE_TYPE, ITable>();
+        private Dictionary<TABLE_TYPE, string> m_mapFile = new Dictionary<TABLE_TYPE, string>();
 
         public bool Load(string strManifest)
         {
@@ -29,7 +31,7 @@ namespace Server
             catch (Exception rException) { Console.WriteLine("tables: " + strManifest + ": " + rException.Message); return false; }
             if (string.IsNullOrEmpty(strText)) { Console.WriteLine("tables: " + strManifest + " is empty or missing"); return false; }
 
-            using (JsonDocument rManifest = JsonDocument.Parse(strText))
+            using (System.Text.Json.JsonDocument rManifest = System.Text.Json.JsonDocument.Parse(strText))
             {
                 foreach (JsonProperty rEntry in rManifest.RootElement.EnumerateObject())
                 {
@@ -39,9 +41,11 @@ namespace Server
                     ITable rTable = Create(eTableType);
                     if (rTable == null) { continue; }
 
+                    string strFile = CPathRule.PathTable("Table", rEntry.Value.GetString());
+                    m_mapFile[eTableType] = strFile;
                     try
                     {
-                        if (rTable.Load(CPathRule.PathTable("Table", rEntry.Value.GetString())))
+                        if (rTable.Load(strFile))
                         {
                             m_mapTable[eTableType] = rTable;
                         }
@@ -80,24 +84,29 @@ namespace Server
         }
 
         /// <summary>
-        /// The keys a table holds, lowest first. The project's tables keep their rows in a private
-        /// map and offer lookups only, so the map is read here.
+        /// The INDEX keys of a table's entries, lowest first, read from its file with the engine's
+        /// XML parser (the tables themselves offer lookups by key only).
         /// </summary>
         public List<uint> Keys(TABLE_TYPE eTableType)
         {
             List<uint> ltKey = new List<uint>();
-            ITable rTable = null;
-            if (!m_mapTable.TryGetValue(eTableType, out rTable)) { return ltKey; }
+            string strFile = null;
+            if (!m_mapFile.TryGetValue(eTableType, out strFile)) { return ltKey; }
 
-            foreach (FieldInfo rField in rTable.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+            XMLNode rRoot = new XMLParser().Parse(CPathRule.ReadText(strFile));
+            foreach (XMLNode rTree in (XMLNodeList)rRoot[eTableType.ToString() + "_TREE"])
             {
-                IDictionary rMap = rField.GetValue(rTable) as IDictionary;
-                if (rMap == null) { continue; }
-                foreach (object rKey in rMap.Keys)
+                foreach (DictionaryEntry rChildren in rTree)
                 {
-                    try { ltKey.Add(Convert.ToUInt32(rKey)); } catch (Exception) { }
+                    XMLNodeList ltChild = rChildren.Value as XMLNodeList;
+                    if (ltChild == null) { continue; }
+                    foreach (object rChild in ltChild)
+                    {
+                        XMLNode rNode = rChild as XMLNode;
+                        uint idxKey = 0;
+                        if (rNode != null && uint.TryParse(rNode["@INDEX"] as string, out idxKey)) { ltKey.Add(idxKey); }
+                    }
                 }
-                break;
             }
             ltKey.Sort();
             return ltKey;

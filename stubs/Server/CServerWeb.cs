@@ -12,6 +12,15 @@ using ION.Rule;
 namespace Server
 {
     /// <summary>
+    /// What the web daemon does with a request document: eReply and rReply are the reply
+    /// document, or eReply stays UNKNOWN when the client waits for none.
+    /// </summary>
+    public interface IServerDocumentHandler
+    {
+        bool Execute(CServerSession rSession, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply);
+    }
+
+    /// <summary>
     /// Takes the form the client's WWW posts (Label, Header, Body), opens the request document,
     /// lets the domain answer it, and writes the sealed reply document as the response text. A
     /// request with nothing to answer gets an empty response, which the client skips.
@@ -19,12 +28,12 @@ namespace Server
     public class CServerWeb
     {
         private HttpListener        m_rListener         = new HttpListener();
-        private CServerDomain       m_rDomain;
+        private IServerDocumentHandler m_rDomain;
         private CServerEnvelope     m_rEnvelope;
         private Dictionary<string, CServerSession> m_mapSession = new Dictionary<string, CServerSession>();
         private int                 m_nSession          = 0;
 
-        public CServerWeb(CServerOption rOption, CServerDomain rDomain, CServerEnvelope rEnvelope)
+        public CServerWeb(CServerOption rOption, IServerDocumentHandler rDomain, CServerEnvelope rEnvelope)
         {
             m_rDomain = rDomain;
             m_rEnvelope = rEnvelope;
@@ -103,6 +112,11 @@ namespace Server
             }
 
             byte[] aResponse = Encoding.UTF8.GetBytes(strResponse);
+            if (strResponse.Length > 0)
+            {
+                // The client takes the session from the reply header; a cookie it reads must carry expires.
+                rContext.Response.Headers.Add("Set-Cookie", "PHPSESSID=" + Session(idSession).idSession + "; expires=" + DateTime.UtcNow.AddSeconds(CServerEnvelope.EXPIRE_SECOND).ToString("R") + "; path=/");
+            }
             rContext.Response.StatusCode = 200;
             rContext.Response.ContentType = "text/plain; charset=utf-8";
             rContext.Response.ContentLength64 = aResponse.Length;

@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 
+using ION.Engine;
 using ION.Rule;
+using ION.Share;
 
 namespace Server
 {
@@ -16,6 +18,11 @@ namespace Server
         private CServerWorld    m_rWorld;
         private CServerTables   m_rTables;
         private CServerOption   m_rOption;
+        private Dictionary<ulong, CServerArea> m_mapArea = new Dictionary<ulong, CServerArea>();
+
+        private const int MOB_HP = 30;
+        private const int ATTACK_DAMAGE = 10;
+        private const int SKILL_DAMAGE = 20;
 
         public CServerZone(CServerWorld rWorld, CServerTables rTables, CServerOption rOption)
         {
@@ -40,23 +47,316 @@ namespace Server
         public void Execute(CServerConnection rConnection, CEventReader rInstruction)
         {
             Console.WriteLine("zone: " + rInstruction.Opcode);
-            switch (rInstruction.Opcode)
+            lock (m_rWorld.SyncRoot)
             {
-                case OPCODE_TYPE.CTOZ_CLIENT_PING:
-                    {
-                        CTOZ_CLIENT_PING sPing = new CTOZ_CLIENT_PING();
-                        rInstruction.GetOperand(ref sPing);
-                        ZTOC_CLIENT_PING sReply = new ZTOC_CLIENT_PING();
-                        sReply.lTick = sPing.lTick;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_CLIENT_PING, sReply);
-                    }
-                    break;
+                switch (rInstruction.Opcode)
+                {
+                    case OPCODE_TYPE.CTOZ_CLIENT_PING:
+                        {
+                            CTOZ_CLIENT_PING sPing = new CTOZ_CLIENT_PING();
+                            rInstruction.GetOperand(ref sPing);
+                            ZTOC_CLIENT_PING sReply = new ZTOC_CLIENT_PING();
+                            sReply.lTick = sPing.lTick;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_CLIENT_PING, sReply);
+                        }
+                        break;
 
-                default:
-                    // Not answered yet: the zone play events are still to come.
-                    Console.WriteLine("zone: no answer for " + rInstruction.Opcode);
-                    break;
+                    case OPCODE_TYPE.CTOZ_AREA_OPEN:
+                        {
+                            CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
+                            rInstruction.GetOperand(ref sOpen);
+                            if (sOpen.nVersionCode > CServerLobby.VERSION_CODE) { Message(rConnection, SYSTEM_MESSAGE_TYPE.VERSION_INVAILD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                            CServerArea rArea = OpenArea(sOpen.idAvatar, sOpen.idxArea);
+                            rConnection.Tag = rArea;
+                            Enter(rConnection, rArea);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_AREA_ENTER:
+                        {
+                            CTOZ_AREA_ENTER sEnter = new CTOZ_AREA_ENTER();
+                            rInstruction.GetOperand(ref sEnter);
+                            CServerArea rArea = null;
+                            if (!m_mapArea.TryGetValue(sEnter.idArea, out rArea)) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.REENTRY); break; }
+                            rArea.idAvatar = sEnter.idAvatar;
+                            rArea.idxKind = AvatarKind(sEnter.idAvatar);
+                            rArea.bMaster = false;
+                            rConnection.Tag = rArea;
+                            Enter(rConnection, rArea);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_AREA_START:
+                        {
+                            CTOZ_AREA_START sStart = new CTOZ_AREA_START();
+                            rInstruction.GetOperand(ref sStart);
+                            CServerArea rArea = rConnection.Tag as CServerArea;
+                            if (rArea == null || rArea.idArea != sStart.idArea) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.REENTRY); break; }
+                            ZTOC_AREA_START sReply = new ZTOC_AREA_START();
+                            sReply.idAvatar = rArea.idAvatar;
+                            sReply.idArea = rArea.idArea;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_AREA_START, sReply);
+                            SpawnMobs(rConnection, rArea);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_AREA_LEAVE:
+                    case OPCODE_TYPE.CTOZ_AREA_CLOSE:
+                        {
+                            CTOZ_AREA_LEAVE sLeave = new CTOZ_AREA_LEAVE();
+                            rInstruction.GetOperand(ref sLeave);
+                            ZTOC_AREA_LEAVE sReply = new ZTOC_AREA_LEAVE();
+                            sReply.idAvatar = sLeave.idAvatar;
+                            sReply.idArea = sLeave.idArea;
+                            m_mapArea.Remove(sLeave.idArea);
+                            rConnection.Tag = null;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_AREA_LEAVE, sReply);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_MOVE_POINT:
+                        {
+                            CTOZ_MOVE_POINT sMove = new CTOZ_MOVE_POINT();
+                            rInstruction.GetOperand(ref sMove);
+                            ZTOC_MOVE_POINT sReply = new ZTOC_MOVE_POINT();
+                            sReply.idSource = sMove.idSource;
+                            sReply.eMoveType = sMove.eMoveType;
+                            sReply.pt3dSource = sMove.pt3dSource;
+                            sReply.pt3dTarget = sMove.pt3dTarget;
+                            sReply.fDirection = sMove.fDirection;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_POINT, sReply);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_MOVE_TARGET:
+                        {
+                            CTOZ_MOVE_TARGET sMove = new CTOZ_MOVE_TARGET();
+                            rInstruction.GetOperand(ref sMove);
+                            ZTOC_MOVE_TARGET sReply = new ZTOC_MOVE_TARGET();
+                            sReply.idTarget = sMove.idTarget;
+                            sReply.eMoveType = sMove.eMoveType;
+                            sReply.idSource = sMove.idSource;
+                            sReply.fDirection = sMove.fDirection;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_TARGET, sReply);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_MOVE_UPDATE:
+                        {
+                            CTOZ_MOVE_UPDATE sMove = new CTOZ_MOVE_UPDATE();
+                            rInstruction.GetOperand(ref sMove);
+                            ZTOC_MOVE_UPDATE sReply = new ZTOC_MOVE_UPDATE();
+                            sReply.idSource = sMove.idSource;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_UPDATE, sReply);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_MOVE_STOP:
+                        {
+                            CTOZ_MOVE_STOP sMove = new CTOZ_MOVE_STOP();
+                            rInstruction.GetOperand(ref sMove);
+                            ZTOC_MOVE_STOP sReply = new ZTOC_MOVE_STOP();
+                            sReply.idSource = sMove.idSource;
+                            sReply.fDirection = sMove.fDirection;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_STOP, sReply);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_COMBAT_ATTACK:
+                        {
+                            CTOZ_COMBAT_ATTACK sAttack = new CTOZ_COMBAT_ATTACK();
+                            rInstruction.GetOperand(ref sAttack);
+                            ZTOC_COMBAT_ATTACK sReply = new ZTOC_COMBAT_ATTACK();
+                            sReply.idSource = sAttack.idSource;
+                            sReply.idTarget = sAttack.idTarget;
+                            sReply.uAttackType = sAttack.uAttackType;
+                            sReply.uDamage = ATTACK_DAMAGE;
+                            sReply.fDirection = sAttack.fDirection;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
+                            Damage(rConnection, sAttack.idSource, sAttack.idTarget, ATTACK_DAMAGE, DAMAGE_TYPE.DAMAGE_COMBAT);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_SKILL_STATE:
+                        {
+                            CTOZ_SKILL_STATE sSkill = new CTOZ_SKILL_STATE();
+                            rInstruction.GetOperand(ref sSkill);
+                            ZTOC_SKILL_STATE sReply = new ZTOC_SKILL_STATE();
+                            sReply.eSkillResult = SKILL_RESULT.SRESULT_SUCESS;
+                            sReply.idSkill = sSkill.idSkill;
+                            sReply.idTarget = sSkill.idTarget;
+                            sReply.idSource = sSkill.idSource;
+                            sReply.eSkillState = sSkill.eSkillState;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
+                        }
+                        break;
+
+                    case OPCODE_TYPE.CTOZ_SKILL_EFFECT:
+                        {
+                            CTOZ_SKILL_EFFECT sEffect = new CTOZ_SKILL_EFFECT();
+                            rInstruction.GetOperand(ref sEffect);
+                            Damage(rConnection, sEffect.idSource, sEffect.idTarget, SKILL_DAMAGE, DAMAGE_TYPE.DAMAGE_SKILL);
+                        }
+                        break;
+
+                    default:
+                        Console.WriteLine("zone: no answer for " + rInstruction.Opcode);
+                        Message(rConnection, SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                        break;
+                }
             }
         }
+
+        #region Area
+        /// <summary>
+        /// A new area: its first stage from the dungeon-area table, the hero's kind from the world.
+        /// </summary>
+        private CServerArea OpenArea(ulong idAvatar, uint idxArea)
+        {
+            CServerArea rArea = new CServerArea();
+            rArea.idArea = m_rWorld.NextKey();
+            rArea.idxArea = idxArea;
+            rArea.idAvatar = idAvatar;
+            rArea.idxKind = AvatarKind(idAvatar);
+            rArea.bMaster = true;
+
+            CDungeonAreaTable rTable = m_rTables.Lookup<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA);
+            CDungeonArea rDungeon = null;
+            if (rTable != null && rTable.LookupData(idxArea, ref rDungeon) && rDungeon.StageList.Count > 0)
+            {
+                rArea.idxStage = rDungeon.StageList[0].StageIndex;
+            }
+            m_mapArea[rArea.idArea] = rArea;
+            return rArea;
+        }
+
+        private uint AvatarKind(ulong idAvatar)
+        {
+            foreach (CServerAccount rAccount in m_rWorld.Accounts)
+            {
+                CServerAvatar rAvatar = null;
+                if (rAccount.mapAvatar.TryGetValue((uint)idAvatar, out rAvatar)) { return rAvatar.idxKind; }
+            }
+            return 0;
+        }
+
+        private void Enter(CServerConnection rConnection, CServerArea rArea)
+        {
+            ZTOC_AREA_ENTER sEnter = new ZTOC_AREA_ENTER();
+            sEnter.idArea = rArea.idArea;
+            sEnter.idxArea = rArea.idxArea;
+            sEnter.idxStage = rArea.idxStage;
+            sEnter.bMaster = rArea.bMaster;
+            sEnter.idAvatar = rArea.idAvatar;
+            sEnter.idxKind = rArea.idxKind;
+            sEnter.fDirection = 0f;
+            rConnection.Send(OPCODE_TYPE.ZTOC_AREA_ENTER, sEnter);
+        }
+
+        /// <summary>
+        /// The area's mobs: each kind the mob table holds, once, in a row before the entry point.
+        /// Their health is the stand-in's own (MOB_HP per level); the tables give kind and level.
+        /// </summary>
+        private void SpawnMobs(CServerConnection rConnection, CServerArea rArea)
+        {
+            CMobDataTable rTable = m_rTables.Lookup<CMobDataTable>(TABLE_TYPE.MOB_DATA);
+            if (rTable == null) { return; }
+
+            float fX = 0f;
+            foreach (uint idxKind in m_rTables.Keys(TABLE_TYPE.MOB_DATA))
+            {
+                CMobData rData = null;
+                if (!rTable.LookupData(idxKind, ref rData)) { continue; }
+
+                CServerMob rMob = new CServerMob();
+                rMob.idMob = m_rWorld.NextKey();
+                rMob.idxKind = idxKind;
+                rMob.nLevel = System.Math.Max(1, rData.Level);
+                rMob.nHpMaximum = MOB_HP * rMob.nLevel;
+                rMob.nHp = rMob.nHpMaximum;
+                rArea.mapMob[rMob.idMob] = rMob;
+
+                fX += 3f;
+                ZTOC_MOB_ATTACH sAttach = new ZTOC_MOB_ATTACH();
+                sAttach.idMob = rMob.idMob;
+                sAttach.idxKind = idxKind;
+                sAttach.eConditionType = CONDITION_TYPE.CONDITION_HEALTH;
+                sAttach.uLevel = rMob.nLevel;
+                sAttach.sHp.uMaximum = rMob.nHpMaximum;
+                sAttach.sHp.uCurrent = rMob.nHp;
+                sAttach.pt3dSource.x = fX;
+                sAttach.pt3dSource.z = 6f;
+                sAttach.pt3dRespawn = sAttach.pt3dSource;
+                sAttach.fDirection = 180f;
+                sAttach.bAppear = true;
+                rConnection.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, sAttach);
+            }
+        }
+
+        /// <summary>
+        /// A hit on one of the area's mobs: the damage and the health left, and its death at zero.
+        /// </summary>
+        private void Damage(CServerConnection rConnection, ulong idSource, ulong idTarget, int nDamage, DAMAGE_TYPE eDamageType)
+        {
+            CServerArea rArea = rConnection.Tag as CServerArea;
+            CServerMob rMob = null;
+            if (rArea == null || !rArea.mapMob.TryGetValue(idTarget, out rMob)) { return; }
+
+            rMob.nHp = System.Math.Max(0, rMob.nHp - nDamage);
+            ZTOC_COMBAT_DAMAGE sDamage = new ZTOC_COMBAT_DAMAGE();
+            sDamage.idTarget = idTarget;
+            sDamage.idSource = idSource;
+            sDamage.eDamageType = eDamageType;
+            sDamage.uDamage = nDamage;
+            sDamage.sHp.uMaximum = rMob.nHpMaximum;
+            sDamage.sHp.uCurrent = rMob.nHp;
+            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_DAMAGE, sDamage);
+
+            if (rMob.nHp > 0) { return; }
+            rArea.mapMob.Remove(idTarget);
+            ZTOC_COMBAT_DEATH sDeath = new ZTOC_COMBAT_DEATH();
+            sDeath.idSource = idSource;
+            sDeath.idTarget = idTarget;
+            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_DEATH, sDeath);
+
+            if (rArea.mapMob.Count == 0)
+            {
+                ZTOC_AREA_CLEAR sClear = new ZTOC_AREA_CLEAR();
+                sClear.idArea = rArea.idArea;
+                rConnection.Send(OPCODE_TYPE.ZTOC_AREA_CLEAR, sClear);
+            }
+        }
+
+        private void Message(CServerConnection rConnection, SYSTEM_MESSAGE_TYPE eMessageType, SYSTEM_PROCESS_TYPE eProcessType)
+        {
+            ZTOC_CLIENT_MESSAGE sMessage = new ZTOC_CLIENT_MESSAGE();
+            sMessage.eMessageType = eMessageType;
+            sMessage.eProcessType = eProcessType;
+            rConnection.Send(OPCODE_TYPE.ZTOC_CLIENT_MESSAGE, sMessage);
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// An area the zone runs for one hero, and the mobs in it.
+    /// </summary>
+    public class CServerArea
+    {
+        public ulong        idArea;
+        public uint         idxArea;
+        public uint         idxStage;
+        public bool         bMaster;
+        public ulong        idAvatar;
+        public uint         idxKind;
+        public Dictionary<ulong, CServerMob> mapMob = new Dictionary<ulong, CServerMob>();
+    }
+
+    public class CServerMob
+    {
+        public ulong        idMob;
+        public uint         idxKind;
+        public int          nLevel;
+        public int          nHpMaximum;
+        public int          nHp;
     }
 }
