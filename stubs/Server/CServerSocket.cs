@@ -70,12 +70,12 @@ namespace Server
         }
 
         /// <summary>
-        /// An event whose handler reads no operand: it goes out as an empty list (the fragment byte only).
+        /// An event whose handler reads no operand: the opcode alone, as the client sends its own.
         /// </summary>
         public void Send(OPCODE_TYPE eOpcode)
         {
-            CEventWriter rWriter = new CEventWriter(1);
-            rWriter.SetBody<byte>(eOpcode, new List<byte>());
+            CEventWriter rWriter = new CEventWriter();
+            rWriter.SetBody(eOpcode);
             Send(rWriter);
         }
 
