@@ -169,7 +169,7 @@ namespace Server
                             ZTOC_COMBAT_ATTACK sReply = new ZTOC_COMBAT_ATTACK();
                             sReply.idSource = sAttack.idSource;
                             sReply.idTarget = sAttack.idTarget;
-                            sReply.uAttackType = sAttack.uAttackType;
+                            sReply.uAttackType = (int)sAttack.uAttackType;
                             sReply.uDamage = ATTACK_DAMAGE;
                             sReply.fDirection = sAttack.fDirection;
                             rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
