@@ -327,8 +327,13 @@ namespace Server
                 case OPCODE_TYPE.CTOD_WORK_TRAIN:
                 case OPCODE_TYPE.CTOD_WORK_JOIN:
                     {
-                        if (rAccount.nEp < 1) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-                        rAccount.nEp -= 1;
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_JOIN) { return OnWorkJoin(rAccount, rOperand, ref eReply, ref rReply); }
+                        // A hero's training was paid by the join before it.
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_PRODUCE)
+                        {
+                            if (rAccount.nEp < 1) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                            rAccount.nEp -= 1;
+                        }
 
                         rWork = new CServerWork();
                         rWork.pkWork = m_rWorld.NextKey();
@@ -339,17 +344,6 @@ namespace Server
                         rAccount.mapWork[rWork.pkWork] = rWork;
 
                         rReply = CServerJson.Object();
-                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_JOIN)
-                        {
-                            eReply = OPCODE_TYPE.DTOC_WORK_JOIN;
-                            rReply.AddField("pkUnit", rWork.pkUnit);
-                            rReply.AddField("pkAvatar", rWork.pkAvatar);
-                            rReply.AddField("idxWork", rWork.idxWork);
-                            rReply.AddField("nEp", rAccount.nEp);
-                            rReply.AddField("Money", CServerJson.Money(rAccount));
-                            return true;
-                        }
-
                         eReply = eOpcode == OPCODE_TYPE.CTOD_WORK_TRAIN ? OPCODE_TYPE.DTOC_WORK_TRAIN : OPCODE_TYPE.DTOC_WORK_PRODUCE;
                         rReply.AddField("pkWork", rWork.pkWork);
                         rReply.AddField("pkUnit", rWork.pkUnit);
@@ -365,21 +359,24 @@ namespace Server
                         rAccount.mapWork.Remove(rWork.pkWork);
                         bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
 
+                        CServerAvatar rAvatar = null;
+                        bool bAvatar = rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar);
                         rReply = CServerJson.Object();
                         rReply.AddField("pkWork", rWork.pkWork);
-                        rReply.AddField("nLevel", rAccount.nLevel);
-                        rReply.AddField("Xp", CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
+                        // A hero's training reply carries the hero's level and experience (DTOC_WORK_WITHDRAW).
+                        if (bAvatar) { rAvatar.nXp += UNIT_REWARD_XP; }
+                        rReply.AddField("nLevel", bAvatar ? rAvatar.nLevel : rAccount.nLevel);
+                        rReply.AddField("Xp", bAvatar ? CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp) : CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
                         rReply.AddField("aMission", CServerJson.Array());
                         rReply.AddField("nXp", UNIT_REWARD_XP);
                         rReply.AddField("bResult", bGrow);
 
-                        CServerAvatar rAvatar = null;
-                        if (rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar))
+                        if (bAvatar)
                         {
                             // A hero's training ends: it comes back with the experience.
                             eReply = OPCODE_TYPE.DTOC_WORK_WITHDRAW;
-                            rAvatar.nXp += UNIT_REWARD_XP;
+                            RaiseSkill(rAvatar, rWork.idxWork);
                             rReply.AddField("pkAvatar", rAvatar.pkAvatar);
                             rReply.AddField("Hp", CServerJson.Limit(rAvatar.nHpMaximum, rAvatar.nHp));
                             rReply.AddField("Mp", CServerJson.Limit(rAvatar.nMpMaximum, rAvatar.nMp));

@@ -284,6 +284,7 @@ namespace Server
             rAvatar.pkAvatar = m_rWorld.NextKey();
             rAvatar.idxKind = idxKind;
             rAvatar.nLevel = System.Math.Max(1, nLevel);
+            rAvatar.eConditionType = (int)CONDITION_TYPE.CONDITION_HEALTH;
 
             CAvatarDataTable rTable = m_rTables.Lookup<CAvatarDataTable>(TABLE_TYPE.AVATAR_DATA);
             CAvatarData rData = null;
