@@ -344,7 +344,7 @@ public class CClientPageManager : CPresentationManager
     }
     protected bool OnAccountBind(string strUser)
     {
-        return C2SHub2Script.This.SetBindUser(strUser);
+        return DRATADEXHub2Script.This.SetBindUser(strUser);
     }
 
     /// <summary>

@@ -114,10 +114,10 @@ public class GameMain : MonoBehaviour
 
         public void AttachModules()
         {
-            gameObject.CheckAddControl<C2SMercuryScript>();
-            gameObject.CheckAddControl<C2SOfferWallScript>();
-            gameObject.CheckAddControl<C2SHub2Script>();
-            gameObject.CheckAddControl<C2SMopubScript>();
+            gameObject.CheckAddControl<DRATADEXMercuryScript>();
+            gameObject.CheckAddControl<DRATADEXOfferWallScript>();
+            gameObject.CheckAddControl<DRATADEXHub2Script>();
+            gameObject.CheckAddControl<DRATADEXMopubScript>();
             gameObject.CheckAddControl<C2SActiveUserScript>();
             gameObject.CheckAddControl<C2SFlurryScript>();            
             if ( VersionSetting.IsUseInAppActive == true )
@@ -211,7 +211,7 @@ public class GameMain : MonoBehaviour
 
     public void ShowMercury_Notice(bool bAbsolute)
     {
-        C2SMercuryScript mc_script = GetComponent<C2SMercuryScript>();
+        DRATADEXMercuryScript mc_script = GetComponent<DRATADEXMercuryScript>();
         if (mc_script != null)
         {
             if(bAbsolute)
@@ -227,7 +227,7 @@ public class GameMain : MonoBehaviour
 
     public void ShowMercury_Event(bool bAbsolute)
     {
-        C2SMercuryScript mc_script = GetComponent<C2SMercuryScript>();
+        DRATADEXMercuryScript mc_script = GetComponent<DRATADEXMercuryScript>();
         if (mc_script != null)
         {
             if(bAbsolute)
@@ -243,7 +243,7 @@ public class GameMain : MonoBehaviour
 
     public void SetMercuryUID(string strUID)
     {
-        C2SMercuryScript mc_script = GetComponent<C2SMercuryScript>();
+        DRATADEXMercuryScript mc_script = GetComponent<DRATADEXMercuryScript>();
         if (mc_script != null)
         {
             mc_script.SetUID(strUID);
@@ -255,7 +255,7 @@ public class GameMain : MonoBehaviour
     #region OfferWall
     public void InitOfferWall(string strUID)
     {
-        C2SOfferWallScript mc_script = GetComponent<C2SOfferWallScript>();
+        DRATADEXOfferWallScript mc_script = GetComponent<DRATADEXOfferWallScript>();
         if ( mc_script != null )
         {
             mc_script.Init(strUID);
@@ -268,7 +268,7 @@ public class GameMain : MonoBehaviour
 
     public void ShowOfferWall()
     {
-        C2SOfferWallScript mc_script = GetComponent<C2SOfferWallScript>();
+        DRATADEXOfferWallScript mc_script = GetComponent<DRATADEXOfferWallScript>();
         if ( mc_script != null )
         {
             mc_script.Show();
@@ -280,7 +280,7 @@ public class GameMain : MonoBehaviour
 
     public bool MoPubShow(bool bShow)
     {
-        C2SMopubScript mopub_script = GetComponent<C2SMopubScript>();
+        DRATADEXMopubScript mopub_script = GetComponent<DRATADEXMopubScript>();
         if (mopub_script)
         {
             mopub_script.SetShow(bShow);

@@ -203,7 +203,7 @@ public class ION_GameMainPacketManager
 	{
 		// The bind result comes from the script hub, so a false there surfaces as a failed
 		// reactor.
-		return C2SHub2Script.This.SetBindUser(strUser);
+		return DRATADEXHub2Script.This.SetBindUser(strUser);
 	}
 
     protected bool OnClientExecute(CInstruction rInstruction)

@@ -333,7 +333,7 @@ public class InAppUnityScript : MonoBehaviour
 		string strHubuid = string.Empty;
 		
 		strOrderKey = getOrderKey();
-		strHubuid = C2SHub2Script.This.PlayerInfo.m_strUID;
+		strHubuid = DRATADEXHub2Script.This.PlayerInfo.m_strUID;
 		
 		inAppUnityPlugin.iapBuyItem(strPID, 1, strHubuid, strOrderKey);
 		
@@ -390,7 +390,7 @@ public class InAppUnityScript : MonoBehaviour
 	public static string getOrderKey()
 	{
 		string strOrderKey = string.Empty;
-		strOrderKey = C2SHub2Script.This.PlayerInfo.m_strUID;
+		strOrderKey = DRATADEXHub2Script.This.PlayerInfo.m_strUID;
 		strOrderKey += System.DateTime.Now.Ticks.ToString();
 		strOrderKey += VersionSetting.APPLICATION_ID;
 		

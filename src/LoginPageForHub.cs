@@ -68,7 +68,7 @@ public class LoginPageForHub : MonoBehaviour {
 		m_bTryConnect = true;
 		// Registered after AttachModules so the hub can call back into DoGameStart once starting
 		// is allowed.
-		C2SHub2Script.This.OnEnableStartGame = new C2SHub2Script.EnableStartGameDelegate( OnEnableStartGame );
+		DRATADEXHub2Script.This.OnEnableStartGame = new DRATADEXHub2Script.EnableStartGameDelegate( OnEnableStartGame );
 
 	}
 	
@@ -76,12 +76,12 @@ public class LoginPageForHub : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Polled every frame because the hub script may not exist yet when OnConnect runs; the
-		// C2SHub2Script.This null check covers that.
+		// DRATADEXHub2Script.This null check covers that.
 		if( m_bTryConnect == true ){
 			if( m_bConnected == false ) {
 
-				if( C2SHub2Script.This != null ){
-					if( C2SHub2Script.This.IsStateSetComplete == true ) {
+				if( DRATADEXHub2Script.This != null ){
+					if( DRATADEXHub2Script.This.IsStateSetComplete == true ) {
 						m_bConnected = true;
 						OnConnect_impl();
 					}
@@ -104,7 +104,7 @@ public class LoginPageForHub : MonoBehaviour {
 
 		// A first-time player gets only the guest button; a returning player gets only the hub
 		// button.
-		bool isPlayFirst = C2SHub2Script.This.IsPlayFirst;
+		bool isPlayFirst = DRATADEXHub2Script.This.IsPlayFirst;
 		if( isPlayFirst == true ){
 			NGUITools.SetActive( Obj_GuestPlay, true );
 			NGUITools.SetActive( Obj_HubPlay, false );
@@ -124,11 +124,11 @@ public class LoginPageForHub : MonoBehaviour {
 	}
 
 	void OnClick_MainPage_GuestPlay(){	
-		C2SHub2Script.This.GuestPlay();
+		DRATADEXHub2Script.This.GuestPlay();
 	}
 	
 	void OnClick_HubLogin_HubPlay() {
-		C2SHub2Script.This.LoginPlay();
+		DRATADEXHub2Script.This.LoginPlay();
 	}
 
 	void DoGameStart() {
@@ -177,10 +177,10 @@ public class LoginPageForHub : MonoBehaviour {
 			
 			MARKET_TYPE eMarketType = CSystemRule.GetCurrentMarketType();
 			char cPlatform = CSystemRule.GetPlatformCharacter( Application.platform );
-			string strNickname = C2SHub2Script.This.PlayerInfo.m_strID;
-			string strUser = C2SHub2Script.This.PlayerInfo.m_strUID;
-			string strDID = C2SHub2Script.This.DID;
-			string strSessionKey = C2SHub2Script.This.SessionKey;
+			string strNickname = DRATADEXHub2Script.This.PlayerInfo.m_strID;
+			string strUser = DRATADEXHub2Script.This.PlayerInfo.m_strUID;
+			string strDID = DRATADEXHub2Script.This.DID;
+			string strSessionKey = DRATADEXHub2Script.This.SessionKey;
 			
 			string strMacAddress = CNetworkRule.GetMacAddress();
 			

@@ -26,7 +26,7 @@ public class Mgr_CallBack : MonoBehaviour
 
     public static Mgr_CallBack This;
 
-    public List<C2SHub2Script.cFacebookFriend> FacebookFriends = new List<C2SHub2Script.cFacebookFriend>();
+    public List<DRATADEXHub2Script.cFacebookFriend> FacebookFriends = new List<DRATADEXHub2Script.cFacebookFriend>();
 
     protected CClientShareComponent ShareComponent { get { return CClientShareComponent.Instance; } }
     protected CClientSimulationComponent SimulationComponent { get { return CClientSimulationComponent.Instance; } }
@@ -290,7 +290,7 @@ public class Mgr_CallBack : MonoBehaviour
     /// Replaces the cached friend list; a null list leaves it empty. The request flag is cleared at
     /// the end so a new request may be sent.
     /// </summary>
-    public void Callback_FacebookFriend(List<C2SHub2Script.cFacebookFriend> list)
+    public void Callback_FacebookFriend(List<DRATADEXHub2Script.cFacebookFriend> list)
     {
         FacebookFriends.Clear();
 
@@ -320,9 +320,9 @@ public class Mgr_CallBack : MonoBehaviour
     /// Matches on the Facebook UID by exact string compare and returns the first match, or null
     /// with false.
     /// </summary>
-    public bool LookupFriend(string strUser, out C2SHub2Script.cFacebookFriend rFriend)
+    public bool LookupFriend(string strUser, out DRATADEXHub2Script.cFacebookFriend rFriend)
     {
-        rFriend = FacebookFriends.Find(delegate(C2SHub2Script.cFacebookFriend frd) {
+        rFriend = FacebookFriends.Find(delegate(DRATADEXHub2Script.cFacebookFriend frd) {
             return (frd.m_strFaceBookUID == strUser);
         });
 
@@ -340,10 +340,10 @@ public class Mgr_CallBack : MonoBehaviour
     /// </summary>
     public void Callback_AccountBind_UseHub(string strUser)
     {
-        if (C2SHub2Script.This != null)
+        if (DRATADEXHub2Script.This != null)
         {
-            C2SHub2Script.This.Request_BindGuest();
-            C2SHub2Script.This.SetBindUser(strUser);
+            DRATADEXHub2Script.This.Request_BindGuest();
+            DRATADEXHub2Script.This.SetBindUser(strUser);
         }
 
         NGUI_Main.Instance.PageController.LogOut();
@@ -351,17 +351,17 @@ public class Mgr_CallBack : MonoBehaviour
 
     public void Callback_AccountBind_Cancel(string strUser)
     {
-        if (C2SHub2Script.This != null)
+        if (DRATADEXHub2Script.This != null)
         {
-            C2SHub2Script.This.Cancel_BindGuest();
+            DRATADEXHub2Script.This.Cancel_BindGuest();
         }
     }
 
     public void UI_SendAccountBind(string strUser)
     {
-        if (C2SHub2Script.This != null)
+        if (DRATADEXHub2Script.This != null)
         {
-            C2SHub2Script.This.Request_BindGuest();
+            DRATADEXHub2Script.This.Request_BindGuest();
         }
 
         // The account bind uses the nickname from the local options; the loading image stays up

@@ -51,7 +51,7 @@ public class FriendCard_KaKao_Help : MonoBehaviour
         m_bConnect = rFriend.IsStayArea;
         // The chat background is shown only when the hub reports this user as a known friend; with
         // no hub it stays hidden.
-        if (C2SHub2Script.This == null || C2SHub2Script.This.IsExsitFriend(rFriend.User) == false)
+        if (DRATADEXHub2Script.This == null || DRATADEXHub2Script.This.IsExsitFriend(rFriend.User) == false)
         {
             NGUITools.SetActive(kakaoFriendBG, false);
         }

@@ -1193,9 +1193,9 @@ public class NGUI_PageControllerBase : MonoBehaviour
 
     public void LogOut()
     {
-        if (C2SHub2Script.This != null)
+        if (DRATADEXHub2Script.This != null)
         {
-            C2SHub2Script.This.LogOut();
+            DRATADEXHub2Script.This.LogOut();
         }
 
         NGUI_Main.OnLogout();

@@ -485,9 +485,9 @@ public class NGUI_PageController_Town : NGUI_PageControllerBase
         {
 
             // Friend List Req
-            if (null != C2SHub2Script.This && !ION.CClientOption.Instance.IsGuest)
+            if (null != DRATADEXHub2Script.This && !ION.CClientOption.Instance.IsGuest)
             {
-                C2SHub2Script.This.Request_FriendsList();	
+                DRATADEXHub2Script.This.Request_FriendsList();	
             }
 
             // On failure this returns early. The tutorial check, Kakao option reads and note box

@@ -6,7 +6,7 @@ using UnityEngine;
 public class PushSampleScripts : MonoBehaviour {
 	
 	private const int btnNum = 6;
-	private C2SPushPlugin pushPlugin;
+	private DRATADEXPushPlugin pushPlugin;
 	
 	private PushCallback pushCallback;
 	
@@ -45,7 +45,7 @@ public class PushSampleScripts : MonoBehaviour {
 	void Start(){
 		pushCallback = new PushCallback();
 		// createPlugin runs before any other plugin call.
-		pushPlugin = this.gameObject.AddComponent<C2SPushPlugin>();
+		pushPlugin = this.gameObject.AddComponent<DRATADEXPushPlugin>();
 		pushPlugin.createPlugin();
 		
 		pushPlugin.setLogged(true);
@@ -97,7 +97,7 @@ public class PushSampleScripts : MonoBehaviour {
 	/// Only logs what arrives. It gets events only after registerUnityCallbackHandler has been
 	/// pressed.
 	/// </summary>
-	class PushCallback : C2SPushCallback {
+	class PushCallback : DRATADEXPushCallback {
 		
 		public void onReceivedGCMPush(int pushID, int remainPushCallback) {
 			Debug.Log("onReceivedGCMPush pushID : " + pushID + ", remainPushCallback : " + remainPushCallback);

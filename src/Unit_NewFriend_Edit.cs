@@ -20,7 +20,7 @@ public class Unit_NewFriend_Edit : MonoBehaviour
     /// </summary>
     private CSimulationIdentity         m_idFriend;
 
-    private C2SHub2Script.cFriend		m_rUser;
+    private DRATADEXHub2Script.cFriend		m_rUser;
 
 	private string						m_userID;			// userID
 
@@ -39,7 +39,7 @@ public class Unit_NewFriend_Edit : MonoBehaviour
         }
     }
     
-    public C2SHub2Script.cFriend UserFriend
+    public DRATADEXHub2Script.cFriend UserFriend
     {
         get { return m_rUser; }
     }
@@ -63,7 +63,7 @@ public class Unit_NewFriend_Edit : MonoBehaviour
         NGUITools.SetActive(objectDelete, true);
     }
 
-    public void Init(C2SHub2Script.cFriend rFriend)
+    public void Init(DRATADEXHub2Script.cFriend rFriend)
     {
         m_rUser                 = rFriend;
 
@@ -103,7 +103,7 @@ public class Unit_NewFriend_Edit : MonoBehaviour
             return;
 
 		// The empty block does nothing; the system message is shown whenever the friend resolves.
-		if(C2SHub2Script.This != null && Friend != null)
+		if(DRATADEXHub2Script.This != null && Friend != null)
 		{
 		}
         Mgr_SystemMessage.SM(414000002);
@@ -144,7 +144,7 @@ public class Unit_NewFriend_Edit : MonoBehaviour
         }
     }
 
-    void DoSendFriendRequest(C2SHub2Script.cFriend rFriend)
+    void DoSendFriendRequest(DRATADEXHub2Script.cFriend rFriend)
     {
 		bool isSuccess = true;
 

@@ -30,13 +30,13 @@ public class Unit_NewFriend_Invite : MonoBehaviour
 	/// <summary>
 	/// Every public property reads from this, so Init must run before any of them is used.
 	/// </summary>
-	private C2SHub2Script.iFriend m_User = null;
+	private DRATADEXHub2Script.iFriend m_User = null;
 
 	private bool m_bLock;
 	private int  m_NextDay;
 
 
-	public void Init(C2SHub2Script.iFriend user)
+	public void Init(DRATADEXHub2Script.iFriend user)
 	{
 		m_User                  = user;
 

@@ -22,7 +22,7 @@ public class View_MB_ExitGameSimple : View_PrefabBase
 		// Flurry 중복킬 방지(클라이언트를 죽이는게 아니라 다른 브라우저에서 포탈로 이동하는거라)
 		GameMain.This.SendFlurry(C2SFlurryScript.Event_ID.Advertising.ToString(), C2SFlurryScript.ParamName.Count.ToString(), C2SFlurryScript.ParamValue.MoreGame_Click.ToString());
 		// Opening the hub page does not exit the game.
-		C2SHub2Script.This.OpenHubPage_Game();
+		DRATADEXHub2Script.This.OpenHubPage_Game();
 	}
 	#endregion
 

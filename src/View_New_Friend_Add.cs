@@ -173,11 +173,11 @@ public class View_New_Friend_Add : MyUIUnit_MultiViewBase
         // DelayInit calls this again after Init. Clearing first keeps the list free of duplicates.
         m_arrayKakaoFriend.Clear();
 
-        if (null != C2SHub2Script.This && null != C2SHub2Script.This.Friends)
+        if (null != DRATADEXHub2Script.This && null != DRATADEXHub2Script.This.Friends)
         {
             CClientLand rLand = CClientSimulationComponent.Instance.Home;
 
-            foreach (cFriend frd in C2SHub2Script.This.Friends)
+            foreach (cFriend frd in DRATADEXHub2Script.This.Friends)
             {
                 if (false == frd.m_IsGameFriend)
                 {
@@ -195,7 +195,7 @@ public class View_New_Friend_Add : MyUIUnit_MultiViewBase
                 }
             }
 
-            foreach (cFriend frd in C2SHub2Script.This.Friends)
+            foreach (cFriend frd in DRATADEXHub2Script.This.Friends)
             {
                 if (false == frd.m_IsGameFriend)
                 {

@@ -51,11 +51,11 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
         m_FriendPanel = NGUITools.FindInParents<UIPanel>(Table_Friend.gameObject);
         CDebugRule.Assert("View_New_Friend_Invite::Start() m_FriendPanel is Null ", null != m_FriendPanel);
 
-        if (null != C2SHub2Script.This)
+        if (null != DRATADEXHub2Script.This)
         {
             // The invite result comes back through this callback. It must be registered before any
             // invite is sent, or OnRequestFriendInvite never runs.
-            C2SHub2Script.This.OnRequestFriendInvite = new C2SHub2Script.FB_Request_FriendInvite( OnRequestFriendInvite);
+            DRATADEXHub2Script.This.OnRequestFriendInvite = new DRATADEXHub2Script.FB_Request_FriendInvite( OnRequestFriendInvite);
         }
     }
 
@@ -208,9 +208,9 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
             }
         }
 
-        if (null != C2SHub2Script.This && null != C2SHub2Script.This.Friends)
+        if (null != DRATADEXHub2Script.This && null != DRATADEXHub2Script.This.Friends)
         {
-            foreach (cFriend frd in C2SHub2Script.This.Friends)
+            foreach (cFriend frd in DRATADEXHub2Script.This.Friends)
             {
                 if (frd.m_IsGameFriend) continue;
                 if (Hangul.Jaso.IsHangul(frd.m_strID))
@@ -219,7 +219,7 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
                 }
             }
 
-            foreach (cFriend frd in C2SHub2Script.This.Friends)
+            foreach (cFriend frd in DRATADEXHub2Script.This.Friends)
             {
                 if (frd.m_IsGameFriend) continue;
                 if (false == Hangul.Jaso.IsHangul(frd.m_strID))
@@ -396,10 +396,10 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
     {
         // The Facebook friend list is requested only once, tracked by UISavedValue. In the editor
         // the callback is called with null instead.
-        if (null != C2SHub2Script.This && false == UISavedValue.IsSended_FacebookFriendList)
+        if (null != DRATADEXHub2Script.This && false == UISavedValue.IsSended_FacebookFriendList)
         {
-            C2SHub2Script.This.OnFacebookFriendsList = new C2SHub2Script.FB_Request_AllFriends_CallBack_Delegate(Mgr_CallBack.This.Callback_FacebookFriend);
-            C2SHub2Script.This.FB_Request_AllFriends();
+            DRATADEXHub2Script.This.OnFacebookFriendsList = new DRATADEXHub2Script.FB_Request_AllFriends_CallBack_Delegate(Mgr_CallBack.This.Callback_FacebookFriend);
+            DRATADEXHub2Script.This.FB_Request_AllFriends();
             UISavedValue.IsSended_FacebookFriendList = true;
         }
         else if(Application.isEditor)
@@ -427,7 +427,7 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
     void SendInviteMessageToFriend(Unit_NewFriend_Invite card)
     {
         CDebugRule.Log(LOG_TYPE.WARNING, "SendInviteMessageToFriend()");
-        if (null != C2SHub2Script.This)
+        if (null != DRATADEXHub2Script.This)
         {
             string strKaKaoMessage = UIHelper.STR(414000017);
             CDebugRule.Log(LOG_TYPE.WARNING, string.Format("USerID : {0}, NickName : {1}, KaKaoMessage : {2}", card.UID, card.NickName, strKaKaoMessage));
@@ -438,14 +438,14 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
 
             if (card.IsFacebook)
             {
-                if (C2SHub2Script.This.FB_Request_AppInvitaion(arrString, strKaKaoMessage))
+                if (DRATADEXHub2Script.This.FB_Request_AppInvitaion(arrString, strKaKaoMessage))
                 {
                     NGUI_Main.Instance.ShowLoadingImage_Simple();
                 }
             }
             else
             {
-                if (C2SHub2Script.This.Request_AppInvitaion(arrString, strKaKaoMessage, false))
+                if (DRATADEXHub2Script.This.Request_AppInvitaion(arrString, strKaKaoMessage, false))
                 {
                     NGUI_Main.Instance.ShowLoadingImage_Simple();
                 }

@@ -420,13 +420,13 @@ public class View_New_Friend_Rank : MyUIUnit_MultiViewBase
 
     private void SendRequestFriendInfo()
     {
-        if (null == C2SHub2Script.This)
+        if (null == DRATADEXHub2Script.This)
             return;
 
         ION.Simulation.CClientLand land = ION.Simulation.CClientSimulationComponent.Instance.Home;
         int count = 0;
 
-        foreach (C2SHub2Script.cFriend pHubFriend in C2SHub2Script.This.Friends)
+        foreach (DRATADEXHub2Script.cFriend pHubFriend in DRATADEXHub2Script.This.Friends)
         {
             // At most ten profile requests per call.
             if (count >= 10)

@@ -20,11 +20,11 @@ namespace ION.Rule
             if (!Application.isEditor)
             {
                 // 플레이어 로드에 b앱ID가 붙어있으면 같이 처리.
-                if (C2SHub2Script.This != null && C2SHub2Script.This.PlayerInfo != null)
+                if (DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.PlayerInfo != null)
                 {
                     // Adds the player's UID as a query parameter; this assumes the URL has no
                     // query string yet.
-                    strURL += "?Appid=" + C2SHub2Script.This.PlayerInfo.m_strUID;
+                    strURL += "?Appid=" + DRATADEXHub2Script.This.PlayerInfo.m_strUID;
                 }
 
                 // The web view opens only on device builds; in the editor the call does nothing.
