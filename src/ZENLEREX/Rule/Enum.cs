@@ -1,11 +1,6 @@
 using System;
 
 
-using ZENLEREX.Core;
-using ZENLEREX.Unit;
-using ZENLEREX.Scene;
-using ZENLEREX.Global;
-using ZENLEREX.Network;
 
 ///////////////////////////////////////////////////////////////////////////////////////////////////
 // Rule
