@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class PlayerScene
 {
-    /// <summary>The scene Unity opens first: the UI root with NGUI_Main and Starter, and the managers
+    /// <summary>The scene Unity opens first: the UI root (NGUI's UIRoot) with NGUI_Main and Starter, and the managers
     /// under it that NGUI_Main uses at once (UITableHelper in Awake, DlgMgr in Start).</summary>
     public const string FirstLevel = "Main";
 
@@ -17,7 +17,7 @@ public static class PlayerScene
     /// ("A+B": one object with scripts A and B). The last is the level's root; the others go under it.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
     {
-        { "Main", new string[] { "UITableHelper", "DlgMgr", "NGUI_Main+Starter" } },
+        { "Main", new string[] { "UITableHelper", "DlgMgr", "UIRoot+NGUI_Main+Starter" } },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
@@ -66,10 +66,10 @@ public static class PlayerScene
             made[i] = new GameObject(scripts[0]);
             foreach (string typeName in scripts)
             {
-                Type type = GameAssembly.GetType(typeName);
+                Type type = FindType(typeName);
                 if (type == null || !typeof(Component).IsAssignableFrom(type))
                 {
-                    Debug.LogError("Player: level " + name + ": no script " + typeName + " in the Game assembly");
+                    Debug.LogError("Player: level " + name + ": no script " + typeName);
                     continue;
                 }
                 made[i].AddComponent(type);
@@ -80,6 +80,25 @@ public static class PlayerScene
         {
             made[i].transform.parent = root.transform;
         }
+    }
+
+    /// <summary>A script type by name: the Game assembly's, else NGUI's or Unity's.</summary>
+    private static Type FindType(string typeName)
+    {
+        Type type = GameAssembly.GetType(typeName);
+        if (type != null)
+        {
+            return type;
+        }
+        foreach (Assembly assembly in new Assembly[] { typeof(UICamera).Assembly, typeof(GameObject).Assembly })
+        {
+            type = assembly.GetType(typeName);
+            if (type != null)
+            {
+                return type;
+            }
+        }
+        return null;
     }
 
     /// <summary>The object at the hierarchy path (root/child/...), active or not.</summary>
