@@ -202,6 +202,10 @@ public static class PlayerScene
                 {
                     return "no object " + pathText[0] + "\n";
                 }
+                if (!UICamera.IsTouchable(go))
+                {
+                    return pathText[0] + " can't be touched\n";
+                }
                 string text = pathText.Length > 1 ? pathText[1] : string.Empty;
                 return UICamera.Type(go, text) ? string.Empty : pathText[0] + " takes no text\n";
             }
