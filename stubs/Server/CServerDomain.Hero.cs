@@ -441,5 +441,15 @@ namespace Server
             }
             return ltMission;
         }
+
+        /// <summary>
+        /// Equipment is kept one piece per item (the client wears and strips each); other sorts stack.
+        /// </summary>
+        protected bool IsEquipment(uint idxItem)
+        {
+            CItemDataTable rTable = m_rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            CItemData rData = null;
+            return rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SortType == ITEM_SORT_TYPE.IST_EQUIPMENT;
+        }
     }
 }

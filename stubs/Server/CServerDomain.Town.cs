@@ -279,7 +279,7 @@ namespace Server
         {
             foreach (CServerItem rStack in rAccount.mapItem.Values)
             {
-                if (rStack.pkAvatar == 0 && rStack.idxItem == idxItem && rStack.nLevel == nLevel)
+                if (rStack.pkAvatar == 0 && rStack.idxItem == idxItem && rStack.nLevel == nLevel && !IsEquipment(idxItem))
                 {
                     rStack.nNumber += nNumber;
                     return rStack;

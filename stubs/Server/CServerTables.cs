@@ -72,6 +72,19 @@ namespace Server
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
+                case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();
+                case TABLE_TYPE.RECRUIT_UNIT:   return new CRecruitUnitTable();
+                case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
+                case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
+                case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();
+                case TABLE_TYPE.EXTRACT_MENU:   return new CExtractMenuTable();
+                case TABLE_TYPE.EXTRACT_WORK:   return new CExtractWorkTable();
+                case TABLE_TYPE.ITEM_RANDOM:    return new CItemRandomTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
+                case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
+                case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
+                case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
                 default:                        return null;
             }
         }

@@ -24,6 +24,7 @@ namespace Game.Tests
         private static CServerEnvelope ms_rEnvelope;
         private static CServerDomain ms_rDomain;
         private static CServerSession ms_rSession;
+        private static NGUI_PageController_Town ms_rTownPage;
 
         public static CServerWorld World;
         public static CServerTables Tables;
@@ -46,6 +47,7 @@ namespace Game.Tests
             ms_rDomain = new CServerDomain(World, Tables, rOption);
             ms_rEnvelope = new CServerEnvelope(Tables.License);
 
+            PlayerLoop.LevelLoaded += OnLevelLoaded;
             // The first scene as the player opens it: the managers NGUI_Main uses, under the UI root
             // with NGUI_Main and Starter (which makes GameMain).
             GameObject rTableHelper = new GameObject("UITableHelper");
@@ -59,21 +61,46 @@ namespace Game.Tests
             rTableHelper.transform.parent = rRoot.transform;
             rDlgMgr.transform.parent = rRoot.transform;
             Until(() => GameMain.This != null);
-            if (!CClientShareComponent.Instance.TableLoadEnd && !NGUI_Main.Instance.IsTableLoading) { GameMain.This.StartTableLoading(); }
-            Until(() => CClientShareComponent.Instance.TableLoadEnd);
+            // What NGUI_Main.InitMainTable does for the login page, less its loading page (a scene
+            // object not written): the main tables, then the UI's table helper.
+            GameMain.This.StartTableLoading();
+            UITableHelper.instance.Init_MainTable();
+            Until(() => UITableHelper.instance.IsAllReadyTable);
             // The packet manager connects the network's execute reactor to the simulation.
             ION_GameMainPacketManager rPacketManager = GameMain.This.PacketManager;
             Simulation.OnDomainMessage += (eMessageType, eProcessType) => { Messages.Add(eMessageType); return true; };
         }
 
         /// <summary>
-        /// Logs in with an account key (the PC login) and runs the entry chain the handlers start.
+        /// The town level's scripts (its scene content is not written): the town GUI controller,
+        /// which takes the hero, item and work events, under the town page.
+        /// </summary>
+        private static void OnLevelLoaded(string strLevel, bool bAdditive)
+        {
+            if (strLevel != "NGUIPage_Town" || GUIController_TownPage.This != null) { return; }
+            GameObject rController = new GameObject("GUIController_TownPage");
+            rController.AddComponent<GUIController_TownPage>();
+            GameObject rNotice = new GameObject("Mgr_NoticeMessage");
+            rNotice.AddComponent<Mgr_NoticeMessage>();
+            GameObject rPage = new GameObject("NGUI_PageController_Town");
+            ms_rTownPage = rPage.AddComponent<NGUI_PageController_Town>();
+            rController.transform.parent = rPage.transform;
+            rNotice.transform.parent = rPage.transform;
+        }
+
+        /// <summary>
+        /// Logs in with an account key (the PC login) and runs the entry chain the handlers start,
+        /// once; later calls keep that account.
         /// </summary>
         public static void Login(uint pkAccount)
         {
             Start();
-            ms_rSession = null;
+            // One login for all the hero tests: the town page is built once, as in a session.
+            if (ms_rSession != null) { return; }
             Simulation.SendAccountLogin(pkAccount);
+            Pump();
+            // The town page connects once loaded; its controller then takes the hero events.
+            if (!Until(() => ms_rTownPage != null && ms_rTownPage.IsConnect)) { throw new InvalidOperationException("town page not connected: preload " + UITableHelper.instance.IsPreLoadEnd + " loading " + NGUI_Main.Instance.IsLoading + " page " + State(ms_rTownPage)); }
             Pump();
         }
 
@@ -127,6 +154,19 @@ namespace Game.Tests
             string strText = string.Empty;
             if (!rReader.DecryptPayload(strResponse, strLicense13, ref strText) || !rReader.SetPayload(strText)) { throw new InvalidOperationException("reply not read"); }
             if (!rNetwork.OnClientExecute(rReader)) { throw new InvalidOperationException("client refused " + eReply); }
+        }
+
+        private static string State(object rBehaviour)
+        {
+            if (rBehaviour == null) { return "none"; }
+            System.Text.StringBuilder rText = new System.Text.StringBuilder();
+            foreach (string strField in new string[] { "m_Running", "m_Started", "m_Destroyed" })
+            {
+                System.Reflection.FieldInfo rField = null;
+                for (Type t = rBehaviour.GetType(); t != null && rField == null; t = t.BaseType) { rField = t.GetField(strField, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public); }
+                rText.Append(strField + "=" + (rField != null ? rField.GetValue(rBehaviour) : "?") + " ");
+            }
+            return rText.ToString() + ((MonoBehaviour)rBehaviour).gameObject.activeInHierarchy;
         }
 
         public static void Frames(int n)
