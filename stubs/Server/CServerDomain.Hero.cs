@@ -212,7 +212,8 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_WORK_UPGRADE:
                     {
-                        // The equipment becomes the item its upgrade row names; the accessories are spent.
+                        // The equipment becomes the item its upgrade row names, at that item's gold price (as the
+                        // upgrade view shows it); the accessories are spent.
                         CServerItem rTarget = null;
                         rAccount.mapItem.TryGetValue(CServerJson.U(rOperand, "pkEquipmentItem"), out rTarget);
                         CUpgradeWorkTable rWorkTable = m_rTables.Lookup<CUpgradeWorkTable>(TABLE_TYPE.UPGRADE_WORK);
@@ -220,7 +221,7 @@ namespace Server
                         if (rTarget == null || rWorkTable == null || !rWorkTable.LookupData(rTarget.idxItem, ref rWork)) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         List<CServerItem> ltSpent = null;
                         if (!Materials(rAccount, CServerJson.UList(rOperand, "aAccessaryItem"), ref ltSpent)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-                        if (!Pay(rAccount, CServerTables.MONEY_GOLD, m_rTables.Price(rTarget.idxItem, CServerTables.MONEY_GOLD), ref eReply, ref rReply)) { return true; }
+                        if (!Pay(rAccount, CServerTables.MONEY_GOLD, m_rTables.Price(rWork.ItemIndex, CServerTables.MONEY_GOLD), ref eReply, ref rReply)) { return true; }
                         rTarget.idxItem = rWork.ItemIndex;
                         eReply = OPCODE_TYPE.DTOC_WORK_UPGRADE;
                         rReply = CServerJson.Object();

@@ -73,7 +73,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The town level's scripts (its scene content is not written): the town GUI controller,
-        /// which takes the hero, item and work events, under the town page.
+        /// which takes the hero, item and work events, and the managers the page calls at once
+        /// (notices, unit popup menus), under the town page.
         /// </summary>
         private static void OnLevelLoaded(string strLevel, bool bAdditive)
         {
@@ -82,10 +83,13 @@ namespace Game.Tests
             rController.AddComponent<GUIController_TownPage>();
             GameObject rNotice = new GameObject("Mgr_NoticeMessage");
             rNotice.AddComponent<Mgr_NoticeMessage>();
+            GameObject rPopupMenu = new GameObject("Mgr_UnitPopupMenu");
+            rPopupMenu.AddComponent<Mgr_UnitPopupMenu>();
             GameObject rPage = new GameObject("NGUI_PageController_Town");
             ms_rTownPage = rPage.AddComponent<NGUI_PageController_Town>();
             rController.transform.parent = rPage.transform;
             rNotice.transform.parent = rPage.transform;
+            rPopupMenu.transform.parent = rPage.transform;
         }
 
         /// <summary>
@@ -153,7 +157,13 @@ namespace Game.Tests
             CDocumentReader rReader = new CDocumentReader();
             string strText = string.Empty;
             if (!rReader.DecryptPayload(strResponse, strLicense13, ref strText) || !rReader.SetPayload(strText)) { throw new InvalidOperationException("reply not read"); }
-            if (!rNetwork.OnClientExecute(rReader)) { throw new InvalidOperationException("client refused " + eReply); }
+            if (!rNetwork.OnClientExecute(rReader))
+            {
+                // The packet manager reports a handler's exception to the server as an account message.
+                CDocumentWriter rMessage = null;
+                string strWhy = rNetwork.WebManager.DequeueDocument(ref rMessage) ? rMessage.Payload : string.Empty;
+                throw new InvalidOperationException("client refused " + eReply + " " + strWhy);
+            }
         }
 
         private static string State(object rBehaviour)

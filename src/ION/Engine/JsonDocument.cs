@@ -129,9 +129,11 @@ namespace ION.Engine
         #region Building
         public void AddField(string strName, JsonDocument rValue)
         {
-            if (type == Type.NULL)
+            // A value without a name makes an empty document a list (the senders build their
+            // item lists from a plain new JsonDocument()).
+            if (type == Type.NULL || (strName == null && type == Type.OBJECT && (list == null || list.Count == 0)))
             {
-                type = Type.OBJECT;
+                type = strName == null ? Type.ARRAY : Type.OBJECT;
             }
             if (list == null)
             {
