@@ -9,6 +9,9 @@ namespace Server
 {
     public partial class CServerDomain
     {
+        private const int FRIEND_REWARD_EP = 1;
+        private const int FRIEND_REWARD_GOLD = 100;
+
         protected bool ExecuteSocial(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
             CServerAccount rOther = null;
@@ -38,11 +41,16 @@ namespace Server
                         if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (eOpcode == OPCODE_TYPE.CTOD_FRIEND_REQUEST)
                         {
-                            // Both sides become friends at once; the stand-in asks no one to agree.
-                            CServerFriend rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rMine.eStateType = (int)FRIEND_STATE_TYPE.FS_ADMIT;
-                            CServerFriend rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rTheirs.eStateType = (int)FRIEND_STATE_TYPE.FS_ADMIT;
-                            rAccount.mapFriend[rOther.pkAccount] = rMine;
-                            rOther.mapFriend[rAccount.pkAccount] = rTheirs;
+                            // A request waits (FS_REQUEST on both lists) until the other side asks
+                            // back, which agrees: then both sides are friends (FS_ADMIT).
+                            CServerFriend rTheirs = null;
+                            bool bAgree = rOther.mapFriend.TryGetValue(rAccount.pkAccount, out rTheirs) && rTheirs.bRequested;
+                            CServerFriend rMine = null;
+                            if (!rAccount.mapFriend.TryGetValue(rOther.pkAccount, out rMine)) { rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rAccount.mapFriend[rOther.pkAccount] = rMine; }
+                            if (rTheirs == null) { rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rOther.mapFriend[rAccount.pkAccount] = rTheirs; }
+                            rMine.bRequested = !bAgree;
+                            rTheirs.bRequested = false;
+                            rMine.eStateType = rTheirs.eStateType = (int)(bAgree ? FRIEND_STATE_TYPE.FS_ADMIT : FRIEND_STATE_TYPE.FS_REQUEST);
                             eReply = OPCODE_TYPE.DTOC_FRIEND_REQUEST;
                             rReply = Friend(rOther, rMine.eStateType);
                             return true;
@@ -68,16 +76,70 @@ namespace Server
                 case OPCODE_TYPE.CTOD_FRIEND_VISIT:
                     {
                         uint pkAccount = CServerJson.U(rOperand, "pkAccount");
-                        CServerFriend rFriend = null;
-                        if (rAccount.mapFriend.TryGetValue(pkAccount, out rFriend)) { rFriend.dtVisit = DateTime.Now.AddHours(24); }
                         eReply = OPCODE_TYPE.DTOC_FRIEND_VISIT;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkAccount", pkAccount);
                         return true;
                     }
 
-                case OPCODE_TYPE.CTOD_NOTE_POST:
+                case OPCODE_TYPE.CTOD_FRIEND_REWARD:
+                    {
+                        // The reward for visiting a friend's town: the land shown is the friend's;
+                        // the next visit reward waits a day.
+                        rOther = m_rWorld.LookupLand(CServerJson.U(rOperand, "pkLand"));
+                        CServerFriend rFriend = null;
+                        if (rOther == null || !rAccount.mapFriend.TryGetValue(rOther.pkAccount, out rFriend)) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (CServerJson.Countdown(rFriend.dtVisit) <= 0)
+                        {
+                            rFriend.dtVisit = DateTime.Now.AddHours(24);
+                            rAccount.nEp = System.Math.Min(rAccount.nEpMaximum, rAccount.nEp + FRIEND_REWARD_EP);
+                            rAccount.nGold += FRIEND_REWARD_GOLD;
+                        }
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_REWARD;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkLand", rAccount.pkLand);
+                        rReply.AddField("pkAccount", rOther.pkAccount);
+                        rReply.AddField("nCountdown", CServerJson.Countdown(rFriend.dtVisit));
+                        rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_FRIEND_IMAGE:
+                    {
+                        // No picture service stands behind the stand-in: the link is empty.
+                        rOther = m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
+                        if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_IMAGE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAccount", rOther.pkAccount);
+                        rReply.AddField("szUser", rOther.strUser);
+                        rReply.AddField("szImageLink", string.Empty);
+                        return true;
+                    }
+
                 case OPCODE_TYPE.CTOD_FRIEND_POST:
+                    {
+                        // A gift to a friend: the client answers this reply with the note itself
+                        // (CTOD_NOTE_POST); the next gift to this friend waits a day.
+                        uint pkAccount = CServerJson.U(rOperand, "pkAccount");
+                        CServerFriend rFriend = null;
+                        if (!rAccount.mapFriend.TryGetValue(pkAccount, out rFriend)) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rFriend.dtGift = DateTime.Now.AddHours(24);
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_POST;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAccount", pkAccount);
+                        rReply.AddField("szUser", CServerJson.S(rOperand, "strUser"));
+                        rReply.AddField("szWriter", CServerJson.S(rOperand, "strWriter"));
+                        rReply.AddField("szMessage", CServerJson.S(rOperand, "strMessage"));
+                        rReply.AddField("idxItem", CServerJson.U(rOperand, "idxItem"));
+                        rReply.AddField("nNumber", CServerJson.I(rOperand, "nNumber"));
+                        rReply.AddField("nCountdown", CServerJson.Countdown(rFriend.dtGift));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_NOTE_POST:
+                case OPCODE_TYPE.CTOD_NOTE_MAIL:
                     {
                         rOther = m_rWorld.LookupAccount(CServerJson.U(rOperand, "pkAccount")) ?? m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
                         if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
@@ -87,6 +149,28 @@ namespace Server
                         rNote.strWriter = CServerJson.S(rOperand, "strWriter");
                         rNote.strMessage = CServerJson.S(rOperand, "strMessage");
                         rOther.mapNote[rNote.pkNote] = rNote;
+                        if (eOpcode == OPCODE_TYPE.CTOD_NOTE_MAIL)
+                        {
+                            eReply = OPCODE_TYPE.DTOC_NOTE_MAIL;
+                            rReply = CServerJson.Object();
+                            rReply.AddField("pkNote", rNote.pkNote);
+                            rReply.AddField("szUser", rNote.strUser);
+                            rReply.AddField("szWriter", rNote.strWriter);
+                            rReply.AddField("szMessage", rNote.strMessage);
+                            rReply.AddField("nCountdown", 0);
+                            return true;
+                        }
+                        // The item sent with the note goes with it, for the reader to take.
+                        uint idxItem = CServerJson.U(rOperand, "idxItem");
+                        if (idxItem != 0)
+                        {
+                            CServerItem rGift = new CServerItem();
+                            rGift.pkItem = m_rWorld.NextKey();
+                            rGift.idxItem = idxItem;
+                            rGift.nLevel = 1;
+                            rGift.nNumber = System.Math.Max(1, CServerJson.I(rOperand, "nNumber"));
+                            rNote.ltItem.Add(rGift);
+                        }
                         eReply = OPCODE_TYPE.DTOC_NOTE_POST;
                         rReply = CServerJson.Object();
                         rReply.AddField("Money", CServerJson.Money(rAccount));
@@ -107,12 +191,15 @@ namespace Server
                     {
                         CServerNote rNote = null;
                         if (!rAccount.mapNote.TryGetValue(CServerJson.U(rOperand, "pkNote"), out rNote)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        uint pkItem = CServerJson.U(rOperand, "pkItem");
+                        CServerItem rGift = rNote.ltItem.Find(i => i.pkItem == pkItem);
+                        if (rGift == null) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         List<CServerItem> ltGot = new List<CServerItem>();
-                        foreach (CServerItem rGift in rNote.ltItem) { ltGot.Add(AddItem(rAccount, rGift.idxItem, rGift.nLevel, rGift.nNumber)); }
-                        rNote.ltItem.Clear();
+                        ltGot.Add(AddItem(rAccount, rGift.idxItem, rGift.nLevel, rGift.nNumber));
+                        rNote.ltItem.Remove(rGift);
                         eReply = OPCODE_TYPE.DTOC_NOTE_ITEM;
                         rReply = CServerJson.Object();
-                        rReply.AddField("pkItem", CServerJson.U(rOperand, "pkItem"));
+                        rReply.AddField("pkItem", pkItem);
                         rReply.AddField("pkNote", rNote.pkNote);
                         rReply.AddField("aItem", CServerJson.Items(ltGot));
                         return true;
