@@ -194,6 +194,19 @@ namespace Server
                         uint pkItem = CServerJson.U(rOperand, "pkItem");
                         CServerItem rGift = rNote.ltItem.Find(i => i.pkItem == pkItem);
                         if (rGift == null) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        int nEnergy = m_rTables.Energy(rGift.idxItem);
+                        if (nEnergy > 0)
+                        {
+                            // An energy gift (the friends' energy item) is spent on taking it.
+                            rNote.ltItem.Remove(rGift);
+                            rAccount.nEp = System.Math.Min(rAccount.nEpMaximum, rAccount.nEp + nEnergy * rGift.nNumber);
+                            eReply = OPCODE_TYPE.DTOC_NOTE_ENERGY;
+                            rReply = CServerJson.Object();
+                            rReply.AddField("pkItem", pkItem);
+                            rReply.AddField("pkNote", rNote.pkNote);
+                            rReply.AddField("nEp", rAccount.nEp);
+                            return true;
+                        }
                         List<CServerItem> ltGot = new List<CServerItem>();
                         ltGot.Add(AddItem(rAccount, rGift.idxItem, rGift.nLevel, rGift.nNumber));
                         rNote.ltItem.Remove(rGift);

@@ -72,6 +72,7 @@ namespace Server
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
                 default:                        return null;
             }
         }
@@ -137,6 +138,17 @@ namespace Server
         /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
         /// one (then no check is made).
         /// </summary>
+        /// <summary>
+        /// The energy an energy item gives (the utility table's UTILITY_ENERGY entries), else 0.
+        /// </summary>
+        public int Energy(uint idxItem)
+        {
+            CUtilityItemTable rTable = Lookup<CUtilityItemTable>(TABLE_TYPE.UTILITY_ITEM);
+            CUtilityItem rItem = null;
+            if (rTable == null || !rTable.LookupData(idxItem, ref rItem) || rItem.UtilityType != UTILITY_TYPE.UTILITY_ENERGY) { return 0; }
+            return rItem.Ep;
+        }
+
         public int Price(uint idxItem, int eMoneyType)
         {
             if (eMoneyType == MONEY_GOLD)

@@ -63,6 +63,7 @@ namespace Game.Tests
             rTableHelper.Init_MainTable();
             PlayerLoop.RunUntil(() => rTableHelper.IsAllReadyTable, 100);
             NGUI_Main.IsTest = false;
+            new GameObject("UIPacketHandler").AddComponent<UIPacketHandler>();
             new GameObject("DlgMgr").AddComponent<DlgMgr>();
             GameObject rObject = new GameObject("NGUI_PageController_Town");
             Page = rObject.AddComponent<NGUI_PageController_Town>();
@@ -80,6 +81,28 @@ namespace Game.Tests
             Mgr_EventBox.Config rConfig = (Mgr_EventBox.Config)ltQueue[ltQueue.Count - 1];
             View_MessageBox.Config rBox = rConfig.UserData as View_MessageBox.Config;
             return rBox == null ? null : rBox.message;
+        }
+
+        /// <summary>
+        /// Two accounts made friends through the client: the first asks, the second asks back.
+        /// Ends logged in as the first.
+        /// </summary>
+        public void MakeFriends(CServerAccount rFirst, CServerAccount rSecond)
+        {
+            Login(rFirst.pkAccount);
+            Client.SendFriendRequest(rSecond.strUser);
+            Pump();
+            Login(rSecond.pkAccount);
+            Client.SendFriendRequest(rFirst.strUser);
+            Pump();
+            Login(rFirst.pkAccount);
+        }
+
+        public CClientFriend Friend(uint pkAccount)
+        {
+            CClientFriend rFriend = null;
+            Client.Land.FriendInventory.LookupContent<CClientFriend>(new CSimulationIdentity(SOB_TYPE.FRIEND, pkAccount), ref rFriend);
+            return rFriend;
         }
 
         private static void Drain(System.Collections.IEnumerator rRoutine)
@@ -133,6 +156,7 @@ namespace Game.Tests
         {
             // Another account on the same client: the town held now is torn down as the client
             // does before it enters a town again (CEntryHandler.OnLandReturn).
+            if (Client.Land != null && Client.Land != Client.Home) { Client.DetachLand(Client.Land.Self); }
             if (Client.IsExistHome()) { Client.DetachHome(); }
             Replies.Clear();
             Refused.Clear();

@@ -18,9 +18,7 @@ namespace Game.Tests
 
         private static CClientFriend Friend(uint pkAccount)
         {
-            CClientFriend rFriend = null;
-            CClientSimulationComponent.Instance.Land.FriendInventory.LookupContent<CClientFriend>(new CSimulationIdentity(SOB_TYPE.FRIEND, pkAccount), ref rFriend);
-            return rFriend;
+            return SocialBench.Instance.Friend(pkAccount);
         }
 
         [Fact]
@@ -59,6 +57,97 @@ namespace Game.Tests
             rBench.Pump();
             Assert.Equal(UIHelper.STR(410020015u, "Nobody"), rBench.LastMessage());
             m_rOutput.WriteLine(rBench.LastMessage());
+        }
+
+        [Fact]
+        public void DisownedFriendLeavesBothLists()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            CServerAccount rB = rBench.Login(632);
+            CServerAccount rA = rBench.Login(631);
+            rBench.MakeFriends(rA, rB);
+            Assert.Equal(FRIEND_STATE_TYPE.FS_ADMIT, Friend(rB.pkAccount).StateType);
+
+            Assert.True(rBench.Client.SendFriendDisown(Friend(rB.pkAccount).Self));
+            rBench.Pump();
+            Assert.Null(Friend(rB.pkAccount));
+            Assert.Equal(UIHelper.STR(410020005u, UIHelper.NickName(rB.strNickname)), rBench.LastMessage());
+
+            rBench.Login(rB.pkAccount);
+            Assert.Null(Friend(rA.pkAccount));
+        }
+
+        [Fact]
+        public void VisitAFriendsTownAndTakeTheVisitReward()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            CServerAccount rB = rBench.Login(642);
+            CServerAccount rA = rBench.Login(641);
+            rBench.MakeFriends(rA, rB);
+            rA.nEp = 10;
+            int nGold = rA.nGold;
+            rBench.Login(rA.pkAccount);
+
+            CClientFriend rFriend = Friend(rB.pkAccount);
+            Assert.True(rBench.Client.SendFriendVisit(rFriend.Self, rFriend.SortType));
+            rBench.Pump();
+            Assert.Equal(rB.pkLand, rBench.Client.Land.Self.Object);
+            Assert.Equal(rA.pkLand, rBench.Client.Home.Self.Object);
+
+            Assert.True(rBench.Client.SendFriendReward());
+            rBench.Pump();
+            Assert.Contains(OPCODE_TYPE.DTOC_FRIEND_REWARD, rBench.Replies);
+            Assert.Equal(11, rBench.Client.Home.Ep.Current);
+            Assert.Equal(nGold + 100, rBench.Client.Home.Money.Gold);
+            Assert.True(rBench.Client.Home.FriendInventory.IsExistContent(rFriend.Self));
+
+            // The next reward for this friend waits a day.
+            Assert.True(rBench.Client.SendFriendReward());
+            rBench.Pump();
+            Assert.Equal(11, rBench.Client.Home.Ep.Current);
+        }
+
+        [Fact]
+        public void EnergyGiftArrivesAsANoteWhoseItemTheFriendTakesThenTears()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            CServerAccount rB = rBench.Login(652);
+            CServerAccount rA = rBench.Login(651);
+            rBench.MakeFriends(rA, rB);
+
+            // What Unit_NewFriend_Rank.SendEnergyToFriend sends.
+            Assert.True(rBench.Client.SendFriendPost(rB.pkAccount, CClientOption.Instance.User, CClientOption.Instance.Nickname, "A gift", 90019, 1));
+            rBench.Pump();
+            Assert.Equal(new[] { OPCODE_TYPE.DTOC_FRIEND_POST, OPCODE_TYPE.DTOC_NOTE_POST }, rBench.Replies.GetRange(rBench.Replies.Count - 2, 2).ToArray());
+
+            rBench.Login(rB.pkAccount);
+            Assert.True(rBench.Client.SendNoteList(0));
+            rBench.Pump();
+            CClientNote rGiftNote = null;
+            foreach (CClientNote rNote in rBench.Client.Land.NoteInventory.IterateContent())
+            {
+                m_rOutput.WriteLine(rNote.ToString());
+                if (rNote.Message == "A gift") { rGiftNote = rNote; }
+            }
+            Assert.NotNull(rGiftNote);
+            Assert.Equal(rA.strUser, rGiftNote.User);
+            Assert.Equal(1, rGiftNote.GiftInventory.SizeContent());
+
+            rB.nEp = 10;
+            rBench.Client.Land.Ep.Current = 10;
+            CClientItem rGift = null;
+            foreach (CClientItem rItem in rGiftNote.GiftInventory.IterateContent()) { rGift = rItem; }
+            Assert.True(rBench.Client.SendNoteItem(rGiftNote.Self, rGift.Self));
+            rBench.Pump();
+            Assert.Contains(OPCODE_TYPE.DTOC_NOTE_ENERGY, rBench.Replies);
+            Assert.DoesNotContain(OPCODE_TYPE.DTOC_NOTE_ENERGY, rBench.Refused);
+            Assert.Equal(0, rGiftNote.GiftInventory.SizeContent());
+            Assert.Equal(11, rBench.Client.Land.Ep.Current);
+
+            Assert.True(rBench.Client.SendNoteTear(rGiftNote.Self));
+            rBench.Pump();
+            Assert.False(rBench.Client.Land.NoteInventory.IsExistContent(rGiftNote.Self));
+            Assert.DoesNotContain(rGiftNote.Self.Object, rB.mapNote.Keys);
         }
     }
 }
