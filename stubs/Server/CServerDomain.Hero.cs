@@ -106,17 +106,6 @@ namespace Server
                         rReply.AddField("pkAvatar", rAvatar.pkAvatar);
                         return true;
                     }
-
-                case OPCODE_TYPE.CTOD_ITEM_UNSEAL:
-                    {
-                        if (rItem == null) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-                        TakeItem(rAccount, rItem, 1);
-                        eReply = OPCODE_TYPE.DTOC_ITEM_UNSEAL;
-                        rReply = CServerJson.Object();
-                        rReply.AddField("pkItem", rItem.pkItem);
-                        rReply.AddField("aItem", CServerJson.Array());
-                        return true;
-                    }
             }
 
             return false;

@@ -308,22 +308,6 @@ namespace Server
 
             switch (eOpcode)
             {
-                case OPCODE_TYPE.CTOD_WORK_COST:
-                    {
-                        eReply = OPCODE_TYPE.DTOC_WORK_COST;
-                        rReply = CServerJson.Object();
-                        rReply.AddField("pkUnit", CServerJson.U(rOperand, "pkUnit"));
-                        rReply.AddField("idxWork", CServerJson.U(rOperand, "idxWork"));
-                        rReply.AddField("nEp", 1);
-                        JsonDocument rMoney = CServerJson.Object();
-                        rMoney.AddField("nGem", 0);
-                        rMoney.AddField("nGold", System.Math.Max(0, m_rTables.Price(CServerJson.U(rOperand, "idxWork"), CServerTables.MONEY_GOLD)));
-                        rReply.AddField("Money", rMoney);
-                        rReply.AddField("aItem", CServerJson.Array());
-                        return true;
-                    }
-
-                case OPCODE_TYPE.CTOD_WORK_PRODUCE:
                 case OPCODE_TYPE.CTOD_WORK_TRAIN:
                 case OPCODE_TYPE.CTOD_WORK_JOIN:
                     {
@@ -388,8 +372,9 @@ namespace Server
                         }
 
                         eReply = OPCODE_TYPE.DTOC_WORK_HARVEST;
+                        Harvested(rWork);
+                        rReply.AddField("aItem", CServerJson.Items(WorkReward(rAccount, rWork.idxWork)));
                         rReply.AddField("Money", CServerJson.Money(rAccount));
-                        rReply.AddField("aItem", CServerJson.Array());
                         return true;
                     }
 
@@ -407,7 +392,6 @@ namespace Server
                     }
 
                 case OPCODE_TYPE.CTOD_WORK_ERASE:
-                case OPCODE_TYPE.CTOD_WORK_RECYCLE:
                     {
                         uint pkWork = CServerJson.U(rOperand, "pkWork");
                         rAccount.mapWork.Remove(pkWork);

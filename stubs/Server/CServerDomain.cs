@@ -67,6 +67,7 @@ namespace Server
                     case OPCODE_TYPE.CTOD_LAND_RETURN:          return OnLandReturn(rAccount, ref eReply, ref rReply);
                 }
 
+                if (ExecuteItems(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteTown(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteHero(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteSocial(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }

@@ -72,6 +72,18 @@ namespace Server
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
+                case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();
+                case TABLE_TYPE.WORK_DATA:      return new CWorkDataTable();
+                case TABLE_TYPE.WORK_REWARD:    return new CWorkRewardTable();
+                case TABLE_TYPE.PRODUCE_WORK:   return new CProduceWorkTable();
+                case TABLE_TYPE.ENCHANT_WORK:   return new CEnchantWorkTable();
+                case TABLE_TYPE.FORGE_WORK:     return new CForgeWorkTable();
+                case TABLE_TYPE.EXTRACT_MENU:   return new CExtractMenuTable();
+                case TABLE_TYPE.EXTRACT_WORK:   return new CExtractWorkTable();
+                case TABLE_TYPE.GACHA_ITEM:     return new CGachaItemTable();
+                case TABLE_TYPE.ITEM_RANDOM:    return new CItemRandomTable();
+                case TABLE_TYPE.EQUIPMENT_ABILITY: return new CEquipmentAbilityTable();
                 default:                        return null;
             }
         }
