@@ -49,7 +49,7 @@ namespace Server
     {
         public uint         pkAvatar;
         public uint         idxKind;
-        public int          eConditionType;
+        public int          eConditionType          = 1;    // CONDITION_HEALTH (the client refuses CONDITION_UNKNOWN)
         public int          nLevel                  = 1;
         public int          nXpMaximum              = 100;
         public int          nXp;

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using ION.Engine;
+using ION.Network;
+using ION.Rule;
+using ION.Share;
+using ION.Simulation;
+using Server;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The item jobs' way in until the start-path harness reaches the town: the first scene as the
+    /// player opens it (tables load through the client's own code), then the client's documents go
+    /// straight from its web queue to the server stand-in's domain, and each reply to the client's
+    /// own handlers, as the web manager would deliver it.
+    /// </summary>
+    public static class ItemHarness
+    {
+        private static bool ms_bStarted;
+        public static CServerWorld World;
+        public static CServerDomain Domain;
+        public static CServerSession Session = new CServerSession();
+        public static CServerAccount Account;
+        public static List<OPCODE_TYPE> Replies = new List<OPCODE_TYPE>();
+
+        /// <summary>The storage the account starts with: index, number a stack, stacks.</summary>
+        private static readonly uint[][] ms_aStart = new uint[][]
+        {
+            new uint[] { 1001, 1, 6 }, new uint[] { 1002, 1, 2 }, new uint[] { 1003, 1, 2 },
+            new uint[] { 2001, 5, 1 }, new uint[] { 2003, 4, 1 }, new uint[] { 8001, 1, 2 },
+        };
+
+        public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+        public static CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
+
+        public static void Start()
+        {
+            if (ms_bStarted) { return; }
+            ms_bStarted = true;
+
+            GameObject rTable = new GameObject("UITableHelper"); rTable.AddComponent<UITableHelper>();
+            GameObject rDlg = new GameObject("DlgMgr"); rDlg.AddComponent<DlgMgr>();
+            GameObject rRoot = new GameObject("UIRoot");
+            rTable.transform.parent = rRoot.transform;
+            rDlg.transform.parent = rRoot.transform;
+            rRoot.AddComponent<UIRoot>(); rRoot.AddComponent<NGUI_Main>(); rRoot.AddComponent<Starter>();
+            Frames(30);
+            // What NGUI_Main.InitMainTable does once the account is in, less its loading screen
+            // (the start path's loading page is not made here): the main tables.
+            GameMain.This.StartTableLoading();
+            UITableHelper.instance.Init_MainTable();
+            for (int i = 0; i < 600 && (CClientShareComponent.Instance == null || !CClientShareComponent.Instance.TableLoadEnd); ++i) { Frames(1); }
+
+            CServerOption rOption = new CServerOption();
+            CServerTables rTables = new CServerTables();
+            rTables.Load("Table/ConfigTree");
+            World = new CServerWorld();
+            Domain = new CServerDomain(World, rTables, rOption);
+
+            JsonDocument rLogin = new JsonDocument(JsonDocument.Type.OBJECT);
+            rLogin.AddField("pkAccount", 7771u);
+            // The client's own login handler asks for the land, its units, heroes, items, ... in turn.
+            Serve(OPCODE_TYPE.CTOD_ACCOUNT_LOGIN, rLogin);
+            Account = World.LookupAccount(7771);
+            foreach (uint[] aGive in ms_aStart) { for (int i = 0; i < aGive[2]; ++i) { Give(aGive[0], (int)aGive[1]); } }
+            Pump();
+        }
+
+        /// <summary>
+        /// A request as the client would send it, answered by the server, the reply handled by the client.
+        /// </summary>
+        public static void Serve(OPCODE_TYPE eOpcode, JsonDocument rOperand)
+        {
+            OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
+            JsonDocument rReply = null;
+            Domain.Execute(Session, eOpcode, rOperand, ref eReply, ref rReply);
+            if (eReply == OPCODE_TYPE.UNKNOWN) { return; }
+            Replies.Add(eReply);
+
+            CDocumentReader rReader = new CDocumentReader();
+            rReader.SetPayload("{\"Header\":{\"eOpcode\":" + (int)eReply + ",\"idxMagic\":1,\"idSession\":\"items\",\"tsPing\":" + DateTime.Now.Ticks + ",\"tsExpire\":3600},\"Operand\":" + rReply.ToString() + "}");
+            CClientNetworkComponent.Instance.OnClientExecute(rReader);
+        }
+
+        /// <summary>
+        /// Every document the client queued goes to the server and its reply back, until none is left.
+        /// </summary>
+        public static void Pump()
+        {
+            CDocumentWriter rWriter = null;
+            for (int i = 0; i < 50; ++i)
+            {
+                while (CClientNetworkComponent.Instance.WebManager.DequeueDocument(ref rWriter))
+                {
+                    Serve(rWriter.Opcode, JsonDocument.Parse(rWriter.Payload));
+                }
+                PlayerLoop.Step();
+            }
+        }
+
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n; ++i) { PlayerLoop.Step(); }
+        }
+
+        /// <summary>
+        /// Gives the account an item on the server and to the client as the item load brings it.
+        /// </summary>
+        public static CServerItem Give(uint idxItem, int nNumber)
+        {
+            CServerItem rItem = new CServerItem();
+            rItem.pkItem = World.NextKey();
+            rItem.idxItem = idxItem;
+            rItem.nNumber = nNumber;
+            Account.mapItem[rItem.pkItem] = rItem;
+            return rItem;
+        }
+    }
+}
