@@ -363,7 +363,7 @@ namespace Server
         }
 
         /// <summary>
-        /// Extract: the accessories given are used up, one each, for one item drawn from the
+        /// Extract: the accessories given are used up, one each, for one equipment drawn from the
         /// extract menu's group at the step their number reaches; the price is the extract
         /// table's for the type and step.
         /// </summary>
@@ -382,9 +382,15 @@ namespace Server
             }
             if (idxStep == 0 || !rMenuTable.LookupData(idxStep, ref rMenu)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
 
+            // What comes out is an equipment (the client's handler reads its slot).
             CItemRandomTable rRandomTable = m_rTables.Lookup<CItemRandomTable>(TABLE_TYPE.ITEM_RANDOM);
             CItemRandom rRandom = null;
-            if (rRandomTable == null || !rRandomTable.LookupData(rMenu.GroupIndex, ref rRandom) || rRandom.ItemList.Count == 0) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+            List<uint> ltResult = new List<uint>();
+            if (rRandomTable != null && rRandomTable.LookupData(rMenu.GroupIndex, ref rRandom))
+            {
+                foreach (uint idxItem in rRandom.ItemList) { if (SortType(idxItem) == ITEM_SORT_TYPE.IST_EQUIPMENT) { ltResult.Add(idxItem); } }
+            }
+            if (ltResult.Count == 0) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
 
             CExtractWorkTable rWorkTable = m_rTables.Lookup<CExtractWorkTable>(TABLE_TYPE.EXTRACT_WORK);
             CExtractWork rWork = null;
@@ -394,7 +400,7 @@ namespace Server
             }
 
             JsonDocument rUsed = UseOne(rAccount, ltAccessary);
-            CServerItem rExtract = GainItem(rAccount, rRandom.ItemList[m_rRandom.Next(rRandom.ItemList.Count)], 1, 1);
+            CServerItem rExtract = GainItem(rAccount, ltResult[m_rRandom.Next(ltResult.Count)], 1, 1);
 
             eReply = OPCODE_TYPE.DTOC_WORK_EXTRACT;
             rReply = CServerJson.Object();

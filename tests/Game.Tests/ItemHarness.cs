@@ -28,7 +28,7 @@ namespace Game.Tests
         /// <summary>The storage the account starts with: index, number a stack, stacks.</summary>
         private static readonly uint[][] ms_aStart = new uint[][]
         {
-            new uint[] { 1001, 1, 6 }, new uint[] { 1002, 1, 2 }, new uint[] { 1003, 1, 2 },
+            new uint[] { 1001, 1, 12 }, new uint[] { 1002, 1, 2 }, new uint[] { 1003, 1, 2 },
             new uint[] { 2001, 5, 1 }, new uint[] { 2003, 4, 1 }, new uint[] { 8001, 1, 2 },
         };
 
@@ -39,6 +39,15 @@ namespace Game.Tests
         {
             if (ms_bStarted) { return; }
             ms_bStarted = true;
+            // As the player does: a level the code loads gets its root page script.
+            PlayerLoop.LevelLoaded += (strLevel, bAdditive) =>
+            {
+                if (strLevel != "NGUIPage_Town") { return; }
+                // The town scene's GUI controller wakes before the page connects to it.
+                GameObject rGui = new GameObject("GUIController_TownPage"); rGui.AddComponent<GUIController_TownPage>();
+                GameObject rPage = new GameObject("NGUI_PageController_Town"); rPage.AddComponent<NGUI_PageController_Town>();
+                rGui.transform.parent = rPage.transform;
+            };
 
             GameObject rTable = new GameObject("UITableHelper"); rTable.AddComponent<UITableHelper>();
             GameObject rDlg = new GameObject("DlgMgr"); rDlg.AddComponent<DlgMgr>();
@@ -65,6 +74,16 @@ namespace Game.Tests
             Serve(OPCODE_TYPE.CTOD_ACCOUNT_LOGIN, rLogin);
             Account = World.LookupAccount(7771);
             foreach (uint[] aGive in ms_aStart) { for (int i = 0; i < aGive[2]; ++i) { Give(aGive[0], (int)aGive[1]); } }
+            // The first hero wears one weapon; the land has a potion and an equipment workshop.
+            foreach (CServerAvatar rAvatar in Account.mapAvatar.Values) { Give(1001, 1).pkAvatar = rAvatar.pkAvatar; break; }
+            foreach (uint idxUnit in new uint[] { 5003, 5004 })
+            {
+                CServerUnit rUnit = new CServerUnit();
+                rUnit.pkUnit = World.NextKey();
+                rUnit.idxItem = idxUnit;
+                rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
+                Account.mapUnit[rUnit.pkUnit] = rUnit;
+            }
             Pump();
         }
 
@@ -98,6 +117,29 @@ namespace Game.Tests
                 }
                 PlayerLoop.Step();
             }
+        }
+
+        /// <summary>
+        /// The land's stored items of an index, in key order.
+        /// </summary>
+        public static List<CClientItem> Stored(uint idxItem)
+        {
+            List<CClientItem> ltItem = new List<CClientItem>();
+            foreach (CClientItem rItem in Land.ItemInventory.IterateContent())
+            {
+                if (rItem.ItemIndex == idxItem) { ltItem.Add(rItem); }
+            }
+            ltItem.Sort((a, b) => a.Self.Object.CompareTo(b.Self.Object));
+            return ltItem;
+        }
+
+        public static CClientUnit Unit(uint idxItem)
+        {
+            foreach (CClientUnit rUnit in Land.UnitInventory.IterateContent())
+            {
+                if (rUnit.ItemIndex == idxItem) { return rUnit; }
+            }
+            return null;
         }
 
         public static void Frames(int n)

@@ -1,25 +1,176 @@
 using System;
+using System.Collections.Generic;
+using ION;
 using ION.Rule;
 using ION.Simulation;
+using Server;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+    /// <summary>
+    /// The item jobs through the client's own requests and handlers against the server stand-in.
+    /// </summary>
     public class ItemJobTests
     {
-        private readonly ITestOutputHelper m_rOut;
-        public ItemJobTests(ITestOutputHelper rOut) { m_rOut = rOut; }
-
-        [Fact]
-        public void Start()
+        public ItemJobTests()
         {
             ItemHarness.Start();
-            m_rOut.WriteLine(string.Join(",", ItemHarness.Replies));
-            m_rOut.WriteLine("land " + ItemHarness.Land);
-            foreach (CClientAvatar rAvatar in ItemHarness.Land.AvatarInventory.IterateContent()) { m_rOut.WriteLine("avatar " + rAvatar.Self.Object + " " + rAvatar.KindIndex); foreach (CClientItem rWorn in rAvatar.SlotInventory.IterateContent()) { m_rOut.WriteLine("  worn " + rWorn.Self.Object + " " + rWorn.ItemIndex + " " + rWorn.SlotType); } }
-            foreach (CClientUnit rUnit in ItemHarness.Land.UnitInventory.IterateContent()) { m_rOut.WriteLine("unit " + rUnit.Self.Object + " " + rUnit.ItemIndex + " " + rUnit.SortType); }
-            foreach (CClientItem rItem in ItemHarness.Land.ItemInventory.IterateContent()) { m_rOut.WriteLine("item " + rItem.Self.Object + " " + rItem.ItemIndex + " x" + rItem.Number); }
+        }
+
+        private static CClientItem Item(uint pkItem)
+        {
+            CClientItem rItem = null;
+            ItemHarness.Land.ItemInventory.LookupContent<CClientItem>(new CSimulationIdentity(SOB_TYPE.ITEM, pkItem, ClientOption.ShardKey), out rItem);
+            return rItem;
+        }
+
+        private static CClientOption ClientOption { get { return CClientOption.Instance; } }
+
+        [Fact]
+        public void ProduceSpendsTheMaterialsAndHarvestGivesTheProduct()
+        {
+            CClientUnit rUnit = ItemHarness.Unit(5003);
+            Assert.NotNull(rUnit);
+            for (int i = 0; i < 2; ++i)
+            {
+                int nMaterial = ItemHarness.Stored(2003)[0].Number;
+                int nProduct = ItemHarness.Stored(3001).Count == 0 ? 0 : ItemHarness.Stored(3001)[0].Number;
+
+                Assert.True(ItemHarness.Simulation.SendWorkCost(rUnit.Self, 2));
+                ItemHarness.Pump();
+                Assert.Equal(nMaterial - 2, ItemHarness.Stored(2003).Count == 0 ? 0 : ItemHarness.Stored(2003)[0].Number);
+                Assert.Equal(ItemHarness.Account.nEp, ItemHarness.Land.Ep.Current);
+
+                CClientWork rWork = null;
+                foreach (CClientWork rEach in ItemHarness.Land.WorkInventory.IterateContent()) { if (rEach.UnitIdentity.Object == rUnit.Self.Object) { rWork = rEach; } }
+                Assert.NotNull(rWork);
+
+                int nGem = ItemHarness.Land.Money.Gem;
+                Assert.True(ItemHarness.Simulation.SendWorkAccelerate(rWork.Self, rWork.UnitIdentity, 1));
+                ItemHarness.Pump();
+                Assert.Equal(nGem - 1, ItemHarness.Land.Money.Gem);
+
+                Assert.True(ItemHarness.Simulation.SendWorkResult(rWork.Self, rWork.UnitIdentity));
+                ItemHarness.Pump();
+                Assert.Equal(OPCODE_TYPE.DTOC_WORK_HARVEST, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
+                Assert.Equal(nProduct + 1, ItemHarness.Stored(3001)[0].Number);
+            }
+        }
+
+        [Fact]
+        public void EnchantRaisesTheLevelAndUsesAStone()
+        {
+            List<CClientItem> ltTarget = ItemHarness.Stored(1001).GetRange(0, 2);
+            foreach (CClientItem rTarget in ltTarget)
+            {
+                CClientItem rStone = ItemHarness.Stored(2001)[0];
+                int nStone = rStone.Number;
+                int nLevel = rTarget.Level;
+                int nGold = ItemHarness.Land.Money.Gold;
+
+                Assert.True(ItemHarness.Simulation.SendWorkEnchant(rTarget.Self, rStone.Self));
+                ItemHarness.Pump();
+
+                Assert.Equal(nLevel + 1, rTarget.Level);
+                Assert.Equal(nStone - 1, rStone.Number);
+                Assert.True(ItemHarness.Land.Money.Gold < nGold);
+                Assert.Equal(rTarget.Level, ItemHarness.Account.mapItem[rTarget.Self.Object].nLevel);
+            }
+        }
+
+        [Fact]
+        public void ReinforceRaisesTheLevelForTheMoneyChosen()
+        {
+            List<CClientItem> ltTarget = ItemHarness.Stored(1002);
+            MONEY_TYPE[] aMoney = new MONEY_TYPE[] { MONEY_TYPE.MONEY_GOLD, MONEY_TYPE.MONEY_GEM };
+            for (int i = 0; i < 2; ++i)
+            {
+                int nLevel = ltTarget[i].Level;
+                int nGem = ItemHarness.Land.Money.Gem;
+                int nGold = ItemHarness.Land.Money.Gold;
+
+                Assert.True(ItemHarness.Simulation.SendWorkReinforce(ltTarget[i].Self, aMoney[i]));
+                ItemHarness.Pump();
+
+                Assert.Equal(nLevel + 1, ltTarget[i].Level);
+                if (aMoney[i] == MONEY_TYPE.MONEY_GEM) { Assert.True(ItemHarness.Land.Money.Gem < nGem); }
+                else { Assert.True(ItemHarness.Land.Money.Gold < nGold); }
+            }
+        }
+
+        [Fact]
+        public void ForgeOpensASocketWithAMaterialOrGems()
+        {
+            List<CClientItem> ltTarget = ItemHarness.Stored(1003);
+            List<CClientItem> ltMaterial = ItemHarness.Stored(1001);
+            CClientItem rMaterial = ltMaterial[ltMaterial.Count - 1];
+
+            Assert.True(ItemHarness.Simulation.SendWorkForge(ltTarget[0].Self, new List<uint> { rMaterial.Self.Object }));
+            ItemHarness.Pump();
+            Assert.NotEqual(0u, ltTarget[0].SocketList[0]);
+            Assert.Null(Item(rMaterial.Self.Object));
+
+            int nGem = ItemHarness.Land.Money.Gem;
+            Assert.True(ItemHarness.Simulation.SendWorkForge(ltTarget[1].Self));
+            ItemHarness.Pump();
+            Assert.NotEqual(0u, ltTarget[1].SocketList[0]);
+            Assert.True(ItemHarness.Land.Money.Gem < nGem);
+        }
+
+        [Fact]
+        public void ExtractTurnsThreeAccessoriesIntoOneItem()
+        {
+            for (int i = 0; i < 2; ++i)
+            {
+                List<CClientItem> ltStored = ItemHarness.Stored(1001);
+                List<uint> ltKey = new List<uint>();
+                for (int j = 1; j <= 3; ++j) { ltKey.Add(ltStored[ltStored.Count - j].Self.Object); }
+
+                Assert.True(ItemHarness.Simulation.SendWorkExtract(i == 0 ? EXTRACT_TYPE.EXTRACT_COMMON : EXTRACT_TYPE.EXTRACT_PREMIUM, ltKey));
+                ItemHarness.Pump();
+
+                Assert.Equal(OPCODE_TYPE.DTOC_WORK_EXTRACT, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
+                foreach (uint pkItem in ltKey) { Assert.Null(Item(pkItem)); }
+            }
+        }
+
+        [Fact]
+        public void SwitchPutsTheStoredWeaponOnTheHero()
+        {
+            CClientAvatar rAvatar = null;
+            foreach (CClientAvatar rEach in ItemHarness.Land.AvatarInventory.IterateContent()) { rAvatar = rEach; break; }
+            Assert.NotNull(rAvatar);
+            for (int i = 0; i < 2; ++i)
+            {
+                CClientItem rWorn = null;
+                foreach (CClientItem rEach in rAvatar.SlotInventory.IterateContent()) { if (rEach.SlotType == EQUIP_TYPE.EQUIP_WEAPON) { rWorn = rEach; } }
+                Assert.NotNull(rWorn);
+                CClientItem rNew = ItemHarness.Stored(1001)[0];
+
+                Assert.True(ItemHarness.Simulation.SendItemSwitch(rAvatar.Self, rNew.Self));
+                ItemHarness.Pump();
+
+                CClientItem rNow = null;
+                Assert.True(rAvatar.SlotInventory.LookupContent<CClientItem>(rNew.Self, out rNow));
+                Assert.Null(Item(rNew.Self.Object));
+                Assert.Equal(rAvatar.Self.Object, ItemHarness.Account.mapItem[rNew.Self.Object].pkAvatar);
+                Assert.Equal(0u, ItemHarness.Account.mapItem[rWorn.Self.Object].pkAvatar);
+            }
+        }
+
+        [Fact]
+        public void UnsealOpensTheBoxIntoAnItemOfItsGroup()
+        {
+            foreach (CClientItem rBox in ItemHarness.Stored(8001))
+            {
+                Assert.True(ItemHarness.Simulation.SendItemUnseal(rBox.Self));
+                ItemHarness.Pump();
+
+                Assert.Equal(OPCODE_TYPE.DTOC_ITEM_UNSEAL, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
+                Assert.Null(Item(rBox.Self.Object));
+            }
+            Assert.Empty(ItemHarness.Stored(8001));
         }
     }
 }

@@ -144,6 +144,13 @@ namespace ION.Engine
                 rValue = new JsonDocument(Type.NULL);
             }
 
+            // A new document that is given values without names is a list (the requests build
+            // their key lists so: new JsonDocument(), then AddField(value) for each).
+            if (strName == null && type == Type.OBJECT && list.Count == 0)
+            {
+                type = Type.ARRAY;
+            }
+
             if (type == Type.ARRAY)
             {
                 list.Add(rValue);
