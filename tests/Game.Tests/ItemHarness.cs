@@ -142,6 +142,27 @@ namespace Game.Tests
             return null;
         }
 
+        /// <summary>
+        /// The text of the message boxes the client has open or queued to open (the event box
+        /// manager of the town scene, which opens them one by one, is not made here).
+        /// </summary>
+        public static string MessageBoxText()
+        {
+            string strText = string.Empty;
+            List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
+            Mgr_EventBox.LookupQueueConfig(UI_UNIT_ID.Dlg_MessageBox, ref ltQueued);
+            foreach (Mgr_EventBox.Config rConfig in ltQueued)
+            {
+                View_MessageBox.Config rBox = rConfig.UserData as View_MessageBox.Config;
+                if (rBox != null) { strText += rBox.message + "\n"; }
+            }
+            foreach (View_MessageBox rBox in UnityEngine.Object.FindObjectsOfType<View_MessageBox>())
+            {
+                if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
+            }
+            return strText;
+        }
+
         public static void Frames(int n)
         {
             for (int i = 0; i < n; ++i) { PlayerLoop.Step(); }

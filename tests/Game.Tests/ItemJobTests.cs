@@ -172,5 +172,22 @@ namespace Game.Tests
             }
             Assert.Empty(ItemHarness.Stored(8001));
         }
+    
+        [Fact]
+        public void ProduceWithTooFewMaterialsShowsTheClientsMessage()
+        {
+            CClientUnit rUnit = ItemHarness.Unit(5004);
+            Assert.NotNull(rUnit);
+            Assert.Empty(ItemHarness.Stored(2002));
+            int nEp = ItemHarness.Land.Ep.Current;
+
+            Assert.True(ItemHarness.Simulation.SendWorkCost(rUnit.Self, 3));
+            ItemHarness.Pump();
+
+            Assert.Equal(OPCODE_TYPE.DTOC_ACCOUNT_MESSAGE, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
+            Assert.Equal(nEp, ItemHarness.Land.Ep.Current);
+            string strMessage = UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.LACK_ITEM);
+            Assert.Contains(strMessage, ItemHarness.MessageBoxText());
+        }
     }
 }
