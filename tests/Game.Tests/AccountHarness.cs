@@ -26,14 +26,40 @@ namespace Game.Tests
             CServerTables rTables = new CServerTables();
             rTables.Load("Table/ConfigTree");
             rOption.ApplyUrl(rTables.DomainUrl());
+            // Other programs on this machine may hold the usual ports: take free ones.
+            rOption.WebPort = FreePort();
             World = new CServerWorld();
             CServerDomain rDomain = new CServerDomain(World, rTables, rOption);
             new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License)).Start();
 
-            new GameObject("GameMain").AddComponent<GameMain>();
+            PlayerLoop.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "AccountTests" + Environment.ProcessId);
+            // The first scene as the player opens it: the UI root with NGUI_Main and Starter
+            // (which creates Game_Main), and the managers NGUI_Main uses at once.
+            GameObject rRoot = new GameObject("UIRoot");
+            rRoot.AddComponent<UIRoot>();
+            new GameObject("UITableHelper").AddComponent<UITableHelper>().transform.parent = rRoot.transform;
+            new GameObject("DlgMgr").AddComponent<DlgMgr>().transform.parent = rRoot.transform;
+            rRoot.AddComponent<NGUI_Main>();
+            rRoot.AddComponent<Starter>();
             Frames(10);
             GameMain.This.StartTableLoading();
             Until(() => ION.Share.CClientShareComponent.Instance.TableLoadEnd);
+
+            // The client finds the web daemon through its domain table: point it at this server.
+            ION.Share.CDomainServerTable rServerTable = null;
+            ION.Share.CDomainServer rServer = null;
+            ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CDomainServerTable>(ION.Rule.TABLE_TYPE.DOMAIN_SERVER, ref rServerTable);
+            rServerTable.LookupData(ION.Rule.CClientRule.ServiceType, ref rServer);
+            rServer.Url = "http://" + rOption.Host + ":" + rOption.WebPort + rOption.WebPath;
+        }
+
+        private static int FreePort()
+        {
+            System.Net.Sockets.TcpListener rListener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            rListener.Start();
+            int nPort = ((System.Net.IPEndPoint)rListener.LocalEndpoint).Port;
+            rListener.Stop();
+            return nPort;
         }
 
         public static void Frames(int n)

@@ -14,6 +14,8 @@ namespace Game.Tests
             Assert.True(CClientTaskComponent.Instance.ConnectDomain());
             Assert.True(CClientSimulationComponent.Instance.SendAccountLogin(7001));
             Assert.True(AccountHarness.Until(() => CClientOption.Instance.AccountKey == 7001));
+            AccountHarness.Frames(200);
+            Assert.NotNull(CClientSimulationComponent.Instance.Land);
         }
     }
 }
