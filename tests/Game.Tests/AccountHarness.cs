@@ -51,6 +51,41 @@ namespace Game.Tests
             ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CDomainServerTable>(ION.Rule.TABLE_TYPE.DOMAIN_SERVER, ref rServerTable);
             rServerTable.LookupData(ION.Rule.CClientRule.ServiceType, ref rServer);
             rServer.Url = "http://" + rOption.Host + ":" + rOption.WebPort + rOption.WebPath;
+
+            // The login page attaches the outside modules (sign-in, ads, offerwall, push,
+            // analytics, billing) when it connects.
+            GameMain.This.AttachModules();
+            Frames(10);
+        }
+
+        /// <summary>
+        /// Signs in with the account key (the PC login request) and waits until the land entry
+        /// and its loads have reached the client (GameMain's packet manager asks for the land on
+        /// login).
+        /// </summary>
+        public static void Login(uint pkAccount)
+        {
+            Start();
+            LogoutIfIn();
+            CClientTaskComponent.Instance.ConnectDomain();
+            CClientTaskComponent.Instance.Login(pkAccount);
+            Until(() => CClientOption.Instance.AccountKey == pkAccount
+                && CClientSimulationComponent.Instance.Land != null
+                && CClientSimulationComponent.Instance.Land.Self.Object == World.LookupAccount(pkAccount).pkLand
+                && CClientSimulationComponent.Instance.Land.MissionInventory != null);
+            Frames(20);
+        }
+
+        /// <summary>
+        /// The client's own logout: the request, then NGUI_Main's way back to the login page
+        /// (which clears the account and lets go of the home land).
+        /// </summary>
+        public static void LogoutIfIn()
+        {
+            if (!CClientSimulationComponent.Instance.IsExistHome()) { return; }
+            CClientTaskComponent.Instance.Logout();
+            NGUI_Main.Instance.GotoLoginPage();
+            Frames(10);
         }
 
         private static int FreePort()

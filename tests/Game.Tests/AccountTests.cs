@@ -1,21 +1,147 @@
+using System.Linq;
 using ION;
+using ION.Rule;
 using ION.Simulation;
 using ION.Task;
 using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>
+    /// The account, shop and test-button jobs: each sends through the client's own request code
+    /// (CClientSimulationComponent / CClientTaskComponent) to the server stand-in and checks what
+    /// the client's handlers made of the answer.
+    /// </summary>
     public class AccountTests
     {
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+
+        private static bool HasItem(uint idxItem)
+        {
+            return Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == idxItem);
+        }
+
         [Fact]
-        public void Probe()
+        public void ShopBuyForGoldTakesThePriceAndSellGivesHalfBack()
+        {
+            AccountHarness.Login(7101);
+            // The town page's shop reactors (its controller is not opened here) only record.
+            Simulation.OnShopBuy = (rItem) => true;
+            Simulation.OnShopSell = (idxItem, nNumber) => true;
+            int nGold = Simulation.Land.Money.Gold;
+
+            // 5001 costs 100 gold in the gold price table.
+            Assert.True(Simulation.SendShopBuy(5001, MONEY_TYPE.MONEY_GOLD, 1, true));
+            Assert.True(AccountHarness.Until(() => HasItem(5001)));
+            Assert.Equal(nGold - 100, Simulation.Land.Money.Gold);
+
+            CClientItem rItem = Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().First(i => i.ItemIndex == 5001);
+            Assert.True(Simulation.SendShopSell(rItem.Self, rItem.Level, 1));
+            Assert.True(AccountHarness.Until(() => !HasItem(5001)));
+            Assert.Equal(nGold - 50, Simulation.Land.Money.Gold);
+        }
+
+        [Fact]
+        public void CheatMoneyButtonAddsToTheLandsMoney()
+        {
+            AccountHarness.Login(7201);
+            int nGem = Simulation.Land.Money.Gem;
+            int nGold = Simulation.Land.Money.Gold;
+
+            Assert.True(Simulation.SendCheatMoney(7, 300));
+            Assert.True(AccountHarness.Until(() => Simulation.Land.Money.Gold == nGold + 300));
+            Assert.Equal(nGem + 7, Simulation.Land.Money.Gem);
+        }
+
+        [Fact]
+        public void ShopBuyForGemsWithoutGemsIsRefusedAndChangesNothing()
+        {
+            AccountHarness.Login(7301);
+            Assert.True(Simulation.SendCheatMoney(-Simulation.Land.Money.Gem, 0));
+            Assert.True(AccountHarness.Until(() => Simulation.Land.Money.Gem == 0));
+
+            SYSTEM_MESSAGE_TYPE eMessage = SYSTEM_MESSAGE_TYPE.DONT_WORRY;
+            CClientSimulationComponent.ReactorDomainMessage rBefore = Simulation.OnDomainMessage;
+            Simulation.OnDomainMessage += (eMessageType, eProcessType) => { eMessage = eMessageType; return true; };
+            try
+            {
+                // 7001 costs 10 gems.
+                Simulation.OnShopBuy = (rItem) => true;
+                Assert.True(Simulation.SendShopBuy(7001, MONEY_TYPE.MONEY_GEM, 1, true));
+                Assert.True(AccountHarness.Until(() => eMessage != SYSTEM_MESSAGE_TYPE.DONT_WORRY));
+            }
+            finally
+            {
+                Simulation.OnDomainMessage = rBefore;
+            }
+            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_GEM, eMessage);
+            Assert.False(HasItem(7001));
+        }
+
+        [Fact]
+        public void AccountBindGivesTheAccountTheHubUser()
+        {
+            AccountHarness.Login(7401);
+            Assert.True(Simulation.SendAccountBind("hub-7401", CClientOption.Instance.Nickname));
+            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "hub-7401"));
+            Assert.Equal("hub-7401", AccountHarness.World.LookupAccount(7401).strUser);
+        }
+
+        [Fact]
+        public void AccountChangeToAUserAnotherAccountHoldsIsRefused()
+        {
+            AccountHarness.Login(7501);
+            string strOther = CClientOption.Instance.User;
+            AccountHarness.Login(7502);
+            string strNickname = CClientOption.Instance.Nickname;
+
+            BIND_RESULT_TYPE eResult = BIND_RESULT_TYPE.UNKNOWN;
+            CClientSimulationComponent.ReactorOnAccountChange rBefore = Simulation.OnAccountChange;
+            Simulation.OnAccountChange += (eResultType, strUser) => { eResult = eResultType; return true; };
+            try
+            {
+                Assert.True(Simulation.SendAccountChange(MARKET_TYPE.UNKNOWN, CClientOption.Instance.User, strOther, string.Empty));
+                Assert.True(AccountHarness.Until(() => eResult != BIND_RESULT_TYPE.UNKNOWN));
+            }
+            finally
+            {
+                Simulation.OnAccountChange = rBefore;
+            }
+            Assert.Equal(BIND_RESULT_TYPE.EXIST_ACCOUNT, eResult);
+            Assert.Equal(strNickname, CClientOption.Instance.Nickname);
+        }
+
+        [Fact]
+        public void AccountDeleteClearsThePlayTime()
+        {
+            AccountHarness.Login(7601);
+            CClientOption.Instance.PlayMinute = 25;
+            Assert.True(Simulation.SendAccountDelete());
+            Assert.True(AccountHarness.Until(() => CClientOption.Instance.PlayMinute == 0));
+            Assert.Equal(string.Empty, AccountHarness.World.LookupAccount(7601).strNickname);
+        }
+
+        [Fact]
+        public void HubSignInOpensTheHubUsersLand()
         {
             AccountHarness.Start();
+            AccountHarness.LogoutIfIn();
             Assert.True(CClientTaskComponent.Instance.ConnectDomain());
-            Assert.True(CClientSimulationComponent.Instance.SendAccountLogin(7001));
-            Assert.True(AccountHarness.Until(() => CClientOption.Instance.AccountKey == 7001));
-            AccountHarness.Frames(200);
-            Assert.NotNull(CClientSimulationComponent.Instance.Land);
+            Assert.True(CClientTaskComponent.Instance.Auth("HubPlayer", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "hub-user-1", "device-1", "session-1"));
+            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "hub-user-1" && Simulation.Land != null
+                && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("hub-user-1").pkLand));
+            Assert.Equal("HubPlayer", CClientOption.Instance.Nickname);
+        }
+
+        [Fact]
+        public void KakaoSignInOpensTheKakaoUsersLand()
+        {
+            AccountHarness.Start();
+            AccountHarness.LogoutIfIn();
+            Assert.True(CClientTaskComponent.Instance.ConnectDomain());
+            Assert.True(CClientTaskComponent.Instance.Auth("KakaoPlayer", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "kakao-user-1", string.Empty, "client", "token", "1.0"));
+            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "kakao-user-1" && Simulation.Land != null
+                && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("kakao-user-1").pkLand));
         }
     }
 }
