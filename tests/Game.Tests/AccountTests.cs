@@ -143,5 +143,27 @@ namespace Game.Tests
             Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "kakao-user-1" && Simulation.Land != null
                 && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("kakao-user-1").pkLand));
         }
+    
+        [Fact]
+        public void CashShopPurchaseStaysUnpaid()
+        {
+            AccountHarness.Login(7701);
+            InAppUnityScript rInApp = GameMain.This.GetComponent<InAppUnityScript>();
+            Assert.NotNull(rInApp);
+            int nGem = Simulation.Land.Money.Gem;
+
+            // The cash shop opens the store step by step (initialize, then start).
+            for (int i = 0; i < 4 && rInApp.ShopStart(); ++i) { AccountHarness.Frames(2); }
+            Assert.NotNull(InAppUnityScript.m_InAppItems);
+            Assert.True(rInApp.ItemBuy(InAppUnityScript.m_InAppItems[0]));
+            Assert.False(rInApp.CanBuyItem());
+
+            // Billing answers unpaid: the client's failure callback clears the purchase in
+            // flight, no receipt goes to the server and no gem arrives.
+            Assert.True(AccountHarness.Until(() => rInApp.CanBuyItem()));
+            AccountHarness.Frames(20);
+            Assert.Equal(nGem, Simulation.Land.Money.Gem);
+            rInApp.ShopEnd();
+        }
     }
 }
