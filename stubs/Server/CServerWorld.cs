@@ -94,6 +94,7 @@ namespace Server
     {
         public uint         pkAccount;
         public int          eStateType;
+        public bool         bRequested;             // this side asked first (the other side agrees by asking back)
         public DateTime     dtGift                  = DateTime.Now;
         public DateTime     dtVisit                 = DateTime.Now;
     }
