@@ -72,6 +72,8 @@ namespace Server
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
+                case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
                 default:                        return null;
             }
         }

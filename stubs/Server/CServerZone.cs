@@ -13,7 +13,7 @@ namespace Server
     /// (open/enter, the area's mobs, moves, attacks, skills) follow the ZTOC_* messages the
     /// client's gate, play and combat handlers read.
     /// </summary>
-    public class CServerZone : IServerEventHandler
+    public partial class CServerZone : IServerEventHandler
     {
         private CServerWorld    m_rWorld;
         private CServerTables   m_rTables;
@@ -171,6 +171,7 @@ namespace Server
                             sReply.idTarget = sAttack.idTarget;
                             sReply.uAttackType = (int)sAttack.uAttackType;
                             sReply.uDamage = ATTACK_DAMAGE;
+                            sReply.pt3dPoint = sAttack.pt3dSource;
                             sReply.fDirection = sAttack.fDirection;
                             rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
                             Damage(rConnection, sAttack.idSource, sAttack.idTarget, ATTACK_DAMAGE, DAMAGE_TYPE.DAMAGE_COMBAT);
@@ -181,13 +182,7 @@ namespace Server
                         {
                             CTOZ_SKILL_STATE sSkill = new CTOZ_SKILL_STATE();
                             rInstruction.GetOperand(ref sSkill);
-                            ZTOC_SKILL_STATE sReply = new ZTOC_SKILL_STATE();
-                            sReply.eSkillResult = SKILL_RESULT.SRESULT_SUCESS;
-                            sReply.idSkill = sSkill.idSkill;
-                            sReply.idTarget = sSkill.idTarget;
-                            sReply.idSource = sSkill.idSource;
-                            sReply.eSkillState = sSkill.eSkillState;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
+                            SkillState(rConnection, sSkill);
                         }
                         break;
 
@@ -200,6 +195,7 @@ namespace Server
                         break;
 
                     default:
+                        if (ExecuteHero(rConnection, rInstruction)) { break; }
                         Console.WriteLine("zone: no answer for " + rInstruction.Opcode);
                         Message(rConnection, SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                         break;
@@ -214,7 +210,7 @@ namespace Server
         private CServerArea OpenArea(ulong idAvatar, uint idxArea)
         {
             CServerArea rArea = new CServerArea();
-            rArea.idArea = m_rWorld.NextKey();
+            rArea.idArea = Identity(SOB_TYPE.AREA, m_rWorld.NextKey(), idAvatar);
             rArea.idxArea = idxArea;
             rArea.idAvatar = idAvatar;
             rArea.idxKind = AvatarKind(idAvatar);
@@ -269,7 +265,7 @@ namespace Server
                 if (!rTable.LookupData(idxKind, ref rData)) { continue; }
 
                 CServerMob rMob = new CServerMob();
-                rMob.idMob = m_rWorld.NextKey();
+                rMob.idMob = Identity(SOB_TYPE.MOB, m_rWorld.NextKey(), rArea.idAvatar);
                 rMob.idxKind = idxKind;
                 rMob.nLevel = System.Math.Max(1, rData.Level);
                 rMob.nHpMaximum = MOB_HP * rMob.nLevel;
@@ -294,36 +290,75 @@ namespace Server
         }
 
         /// <summary>
-        /// A hit on one of the area's mobs: the damage and the health left, and its death at zero.
+        /// A hit on one of the area's mobs or on the hero: the damage and the health left, and its
+        /// death at zero. The client's damage and death handlers read idSource as the actor hit and
+        /// idTarget as the one who hit it (CCombatHandler.OnCombatDamage, OnCombatDeath). A mob's
+        /// death may leave a chest for the hero; the last one clears the area.
         /// </summary>
         private void Damage(CServerConnection rConnection, ulong idSource, ulong idTarget, int nDamage, DAMAGE_TYPE eDamageType)
         {
             CServerArea rArea = rConnection.Tag as CServerArea;
-            CServerMob rMob = null;
-            if (rArea == null || !rArea.mapMob.TryGetValue(idTarget, out rMob)) { return; }
+            if (rArea == null) { return; }
 
-            rMob.nHp = System.Math.Max(0, rMob.nHp - nDamage);
+            CServerMob rMob = null;
+            CServerAccount rAccount = null;
+            CServerAvatar rAvatar = null;
+            int nHp, nHpMaximum;
+            if (rArea.mapMob.TryGetValue(idTarget, out rMob))
+            {
+                rMob.nHp = System.Math.Max(0, rMob.nHp - nDamage);
+                nHp = rMob.nHp;
+                nHpMaximum = rMob.nHpMaximum;
+            }
+            else if (idTarget == rArea.idAvatar && (rAvatar = LookupAvatar(idTarget, out rAccount)) != null && rAvatar.nHp > 0)
+            {
+                rAvatar.nHp = System.Math.Max(0, rAvatar.nHp - nDamage);
+                nHp = rAvatar.nHp;
+                nHpMaximum = rAvatar.nHpMaximum;
+            }
+            else
+            {
+                return;
+            }
+
             ZTOC_COMBAT_DAMAGE sDamage = new ZTOC_COMBAT_DAMAGE();
-            sDamage.idTarget = idTarget;
-            sDamage.idSource = idSource;
+            sDamage.idSource = idTarget;
+            sDamage.idTarget = idSource;
             sDamage.eDamageType = eDamageType;
             sDamage.uDamage = nDamage;
-            sDamage.sHp.uMaximum = rMob.nHpMaximum;
-            sDamage.sHp.uCurrent = rMob.nHp;
+            sDamage.sHp.uMaximum = nHpMaximum;
+            sDamage.sHp.uCurrent = nHp;
             rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_DAMAGE, sDamage);
 
-            if (rMob.nHp > 0) { return; }
-            rArea.mapMob.Remove(idTarget);
+            if (nHp > 0) { return; }
             ZTOC_COMBAT_DEATH sDeath = new ZTOC_COMBAT_DEATH();
-            sDeath.idSource = idSource;
-            sDeath.idTarget = idTarget;
+            sDeath.idSource = idTarget;
+            sDeath.idTarget = idSource;
             rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_DEATH, sDeath);
+            if (rMob == null) { return; }
 
+            rArea.mapMob.Remove(idTarget);
             if (rArea.mapMob.Count == 0)
             {
                 ZTOC_AREA_CLEAR sClear = new ZTOC_AREA_CLEAR();
                 sClear.idArea = rArea.idArea;
                 rConnection.Send(OPCODE_TYPE.ZTOC_AREA_CLEAR, sClear);
+
+                // The area's chest: an item kept in the area (its gacha inventory) until the
+                // reward popup opens it (CTOZ_AREA_CHEST).
+                List<uint> ltItem = m_rTables.Keys(TABLE_TYPE.MATERIAL_ITEM);
+                if (ltItem.Count > 0)
+                {
+                    ZTOC_ITEM_KEEP sKeep = new ZTOC_ITEM_KEEP();
+                    sKeep.idArea = rArea.idArea;
+                    sKeep.idItem = Identity(SOB_TYPE.ITEM, m_rWorld.NextKey(), rArea.idAvatar);
+                    sKeep.idxItem = ltItem[(int)(rArea.idxArea % (uint)ltItem.Count)];
+                    sKeep.uLevel = 1;
+                    sKeep.nNumber = 1;
+                    sKeep.bIdentify = true;
+                    rArea.ltKeep.Add(sKeep);
+                    rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_KEEP, sKeep);
+                }
             }
         }
 
@@ -348,7 +383,12 @@ namespace Server
         public bool         bMaster;
         public ulong        idAvatar;
         public uint         idxKind;
+        public bool         bComplete;
+        public bool         bRewarded;
         public Dictionary<ulong, CServerMob> mapMob = new Dictionary<ulong, CServerMob>();
+        public List<ZTOC_CHEST_LOAD> ltChest = new List<ZTOC_CHEST_LOAD>();
+        public List<ZTOC_ITEM_KEEP> ltKeep = new List<ZTOC_ITEM_KEEP>();
+        public Dictionary<uint, DateTime> mapCooltime = new Dictionary<uint, DateTime>();
     }
 
     public class CServerMob

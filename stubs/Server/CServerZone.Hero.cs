@@ -1,0 +1,420 @@
+// Stand-in for the game's servers: the zone's answers about the hero in an area (its load chain, skills and cooltimes, revival, potions, the area's end and reward, the arena's score).
+using System;
+using System.Collections.Generic;
+
+using ION.Engine;
+using ION.Rule;
+using ION.Share;
+using ION.Simulation;
+
+namespace Server
+{
+    public partial class CServerZone
+    {
+        private const float WALK_SPEED = 2.5f;
+        private const float RUN_SPEED = 5f;
+        private const float ATTACK_SPEED = 1f;
+        private const float ATTACK_DELAY = 0.3f;
+        private const float CAST_TIME = 0.5f;
+        private const float SKILL_RANGE = 6f;
+        private const int AREA_GOLD = 100;
+        private const int AREA_XP = 20;
+
+        /// <summary>
+        /// A composite identity as the client reads it (CSimulationIdentity): the avatar's shard, the
+        /// object's type and key.
+        /// </summary>
+        private static ulong Identity(SOB_TYPE eType, uint pkObject, ulong idAvatar)
+        {
+            return new CSimulationIdentity(eType, pkObject, (ushort)(idAvatar >> 48)).Identity;
+        }
+
+        private CServerAvatar LookupAvatar(ulong idAvatar, out CServerAccount rOwner)
+        {
+            rOwner = null;
+            foreach (CServerAccount rAccount in m_rWorld.Accounts)
+            {
+                CServerAvatar rAvatar = null;
+                if (rAccount.mapAvatar.TryGetValue((uint)idAvatar, out rAvatar)) { rOwner = rAccount; return rAvatar; }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The requests of the hero's load chain (CGateHandler: look, chest, skill, cooltime, dynashot,
+        /// unit, spawn, friend, mission, item, publish) and of play. The client names several load
+        /// requests with the answer's code (CClientSimulationComponent.5.cs); both codes are taken.
+        /// </summary>
+        private bool ExecuteHero(CServerConnection rConnection, CEventReader rInstruction)
+        {
+            CServerArea rArea = rConnection.Tag as CServerArea;
+            CServerAccount rAccount = null;
+            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(rArea.idAvatar, out rAccount);
+
+            switch (rInstruction.Opcode)
+            {
+                case OPCODE_TYPE.CTOZ_PVP_INFO_REQ:
+                case OPCODE_TYPE.ZTOC_PVP_INFO:
+                    {
+                        ZTOC_PVP_INFO sInfo = new ZTOC_PVP_INFO();
+                        sInfo.eState = ARENA_TARGET_UNIT_STATE.ARENA_STATE_NONE;
+                        sInfo.nTeamCount = 2;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_PVP_INFO, sInfo);
+                    }
+                    return true;
+            }
+
+            if (rAvatar == null)
+            {
+                switch (rInstruction.Opcode)
+                {
+                    case OPCODE_TYPE.CTOZ_ITEM_LOOK: case OPCODE_TYPE.CTOZ_AVATAR_PUBLISH: case OPCODE_TYPE.CTOZ_AREA_COMPLETE:
+                    case OPCODE_TYPE.CTOZ_AVATAR_REVIVAL: case OPCODE_TYPE.CTOZ_AREA_REWARD: case OPCODE_TYPE.CTOZ_AREA_CHEST:
+                    case OPCODE_TYPE.CTOZ_ITEM_USE: case OPCODE_TYPE.ZTOC_AVATAR_SPAWN: case OPCODE_TYPE.CTOZ_AVATAR_SPAWN:
+                        Message(rConnection, SYSTEM_MESSAGE_TYPE.AVATAR_INVALID, SYSTEM_PROCESS_TYPE.REENTRY);
+                        return true;
+                }
+                return false;
+            }
+
+            switch (rInstruction.Opcode)
+            {
+                case OPCODE_TYPE.CTOZ_ITEM_LOOK:
+                    {
+                        List<ZTOC_ITEM_LOOK> ltLook = new List<ZTOC_ITEM_LOOK>();
+                        foreach (CServerItem rItem in rAccount.mapItem.Values)
+                        {
+                            if (rItem.pkAvatar != rAvatar.pkAvatar) { continue; }
+                            ZTOC_ITEM_LOOK sLook = new ZTOC_ITEM_LOOK();
+                            sLook.idItem = Identity(SOB_TYPE.ITEM, rItem.pkItem, rArea.idAvatar);
+                            sLook.idxItem = rItem.idxItem;
+                            sLook.eCauseType = (CAUSE_TYPE)rItem.eCauseType;
+                            sLook.nLevel = rItem.nLevel;
+                            sLook.aSocket = new uint[4];
+                            Array.Copy(rItem.aSocket, sLook.aSocket, System.Math.Min(4, rItem.aSocket.Length));
+                            ltLook.Add(sLook);
+                        }
+                        rConnection.SendList(OPCODE_TYPE.ZTOC_ITEM_LOOK, ltLook);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_CHEST_LOAD:
+                case OPCODE_TYPE.ZTOC_CHEST_LOAD:
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_CHEST_LOAD, rArea.ltChest);
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_SKILL_LOAD:
+                case OPCODE_TYPE.ZTOC_SKILL_LOAD:
+                    {
+                        List<ZTOC_SKILL_LOAD> ltSkill = new List<ZTOC_SKILL_LOAD>();
+                        foreach (CServerSkill rSkill in rAvatar.ltSkill)
+                        {
+                            ZTOC_SKILL_LOAD sSkill = new ZTOC_SKILL_LOAD();
+                            sSkill.idSkill = Identity(SOB_TYPE.SKILL, rSkill.pkSkill, 0);
+                            sSkill.idxSkill = rSkill.idxSkill;
+                            sSkill.uLevel = rSkill.nLevel;
+                            ltSkill.Add(sSkill);
+                        }
+                        rConnection.SendList(OPCODE_TYPE.ZTOC_SKILL_LOAD, ltSkill);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_COOLTIME_LOAD:
+                case OPCODE_TYPE.ZTOC_COOLTIME_LOAD:
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_LOAD, Cooltimes(rArea));
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_COOLTIME_RELOAD:
+                case OPCODE_TYPE.ZTOC_COOLTIME_RELOAD:
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_RELOAD, Cooltimes(rArea));
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_DYNASHOT_LOAD:
+                case OPCODE_TYPE.ZTOC_DYNASHOT_LOAD:
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_DYNASHOT_LOAD, new List<ZTOC_DYNASHOT_LOAD>());
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_DYNASHOT_RELOAD:
+                case OPCODE_TYPE.ZTOC_DYNASHOT_RELOAD:
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_DYNASHOT_RELOAD, new List<ZTOC_DYNASHOT_LOAD>());
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_UNIT_LOAD:
+                case OPCODE_TYPE.ZTOC_UNIT_LOAD:
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_UNIT_LOAD, new List<ZTOC_UNIT_LOAD>());
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_AVATAR_SPAWN:
+                case OPCODE_TYPE.ZTOC_AVATAR_SPAWN:
+                    {
+                        ZTOC_AVATAR_SPAWN sSpawn = new ZTOC_AVATAR_SPAWN();
+                        sSpawn.sCp.uMaximum = rAccount.nCpMaximum;
+                        sSpawn.sCp.uCurrent = rAccount.nCp;
+                        sSpawn.idAvatar = rArea.idAvatar;
+                        sSpawn.eConditionType = rAvatar.nHp > 0 ? CONDITION_TYPE.CONDITION_HEALTH : CONDITION_TYPE.CONDITION_DEATH;
+                        sSpawn.uLevel = rAvatar.nLevel;
+                        sSpawn.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
+                        sSpawn.sHp = Point(rAvatar.nHpMaximum, rAvatar.nHp);
+                        sSpawn.sMp = Point(rAvatar.nMpMaximum, rAvatar.nMp);
+                        sSpawn.sLp = Point(rAvatar.nLpMaximum, rAvatar.nLp);
+                        sSpawn.fTOS = WALK_SPEED;
+                        sSpawn.fTDS = RUN_SPEED;
+                        sSpawn.fTAS = ATTACK_SPEED;
+                        sSpawn.fTAD = ATTACK_DELAY;
+                        sSpawn.fTCC = CAST_TIME;
+                        sSpawn.idxTeam = 0;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_SPAWN, sSpawn);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_FRIEND_LOAD:
+                case OPCODE_TYPE.ZTOC_FRIEND_LOAD:
+                    // The stand-in's zone keeps no friend in a party (as the lobby's answer).
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_FRIEND_LOAD, new List<ZTOC_FRIEND_LOAD>());
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_MISSION_LOAD:
+                case OPCODE_TYPE.ZTOC_MISSION_LOAD:
+                    // The land's missions came from the web daemon; the zone holds none apart from them.
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_MISSION_LOAD, new List<ZTOC_MISSION_LOAD>());
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_ITEM_LOAD:
+                    // The land's items came from the web daemon with their sockets; nothing to mend.
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_ITEM_LOAD, new List<ZTOC_ITEM_LOAD>());
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_AVATAR_PUBLISH:
+                    {
+                        ZTOC_AVATAR_PUBLISH sPublish = new ZTOC_AVATAR_PUBLISH();
+                        sPublish.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
+                        sPublish.idAvatar = rArea.idAvatar;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_PUBLISH, sPublish);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_AVATAR_REVIVAL:
+                    {
+                        CTOZ_AVATAR_REVIVAL sRevival = new CTOZ_AVATAR_REVIVAL();
+                        rInstruction.GetOperand(ref sRevival);
+                        if (sRevival.uGem < 0 || sRevival.uGold < 0 || rAccount.nGem < sRevival.uGem || rAccount.nGold < sRevival.uGold)
+                        {
+                            Message(rConnection, rAccount.nGem < sRevival.uGem ? SYSTEM_MESSAGE_TYPE.LACK_GEM : SYSTEM_MESSAGE_TYPE.LACK_GOLD, SYSTEM_PROCESS_TYPE.NOTICE);
+                            return true;
+                        }
+                        rAccount.nGem -= sRevival.uGem;
+                        rAccount.nGold -= sRevival.uGold;
+                        rAvatar.nHp = rAvatar.nHpMaximum;
+                        rAvatar.nMp = rAvatar.nMpMaximum;
+
+                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
+                        sMoney.uGem = rAccount.nGem;
+                        sMoney.uGold = rAccount.nGold;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+
+                        ZTOC_AVATAR_REVIVAL sReply = new ZTOC_AVATAR_REVIVAL();
+                        sReply.idTarget = rArea.idAvatar;
+                        sReply.idSource = rArea.idAvatar;
+                        sReply.uLevel = rAvatar.nLevel;
+                        sReply.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
+                        sReply.sHp = Point(rAvatar.nHpMaximum, rAvatar.nHp);
+                        sReply.sMp = Point(rAvatar.nMpMaximum, rAvatar.nMp);
+                        sReply.sLp = Point(rAvatar.nLpMaximum, rAvatar.nLp);
+                        sReply.fTAS = ATTACK_SPEED;
+                        sReply.fTDS = RUN_SPEED;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_REVIVAL, sReply);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_ITEM_USE:
+                    {
+                        CTOZ_ITEM_USE sUse = new CTOZ_ITEM_USE();
+                        rInstruction.GetOperand(ref sUse);
+                        CServerItem rItem = null;
+                        if (!rAccount.mapItem.TryGetValue((uint)sUse.idItem, out rItem) || rItem.nNumber <= 0)
+                        {
+                            Message(rConnection, SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                            return true;
+                        }
+                        rItem.nNumber--;
+                        rAvatar.nHp = rAvatar.nHpMaximum;
+
+                        ZTOC_ITEM_NUMBER sNumber = new ZTOC_ITEM_NUMBER();
+                        sNumber.idItem = sUse.idItem;
+                        sNumber.nNumber = rItem.nNumber;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
+
+                        ZTOC_ABILITY_HP sHp = new ZTOC_ABILITY_HP();
+                        sHp.idActor = rArea.idAvatar;
+                        sHp.sHp = Point(rAvatar.nHpMaximum, rAvatar.nHp);
+                        rConnection.Send(OPCODE_TYPE.ZTOC_ABILITY_HP, sHp);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_AREA_COMPLETE:
+                    {
+                        CTOZ_AREA_COMPLETE sComplete = new CTOZ_AREA_COMPLETE();
+                        rInstruction.GetOperand(ref sComplete);
+                        if (sComplete.idArea != rArea.idArea || rArea.mapMob.Count > 0)
+                        {
+                            Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                            return true;
+                        }
+                        rArea.bComplete = true;
+                        ZTOC_AREA_RESULT sResult = new ZTOC_AREA_RESULT();
+                        sResult.idArea = rArea.idArea;
+                        sResult.idMaster = rArea.idAvatar;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AREA_RESULT, sResult);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_AREA_REWARD:
+                    {
+                        CTOZ_AREA_REWARD sReward = new CTOZ_AREA_REWARD();
+                        rInstruction.GetOperand(ref sReward);
+                        if (sReward.idArea != rArea.idArea || !rArea.bComplete || rArea.bRewarded)
+                        {
+                            Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                            return true;
+                        }
+                        rArea.bRewarded = true;
+                        rAccount.nGold += AREA_GOLD;
+                        rAvatar.nXp = System.Math.Min(rAvatar.nXpMaximum, rAvatar.nXp + AREA_XP);
+
+                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
+                        sMoney.uGem = rAccount.nGem;
+                        sMoney.uGold = rAccount.nGold;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+
+                        ZTOC_AVATAR_GAIN sGain = new ZTOC_AVATAR_GAIN();
+                        sGain.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_GAIN, sGain);
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_AREA_CHEST:
+                    {
+                        CTOZ_AREA_CHEST sChest = new CTOZ_AREA_CHEST();
+                        rInstruction.GetOperand(ref sChest);
+                        int nIndex = rArea.ltKeep.FindIndex(k => k.idItem == sChest.idItem);
+                        if (sChest.idArea != rArea.idArea || !rArea.bComplete || nIndex < 0)
+                        {
+                            Message(rConnection, SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                            return true;
+                        }
+                        ZTOC_ITEM_KEEP sOpened = rArea.ltKeep[nIndex];
+                        rArea.ltKeep.RemoveAt(nIndex);
+
+                        CServerItem rItem = new CServerItem();
+                        rItem.pkItem = m_rWorld.NextKey();
+                        rItem.idxItem = sOpened.idxItem;
+                        rAccount.mapItem[rItem.pkItem] = rItem;
+
+                        ZTOC_ITEM_CREATE sCreate = new ZTOC_ITEM_CREATE();
+                        sCreate.idItem = Identity(SOB_TYPE.ITEM, rItem.pkItem, rArea.idAvatar);
+                        sCreate.idxItem = rItem.idxItem;
+                        sCreate.eCauseType = (CAUSE_TYPE)rItem.eCauseType;
+                        sCreate.uLevel = rItem.nLevel;
+                        sCreate.aSocket = new uint[4];
+                        sCreate.nNumber = rItem.nNumber;
+                        sCreate.bIdentify = true;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_CREATE, sCreate);
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        private static LIMIT_POINT Point(int nMaximum, int nCurrent)
+        {
+            LIMIT_POINT sPoint = new LIMIT_POINT();
+            sPoint.uMaximum = nMaximum;
+            sPoint.uCurrent = nCurrent;
+            return sPoint;
+        }
+
+        /// <summary>
+        /// The hero's cooltimes still running, with the seconds left.
+        /// </summary>
+        private List<ZTOC_COOLTIME_LOAD> Cooltimes(CServerArea rArea)
+        {
+            List<ZTOC_COOLTIME_LOAD> ltCooltime = new List<ZTOC_COOLTIME_LOAD>();
+            foreach (KeyValuePair<uint, DateTime> rPair in rArea.mapCooltime)
+            {
+                int nLeft = (int)System.Math.Ceiling((rPair.Value - DateTime.Now).TotalSeconds);
+                if (nLeft <= 0) { continue; }
+                ZTOC_COOLTIME_LOAD sCooltime = new ZTOC_COOLTIME_LOAD();
+                sCooltime.idCooltime = Identity(SOB_TYPE.COOLTIME, rPair.Key, rArea.idAvatar);
+                sCooltime.idxCooltime = rPair.Key;
+                sCooltime.uCountdown = nLeft;
+                ltCooltime.Add(sCooltime);
+            }
+            return ltCooltime;
+        }
+
+        /// <summary>
+        /// A skill request of the hero: refused while its cooltime runs, else answered with the
+        /// state that follows the requested one, the skill's index and level; its start begins
+        /// the skill's cooltime (ZTOC_COOLTIME_ACTIVE).
+        /// </summary>
+        private void SkillState(CServerConnection rConnection, CTOZ_SKILL_STATE sSkill)
+        {
+            CServerArea rArea = rConnection.Tag as CServerArea;
+            ZTOC_SKILL_STATE sReply = new ZTOC_SKILL_STATE();
+            sReply.eSkillResult = SKILL_RESULT.SRESULT_SUCESS;
+            sReply.idSkill = sSkill.idSkill;
+            sReply.idTarget = sSkill.idTarget;
+            sReply.idSource = sSkill.idSource;
+            sReply.pt3dSource = sSkill.pt3dSource;
+            sReply.fQueryMaxRange = SKILL_RANGE;
+            sReply.fQueryMinRange = 0f;
+            switch (sSkill.eSkillState)
+            {
+                case SKILL_STATE.SS_START_REQUEST: sReply.eSkillState = SKILL_STATE.SS_START; break;
+                case SKILL_STATE.SS_INVOKE_REQUEST: sReply.eSkillState = SKILL_STATE.SS_INVOKE; break;
+                case SKILL_STATE.SS_COMPLETE_REQUEST: sReply.eSkillState = SKILL_STATE.SS_COMPLETE; break;
+                default: sReply.eSkillState = sSkill.eSkillState; break;
+            }
+
+            CServerAccount rAccount = null;
+            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(rArea.idAvatar, out rAccount);
+            CServerSkill rSkill = rAvatar == null ? null : rAvatar.ltSkill.Find(s => Identity(SOB_TYPE.SKILL, s.pkSkill, 0) == sSkill.idSkill);
+            CSkillData rData = null;
+            if (rSkill != null)
+            {
+                sReply.idxSkill = rSkill.idxSkill;
+                sReply.uLevel = rSkill.nLevel;
+                CSkillDataTable rTable = m_rTables.Lookup<CSkillDataTable>(TABLE_TYPE.SKILL_DATA);
+                if (rTable != null) { rTable.LookupData(rSkill.idxSkill, ref rData); }
+            }
+
+            if (rData != null && rData.CooltimeIndex != 0 && sReply.eSkillState == SKILL_STATE.SS_START)
+            {
+                DateTime dtTarget;
+                if (rArea.mapCooltime.TryGetValue(rData.CooltimeIndex, out dtTarget) && dtTarget > DateTime.Now)
+                {
+                    sReply.eSkillResult = SKILL_RESULT.SRESULT_COOL_TIME;
+                    rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
+                    return;
+                }
+                int nPeriod = System.Math.Max(1, (int)System.Math.Ceiling(rData.CoolTime));
+                CCooltimeDataTable rCooltimeTable = m_rTables.Lookup<CCooltimeDataTable>(TABLE_TYPE.COOLTIME_DATA);
+                CCooltimeData rCooltime = null;
+                if (rCooltimeTable != null && rCooltimeTable.LookupData(rData.CooltimeIndex, ref rCooltime))
+                {
+                    nPeriod = System.Math.Max(1, (int)System.Math.Ceiling(rCooltime.PeriodSpan.TotalSeconds));
+                }
+                rArea.mapCooltime[rData.CooltimeIndex] = DateTime.Now.AddSeconds(nPeriod);
+
+                rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
+                ZTOC_COOLTIME_ACTIVE sActive = new ZTOC_COOLTIME_ACTIVE();
+                sActive.idCooltime = Identity(SOB_TYPE.COOLTIME, rData.CooltimeIndex, rArea.idAvatar);
+                sActive.idxCooltime = rData.CooltimeIndex;
+                sActive.uCountdown = nPeriod;
+                rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_ACTIVE, sActive);
+                return;
+            }
+            rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
+        }
+    }
+}
