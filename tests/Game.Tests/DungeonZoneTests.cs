@@ -118,6 +118,8 @@ namespace Game.Tests
                 rRoot.SetActive(false);
                 typeof(NGUI_Main).GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, rRoot.AddComponent<NGUI_Main>());
             }
+            CClientOption.Instance.LocalizationType = LOCALIZATION_TYPE.EN;
+            Drain(CClientShareComponent.Instance.LoadLanguageAsync("Table/LanguageTree"));
             Drain(CClientShareComponent.Instance.LoadTableAsync("Table/ConfigTree"));
             CLandStream rLandStream = new CLandStream();
             rLandStream.pXp = new CPointProxy(100, 0);
