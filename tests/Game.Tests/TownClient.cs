@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+using ION;
+using ION.Engine;
+using ION.Network;
+using ION.Rule;
+using ION.Share;
+using ION.Simulation;
+using Server;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The client as GameMain builds it (builder, tables, the packet manager that wires the
+    /// network and simulation reactors), logged in and in its own town, against the server
+    /// stand-in's domain in-process: each document the client queues is opened by the server's
+    /// envelope, answered by CServerDomain and handed back sealed to the client's own handler
+    /// chain, as CClientWebManager does, less the HTTP round trip.
+    /// </summary>
+    public sealed class TownClient
+    {
+        private static TownClient ms_rInstance;
+
+        public CServerWorld World { get; private set; }
+        public CServerDomain Domain { get; private set; }
+        public CServerTables Tables { get; private set; }
+        public CServerEnvelope Envelope { get; private set; }
+        public CServerSession Session { get; private set; }
+        public List<OPCODE_TYPE> Replies { get; } = new List<OPCODE_TYPE>();
+        public List<SYSTEM_MESSAGE_TYPE> Messages { get; } = new List<SYSTEM_MESSAGE_TYPE>();
+        public List<string> Errors { get; } = new List<string>();
+
+        public CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+        public CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
+        public CServerAccount Account { get { return World.LookupAccount(Session.pkAccount); } }
+
+        public static TownClient Instance
+        {
+            get
+            {
+                if (ms_rInstance == null) { ms_rInstance = new TownClient(); ms_rInstance.Start(); }
+                return ms_rInstance;
+            }
+        }
+
+        private void Start()
+        {
+            UnityEngine.Application.RegisterLogCallback((strText, strTrace, eType) =>
+            {
+                Errors.Add(strText);
+                if (Errors.Count > 40) { Errors.RemoveAt(0); }
+            });
+
+            // The table load marks its progress on the UI root (NGUI_Main); the root stays asleep
+            // here (its Awake starts the login scene), so only its instance is set.
+            UnityEngine.GameObject rRoot = new UnityEngine.GameObject("NGUI_Main");
+            rRoot.SetActive(false);
+            NGUI_Main rMain = rRoot.AddComponent<NGUI_Main>();
+            typeof(NGUI_Main).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, rMain);
+
+            // The game root wakes as NGUI_Main.CreateGame makes it: its Awake builds the client,
+            // starts the components and makes its managers (sound, assets, packets).
+            CClientOption.Instance.Load(CPathRule.PathOptionFile());
+            NGUI_Main.CreateGame();
+
+            CClientShareComponent rShare = CClientShareComponent.Instance;
+            Drain(rShare.LoadPreLanguageAsync("Table/PreLanguageTree"));
+            Drain(rShare.LoadLanguageAsync("Table/LanguageTree"));
+            Drain(rShare.LoadTableAsync("Table/ConfigTree"));
+
+            Tables = new CServerTables();
+            Tables.Load("Table/ConfigTree");
+            World = new CServerWorld();
+            Domain = new CServerDomain(World, Tables, new CServerOption());
+            Envelope = new CServerEnvelope(Tables.License);
+            Session = new CServerSession();
+            Session.idSession = "T0000001";
+
+            Simulation.OnDomainMessage = (eMessage, eProcess) => { Messages.Add(eMessage); return true; };
+
+            if (!Simulation.SendAccountLogin(7001)) { throw new InvalidOperationException("login send"); }
+            // The login's handler asks for the land at once (ION_GameMainPacketManager.OnAccountLogin).
+            Pump();
+        }
+
+        private static void Drain(IEnumerator rRoutine)
+        {
+            while (rRoutine.MoveNext())
+            {
+                if (rRoutine.Current is IEnumerator rNested) { Drain(rNested); }
+            }
+        }
+
+        /// <summary>
+        /// Answers every document the client has queued, and those its handlers queue in turn.
+        /// </summary>
+        public void Pump()
+        {
+            CClientWebManager rWeb = CClientNetworkComponent.Instance.WebManager;
+            string strLicense = Tables.License(CServerEnvelope.REPLY_MAGIC);
+            CDocumentWriter rRequest = null;
+            for (int i = 0; i < 100 && rWeb.DequeueDocument(ref rRequest); ++i)
+            {
+                JsonDocument rOperand = JsonDocument.Parse(string.IsNullOrEmpty(rRequest.Payload) ? "{}" : rRequest.Payload);
+                OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
+                JsonDocument rReply = null;
+                Domain.Execute(Session, rRequest.Opcode, rOperand, ref eReply, ref rReply);
+                if (eReply == OPCODE_TYPE.UNKNOWN) { continue; }
+                Replies.Add(eReply);
+
+                string strSealed = Envelope.SealReply(eReply, rReply, 1, Session.idSession);
+                CDocumentReader rReader = new CDocumentReader();
+                string strText = string.Empty;
+                if (!rReader.DecryptPayload(strSealed, strLicense, ref strText) || !rReader.SetPayload(strText))
+                {
+                    throw new InvalidOperationException("reply does not open: " + eReply);
+                }
+                if (!CClientNetworkComponent.Instance.OnClientExecute(rReader))
+                {
+                    throw new InvalidOperationException("client handler failed: " + eReply + "\n" + string.Join("\n", Errors));
+                }
+            }
+        }
+    }
+}
