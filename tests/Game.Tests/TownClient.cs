@@ -22,6 +22,7 @@ namespace Game.Tests
     public sealed class TownClient
     {
         private static TownClient ms_rInstance;
+        private bool m_bTownPage;
 
         public CServerWorld World { get; private set; }
         public CServerDomain Domain { get; private set; }
@@ -58,6 +59,7 @@ namespace Game.Tests
             UnityEngine.GameObject rRoot = new UnityEngine.GameObject("NGUI_Main");
             rRoot.SetActive(false);
             NGUI_Main rMain = rRoot.AddComponent<NGUI_Main>();
+            NGUI_Main.IsTest = false;   // as its Awake sets it when no test page is given
             typeof(NGUI_Main).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, rMain);
 
             // The game root wakes as NGUI_Main.CreateGame makes it: its Awake builds the client,
@@ -83,6 +85,40 @@ namespace Game.Tests
             if (!Simulation.SendAccountLogin(7001)) { throw new InvalidOperationException("login send"); }
             // The login's handler asks for the land at once (ION_GameMainPacketManager.OnAccountLogin).
             Pump();
+        }
+
+        /// <summary>
+        /// The reactors the town scene's pages wire (GUIController_TownPage.OnConnect,
+        /// NGUI_PageController_Town.Start) refresh the scene's views, which these tests don't
+        /// load; here each records the event the edit handler reports instead.
+        /// </summary>
+        public void OpenTownPage()
+        {
+            if (m_bTownPage) { return; }
+            m_bTownPage = true;
+            CClientSimulationComponent r = Simulation;
+            r.OnUnitBuildByShop = (rUnit, nKey, nGem, nGold) => Note("build", rUnit.Self.Object);
+            r.OnUnitBuildByEdit = (rUnit, nKey) => Note("rebuild", rUnit.Self.Object);
+            r.OnUnitDemolish = (rIdentity, nGold) => Note("demolish", rIdentity.Object);
+            r.OnUnitRecall = (rIdentity) => Note("recall", rIdentity.Object);
+            r.OnUnitUpgrade = (rUnit) => Note("upgrade", rUnit.Self.Object);
+            r.OnUnitUpgradeStart = (rUnit) => Note("upgrade start", rUnit.Self.Object);
+            r.OnUnitReward = (rUnit, nXp, nGem, nGold) => Note("reward", rUnit.Self.Object);
+            r.OnUnitRelocate = () => Note("relocate", 0);
+            r.OnUnitAccelerate = (rIdentity) => Note("accelerate", rIdentity.Object);
+            r.OnUnitState = (rUnit) => Note("state", rUnit.Self.Object);
+            r.OnUnitState_ForUI = (rUnit) => true;
+            r.OnLandCharge = () => Note("land charge", 0);
+            r.OnLandExtend = (idxBlock) => Note("land extend", idxBlock);
+            r.OnLandReward = (idxDaily) => Note("land reward", idxDaily);
+        }
+
+        public List<string> Events { get; } = new List<string>();
+
+        private bool Note(string strEvent, uint pkObject)
+        {
+            Events.Add(strEvent + " " + pkObject);
+            return true;
         }
 
         private static void Drain(IEnumerator rRoutine)

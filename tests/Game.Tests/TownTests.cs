@@ -1,7 +1,9 @@
 using System.Linq;
 
+using ION.Math;
 using ION.Rule;
 using ION.Simulation;
+using Server;
 using Xunit;
 
 namespace Game.Tests
@@ -11,13 +13,195 @@ namespace Game.Tests
     /// </summary>
     public class TownTests
     {
+        private static TownClient Client
+        {
+            get { TownClient rClient = TownClient.Instance; rClient.OpenTownPage(); return rClient; }
+        }
+
+        private static CClientUnit Unit(uint pkUnit)
+        {
+            CClientUnit rUnit = null;
+            TownClient.Instance.Land.UnitInventory.LookupContent<CClientUnit>(new CSimulationIdentity(SOB_TYPE.SOT_UNIT, pkUnit), ref rUnit);
+            return rUnit;
+        }
+
+        private static uint Build(uint idxItem, float fX, float fZ)
+        {
+            TownClient rClient = Client;
+            Assert.True(rClient.Simulation.SendUnitBuild(idxItem, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, fZ), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
+            rClient.Pump();
+            return rClient.Account.mapUnit.Values.Last().pkUnit;
+        }
+
         [Fact]
         public void EnterOwnTown()
         {
-            TownClient rClient = TownClient.Instance;
+            TownClient rClient = Client;
             Assert.NotNull(rClient.Land);
             Assert.Equal(rClient.Account.pkLand, rClient.Land.Self.Object);
             Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
+            Assert.Equal(rClient.Account.mapUnit.Count, rClient.Land.UnitInventory.SizeContent());
+        }
+
+        [Fact]
+        public void BuildTwoFacilitiesPaysTheirGold()
+        {
+            TownClient rClient = Client;
+            int nGold = rClient.Land.Money.Gold;
+
+            uint pkHouse = Build(5001, 8f, 8f);
+            uint pkProduce = Build(5003, 12f, 8f);
+
+            Assert.Equal(nGold - 100 - 200, rClient.Land.Money.Gold);
+            Assert.Equal(5001u, Unit(pkHouse).ItemIndex);
+            Assert.Equal(5003u, Unit(pkProduce).ItemIndex);
+            Assert.Equal(12f, Unit(pkProduce).Location.X);
+        }
+
+        [Fact]
+        public void BuildWithoutTheGoldIsRefused()
+        {
+            TownClient rClient = Client;
+            CServerAccount rAccount = rClient.Account;
+            int nGold = rAccount.nGold;
+            int nUnit = rClient.Land.UnitInventory.SizeContent();
+            rAccount.nGold = 10;
+            rClient.Messages.Clear();
+            try
+            {
+                Assert.True(rClient.Simulation.SendUnitBuild(5003, MONEY_TYPE.MONEY_GOLD, new CPoint3d(16f, 0f, 16f), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
+                rClient.Pump();
+            }
+            finally { rAccount.nGold = nGold; }
+
+            Assert.Equal(new[] { SYSTEM_MESSAGE_TYPE.LACK_GOLD }, rClient.Messages);
+            Assert.Equal(nUnit, rClient.Land.UnitInventory.SizeContent());
+        }
+
+        [Fact]
+        public void RelocateAndRotateTwoFacilities()
+        {
+            TownClient rClient = Client;
+            uint pkFirst = Build(5001, 20f, 0f);
+            uint pkSecond = Build(5004, 24f, 0f);
+
+            Assert.True(rClient.Simulation.SendUnitRelocate(Unit(pkFirst).Self, new CPoint3d(28f, 0f, 4f), UNIT_ROTATE_TYPE.ROTATE_90));
+            Assert.True(rClient.Simulation.SendUnitRelocate(Unit(pkSecond).Self, new CPoint3d(20f, 0f, 4f), UNIT_ROTATE_TYPE.ROTATE_NONE));
+            rClient.Pump();
+
+            Assert.Equal(28f, Unit(pkFirst).Location.X);
+            Assert.Equal(UNIT_ROTATE_TYPE.ROTATE_90, Unit(pkFirst).RotateType);
+            Assert.Equal(20f, Unit(pkSecond).Location.X);
+        }
+
+        [Fact]
+        public void UpgradeAccelerateRepairTwoFacilities()
+        {
+            TownClient rClient = Client;
+            foreach (uint pkUnit in new[] { Build(5001, 0f, 20f), Build(5003, 4f, 20f) })
+            {
+                int nLevel = Unit(pkUnit).Level;
+                Assert.True(rClient.Simulation.SendUnitUpgrade(Unit(pkUnit).Self));
+                rClient.Pump();
+                Assert.Equal(nLevel + 1, Unit(pkUnit).Level);
+
+                int nGem = rClient.Land.Money.Gem;
+                Assert.True(rClient.Simulation.SendUnitAccelerate(Unit(pkUnit).Self, 1));
+                rClient.Pump();
+                Assert.Equal(nGem - 1, rClient.Land.Money.Gem);
+
+                Assert.True(rClient.Simulation.SendUnitRepair(Unit(pkUnit).Self, MONEY_TYPE.MONEY_GOLD));
+                rClient.Pump();
+                Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
+            }
+        }
+
+        [Fact]
+        public void DemolishOneRecallAndRebuildAnother()
+        {
+            TownClient rClient = Client;
+            uint pkGone = Build(5001, 0f, 28f);
+            uint pkKept = Build(5003, 4f, 28f);
+
+            Assert.True(rClient.Simulation.SendUnitDemolish(Unit(pkGone).Self));
+            rClient.Pump();
+            Assert.Null(Unit(pkGone));
+
+            Assert.True(rClient.Simulation.SendUnitRecall(Unit(pkKept).Self));
+            rClient.Pump();
+            Assert.Null(Unit(pkKept));
+            CServerItem rItem = rClient.Account.mapItem.Values.Single(r => r.idxItem == 5003);
+
+            Assert.True(rClient.Simulation.SendUnitRebuild(new CSimulationIdentity(SOB_TYPE.SOT_ITEM, rItem.pkItem, ION.CClientOption.Instance.ShardKey), new CPoint3d(8f, 0f, 28f), UNIT_ROTATE_TYPE.ROTATE_NONE, 2));
+            rClient.Pump();
+            uint pkBack = rClient.Account.mapUnit.Values.Last().pkUnit;
+            Assert.Equal(5003u, Unit(pkBack).ItemIndex);
+            Assert.Equal(8f, Unit(pkBack).Location.X);
+        }
+
+        [Fact]
+        public void CollectTwoFinishedFacilities()
+        {
+            TownClient rClient = Client;
+            foreach (uint pkUnit in new[] { Build(5001, 0f, 36f), Build(5002, 4f, 36f) })
+            {
+                rClient.Account.mapUnit[pkUnit].dtState = System.DateTime.Now;
+                int nGold = rClient.Land.Money.Gold;
+                Assert.True(rClient.Simulation.SendUnitReward(Unit(pkUnit).Self));
+                rClient.Pump();
+                Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
+
+                Assert.True(rClient.Simulation.SendUnitCharge(Unit(pkUnit).Self));
+                rClient.Pump();
+                Assert.Equal(UNIT_STATE_TYPE.UST_RUN, Unit(pkUnit).StateType);
+            }
+        }
+
+        [Fact]
+        public void ExtendTheLandTwice()
+        {
+            TownClient rClient = Client;
+            foreach (uint idxBlock in new uint[] { 3, 4 })
+            {
+                Assert.True(rClient.Simulation.SendLandExtend(5010, idxBlock, MONEY_TYPE.MONEY_GOLD));
+                rClient.Pump();
+                Assert.Contains(idxBlock, rClient.Land.BlockList);
+            }
+            Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
+        }
+
+        [Fact]
+        public void ChargeGrowAndDailyReward()
+        {
+            TownClient rClient = Client;
+            rClient.Account.nEp = 0;
+            Assert.True(rClient.Simulation.SendLandCharge());
+            rClient.Pump();
+            Assert.Equal(rClient.Account.nEpMaximum, rClient.Land.Ep.Current);
+
+            Assert.True(rClient.Simulation.SendLandGrow(rClient.Land.Level));
+            rClient.Pump();
+
+            int nGold = rClient.Land.Money.Gold;
+            Assert.True(rClient.Simulation.SendLandReward());
+            rClient.Pump();
+            Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
+        }
+
+        [Fact]
+        public void VisitAnotherTownAndComeBack()
+        {
+            TownClient rClient = Client;
+            CServerAccount rOther = rClient.World.CreateAccount(7002, "Neighbour");
+            uint pkOwn = rClient.Land.Self.Object;
+
+            Assert.True(rClient.Simulation.SendLandEnter(rOther.pkAccount, rOther.strNickname));
+            rClient.Pump();
+            Assert.Equal(rOther.pkLand, rClient.Land.Self.Object);
+
+            Assert.True(rClient.Simulation.SendLandReturn());
+            rClient.Pump();
+            Assert.Equal(pkOwn, rClient.Land.Self.Object);
         }
     }
 }
