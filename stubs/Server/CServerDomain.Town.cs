@@ -154,11 +154,14 @@ namespace Server
                     {
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (!Pay(rAccount, CServerTables.MONEY_GEM, CServerJson.I(rOperand, "nGem"), ref eReply, ref rReply)) { return true; }
+                        // The client takes nCountdown off the unit's state time (CClientUnit.Accelerate):
+                        // the seconds skipped, not the seconds left.
+                        int nSkip = CServerJson.Countdown(rUnit.dtState);
                         rUnit.dtState = DateTime.Now;
                         eReply = OPCODE_TYPE.DTOC_UNIT_ACCELERATE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);
-                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("nCountdown", nSkip);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         return true;
                     }

@@ -50,8 +50,7 @@ namespace Game.Tests
         {
             UnityEngine.Application.RegisterLogCallback((strText, strTrace, eType) =>
             {
-                Errors.Add(strText);
-                if (Errors.Count > 40) { Errors.RemoveAt(0); }
+                if (!strText.StartsWith("[DEBUG]")) { Errors.Add(strText + " " + strTrace); }
             });
 
             // The table load marks its progress on the UI root (NGUI_Main); the root stays asleep
@@ -153,7 +152,11 @@ namespace Game.Tests
                 {
                     throw new InvalidOperationException("reply does not open: " + eReply);
                 }
-                if (!CClientNetworkComponent.Instance.OnClientExecute(rReader))
+                Errors.Clear();
+                bool bDone = false;
+                try { bDone = Simulation.Execute(rReader); }
+                catch (CSimulationException rException) { Errors.Add(rException.Message + " " + rException.StackTrace); }
+                if (!bDone)
                 {
                     throw new InvalidOperationException("client handler failed: " + eReply + "\n" + string.Join("\n", Errors));
                 }
