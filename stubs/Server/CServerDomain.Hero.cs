@@ -287,8 +287,6 @@ namespace Server
             return false;
         }
 
-        private Random m_rRandom = new Random();
-
         /// <summary>
         /// The item the hero wears in the slot the given item would take (equipment table), or null.
         /// </summary>
