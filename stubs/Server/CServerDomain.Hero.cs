@@ -230,59 +230,6 @@ namespace Server
                         rReply.AddField("aItem", Spend(rAccount, ltSpent));
                         return true;
                     }
-
-                case OPCODE_TYPE.CTOD_WORK_EXTRACT:
-                    {
-                        // A new item drawn from the group of the highest step among the spent items.
-                        EXTRACT_TYPE eExtractType = (EXTRACT_TYPE)CServerJson.I(rOperand, "eExtractType");
-                        List<CServerItem> ltSpent = null;
-                        if (!Materials(rAccount, CServerJson.UList(rOperand, "aAccessaryItem"), ref ltSpent) || ltSpent.Count == 0) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-                        uint idxStep = 0;
-                        CEquipmentItemTable rEquipmentTable = m_rTables.Lookup<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM);
-                        foreach (CServerItem rSpent in ltSpent)
-                        {
-                            CEquipmentItem rEquipment = null;
-                            if (rEquipmentTable != null && rEquipmentTable.LookupData(rSpent.idxItem, ref rEquipment)) { idxStep = System.Math.Max(idxStep, rEquipment.StepIndex); }
-                        }
-                        CExtractMenuTable rMenuTable = m_rTables.Lookup<CExtractMenuTable>(TABLE_TYPE.EXTRACT_MENU);
-                        CExtractMenu rMenu = null;
-                        CItemRandomTable rRandomTable = m_rTables.Lookup<CItemRandomTable>(TABLE_TYPE.ITEM_RANDOM);
-                        CItemRandom rRandom = null;
-                        if (rMenuTable == null || !rMenuTable.LookupData(idxStep, ref rMenu) || rRandomTable == null
-                            || !rRandomTable.LookupData(rMenu.GroupIndex, ref rRandom) || rRandom.ItemList == null || rRandom.ItemList.Count == 0)
-                        {
-                            return Message(SYSTEM_MESSAGE_TYPE.WORK_UNFIT, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply);
-                        }
-                        // The client prices a common extract at step 0 and a premium one at the highest step, in gems.
-                        CExtractWorkTable rPriceTable = m_rTables.Lookup<CExtractWorkTable>(TABLE_TYPE.EXTRACT_WORK);
-                        CExtractWork rPrice = null;
-                        bool bPremium = eExtractType == EXTRACT_TYPE.EXTRACT_PREMIUM;
-                        if (rPriceTable != null && rPriceTable.LookupData(eExtractType, bPremium ? idxStep : 0u, ref rPrice) && rPrice.ExpensePrice != null)
-                        {
-                            if (!Pay(rAccount, bPremium ? CServerTables.MONEY_GEM : CServerTables.MONEY_GOLD, bPremium ? rPrice.ExpensePrice.Gem : rPrice.ExpensePrice.Gold, ref eReply, ref rReply)) { return true; }
-                        }
-                        CServerItem rMade = new CServerItem();
-                        rMade.pkItem = m_rWorld.NextKey();
-                        rMade.idxItem = rRandom.ItemList[m_rRandom.Next(rRandom.ItemList.Count)];
-                        rAccount.mapItem[rMade.pkItem] = rMade;
-                        eReply = OPCODE_TYPE.DTOC_WORK_EXTRACT;
-                        rReply = CServerJson.Object();
-                        rReply.AddField("Extract", CServerJson.Item(rMade));
-                        rReply.AddField("Money", CServerJson.Money(rAccount));
-                        rReply.AddField("aItem", Spend(rAccount, ltSpent));
-                        return true;
-                    }
-
-                case OPCODE_TYPE.CTOD_ITEM_UNSEAL:
-                    {
-                        if (rItem == null) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-                        TakeItem(rAccount, rItem, 1);
-                        eReply = OPCODE_TYPE.DTOC_ITEM_UNSEAL;
-                        rReply = CServerJson.Object();
-                        rReply.AddField("pkItem", rItem.pkItem);
-                        rReply.AddField("aItem", CServerJson.Array());
-                        return true;
-                    }
             }
 
             return false;

@@ -47,6 +47,19 @@ namespace Game.Tests
             ms_rDomain = new CServerDomain(World, Tables, rOption);
             ms_rEnvelope = new CServerEnvelope(Tables.License);
 
+            // A scene and a client of its own, as a new process has them: the tests before may have
+            // left theirs (pages whose reactors still hang on the client's component singletons,
+            // documents in its web queue).
+            PlayerLoop.Reset();
+            foreach (Type tComponent in new Type[] { typeof(CClientShareComponent), typeof(CClientNetworkComponent), typeof(ION.Link.CClientLinkComponent),
+                                                      typeof(CClientSimulationComponent), typeof(ION.Task.CClientTaskComponent), typeof(ION.Presentation.CClientPresentationComponent) })
+            {
+                foreach (System.Reflection.FieldInfo rField in tComponent.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+                {
+                    if (rField.FieldType == tComponent) { rField.SetValue(null, null); }
+                }
+            }
+            typeof(GameMain).GetField("ms_PacketManager", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             PlayerLoop.LevelLoaded += OnLevelLoaded;
             // The first scene as the player opens it: the managers NGUI_Main uses, under the UI root
             // with NGUI_Main and Starter (which makes GameMain).
@@ -78,7 +91,7 @@ namespace Game.Tests
         /// </summary>
         private static void OnLevelLoaded(string strLevel, bool bAdditive)
         {
-            if (strLevel != "NGUIPage_Town" || GUIController_TownPage.This != null) { return; }
+            if (strLevel != "NGUIPage_Town" || ms_rTownPage != null) { return; }
             GameObject rController = new GameObject("GUIController_TownPage");
             rController.AddComponent<GUIController_TownPage>();
             GameObject rNotice = new GameObject("Mgr_NoticeMessage");
