@@ -97,6 +97,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RecruitConfirmedWithADrawnWingComesWearingIt()
+        {
+            Wallet(20, 1000, 30);
+            HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
+
+            // The random recruit's confirm (View_RecruitConfirm): kind, drawn wing and its level.
+            Send(Simulation.SendAvatarRecruit(102, 1001, 2));
+
+            CClientAvatar rHero = Heroes().Single(a => !setBefore.Contains(a.Self.Object));
+            CClientItem rWing = rHero.SlotInventory.IterateContent().OfType<CClientItem>().Single();
+            Assert.Equal(1001u, rWing.ItemIndex);
+            Assert.Equal(2, rWing.Level);
+            Assert.Equal(1, rHero.Level);
+            Assert.Equal(1000, Land.Money.Gold);
+        }
+
+        [Fact]
         public void RecruitWithoutTheGoldShowsTheClientsLackOfGold()
         {
             Wallet(0, 50, 30);
