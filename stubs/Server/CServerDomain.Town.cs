@@ -38,7 +38,7 @@ namespace Server
                         rUnit.fY = CServerJson.F(rOperand, "fY");
                         rUnit.fZ = CServerJson.F(rOperand, "fZ");
                         rUnit.eRotateType = CServerJson.I(rOperand, "eRotateType");
-                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(idxItem));
+                        rUnit.dtState = m_rTables.IsBuilding(idxItem) ? DateTime.Now.Add(m_rTables.InstallSpan(idxItem)) : DateTime.Now;
                         rAccount.mapUnit[rUnit.pkUnit] = rUnit;
 
                         eReply = OPCODE_TYPE.DTOC_UNIT_BUILD;
@@ -68,24 +68,33 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_UNIT_REPAIR:
                     {
+                        // The upgrade starts: the client's gauge bar (GUIController_TownPage.GaugeBarDel_Upgrade)
+                        // sends this, and CClientUnit.Repair times the upgrade by the next unit's install span.
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        uint idxNext = m_rTables.NextUnit(rUnit.idxItem, rUnit.nLevel);
+                        if (idxNext == 0) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         int eMoneyType = CServerJson.I(rOperand, "eMoneyType");
-                        if (!Pay(rAccount, eMoneyType, m_rTables.Price(rUnit.idxItem, eMoneyType), ref eReply, ref rReply)) { return true; }
-                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
+                        if (!Pay(rAccount, eMoneyType, m_rTables.Price(idxNext, eMoneyType), ref eReply, ref rReply)) { return true; }
+                        rUnit.idxNext = idxNext;
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_UPGRADE;
+                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(idxNext));
                         eReply = OPCODE_TYPE.DTOC_UNIT_REPAIR;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);
-                        rReply.AddField("idxItem", rUnit.idxItem);
+                        rReply.AddField("idxItem", idxNext);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         return true;
                     }
 
                 case OPCODE_TYPE.CTOD_UNIT_UPGRADE:
                     {
-                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        // The upgrade ends (Mgr_UnitPopupMenu.GaugeBarDel_UnitUpgrade, once it is finished):
+                        // the unit becomes the next one, a level up, complete.
+                        if (rUnit == null || rUnit.eStateType != (int)UNIT_STATE_TYPE.UST_UPGRADE) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (DateTime.Now < rUnit.dtState) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_RUN, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rUnit.idxItem = rUnit.idxNext;
                         rUnit.nLevel++;
-                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_UPGRADE;
-                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(rUnit.idxItem));
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
                         eReply = OPCODE_TYPE.DTOC_UNIT_UPGRADE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);

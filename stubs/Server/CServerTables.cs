@@ -71,6 +71,8 @@ namespace Server
                 case TABLE_TYPE.GOLD_PRICE:     return new CGoldPriceTable();
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
+                case TABLE_TYPE.HOUSE_UNIT:     return new CHouseUnitTable();
+                case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
                 default:                        return null;
             }
@@ -163,6 +165,44 @@ namespace Server
             CUnitItem rUnit = null;
             if (rTable != null && rTable.LookupData(idxItem, ref rUnit)) { return rUnit.InstallSpan; }
             return TimeSpan.Zero;
+        }
+
+        /// <summary>
+        /// Only facilities are built over time; the client takes any other unit as complete at
+        /// once (CClientUnit.IsBuilding) and asks for its reward straight after the build.
+        /// </summary>
+        public bool IsBuilding(uint idxItem)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            return rTable != null && rTable.LookupData(idxItem, ref rUnit) && rUnit.SortType == UNIT_SORT_TYPE.UST_FACILITY;
+        }
+
+        /// <summary>
+        /// The unit a house or field becomes at the next level (the client's CClientUnit.GetNextUnit),
+        /// or 0 when it can't be upgraded.
+        /// </summary>
+        public uint NextUnit(uint idxItem, int nLevel)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            if (rTable == null || !rTable.LookupData(idxItem, ref rUnit)) { return 0; }
+            switch (rUnit.RoleType)
+            {
+                case UNIT_ROLE_TYPE.URT_HOUSE:
+                    {
+                        CHouseUnitTable rHouseTable = Lookup<CHouseUnitTable>(TABLE_TYPE.HOUSE_UNIT);
+                        CHouseUnit rHouse = null;
+                        return rHouseTable != null && rHouseTable.LookupData(nLevel + 1, ref rHouse) ? rHouse.ItemIndex : 0;
+                    }
+                case UNIT_ROLE_TYPE.URT_FIELD:
+                    {
+                        CFieldUnitTable rFieldTable = Lookup<CFieldUnitTable>(TABLE_TYPE.FIELD_UNIT);
+                        CFieldUnit rField = null;
+                        return rFieldTable != null && rFieldTable.LookupData(nLevel + 1, ref rField) ? rField.ItemIndex : 0;
+                    }
+            }
+            return 0;
         }
 
         public TimeSpan PeriodSpan(uint idxItem)

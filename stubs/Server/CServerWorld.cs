@@ -27,6 +27,7 @@ namespace Server
         public float        fX, fY, fZ;
         public int          eRotateType;
         public DateTime     dtState                 = DateTime.Now;
+        public uint         idxNext;
     }
 
     public class CServerWork

@@ -21,6 +21,17 @@ namespace Game.Tests
     /// </summary>
     public sealed class TownClient
     {
+        private sealed class LogWriter : System.IO.TextWriter
+        {
+            private readonly List<string> m_ltLine;
+            public LogWriter(List<string> ltLine) { m_ltLine = ltLine; }
+            public override System.Text.Encoding Encoding { get { return System.Text.Encoding.UTF8; } }
+            public override void WriteLine(string strLine)
+            {
+                if (strLine != null && !strLine.Contains("[DEBUG]")) { m_ltLine.Add(strLine); }
+            }
+        }
+
         private static TownClient ms_rInstance;
         private bool m_bTownPage;
 
@@ -48,10 +59,9 @@ namespace Game.Tests
 
         private void Start()
         {
-            UnityEngine.Application.RegisterLogCallback((strText, strTrace, eType) =>
-            {
-                if (!strText.StartsWith("[DEBUG]")) { Errors.Add(strText + " " + strTrace); }
-            });
+            // The client's log (CDebugRule through Debug) as the player loop writes it; the game
+            // registers its own log callback, so the writer is where it is read.
+            UnityEngine.PlayerLoop.Log = new LogWriter(Errors);
 
             // The table load marks its progress on the UI root (NGUI_Main); the root stays asleep
             // here (its Awake starts the login scene), so only its instance is set.
@@ -110,6 +120,8 @@ namespace Game.Tests
             r.OnLandCharge = () => Note("land charge", 0);
             r.OnLandExtend = (idxBlock) => Note("land extend", idxBlock);
             r.OnLandReward = (idxDaily) => Note("land reward", idxDaily);
+            // What GUIController_TownPage.OnElpisLoadEnd does once the town scene is in.
+            Land.IsUpdate = true;
         }
 
         public List<string> Events { get; } = new List<string>();

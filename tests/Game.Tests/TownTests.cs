@@ -1,5 +1,6 @@
 using System.Linq;
 
+using ION.Engine;
 using ION.Math;
 using ION.Rule;
 using ION.Simulation;
@@ -29,8 +30,9 @@ namespace Game.Tests
         {
             TownClient rClient = Client;
             Assert.True(rClient.Simulation.SendUnitBuild(idxItem, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, fZ), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
+            rClient.Events.Clear();
             rClient.Pump();
-            return rClient.Account.mapUnit.Values.Last().pkUnit;
+            return uint.Parse(rClient.Events.Single(r => r.StartsWith("build ")).Substring(6));
         }
 
         [Fact]
@@ -93,34 +95,60 @@ namespace Game.Tests
             Assert.Equal(20f, Unit(pkSecond).Location.X);
         }
 
+        /// <summary>
+        /// The upgrade gauge's tap starts it (SendUnitRepair), gems hurry it, and the tap on the
+        /// finished gauge ends it (SendUnitUpgrade): a house and a field each go up a level.
+        /// </summary>
         [Fact]
-        public void UpgradeAccelerateRepairTwoFacilities()
+        public void UpgradeAHouseAndAFieldWithGems()
         {
             TownClient rClient = Client;
-            foreach (uint pkUnit in new[] { Build(5001, 0f, 20f), Build(5003, 4f, 20f) })
+            foreach (uint pkUnit in new[] { Build(5001, 0f, 20f), Build(5005, 4f, 20f) })
             {
+                Finish(pkUnit);
                 int nLevel = Unit(pkUnit).Level;
-                Assert.True(rClient.Simulation.SendUnitUpgrade(Unit(pkUnit).Self));
+
+                Assert.True(rClient.Simulation.SendUnitRepair(Unit(pkUnit).Self, MONEY_TYPE.MONEY_GOLD));
                 rClient.Pump();
-                Assert.Equal(nLevel + 1, Unit(pkUnit).Level);
+                Assert.Equal(UNIT_STATE_TYPE.UST_UPGRADE, Unit(pkUnit).StateType);
+                Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
 
                 int nGem = rClient.Land.Money.Gem;
                 Assert.True(rClient.Simulation.SendUnitAccelerate(Unit(pkUnit).Self, 1));
                 rClient.Pump();
                 Assert.Equal(nGem - 1, rClient.Land.Money.Gem);
+                Assert.True(Unit(pkUnit).StateTime <= System.DateTime.Now);
 
-                Assert.True(rClient.Simulation.SendUnitRepair(Unit(pkUnit).Self, MONEY_TYPE.MONEY_GOLD));
+                Assert.True(rClient.Simulation.SendUnitUpgrade(Unit(pkUnit).Self));
                 rClient.Pump();
-                Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
+                Assert.Equal(nLevel + 1, Unit(pkUnit).Level);
+                Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
             }
         }
 
-        [Fact(Skip = "open: recall deletes a unit whose item group the client never counted (CClientUnitInventory.DeleteUnit - 2), as the build did not complete")]
+        [Fact]
+        public void UpgradeBeforeItsTimeIsRefused()
+        {
+            TownClient rClient = Client;
+            uint pkUnit = Build(5001, 8f, 20f);
+            Finish(pkUnit);
+            Assert.True(rClient.Simulation.SendUnitRepair(Unit(pkUnit).Self, MONEY_TYPE.MONEY_GOLD));
+            rClient.Pump();
+            rClient.Messages.Clear();
+
+            Assert.True(rClient.Simulation.SendUnitUpgrade(Unit(pkUnit).Self));
+            rClient.Pump();
+            Assert.Equal(new[] { SYSTEM_MESSAGE_TYPE.UNIT_RUN }, rClient.Messages);
+            Assert.Equal(UNIT_STATE_TYPE.UST_UPGRADE, Unit(pkUnit).StateType);
+        }
+
+        [Fact]
         public void DemolishOneRecallAndRebuildAnother()
         {
             TownClient rClient = Client;
             uint pkGone = Build(5001, 0f, 28f);
             uint pkKept = Build(5003, 4f, 28f);
+            Finish(pkGone);
             Finish(pkKept);
 
             Assert.True(rClient.Simulation.SendUnitDemolish(Unit(pkGone).Self));
@@ -133,15 +161,17 @@ namespace Game.Tests
             CServerItem rItem = rClient.Account.mapItem.Values.Single(r => r.idxItem == 5003);
 
             Assert.True(rClient.Simulation.SendUnitRebuild(new CSimulationIdentity(SOB_TYPE.SOT_ITEM, rItem.pkItem, ION.CClientOption.Instance.ShardKey), new CPoint3d(8f, 0f, 28f), UNIT_ROTATE_TYPE.ROTATE_NONE, 2));
+            rClient.Events.Clear();
             rClient.Pump();
-            uint pkBack = rClient.Account.mapUnit.Values.Last().pkUnit;
+            uint pkBack = uint.Parse(rClient.Events.Single(r => r.StartsWith("rebuild ")).Substring(8));
             Assert.Equal(5003u, Unit(pkBack).ItemIndex);
             Assert.Equal(8f, Unit(pkBack).Location.X);
         }
 
         /// <summary>
         /// Gems finish the building; the land's next tick (GameMain.Tick's SimulationComponent.Update)
-        /// finds it done and asks for its reward itself.
+        /// finds it ready, and the tap on its finished gauge bar (Mgr_UnitPopupMenu's
+        /// GaugeBarDel_BuildingComplete) completes it, which asks for its reward.
         /// </summary>
         private static void Finish(uint pkUnit)
         {
@@ -149,11 +179,16 @@ namespace Game.Tests
             Assert.True(rClient.Simulation.SendUnitAccelerate(Unit(pkUnit).Self, 1));
             rClient.Pump();
             ION.Engine.CShareTimer.Instance.Tick();
-            Assert.True(rClient.Land.Update(ION.Engine.CShareTimer.Instance));
+            rClient.Errors.Clear();
+            if (!rClient.Land.Update(ION.Engine.CShareTimer.Instance)) { throw new System.Exception("land update: " + rClient.Errors.Count + " " + string.Join("\n", rClient.Errors)); }
             rClient.Pump();
+            rClient.Errors.Clear();
+            Assert.True(Unit(pkUnit).Complete(), Unit(pkUnit).ItemIndex + " " + Unit(pkUnit).StateType + " " + string.Join("\n", rClient.Errors));
+            rClient.Pump();
+            Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
         }
 
-        [Fact(Skip = "open: after gems finish a shop build, the land's tick sends no reward the client accepts yet (see report)")]
+        [Fact]
         public void CollectTwoFinishedFacilities()
         {
             TownClient rClient = Client;
@@ -197,11 +232,17 @@ namespace Game.Tests
             Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
         }
 
-        [Fact(Skip = "open: the visited land's DTOC_LAND_ENTER fails in the client's entry handler (not yet traced)")]
+        [Fact]
         public void VisitAnotherTownAndComeBack()
         {
             TownClient rClient = Client;
-            CServerAccount rOther = rClient.World.CreateAccount(7002, "Neighbour");
+            // A neighbour who has logged in once, so the server has made its land.
+            JsonDocument rLogin = new JsonDocument();
+            rLogin.AddField("pkAccount", 7002);
+            OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
+            JsonDocument rReply = null;
+            rClient.Domain.Execute(new CServerSession(), OPCODE_TYPE.CTOD_ACCOUNT_LOGIN, rLogin, ref eReply, ref rReply);
+            CServerAccount rOther = rClient.World.LookupAccount(7002);
             uint pkOwn = rClient.Land.Self.Object;
 
             Assert.True(rClient.Simulation.SendLandEnter(rOther.pkAccount, rOther.strNickname));
