@@ -19,7 +19,7 @@ public static class PlayerScene
     {
         { "Main", new string[] { "UITableHelper", "DlgMgr", "UIRoot+NGUI_Main+Starter" } },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "ElpisBaseLoad" } },

@@ -24,16 +24,18 @@ namespace Game.Tests
         private sealed class LogWriter : System.IO.TextWriter
         {
             private readonly List<string> m_ltLine;
-            public LogWriter(List<string> ltLine) { m_ltLine = ltLine; }
+            private readonly System.IO.TextWriter m_rNext;
+            public LogWriter(List<string> ltLine, System.IO.TextWriter rNext) { m_ltLine = ltLine; m_rNext = rNext; }
             public override System.Text.Encoding Encoding { get { return System.Text.Encoding.UTF8; } }
             public override void WriteLine(string strLine)
             {
                 if (strLine != null && !strLine.Contains("[DEBUG]")) { m_ltLine.Add(strLine); }
+                if (m_rNext != null) { m_rNext.WriteLine(strLine); }
             }
         }
 
+        public const uint ACCOUNT = 7001;
         private static TownClient ms_rInstance;
-        private bool m_bTownPage;
 
         public CServerWorld World { get; private set; }
         public CServerDomain Domain { get; private set; }
@@ -53,6 +55,7 @@ namespace Game.Tests
             get
             {
                 if (ms_rInstance == null) { ms_rInstance = new TownClient(); ms_rInstance.Start(); }
+                ms_rInstance.Enter();
                 return ms_rInstance;
             }
         }
@@ -61,20 +64,27 @@ namespace Game.Tests
         {
             // The client's log (CDebugRule through Debug) as the player loop writes it; the game
             // registers its own log callback, so the writer is where it is read.
-            UnityEngine.PlayerLoop.Log = new LogWriter(Errors);
+            UnityEngine.PlayerLoop.Log = new LogWriter(Errors, UnityEngine.PlayerLoop.Log);
 
-            // The table load marks its progress on the UI root (NGUI_Main); the root stays asleep
-            // here (its Awake starts the login scene), so only its instance is set.
-            UnityEngine.GameObject rRoot = new UnityEngine.GameObject("NGUI_Main");
-            rRoot.SetActive(false);
-            NGUI_Main rMain = rRoot.AddComponent<NGUI_Main>();
-            NGUI_Main.IsTest = false;   // as its Awake sets it when no test page is given
-            typeof(NGUI_Main).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, rMain);
+            // Another test may have started the game already (the same singletons); else:
+            if (NGUI_Main.Instance == null)
+            {
+                // The table load marks its progress on the UI root (NGUI_Main); the root stays
+                // asleep here (its Awake starts the login scene), so only its instance is set.
+                UnityEngine.GameObject rRoot = new UnityEngine.GameObject("NGUI_Main");
+                rRoot.SetActive(false);
+                NGUI_Main rMain = rRoot.AddComponent<NGUI_Main>();
+                NGUI_Main.IsTest = false;   // as its Awake sets it when no test page is given
+                typeof(NGUI_Main).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, rMain);
+            }
 
-            // The game root wakes as NGUI_Main.CreateGame makes it: its Awake builds the client,
-            // starts the components and makes its managers (sound, assets, packets).
-            CClientOption.Instance.Load(CPathRule.PathOptionFile());
-            NGUI_Main.CreateGame();
+            if (GameMain.This == null)
+            {
+                // The game root wakes as NGUI_Main.CreateGame makes it: its Awake builds the
+                // client, starts the components and makes its managers (sound, assets, packets).
+                CClientOption.Instance.Load(CPathRule.PathOptionFile());
+                NGUI_Main.CreateGame();
+            }
 
             CClientShareComponent rShare = CClientShareComponent.Instance;
             Drain(rShare.LoadPreLanguageAsync("Table/PreLanguageTree"));
@@ -89,11 +99,31 @@ namespace Game.Tests
             Session = new CServerSession();
             Session.idSession = "T0000001";
 
-            Simulation.OnDomainMessage = (eMessage, eProcess) => { Messages.Add(eMessage); return true; };
+        }
 
-            if (!Simulation.SendAccountLogin(7001)) { throw new InvalidOperationException("login send"); }
-            // The login's handler asks for the land at once (ION_GameMainPacketManager.OnAccountLogin).
-            Pump();
+        /// <summary>
+        /// Logs in (again) when another test left the client elsewhere, and wires the reactors.
+        /// </summary>
+        private void Enter()
+        {
+            Simulation.OnDomainMessage -= OnDomainMessage;
+            Simulation.OnDomainMessage += OnDomainMessage;
+            CServerAccount rAccount = World.LookupAccount(ACCOUNT);
+            if (CClientOption.Instance.AccountKey != ACCOUNT || rAccount == null || Land == null || Land.Self.Object != rAccount.pkLand)
+            {
+                // Another test's account: NGUI_Main's way back to the login page lets go of it.
+                if (CClientSimulationComponent.Instance.IsExistHome()) { NGUI_Main.Instance.GotoLoginPage(); }
+                if (!Simulation.SendAccountLogin(ACCOUNT)) { throw new InvalidOperationException("login send"); }
+                // The login's handler asks for the land at once (ION_GameMainPacketManager.OnAccountLogin).
+                Pump();
+            }
+            OpenTownPage();
+        }
+
+        private bool OnDomainMessage(SYSTEM_MESSAGE_TYPE eMessageType, SYSTEM_PROCESS_TYPE eProcessType)
+        {
+            Messages.Add(eMessageType);
+            return true;
         }
 
         /// <summary>
@@ -103,8 +133,6 @@ namespace Game.Tests
         /// </summary>
         public void OpenTownPage()
         {
-            if (m_bTownPage) { return; }
-            m_bTownPage = true;
             CClientSimulationComponent r = Simulation;
             r.OnUnitBuildByShop = (rUnit, nKey, nGem, nGold) => Note("build", rUnit.Self.Object);
             r.OnUnitBuildByEdit = (rUnit, nKey) => Note("rebuild", rUnit.Self.Object);

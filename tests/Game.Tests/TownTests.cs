@@ -16,7 +16,7 @@ namespace Game.Tests
     {
         private static TownClient Client
         {
-            get { TownClient rClient = TownClient.Instance; rClient.OpenTownPage(); return rClient; }
+            get { return TownClient.Instance; }
         }
 
         private static CClientUnit Unit(uint pkUnit)
@@ -26,13 +26,22 @@ namespace Game.Tests
             return rUnit;
         }
 
+        /// <summary>
+        /// The unit the client's inventory gains while the action runs.
+        /// </summary>
+        private static uint NewUnit(System.Action fAction)
+        {
+            CClientUnitInventory rInventory = TownClient.Instance.Land.UnitInventory;
+            var setBefore = new System.Collections.Generic.HashSet<uint>(rInventory.IterateContent().Select(r => r.Self.Object));
+            fAction();
+            return rInventory.IterateContent().Select(r => r.Self.Object).Single(pk => !setBefore.Contains(pk));
+        }
+
         private static uint Build(uint idxItem, float fX, float fZ)
         {
             TownClient rClient = Client;
             Assert.True(rClient.Simulation.SendUnitBuild(idxItem, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, fZ), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
-            rClient.Events.Clear();
-            rClient.Pump();
-            return uint.Parse(rClient.Events.Single(r => r.StartsWith("build ")).Substring(6));
+            return NewUnit(rClient.Pump);
         }
 
         [Fact]
@@ -161,9 +170,7 @@ namespace Game.Tests
             CServerItem rItem = rClient.Account.mapItem.Values.Single(r => r.idxItem == 5003);
 
             Assert.True(rClient.Simulation.SendUnitRebuild(new CSimulationIdentity(SOB_TYPE.SOT_ITEM, rItem.pkItem, ION.CClientOption.Instance.ShardKey), new CPoint3d(8f, 0f, 28f), UNIT_ROTATE_TYPE.ROTATE_NONE, 2));
-            rClient.Events.Clear();
-            rClient.Pump();
-            uint pkBack = uint.Parse(rClient.Events.Single(r => r.StartsWith("rebuild ")).Substring(8));
+            uint pkBack = NewUnit(rClient.Pump);
             Assert.Equal(5003u, Unit(pkBack).ItemIndex);
             Assert.Equal(8f, Unit(pkBack).Location.X);
         }
@@ -179,11 +186,9 @@ namespace Game.Tests
             Assert.True(rClient.Simulation.SendUnitAccelerate(Unit(pkUnit).Self, 1));
             rClient.Pump();
             ION.Engine.CShareTimer.Instance.Tick();
-            rClient.Errors.Clear();
-            if (!rClient.Land.Update(ION.Engine.CShareTimer.Instance)) { throw new System.Exception("land update: " + rClient.Errors.Count + " " + string.Join("\n", rClient.Errors)); }
+            Assert.True(rClient.Land.Update(ION.Engine.CShareTimer.Instance));
             rClient.Pump();
-            rClient.Errors.Clear();
-            Assert.True(Unit(pkUnit).Complete(), Unit(pkUnit).ItemIndex + " " + Unit(pkUnit).StateType + " " + string.Join("\n", rClient.Errors));
+            Assert.True(Unit(pkUnit).Complete());
             rClient.Pump();
             Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
         }
