@@ -89,6 +89,14 @@ namespace Server
                 case TABLE_TYPE.EQUIPMENT_ABILITY: return new CEquipmentAbilityTable();
                 case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
                 case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
+                case TABLE_TYPE.RECRUIT_UNIT:   return new CRecruitUnitTable();
+                case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
+                case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
+                case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
+                case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
+                case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
+                case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
                 default:                        return null;
             }
         }
