@@ -28,7 +28,7 @@ namespace Game.Tests
         /// <summary>The storage the account starts with: index, number a stack, stacks.</summary>
         private static readonly uint[][] ms_aStart = new uint[][]
         {
-            new uint[] { 1001, 1, 12 }, new uint[] { 1002, 1, 2 }, new uint[] { 1003, 1, 2 },
+            new uint[] { 1001, 1, 12 }, new uint[] { 1002, 1, 3 }, new uint[] { 1003, 1, 2 },
             new uint[] { 2001, 5, 1 }, new uint[] { 2003, 4, 1 }, new uint[] { 8001, 1, 2 },
         };
 

@@ -189,5 +189,23 @@ namespace Game.Tests
             string strMessage = UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.LACK_ITEM);
             Assert.Contains(strMessage, ItemHarness.MessageBoxText());
         }
+    
+        [Fact]
+        public void SellTakesPartOfAStackOrAWholeItemForGold()
+        {
+            CClientItem rStack = ItemHarness.Stored(2001)[0];
+            int nStack = rStack.Number;
+            int nGold = ItemHarness.Land.Money.Gold;
+            Assert.True(ItemHarness.Simulation.SendShopSell(rStack.Self, rStack.Level, 1));
+            ItemHarness.Pump();
+            Assert.Equal(nStack - 1, rStack.Number);
+            Assert.True(ItemHarness.Land.Money.Gold > nGold);
+
+            CClientItem rWhole = ItemHarness.Stored(1002)[0];
+            Assert.True(ItemHarness.Simulation.SendShopSell(rWhole.Self, rWhole.Level, 1));
+            ItemHarness.Pump();
+            Assert.Null(Item(rWhole.Self.Object));
+            Assert.False(ItemHarness.Account.mapItem.ContainsKey(rWhole.Self.Object));
+        }
     }
 }
