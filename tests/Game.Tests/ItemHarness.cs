@@ -29,7 +29,7 @@ namespace Game.Tests
         private static readonly uint[][] ms_aStart = new uint[][]
         {
             new uint[] { 1001, 1, 12 }, new uint[] { 1002, 1, 3 }, new uint[] { 1003, 1, 2 },
-            new uint[] { 2001, 5, 1 }, new uint[] { 2003, 4, 1 }, new uint[] { 8001, 1, 2 },
+            new uint[] { 2001, 5, 1 }, new uint[] { 2003, 4, 1 }, new uint[] { 8001, 1, 4 },
         };
 
         public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
@@ -161,6 +161,23 @@ namespace Game.Tests
                 if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
             }
             return strText;
+        }
+
+        /// <summary>
+        /// Confirms the last two-button box the client queued, as its right-hand button does.
+        /// </summary>
+        public static bool ConfirmBox()
+        {
+            List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
+            Mgr_EventBox.LookupQueueConfig(UI_UNIT_ID.Dlg_MessageBox, ref ltQueued);
+            for (int i = ltQueued.Count - 1; i >= 0; --i)
+            {
+                View_MB_TwoButton.Config rBox = ltQueued[i].UserData as View_MB_TwoButton.Config;
+                if (rBox == null || rBox.Event_Target == null) { continue; }
+                rBox.Event_Target.SendMessage(rBox.Event_FunctionName_Right, rBox.UserData, SendMessageOptions.DontRequireReceiver);
+                return true;
+            }
+            return false;
         }
 
         public static void Frames(int n)

@@ -162,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void UnsealOpensTheBoxIntoAnItemOfItsGroup()
         {
-            foreach (CClientItem rBox in ItemHarness.Stored(8001))
+            foreach (CClientItem rBox in ItemHarness.Stored(8001).GetRange(0, 2))
             {
                 Assert.True(ItemHarness.Simulation.SendItemUnseal(rBox.Self));
                 ItemHarness.Pump();
@@ -170,9 +170,38 @@ namespace Game.Tests
                 Assert.Equal(OPCODE_TYPE.DTOC_ITEM_UNSEAL, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
                 Assert.Null(Item(rBox.Self.Object));
             }
-            Assert.Empty(ItemHarness.Stored(8001));
         }
-    
+
+        [Fact]
+        public void TheStorageViewOpensABoxAfterItsConfirmationAndOnlyOneAtATime()
+        {
+            UnityEngine.GameObject rObject = new UnityEngine.GameObject("View_House_Items");
+            View_House_Items rView = rObject.AddComponent<View_House_Items>();
+            ItemHarness.Frames(2);
+            UISavedValue.IsSended_ItemUnseal = false;
+
+            List<CClientItem> ltBox = ItemHarness.Stored(8001);
+            CClientItem rFirst = ltBox[ltBox.Count - 1];
+            rView.TargetItem = rFirst.Self;
+            rObject.SendMessage("OnClick_Use");
+            Assert.True(ItemHarness.ConfirmBox());
+            ItemHarness.Pump();
+            Assert.Equal(OPCODE_TYPE.DTOC_ITEM_UNSEAL, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
+            Assert.Null(Item(rFirst.Self.Object));
+            Assert.False(ItemHarness.Account.mapItem.ContainsKey(rFirst.Self.Object));
+
+            // Until the opening effect is done (its dialog clears the flag), a second box is not sent.
+            CClientItem rSecond = ltBox[ltBox.Count - 2];
+            int nReplies = ItemHarness.Replies.Count;
+            rView.TargetItem = rSecond.Self;
+            rObject.SendMessage("OnClick_Use");
+            Assert.True(ItemHarness.ConfirmBox());
+            ItemHarness.Pump();
+            Assert.Equal(nReplies, ItemHarness.Replies.Count);
+            Assert.NotNull(Item(rSecond.Self.Object));
+            UISavedValue.IsSended_ItemUnseal = false;
+        }
+
         [Fact]
         public void ProduceWithTooFewMaterialsShowsTheClientsMessage()
         {
