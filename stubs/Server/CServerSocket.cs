@@ -101,6 +101,35 @@ namespace Server
         }
 
         /// <summary>
+        /// A list headed by the identity of the object it belongs to, as the client reads it with
+        /// GetOperand(0x08, ...): the identity, the fragment byte, the entries. The writer takes the
+        /// operand as one run of bytes.
+        /// </summary>
+        public void SendList<T>(OPCODE_TYPE eOpcode, ulong idObject, List<T> ltOperand) where T : struct
+        {
+            int nEntry = System.Runtime.InteropServices.Marshal.SizeOf(typeof(T));
+            byte[] aOperand = new byte[sizeof(ulong) + 1 + ltOperand.Count * nEntry];
+            BitConverter.GetBytes(idObject).CopyTo(aOperand, 0);
+            IntPtr pEntry = System.Runtime.InteropServices.Marshal.AllocHGlobal(nEntry);
+            try
+            {
+                for (int i = 0; i < ltOperand.Count; ++i)
+                {
+                    System.Runtime.InteropServices.Marshal.StructureToPtr(ltOperand[i], pEntry, false);
+                    System.Runtime.InteropServices.Marshal.Copy(pEntry, aOperand, sizeof(ulong) + 1 + i * nEntry, nEntry);
+                }
+            }
+            finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(pEntry); }
+
+            // A list of single bytes is written as its fragment byte and the bytes: one byte short
+            // of the operand, which then overwrites the whole run.
+            CEventWriter rWriter = new CEventWriter(aOperand.Length);
+            rWriter.SetBody(eOpcode, new List<OCTET>(new OCTET[aOperand.Length - 1]), false);
+            Array.Copy(aOperand, 0, rWriter.Buffer, CEventWriter.HEADER_SIZE, aOperand.Length);
+            Send(rWriter);
+        }
+
+        /// <summary>
         /// Reads events until the client closes; each is opened with the license of the magic
         /// index it carries.
         /// </summary>
@@ -148,6 +177,15 @@ namespace Server
         {
             try { m_rPeer.Shutdown(SocketShutdown.Both); } catch (Exception) { }
         }
+    }
+
+    /// <summary>
+    /// One byte of an operand written as a run of bytes (CServerConnection.SendList with a header).
+    /// </summary>
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
+    public struct OCTET
+    {
+        public byte b;
     }
 
     /// <summary>

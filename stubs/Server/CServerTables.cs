@@ -74,6 +74,7 @@ namespace Server
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
                 case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
                 case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
+                case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
                 default:                        return null;
             }
         }

@@ -53,6 +53,23 @@ namespace Server
 
             switch (rInstruction.Opcode)
             {
+                case OPCODE_TYPE.CTOZ_MOB_AGRO:
+                    {
+                        // A mob's enemies: the stand-in's mobs hold none until they fight.
+                        CTOZ_MOB_AGRO sAgro = new CTOZ_MOB_AGRO();
+                        rInstruction.GetOperand(ref sAgro);
+                        rConnection.SendList(OPCODE_TYPE.ZTOC_MOB_AGRO, sAgro.idMob, new List<ZTOC_MOB_AGRO>());
+                    }
+                    return true;
+
+                case OPCODE_TYPE.CTOZ_MOB_DYNASHOT:
+                    {
+                        CTOZ_MOB_DYNASHOT sDynashot = new CTOZ_MOB_DYNASHOT();
+                        rInstruction.GetOperand(ref sDynashot);
+                        rConnection.SendList(OPCODE_TYPE.ZTOC_MOB_DYNASHOT, sDynashot.idMob, new List<ZTOC_MOB_DYNASHOT>());
+                    }
+                    return true;
+
                 case OPCODE_TYPE.CTOZ_PVP_INFO_REQ:
                 case OPCODE_TYPE.ZTOC_PVP_INFO:
                     {

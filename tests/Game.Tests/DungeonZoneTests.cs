@@ -26,12 +26,14 @@ namespace Game.Tests
     {
         private static readonly List<string> ms_ltReactor = new List<string>();
         private static readonly List<SYSTEM_MESSAGE_TYPE> ms_ltMessage = new List<SYSTEM_MESSAGE_TYPE>();
+        private static readonly List<ZTOC_SKILL_STATE> ms_ltSkillState = new List<ZTOC_SKILL_STATE>();
 
         public static bool Record(string strName, object[] aArgument)
         {
             lock (ms_ltReactor)
             {
                 ms_ltReactor.Add(strName);
+                if (strName == "OnSkillState" && aArgument.Length > 1 && aArgument[1] is ZTOC_SKILL_STATE) { ms_ltSkillState.Add((ZTOC_SKILL_STATE)aArgument[1]); }
                 if (strName == "OnZoneMessage" && aArgument.Length > 0 && aArgument[0] is SYSTEM_MESSAGE_TYPE) { ms_ltMessage.Add((SYSTEM_MESSAGE_TYPE)aArgument[0]); }
             }
             return true;
@@ -93,6 +95,8 @@ namespace Game.Tests
         public void AreaLoadsTheHeroFightsItsMobsAndEndsWithItsReward()
         {
             // The server side: an account with one hero who knows one skill.
+            System.IO.StringWriter rLog = new System.IO.StringWriter();
+            Console.SetOut(System.IO.TextWriter.Synchronized(rLog));
             CServerTables rTables = new CServerTables();
             rTables.Load("Table/ConfigTree");
             CServerWorld rWorld = new CServerWorld();
@@ -100,6 +104,13 @@ namespace Game.Tests
             CServerAvatar rAvatar = new CServerAvatar();
             rAvatar.pkAvatar = rWorld.NextKey();
             rAvatar.idxKind = rTables.Keys(TABLE_TYPE.AVATAR_DATA)[0];
+            foreach (uint idxSkill in rTables.Keys(TABLE_TYPE.SKILL_DATA).GetRange(0, 2))
+            {
+                CServerSkill rKnown = new CServerSkill();
+                rKnown.pkSkill = rWorld.NextKey();
+                rKnown.idxSkill = idxSkill;
+                rAvatar.ltSkill.Add(rKnown);
+            }
             rAccount.mapAvatar[rAvatar.pkAvatar] = rAvatar;
             int nPort = FreePort();
             CServerSocket rZone = new CServerSocket("zone", "127.0.0.1", nPort, rTables.License, new CServerZone(rWorld, rTables, new CServerOption()));
@@ -144,6 +155,63 @@ namespace Game.Tests
             // Start it: the server attaches the area's mobs.
             Assert.True(rSimulation.SendAreaStart(rSimulation.Area.Self));
             Assert.True(Pump(rDispatch, () => Seen("OnAreaStart") && Seen("OnMobAttach")), string.Join(",", ms_ltReactor));
+            CClientAvatar rHero = rSimulation.Hero;
+            List<CClientActor> ltMob = new List<CClientActor>();
+            Assert.True(Pump(rDispatch, () =>
+            {
+                ltMob.Clear();
+                foreach (CClientActor rActor in rSimulation.ActorManager.Iterator().ActorList) { if (rActor.Self.Type == SOB_TYPE.MOB) { ltMob.Add(rActor); } }
+                return ltMob.Count == rTables.Keys(TABLE_TYPE.MOB_DATA).Count;
+            }));
+
+            // A skill from the hero's skill list: the server starts it and its cooltime; asked again
+            // while that runs, it refuses.
+            CClientSkill rSkill = null;
+            foreach (CClientSkill rEntry in rHero.SkillInventory.IterateContent()) { rSkill = rEntry; }
+            Assert.NotNull(rSkill);
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            Assert.True(rSimulation.SendSkillState(rHero.Self, ltMob[0].Self, pt3dHere, pt3dHere, pt3dHere, rSkill.Self, SKILL_STATE.SS_START_REQUEST));
+            Assert.True(Pump(rDispatch, () => ms_ltSkillState.Count == 1), rLog.ToString() + string.Join(",", ms_ltReactor));
+            Assert.Equal(SKILL_RESULT.SRESULT_SUCESS, ms_ltSkillState[0].eSkillResult);
+            Assert.Equal(SKILL_STATE.SS_START, ms_ltSkillState[0].eSkillState);
+            Assert.Equal(rSkill.SkillIndex, ms_ltSkillState[0].idxSkill);
+
+            // The hero fights each mob down; the last death clears the area and keeps its chest.
+            foreach (CClientActor rMob in ltMob)
+            {
+                for (int nHit = 0; nHit < 1000 && rMob.ConditionType != CONDITION_TYPE.CONDITION_DEATH; ++nHit)
+                {
+                    int nHp = rMob.Hp.Current;
+                    Assert.True(rSimulation.SendCombatAttack(rHero.Self, rMob.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+                    Assert.True(Pump(rDispatch, () => rMob.Hp.Current < nHp), rLog.ToString() + string.Join(",", ms_ltReactor));
+                }
+                Assert.Equal(CONDITION_TYPE.CONDITION_DEATH, rMob.ConditionType);
+            }
+            Assert.True(Pump(rDispatch, () => Seen("OnAreaClear") && rSimulation.Area.GachaInventory.SizeContent() == 1), rLog.ToString() + string.Join(",", ms_ltReactor));
+
+            // A mob's blows bring the hero down; revival (paid in gems) gives the hero its health back.
+            CClientActor rLast = ltMob[ltMob.Count - 1];
+            for (int nHit = 0; nHit < 100 && rHero.ConditionType != CONDITION_TYPE.CONDITION_DEATH; ++nHit)
+            {
+                int nHp = rHero.Hp.Current;
+                Assert.True(rSimulation.SendCombatAttack(rLast.Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+                Assert.True(Pump(rDispatch, () => rHero.Hp.Current < nHp));
+            }
+            Assert.Equal(CONDITION_TYPE.CONDITION_DEATH, rHero.ConditionType);
+            int nGem = rAccount.nGem;
+            Assert.True(rSimulation.SendAvatarRevival(rHero.Self, 1, 0));
+            Assert.True(Pump(rDispatch, () => rHero.ConditionType == CONDITION_TYPE.CONDITION_HEALTH));
+            Assert.Equal(rHero.Hp.Maximum, rHero.Hp.Current);
+            Assert.Equal(nGem - 1, rAccount.nGem);
+
+            // The area's end: its result, its reward and the chest it kept.
+            Assert.True(rSimulation.SendAreaComplete(rHero.Self, rSimulation.Area.Self));
+            Assert.True(Pump(rDispatch, () => Seen("OnAreaResult")), string.Join(",", ms_ltReactor));
+            int nGold = rAccount.nGold;
+            Assert.True(rSimulation.SendAreaReward(rHero, rSimulation.Area.Self, idxArea));
+            foreach (CClientItem rItem in rSimulation.Area.GachaInventory.IterateContent()) { Assert.True(rSimulation.SendAreaChest(rHero, rSimulation.Area.Self, rItem.Self)); }
+            Assert.True(Pump(rDispatch, () => Seen("OnItemCreate")), string.Join(",", ms_ltReactor));
+            Assert.True(rAccount.nGold > nGold);
         }
     }
 }
