@@ -137,6 +137,7 @@ namespace Game.Tests
             rLandStream.pEp = new CPointProxy(30, 30);
             rLandStream.pCp = new CPointProxy(100, 0);
             rLandStream.ltBlock = new List<uint>();
+            rLandStream.pMoney = new CMoneyProxy(rAccount.nGem, rAccount.nGold);
             Assert.True(rSimulation.AttachLand(new CSimulationIdentity(SOB_TYPE.CLIENT_LAND, rAccount.pkLand), rLandStream));
 
             CClientSocketManager rSockets = CClientNetworkComponent.Instance.SocketManager;
