@@ -38,6 +38,14 @@ namespace Server
             return ITEM_SORT_TYPE.IST_UNKNOWN;
         }
 
+        /// <summary>
+        /// What one of an item sells for, in gold: the item table's sell price, as the client shows it.
+        /// </summary>
+        protected int SellPrice(uint idxItem)
+        {
+            return CServerTables.SellPrice(m_rTables, idxItem);
+        }
+
         protected CEquipmentItem Equipment(uint idxItem)
         {
             CEquipmentItemTable rTable = m_rTables.Lookup<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM);

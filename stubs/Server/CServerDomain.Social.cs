@@ -204,8 +204,7 @@ namespace Server
                         CServerItem rItem = null;
                         if (!rAccount.mapItem.TryGetValue(CServerJson.U(rOperand, "pkItem"), out rItem)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         int nNumber = System.Math.Min(rItem.nNumber, System.Math.Max(1, CServerJson.I(rOperand, "nNumber")));
-                        int nPrice = m_rTables.Price(rItem.idxItem, CServerTables.MONEY_GOLD);
-                        if (nPrice > 0) { rAccount.nGold += nPrice * nNumber / 2; }
+                        rAccount.nGold += SellPrice(rItem.idxItem) * nNumber;
                         TakeItem(rAccount, rItem, nNumber);
                         eReply = OPCODE_TYPE.DTOC_SHOP_SELL;
                         rReply = CServerJson.Object();

@@ -170,6 +170,18 @@ namespace Server
         }
 
         /// <summary>
+        /// What one of an item sells for, in gold: the item table's sell price (the client's
+        /// UITableHelper shows the same), zero when not listed.
+        /// </summary>
+        public static int SellPrice(CServerTables rTables, uint idxItem)
+        {
+            CItemDataTable rTable = rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            CItemData rData = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
+            return 0;
+        }
+
+        /// <summary>
         /// How long a unit takes to be installed, from the unit table (zero when not listed).
         /// </summary>
         public TimeSpan InstallSpan(uint idxItem)

@@ -196,6 +196,7 @@ namespace Server
 
                     default:
                         if (ExecuteHero(rConnection, rInstruction)) { break; }
+                        if (ExecuteItems(rConnection, rInstruction)) { break; }
                         Console.WriteLine("zone: no answer for " + rInstruction.Opcode);
                         Message(rConnection, SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                         break;

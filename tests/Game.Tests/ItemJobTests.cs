@@ -228,7 +228,8 @@ namespace Game.Tests
             Assert.True(ItemHarness.Simulation.SendShopSell(rStack.Self, rStack.Level, 1));
             ItemHarness.Pump();
             Assert.Equal(nStack - 1, rStack.Number);
-            Assert.True(ItemHarness.Land.Money.Gold > nGold);
+            // The gold is the sell price the client shows for it.
+            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1), ItemHarness.Land.Money.Gold);
 
             CClientItem rWhole = ItemHarness.Stored(1002)[0];
             Assert.True(ItemHarness.Simulation.SendShopSell(rWhole.Self, rWhole.Level, 1));

@@ -1,0 +1,58 @@
+// Stand-in for the game's servers: the zone's answer for the dungeon inventory (selling a stored item in an area).
+using System;
+using System.Collections.Generic;
+
+using ION.Engine;
+using ION.Rule;
+
+namespace Server
+{
+    public partial class CServerZone
+    {
+        /// <summary>
+        /// Selling from the land's storage while in an area: the item's count (or the item) goes,
+        /// the gold comes at the item table's sell price; the client gets the new count or the
+        /// deletion, then the money.
+        /// </summary>
+        private bool ExecuteItems(CServerConnection rConnection, CEventReader rInstruction)
+        {
+            if (rInstruction.Opcode != OPCODE_TYPE.CTOZ_ITEM_SELL) { return false; }
+
+            CServerArea rArea = rConnection.Tag as CServerArea;
+            CServerAccount rAccount = null;
+            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(rArea.idAvatar, out rAccount);
+            CTOZ_ITEM_SELL sSell = new CTOZ_ITEM_SELL();
+            rInstruction.GetOperand(ref sSell);
+
+            CServerItem rItem = null;
+            if (rAvatar == null || !rAccount.mapItem.TryGetValue((uint)sSell.idItem, out rItem) || rItem.pkAvatar != 0 || sSell.nNumber < 1 || rItem.nNumber < sSell.nNumber)
+            {
+                Message(rConnection, SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                return true;
+            }
+
+            rItem.nNumber -= sSell.nNumber;
+            rAccount.nGold += CServerTables.SellPrice(m_rTables, rItem.idxItem) * sSell.nNumber;
+            if (rItem.nNumber <= 0)
+            {
+                rAccount.mapItem.Remove(rItem.pkItem);
+                ZTOC_ITEM_DELETE sDelete = new ZTOC_ITEM_DELETE();
+                sDelete.idItem = sSell.idItem;
+                rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_DELETE, sDelete);
+            }
+            else
+            {
+                ZTOC_ITEM_NUMBER sNumber = new ZTOC_ITEM_NUMBER();
+                sNumber.idItem = sSell.idItem;
+                sNumber.nNumber = rItem.nNumber;
+                rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
+            }
+
+            ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
+            sMoney.uGem = rAccount.nGem;
+            sMoney.uGold = rAccount.nGold;
+            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+            return true;
+        }
+    }
+}
