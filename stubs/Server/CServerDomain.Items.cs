@@ -182,7 +182,8 @@ namespace Server
         #region Works
         /// <summary>
         /// The price of a work: the energy (the produce table's, else 1), and the materials the
-        /// produce table lists, which are used up here. The reply carries what is left.
+        /// produce table lists, which are used up here (no table names a work's money price). The
+        /// reply carries what is left.
         /// </summary>
         protected bool OnWorkCost(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
@@ -202,7 +203,6 @@ namespace Server
             {
                 if (CountItem(rAccount, rMaterial.ItemIndex) < rMaterial.Number) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
             }
-            if (!Pay(rAccount, CServerTables.MONEY_GOLD, m_rTables.Price(idxWork, CServerTables.MONEY_GOLD), ref eReply, ref rReply)) { return true; }
 
             rAccount.nEp -= nEp;
             JsonDocument rSpent = CServerJson.Array();
@@ -271,8 +271,8 @@ namespace Server
 
         #region Equipment jobs
         /// <summary>
-        /// An enchant stone raises an equipment's level by one, for the enchant table's price at
-        /// the current level; the stone is used up.
+        /// An enchant stone raises an equipment's level by one; the stone is its whole price (the
+        /// client asks no money for it).
         /// </summary>
         protected bool OnWorkEnchant(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
@@ -280,7 +280,6 @@ namespace Server
             CServerItem rStone = TargetItem(rAccount, rOperand, "pkEnchantItem");
             if (rItem == null || rStone == null || rStone.pkAvatar != 0) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
             if (SortType(rItem.idxItem) != ITEM_SORT_TYPE.IST_EQUIPMENT) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-            if (!Pay(rAccount, EnchantPrice(rItem.nLevel), ref eReply, ref rReply)) { return true; }
 
             TakeItem(rAccount, rStone, 1);
             rItem.nLevel++;
@@ -297,25 +296,35 @@ namespace Server
             return true;
         }
 
-        protected CMoneyBundle EnchantPrice(int nLevel)
+        /// <summary>
+        /// The reinforce price as the client works it out (CClientItem.PriceEnchant): the enchant
+        /// table's row for the next level, times the equipment's enchant revision, times one more
+        /// than the filled sockets; gems divided by three first. Null past the table's last level.
+        /// </summary>
+        protected CMoneyBundle EnchantPrice(CServerItem rItem)
         {
             CEnchantWorkTable rTable = m_rTables.Lookup<CEnchantWorkTable>(TABLE_TYPE.ENCHANT_WORK);
             CEnchantWork rWork = null;
-            if (rTable != null && rTable.LookupData(nLevel, ref rWork)) { return rWork.EnchantPrice; }
-            return null;
+            CEquipmentItem rEquipment = Equipment(rItem.idxItem);
+            if (rTable == null || rEquipment == null || !rTable.LookupData(rItem.nLevel + 1, ref rWork)) { return null; }
+            int nSocket = 0;
+            foreach (uint idxSocket in rItem.aSocket) { if (idxSocket != 0) { ++nSocket; } }
+            return new CMoneyBundle(((rWork.EnchantPrice.Gem * rEquipment.EnchantRevision) / 3) * (1 + nSocket),
+                                    (rWork.EnchantPrice.Gold * rEquipment.EnchantRevision) * (1 + nSocket));
         }
 
         /// <summary>
-        /// Reinforce: the same level step as enchant, paid in the money the client chose and no stone.
+        /// Reinforce: the same level step as enchant, paid in the money the client chose, no stone.
         /// </summary>
         protected bool OnWorkReinforce(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
             CServerItem rItem = TargetItem(rAccount, rOperand, "pkEquipmentItem");
             if (rItem == null) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
             if (SortType(rItem.idxItem) != ITEM_SORT_TYPE.IST_EQUIPMENT) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-            CMoneyBundle rPrice = EnchantPrice(rItem.nLevel);
+            CMoneyBundle rPrice = EnchantPrice(rItem);
+            if (rPrice == null) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
             int eMoneyType = CServerJson.I(rOperand, "eMoneyType");
-            int nPrice = rPrice == null ? 0 : eMoneyType == CServerTables.MONEY_GEM ? System.Math.Max(1, rPrice.Gem) : rPrice.Gold;
+            int nPrice = eMoneyType == CServerTables.MONEY_GEM ? rPrice.Gem : rPrice.Gold;
             if (!Pay(rAccount, eMoneyType, nPrice, ref eReply, ref rReply)) { return true; }
 
             rItem.nLevel++;

@@ -74,7 +74,8 @@ namespace Game.Tests
 
                 Assert.Equal(nLevel + 1, rTarget.Level);
                 Assert.Equal(nStone - 1, rStone.Number);
-                Assert.True(ItemHarness.Land.Money.Gold < nGold);
+                // The stone is the whole price.
+                Assert.Equal(nGold, ItemHarness.Land.Money.Gold);
                 Assert.Equal(rTarget.Level, ItemHarness.Account.mapItem[rTarget.Self.Object].nLevel);
             }
         }
@@ -89,13 +90,16 @@ namespace Game.Tests
                 int nLevel = ltTarget[i].Level;
                 int nGem = ItemHarness.Land.Money.Gem;
                 int nGold = ItemHarness.Land.Money.Gold;
+                // The price the enchant view shows for it.
+                CMoneyBundle rPrice = new CMoneyBundle();
+                Assert.True(ltTarget[i].PriceEnchant(ref rPrice));
 
                 Assert.True(ItemHarness.Simulation.SendWorkReinforce(ltTarget[i].Self, aMoney[i]));
                 ItemHarness.Pump();
 
                 Assert.Equal(nLevel + 1, ltTarget[i].Level);
-                if (aMoney[i] == MONEY_TYPE.MONEY_GEM) { Assert.True(ItemHarness.Land.Money.Gem < nGem); }
-                else { Assert.True(ItemHarness.Land.Money.Gold < nGold); }
+                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GEM ? nGem - rPrice.Gem : nGem, ItemHarness.Land.Money.Gem);
+                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GOLD ? nGold - rPrice.Gold : nGold, ItemHarness.Land.Money.Gold);
             }
         }
 
