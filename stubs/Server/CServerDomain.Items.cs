@@ -341,7 +341,7 @@ namespace Server
         /// <summary>
         /// Forge: each material (or, with none, a gem price) opens the next empty socket with an
         /// ability from the equipment ability table. The price is the forge table's for the
-        /// item's grade at the socket's step.
+        /// item's grade at step 1, as the forge view shows it: gold with materials, gems without.
         /// </summary>
         protected bool OnWorkForge(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
@@ -357,9 +357,9 @@ namespace Server
             CEquipmentItem rEquipment = Equipment(rItem.idxItem);
             CForgeWorkTable rTable = m_rTables.Lookup<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK);
             CForgeWork rForge = null;
-            if (rEquipment != null && rTable != null && rTable.LookupData(rEquipment.GradeType, (uint)(nOpen + 1), ref rForge) && rForge.ExpensePrice != null)
+            if (rEquipment != null && rTable != null && rTable.LookupData(rEquipment.GradeType, 1u, ref rForge) && rForge.ExpensePrice != null)
             {
-                int nPrice = bAccelerate ? System.Math.Max(1, rForge.ExpensePrice.Gem) : rForge.ExpensePrice.Gold;
+                int nPrice = bAccelerate ? rForge.ExpensePrice.Gem : rForge.ExpensePrice.Gold;
                 if (!Pay(rAccount, bAccelerate ? CServerTables.MONEY_GEM : CServerTables.MONEY_GOLD, nPrice, ref eReply, ref rReply)) { return true; }
             }
 
@@ -382,7 +382,7 @@ namespace Server
         /// <summary>
         /// Extract: the accessories given are used up, one each, for one equipment drawn from the
         /// extract menu's group at the step their number reaches; the price is the extract
-        /// table's for the type and step.
+        /// table's for the type at the accessories' highest step.
         /// </summary>
         protected bool OnWorkExtract(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
@@ -409,9 +409,16 @@ namespace Server
             }
             if (ltResult.Count == 0) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
 
+            // The price row is the highest step among the accessories, as the extract view reads it.
+            uint idxPrice = 0;
+            foreach (CServerItem rAccessary in ltAccessary)
+            {
+                CEquipmentItem rEquipment = Equipment(rAccessary.idxItem);
+                if (rEquipment != null) { idxPrice = System.Math.Max(idxPrice, rEquipment.StepIndex); }
+            }
             CExtractWorkTable rWorkTable = m_rTables.Lookup<CExtractWorkTable>(TABLE_TYPE.EXTRACT_WORK);
             CExtractWork rWork = null;
-            if (rWorkTable != null && rWorkTable.LookupData(eExtractType, idxStep, ref rWork))
+            if (rWorkTable != null && rWorkTable.LookupData(eExtractType, idxPrice, ref rWork))
             {
                 if (!Pay(rAccount, rWork.ExpensePrice, ref eReply, ref rReply)) { return true; }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ION;
 using ION.Rule;
+using ION.Share;
 using ION.Simulation;
 using Server;
 using Xunit;
@@ -119,7 +120,13 @@ namespace Game.Tests
             Assert.True(ItemHarness.Simulation.SendWorkForge(ltTarget[1].Self));
             ItemHarness.Pump();
             Assert.NotEqual(0u, ltTarget[1].SocketList[0]);
-            Assert.True(ItemHarness.Land.Money.Gem < nGem);
+            CForgeWorkTable rTable = null;
+            CForgeWork rForge = null;
+            GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
+            Assert.True(UITableHelper.instance.LookupItemGrade(ltTarget[1].ItemIndex, ref eGrade));
+            Assert.True(ION.Share.CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
+            Assert.True(rTable.LookupData(eGrade, 1u, ref rForge));
+            Assert.Equal(nGem - rForge.ExpensePrice.Gem, ItemHarness.Land.Money.Gem);
         }
 
         [Fact]
