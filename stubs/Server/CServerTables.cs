@@ -97,6 +97,7 @@ namespace Server
                 case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
                 case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
                 case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
+                case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
                 default:                        return null;
             }
         }
@@ -188,6 +189,18 @@ namespace Server
                 if (rTable != null && rTable.LookupData(idxItem, ref rPrice)) { return rPrice.Gem; }
             }
             return -1;
+        }
+
+        /// <summary>
+        /// What one of an item sells for, in gold: the item table's sell price (the client's
+        /// UITableHelper shows the same), zero when not listed.
+        /// </summary>
+        public static int SellPrice(CServerTables rTables, uint idxItem)
+        {
+            CItemDataTable rTable = rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            CItemData rData = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
+            return 0;
         }
 
         /// <summary>
