@@ -66,6 +66,15 @@ namespace Server
                             CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
                             rInstruction.GetOperand(ref sOpen);
                             if (sOpen.nVersionCode > CServerLobby.VERSION_CODE) { Message(rConnection, SYSTEM_MESSAGE_TYPE.VERSION_INVAILD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                            // A dungeon area costs its opener one energy point (sent back with the hero's publish).
+                            CServerAccount rOwner = null;
+                            CDungeonAreaTable rDungeonTable = m_rTables.Lookup<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA);
+                            CDungeonArea rDungeon = null;
+                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rDungeonTable != null && rDungeonTable.LookupData(sOpen.idxArea, ref rDungeon))
+                            {
+                                if (rOwner.nEp < 1) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                rOwner.nEp--;
+                            }
                             CServerArea rArea = OpenArea(sOpen.idAvatar, sOpen.idxArea);
                             rConnection.Tag = rArea;
                             Enter(rConnection, rArea);

@@ -88,7 +88,12 @@ namespace Game.Tests
 
         private static bool Seen(string strName)
         {
-            lock (ms_ltReactor) { return ms_ltReactor.Contains(strName); }
+            return Count(strName) > 0;
+        }
+
+        private static int Count(string strName)
+        {
+            lock (ms_ltReactor) { return ms_ltReactor.FindAll(s => s == strName).Count; }
         }
 
         [Fact]
@@ -213,6 +218,34 @@ namespace Game.Tests
             foreach (CClientItem rItem in rSimulation.Area.GachaInventory.IterateContent()) { Assert.True(rSimulation.SendAreaChest(rHero, rSimulation.Area.Self, rItem.Self)); }
             Assert.True(Pump(rDispatch, () => Seen("OnItemCreate")), string.Join(",", ms_ltReactor));
             Assert.True(rAccount.nGold > nGold);
+
+            // Leave it for a second area: without energy the zone refuses it with the client's own
+            // message; with energy the hero is loaded again and pays one point.
+            Assert.True(rSimulation.SendAreaLeave(rHero.Self, rSimulation.Area.Self));
+            Assert.True(Pump(rDispatch, () => rSimulation.Area == null), rLog.ToString() + string.Join(",", ms_ltReactor));
+            uint idxSecond = rTables.Keys(TABLE_TYPE.DUNGEON_AREA)[1];
+            rAccount.nEp = 0;
+            Assert.True(rSimulation.SendAreaOpen(rHeroIdentity, idxSecond, 1, false));
+            Assert.True(Pump(rDispatch, () => ms_ltMessage.Contains(SYSTEM_MESSAGE_TYPE.LACK_EP)));
+            Assert.Null(rSimulation.Area);
+            rAccount.nEp = 5;
+            Assert.True(rSimulation.SendAreaOpen(rHeroIdentity, idxSecond, 1, false));
+            Assert.True(Pump(rDispatch, () => Count("OnAvatarPublish") == 2), rLog.ToString() + string.Join(",", ms_ltReactor));
+            Assert.Equal(idxSecond, rSimulation.Area.AreaIndex);
+            Assert.Equal(4, rSimulation.Land.Ep.Current);
+
+            // The other skill: started once, refused while its cooltime runs.
+            rHero = rSimulation.Hero;
+            CClientSkill rOther = null;
+            foreach (CClientSkill rEntry in rHero.SkillInventory.IterateContent()) { if (rEntry.SkillIndex != rSkill.SkillIndex) { rOther = rEntry; } }
+            Assert.NotNull(rOther);
+            ms_ltSkillState.Clear();
+            Assert.True(rSimulation.SendSkillState(rHero.Self, rHero.Self, pt3dHere, pt3dHere, pt3dHere, rOther.Self, SKILL_STATE.SS_START_REQUEST));
+            Assert.True(Pump(rDispatch, () => ms_ltSkillState.Count == 1 && rHero.CooltimeInventory.SizeContent() > 0));
+            Assert.Equal(SKILL_RESULT.SRESULT_SUCESS, ms_ltSkillState[0].eSkillResult);
+            Assert.True(rSimulation.SendSkillState(rHero.Self, rHero.Self, pt3dHere, pt3dHere, pt3dHere, rOther.Self, SKILL_STATE.SS_START_REQUEST));
+            Assert.True(Pump(rDispatch, () => ms_ltSkillState.Count == 2));
+            Assert.Equal(SKILL_RESULT.SRESULT_COOL_TIME, ms_ltSkillState[1].eSkillResult);
         }
     }
 }
