@@ -84,6 +84,8 @@ namespace Game.Tests
             Simulation.OnLobbyAccept = () => rTask.JoinLobby();
             Simulation.OnAreaReady = (rAvatar, idxArea, idxChannel, nAddress, idxPort, bSecret) => rTask.DisconnectLobby(nAddress, idxPort, rAvatar, idxArea, idxChannel, bSecret) && rTask.ConnectZone();
             Simulation.OnZoneAccept = () => rTask.JoinZone();
+            // Leaving an area closes the zone connection (ION_GameMainPacketManager.OnAreaLeave).
+            Simulation.OnAreaLeave = () => { Record("OnAreaLeave", new object[0]); return rTask.DisconnectZone(); };
 
             m_rDispatch = CClientNetworkComponent.Instance.SocketManager.DispatchEvent();
         }
@@ -169,6 +171,32 @@ namespace Game.Tests
                 }
                 return ltMob.Count == nMob;
             });
+        }
+
+        /// <summary>
+        /// Leaves the area the hero is in, if any; true once the client holds no area.
+        /// </summary>
+        public bool Leave()
+        {
+            if (Simulation.Area == null) { return true; }
+            if (!Simulation.SendAreaLeave(Hero.Self, Simulation.Area.Self)) { return false; }
+            return Pump(() => Simulation.Area == null) && Pump(() => !CClientNetworkComponent.Instance.SocketManager.IsEnableHandler(DAEMON_TYPE.ZONE), 2);
+        }
+
+        /// <summary>
+        /// One actor hits another with plain attacks (the client's SendCombatAttack, as its actor
+        /// controllers send them) until the target dies; false if a blow is not answered.
+        /// </summary>
+        public bool Fight(CClientActor rSource, CClientActor rTarget)
+        {
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            for (int nHit = 0; nHit < 1000 && rTarget.ConditionType != CONDITION_TYPE.CONDITION_DEATH; ++nHit)
+            {
+                int nHp = rTarget.Hp.Current;
+                if (!Simulation.SendCombatAttack(rSource.Self, rTarget.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f)) { return false; }
+                if (!Pump(() => rTarget.Hp.Current < nHp)) { return false; }
+            }
+            return rTarget.ConditionType == CONDITION_TYPE.CONDITION_DEATH;
         }
 
         public string Trace()
