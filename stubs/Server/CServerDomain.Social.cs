@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using ION.Engine;
 using ION.Rule;
+using ION.Share;
 
 namespace Server
 {
@@ -218,6 +219,9 @@ namespace Server
                         return true;
                     }
 
+                case OPCODE_TYPE.CTOD_WORK_GIFT:
+                    return OnWorkGift(rAccount, rOperand, ref eReply, ref rReply);
+
                 case OPCODE_TYPE.CTOD_MISSION_ACQUIRE:
                     {
                         CServerMission rMission = new CServerMission();
@@ -407,6 +411,76 @@ namespace Server
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// The gift workshop (View_Gift_Main's rule): the materials' FP (FP plus FP*level/6 each),
+        /// at least 1 and at most the last threshold's Min, picks the gift unit; with no materials
+        /// (bAccelerate) the gift is the one for the highest Max, paid with the workshop's gem price.
+        /// </summary>
+        protected bool OnWorkGift(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        {
+            CGiftWorkTable rWorkTable = m_rTables.Lookup<CGiftWorkTable>(TABLE_TYPE.GIFT_WORK);
+            CGiftUnitTable rUnitTable = m_rTables.Lookup<CGiftUnitTable>(TABLE_TYPE.GIFT_UNIT);
+            CItemDataTable rItemTable = m_rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            if (rWorkTable == null || rUnitTable == null || rItemTable == null) { return Message(SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+
+            int nLast = 0, nSetMax = 0, nGem = 0;
+            List<CGiftWork>.Enumerator itWork = rWorkTable.ListItor;
+            while (itWork.MoveNext())
+            {
+                if (itWork.Current.Min != 0 || itWork.Current.Max != 0) { nLast = itWork.Current.Min; nSetMax = System.Math.Max(nSetMax, itWork.Current.Max); }
+                else { nGem = itWork.Current.ExpensePrice.Gem; }
+            }
+
+            List<CServerItem> ltMaterial = new List<CServerItem>();
+            foreach (uint pkItem in CServerJson.UList(rOperand, "aMaterialItem"))
+            {
+                CServerItem rMaterial = null;
+                if (!rAccount.mapItem.TryGetValue(pkItem, out rMaterial)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                ltMaterial.Add(rMaterial);
+            }
+
+            int nTotal = nSetMax;
+            if (ltMaterial.Count > 0)
+            {
+                float fFP = 0f;
+                foreach (CServerItem rMaterial in ltMaterial)
+                {
+                    CItemData rData = null;
+                    if (rItemTable.LookupData(rMaterial.idxItem, ref rData)) { fFP += rData.FP + (rMaterial.nLevel > 0 ? rData.FP * (rMaterial.nLevel / 6.0f) : 0f); }
+                }
+                nTotal = (int)System.Math.Min(System.Math.Max(fFP, 1f), (float)nLast);
+            }
+            else if (!Pay(rAccount, CServerTables.MONEY_GEM, nGem, ref eReply, ref rReply))
+            {
+                return true;
+            }
+
+            CGiftUnit rUnit = null;
+            if (!rUnitTable.LookupData(nTotal, ref rUnit)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+
+            JsonDocument aItem = CServerJson.Array();
+            foreach (CServerItem rMaterial in ltMaterial)
+            {
+                TakeItem(rAccount, rMaterial, 1);
+                aItem.AddField(CServerJson.ItemForm(rMaterial.pkItem, 1));
+            }
+
+            // The client adds the gift as a new item, so it is a stack of its own.
+            CServerItem rGift = new CServerItem();
+            rGift.pkItem = m_rWorld.NextKey();
+            rGift.idxItem = rUnit.ItemIndex;
+            rGift.nLevel = 1;
+            rGift.nNumber = 1;
+            rAccount.mapItem[rGift.pkItem] = rGift;
+
+            eReply = OPCODE_TYPE.DTOC_WORK_GIFT;
+            rReply = CServerJson.Object();
+            rReply.AddField("Gift", CServerJson.Item(rGift));
+            rReply.AddField("Money", CServerJson.Money(rAccount));
+            rReply.AddField("aItem", aItem);
+            return true;
         }
     }
 }

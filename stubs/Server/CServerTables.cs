@@ -73,6 +73,9 @@ namespace Server
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
                 case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
+                case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
+                case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
+                case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
                 default:                        return null;
             }
         }

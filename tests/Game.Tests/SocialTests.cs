@@ -149,5 +149,32 @@ namespace Game.Tests
             Assert.False(rBench.Client.Land.NoteInventory.IsExistContent(rGiftNote.Self));
             Assert.DoesNotContain(rGiftNote.Self.Object, rB.mapNote.Keys);
         }
+
+        [Fact]
+        public void GiftWorkshopTurnsMaterialsIntoTheGiftItsTableNames()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            CServerAccount rA = rBench.Login(661);
+            Assert.True(rBench.Client.SendCheatItem(2001));
+            Assert.True(rBench.Client.SendCheatItem(2002));
+            rBench.Pump();
+            System.Collections.Generic.List<uint> ltMaterial = new System.Collections.Generic.List<uint>(rA.mapItem.Keys);
+            Assert.Equal(2, ltMaterial.Count);
+
+            Assert.True(rBench.Client.SendWorkGift(ltMaterial));
+            rBench.Pump();
+            Assert.Contains(OPCODE_TYPE.DTOC_WORK_GIFT, rBench.Replies);
+            Assert.DoesNotContain(OPCODE_TYPE.DTOC_WORK_GIFT, rBench.Refused);
+
+            // The materials carry no FP in the tables: the total is 1, whose gift unit is item 2003.
+            CClientItem rGift = null;
+            foreach (CClientItem rItem in rBench.Client.Land.ItemInventory.IterateContent())
+            {
+                Assert.DoesNotContain(rItem.Self.Object, ltMaterial);
+                if (rItem.ItemIndex == 2003) { rGift = rItem; }
+            }
+            Assert.NotNull(rGift);
+            Assert.Single(rA.mapItem.Values);
+        }
     }
 }

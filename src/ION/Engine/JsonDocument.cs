@@ -133,6 +133,12 @@ namespace ION.Engine
             {
                 type = Type.OBJECT;
             }
+            // An unnamed first value makes a blank document an array (CTOD_WORK_GIFT builds its
+            // material list in a document made with new JsonDocument()).
+            if (strName == null && type == Type.OBJECT && (list == null || list.Count == 0))
+            {
+                type = Type.ARRAY;
+            }
             if (list == null)
             {
                 list = new List<JsonDocument>();
