@@ -13,7 +13,7 @@ namespace Server
     /// (open/enter, the area's mobs, moves, attacks, skills) follow the ZTOC_* messages the
     /// client's gate, play and combat handlers read.
     /// </summary>
-    public class CServerZone : IServerEventHandler
+    public partial class CServerZone : IServerEventHandler
     {
         private CServerWorld    m_rWorld;
         private CServerTables   m_rTables;
@@ -34,6 +34,7 @@ namespace Server
         public void OnOpen(CServerConnection rConnection)
         {
             rConnection.MagicIndex = 1;
+            lock (m_rWorld.SyncRoot) { m_ltConnection.Add(rConnection); }
             ZTOC_CLIENT_ACCEPT sAccept = new ZTOC_CLIENT_ACCEPT();
             sAccept.nVersionCode = CServerLobby.VERSION_CODE;
             sAccept.idxMagic = rConnection.MagicIndex;
@@ -42,6 +43,7 @@ namespace Server
 
         public void OnClose(CServerConnection rConnection)
         {
+            lock (m_rWorld.SyncRoot) { m_ltConnection.Remove(rConnection); }
         }
 
         public void Execute(CServerConnection rConnection, CEventReader rInstruction)
@@ -68,6 +70,7 @@ namespace Server
                             if (sOpen.nVersionCode > CServerLobby.VERSION_CODE) { Message(rConnection, SYSTEM_MESSAGE_TYPE.VERSION_INVAILD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
                             CServerArea rArea = OpenArea(sOpen.idAvatar, sOpen.idxArea);
                             rConnection.Tag = rArea;
+                            rConnection.idAvatar = (uint)rArea.idAvatar;
                             Enter(rConnection, rArea);
                         }
                         break;
@@ -82,6 +85,7 @@ namespace Server
                             rArea.idxKind = AvatarKind(sEnter.idAvatar);
                             rArea.bMaster = false;
                             rConnection.Tag = rArea;
+                            rConnection.idAvatar = (uint)rArea.idAvatar;
                             Enter(rConnection, rArea);
                         }
                         break;
@@ -200,6 +204,7 @@ namespace Server
                         break;
 
                     default:
+                        if (ExecuteSocial(rConnection, rInstruction)) { break; }
                         Console.WriteLine("zone: no answer for " + rInstruction.Opcode);
                         Message(rConnection, SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                         break;

@@ -1,0 +1,134 @@
+// Stand-in for the game's servers: the zone's social events (chat, emotions, a friend's call into an area and its refusal).
+using System;
+using System.Collections.Generic;
+
+using ION.Engine;
+using ION.Rule;
+using ION.Simulation;
+
+namespace Server
+{
+    public partial class CServerZone
+    {
+        private List<CServerConnection> m_ltConnection = new List<CServerConnection>();
+
+        /// <summary>
+        /// The connections in the same area as this one (itself included); all of the zone's when it
+        /// is in none.
+        /// </summary>
+        private List<CServerConnection> Neighbours(CServerConnection rConnection)
+        {
+            List<CServerConnection> ltNeighbour = new List<CServerConnection>();
+            foreach (CServerConnection rOther in m_ltConnection)
+            {
+                if (rConnection.Tag == null || rOther.Tag == rConnection.Tag) { ltNeighbour.Add(rOther); }
+            }
+            return ltNeighbour;
+        }
+
+        /// <summary>
+        /// The connection whose hero belongs to this account, or null.
+        /// </summary>
+        private CServerConnection LookupAccount(uint pkAccount)
+        {
+            CServerAccount rAccount = m_rWorld.LookupAccount(pkAccount);
+            if (rAccount == null) { return null; }
+            foreach (CServerConnection rOther in m_ltConnection)
+            {
+                if (rOther.idAvatar != 0 && rAccount.mapAvatar.ContainsKey(rOther.idAvatar)) { return rOther; }
+            }
+            return null;
+        }
+
+        private CServerConnection LookupAvatar(ulong idAvatar)
+        {
+            uint pkAvatar = new CSimulationIdentity(idAvatar).Object;
+            foreach (CServerConnection rOther in m_ltConnection)
+            {
+                if (rOther.idAvatar == pkAvatar || rOther.idAvatar == (uint)idAvatar) { return rOther; }
+            }
+            return null;
+        }
+
+        private bool ExecuteSocial(CServerConnection rConnection, CEventReader rInstruction)
+        {
+            switch (rInstruction.Opcode)
+            {
+                case OPCODE_TYPE.CTOZ_AVATAR_CHAT:
+                    {
+                        CTOZ_AVATAR_CHAT sChat = new CTOZ_AVATAR_CHAT();
+                        rInstruction.GetOperand(ref sChat);
+                        ZTOC_AVATAR_CHAT sReply = new ZTOC_AVATAR_CHAT();
+                        sReply.idSource = sChat.idSource;
+                        sReply.eChatType = sChat.eChatType;
+                        sReply.strNickname = sChat.strNickname;
+                        sReply.strMessage = sChat.strMessage;
+                        foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_CHAT, sReply); }
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOZ_AVATAR_EMOTION:
+                    {
+                        CTOZ_AVATAR_EMOTION sEmotion = new CTOZ_AVATAR_EMOTION();
+                        rInstruction.GetOperand(ref sEmotion);
+                        ZTOC_AVATAR_EMOTION sReply = new ZTOC_AVATAR_EMOTION();
+                        sReply.idSource = sEmotion.idSource;
+                        sReply.idTarget = sEmotion.idTarget;
+                        sReply.idxEmotion = sEmotion.idxEmotion;
+                        foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_EMOTION, sReply); }
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOZ_FRIEND_CALL:
+                    {
+                        // The call goes to the friend's hero when it is on the zone; the caller hears
+                        // whether it went out.
+                        CTOZ_FRIEND_CALL sCall = new CTOZ_FRIEND_CALL();
+                        rInstruction.GetOperand(ref sCall);
+                        CServerConnection rFriend = LookupAccount(new CSimulationIdentity(sCall.idFriend).Object);
+                        CServerArea rArea = rConnection.Tag as CServerArea;
+                        if (rFriend != null && rArea != null)
+                        {
+                            ZTOC_FRIEND_CALL sReply = new ZTOC_FRIEND_CALL();
+                            sReply.idBeckoner = rArea.idAvatar;
+                            sReply.idArea = rArea.idArea;
+                            sReply.strNickname = Nickname(rConnection);
+                            sReply.strMessage = sCall.strMessage;
+                            sReply.idxArea = rArea.idxArea;
+                            rFriend.Send(OPCODE_TYPE.ZTOC_FRIEND_CALL, sReply);
+                        }
+                        ZTOC_FRIEND_RESULT sResult = new ZTOC_FRIEND_RESULT();
+                        sResult.idFriend = sCall.idFriend;
+                        sResult.bResult = rFriend != null && rArea != null;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_RESULT, sResult);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOZ_FRIEND_REJECT:
+                    {
+                        CTOZ_FRIEND_REJECT sReject = new CTOZ_FRIEND_REJECT();
+                        rInstruction.GetOperand(ref sReject);
+                        CServerConnection rBeckoner = LookupAvatar(sReject.idAvatar);
+                        if (rBeckoner != null)
+                        {
+                            ZTOC_FRIEND_REJECT sReply = new ZTOC_FRIEND_REJECT();
+                            sReply.strNickname = sReject.strNickname;
+                            sReply.strMessage = sReject.strMessage;
+                            rBeckoner.Send(OPCODE_TYPE.ZTOC_FRIEND_REJECT, sReply);
+                        }
+                        return true;
+                    }
+            }
+            return false;
+        }
+
+        private string Nickname(CServerConnection rConnection)
+        {
+            foreach (CServerAccount rAccount in m_rWorld.Accounts)
+            {
+                if (rAccount.mapAvatar.ContainsKey(rConnection.idAvatar)) { return rAccount.strNickname; }
+            }
+            return string.Empty;
+        }
+    }
+}
