@@ -176,5 +176,32 @@ namespace Game.Tests
             Assert.NotNull(rGift);
             Assert.Single(rA.mapItem.Values);
         }
+
+        [Fact]
+        public void NotePostedFromTheNoteDialogIsListedOnTheBoard()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            CServerAccount rA = rBench.Login(671);
+
+            // Dlg_Note's post button with text typed in its input.
+            UnityEngine.GameObject rObject = new UnityEngine.GameObject("Dlg_Note");
+            Dlg_Note rDialog = rObject.AddComponent<Dlg_Note>();
+            rDialog.Text_Input.text = "Hello board";
+            rDialog.SendMessage("OnClick_Post");
+            rBench.Pump();
+            Assert.Contains(OPCODE_TYPE.DTOC_NOTE_MAIL, rBench.Replies);
+            Assert.Equal(string.Empty, rDialog.Text_Input.text);
+
+            Assert.True(rBench.Client.SendNoteList(rBench.Client.Land.NoteInventory.SizeContent()));
+            rBench.Pump();
+            CClientNote rPosted = null;
+            foreach (CClientNote rNote in rBench.Client.Land.NoteInventory.IterateContent())
+            {
+                if (rNote.Message == "Hello board") { rPosted = rNote; }
+            }
+            Assert.NotNull(rPosted);
+            Assert.Equal(rA.strNickname, rPosted.Writer);
+            Assert.Equal(rA.strUser, rPosted.User);
+        }
     }
 }
