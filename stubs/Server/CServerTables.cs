@@ -98,6 +98,8 @@ namespace Server
                 case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
                 case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
                 case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
+                case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
+                case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
                 default:                        return null;
             }
         }
