@@ -124,6 +124,12 @@ namespace Server
                         rMission.pkMission = m_rWorld.NextKey();
                         rMission.pkAvatar = CServerJson.U(rOperand, "pkAvatar");
                         rMission.idxMission = CServerJson.U(rOperand, "idxMission");
+                        foreach (uint idxGoal in m_rTables.MissionGoals(rMission.idxMission))
+                        {
+                            CServerGoal rGoal = new CServerGoal();
+                            rGoal.idxGoal = idxGoal;
+                            rMission.ltGoal.Add(rGoal);
+                        }
                         rAccount.mapMission[rMission.pkMission] = rMission;
                         eReply = OPCODE_TYPE.DTOC_MISSION_ACQUIRE;
                         rReply = CServerJson.Object();

@@ -72,6 +72,7 @@ namespace Server
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 default:                        return null;
             }
         }
@@ -152,6 +153,17 @@ namespace Server
                 if (rTable != null && rTable.LookupData(idxItem, ref rPrice)) { return rPrice.Gem; }
             }
             return -1;
+        }
+
+        /// <summary>
+        /// The goals a mission starts with, from the mission table (none when not listed).
+        /// </summary>
+        public List<uint> MissionGoals(uint idxMission)
+        {
+            CMissionDataTable rTable = Lookup<CMissionDataTable>(TABLE_TYPE.MISSION_DATA);
+            CMissionData rMission = null;
+            if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
+            return new List<uint>();
         }
 
         /// <summary>

@@ -139,9 +139,11 @@ namespace Game.Tests
             AccountHarness.Start();
             AccountHarness.LogoutIfIn();
             Assert.True(CClientTaskComponent.Instance.ConnectDomain());
-            Assert.True(CClientTaskComponent.Instance.Auth("KakaoPlayer", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "kakao-user-1", string.Empty, "client", "token", "1.0"));
+            Assert.True(CClientTaskComponent.Instance.Auth("카카오친구", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "kakao-user-1", string.Empty, "client", "token", "1.0"));
             Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "kakao-user-1" && Simulation.Land != null
                 && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("kakao-user-1").pkLand));
+            // The request escapes the name for the wire; the login answer's reader turns it back.
+            Assert.Equal("카카오친구", CClientOption.Instance.Nickname);
         }
     
         [Fact]
@@ -164,6 +166,30 @@ namespace Game.Tests
             AccountHarness.Frames(20);
             Assert.Equal(nGem, Simulation.Land.Money.Gem);
             rInApp.ShopEnd();
+        }
+    
+        [Fact]
+        public void LogoutLetsGoOfTheLandAndTheServerForgetsTheSession()
+        {
+            AccountHarness.Login(7901);
+            AccountHarness.LogoutIfIn();
+            Assert.False(Simulation.IsExistHome());
+            Assert.Equal(0u, CClientOption.Instance.AccountKey);
+
+            // A request on the old session is refused with the server's own message.
+            SYSTEM_MESSAGE_TYPE eMessage = SYSTEM_MESSAGE_TYPE.DONT_WORRY;
+            CClientSimulationComponent.ReactorDomainMessage rBefore = Simulation.OnDomainMessage;
+            Simulation.OnDomainMessage = (eMessageType, eProcessType) => { eMessage = eMessageType; return true; };
+            try
+            {
+                Assert.True(Simulation.SendNoteLoad());
+                Assert.True(AccountHarness.Until(() => eMessage != SYSTEM_MESSAGE_TYPE.DONT_WORRY));
+            }
+            finally
+            {
+                Simulation.OnDomainMessage = rBefore;
+            }
+            Assert.Equal(SYSTEM_MESSAGE_TYPE.SESSION_INVALID, eMessage);
         }
     }
 }
