@@ -191,5 +191,17 @@ namespace Game.Tests
             }
             Assert.Equal(SYSTEM_MESSAGE_TYPE.SESSION_INVALID, eMessage);
         }
+    
+        [Fact]
+        public void CheatButtonsForItemLandAndHeroLevelReachTheClient()
+        {
+            AccountHarness.Login(8001);
+            CClientAvatar rAvatar = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+
+            Assert.True(Simulation.SendCheatItem(5002));
+            Assert.True(Simulation.SendCheatLand(4));
+            Assert.True(Simulation.SendCheatAvatar(rAvatar.Self, 3));
+            Assert.True(AccountHarness.Until(() => HasItem(5002) && Simulation.Land.Level == 4 && rAvatar.Level == 3));
+        }
     }
 }
