@@ -29,6 +29,7 @@ namespace Server
     {
         private HttpListener        m_rListener         = new HttpListener();
         private IServerDocumentHandler m_rDomain;
+        private CServerCdn          m_rCdn              = new CServerCdn();
         private CServerEnvelope     m_rEnvelope;
         private Dictionary<string, CServerSession> m_mapSession = new Dictionary<string, CServerSession>();
         private int                 m_nSession          = 0;
@@ -71,8 +72,22 @@ namespace Server
             }
         }
 
+        /// <summary>
+        /// The CDN files the client reads by GET at start (version, notice).
+        /// </summary>
+        public CServerCdn Cdn
+        {
+            get { return m_rCdn; }
+        }
+
         private void Serve(HttpListenerContext rContext)
         {
+            if (rContext.Request.HttpMethod == "GET")
+            {
+                ServeFile(rContext);
+                return;
+            }
+
             string strBody = string.Empty;
             using (StreamReader rReader = new StreamReader(rContext.Request.InputStream, Encoding.UTF8))
             {
@@ -118,6 +133,18 @@ namespace Server
                 rContext.Response.Headers.Add("Set-Cookie", "PHPSESSID=" + Session(idSession).idSession + "; expires=" + DateTime.UtcNow.AddSeconds(CServerEnvelope.EXPIRE_SECOND).ToString("R") + "; path=/");
             }
             rContext.Response.StatusCode = 200;
+            rContext.Response.ContentType = "text/plain; charset=utf-8";
+            rContext.Response.ContentLength64 = aResponse.Length;
+            rContext.Response.OutputStream.Write(aResponse, 0, aResponse.Length);
+            rContext.Response.Close();
+        }
+
+        private void ServeFile(HttpListenerContext rContext)
+        {
+            string strText = m_rCdn.Lookup(rContext.Request.Url.AbsolutePath);
+            Console.WriteLine("web: GET " + rContext.Request.Url.AbsolutePath + (strText == null ? " -> not found" : string.Empty));
+            byte[] aResponse = System.Text.Encoding.UTF8.GetBytes(strText ?? string.Empty);
+            rContext.Response.StatusCode = strText == null ? 404 : 200;
             rContext.Response.ContentType = "text/plain; charset=utf-8";
             rContext.Response.ContentLength64 = aResponse.Length;
             rContext.Response.OutputStream.Write(aResponse, 0, aResponse.Length);

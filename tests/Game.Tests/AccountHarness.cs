@@ -16,6 +16,7 @@ namespace Game.Tests
     {
         private static bool ms_bStarted;
         public static CServerWorld World;
+        public static CServerWeb Web;
 
         public static void Start()
         {
@@ -30,7 +31,10 @@ namespace Game.Tests
             rOption.WebPort = FreePort();
             World = new CServerWorld();
             CServerDomain rDomain = new CServerDomain(World, rTables, rOption);
-            new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License)).Start();
+            Web = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
+            Web.Start();
+            // The CDN (version, notice) sits beside the web daemon.
+            VersionSetting.CDN_Address = "http://" + rOption.Host + ":" + rOption.WebPort;
 
             PlayerLoop.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "AccountTests" + Environment.ProcessId);
             // The first scene as the player opens it: the UI root with NGUI_Main and Starter

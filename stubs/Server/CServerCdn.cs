@@ -1,0 +1,60 @@
+// Stand-in for the game's servers: the CDN beside the web daemon (the newest client version and the notice the client reads at start).
+using System;
+
+using ION.Engine;
+using ION.Rule;
+
+namespace Server
+{
+    /// <summary>
+    /// The files the client fetches by GET from the CDN root (VersionSetting.CDN_Address):
+    /// Version.txt (the newest client version; the stand-in publishes the version it was built
+    /// with) and Notice.txt (the notice board and maintenance flag, NoticeData's fields). Any
+    /// other file is not found, which the client's downloaders treat as nothing to fetch.
+    /// </summary>
+    public class CServerCdn
+    {
+        public string   Version     = VersionSetting.ClientVersion;
+        public bool     bWorking    = false;
+        public string   strTitle    = "Notice";
+        public string   strNotice   = "Welcome to the town.";
+
+        public string Lookup(string strPath)
+        {
+            string strFile = strPath.Substring(strPath.LastIndexOf('/') + 1);
+            switch (strFile)
+            {
+                case "Version.txt": return Version;
+                case "Notice.txt":  return Notice();
+            }
+            return null;
+        }
+
+        private string Notice()
+        {
+            string strLanguage = LANGUAGE_FOR_GAME.ENG.ToString();
+            JsonDocument rNotice = CServerJson.Object();
+            rNotice.AddField("working", bWorking);
+            rNotice.AddField("notice_show_time", 0);
+            rNotice.AddField("working_notice", Text(strLanguage, "The servers are being looked after."));
+            rNotice.AddField("notice_title", Text(strLanguage, strTitle));
+            rNotice.AddField("notice", Text(strLanguage, strNotice));
+            rNotice.AddField("notice_new", Text(strLanguage, false));
+            return rNotice.ToString();
+        }
+
+        private static JsonDocument Text(string strLanguage, string strText)
+        {
+            JsonDocument rText = CServerJson.Object();
+            rText.AddField(strLanguage, strText);
+            return rText;
+        }
+
+        private static JsonDocument Text(string strLanguage, bool bValue)
+        {
+            JsonDocument rText = CServerJson.Object();
+            rText.AddField(strLanguage, bValue);
+            return rText;
+        }
+    }
+}
