@@ -154,11 +154,14 @@ namespace Server
                     {
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (!Pay(rAccount, CServerTables.MONEY_GEM, CServerJson.I(rOperand, "nGem"), ref eReply, ref rReply)) { return true; }
+                        // The client takes nCountdown off the unit's state time (CClientUnit.Accelerate):
+                        // the seconds skipped, not the seconds left.
+                        int nSkip = CServerJson.Countdown(rUnit.dtState);
                         rUnit.dtState = DateTime.Now;
                         eReply = OPCODE_TYPE.DTOC_UNIT_ACCELERATE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);
-                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("nCountdown", nSkip);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         return true;
                     }
@@ -308,27 +311,16 @@ namespace Server
 
             switch (eOpcode)
             {
-                case OPCODE_TYPE.CTOD_WORK_COST:
-                    {
-                        eReply = OPCODE_TYPE.DTOC_WORK_COST;
-                        rReply = CServerJson.Object();
-                        rReply.AddField("pkUnit", CServerJson.U(rOperand, "pkUnit"));
-                        rReply.AddField("idxWork", CServerJson.U(rOperand, "idxWork"));
-                        rReply.AddField("nEp", 1);
-                        JsonDocument rMoney = CServerJson.Object();
-                        rMoney.AddField("nGem", 0);
-                        rMoney.AddField("nGold", System.Math.Max(0, m_rTables.Price(CServerJson.U(rOperand, "idxWork"), CServerTables.MONEY_GOLD)));
-                        rReply.AddField("Money", rMoney);
-                        rReply.AddField("aItem", CServerJson.Array());
-                        return true;
-                    }
-
-                case OPCODE_TYPE.CTOD_WORK_PRODUCE:
                 case OPCODE_TYPE.CTOD_WORK_TRAIN:
                 case OPCODE_TYPE.CTOD_WORK_JOIN:
                     {
-                        if (rAccount.nEp < 1) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-                        rAccount.nEp -= 1;
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_JOIN) { return OnWorkJoin(rAccount, rOperand, ref eReply, ref rReply); }
+                        // A hero's training was paid by the join before it.
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_PRODUCE)
+                        {
+                            if (rAccount.nEp < 1) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                            rAccount.nEp -= 1;
+                        }
 
                         rWork = new CServerWork();
                         rWork.pkWork = m_rWorld.NextKey();
@@ -339,17 +331,6 @@ namespace Server
                         rAccount.mapWork[rWork.pkWork] = rWork;
 
                         rReply = CServerJson.Object();
-                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_JOIN)
-                        {
-                            eReply = OPCODE_TYPE.DTOC_WORK_JOIN;
-                            rReply.AddField("pkUnit", rWork.pkUnit);
-                            rReply.AddField("pkAvatar", rWork.pkAvatar);
-                            rReply.AddField("idxWork", rWork.idxWork);
-                            rReply.AddField("nEp", rAccount.nEp);
-                            rReply.AddField("Money", CServerJson.Money(rAccount));
-                            return true;
-                        }
-
                         eReply = eOpcode == OPCODE_TYPE.CTOD_WORK_TRAIN ? OPCODE_TYPE.DTOC_WORK_TRAIN : OPCODE_TYPE.DTOC_WORK_PRODUCE;
                         rReply.AddField("pkWork", rWork.pkWork);
                         rReply.AddField("pkUnit", rWork.pkUnit);
@@ -365,21 +346,24 @@ namespace Server
                         rAccount.mapWork.Remove(rWork.pkWork);
                         bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
 
+                        CServerAvatar rAvatar = null;
+                        bool bAvatar = rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar);
                         rReply = CServerJson.Object();
                         rReply.AddField("pkWork", rWork.pkWork);
-                        rReply.AddField("nLevel", rAccount.nLevel);
-                        rReply.AddField("Xp", CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
+                        // A hero's training reply carries the hero's level and experience (DTOC_WORK_WITHDRAW).
+                        if (bAvatar) { rAvatar.nXp += UNIT_REWARD_XP; }
+                        rReply.AddField("nLevel", bAvatar ? rAvatar.nLevel : rAccount.nLevel);
+                        rReply.AddField("Xp", bAvatar ? CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp) : CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
                         rReply.AddField("aMission", CServerJson.Array());
                         rReply.AddField("nXp", UNIT_REWARD_XP);
                         rReply.AddField("bResult", bGrow);
 
-                        CServerAvatar rAvatar = null;
-                        if (rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar))
+                        if (bAvatar)
                         {
                             // A hero's training ends: it comes back with the experience.
                             eReply = OPCODE_TYPE.DTOC_WORK_WITHDRAW;
-                            rAvatar.nXp += UNIT_REWARD_XP;
+                            RaiseSkill(rAvatar, rWork.idxWork);
                             rReply.AddField("pkAvatar", rAvatar.pkAvatar);
                             rReply.AddField("Hp", CServerJson.Limit(rAvatar.nHpMaximum, rAvatar.nHp));
                             rReply.AddField("Mp", CServerJson.Limit(rAvatar.nMpMaximum, rAvatar.nMp));
@@ -388,8 +372,9 @@ namespace Server
                         }
 
                         eReply = OPCODE_TYPE.DTOC_WORK_HARVEST;
+                        Harvested(rWork);
+                        rReply.AddField("aItem", CServerJson.Items(WorkReward(rAccount, rWork.idxWork)));
                         rReply.AddField("Money", CServerJson.Money(rAccount));
-                        rReply.AddField("aItem", CServerJson.Array());
                         return true;
                     }
 
@@ -407,7 +392,6 @@ namespace Server
                     }
 
                 case OPCODE_TYPE.CTOD_WORK_ERASE:
-                case OPCODE_TYPE.CTOD_WORK_RECYCLE:
                     {
                         uint pkWork = CServerJson.U(rOperand, "pkWork");
                         rAccount.mapWork.Remove(pkWork);

@@ -67,6 +67,7 @@ namespace Server
                     case OPCODE_TYPE.CTOD_LAND_RETURN:          return OnLandReturn(rAccount, ref eReply, ref rReply);
                 }
 
+                if (ExecuteItems(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteTown(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteHero(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteSocial(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
@@ -284,6 +285,7 @@ namespace Server
             rAvatar.pkAvatar = m_rWorld.NextKey();
             rAvatar.idxKind = idxKind;
             rAvatar.nLevel = System.Math.Max(1, nLevel);
+            rAvatar.eConditionType = (int)CONDITION_TYPE.CONDITION_HEALTH;
 
             CAvatarDataTable rTable = m_rTables.Lookup<CAvatarDataTable>(TABLE_TYPE.AVATAR_DATA);
             CAvatarData rData = null;

@@ -73,6 +73,21 @@ namespace Server
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
                 case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
+                case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
+                case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
+                case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();
+                case TABLE_TYPE.WORK_DATA:      return new CWorkDataTable();
+                case TABLE_TYPE.WORK_REWARD:    return new CWorkRewardTable();
+                case TABLE_TYPE.PRODUCE_WORK:   return new CProduceWorkTable();
+                case TABLE_TYPE.ENCHANT_WORK:   return new CEnchantWorkTable();
+                case TABLE_TYPE.FORGE_WORK:     return new CForgeWorkTable();
+                case TABLE_TYPE.EXTRACT_MENU:   return new CExtractMenuTable();
+                case TABLE_TYPE.EXTRACT_WORK:   return new CExtractWorkTable();
+                case TABLE_TYPE.GACHA_ITEM:     return new CGachaItemTable();
+                case TABLE_TYPE.ITEM_RANDOM:    return new CItemRandomTable();
+                case TABLE_TYPE.EQUIPMENT_ABILITY: return new CEquipmentAbilityTable();
+                case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
+                case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
                 default:                        return null;
             }
         }
@@ -138,6 +153,17 @@ namespace Server
         /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
         /// one (then no check is made).
         /// </summary>
+        /// <summary>
+        /// The energy an energy item gives (the utility table's UTILITY_ENERGY entries), else 0.
+        /// </summary>
+        public int Energy(uint idxItem)
+        {
+            CUtilityItemTable rTable = Lookup<CUtilityItemTable>(TABLE_TYPE.UTILITY_ITEM);
+            CUtilityItem rItem = null;
+            if (rTable == null || !rTable.LookupData(idxItem, ref rItem) || rItem.UtilityType != UTILITY_TYPE.UTILITY_ENERGY) { return 0; }
+            return rItem.Ep;
+        }
+
         public int Price(uint idxItem, int eMoneyType)
         {
             if (eMoneyType == MONEY_GOLD)
