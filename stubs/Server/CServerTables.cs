@@ -74,6 +74,7 @@ namespace Server
                 case TABLE_TYPE.HOUSE_UNIT:     return new CHouseUnitTable();
                 case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
                 case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
                 case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();
@@ -203,6 +204,12 @@ namespace Server
             CItemData rData = null;
             if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
             return 0;
+        /// The goals a mission starts with, from the mission table (none when not listed).
+        public List<uint> MissionGoals(uint idxMission)
+            CMissionDataTable rTable = Lookup<CMissionDataTable>(TABLE_TYPE.MISSION_DATA);
+            CMissionData rMission = null;
+            if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
+            return new List<uint>();
         }
 
         /// <summary>
