@@ -6,6 +6,7 @@ using System.Collections.Generic;
 /// Attach to a GameObject with an AudioSource; tracks live instances by GameObject name so
 /// PlayOneshot can cap how many of one sound play at once.
 /// </summary>
+[RequireComponent(typeof(AudioSource))]
 public class SoundScript : MonoBehaviour
 {
     /// <summary>

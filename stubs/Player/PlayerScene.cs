@@ -13,13 +13,28 @@ public static class PlayerScene
     /// under it that NGUI_Main uses at once (UITableHelper in Awake, DlgMgr in Start).</summary>
     public const string FirstLevel = "Main";
 
-    /// <summary>Level name -> its objects in the order they wake, each named after its first script
-    /// ("A+B": one object with scripts A and B). The last is the level's root; the others go under it.</summary>
+    /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
+    /// scripts A and B) or "path=A+B" (the object at that path under the root), then "field=value" pairs the
+    /// editor would have set on its scripts. The last is the level's root; the others go under it. The first
+    /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
+    /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
     {
-        { "Main", new string[] { "UITableHelper", "DlgMgr", "UIRoot+NGUI_Main+Starter" } },
+        { "Main", new string[]
+            {
+                "UITableHelper", "DlgMgr",
+                "LoadingPageMgr",
+                "LoadingPageMgr/Normal=LoadingPage loadingType=Normal",
+                "LoadingPageMgr/Simple=LoadingPage loadingType=Simple",
+                "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
+                "LoadingPageMgr/Image=LoadingPage loadingType=Image",
+                "Mgr_EventBox UnitType=Unit",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox",
+                "UIRoot+NGUI_Main+Starter",
+            }
+        },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "ElpisBaseLoad" } },
@@ -60,10 +75,15 @@ public static class PlayerScene
             return;
         }
         GameObject[] made = new GameObject[objects.Length];
+        string[] paths = new string[objects.Length];
         for (int i = 0; i < objects.Length; i++)
         {
-            string[] scripts = objects[i].Split('+');
-            made[i] = new GameObject(scripts[0]);
+            string[] words = objects[i].Split(' ');
+            int eq = words[0].IndexOf('=');
+            paths[i] = eq < 0 ? words[0].Split('+')[0] : words[0].Substring(0, eq);
+            string[] scripts = words[0].Substring(eq + 1).Split('+');
+            made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
+            List<Component> components = new List<Component>();
             foreach (string typeName in scripts)
             {
                 Type type = FindType(typeName);
@@ -72,14 +92,75 @@ public static class PlayerScene
                     Debug.LogError("Player: level " + name + ": no script " + typeName);
                     continue;
                 }
-                made[i].AddComponent(type);
+                components.Add(made[i].AddComponent(type));
+            }
+            for (int w = 1; w < words.Length; w++)
+            {
+                string[] fieldValue = words[w].Split(new char[] { '=' }, 2);
+                if (!SetField(components, fieldValue[0], fieldValue[1]))
+                {
+                    Debug.LogError("Player: level " + name + ": no field " + words[w]);
+                }
             }
         }
         GameObject root = made[objects.Length - 1];
         for (int i = 0; i < objects.Length - 1; i++)
         {
-            made[i].transform.parent = root.transform;
+            int slash = paths[i].LastIndexOf('/');
+            int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
+            made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
         }
+    }
+
+    /// <summary>Sets a field the editor would have set, on the first of the scripts that has it.</summary>
+    private static bool SetField(List<Component> components, string field, string value)
+    {
+        foreach (Component c in components)
+        {
+            FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (info != null)
+            {
+                info.SetValue(c, Parse(info.FieldType, value));
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject as the prefab of that
+    /// name, an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    private static object Parse(Type type, string value)
+    {
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, value);
+        }
+        if (type == typeof(GameObject))
+        {
+            return Resources.Load(value, typeof(GameObject));
+        }
+        if (type.IsArray)
+        {
+            string[] items = value.Split(',');
+            Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+            for (int i = 0; i < items.Length; i++)
+            {
+                array.SetValue(Parse(type.GetElementType(), items[i]), i);
+            }
+            return array;
+        }
+        if (type.IsClass && type != typeof(string))
+        {
+            object o = Activator.CreateInstance(type);
+            string[] parts = value.Split(':');
+            FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
+            for (int i = 0; i < parts.Length && i < fields.Length; i++)
+            {
+                fields[i].SetValue(o, Parse(fields[i].FieldType, parts[i]));
+            }
+            return o;
+        }
+        return Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>A script type by name: the Game assembly's, else NGUI's or Unity's.</summary>

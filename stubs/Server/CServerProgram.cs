@@ -6,23 +6,13 @@ namespace Server
 {
     public static class Program
     {
+        private static CServerWeb ms_rWeb;
+        private static CServerSocket ms_rLobby;
+        private static CServerSocket ms_rZone;
+
         public static int Main(string[] args)
         {
-            CServerOption rOption = new CServerOption();
-            CServerTables rTables = new CServerTables();
-            rTables.Load("Table/ConfigTree");
-            rOption.ApplyUrl(rTables.DomainUrl());
-            rOption.ApplyArguments(args);
-
-            CServerWorld rWorld = new CServerWorld();
-            CServerDomain rDomain = new CServerDomain(rWorld, rTables, rOption);
-            CServerWeb rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
-            rWeb.Start();
-
-            CServerSocket rLobby = new CServerSocket("lobby", rOption.Host, rOption.LobbyPort, rTables.License, new CServerLobby(rWorld, rOption));
-            CServerSocket rZone = new CServerSocket("zone", rOption.Host, rOption.ZonePort, rTables.License, new CServerZone(rWorld, rTables, rOption));
-            rLobby.Start();
-            rZone.Start();
+            CServerOption rOption = Start(args);
 
             Console.WriteLine(string.Format("server: web http://{0}:{1}{2}, lobby {0}:{3}, zone {0}:{4}", rOption.Host, rOption.WebPort, rOption.WebPath, rOption.LobbyPort, rOption.ZonePort));
             Console.WriteLine("server: type quit (or close the input) to stop");
@@ -35,10 +25,36 @@ namespace Server
             // With no input at all (started in the background) the server keeps running.
             if (strLine == null) { Thread.Sleep(Timeout.Infinite); }
 
-            rWeb.Stop();
-            rLobby.Stop();
-            rZone.Stop();
+            Stop();
             return 0;
+        }
+
+        /// <summary>Starts the web daemon, the lobby and the zone (in this process: tests call it once); returns the option in use.</summary>
+        public static CServerOption Start(string[] args)
+        {
+            CServerOption rOption = new CServerOption();
+            CServerTables rTables = new CServerTables();
+            rTables.Load("Table/ConfigTree");
+            rOption.ApplyUrl(rTables.DomainUrl());
+            rOption.ApplyArguments(args);
+
+            CServerWorld rWorld = new CServerWorld();
+            CServerDomain rDomain = new CServerDomain(rWorld, rTables, rOption);
+            ms_rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
+            ms_rWeb.Start();
+
+            ms_rLobby = new CServerSocket("lobby", rOption.Host, rOption.LobbyPort, rTables.License, new CServerLobby(rWorld, rOption));
+            ms_rZone = new CServerSocket("zone", rOption.Host, rOption.ZonePort, rTables.License, new CServerZone(rWorld, rTables, rOption));
+            ms_rLobby.Start();
+            ms_rZone.Start();
+            return rOption;
+        }
+
+        public static void Stop()
+        {
+            ms_rWeb.Stop();
+            ms_rLobby.Stop();
+            ms_rZone.Stop();
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Server
     {
         public uint         pkAvatar;
         public uint         idxKind;
-        public int          eConditionType;
+        public int          eConditionType          = (int)ION.Rule.CONDITION_TYPE.CONDITION_HEALTH;
         public int          nLevel                  = 1;
         public int          nXpMaximum              = 100;
         public int          nXp;

@@ -1,6 +1,6 @@
-// Tests of the host's part (stand-in for the Unity player): the first scene comes up in-process and
-// the code loads the login page.
-using System.IO;
+// Tests of the start path: the first scene comes up in-process, the code opens the login page (the hub
+// sign-in page), and a guest's sign-in loads the account and enters its town against the server stand-in.
+using ION.Simulation;
 using UnityEngine;
 using Xunit;
 
@@ -9,19 +9,31 @@ public class PlayerStartTests
     [Fact]
     public void FirstSceneCreatesTheGameAndOpensTheLoginPage()
     {
-        PlayerLoop.Reset();
-        PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "PlayerStartTests");
-
-        PlayerScene.Start();
+        NGUI_PageController_Login rLogin = GameClient.Start();
 
         GameObject root = PlayerScene.Find("UIRoot");
         Assert.NotNull(root);
-        Assert.NotNull(root.GetComponent<NGUI_Main>());
-        Assert.NotNull(root.GetComponent<Starter>());
         Assert.Same(root.GetComponent<NGUI_Main>(), NGUI_Main.Instance);
         Assert.NotNull(GameObject.Find("Game_Main").GetComponent<GameMain>());
-
-        Assert.True(PlayerLoop.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Login, 300));
+        Assert.NotNull(rLogin);
+        Assert.True(UITableHelper.instance != null);
         Assert.Contains("UIRoot/NGUIMainCamera/NGUI_PageController_Login\n", PlayerScene.Screen());
+    }
+
+    [Fact]
+    public void GuestSignInLoadsTheAccountAndEntersTheTown()
+    {
+        GameClient.Start();
+        // A first-time player gets the guest button only; its tap signs in through the hub and starts the game.
+        Assert.True(GameClient.RunUntil(() => !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
+        Assert.True(PlayerScene.Find(GameClient.LoginForHub + "/Obj_GuestPlay").activeInHierarchy);
+        Assert.Equal(string.Empty, PlayerScene.Execute("tap " + GameClient.LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames));
+
+        Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f));
+        Assert.True(GameClient.RunUntil(() => NGUI_Main.IsLive, 5f));
+        Assert.NotNull(PlayerScene.Find("ElpisBaseLoad"));
+        Assert.NotNull(CClientSimulationComponent.Instance.Land);
+        Assert.False(CClientSimulationComponent.Instance.Land.AvatarInventory.IsEmptyContent());
+        Assert.Null(PlayerScene.Find(GameClient.LoginForHub));
     }
 }
