@@ -14,7 +14,7 @@ public static class PlayerScene
     public const string FirstLevel = "Main";
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
-    /// scripts A and B) or "path=A+B" (the object at that path under the root), then "field=value" pairs the
+    /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts), then "field=value" pairs the
     /// editor would have set on its scripts. The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
@@ -37,7 +37,7 @@ public static class PlayerScene
         { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
-        { "bg_ma_ms01", new string[] { "ElpisBaseLoad" } },
+        { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -81,7 +81,7 @@ public static class PlayerScene
             string[] words = objects[i].Split(' ');
             int eq = words[0].IndexOf('=');
             paths[i] = eq < 0 ? words[0].Split('+')[0] : words[0].Substring(0, eq);
-            string[] scripts = words[0].Substring(eq + 1).Split('+');
+            string[] scripts = words[0].Substring(eq + 1).Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
             made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
             List<Component> components = new List<Component>();
             foreach (string typeName in scripts)
