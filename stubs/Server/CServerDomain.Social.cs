@@ -4,11 +4,15 @@ using System.Collections.Generic;
 
 using ION.Engine;
 using ION.Rule;
+using ION.Share;
 
 namespace Server
 {
     public partial class CServerDomain
     {
+        private const int FRIEND_REWARD_EP = 1;
+        private const int FRIEND_REWARD_GOLD = 100;
+
         protected bool ExecuteSocial(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
             CServerAccount rOther = null;
@@ -38,11 +42,16 @@ namespace Server
                         if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (eOpcode == OPCODE_TYPE.CTOD_FRIEND_REQUEST)
                         {
-                            // Both sides become friends at once; the stand-in asks no one to agree.
-                            CServerFriend rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rMine.eStateType = (int)FRIEND_STATE_TYPE.FS_ADMIT;
-                            CServerFriend rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rTheirs.eStateType = (int)FRIEND_STATE_TYPE.FS_ADMIT;
-                            rAccount.mapFriend[rOther.pkAccount] = rMine;
-                            rOther.mapFriend[rAccount.pkAccount] = rTheirs;
+                            // A request waits (FS_REQUEST on both lists) until the other side asks
+                            // back, which agrees: then both sides are friends (FS_ADMIT).
+                            CServerFriend rTheirs = null;
+                            bool bAgree = rOther.mapFriend.TryGetValue(rAccount.pkAccount, out rTheirs) && rTheirs.bRequested;
+                            CServerFriend rMine = null;
+                            if (!rAccount.mapFriend.TryGetValue(rOther.pkAccount, out rMine)) { rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rAccount.mapFriend[rOther.pkAccount] = rMine; }
+                            if (rTheirs == null) { rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rOther.mapFriend[rAccount.pkAccount] = rTheirs; }
+                            rMine.bRequested = !bAgree;
+                            rTheirs.bRequested = false;
+                            rMine.eStateType = rTheirs.eStateType = (int)(bAgree ? FRIEND_STATE_TYPE.FS_ADMIT : FRIEND_STATE_TYPE.FS_REQUEST);
                             eReply = OPCODE_TYPE.DTOC_FRIEND_REQUEST;
                             rReply = Friend(rOther, rMine.eStateType);
                             return true;
@@ -68,16 +77,70 @@ namespace Server
                 case OPCODE_TYPE.CTOD_FRIEND_VISIT:
                     {
                         uint pkAccount = CServerJson.U(rOperand, "pkAccount");
-                        CServerFriend rFriend = null;
-                        if (rAccount.mapFriend.TryGetValue(pkAccount, out rFriend)) { rFriend.dtVisit = DateTime.Now.AddHours(24); }
                         eReply = OPCODE_TYPE.DTOC_FRIEND_VISIT;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkAccount", pkAccount);
                         return true;
                     }
 
-                case OPCODE_TYPE.CTOD_NOTE_POST:
+                case OPCODE_TYPE.CTOD_FRIEND_REWARD:
+                    {
+                        // The reward for visiting a friend's town: the land shown is the friend's;
+                        // the next visit reward waits a day.
+                        rOther = m_rWorld.LookupLand(CServerJson.U(rOperand, "pkLand"));
+                        CServerFriend rFriend = null;
+                        if (rOther == null || !rAccount.mapFriend.TryGetValue(rOther.pkAccount, out rFriend)) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (CServerJson.Countdown(rFriend.dtVisit) <= 0)
+                        {
+                            rFriend.dtVisit = DateTime.Now.AddHours(24);
+                            rAccount.nEp = System.Math.Min(rAccount.nEpMaximum, rAccount.nEp + FRIEND_REWARD_EP);
+                            rAccount.nGold += FRIEND_REWARD_GOLD;
+                        }
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_REWARD;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkLand", rAccount.pkLand);
+                        rReply.AddField("pkAccount", rOther.pkAccount);
+                        rReply.AddField("nCountdown", CServerJson.Countdown(rFriend.dtVisit));
+                        rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_FRIEND_IMAGE:
+                    {
+                        // No picture service stands behind the stand-in: the link is empty.
+                        rOther = m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
+                        if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_IMAGE;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAccount", rOther.pkAccount);
+                        rReply.AddField("szUser", rOther.strUser);
+                        rReply.AddField("szImageLink", string.Empty);
+                        return true;
+                    }
+
                 case OPCODE_TYPE.CTOD_FRIEND_POST:
+                    {
+                        // A gift to a friend: the client answers this reply with the note itself
+                        // (CTOD_NOTE_POST); the next gift to this friend waits a day.
+                        uint pkAccount = CServerJson.U(rOperand, "pkAccount");
+                        CServerFriend rFriend = null;
+                        if (!rAccount.mapFriend.TryGetValue(pkAccount, out rFriend)) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rFriend.dtGift = DateTime.Now.AddHours(24);
+                        eReply = OPCODE_TYPE.DTOC_FRIEND_POST;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAccount", pkAccount);
+                        rReply.AddField("szUser", CServerJson.S(rOperand, "strUser"));
+                        rReply.AddField("szWriter", CServerJson.S(rOperand, "strWriter"));
+                        rReply.AddField("szMessage", CServerJson.S(rOperand, "strMessage"));
+                        rReply.AddField("idxItem", CServerJson.U(rOperand, "idxItem"));
+                        rReply.AddField("nNumber", CServerJson.I(rOperand, "nNumber"));
+                        rReply.AddField("nCountdown", CServerJson.Countdown(rFriend.dtGift));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_NOTE_POST:
+                case OPCODE_TYPE.CTOD_NOTE_MAIL:
                     {
                         rOther = m_rWorld.LookupAccount(CServerJson.U(rOperand, "pkAccount")) ?? m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
                         if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
@@ -87,6 +150,28 @@ namespace Server
                         rNote.strWriter = CServerJson.S(rOperand, "strWriter");
                         rNote.strMessage = CServerJson.S(rOperand, "strMessage");
                         rOther.mapNote[rNote.pkNote] = rNote;
+                        if (eOpcode == OPCODE_TYPE.CTOD_NOTE_MAIL)
+                        {
+                            eReply = OPCODE_TYPE.DTOC_NOTE_MAIL;
+                            rReply = CServerJson.Object();
+                            rReply.AddField("pkNote", rNote.pkNote);
+                            rReply.AddField("szUser", rNote.strUser);
+                            rReply.AddField("szWriter", rNote.strWriter);
+                            rReply.AddField("szMessage", rNote.strMessage);
+                            rReply.AddField("nCountdown", 0);
+                            return true;
+                        }
+                        // The item sent with the note goes with it, for the reader to take.
+                        uint idxItem = CServerJson.U(rOperand, "idxItem");
+                        if (idxItem != 0)
+                        {
+                            CServerItem rGift = new CServerItem();
+                            rGift.pkItem = m_rWorld.NextKey();
+                            rGift.idxItem = idxItem;
+                            rGift.nLevel = 1;
+                            rGift.nNumber = System.Math.Max(1, CServerJson.I(rOperand, "nNumber"));
+                            rNote.ltItem.Add(rGift);
+                        }
                         eReply = OPCODE_TYPE.DTOC_NOTE_POST;
                         rReply = CServerJson.Object();
                         rReply.AddField("Money", CServerJson.Money(rAccount));
@@ -107,16 +192,35 @@ namespace Server
                     {
                         CServerNote rNote = null;
                         if (!rAccount.mapNote.TryGetValue(CServerJson.U(rOperand, "pkNote"), out rNote)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        uint pkItem = CServerJson.U(rOperand, "pkItem");
+                        CServerItem rGift = rNote.ltItem.Find(i => i.pkItem == pkItem);
+                        if (rGift == null) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        int nEnergy = m_rTables.Energy(rGift.idxItem);
+                        if (nEnergy > 0)
+                        {
+                            // An energy gift (the friends' energy item) is spent on taking it.
+                            rNote.ltItem.Remove(rGift);
+                            rAccount.nEp = System.Math.Min(rAccount.nEpMaximum, rAccount.nEp + nEnergy * rGift.nNumber);
+                            eReply = OPCODE_TYPE.DTOC_NOTE_ENERGY;
+                            rReply = CServerJson.Object();
+                            rReply.AddField("pkItem", pkItem);
+                            rReply.AddField("pkNote", rNote.pkNote);
+                            rReply.AddField("nEp", rAccount.nEp);
+                            return true;
+                        }
                         List<CServerItem> ltGot = new List<CServerItem>();
-                        foreach (CServerItem rGift in rNote.ltItem) { ltGot.Add(AddItem(rAccount, rGift.idxItem, rGift.nLevel, rGift.nNumber)); }
-                        rNote.ltItem.Clear();
+                        ltGot.Add(AddItem(rAccount, rGift.idxItem, rGift.nLevel, rGift.nNumber));
+                        rNote.ltItem.Remove(rGift);
                         eReply = OPCODE_TYPE.DTOC_NOTE_ITEM;
                         rReply = CServerJson.Object();
-                        rReply.AddField("pkItem", CServerJson.U(rOperand, "pkItem"));
+                        rReply.AddField("pkItem", pkItem);
                         rReply.AddField("pkNote", rNote.pkNote);
                         rReply.AddField("aItem", CServerJson.Items(ltGot));
                         return true;
                     }
+
+                case OPCODE_TYPE.CTOD_WORK_GIFT:
+                    return OnWorkGift(rAccount, rOperand, ref eReply, ref rReply);
 
                 case OPCODE_TYPE.CTOD_MISSION_ACQUIRE:
                     {
@@ -124,6 +228,12 @@ namespace Server
                         rMission.pkMission = m_rWorld.NextKey();
                         rMission.pkAvatar = CServerJson.U(rOperand, "pkAvatar");
                         rMission.idxMission = CServerJson.U(rOperand, "idxMission");
+                        foreach (uint idxGoal in m_rTables.MissionGoals(rMission.idxMission))
+                        {
+                            CServerGoal rGoal = new CServerGoal();
+                            rGoal.idxGoal = idxGoal;
+                            rMission.ltGoal.Add(rGoal);
+                        }
                         rAccount.mapMission[rMission.pkMission] = rMission;
                         eReply = OPCODE_TYPE.DTOC_MISSION_ACQUIRE;
                         rReply = CServerJson.Object();
@@ -306,6 +416,76 @@ namespace Server
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// The gift workshop (View_Gift_Main's rule): the materials' FP (FP plus FP*level/6 each),
+        /// at least 1 and at most the last threshold's Min, picks the gift unit; with no materials
+        /// (bAccelerate) the gift is the one for the highest Max, paid with the workshop's gem price.
+        /// </summary>
+        protected bool OnWorkGift(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        {
+            CGiftWorkTable rWorkTable = m_rTables.Lookup<CGiftWorkTable>(TABLE_TYPE.GIFT_WORK);
+            CGiftUnitTable rUnitTable = m_rTables.Lookup<CGiftUnitTable>(TABLE_TYPE.GIFT_UNIT);
+            CItemDataTable rItemTable = m_rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            if (rWorkTable == null || rUnitTable == null || rItemTable == null) { return Message(SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+
+            int nLast = 0, nSetMax = 0, nGem = 0;
+            List<CGiftWork>.Enumerator itWork = rWorkTable.ListItor;
+            while (itWork.MoveNext())
+            {
+                if (itWork.Current.Min != 0 || itWork.Current.Max != 0) { nLast = itWork.Current.Min; nSetMax = System.Math.Max(nSetMax, itWork.Current.Max); }
+                else { nGem = itWork.Current.ExpensePrice.Gem; }
+            }
+
+            List<CServerItem> ltMaterial = new List<CServerItem>();
+            foreach (uint pkItem in CServerJson.UList(rOperand, "aMaterialItem"))
+            {
+                CServerItem rMaterial = null;
+                if (!rAccount.mapItem.TryGetValue(pkItem, out rMaterial)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                ltMaterial.Add(rMaterial);
+            }
+
+            int nTotal = nSetMax;
+            if (ltMaterial.Count > 0)
+            {
+                float fFP = 0f;
+                foreach (CServerItem rMaterial in ltMaterial)
+                {
+                    CItemData rData = null;
+                    if (rItemTable.LookupData(rMaterial.idxItem, ref rData)) { fFP += rData.FP + (rMaterial.nLevel > 0 ? rData.FP * (rMaterial.nLevel / 6.0f) : 0f); }
+                }
+                nTotal = (int)System.Math.Min(System.Math.Max(fFP, 1f), (float)nLast);
+            }
+            else if (!Pay(rAccount, CServerTables.MONEY_GEM, nGem, ref eReply, ref rReply))
+            {
+                return true;
+            }
+
+            CGiftUnit rUnit = null;
+            if (!rUnitTable.LookupData(nTotal, ref rUnit)) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+
+            JsonDocument aItem = CServerJson.Array();
+            foreach (CServerItem rMaterial in ltMaterial)
+            {
+                TakeItem(rAccount, rMaterial, 1);
+                aItem.AddField(CServerJson.ItemForm(rMaterial.pkItem, 1));
+            }
+
+            // The client adds the gift as a new item, so it is a stack of its own.
+            CServerItem rGift = new CServerItem();
+            rGift.pkItem = m_rWorld.NextKey();
+            rGift.idxItem = rUnit.ItemIndex;
+            rGift.nLevel = 1;
+            rGift.nNumber = 1;
+            rAccount.mapItem[rGift.pkItem] = rGift;
+
+            eReply = OPCODE_TYPE.DTOC_WORK_GIFT;
+            rReply = CServerJson.Object();
+            rReply.AddField("Gift", CServerJson.Item(rGift));
+            rReply.AddField("Money", CServerJson.Money(rAccount));
+            rReply.AddField("aItem", aItem);
+            return true;
         }
     }
 }

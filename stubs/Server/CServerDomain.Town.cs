@@ -38,7 +38,7 @@ namespace Server
                         rUnit.fY = CServerJson.F(rOperand, "fY");
                         rUnit.fZ = CServerJson.F(rOperand, "fZ");
                         rUnit.eRotateType = CServerJson.I(rOperand, "eRotateType");
-                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(idxItem));
+                        rUnit.dtState = m_rTables.IsBuilding(idxItem) ? DateTime.Now.Add(m_rTables.InstallSpan(idxItem)) : DateTime.Now;
                         rAccount.mapUnit[rUnit.pkUnit] = rUnit;
 
                         eReply = OPCODE_TYPE.DTOC_UNIT_BUILD;
@@ -68,24 +68,33 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_UNIT_REPAIR:
                     {
+                        // The upgrade starts: the client's gauge bar (GUIController_TownPage.GaugeBarDel_Upgrade)
+                        // sends this, and CClientUnit.Repair times the upgrade by the next unit's install span.
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        uint idxNext = m_rTables.NextUnit(rUnit.idxItem, rUnit.nLevel);
+                        if (idxNext == 0) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         int eMoneyType = CServerJson.I(rOperand, "eMoneyType");
-                        if (!Pay(rAccount, eMoneyType, m_rTables.Price(rUnit.idxItem, eMoneyType), ref eReply, ref rReply)) { return true; }
-                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
+                        if (!Pay(rAccount, eMoneyType, m_rTables.Price(idxNext, eMoneyType), ref eReply, ref rReply)) { return true; }
+                        rUnit.idxNext = idxNext;
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_UPGRADE;
+                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(idxNext));
                         eReply = OPCODE_TYPE.DTOC_UNIT_REPAIR;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);
-                        rReply.AddField("idxItem", rUnit.idxItem);
+                        rReply.AddField("idxItem", idxNext);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         return true;
                     }
 
                 case OPCODE_TYPE.CTOD_UNIT_UPGRADE:
                     {
-                        if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        // The upgrade ends (Mgr_UnitPopupMenu.GaugeBarDel_UnitUpgrade, once it is finished):
+                        // the unit becomes the next one, a level up, complete.
+                        if (rUnit == null || rUnit.eStateType != (int)UNIT_STATE_TYPE.UST_UPGRADE) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (DateTime.Now < rUnit.dtState) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_RUN, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rUnit.idxItem = rUnit.idxNext;
                         rUnit.nLevel++;
-                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_UPGRADE;
-                        rUnit.dtState = DateTime.Now.Add(m_rTables.InstallSpan(rUnit.idxItem));
+                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
                         eReply = OPCODE_TYPE.DTOC_UNIT_UPGRADE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);
@@ -154,11 +163,14 @@ namespace Server
                     {
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (!Pay(rAccount, CServerTables.MONEY_GEM, CServerJson.I(rOperand, "nGem"), ref eReply, ref rReply)) { return true; }
+                        // The client takes nCountdown off the unit's state time (CClientUnit.Accelerate):
+                        // the seconds skipped, not the seconds left.
+                        int nSkip = CServerJson.Countdown(rUnit.dtState);
                         rUnit.dtState = DateTime.Now;
                         eReply = OPCODE_TYPE.DTOC_UNIT_ACCELERATE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);
-                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("nCountdown", nSkip);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         return true;
                     }
@@ -279,7 +291,7 @@ namespace Server
         {
             foreach (CServerItem rStack in rAccount.mapItem.Values)
             {
-                if (rStack.pkAvatar == 0 && rStack.idxItem == idxItem && rStack.nLevel == nLevel)
+                if (rStack.pkAvatar == 0 && rStack.idxItem == idxItem && rStack.nLevel == nLevel && !IsEquipment(idxItem))
                 {
                     rStack.nNumber += nNumber;
                     return rStack;
@@ -311,8 +323,13 @@ namespace Server
                 case OPCODE_TYPE.CTOD_WORK_TRAIN:
                 case OPCODE_TYPE.CTOD_WORK_JOIN:
                     {
-                        if (rAccount.nEp < 1) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
-                        rAccount.nEp -= 1;
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_JOIN) { return OnWorkJoin(rAccount, rOperand, ref eReply, ref rReply); }
+                        // A hero's training was paid by the join before it.
+                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_PRODUCE)
+                        {
+                            if (rAccount.nEp < 1) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                            rAccount.nEp -= 1;
+                        }
 
                         rWork = new CServerWork();
                         rWork.pkWork = m_rWorld.NextKey();
@@ -323,17 +340,6 @@ namespace Server
                         rAccount.mapWork[rWork.pkWork] = rWork;
 
                         rReply = CServerJson.Object();
-                        if (eOpcode == OPCODE_TYPE.CTOD_WORK_JOIN)
-                        {
-                            eReply = OPCODE_TYPE.DTOC_WORK_JOIN;
-                            rReply.AddField("pkUnit", rWork.pkUnit);
-                            rReply.AddField("pkAvatar", rWork.pkAvatar);
-                            rReply.AddField("idxWork", rWork.idxWork);
-                            rReply.AddField("nEp", rAccount.nEp);
-                            rReply.AddField("Money", CServerJson.Money(rAccount));
-                            return true;
-                        }
-
                         eReply = eOpcode == OPCODE_TYPE.CTOD_WORK_TRAIN ? OPCODE_TYPE.DTOC_WORK_TRAIN : OPCODE_TYPE.DTOC_WORK_PRODUCE;
                         rReply.AddField("pkWork", rWork.pkWork);
                         rReply.AddField("pkUnit", rWork.pkUnit);
@@ -349,21 +355,24 @@ namespace Server
                         rAccount.mapWork.Remove(rWork.pkWork);
                         bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
 
+                        CServerAvatar rAvatar = null;
+                        bool bAvatar = rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar);
                         rReply = CServerJson.Object();
                         rReply.AddField("pkWork", rWork.pkWork);
-                        rReply.AddField("nLevel", rAccount.nLevel);
-                        rReply.AddField("Xp", CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
+                        // A hero's training reply carries the hero's level and experience (DTOC_WORK_WITHDRAW).
+                        if (bAvatar) { rAvatar.nXp += UNIT_REWARD_XP; }
+                        rReply.AddField("nLevel", bAvatar ? rAvatar.nLevel : rAccount.nLevel);
+                        rReply.AddField("Xp", bAvatar ? CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp) : CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
                         rReply.AddField("aMission", CServerJson.Array());
                         rReply.AddField("nXp", UNIT_REWARD_XP);
                         rReply.AddField("bResult", bGrow);
 
-                        CServerAvatar rAvatar = null;
-                        if (rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar))
+                        if (bAvatar)
                         {
                             // A hero's training ends: it comes back with the experience.
                             eReply = OPCODE_TYPE.DTOC_WORK_WITHDRAW;
-                            rAvatar.nXp += UNIT_REWARD_XP;
+                            RaiseSkill(rAvatar, rWork.idxWork);
                             rReply.AddField("pkAvatar", rAvatar.pkAvatar);
                             rReply.AddField("Hp", CServerJson.Limit(rAvatar.nHpMaximum, rAvatar.nHp));
                             rReply.AddField("Mp", CServerJson.Limit(rAvatar.nMpMaximum, rAvatar.nMp));

@@ -71,7 +71,11 @@ namespace Server
                 case TABLE_TYPE.GOLD_PRICE:     return new CGoldPriceTable();
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
+                case TABLE_TYPE.HOUSE_UNIT:     return new CHouseUnitTable();
+                case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
+                case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
                 case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
                 case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();
                 case TABLE_TYPE.WORK_DATA:      return new CWorkDataTable();
@@ -86,7 +90,17 @@ namespace Server
                 case TABLE_TYPE.EQUIPMENT_ABILITY: return new CEquipmentAbilityTable();
                 case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
                 case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
+                case TABLE_TYPE.RECRUIT_UNIT:   return new CRecruitUnitTable();
+                case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
+                case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
+                case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
+                case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
+                case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
+                case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
                 case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
+                case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
+                case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
                 default:                        return null;
             }
         }
@@ -152,6 +166,17 @@ namespace Server
         /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
         /// one (then no check is made).
         /// </summary>
+        /// <summary>
+        /// The energy an energy item gives (the utility table's UTILITY_ENERGY entries), else 0.
+        /// </summary>
+        public int Energy(uint idxItem)
+        {
+            CUtilityItemTable rTable = Lookup<CUtilityItemTable>(TABLE_TYPE.UTILITY_ITEM);
+            CUtilityItem rItem = null;
+            if (rTable == null || !rTable.LookupData(idxItem, ref rItem) || rItem.UtilityType != UTILITY_TYPE.UTILITY_ENERGY) { return 0; }
+            return rItem.Ep;
+        }
+
         public int Price(uint idxItem, int eMoneyType)
         {
             if (eMoneyType == MONEY_GOLD)
@@ -179,6 +204,12 @@ namespace Server
             CItemData rData = null;
             if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
             return 0;
+        /// The goals a mission starts with, from the mission table (none when not listed).
+        public List<uint> MissionGoals(uint idxMission)
+            CMissionDataTable rTable = Lookup<CMissionDataTable>(TABLE_TYPE.MISSION_DATA);
+            CMissionData rMission = null;
+            if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
+            return new List<uint>();
         }
 
         /// <summary>
@@ -190,6 +221,44 @@ namespace Server
             CUnitItem rUnit = null;
             if (rTable != null && rTable.LookupData(idxItem, ref rUnit)) { return rUnit.InstallSpan; }
             return TimeSpan.Zero;
+        }
+
+        /// <summary>
+        /// Only facilities are built over time; the client takes any other unit as complete at
+        /// once (CClientUnit.IsBuilding) and asks for its reward straight after the build.
+        /// </summary>
+        public bool IsBuilding(uint idxItem)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            return rTable != null && rTable.LookupData(idxItem, ref rUnit) && rUnit.SortType == UNIT_SORT_TYPE.UST_FACILITY;
+        }
+
+        /// <summary>
+        /// The unit a house or field becomes at the next level (the client's CClientUnit.GetNextUnit),
+        /// or 0 when it can't be upgraded.
+        /// </summary>
+        public uint NextUnit(uint idxItem, int nLevel)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            if (rTable == null || !rTable.LookupData(idxItem, ref rUnit)) { return 0; }
+            switch (rUnit.RoleType)
+            {
+                case UNIT_ROLE_TYPE.URT_HOUSE:
+                    {
+                        CHouseUnitTable rHouseTable = Lookup<CHouseUnitTable>(TABLE_TYPE.HOUSE_UNIT);
+                        CHouseUnit rHouse = null;
+                        return rHouseTable != null && rHouseTable.LookupData(nLevel + 1, ref rHouse) ? rHouse.ItemIndex : 0;
+                    }
+                case UNIT_ROLE_TYPE.URT_FIELD:
+                    {
+                        CFieldUnitTable rFieldTable = Lookup<CFieldUnitTable>(TABLE_TYPE.FIELD_UNIT);
+                        CFieldUnit rField = null;
+                        return rFieldTable != null && rFieldTable.LookupData(nLevel + 1, ref rField) ? rField.ItemIndex : 0;
+                    }
+            }
+            return 0;
         }
 
         public TimeSpan PeriodSpan(uint idxItem)

@@ -27,6 +27,7 @@ namespace Server
         public float        fX, fY, fZ;
         public int          eRotateType;
         public DateTime     dtState                 = DateTime.Now;
+        public uint         idxNext;
     }
 
     public class CServerWork
@@ -49,7 +50,7 @@ namespace Server
     {
         public uint         pkAvatar;
         public uint         idxKind;
-        public int          eConditionType          = 1;    // CONDITION_HEALTH (the client refuses CONDITION_UNKNOWN)
+        public int          eConditionType          = (int)ION.Rule.CONDITION_TYPE.CONDITION_HEALTH;
         public int          nLevel                  = 1;
         public int          nXpMaximum              = 100;
         public int          nXp;
@@ -94,6 +95,7 @@ namespace Server
     {
         public uint         pkAccount;
         public int          eStateType;
+        public bool         bRequested;             // this side asked first (the other side agrees by asking back)
         public DateTime     dtGift                  = DateTime.Now;
         public DateTime     dtVisit                 = DateTime.Now;
     }
