@@ -34,6 +34,7 @@ namespace Server
         public void OnOpen(CServerConnection rConnection)
         {
             rConnection.MagicIndex = 1;
+            lock (m_rWorld.SyncRoot) { m_ltConnection.Add(rConnection); }
             ZTOC_CLIENT_ACCEPT sAccept = new ZTOC_CLIENT_ACCEPT();
             sAccept.nVersionCode = CServerLobby.VERSION_CODE;
             sAccept.idxMagic = rConnection.MagicIndex;
@@ -42,6 +43,7 @@ namespace Server
 
         public void OnClose(CServerConnection rConnection)
         {
+            lock (m_rWorld.SyncRoot) { m_ltConnection.Remove(rConnection); }
         }
 
         public void Execute(CServerConnection rConnection, CEventReader rInstruction)
@@ -66,8 +68,18 @@ namespace Server
                             CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
                             rInstruction.GetOperand(ref sOpen);
                             if (sOpen.nVersionCode > CServerLobby.VERSION_CODE) { Message(rConnection, SYSTEM_MESSAGE_TYPE.VERSION_INVAILD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                            // A dungeon area costs its opener one energy point (sent back with the hero's publish).
+                            CServerAccount rOwner = null;
+                            CDungeonAreaTable rDungeonTable = m_rTables.Lookup<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA);
+                            CDungeonArea rDungeon = null;
+                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rDungeonTable != null && rDungeonTable.LookupData(sOpen.idxArea, ref rDungeon))
+                            {
+                                if (rOwner.nEp < 1) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                rOwner.nEp--;
+                            }
                             CServerArea rArea = OpenArea(sOpen.idAvatar, sOpen.idxArea);
                             rConnection.Tag = rArea;
+                            rConnection.idAvatar = (uint)rArea.idAvatar;
                             Enter(rConnection, rArea);
                         }
                         break;
@@ -82,6 +94,7 @@ namespace Server
                             rArea.idxKind = AvatarKind(sEnter.idAvatar);
                             rArea.bMaster = false;
                             rConnection.Tag = rArea;
+                            rConnection.idAvatar = (uint)rArea.idAvatar;
                             Enter(rConnection, rArea);
                         }
                         break;
@@ -196,6 +209,8 @@ namespace Server
 
                     default:
                         if (ExecuteHero(rConnection, rInstruction)) { break; }
+                        if (ExecuteItems(rConnection, rInstruction)) { break; }
+                        if (ExecuteSocial(rConnection, rInstruction)) { break; }
                         Console.WriteLine("zone: no answer for " + rInstruction.Opcode);
                         Message(rConnection, SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                         break;
