@@ -170,6 +170,9 @@ namespace Server
             {
                 rAccount = m_rWorld.CreateAccount(0, strNickname);
                 if (!string.IsNullOrEmpty(strUser)) { rAccount.strUser = strUser; }
+                // A hub sign-in without a session key is a guest's (the client says so); the
+                // account stays a guest until it is bound to a user.
+                rAccount.bGuest = CServerJson.B(rOperand, "bGuest");
                 CreateLand(rAccount);
             }
 
@@ -192,7 +195,7 @@ namespace Server
             rReply.AddField("szMacAddress", string.Empty);
             rReply.AddField("cPlatform", "U");
             rReply.AddField("cGender", "U");
-            rReply.AddField("bGuest", false);
+            rReply.AddField("bGuest", rAccount.bGuest);
             return true;
         }
 
@@ -235,7 +238,7 @@ namespace Server
             }
 
             eReply = OPCODE_TYPE.DTOC_ACCOUNT_BIND;
-            if (!string.IsNullOrEmpty(strUser)) { rAccount.strUser = strUser; }
+            if (!string.IsNullOrEmpty(strUser)) { rAccount.strUser = strUser; rAccount.bGuest = false; }
             rReply.AddField("strUser", rAccount.strUser);
             rReply.AddField("strNickname", rAccount.strNickname);
             return true;
@@ -366,7 +369,7 @@ namespace Server
             rEntry.AddField("nLevel", rOther.nLevel);
             rEntry.AddField("cPlatform", "U");
             rEntry.AddField("cGender", "U");
-            rEntry.AddField("bGuest", false);
+            rEntry.AddField("bGuest", rOther.bGuest);
             return rEntry;
         }
 

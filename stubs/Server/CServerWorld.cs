@@ -110,6 +110,7 @@ namespace Server
         public string       strUser                 = string.Empty;
         public string       strNickname             = string.Empty;
         public uint         idxDaily;
+        public bool         bGuest;
 
         public uint         pkLand;
         public uint         idxKind;

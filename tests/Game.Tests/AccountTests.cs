@@ -203,5 +203,26 @@ namespace Game.Tests
             Assert.True(Simulation.SendCheatAvatar(rAvatar.Self, 3));
             Assert.True(AccountHarness.Until(() => HasItem(5002) && Simulation.Land.Level == 4 && rAvatar.Level == 3));
         }
+    
+        [Fact]
+        public void HubGuestStaysAGuestUntilBoundToAHubUser()
+        {
+            AccountHarness.Start();
+            AccountHarness.LogoutIfIn();
+            Assert.True(CClientTaskComponent.Instance.ConnectDomain());
+            // No session key: the client signs in as the hub's guest.
+            Assert.True(CClientTaskComponent.Instance.Auth("GuestPlayer", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "guest-uid-1", "device-2", string.Empty));
+            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "guest-uid-1" && Simulation.Land != null
+                && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("guest-uid-1").pkLand));
+            Assert.True(CClientOption.Instance.IsGuest);
+            uint pkAccount = CClientOption.Instance.AccountKey;
+
+            Assert.True(Simulation.SendAccountBind("hub-uid-2", CClientOption.Instance.Nickname));
+            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "hub-uid-2"));
+
+            // Signed in again, the bound account is no guest.
+            AccountHarness.Login(pkAccount);
+            Assert.False(CClientOption.Instance.IsGuest);
+        }
     }
 }
