@@ -71,7 +71,10 @@ namespace Server
                 case TABLE_TYPE.GOLD_PRICE:     return new CGoldPriceTable();
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
+                case TABLE_TYPE.HOUSE_UNIT:     return new CHouseUnitTable();
+                case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
                 case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
                 case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();
@@ -95,6 +98,9 @@ namespace Server
                 case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
                 case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
                 case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
+                case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
+                case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
+                case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
                 default:                        return null;
             }
         }
@@ -189,6 +195,24 @@ namespace Server
         }
 
         /// <summary>
+        /// What one of an item sells for, in gold: the item table's sell price (the client's
+        /// UITableHelper shows the same), zero when not listed.
+        /// </summary>
+        public static int SellPrice(CServerTables rTables, uint idxItem)
+        {
+            CItemDataTable rTable = rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            CItemData rData = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
+            return 0;
+        /// The goals a mission starts with, from the mission table (none when not listed).
+        public List<uint> MissionGoals(uint idxMission)
+            CMissionDataTable rTable = Lookup<CMissionDataTable>(TABLE_TYPE.MISSION_DATA);
+            CMissionData rMission = null;
+            if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
+            return new List<uint>();
+        }
+
+        /// <summary>
         /// How long a unit takes to be installed, from the unit table (zero when not listed).
         /// </summary>
         public TimeSpan InstallSpan(uint idxItem)
@@ -197,6 +221,44 @@ namespace Server
             CUnitItem rUnit = null;
             if (rTable != null && rTable.LookupData(idxItem, ref rUnit)) { return rUnit.InstallSpan; }
             return TimeSpan.Zero;
+        }
+
+        /// <summary>
+        /// Only facilities are built over time; the client takes any other unit as complete at
+        /// once (CClientUnit.IsBuilding) and asks for its reward straight after the build.
+        /// </summary>
+        public bool IsBuilding(uint idxItem)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            return rTable != null && rTable.LookupData(idxItem, ref rUnit) && rUnit.SortType == UNIT_SORT_TYPE.UST_FACILITY;
+        }
+
+        /// <summary>
+        /// The unit a house or field becomes at the next level (the client's CClientUnit.GetNextUnit),
+        /// or 0 when it can't be upgraded.
+        /// </summary>
+        public uint NextUnit(uint idxItem, int nLevel)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CUnitItem rUnit = null;
+            if (rTable == null || !rTable.LookupData(idxItem, ref rUnit)) { return 0; }
+            switch (rUnit.RoleType)
+            {
+                case UNIT_ROLE_TYPE.URT_HOUSE:
+                    {
+                        CHouseUnitTable rHouseTable = Lookup<CHouseUnitTable>(TABLE_TYPE.HOUSE_UNIT);
+                        CHouseUnit rHouse = null;
+                        return rHouseTable != null && rHouseTable.LookupData(nLevel + 1, ref rHouse) ? rHouse.ItemIndex : 0;
+                    }
+                case UNIT_ROLE_TYPE.URT_FIELD:
+                    {
+                        CFieldUnitTable rFieldTable = Lookup<CFieldUnitTable>(TABLE_TYPE.FIELD_UNIT);
+                        CFieldUnit rField = null;
+                        return rFieldTable != null && rFieldTable.LookupData(nLevel + 1, ref rField) ? rField.ItemIndex : 0;
+                    }
+            }
+            return 0;
         }
 
         public TimeSpan PeriodSpan(uint idxItem)
