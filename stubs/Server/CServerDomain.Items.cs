@@ -409,19 +409,16 @@ namespace Server
             }
             if (ltResult.Count == 0) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
 
-            // The price row is the highest step among the accessories, as the extract view reads it.
+            // The price row as the extract view reads it: a premium extract at the highest step among
+            // the accessories, a common one at row 0.
             uint idxPrice = 0;
-            foreach (CServerItem rAccessary in ltAccessary)
+            foreach (CServerItem rAccessary in eExtractType == EXTRACT_TYPE.EXTRACT_PREMIUM ? ltAccessary : new List<CServerItem>())
             {
                 CEquipmentItem rEquipment = Equipment(rAccessary.idxItem);
                 if (rEquipment != null) { idxPrice = System.Math.Max(idxPrice, rEquipment.StepIndex); }
             }
             CExtractWorkTable rWorkTable = m_rTables.Lookup<CExtractWorkTable>(TABLE_TYPE.EXTRACT_WORK);
             CExtractWork rWork = null;
-            // Priced as the extract view shows it: a common extract at row 0, a premium one at the
-            // highest step among the spent wings.
-            uint idxPrice = 0;
-            foreach (CServerItem rSpent in ltAccessary) { if (eExtractType == EXTRACT_TYPE.EXTRACT_PREMIUM && Equipment(rSpent.idxItem) != null) { idxPrice = System.Math.Max(idxPrice, Equipment(rSpent.idxItem).StepIndex); } }
             if (rWorkTable != null && rWorkTable.LookupData(eExtractType, idxPrice, ref rWork))
             {
                 if (!Pay(rAccount, rWork.ExpensePrice, ref eReply, ref rReply)) { return true; }
