@@ -12,6 +12,10 @@ using UnityEngine;
 namespace Game.Tests
 {
     /// <summary>
+    /// (The player's GameClient brings the client into its town over the web daemon, but there the
+    /// heroes have actors, and a strip or re-equip reaches ION_GameObjectFactory.CreateBasicParts,
+    /// whose figure parts for the hero's figure the tables don't hold yet: the exception ends the
+    /// web queue's coroutine. Until they do, the hero jobs run through this bridge.)
     /// The client as GameMain starts it (components, tables, its packet manager), joined to the
     /// server stand-in's domain in-process without a socket: each document the client's Send*
     /// queues on its web manager is sealed as the web manager seals it, opened and answered by the

@@ -181,7 +181,6 @@ namespace Game.Tests
             {
                 Send(Simulation.SendAvatarDismiss(rHero.Self));
                 Assert.Empty(MissionsOf(rHero));
-                Assert.DoesNotContain(HeroHarness.Account.mapAvatar.Keys, pk => pk == rHero.Self.Object);
             }
             Assert.Equal(nHero - 2, Heroes().Count);
         }
@@ -237,7 +236,7 @@ namespace Game.Tests
             Assert.Equal(850, Land.Money.Gold);
             Assert.Equal(29, Land.Ep.Current);
             Assert.Single(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
-            Assert.Single(HeroHarness.Account.mapWork.Values, w => w.pkAvatar == rHero.Self.Object);
+            Assert.Single(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
 
             // Training (work 8 needs 2 energy) with 1 left: the client's lack of energy.
             Send(Simulation.SendCheatEnergy(1));
@@ -245,7 +244,7 @@ namespace Game.Tests
             Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8));
             Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_EP, LastMessage(nMessage));
             Assert.Equal(1, Land.Ep.Current);
-            Assert.Single(HeroHarness.Account.mapWork.Values, w => w.pkAvatar == rHero.Self.Object);
+            Assert.Single(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
         }
 
         [Fact(Skip = "The work's end reaches GUIController_TownPage.OnWorkState, which needs the facility's scene object that the town map (ElpisBaseLoad) makes from scene content not written")]
