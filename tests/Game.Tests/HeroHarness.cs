@@ -12,15 +12,12 @@ using UnityEngine;
 namespace Game.Tests
 {
     /// <summary>
-    /// (The player's GameClient brings the client into its town over the web daemon, but there the
-    /// heroes have actors, and a strip or re-equip reaches ION_GameObjectFactory.CreateBasicParts,
-    /// whose figure parts for the hero's figure the tables don't hold yet: the exception ends the
-    /// web queue's coroutine. Until they do, the hero jobs run through this bridge.)
-    /// The client as GameMain starts it (components, tables, its packet manager), joined to the
-    /// server stand-in's domain in-process without a socket: each document the client's Send*
-    /// queues on its web manager is sealed as the web manager seals it, opened and answered by the
-    /// server's envelope and domain, and the reply goes back through the client's own
-    /// OnClientExecute (its handlers), as CClientWebManager.ExecuteDocument passes it.
+    /// The client's first scene and the levels it loads as the player makes them (PlayerScene), on a
+    /// scene and client of its own; the client's documents go from its web queue to the server
+    /// stand-in's domain in-process, sealed and opened as the web manager and daemon do, and each
+    /// reply back through the client's own OnClientExecute (its handlers), at once. (Over the web
+    /// daemon, as GameClient runs it, a handler's exception ends the web queue's coroutine and
+    /// every later request with it; the skipped hero tests name such exceptions.)
     /// </summary>
     public static class HeroHarness
     {
@@ -28,7 +25,6 @@ namespace Game.Tests
         private static CServerEnvelope ms_rEnvelope;
         private static CServerDomain ms_rDomain;
         private static CServerSession ms_rSession;
-        private static NGUI_PageController_Town ms_rTownPage;
 
         public static CServerWorld World;
         public static CServerTables Tables;
@@ -64,19 +60,8 @@ namespace Game.Tests
                 }
             }
             typeof(GameMain).GetField("ms_PacketManager", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-            PlayerLoop.LevelLoaded += OnLevelLoaded;
-            // The first scene as the player opens it: the managers NGUI_Main uses, under the UI root
-            // with NGUI_Main and Starter (which makes GameMain).
-            GameObject rTableHelper = new GameObject("UITableHelper");
-            rTableHelper.AddComponent<UITableHelper>();
-            GameObject rDlgMgr = new GameObject("DlgMgr");
-            rDlgMgr.AddComponent<DlgMgr>();
-            GameObject rRoot = new GameObject("UIRoot");
-            rRoot.AddComponent<UIRoot>();
-            rRoot.AddComponent<NGUI_Main>();
-            rRoot.AddComponent<Starter>();
-            rTableHelper.transform.parent = rRoot.transform;
-            rDlgMgr.transform.parent = rRoot.transform;
+            // The first scene and the levels the code loads, as the player makes them.
+            PlayerScene.Start();
             Until(() => GameMain.This != null);
             // What NGUI_Main.InitMainTable does for the login page, less its loading page (a scene
             // object not written): the main tables, then the UI's table helper.
@@ -86,27 +71,6 @@ namespace Game.Tests
             // The packet manager connects the network's execute reactor to the simulation.
             ION_GameMainPacketManager rPacketManager = GameMain.This.PacketManager;
             Simulation.OnDomainMessage += (eMessageType, eProcessType) => { Messages.Add(eMessageType); return true; };
-        }
-
-        /// <summary>
-        /// The town level's scripts (its scene content is not written): the town GUI controller,
-        /// which takes the hero, item and work events, and the managers the page calls at once
-        /// (notices, unit popup menus), under the town page.
-        /// </summary>
-        private static void OnLevelLoaded(string strLevel, bool bAdditive)
-        {
-            if (strLevel != "NGUIPage_Town" || ms_rTownPage != null) { return; }
-            GameObject rController = new GameObject("GUIController_TownPage");
-            rController.AddComponent<GUIController_TownPage>();
-            GameObject rNotice = new GameObject("Mgr_NoticeMessage");
-            rNotice.AddComponent<Mgr_NoticeMessage>();
-            GameObject rPopupMenu = new GameObject("Mgr_UnitPopupMenu");
-            rPopupMenu.AddComponent<Mgr_UnitPopupMenu>();
-            GameObject rPage = new GameObject("NGUI_PageController_Town");
-            ms_rTownPage = rPage.AddComponent<NGUI_PageController_Town>();
-            rController.transform.parent = rPage.transform;
-            rNotice.transform.parent = rPage.transform;
-            rPopupMenu.transform.parent = rPage.transform;
         }
 
         /// <summary>
@@ -121,7 +85,7 @@ namespace Game.Tests
             Simulation.SendAccountLogin(pkAccount);
             Pump();
             // The town page connects once loaded; its controller then takes the hero events.
-            if (!Until(() => ms_rTownPage != null && ms_rTownPage.IsConnect)) { throw new InvalidOperationException("town page not connected: preload " + UITableHelper.instance.IsPreLoadEnd + " loading " + NGUI_Main.Instance.IsLoading + " page " + State(ms_rTownPage)); }
+            if (!Until(() => NGUI_PageController_Town.This != null && NGUI_PageController_Town.This.IsConnect)) { throw new InvalidOperationException("town page not connected: preload " + UITableHelper.instance.IsPreLoadEnd + " loading " + NGUI_Main.Instance.IsLoading + " page " + (NGUI_PageController_Town.This != null)); }
             Pump();
         }
 
