@@ -40,6 +40,14 @@ public static class PlayerScene
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
+    /// <summary>Prefab name -> what the prefab holds beyond the script of its own name (the placeholder is the
+    /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
+    public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+    {
+        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
+        { "sfx_common_cloud", new string[] { "=CloudScript" } },
+    };
+
     private static Assembly ms_GameAssembly;
     private static bool ms_Hooked;
 
@@ -61,6 +69,7 @@ public static class PlayerScene
         if (!ms_Hooked)
         {
             PlayerLoop.LevelLoaded += OnLevelLoaded;
+            PlayerLoop.PrefabMade += OnPrefabMade;
             ms_Hooked = true;
         }
         Application.LoadLevel(FirstLevel);
@@ -74,42 +83,73 @@ public static class PlayerScene
             Debug.Log("Player: level " + name + " has no root script here");
             return;
         }
+        Make("level " + name, objects, null);
+    }
+
+    private static void OnPrefabMade(string name, GameObject prefab)
+    {
+        string[] objects;
+        if (Prefabs.TryGetValue(name, out objects))
+        {
+            Make("prefab " + name, objects, prefab);
+        }
+    }
+
+    /// <summary>Makes the objects of a list (see Levels) under the root (made from the last entry when null), each
+    /// at once under its parent, then the root's scripts, so each script wakes with its children in place.</summary>
+    private static void Make(string where, string[] objects, GameObject root)
+    {
+        int last = objects.Length - 1;
+        if (root == null)
+        {
+            root = new GameObject(Path(objects[last]).Substring(Path(objects[last]).LastIndexOf('/') + 1));
+        }
         GameObject[] made = new GameObject[objects.Length];
         string[] paths = new string[objects.Length];
-        for (int i = 0; i < objects.Length; i++)
+        for (int i = 0; i <= last; i++)
         {
+            paths[i] = Path(objects[i]);
+            if (i == last)
+            {
+                made[i] = root;
+            }
+            else
+            {
+                made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
+                int slash = paths[i].LastIndexOf('/');
+                int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
+                made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
+            }
             string[] words = objects[i].Split(' ');
-            int eq = words[0].IndexOf('=');
-            paths[i] = eq < 0 ? words[0].Split('+')[0] : words[0].Substring(0, eq);
-            string[] scripts = words[0].Substring(eq + 1).Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
-            made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
+            string[] scripts = words[0].Substring(words[0].IndexOf('=') + 1).Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
             List<Component> components = new List<Component>();
             foreach (string typeName in scripts)
             {
                 Type type = FindType(typeName);
                 if (type == null || !typeof(Component).IsAssignableFrom(type))
                 {
-                    Debug.LogError("Player: level " + name + ": no script " + typeName);
+                    Debug.LogError("Player: " + where + ": no script " + typeName);
                     continue;
                 }
-                components.Add(made[i].AddComponent(type));
+                components.Add(made[i].GetComponent(type) ?? made[i].AddComponent(type));
             }
             for (int w = 1; w < words.Length; w++)
             {
                 string[] fieldValue = words[w].Split(new char[] { '=' }, 2);
                 if (!SetField(components, fieldValue[0], fieldValue[1]))
                 {
-                    Debug.LogError("Player: level " + name + ": no field " + words[w]);
+                    Debug.LogError("Player: " + where + ": no field " + words[w]);
                 }
             }
         }
-        GameObject root = made[objects.Length - 1];
-        for (int i = 0; i < objects.Length - 1; i++)
-        {
-            int slash = paths[i].LastIndexOf('/');
-            int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
-            made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
-        }
+    }
+
+    /// <summary>An entry's object path: before its '=', else its first script's name.</summary>
+    private static string Path(string entry)
+    {
+        string first = entry.Split(' ')[0];
+        int eq = first.IndexOf('=');
+        return eq < 0 ? first.Split('+')[0] : first.Substring(0, eq);
     }
 
     /// <summary>Sets a field the editor would have set, on the first of the scripts that has it.</summary>

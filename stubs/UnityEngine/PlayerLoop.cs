@@ -28,6 +28,10 @@ namespace UnityEngine
         /// it is additive. The host creates the level's root objects here.</summary>
         public static event Action<string, bool> LevelLoaded;
 
+        /// <summary>Told of each prefab Resources.Load makes (its name, the blank object): the host adds
+        /// what the prefab holds (prefabs are not written).</summary>
+        public static event Action<string, GameObject> PrefabMade;
+
         private static string ms_DataFolder;
 
         /// <summary>The folder Resources.Load reads (the Resources folder beside the program at first).</summary>
@@ -176,6 +180,15 @@ namespace UnityEngine
             Input.Clear();
             QuitRequested = false;
             ms_QuitSent = false;
+        }
+
+        internal static void TellPrefabMade(string name, GameObject prefab)
+        {
+            Action<string, GameObject> handler = PrefabMade;
+            if (handler != null)
+            {
+                handler(name, prefab);
+            }
         }
 
         internal static void TellLevelLoaded(string name, bool additive)

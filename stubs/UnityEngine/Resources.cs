@@ -147,6 +147,7 @@ namespace UnityEngine
                 {
                     prefab.AddComponent(script);
                 }
+                PlayerLoop.TellPrefabMade(name, prefab);
                 return prefab;
             }
             finally

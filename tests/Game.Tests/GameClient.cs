@@ -31,10 +31,11 @@ public static class GameClient
         return NGUI_Main.Instance.PageController as NGUI_PageController_Login;
     }
 
-    /// <summary>Brings the client into its town once (Start, then the hub page's guest play); returns the town page.</summary>
+    /// <summary>Brings the client into its town once (Start, then the hub page's guest play, until the town has loaded
+    /// and the land is ready on the server); returns the town page.</summary>
     public static NGUI_PageController_Town EnterTown()
     {
-        if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town)
+        if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin)
         {
             return (NGUI_PageController_Town)NGUI_Main.Instance.PageController;
         }
@@ -42,6 +43,7 @@ public static class GameClient
         RunUntil(() => DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.IsStateSetComplete, 10f);
         PlayerScene.Execute("tap " + LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
         RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f);
+        RunUntil(() => !UISavedValue.IsNewLogin, 10f);
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
     }
 

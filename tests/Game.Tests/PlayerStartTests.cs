@@ -35,5 +35,9 @@ public class PlayerStartTests
         Assert.NotNull(CClientSimulationComponent.Instance.Land);
         Assert.False(CClientSimulationComponent.Instance.Land.AvatarInventory.IsEmptyContent());
         Assert.Null(PlayerScene.Find(GameClient.LoginForHub));
+
+        // The town's background loads its units, hero camera and seats, then the page tells the server the land is ready.
+        Assert.True(GameClient.RunUntil(() => !UISavedValue.IsNewLogin, 10f));
+        Assert.True(GameMain.ms_HeroCameraControl.IsStartOK());
     }
 }
