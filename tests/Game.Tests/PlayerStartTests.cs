@@ -40,4 +40,34 @@ public class PlayerStartTests
         Assert.True(GameClient.RunUntil(() => !UISavedValue.IsNewLogin, 10f));
         Assert.True(GameMain.ms_HeroCameraControl.IsStartOK());
     }
+
+    [Fact]
+    public void SignInWithTheServerDownShowsTheErrorAndStaysOnTheLoginPage()
+    {
+        GameClient.Start();
+        Assert.True(GameClient.RunUntil(() => !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
+        Server.Program.Stop();
+        try
+        {
+            PlayerScene.Execute("tap " + GameClient.LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
+
+            Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 10f));
+            View_MessageBox rBox = PlayerScene.Find("UIRoot/Dlg_MessageBox/View_MessageBox").GetComponent<View_MessageBox>();
+            GameClient.RunUntil(() => rBox.Text_Message.text != string.Empty, 1f);
+            // The web connection's failure comes back as the server-closed message, whose box leads to the login page again.
+            Assert.Equal(UIHelper.STR(33u), rBox.Text_Message.text);
+            Assert.IsType<NGUI_PageController_Login>(NGUI_Main.Instance.PageController);
+            Assert.False(PlayerScene.Find(GameClient.LoginForHub + "/Obj_GuestPlay").activeInHierarchy);
+
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(GameClient.LoginForHub + "/Obj_GuestPlay") != null
+                && PlayerScene.Find(GameClient.LoginForHub + "/Obj_GuestPlay").activeInHierarchy
+                && !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
+            Assert.Equal(UI_UNIT_ID.Unknown, Mgr_EventBox.CurrentBoxID);
+        }
+        finally
+        {
+            Server.Program.Start(new string[0]);
+        }
+    }
 }
