@@ -418,10 +418,6 @@ namespace Server
             }
             CExtractWorkTable rWorkTable = m_rTables.Lookup<CExtractWorkTable>(TABLE_TYPE.EXTRACT_WORK);
             CExtractWork rWork = null;
-            // Priced as the extract view shows it: a common extract at row 0, a premium one at the
-            // highest step among the spent wings.
-            uint idxPrice = 0;
-            foreach (CServerItem rSpent in ltAccessary) { if (eExtractType == EXTRACT_TYPE.EXTRACT_PREMIUM && Equipment(rSpent.idxItem) != null) { idxPrice = System.Math.Max(idxPrice, Equipment(rSpent.idxItem).StepIndex); } }
             if (rWorkTable != null && rWorkTable.LookupData(eExtractType, idxPrice, ref rWork))
             {
                 if (!Pay(rAccount, rWork.ExpensePrice, ref eReply, ref rReply)) { return true; }

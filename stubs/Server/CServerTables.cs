@@ -94,7 +94,6 @@ namespace Server
                 case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
                 case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
                 case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();
-                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
                 case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
                 case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
@@ -204,8 +203,13 @@ namespace Server
             CItemData rData = null;
             if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
             return 0;
+        }
+
+        /// <summary>
         /// The goals a mission starts with, from the mission table (none when not listed).
+        /// </summary>
         public List<uint> MissionGoals(uint idxMission)
+        {
             CMissionDataTable rTable = Lookup<CMissionDataTable>(TABLE_TYPE.MISSION_DATA);
             CMissionData rMission = null;
             if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
