@@ -27,6 +27,7 @@ namespace Server
         public float        fX, fY, fZ;
         public int          eRotateType;
         public DateTime     dtState                 = DateTime.Now;
+        public uint         idxNext;
     }
 
     public class CServerWork
@@ -110,6 +111,7 @@ namespace Server
         public string       strUser                 = string.Empty;
         public string       strNickname             = string.Empty;
         public uint         idxDaily;
+        public bool         bGuest;
 
         public uint         pkLand;
         public uint         idxKind;
