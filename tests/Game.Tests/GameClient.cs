@@ -18,10 +18,20 @@ public static class GameClient
     /// <summary>Opens the first scene afresh (new PlayerPrefs, so a new guest) and runs it to the login page.</summary>
     public static NGUI_PageController_Login Start()
     {
-        if (!ms_bServer)
+        // The ports are the client's own (its tables name them); another test run on this machine may hold them for a while.
+        Stopwatch rWait = Stopwatch.StartNew();
+        while (!ms_bServer)
         {
-            Server.Program.Start(new string[0]);
-            ms_bServer = true;
+            try
+            {
+                Server.Program.Start(new string[0]);
+                ms_bServer = true;
+            }
+            catch (Exception) when (rWait.Elapsed.TotalSeconds < 120)
+            {
+                try { Server.Program.Stop(); } catch (Exception) { }
+                Thread.Sleep(1000);
+            }
         }
         PlayerLoop.Reset();
         PlayerLoop.Quiet = true;
@@ -44,6 +54,13 @@ public static class GameClient
         PlayerScene.Execute("tap " + LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
         RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f);
         RunUntil(() => !UISavedValue.IsNewLogin, 10f);
+        // The hub's friend list can't be had (the sign-in stand-in answers as a device without the hub): close the
+        // client's box about it, as a player would, so a test starts with no box open.
+        if (RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
+        {
+            PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+            RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 2f);
+        }
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
     }
 
