@@ -1,6 +1,7 @@
 // The host's part (stand-in for the Unity player): the first scene and the levels the code loads, each
-// only its root object with its script(s), made by type name from the Game assembly; object lookup by
-// hierarchy path and the screen listing the commands use.
+// its root object with its script(s) and the few objects the code reaches in it, and what a few prefabs
+// hold, made by type name from the Game assembly; object lookup by hierarchy path and the screen listing
+// the commands use.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,8 +15,8 @@ public static class PlayerScene
     public const string FirstLevel = "Main";
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
-    /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts), then "field=value" pairs the
-    /// editor would have set on its scripts. The last is the level's root; the others go under it. The first
+    /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
+    /// then "field=value" pairs the editor would have set on its scripts. The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
