@@ -71,6 +71,7 @@ namespace Server
                 if (ExecuteTown(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteHero(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteSocial(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
+                if (ExecuteArena(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
 
                 Console.WriteLine("domain: no answer for " + eOpcode);
                 return Message(SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply);

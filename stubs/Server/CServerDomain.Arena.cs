@@ -1,0 +1,42 @@
+// Stand-in for the game's servers: the web daemon's arena ranking (the accounts by combat points).
+using System;
+using System.Collections.Generic;
+
+using ION.Engine;
+using ION.Rule;
+
+namespace Server
+{
+    public partial class CServerDomain
+    {
+        /// <summary>
+        /// CTOD_AVATAR_ARENA: the first nRank accounts by combat points, highest first, each with
+        /// its place (DTOC_AVATAR_ARENA reads the operand as the list of rows).
+        /// </summary>
+        protected bool ExecuteArena(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        {
+            if (eOpcode != OPCODE_TYPE.CTOD_AVATAR_ARENA) { return false; }
+
+            List<CServerAccount> ltAccount = new List<CServerAccount>(m_rWorld.Accounts);
+            ltAccount.Sort((a, b) => b.nCp != a.nCp ? b.nCp.CompareTo(a.nCp) : a.pkAccount.CompareTo(b.pkAccount));
+            int nRank = System.Math.Max(0, CServerJson.I(rOperand, "nRank"));
+
+            eReply = OPCODE_TYPE.DTOC_AVATAR_ARENA;
+            rReply = CServerJson.Array();
+            for (int i = 0; i < ltAccount.Count && i < nRank; ++i)
+            {
+                JsonDocument rRow = CServerJson.Object();
+                rRow.AddField("pkAccount", ltAccount[i].pkAccount);
+                rRow.AddField("szUser", ltAccount[i].strUser);
+                rRow.AddField("szNickname", ltAccount[i].strNickname);
+                rRow.AddField("szImageLink", string.Empty);
+                rRow.AddField("szCountry", "KR");
+                rRow.AddField("nLevel", ltAccount[i].nLevel);
+                rRow.AddField("nCp", ltAccount[i].nCp);
+                rRow.AddField("nRank", i + 1);
+                rReply.AddField(rRow);
+            }
+            return true;
+        }
+    }
+}
