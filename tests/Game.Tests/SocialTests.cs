@@ -203,5 +203,25 @@ namespace Game.Tests
             Assert.Equal(rA.strNickname, rPosted.Writer);
             Assert.Equal(rA.strUser, rPosted.User);
         }
+
+        [Fact]
+        public void RecommendationsSkipFriendsAndStopAtFive()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            for (uint pkAccount = 683; pkAccount <= 689; ++pkAccount) { rBench.Login(pkAccount); }
+            CServerAccount rB = rBench.Login(682);
+            CServerAccount rA = rBench.Login(681);
+            rBench.MakeFriends(rA, rB);
+
+            UISavedValue.FriendRecommendList.Clear();
+            Assert.True(rBench.Client.SendFriendRecommend(rA.pkAccount, rA.nLevel));
+            rBench.Pump();
+            Assert.Equal(5, UISavedValue.FriendRecommendList.Count);
+            foreach (LIST_FRIEND_DATA sFriend in UISavedValue.FriendRecommendList)
+            {
+                Assert.NotEqual(rA.pkAccount, sFriend.pkAccount);
+                Assert.NotEqual(rB.pkAccount, sFriend.pkAccount);
+            }
+        }
     }
 }
