@@ -369,7 +369,7 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_CHEAT_ITEM:
                     {
-                        CServerItem rItem = AddItem(rAccount, CServerJson.U(rOperand, "idxItem"), 1, 1);
+                        CServerItem rItem = GainItem(rAccount, CServerJson.U(rOperand, "idxItem"), 1, 1);
                         eReply = OPCODE_TYPE.DTOC_CHEAT_ITEM;
                         rReply = CServerJson.Object();
                         JsonDocument aItem = CServerJson.Array();
