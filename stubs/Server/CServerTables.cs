@@ -162,10 +162,6 @@ namespace Server
         }
 
         /// <summary>
-        /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
-        /// one (then no check is made).
-        /// </summary>
-        /// <summary>
         /// The energy an energy item gives (the utility table's UTILITY_ENERGY entries), else 0.
         /// </summary>
         public int Energy(uint idxItem)
@@ -176,6 +172,10 @@ namespace Server
             return rItem.Ep;
         }
 
+        /// <summary>
+        /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
+        /// one (then no check is made).
+        /// </summary>
         public int Price(uint idxItem, int eMoneyType)
         {
             if (eMoneyType == MONEY_GOLD)
