@@ -66,7 +66,9 @@ namespace Game.Tests
             // registers its own log callback, so the writer is where it is read.
             UnityEngine.PlayerLoop.Log = new LogWriter(Errors, UnityEngine.PlayerLoop.Log);
 
-            // Another test may have started the game already (the same singletons); else:
+            // Another test may have started the game already (the same singletons); else the
+            // game's roots as the first scene has them, without the login page (whose music the
+            // second Load_Town can't stop in the stand-in: see the report):
             if (NGUI_Main.Instance == null)
             {
                 // The table load marks its progress on the UI root (NGUI_Main); the root stays
