@@ -150,6 +150,11 @@ namespace Game.Tests
             r.OnLandCharge = () => Note("land charge", 0);
             r.OnLandExtend = (idxBlock) => Note("land extend", idxBlock);
             r.OnLandReward = (idxDaily) => Note("land reward", idxDaily);
+            r.OnWorkCost = (rIdentity) => Note("work cost", rIdentity.Object);
+            r.OnWorkProduce = (rIdentity) => Note("work produce", rIdentity.Object);
+            r.OnWorkHarvest = (rIdentity, nXp, nGold, nGem) => Note("work harvest", rIdentity.Object);
+            r.OnWorkState = (rUnit, rWork) => true;
+            r.OnWorkState_ForUI = (rUnit, rWork) => true;
             // What GUIController_TownPage.OnElpisLoadEnd does once the town scene is in.
             Land.IsUpdate = true;
         }
