@@ -74,6 +74,7 @@ namespace Server
                 case TABLE_TYPE.HOUSE_UNIT:     return new CHouseUnitTable();
                 case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
                 case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
                 case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();
@@ -89,6 +90,16 @@ namespace Server
                 case TABLE_TYPE.EQUIPMENT_ABILITY: return new CEquipmentAbilityTable();
                 case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
                 case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
+                case TABLE_TYPE.RECRUIT_UNIT:   return new CRecruitUnitTable();
+                case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
+                case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
+                case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();
+                case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
+                case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
+                case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
+                case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
+                case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
+                case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
                 default:                        return null;
             }
         }
@@ -151,10 +162,6 @@ namespace Server
         }
 
         /// <summary>
-        /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
-        /// one (then no check is made).
-        /// </summary>
-        /// <summary>
         /// The energy an energy item gives (the utility table's UTILITY_ENERGY entries), else 0.
         /// </summary>
         public int Energy(uint idxItem)
@@ -165,6 +172,10 @@ namespace Server
             return rItem.Ep;
         }
 
+        /// <summary>
+        /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
+        /// one (then no check is made).
+        /// </summary>
         public int Price(uint idxItem, int eMoneyType)
         {
             if (eMoneyType == MONEY_GOLD)
@@ -180,6 +191,29 @@ namespace Server
                 if (rTable != null && rTable.LookupData(idxItem, ref rPrice)) { return rPrice.Gem; }
             }
             return -1;
+        }
+
+        /// <summary>
+        /// What one of an item sells for, in gold: the item table's sell price (the client's
+        /// UITableHelper shows the same), zero when not listed.
+        /// </summary>
+        public static int SellPrice(CServerTables rTables, uint idxItem)
+        {
+            CItemDataTable rTable = rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            CItemData rData = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
+            return 0;
+        }
+
+        /// <summary>
+        /// The goals a mission starts with, from the mission table (none when not listed).
+        /// </summary>
+        public List<uint> MissionGoals(uint idxMission)
+        {
+            CMissionDataTable rTable = Lookup<CMissionDataTable>(TABLE_TYPE.MISSION_DATA);
+            CMissionData rMission = null;
+            if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
+            return new List<uint>();
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ION;
 using ION.Rule;
+using ION.Share;
 using ION.Simulation;
 using Server;
 using Xunit;
@@ -74,7 +75,8 @@ namespace Game.Tests
 
                 Assert.Equal(nLevel + 1, rTarget.Level);
                 Assert.Equal(nStone - 1, rStone.Number);
-                Assert.True(ItemHarness.Land.Money.Gold < nGold);
+                // The stone is the whole price.
+                Assert.Equal(nGold, ItemHarness.Land.Money.Gold);
                 Assert.Equal(rTarget.Level, ItemHarness.Account.mapItem[rTarget.Self.Object].nLevel);
             }
         }
@@ -89,13 +91,16 @@ namespace Game.Tests
                 int nLevel = ltTarget[i].Level;
                 int nGem = ItemHarness.Land.Money.Gem;
                 int nGold = ItemHarness.Land.Money.Gold;
+                // The price the enchant view shows for it.
+                CMoneyBundle rPrice = new CMoneyBundle();
+                Assert.True(ltTarget[i].PriceEnchant(ref rPrice));
 
                 Assert.True(ItemHarness.Simulation.SendWorkReinforce(ltTarget[i].Self, aMoney[i]));
                 ItemHarness.Pump();
 
                 Assert.Equal(nLevel + 1, ltTarget[i].Level);
-                if (aMoney[i] == MONEY_TYPE.MONEY_GEM) { Assert.True(ItemHarness.Land.Money.Gem < nGem); }
-                else { Assert.True(ItemHarness.Land.Money.Gold < nGold); }
+                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GEM ? nGem - rPrice.Gem : nGem, ItemHarness.Land.Money.Gem);
+                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GOLD ? nGold - rPrice.Gold : nGold, ItemHarness.Land.Money.Gold);
             }
         }
 
@@ -115,7 +120,13 @@ namespace Game.Tests
             Assert.True(ItemHarness.Simulation.SendWorkForge(ltTarget[1].Self));
             ItemHarness.Pump();
             Assert.NotEqual(0u, ltTarget[1].SocketList[0]);
-            Assert.True(ItemHarness.Land.Money.Gem < nGem);
+            CForgeWorkTable rTable = null;
+            CForgeWork rForge = null;
+            GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
+            Assert.True(UITableHelper.instance.LookupItemGrade(ltTarget[1].ItemIndex, ref eGrade));
+            Assert.True(ION.Share.CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
+            Assert.True(rTable.LookupData(eGrade, 1u, ref rForge));
+            Assert.Equal(nGem - rForge.ExpensePrice.Gem, ItemHarness.Land.Money.Gem);
         }
 
         [Fact]
@@ -162,7 +173,7 @@ namespace Game.Tests
         [Fact]
         public void UnsealOpensTheBoxIntoAnItemOfItsGroup()
         {
-            foreach (CClientItem rBox in ItemHarness.Stored(8001))
+            foreach (CClientItem rBox in ItemHarness.Stored(8001).GetRange(0, 2))
             {
                 Assert.True(ItemHarness.Simulation.SendItemUnseal(rBox.Self));
                 ItemHarness.Pump();
@@ -170,9 +181,38 @@ namespace Game.Tests
                 Assert.Equal(OPCODE_TYPE.DTOC_ITEM_UNSEAL, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
                 Assert.Null(Item(rBox.Self.Object));
             }
-            Assert.Empty(ItemHarness.Stored(8001));
         }
-    
+
+        [Fact]
+        public void TheStorageViewOpensABoxAfterItsConfirmationAndOnlyOneAtATime()
+        {
+            UnityEngine.GameObject rObject = new UnityEngine.GameObject("View_House_Items");
+            View_House_Items rView = rObject.AddComponent<View_House_Items>();
+            ItemHarness.Frames(2);
+            UISavedValue.IsSended_ItemUnseal = false;
+
+            List<CClientItem> ltBox = ItemHarness.Stored(8001);
+            CClientItem rFirst = ltBox[ltBox.Count - 1];
+            rView.TargetItem = rFirst.Self;
+            rObject.SendMessage("OnClick_Use");
+            Assert.True(ItemHarness.ConfirmBox());
+            ItemHarness.Pump();
+            Assert.Equal(OPCODE_TYPE.DTOC_ITEM_UNSEAL, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
+            Assert.Null(Item(rFirst.Self.Object));
+            Assert.False(ItemHarness.Account.mapItem.ContainsKey(rFirst.Self.Object));
+
+            // Until the opening effect is done (its dialog clears the flag), a second box is not sent.
+            CClientItem rSecond = ltBox[ltBox.Count - 2];
+            int nReplies = ItemHarness.Replies.Count;
+            rView.TargetItem = rSecond.Self;
+            rObject.SendMessage("OnClick_Use");
+            Assert.True(ItemHarness.ConfirmBox());
+            ItemHarness.Pump();
+            Assert.Equal(nReplies, ItemHarness.Replies.Count);
+            Assert.NotNull(Item(rSecond.Self.Object));
+            UISavedValue.IsSended_ItemUnseal = false;
+        }
+
         [Fact]
         public void ProduceWithTooFewMaterialsShowsTheClientsMessage()
         {
@@ -188,6 +228,25 @@ namespace Game.Tests
             Assert.Equal(nEp, ItemHarness.Land.Ep.Current);
             string strMessage = UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.LACK_ITEM);
             Assert.Contains(strMessage, ItemHarness.MessageBoxText());
+        }
+    
+        [Fact]
+        public void SellTakesPartOfAStackOrAWholeItemForGold()
+        {
+            CClientItem rStack = ItemHarness.Stored(2001)[0];
+            int nStack = rStack.Number;
+            int nGold = ItemHarness.Land.Money.Gold;
+            Assert.True(ItemHarness.Simulation.SendShopSell(rStack.Self, rStack.Level, 1));
+            ItemHarness.Pump();
+            Assert.Equal(nStack - 1, rStack.Number);
+            // The gold is the sell price the client shows for it.
+            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1), ItemHarness.Land.Money.Gold);
+
+            CClientItem rWhole = ItemHarness.Stored(1002)[0];
+            Assert.True(ItemHarness.Simulation.SendShopSell(rWhole.Self, rWhole.Level, 1));
+            ItemHarness.Pump();
+            Assert.Null(Item(rWhole.Self.Object));
+            Assert.False(ItemHarness.Account.mapItem.ContainsKey(rWhole.Self.Object));
         }
     }
 }

@@ -149,5 +149,79 @@ namespace Game.Tests
             Assert.False(rBench.Client.Land.NoteInventory.IsExistContent(rGiftNote.Self));
             Assert.DoesNotContain(rGiftNote.Self.Object, rB.mapNote.Keys);
         }
+
+        [Fact]
+        public void GiftWorkshopTurnsMaterialsIntoTheGiftItsTableNames()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            CServerAccount rA = rBench.Login(661);
+            Assert.True(rBench.Client.SendCheatItem(2001));
+            Assert.True(rBench.Client.SendCheatItem(2002));
+            rBench.Pump();
+            System.Collections.Generic.List<uint> ltMaterial = new System.Collections.Generic.List<uint>(rA.mapItem.Keys);
+            Assert.Equal(2, ltMaterial.Count);
+
+            Assert.True(rBench.Client.SendWorkGift(ltMaterial));
+            rBench.Pump();
+            Assert.Contains(OPCODE_TYPE.DTOC_WORK_GIFT, rBench.Replies);
+            Assert.DoesNotContain(OPCODE_TYPE.DTOC_WORK_GIFT, rBench.Refused);
+
+            // The materials carry no FP in the tables: the total is 1, whose gift unit is item 2003.
+            CClientItem rGift = null;
+            foreach (CClientItem rItem in rBench.Client.Land.ItemInventory.IterateContent())
+            {
+                Assert.DoesNotContain(rItem.Self.Object, ltMaterial);
+                if (rItem.ItemIndex == 2003) { rGift = rItem; }
+            }
+            Assert.NotNull(rGift);
+            Assert.Single(rA.mapItem.Values);
+        }
+
+        [Fact]
+        public void NotePostedFromTheNoteDialogIsListedOnTheBoard()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            CServerAccount rA = rBench.Login(671);
+
+            // Dlg_Note's post button with text typed in its input.
+            UnityEngine.GameObject rObject = new UnityEngine.GameObject("Dlg_Note");
+            Dlg_Note rDialog = rObject.AddComponent<Dlg_Note>();
+            rDialog.Text_Input.text = "Hello board";
+            rDialog.SendMessage("OnClick_Post");
+            rBench.Pump();
+            Assert.Contains(OPCODE_TYPE.DTOC_NOTE_MAIL, rBench.Replies);
+            Assert.Equal(string.Empty, rDialog.Text_Input.text);
+
+            Assert.True(rBench.Client.SendNoteList(rBench.Client.Land.NoteInventory.SizeContent()));
+            rBench.Pump();
+            CClientNote rPosted = null;
+            foreach (CClientNote rNote in rBench.Client.Land.NoteInventory.IterateContent())
+            {
+                if (rNote.Message == "Hello board") { rPosted = rNote; }
+            }
+            Assert.NotNull(rPosted);
+            Assert.Equal(rA.strNickname, rPosted.Writer);
+            Assert.Equal(rA.strUser, rPosted.User);
+        }
+
+        [Fact]
+        public void RecommendationsSkipFriendsAndStopAtFive()
+        {
+            SocialBench rBench = SocialBench.Instance;
+            for (uint pkAccount = 683; pkAccount <= 689; ++pkAccount) { rBench.Login(pkAccount); }
+            CServerAccount rB = rBench.Login(682);
+            CServerAccount rA = rBench.Login(681);
+            rBench.MakeFriends(rA, rB);
+
+            UISavedValue.FriendRecommendList.Clear();
+            Assert.True(rBench.Client.SendFriendRecommend(rA.pkAccount, rA.nLevel));
+            rBench.Pump();
+            Assert.Equal(5, UISavedValue.FriendRecommendList.Count);
+            foreach (LIST_FRIEND_DATA sFriend in UISavedValue.FriendRecommendList)
+            {
+                Assert.NotEqual(rA.pkAccount, sFriend.pkAccount);
+                Assert.NotEqual(rB.pkAccount, sFriend.pkAccount);
+            }
+        }
     }
 }
