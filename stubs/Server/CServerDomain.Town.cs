@@ -391,11 +391,13 @@ namespace Server
                     {
                         if (rWork == null) { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (!Pay(rAccount, CServerTables.MONEY_GEM, CServerJson.I(rOperand, "nGem"), ref eReply, ref rReply)) { return true; }
+                        // As for units, the client takes nCountdown off the target time (CClientWork.Accelerate).
+                        int nSkip = CServerJson.Countdown(rWork.dtTarget);
                         rWork.dtTarget = DateTime.Now;
                         eReply = OPCODE_TYPE.DTOC_WORK_ACCELERATE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkWork", rWork.pkWork);
-                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("nCountdown", nSkip);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         return true;
                     }
