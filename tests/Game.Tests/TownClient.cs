@@ -66,7 +66,9 @@ namespace Game.Tests
             // registers its own log callback, so the writer is where it is read.
             UnityEngine.PlayerLoop.Log = new LogWriter(Errors, UnityEngine.PlayerLoop.Log);
 
-            // Another test may have started the game already (the same singletons); else:
+            // Another test may have started the game already (the same singletons); else the
+            // game's roots as the first scene has them, without the login page (whose music the
+            // second Load_Town can't stop in the stand-in: see the report):
             if (NGUI_Main.Instance == null)
             {
                 // The table load marks its progress on the UI root (NGUI_Main); the root stays
@@ -148,6 +150,11 @@ namespace Game.Tests
             r.OnLandCharge = () => Note("land charge", 0);
             r.OnLandExtend = (idxBlock) => Note("land extend", idxBlock);
             r.OnLandReward = (idxDaily) => Note("land reward", idxDaily);
+            r.OnWorkCost = (rIdentity) => Note("work cost", rIdentity.Object);
+            r.OnWorkProduce = (rIdentity) => Note("work produce", rIdentity.Object);
+            r.OnWorkHarvest = (rIdentity, nXp, nGold, nGem) => Note("work harvest", rIdentity.Object);
+            r.OnWorkState = (rUnit, rWork) => true;
+            r.OnWorkState_ForUI = (rUnit, rWork) => true;
             // What GUIController_TownPage.OnElpisLoadEnd does once the town scene is in.
             Land.IsUpdate = true;
         }
