@@ -94,7 +94,6 @@ namespace Server
                 case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
                 case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
                 case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();
-                case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
                 case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
                 case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
@@ -163,10 +162,6 @@ namespace Server
         }
 
         /// <summary>
-        /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
-        /// one (then no check is made).
-        /// </summary>
-        /// <summary>
         /// The energy an energy item gives (the utility table's UTILITY_ENERGY entries), else 0.
         /// </summary>
         public int Energy(uint idxItem)
@@ -177,6 +172,10 @@ namespace Server
             return rItem.Ep;
         }
 
+        /// <summary>
+        /// The price of an item in the given money (the client's MONEY_TYPE: 1 gold, 2 gem), or -1 when the tables don't list
+        /// one (then no check is made).
+        /// </summary>
         public int Price(uint idxItem, int eMoneyType)
         {
             if (eMoneyType == MONEY_GOLD)
@@ -204,8 +203,13 @@ namespace Server
             CItemData rData = null;
             if (rTable != null && rTable.LookupData(idxItem, ref rData) && rData.SellPrice != null) { return rData.SellPrice.Gold; }
             return 0;
+        }
+
+        /// <summary>
         /// The goals a mission starts with, from the mission table (none when not listed).
+        /// </summary>
         public List<uint> MissionGoals(uint idxMission)
+        {
             CMissionDataTable rTable = Lookup<CMissionDataTable>(TABLE_TYPE.MISSION_DATA);
             CMissionData rMission = null;
             if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
