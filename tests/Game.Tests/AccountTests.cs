@@ -22,7 +22,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShopBuyForGoldTakesThePriceAndSellGivesHalfBack()
+        public void ShopBuyForGoldTakesThePriceAndSellGivesTheSellPrice()
         {
             AccountHarness.Login(7101);
             // The town page's shop reactors (its controller is not opened here) only record.
@@ -38,7 +38,12 @@ namespace Game.Tests
             CClientItem rItem = Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().First(i => i.ItemIndex == 5001);
             Assert.True(Simulation.SendShopSell(rItem.Self, rItem.Level, 1));
             Assert.True(AccountHarness.Until(() => !HasItem(5001)));
-            Assert.Equal(nGold - 50, Simulation.Land.Money.Gold);
+            // Sold for the price the client's item table shows.
+            ION.Share.CItemDataTable rItemTable = null;
+            ION.Share.CItemData rData = null;
+            Assert.True(ION.Share.CClientShareComponent.Instance.LookupTable<ION.Share.CItemDataTable>(TABLE_TYPE.ITEM_DATA, ref rItemTable));
+            Assert.True(rItemTable.LookupData(5001, ref rData));
+            Assert.Equal(nGold - 100 + rData.SellPrice.Gold, Simulation.Land.Money.Gold);
         }
 
         [Fact]
