@@ -34,8 +34,7 @@ public static class PlayerScene
             }
         },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "NGUI_PageController_Town" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },

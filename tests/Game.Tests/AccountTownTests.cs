@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Linq;
+using ION.Rule;
+using ION.Simulation;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Shop and cheat jobs from inside the town the player's start path opens (GameClient: the
+    /// hub sign-in page's guest play), with the town page's own reactors and messages.
+    /// </summary>
+    public class AccountTownTests
+    {
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+
+        private static string MessageBoxText()
+        {
+            string strText = string.Empty;
+            List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
+            Mgr_EventBox.LookupQueueConfig(UI_UNIT_ID.Dlg_MessageBox, ref ltQueued);
+            foreach (Mgr_EventBox.Config rConfig in ltQueued)
+            {
+                View_MessageBox.Config rBox = rConfig.UserData as View_MessageBox.Config;
+                if (rBox != null) { strText += rBox.message + "\n"; }
+            }
+            foreach (View_MessageBox rBox in Object.FindObjectsOfType<View_MessageBox>())
+            {
+                if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
+            }
+            return strText;
+        }
+
+        [Fact]
+        public void BuyingForGemsWithoutGemsShowsTheClientsMessage()
+        {
+            GameClient.EnterTown();
+            int nGem = Simulation.Land.Money.Gem;
+            Assert.True(Simulation.SendCheatMoney(-nGem, 0));
+            Assert.True(GameClient.RunUntil(() => Simulation.Land.Money.Gem == 0, 5f));
+
+            // 7001 costs 10 gems: the server refuses and the town page shows the client's text for it.
+            Assert.True(Simulation.SendShopBuy(7001, MONEY_TYPE.MONEY_GEM, 1, true));
+            string strLack = UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.LACK_GEM);
+            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strLack), 5f), MessageBoxText());
+            Assert.Equal(0, Simulation.Land.Money.Gem);
+        }
+
+        [Fact]
+        public void BuyingForGoldInTownAddsTheItem()
+        {
+            GameClient.EnterTown();
+            int nGold = Simulation.Land.Money.Gold;
+            Assert.True(Simulation.SendShopBuy(5002, MONEY_TYPE.MONEY_GOLD, 1, true));
+            Assert.True(GameClient.RunUntil(() => Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == 5002), 5f));
+            Assert.Equal(nGold - 50, Simulation.Land.Money.Gold);
+        }
+    }
+}
