@@ -56,5 +56,18 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == 5002), 5f));
             Assert.Equal(nGold - 50, Simulation.Land.Money.Gold);
         }
+    
+        [Fact]
+        public void DeletingTheAccountFromTownGoesBackToTheLoginPage()
+        {
+            NGUI_PageController_Town rTown = GameClient.EnterTown();
+            ION.CClientOption.Instance.PlayMinute = 12;
+
+            // The option page's delete, confirmed: the town page sends it and returns to the login page.
+            rTown.DeleteCurrentAccount();
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Login, 10f));
+            Assert.True(GameClient.RunUntil(() => ION.CClientOption.Instance.PlayMinute == 0, 5f));
+            Assert.False(Simulation.IsExistHome());
+        }
     }
 }
