@@ -409,6 +409,13 @@ namespace Server
             }
             if (ltResult.Count == 0) { return Message(SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
 
+            // The price row is the highest step among the accessories, as the extract view reads it.
+            uint idxPrice = 0;
+            foreach (CServerItem rAccessary in ltAccessary)
+            {
+                CEquipmentItem rEquipment = Equipment(rAccessary.idxItem);
+                if (rEquipment != null) { idxPrice = System.Math.Max(idxPrice, rEquipment.StepIndex); }
+            }
             CExtractWorkTable rWorkTable = m_rTables.Lookup<CExtractWorkTable>(TABLE_TYPE.EXTRACT_WORK);
             CExtractWork rWork = null;
             if (rWorkTable != null && rWorkTable.LookupData(eExtractType, idxPrice, ref rWork))
