@@ -1,6 +1,7 @@
 // The host's part (stand-in for the Unity player): the first scene and the levels the code loads, each
-// only its root object with its script(s), made by type name from the Game assembly; object lookup by
-// hierarchy path and the screen listing the commands use.
+// its root object with its script(s) and the few objects the code reaches in it, and what a few prefabs
+// hold, made by type name from the Game assembly; object lookup by hierarchy path and the screen listing
+// the commands use.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,8 +15,8 @@ public static class PlayerScene
     public const string FirstLevel = "Main";
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
-    /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts), then "field=value" pairs the
-    /// editor would have set on its scripts. The last is the level's root; the others go under it. The first
+    /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
+    /// then "field=value" pairs the editor would have set on its scripts. The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -40,6 +41,14 @@ public static class PlayerScene
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
+    /// <summary>Prefab name -> what the prefab holds beyond the script of its own name (the placeholder is the
+    /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
+    public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+    {
+        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
+        { "sfx_common_cloud", new string[] { "=CloudScript" } },
+    };
+
     private static Assembly ms_GameAssembly;
     private static bool ms_Hooked;
 
@@ -61,6 +70,7 @@ public static class PlayerScene
         if (!ms_Hooked)
         {
             PlayerLoop.LevelLoaded += OnLevelLoaded;
+            PlayerLoop.PrefabMade += OnPrefabMade;
             ms_Hooked = true;
         }
         Application.LoadLevel(FirstLevel);
@@ -74,42 +84,73 @@ public static class PlayerScene
             Debug.Log("Player: level " + name + " has no root script here");
             return;
         }
+        Make("level " + name, objects, null);
+    }
+
+    private static void OnPrefabMade(string name, GameObject prefab)
+    {
+        string[] objects;
+        if (Prefabs.TryGetValue(name, out objects))
+        {
+            Make("prefab " + name, objects, prefab);
+        }
+    }
+
+    /// <summary>Makes the objects of a list (see Levels) under the root (made from the last entry when null), each
+    /// at once under its parent, then the root's scripts, so each script wakes with its children in place.</summary>
+    private static void Make(string where, string[] objects, GameObject root)
+    {
+        int last = objects.Length - 1;
+        if (root == null)
+        {
+            root = new GameObject(Path(objects[last]).Substring(Path(objects[last]).LastIndexOf('/') + 1));
+        }
         GameObject[] made = new GameObject[objects.Length];
         string[] paths = new string[objects.Length];
-        for (int i = 0; i < objects.Length; i++)
+        for (int i = 0; i <= last; i++)
         {
+            paths[i] = Path(objects[i]);
+            if (i == last)
+            {
+                made[i] = root;
+            }
+            else
+            {
+                made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
+                int slash = paths[i].LastIndexOf('/');
+                int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
+                made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
+            }
             string[] words = objects[i].Split(' ');
-            int eq = words[0].IndexOf('=');
-            paths[i] = eq < 0 ? words[0].Split('+')[0] : words[0].Substring(0, eq);
-            string[] scripts = words[0].Substring(eq + 1).Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
-            made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
+            string[] scripts = words[0].Substring(words[0].IndexOf('=') + 1).Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
             List<Component> components = new List<Component>();
             foreach (string typeName in scripts)
             {
                 Type type = FindType(typeName);
                 if (type == null || !typeof(Component).IsAssignableFrom(type))
                 {
-                    Debug.LogError("Player: level " + name + ": no script " + typeName);
+                    Debug.LogError("Player: " + where + ": no script " + typeName);
                     continue;
                 }
-                components.Add(made[i].AddComponent(type));
+                components.Add(made[i].GetComponent(type) ?? made[i].AddComponent(type));
             }
             for (int w = 1; w < words.Length; w++)
             {
                 string[] fieldValue = words[w].Split(new char[] { '=' }, 2);
                 if (!SetField(components, fieldValue[0], fieldValue[1]))
                 {
-                    Debug.LogError("Player: level " + name + ": no field " + words[w]);
+                    Debug.LogError("Player: " + where + ": no field " + words[w]);
                 }
             }
         }
-        GameObject root = made[objects.Length - 1];
-        for (int i = 0; i < objects.Length - 1; i++)
-        {
-            int slash = paths[i].LastIndexOf('/');
-            int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
-            made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
-        }
+    }
+
+    /// <summary>An entry's object path: before its '=', else its first script's name.</summary>
+    private static string Path(string entry)
+    {
+        string first = entry.Split(' ')[0];
+        int eq = first.IndexOf('=');
+        return eq < 0 ? first.Split('+')[0] : first.Substring(0, eq);
     }
 
     /// <summary>Sets a field the editor would have set, on the first of the scripts that has it.</summary>

@@ -18,10 +18,20 @@ public static class GameClient
     /// <summary>Opens the first scene afresh (new PlayerPrefs, so a new guest) and runs it to the login page.</summary>
     public static NGUI_PageController_Login Start()
     {
-        if (!ms_bServer)
+        // The ports are the client's own (its tables name them); another test run on this machine may hold them for a while.
+        Stopwatch rWait = Stopwatch.StartNew();
+        while (!ms_bServer)
         {
-            Server.Program.Start(new string[0]);
-            ms_bServer = true;
+            try
+            {
+                Server.Program.Start(new string[0]);
+                ms_bServer = true;
+            }
+            catch (Exception) when (rWait.Elapsed.TotalSeconds < 120)
+            {
+                try { Server.Program.Stop(); } catch (Exception) { }
+                Thread.Sleep(1000);
+            }
         }
         PlayerLoop.Reset();
         PlayerLoop.Quiet = true;
@@ -31,10 +41,11 @@ public static class GameClient
         return NGUI_Main.Instance.PageController as NGUI_PageController_Login;
     }
 
-    /// <summary>Brings the client into its town once (Start, then the hub page's guest play); returns the town page.</summary>
+    /// <summary>Brings the client into its town once (Start, then the hub page's guest play, until the town has loaded
+    /// and the land is ready on the server); returns the town page.</summary>
     public static NGUI_PageController_Town EnterTown()
     {
-        if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town)
+        if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin)
         {
             return (NGUI_PageController_Town)NGUI_Main.Instance.PageController;
         }
@@ -42,6 +53,14 @@ public static class GameClient
         RunUntil(() => DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.IsStateSetComplete, 10f);
         PlayerScene.Execute("tap " + LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
         RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f);
+        RunUntil(() => !UISavedValue.IsNewLogin, 10f);
+        // The hub's friend list can't be had (the sign-in stand-in answers as a device without the hub): close the
+        // client's box about it, as a player would, so a test starts with no box open.
+        if (RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
+        {
+            PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+            RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 2f);
+        }
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
     }
 

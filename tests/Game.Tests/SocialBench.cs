@@ -68,6 +68,9 @@ namespace Game.Tests
             GameObject rObject = new GameObject("NGUI_PageController_Town");
             Page = rObject.AddComponent<NGUI_PageController_Town>();
             PlayerLoop.RunFrames(2);
+            // Each town entry reloads the town scene's page (NGUI_Main.LoadPage_Town), which these
+            // tests don't load: the page stays the one made here, out of NGUI_Main's hands.
+            typeof(NGUI_Main).GetField("m_pageController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(rNguiMain, null);
         }
 
         /// <summary>
