@@ -1,1 +1,0 @@
-// Replacements for outside code (see README.md).
