@@ -1,252 +1,411 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ION;
+using ION.Math;
 using ION.Rule;
 using ION.Share;
 using ION.Simulation;
-using Server;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The item jobs through the client's own requests and handlers against the server stand-in.
+    /// The item jobs from the town the player's start path opens (GameClient), against the server
+    /// stand-in. Items come from the client's own cheat request, facilities from the build
+    /// menu's request; the jobs go through the views the town opens where their handlers run on
+    /// placeholder prefabs, else through the client's own request the view would send.
     /// </summary>
     public class ItemJobTests
     {
+        public const string Town = "UIRoot/NGUIMainCamera/NGUI_PageController_Town";
+
+        public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+        public static CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
+
         public ItemJobTests()
         {
-            ItemHarness.Start();
+            Enter();
         }
 
-        private static CClientItem Item(uint pkItem)
+        /// <summary>
+        /// The town, with the scene objects and prefab content of the item views that the first
+        /// commit's scene and prefabs would hold (not written): the gauge bar and hit mark managers, the popup menu's prefab, the message box's two-button view, the produce
+        /// dialog, and the row prefab the produce list fills its grid with.
+        /// </summary>
+        public static NGUI_PageController_Town Enter()
         {
-            CClientItem rItem = null;
-            ItemHarness.Land.ItemInventory.LookupContent<CClientItem>(new CSimulationIdentity(SOB_TYPE.ITEM, pkItem, ClientOption.ShardKey), out rItem);
-            return rItem;
+            NGUI_PageController_Town rTown = GameClient.EnterTown();
+            PlayerScene.Prefabs["View_ProduceList_Posion"] = new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" };
+            PlayerScene.Prefabs["ItemIconStepBG"] = new string[] { "=Unit_IconItem_StepBG" };
+            PlayerScene.Prefabs["ProduceList_Item_Name"] = new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" };
+            Scene<Mgr_HitMark>("Mgr_HitMark", r =>
+            {
+                r.UnitType = MyUIUnitBase.UNIT_TYPE.Unit;
+                r.prefabHitMark_Number = r.prefabHitMark_Sprite = r.prefabHitMark_All = (GameObject)Resources.Load("Unit_HitMark");
+                r.hitMarkAni = new HitMark_Animation[] { new HitMark_Animation(), new HitMark_Animation(), new HitMark_Animation() };
+            });
+            Scene<Mgr_Gaugebar>("Mgr_Gaugebar", r => { r.UnitType = MyUIUnitBase.UNIT_TYPE.Unit; r.prefabGaugebar = (GameObject)Resources.Load("Unit_Gaugebar"); });
+            // The first scene's message box holds a view for each kind of box; the two-button one is used here.
+            Dlg_MessageBox rBox = PlayerScene.Find("UIRoot/Dlg_MessageBox").GetComponent<Dlg_MessageBox>();
+            if (!rBox.Views.Any(r => r.MBType == View_MessageBox.MB_Type.TwoButton))
+            {
+                rBox.Views = rBox.Views.Concat(new Dlg_MessageBox.ViewGroup[] { new Dlg_MessageBox.ViewGroup { MBType = View_MessageBox.MB_Type.TwoButton, prefabView = (GameObject)Resources.Load("View_MB_TwoButton") } }).ToArray();
+            }
+            // The town scene's popup menu manager holds the popup prefab.
+            if (Mgr_UnitPopupMenu.instance.prefabBuildMenu.GetComponent<UnitPopupMenu>() == null) { Mgr_UnitPopupMenu.instance.prefabBuildMenu = (GameObject)Resources.Load("UnitPopupMenu"); }
+            Scene<Dlg_Produce>("Dlg_ProduceList", r =>
+            {
+                r.UnitID = UI_UNIT_ID.Dlg_ProduceList;
+                r.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
+                r.PrefabView_Posion = (GameObject)Resources.Load("View_ProduceList_Posion");
+                r.PrefabView_EquipItem = (GameObject)Resources.Load("View_ProduceList_Item");
+            });
+            return rTown;
         }
 
-        private static CClientOption ClientOption { get { return CClientOption.Instance; } }
+        /// <summary>An object of the town scene with its script (made once); a dialog is registered as the page's connect does.</summary>
+        public static T Scene<T>(string strName, Action<T> rSet) where T : Component
+        {
+            Transform rTown = GameClient.EnterTown().transform;
+            Transform rOld = rTown.Find(strName);
+            if (rOld != null) { return rOld.GetComponent<T>(); }
+            GameObject rObject = new GameObject(strName);
+            rObject.SetActive(false);
+            rObject.transform.parent = rTown;
+            T rScript = rObject.AddComponent<T>();
+            rSet(rScript);
+            MyUIUnitBase rUnit = rScript as MyUIUnitBase;
+            if (rUnit != null && rUnit.IsDlg) { DlgMgr.instance.AddDlg(new MyUIUnitBase[] { rUnit }); }
+            else { rObject.SetActive(true); }
+            return rScript;
+        }
 
+        public static void Wait(Func<bool> rCondition)
+        {
+            Assert.True(GameClient.RunUntil(rCondition, 5f), MessageBoxText());
+        }
+
+        public static List<CClientItem> Stored(uint idxItem)
+        {
+            return Land.ItemInventory.IterateContent().OfType<CClientItem>().Where(r => r.ItemIndex == idxItem).OrderBy(r => r.Self.Object).ToList();
+        }
+
+        public static int Count(uint idxItem)
+        {
+            return Stored(idxItem).Sum(r => r.Number);
+        }
+
+        /// <summary>The number of all stored items.</summary>
+        public static int Number()
+        {
+            return Land.ItemInventory.IterateContent().OfType<CClientItem>().Sum(r => r.Number);
+        }
+
+        public static CClientItem Item(uint pkItem)
+        {
+            return Land.ItemInventory.IterateContent().OfType<CClientItem>().FirstOrDefault(r => r.Self.Object == pkItem);
+        }
+
+        /// <summary>New items of an index (the cheat request gives one a call): the ones that were not there before.</summary>
+        public static List<CClientItem> Gain(uint idxItem, int nNumber)
+        {
+            HashSet<uint> setBefore = new HashSet<uint>(Stored(idxItem).Select(r => r.Self.Object));
+            int nCount = Count(idxItem);
+            for (int i = 0; i < nNumber; ++i) { Assert.True(Simulation.SendCheatItem(idxItem)); }
+            Wait(() => Count(idxItem) == nCount + nNumber);
+            return Stored(idxItem).Where(r => !setBefore.Contains(r.Self.Object)).ToList();
+        }
+
+        /// <summary>A finished facility of the index on the land: the build menu's request, gems to finish it, and the
+        /// completion its finished gauge bar calls (CClientUnit.Complete). One is built a land, later calls find it.</summary>
+        public static GameFacility Facility(uint idxUnit, float fX)
+        {
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == idxUnit);
+            if (rUnit == null)
+            {
+                Assert.True(Simulation.SendUnitBuild(idxUnit, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, 8f), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
+                Wait(() => (rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == idxUnit)) != null);
+                Assert.True(Simulation.SendUnitAccelerate(rUnit.Self, 1));
+                Wait(() => rUnit.StatePercent == 100);
+                Assert.True(rUnit.Complete());
+                Wait(() => rUnit.StateType == UNIT_STATE_TYPE.UST_COMPLETE && ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
+                GameClient.RunUntil(() => false, 0.3f);
+            }
+            return UnityEngine.Object.FindObjectsOfType<GameFacility>().Single(r => r.SimulPlacementUnit == rUnit);
+        }
+
+        public static string Tap(string strPath, string strFunction)
+        {
+            return PlayerScene.Execute("tap " + strPath + " " + strFunction, PlayerLoop.RunFrames);
+        }
+
+        /// <summary>The text of the message boxes the client has open or queued.</summary>
+        public static string MessageBoxText()
+        {
+            string strText = string.Empty;
+            List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
+            Mgr_EventBox.LookupQueueConfig(UI_UNIT_ID.Dlg_MessageBox, ref ltQueued);
+            foreach (Mgr_EventBox.Config rConfig in ltQueued)
+            {
+                View_MessageBox.Config rBox = rConfig.UserData as View_MessageBox.Config;
+                if (rBox != null) { strText += rBox.message + "\n"; }
+            }
+            foreach (View_MessageBox rBox in UnityEngine.Object.FindObjectsOfType<View_MessageBox>())
+            {
+                if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
+            }
+            return strText;
+        }
+
+        /// <summary>Closes the message box the client shows, as its button does.</summary>
+        public static void CloseMessageBox()
+        {
+            if (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
+            {
+                Tap("UIRoot/Dlg_MessageBox/View_MessageBox", "OnClick_Close");
+                GameClient.RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 2f);
+            }
+        }
+
+        /// <summary>The view a prefab-view dialog shows, once it is up.</summary>
+        public static T OpenView<T>(UI_UNIT_ID eDialog) where T : View_PrefabBase
+        {
+            MyUIUnitBase rDialog = null;
+            Assert.True(DlgMgr.instance.LookupUnit(eDialog, ref rDialog));
+            Wait(() => rDialog.IsShow && ((Dlg_PrefabBase)rDialog).TargetView is T && ((Dlg_PrefabBase)rDialog).TargetView.IsStarted);
+            GameClient.RunUntil(() => false, 0.1f);
+            return (T)((Dlg_PrefabBase)rDialog).TargetView;
+        }
+
+        /// <summary>
+        /// The potion workshop: its tap opens the produce dialog with the potion list; its produce
+        /// button starts the gauge bar, whose end asks the work's cost (the materials go) and the
+        /// cost's answer starts the work. Gems hurry it, as the status bar's accelerate asks (its
+        /// dialog is not made here: the client's request), and the tap on the finished workshop
+        /// collects the potion through its popup's gauge bar.
+        /// </summary>
         [Fact]
-        public void ProduceSpendsTheMaterialsAndHarvestGivesTheProduct()
+        public void ProduceTwoPotionsInTheWorkshopAndCollectThem()
         {
-            CClientUnit rUnit = ItemHarness.Unit(5003);
-            Assert.NotNull(rUnit);
+            NGUI_PageController_Town rTown = Enter();
+            GameFacility rFacility = Facility(5003, 8f);
+            CClientUnit rUnit = rFacility.SimulPlacementUnit;
             for (int i = 0; i < 2; ++i)
             {
-                int nMaterial = ItemHarness.Stored(2003)[0].Number;
-                int nProduct = ItemHarness.Stored(3001).Count == 0 ? 0 : ItemHarness.Stored(3001)[0].Number;
+                Gain(2003, 2);
+                int nMaterial = Count(2003), nPotion = Count(3001), nEp = Land.Ep.Current;
 
-                Assert.True(ItemHarness.Simulation.SendWorkCost(rUnit.Self, 2));
-                ItemHarness.Pump();
-                Assert.Equal(nMaterial - 2, ItemHarness.Stored(2003).Count == 0 ? 0 : ItemHarness.Stored(2003)[0].Number);
-                Assert.Equal(ItemHarness.Account.nEp, ItemHarness.Land.Ep.Current);
+                rTown.OnClick_Facility(rFacility);
+                View_ProduceList_Posion rView = OpenView<View_ProduceList_Posion>(UI_UNIT_ID.Dlg_ProduceList);
+                Assert.Equal(2u, rView.TargetWorkIndex);
+                Assert.Equal("", Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Produce"));
 
                 CClientWork rWork = null;
-                foreach (CClientWork rEach in ItemHarness.Land.WorkInventory.IterateContent()) { if (rEach.UnitIdentity.Object == rUnit.Self.Object) { rWork = rEach; } }
-                Assert.NotNull(rWork);
+                Wait(() => UIHelper.LookupWork(rUnit, ref rWork));
+                Assert.Equal(nMaterial - 2, Count(2003));
+                Assert.Equal(nEp - 1, Land.Ep.Current);
 
-                int nGem = ItemHarness.Land.Money.Gem;
-                Assert.True(ItemHarness.Simulation.SendWorkAccelerate(rWork.Self, rWork.UnitIdentity, 1));
-                ItemHarness.Pump();
-                Assert.Equal(nGem - 1, ItemHarness.Land.Money.Gem);
+                int nGem = Land.Money.Gem;
+                Assert.True(Simulation.SendWorkAccelerate(rWork.Self, rWork.UnitIdentity, 1));
+                Wait(() => Land.Money.Gem == nGem - 1);
+                Wait(() => Mgr_UnitPopupMenu.instance.IsExist(rFacility.gameObject.GetHashCode()));
 
-                Assert.True(ItemHarness.Simulation.SendWorkResult(rWork.Self, rWork.UnitIdentity));
-                ItemHarness.Pump();
-                Assert.Equal(OPCODE_TYPE.DTOC_WORK_HARVEST, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
-                Assert.Equal(nProduct + 1, ItemHarness.Stored(3001)[0].Number);
+                rTown.OnClick_Facility(rFacility);
+                Wait(() => Count(3001) == nPotion + 1);
+                Assert.False(Land.WorkInventory.IsExistContent(rWork.Self));
             }
+        }
+
+        /// <summary>
+        /// One of the two materials a potion needs: the produce view refuses with its own message
+        /// naming the material, and nothing is sent.
+        /// </summary>
+        [Fact]
+        public void ProduceWithTooFewMaterialsShowsTheViewsMessage()
+        {
+            NGUI_PageController_Town rTown = Enter();
+            GameFacility rFacility = Facility(5003, 8f);
+            if (Count(2003) == 0) { Gain(2003, 1); }
+            Assert.Equal(1, Count(2003));
+            int nEp = Land.Ep.Current;
+
+            rTown.OnClick_Facility(rFacility);
+            View_ProduceList_Posion rView = OpenView<View_ProduceList_Posion>(UI_UNIT_ID.Dlg_ProduceList);
+            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Produce");
+
+            CItemText rText = null;
+            Assert.True(UITableHelper.instance.ItemTextTable.LookupData(2003u, ref rText));
+            Wait(() => MessageBoxText().Contains(UIHelper.STR(100039, rText.Name)));
+            GameClient.RunUntil(() => false, 1.5f);
+            Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
+            Assert.Equal(1, Count(2003));
+            Assert.Equal(nEp, Land.Ep.Current);
+            CClientWork rWork = null;
+            Assert.False(UIHelper.LookupWork(rFacility.SimulPlacementUnit, ref rWork));
+            CloseMessageBox();
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_ProduceList);
         }
 
         [Fact]
         public void EnchantRaisesTheLevelAndUsesAStone()
         {
-            List<CClientItem> ltTarget = ItemHarness.Stored(1001).GetRange(0, 2);
-            foreach (CClientItem rTarget in ltTarget)
+            Enter();
+            Gain(2001, 2);
+            CClientItem rStone = Stored(2001)[0];
+            foreach (CClientItem rTarget in Gain(1001, 2))
             {
-                CClientItem rStone = ItemHarness.Stored(2001)[0];
-                int nStone = rStone.Number;
-                int nLevel = rTarget.Level;
-                int nGold = ItemHarness.Land.Money.Gold;
-
-                Assert.True(ItemHarness.Simulation.SendWorkEnchant(rTarget.Self, rStone.Self));
-                ItemHarness.Pump();
-
-                Assert.Equal(nLevel + 1, rTarget.Level);
+                int nStone = rStone.Number, nGold = Land.Money.Gold;
+                // The enchant view's request (View_EnchantUI_Main is a multi-view whose views are prefab content).
+                Assert.True(Simulation.SendWorkEnchant(rTarget.Self, rStone.Self));
+                Wait(() => rTarget.Level == 2);
                 Assert.Equal(nStone - 1, rStone.Number);
                 // The stone is the whole price.
-                Assert.Equal(nGold, ItemHarness.Land.Money.Gold);
-                Assert.Equal(rTarget.Level, ItemHarness.Account.mapItem[rTarget.Self.Object].nLevel);
+                Assert.Equal(nGold, Land.Money.Gold);
             }
         }
 
         [Fact]
         public void ReinforceRaisesTheLevelForTheMoneyChosen()
         {
-            List<CClientItem> ltTarget = ItemHarness.Stored(1002);
+            Enter();
+            List<CClientItem> ltTarget = Gain(1002, 2);
             MONEY_TYPE[] aMoney = new MONEY_TYPE[] { MONEY_TYPE.MONEY_GOLD, MONEY_TYPE.MONEY_GEM };
             for (int i = 0; i < 2; ++i)
             {
-                int nLevel = ltTarget[i].Level;
-                int nGem = ItemHarness.Land.Money.Gem;
-                int nGold = ItemHarness.Land.Money.Gold;
+                int nGem = Land.Money.Gem, nGold = Land.Money.Gold;
                 // The price the enchant view shows for it.
                 CMoneyBundle rPrice = new CMoneyBundle();
                 Assert.True(ltTarget[i].PriceEnchant(ref rPrice));
 
-                Assert.True(ItemHarness.Simulation.SendWorkReinforce(ltTarget[i].Self, aMoney[i]));
-                ItemHarness.Pump();
-
-                Assert.Equal(nLevel + 1, ltTarget[i].Level);
-                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GEM ? nGem - rPrice.Gem : nGem, ItemHarness.Land.Money.Gem);
-                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GOLD ? nGold - rPrice.Gold : nGold, ItemHarness.Land.Money.Gold);
+                Assert.True(Simulation.SendWorkReinforce(ltTarget[i].Self, aMoney[i]));
+                Wait(() => ltTarget[i].Level == 2);
+                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GEM ? nGem - rPrice.Gem : nGem, Land.Money.Gem);
+                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GOLD ? nGold - rPrice.Gold : nGold, Land.Money.Gold);
             }
         }
 
         [Fact]
         public void ForgeOpensASocketWithAMaterialOrGems()
         {
-            List<CClientItem> ltTarget = ItemHarness.Stored(1003);
-            List<CClientItem> ltMaterial = ItemHarness.Stored(1001);
-            CClientItem rMaterial = ltMaterial[ltMaterial.Count - 1];
+            Enter();
+            List<CClientItem> ltTarget = Gain(1003, 2);
+            CClientItem rMaterial = Gain(1001, 1)[0];
 
-            Assert.True(ItemHarness.Simulation.SendWorkForge(ltTarget[0].Self, new List<uint> { rMaterial.Self.Object }));
-            ItemHarness.Pump();
-            Assert.NotEqual(0u, ltTarget[0].SocketList[0]);
+            // The forge view's two requests (View_Forge is a multi-view whose views are prefab content).
+            Assert.True(Simulation.SendWorkForge(ltTarget[0].Self, new List<uint> { rMaterial.Self.Object }));
+            Wait(() => ltTarget[0].SocketList[0] != 0u);
             Assert.Null(Item(rMaterial.Self.Object));
 
-            int nGem = ItemHarness.Land.Money.Gem;
-            Assert.True(ItemHarness.Simulation.SendWorkForge(ltTarget[1].Self));
-            ItemHarness.Pump();
-            Assert.NotEqual(0u, ltTarget[1].SocketList[0]);
+            int nGem = Land.Money.Gem;
+            Assert.True(Simulation.SendWorkForge(ltTarget[1].Self));
+            Wait(() => ltTarget[1].SocketList[0] != 0u);
             CForgeWorkTable rTable = null;
             CForgeWork rForge = null;
             GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
             Assert.True(UITableHelper.instance.LookupItemGrade(ltTarget[1].ItemIndex, ref eGrade));
-            Assert.True(ION.Share.CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
+            Assert.True(CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
             Assert.True(rTable.LookupData(eGrade, 1u, ref rForge));
-            Assert.Equal(nGem - rForge.ExpensePrice.Gem, ItemHarness.Land.Money.Gem);
+            Assert.Equal(nGem - rForge.ExpensePrice.Gem, Land.Money.Gem);
         }
 
         [Fact]
         public void ExtractTurnsThreeAccessoriesIntoOneItem()
         {
-            for (int i = 0; i < 2; ++i)
+            Enter();
+            foreach (EXTRACT_TYPE eType in new EXTRACT_TYPE[] { EXTRACT_TYPE.EXTRACT_COMMON, EXTRACT_TYPE.EXTRACT_PREMIUM })
             {
-                List<CClientItem> ltStored = ItemHarness.Stored(1001);
-                List<uint> ltKey = new List<uint>();
-                for (int j = 1; j <= 3; ++j) { ltKey.Add(ltStored[ltStored.Count - j].Self.Object); }
-
-                Assert.True(ItemHarness.Simulation.SendWorkExtract(i == 0 ? EXTRACT_TYPE.EXTRACT_COMMON : EXTRACT_TYPE.EXTRACT_PREMIUM, ltKey));
-                ItemHarness.Pump();
-
-                Assert.Equal(OPCODE_TYPE.DTOC_WORK_EXTRACT, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
-                foreach (uint pkItem in ltKey) { Assert.Null(Item(pkItem)); }
+                List<uint> ltKey = Gain(1001, 3).Select(r => r.Self.Object).ToList();
+                int nItem = Land.ItemInventory.SizeContent();
+                // The wing extract view's request (View_NewWingUI_Extract's slots are prefab content).
+                Assert.True(Simulation.SendWorkExtract(eType, ltKey));
+                Wait(() => ltKey.All(pk => Item(pk) == null));
+                Wait(() => Land.ItemInventory.SizeContent() == nItem - 2);
             }
         }
 
         [Fact]
         public void SwitchPutsTheStoredWeaponOnTheHero()
         {
-            CClientAvatar rAvatar = null;
-            foreach (CClientAvatar rEach in ItemHarness.Land.AvatarInventory.IterateContent()) { rAvatar = rEach; break; }
-            Assert.NotNull(rAvatar);
-            for (int i = 0; i < 2; ++i)
+            Enter();
+            CClientAvatar rHero = Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+            if (!rHero.SlotInventory.IterateContent().OfType<CClientItem>().Any(r => r.SlotType == EQUIP_TYPE.EQUIP_WEAPON))
             {
-                CClientItem rWorn = null;
-                foreach (CClientItem rEach in rAvatar.SlotInventory.IterateContent()) { if (rEach.SlotType == EQUIP_TYPE.EQUIP_WEAPON) { rWorn = rEach; } }
-                Assert.NotNull(rWorn);
-                CClientItem rNew = ItemHarness.Stored(1001)[0];
-
-                Assert.True(ItemHarness.Simulation.SendItemSwitch(rAvatar.Self, rNew.Self));
-                ItemHarness.Pump();
-
+                CClientItem rFirst = Gain(1001, 1)[0];
+                Assert.True(Simulation.SendItemEquip(rHero.Self, rFirst.Self));
+                Wait(() => Item(rFirst.Self.Object) == null);
+            }
+            foreach (CClientItem rNew in Gain(1001, 2))
+            {
+                CClientItem rWorn = rHero.SlotInventory.IterateContent().OfType<CClientItem>().Single(r => r.SlotType == EQUIP_TYPE.EQUIP_WEAPON);
+                // The hero equip view's request for a taken slot.
+                Assert.True(Simulation.SendItemSwitch(rHero.Self, rNew.Self));
+                Wait(() => Item(rNew.Self.Object) == null);
                 CClientItem rNow = null;
-                Assert.True(rAvatar.SlotInventory.LookupContent<CClientItem>(rNew.Self, out rNow));
-                Assert.Null(Item(rNew.Self.Object));
-                Assert.Equal(rAvatar.Self.Object, ItemHarness.Account.mapItem[rNew.Self.Object].pkAvatar);
-                Assert.Equal(0u, ItemHarness.Account.mapItem[rWorn.Self.Object].pkAvatar);
+                Assert.True(rHero.SlotInventory.LookupContent<CClientItem>(rNew.Self, out rNow));
+                Assert.NotNull(Item(rWorn.Self.Object));
             }
         }
 
         [Fact]
         public void UnsealOpensTheBoxIntoAnItemOfItsGroup()
         {
-            foreach (CClientItem rBox in ItemHarness.Stored(8001).GetRange(0, 2))
+            Enter();
+            foreach (CClientItem rBox in Gain(8001, 2))
             {
-                Assert.True(ItemHarness.Simulation.SendItemUnseal(rBox.Self));
-                ItemHarness.Pump();
-
-                Assert.Equal(OPCODE_TYPE.DTOC_ITEM_UNSEAL, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
-                Assert.Null(Item(rBox.Self.Object));
+                int nNumber = Number();
+                // The hero item view's request (View_NewHeroUI_Item).
+                UISavedValue.IsSended_ItemUnseal = false;
+                Assert.True(Simulation.SendItemUnseal(rBox.Self));
+                Wait(() => Item(rBox.Self.Object) == null);
+                // What came out is in the storage (a new item or one more in a stack).
+                Wait(() => Number() == nNumber);
             }
         }
 
+        /// <summary>
+        /// The storage view's use on a random box asks first (the client's two-button box); its OK
+        /// unseals the box. Until the opening effect is done (its dialog clears the flag), a second
+        /// box is not sent.
+        /// </summary>
         [Fact]
         public void TheStorageViewOpensABoxAfterItsConfirmationAndOnlyOneAtATime()
         {
-            UnityEngine.GameObject rObject = new UnityEngine.GameObject("View_House_Items");
-            View_House_Items rView = rObject.AddComponent<View_House_Items>();
-            ItemHarness.Frames(2);
+            Enter();
+            View_House_Items rView = Scene<View_House_Items>("View_House_Items", r => { r.UnitType = MyUIUnitBase.UNIT_TYPE.View; });
+            List<CClientItem> ltBox = Gain(8001, 2);
             UISavedValue.IsSended_ItemUnseal = false;
-
-            List<CClientItem> ltBox = ItemHarness.Stored(8001);
-            CClientItem rFirst = ltBox[ltBox.Count - 1];
-            rView.TargetItem = rFirst.Self;
-            rObject.SendMessage("OnClick_Use");
-            Assert.True(ItemHarness.ConfirmBox());
-            ItemHarness.Pump();
-            Assert.Equal(OPCODE_TYPE.DTOC_ITEM_UNSEAL, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
-            Assert.Null(Item(rFirst.Self.Object));
-            Assert.False(ItemHarness.Account.mapItem.ContainsKey(rFirst.Self.Object));
-
-            // Until the opening effect is done (its dialog clears the flag), a second box is not sent.
-            CClientItem rSecond = ltBox[ltBox.Count - 2];
-            int nReplies = ItemHarness.Replies.Count;
-            rView.TargetItem = rSecond.Self;
-            rObject.SendMessage("OnClick_Use");
-            Assert.True(ItemHarness.ConfirmBox());
-            ItemHarness.Pump();
-            Assert.Equal(nReplies, ItemHarness.Replies.Count);
-            Assert.NotNull(Item(rSecond.Self.Object));
+            foreach (CClientItem rBox in ltBox)
+            {
+                rView.TargetItem = rBox.Self;
+                Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Use");
+                Wait(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox && UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().Any(r => r.gameObject.activeInHierarchy));
+                View_MB_TwoButton rConfirm = UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().First(r => r.gameObject.activeInHierarchy);
+                Tap(PlayerScene.PathOf(rConfirm.gameObject), "OnClick_Right");
+                GameClient.RunUntil(() => false, 0.5f);
+            }
+            Assert.Null(Item(ltBox[0].Self.Object));
+            Assert.NotNull(Item(ltBox[1].Self.Object));
             UISavedValue.IsSended_ItemUnseal = false;
         }
 
-        [Fact]
-        public void ProduceWithTooFewMaterialsShowsTheClientsMessage()
-        {
-            CClientUnit rUnit = ItemHarness.Unit(5004);
-            Assert.NotNull(rUnit);
-            Assert.Empty(ItemHarness.Stored(2002));
-            int nEp = ItemHarness.Land.Ep.Current;
-
-            Assert.True(ItemHarness.Simulation.SendWorkCost(rUnit.Self, 3));
-            ItemHarness.Pump();
-
-            Assert.Equal(OPCODE_TYPE.DTOC_ACCOUNT_MESSAGE, ItemHarness.Replies[ItemHarness.Replies.Count - 1]);
-            Assert.Equal(nEp, ItemHarness.Land.Ep.Current);
-            string strMessage = UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.LACK_ITEM);
-            Assert.Contains(strMessage, ItemHarness.MessageBoxText());
-        }
-    
         [Fact]
         public void SellTakesPartOfAStackOrAWholeItemForGold()
         {
-            CClientItem rStack = ItemHarness.Stored(2001)[0];
-            int nStack = rStack.Number;
-            int nGold = ItemHarness.Land.Money.Gold;
-            Assert.True(ItemHarness.Simulation.SendShopSell(rStack.Self, rStack.Level, 1));
-            ItemHarness.Pump();
-            Assert.Equal(nStack - 1, rStack.Number);
+            Enter();
+            Gain(2001, 2);
+            CClientItem rStack = Stored(2001)[0];
+            int nStack = rStack.Number, nGold = Land.Money.Gold;
+            // The storage view's sell, confirmed (View_House_Items.OnClick_SellItem's box).
+            Assert.True(Simulation.SendShopSell(rStack.Self, rStack.Level, 1));
+            Wait(() => rStack.Number == nStack - 1);
             // The gold is the sell price the client shows for it.
-            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1), ItemHarness.Land.Money.Gold);
+            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1), Land.Money.Gold);
 
-            CClientItem rWhole = ItemHarness.Stored(1002)[0];
-            Assert.True(ItemHarness.Simulation.SendShopSell(rWhole.Self, rWhole.Level, 1));
-            ItemHarness.Pump();
-            Assert.Null(Item(rWhole.Self.Object));
-            Assert.False(ItemHarness.Account.mapItem.ContainsKey(rWhole.Self.Object));
+            CClientItem rWhole = Gain(1002, 1)[0];
+            Assert.True(Simulation.SendShopSell(rWhole.Self, rWhole.Level, 1));
+            Wait(() => Item(rWhole.Self.Object) == null);
         }
     }
 }

@@ -1059,7 +1059,11 @@ namespace ION.Simulation
             CSimulationIdentity                 kStripItemIdentity = new CSimulationIdentity(SOB_TYPE.SOB_ITEM, OnItemSwitch.pkStripItem, nShardKey);
             DEBUG.Assert(kStripItemIdentity != null);
 
-            // The old item is stripped without being kept in the land inventory by this handler.
+            // The old item goes back to the land inventory before it leaves the slots, as in OnItemReequip.
+            CClientItem                         kStripItem = null;
+            if (!kClientAvatar.SlotInventory.LookupContent<CClientItem>(kStripItemIdentity, ref kStripItem) || !kLand.ItemInventory.KeepItem(kStripItem))
+                throw new CSimulationException("CLifeHandler::OnItemSwitch", (ushort)FAIL.FOUR);
+
             if (!kClientAvatar.SlotInventory.StripItem(kStripItemIdentity))
                 throw new CSimulationException("CLifeHandler::OnItemSwitch", (ushort)FAIL.FOUR);
 
