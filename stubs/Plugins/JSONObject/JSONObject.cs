@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 
 /// <summary>
 /// One JSON value. An OBJECT keeps its member names beside list, in the same order; an ARRAY keeps
@@ -55,15 +57,21 @@ public class JSONObject
             return;
         }
 
-        int nPos = 0;
-        JSONObject rValue = Parse(strJSON, ref nPos);
-        if (rValue == null)
+        JSONObject rValue;
+        try
         {
-            return;
+            // Without bStrict the reader stops after the first value and the rest is not read.
+            Utf8JsonReader rReader = new Utf8JsonReader(Encoding.UTF8.GetBytes(strJSON));
+            using (JsonDocument rDocument = JsonDocument.ParseValue(ref rReader))
+            {
+                if (bStrict && rReader.Read())
+                {
+                    return;
+                }
+                rValue = From(rDocument.RootElement);
+            }
         }
-
-        SkipSpace(strJSON, ref nPos);
-        if (bStrict && nPos < strJSON.Length)
+        catch (JsonException)
         {
             return;
         }
@@ -197,243 +205,48 @@ public class JSONObject
 
     private static void WriteString(StringBuilder rBuilder, string strValue)
     {
-        if (strValue == null)
-        {
-            rBuilder.Append("null");
-            return;
-        }
-
-        rBuilder.Append('"');
-        foreach (char c in strValue)
-        {
-            switch (c)
-            {
-                case '"': rBuilder.Append("\\\""); break;
-                case '\\': rBuilder.Append("\\\\"); break;
-                case '\n': rBuilder.Append("\\n"); break;
-                case '\r': rBuilder.Append("\\r"); break;
-                case '\t': rBuilder.Append("\\t"); break;
-                case '\b': rBuilder.Append("\\b"); break;
-                case '\f': rBuilder.Append("\\f"); break;
-                default:
-                    if (c < ' ')
-                    {
-                        rBuilder.Append("\\u").Append(((int)c).ToString("x4"));
-                    }
-                    else
-                    {
-                        rBuilder.Append(c);
-                    }
-                    break;
-            }
-        }
-        rBuilder.Append('"');
+        rBuilder.Append(strValue == null ? "null" : JsonSerializer.Serialize(strValue, ms_WriteOptions));
     }
 
-    private static void SkipSpace(string strText, ref int nPos)
-    {
-        while (nPos < strText.Length && char.IsWhiteSpace(strText[nPos]))
-        {
-            ++nPos;
-        }
-    }
+    private static readonly JsonSerializerOptions ms_WriteOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     /// <summary>
-    /// Reads one value at nPos and moves past it; null when the text there is not JSON.
+    /// The tree of one parsed value.
     /// </summary>
-    private static JSONObject Parse(string strText, ref int nPos)
+    private static JSONObject From(JsonElement rElement)
     {
-        SkipSpace(strText, ref nPos);
-        if (nPos >= strText.Length)
+        JSONObject rValue;
+        switch (rElement.ValueKind)
         {
-            return null;
-        }
-
-        char c = strText[nPos];
-        if (c == '{')
-        {
-            ++nPos;
-            JSONObject rObject = Make(Type.OBJECT);
-            SkipSpace(strText, ref nPos);
-            if (nPos < strText.Length && strText[nPos] == '}')
-            {
-                ++nPos;
-                return rObject;
-            }
-            while (true)
-            {
-                SkipSpace(strText, ref nPos);
-                string strName = ReadString(strText, ref nPos);
-                if (strName == null)
+            case JsonValueKind.Object:
+                rValue = Make(Type.OBJECT);
+                foreach (JsonProperty rMember in rElement.EnumerateObject())
                 {
-                    return null;
+                    rValue.AddField(rMember.Name, From(rMember.Value));
                 }
-                SkipSpace(strText, ref nPos);
-                if (nPos >= strText.Length || strText[nPos] != ':')
+                return rValue;
+            case JsonValueKind.Array:
+                rValue = Make(Type.ARRAY);
+                foreach (JsonElement rItem in rElement.EnumerateArray())
                 {
-                    return null;
+                    rValue.list.Add(From(rItem));
                 }
-                ++nPos;
-                JSONObject rValue = Parse(strText, ref nPos);
-                if (rValue == null)
-                {
-                    return null;
-                }
-                rObject.m_Keys.Add(strName);
-                rObject.list.Add(rValue);
-                SkipSpace(strText, ref nPos);
-                if (nPos >= strText.Length)
-                {
-                    return null;
-                }
-                if (strText[nPos] == ',')
-                {
-                    ++nPos;
-                    continue;
-                }
-                if (strText[nPos] == '}')
-                {
-                    ++nPos;
-                    return rObject;
-                }
-                return null;
-            }
+                return rValue;
+            case JsonValueKind.String:
+                rValue = Make(Type.STRING);
+                rValue.str = rElement.GetString();
+                return rValue;
+            case JsonValueKind.Number:
+                rValue = Make(Type.NUMBER);
+                rValue.m_dNumber = rElement.GetDouble();
+                return rValue;
+            case JsonValueKind.True:
+            case JsonValueKind.False:
+                rValue = Make(Type.BOOL);
+                rValue.b = rElement.GetBoolean();
+                return rValue;
+            default:
+                return Make(Type.NULL);
         }
-
-        if (c == '[')
-        {
-            ++nPos;
-            JSONObject rArray = Make(Type.ARRAY);
-            SkipSpace(strText, ref nPos);
-            if (nPos < strText.Length && strText[nPos] == ']')
-            {
-                ++nPos;
-                return rArray;
-            }
-            while (true)
-            {
-                JSONObject rValue = Parse(strText, ref nPos);
-                if (rValue == null)
-                {
-                    return null;
-                }
-                rArray.list.Add(rValue);
-                SkipSpace(strText, ref nPos);
-                if (nPos >= strText.Length)
-                {
-                    return null;
-                }
-                if (strText[nPos] == ',')
-                {
-                    ++nPos;
-                    continue;
-                }
-                if (strText[nPos] == ']')
-                {
-                    ++nPos;
-                    return rArray;
-                }
-                return null;
-            }
-        }
-
-        if (c == '"')
-        {
-            string strValue = ReadString(strText, ref nPos);
-            if (strValue == null)
-            {
-                return null;
-            }
-            JSONObject rString = Make(Type.STRING);
-            rString.str = strValue;
-            return rString;
-        }
-
-        if (Word(strText, ref nPos, "true"))
-        {
-            JSONObject rBool = Make(Type.BOOL);
-            rBool.b = true;
-            return rBool;
-        }
-        if (Word(strText, ref nPos, "false"))
-        {
-            return Make(Type.BOOL);
-        }
-        if (Word(strText, ref nPos, "null"))
-        {
-            return Make(Type.NULL);
-        }
-
-        int nStart = nPos;
-        while (nPos < strText.Length && ("+-.eE".IndexOf(strText[nPos]) >= 0 || char.IsDigit(strText[nPos])))
-        {
-            ++nPos;
-        }
-        double dNumber;
-        if (nPos > nStart && double.TryParse(strText.Substring(nStart, nPos - nStart), NumberStyles.Float, CultureInfo.InvariantCulture, out dNumber))
-        {
-            JSONObject rNumber = Make(Type.NUMBER);
-            rNumber.m_dNumber = dNumber;
-            return rNumber;
-        }
-        return null;
-    }
-
-    private static bool Word(string strText, ref int nPos, string strWord)
-    {
-        if (string.CompareOrdinal(strText, nPos, strWord, 0, strWord.Length) == 0)
-        {
-            nPos += strWord.Length;
-            return true;
-        }
-        return false;
-    }
-
-    private static string ReadString(string strText, ref int nPos)
-    {
-        if (nPos >= strText.Length || strText[nPos] != '"')
-        {
-            return null;
-        }
-        ++nPos;
-
-        StringBuilder rBuilder = new StringBuilder();
-        while (nPos < strText.Length)
-        {
-            char c = strText[nPos++];
-            if (c == '"')
-            {
-                return rBuilder.ToString();
-            }
-            if (c != '\\')
-            {
-                rBuilder.Append(c);
-                continue;
-            }
-            if (nPos >= strText.Length)
-            {
-                return null;
-            }
-            char e = strText[nPos++];
-            switch (e)
-            {
-                case 'n': rBuilder.Append('\n'); break;
-                case 'r': rBuilder.Append('\r'); break;
-                case 't': rBuilder.Append('\t'); break;
-                case 'b': rBuilder.Append('\b'); break;
-                case 'f': rBuilder.Append('\f'); break;
-                case 'u':
-                    int nCode;
-                    if (nPos + 4 > strText.Length || !int.TryParse(strText.Substring(nPos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out nCode))
-                    {
-                        return null;
-                    }
-                    rBuilder.Append((char)nCode);
-                    nPos += 4;
-                    break;
-                default: rBuilder.Append(e); break;
-            }
-        }
-        return null;
     }
 }
