@@ -60,8 +60,8 @@ public class NGUI_PageController_Login : NGUI_PageControllerBase {
         NGUI_Main.Instance.ShowLoadingImage(false);
 		base.OnConnect();
 
-		// Fixed to false, so the hub page is always the one chosen.
-		bool isPCLogin = false;
+		// The PC page on a PC, the hub's page on a phone (the same test as GameMain's).
+		bool isPCLogin = !( Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer );
 
 		Text_CopyRight.text = UIHelper.UI_STR( 120001001u, UIHelper.GetVersionString() );
 

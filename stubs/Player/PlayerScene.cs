@@ -34,8 +34,9 @@ public static class PlayerScene
                 "UIRoot+NGUI_Main+Starter",
             }
         },
-        { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
+        { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
+                                      "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -47,6 +48,7 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
     };
 
     private static Assembly ms_GameAssembly;

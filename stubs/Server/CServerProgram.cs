@@ -10,6 +10,9 @@ namespace Server
         private static CServerSocket ms_rLobby;
         private static CServerSocket ms_rZone;
 
+        /// <summary>The accounts of the servers Start began (tests look at what the server keeps).</summary>
+        public static CServerWorld World { get; private set; }
+
         public static int Main(string[] args)
         {
             CServerOption rOption = Start(args);
@@ -39,6 +42,7 @@ namespace Server
             rOption.ApplyArguments(args);
 
             CServerWorld rWorld = new CServerWorld();
+            World = rWorld;
             CServerDomain rDomain = new CServerDomain(rWorld, rTables, rOption);
             ms_rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
             ms_rWeb.Start();

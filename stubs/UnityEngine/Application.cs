@@ -35,7 +35,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.WindowsPlayer; }
+            get { return PlayerLoop.Platform; }
         }
 
         public static bool isPlaying

@@ -21,6 +21,9 @@ namespace UnityEngine
         /// after it is logged (Unity only logs it).</summary>
         public static bool ThrowExceptions;
 
+        /// <summary>The platform Application.platform tells (a desktop player unless a test sets a phone's).</summary>
+        public static RuntimePlatform Platform = RuntimePlatform.WindowsPlayer;
+
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
 

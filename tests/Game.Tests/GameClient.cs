@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// Use: <c>NGUI_PageController_Town town = GameClient.EnterTown();</c> at the start of a job test (the client is then a guest in its own town; later calls return at once).
+/// Use: <c>NGUI_PageController_Town town = GameClient.EnterTown();</c> at the start of a job test (the client is then in the town of a fresh account; later calls return at once).
 /// </summary>
 public static class GameClient
 {
@@ -41,8 +41,17 @@ public static class GameClient
         return NGUI_Main.Instance.PageController as NGUI_PageController_Login;
     }
 
-    /// <summary>Brings the client into its town once (Start, then the hub page's guest play, until the town has loaded
-    /// and the land is ready on the server); returns the town page.</summary>
+    /// <summary>The path of the PC sign-in page's object (its ID field takes the nickname, its Login button sends OnClick_Login there).</summary>
+    public const string LoginForPC = "UIRoot/NGUIMainCamera/NGUI_PageController_Login/LoginForPC";
+
+    /// <summary>The path of the login list the page opens with the nickname's accounts (one Icon_LoginList row each under Grid_ID).</summary>
+    public const string LoginList = "UIRoot/NGUIMainCamera/NGUI_PageController_Login/Dlg_LoginList/View_LoginList";
+
+    /// <summary>The nickname EnterTown signed in with last.</summary>
+    public static string Nickname;
+
+    /// <summary>Brings the client into its town once (Start, then the PC page: a fresh nickname typed, Login, the account
+    /// picked in the login list, until the town has loaded and the land is ready on the server); returns the town page.</summary>
     public static NGUI_PageController_Town EnterTown()
     {
         if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin)
@@ -50,18 +59,31 @@ public static class GameClient
             return (NGUI_PageController_Town)NGUI_Main.Instance.PageController;
         }
         Start();
-        RunUntil(() => DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.IsStateSetComplete, 10f);
-        PlayerScene.Execute("tap " + LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
+        Nickname = "P" + Guid.NewGuid().ToString("N").Substring(0, 12);
+        LoginWith(Nickname);
+        PickAccount(0);
         RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f);
         RunUntil(() => !UISavedValue.IsNewLogin, 10f);
-        // The hub's friend list can't be had (the sign-in stand-in answers as a device without the hub): close the
-        // client's box about it, as a player would, so a test starts with no box open.
-        if (RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
-        {
-            PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
-            RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 2f);
-        }
+        // The town's main dialog (its info bar) shows in the frame after it opens.
+        MyUIUnitBase rMain = null;
+        RunUntil(() => DlgMgr.instance.LookupUnit(UI_UNIT_ID.TownMain_DLG, ref rMain) && rMain.IsShow, 5f);
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
+    }
+
+    /// <summary>On the PC login page: types the nickname into the ID field and taps Login; waits for the login list.</summary>
+    public static bool LoginWith(string strNickname)
+    {
+        RunUntil(() => PlayerScene.Find(LoginForPC) != null && PlayerScene.Find(LoginForPC).activeInHierarchy, 10f);
+        PlayerScene.Execute("type " + LoginForPC + "/ID " + strNickname, PlayerLoop.RunFrames);
+        PlayerScene.Execute("tap " + LoginForPC + " OnClick_Login", PlayerLoop.RunFrames);
+        return RunUntil(() => PlayerScene.Find(LoginList + "/Grid_ID") != null && PlayerScene.Find(LoginList + "/Grid_ID").transform.childCount > 0, 20f);
+    }
+
+    /// <summary>Taps the row of the login list (its account); the page then signs that account in.</summary>
+    public static void PickAccount(int nRow)
+    {
+        Transform rRow = PlayerScene.Find(LoginList + "/Grid_ID").transform.GetChild(nRow);
+        PlayerScene.Execute("tap " + PlayerScene.PathOf(rRow.gameObject), PlayerLoop.RunFrames);
     }
 
     /// <summary>Runs frames in real time (the servers answer on other threads) until the condition holds or the seconds pass; tells whether it holds.</summary>
