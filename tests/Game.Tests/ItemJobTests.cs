@@ -31,7 +31,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The town, with the scene objects and prefab content of the item views that the first
-        /// commit's scene and prefabs would hold (not written): the gauge bar and hit mark managers, the popup menu's prefab, the message box's two-button view, the produce
+        /// commit's scene and prefabs would hold (not written): the gauge bar and hit mark managers, the popup menu's prefab, the message box's two-button view, the random box's effect dialog, the produce
         /// dialog, and the row prefab the produce list fills its grid with.
         /// </summary>
         public static NGUI_PageController_Town Enter()
@@ -53,6 +53,13 @@ namespace Game.Tests
             {
                 rBox.Views = rBox.Views.Concat(new Dlg_MessageBox.ViewGroup[] { new Dlg_MessageBox.ViewGroup { MBType = View_MessageBox.MB_Type.TwoButton, prefabView = (GameObject)Resources.Load("View_MB_TwoButton") } }).ToArray();
             }
+            PlayerScene.Prefabs["Unit_RandomBoxEffect_Roulette"] = new string[] { "=Unit_RandomBoxEffect_Roulette+AnimationAgent" };
+            Scene<Dlg_RandomBoxEffect>("Dlg_RandomBoxEffect", r =>
+            {
+                r.UnitID = UI_UNIT_ID.Dlg_RandomBoxEffect;
+                r.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
+                r.prefabEffect_Roulette = (GameObject)Resources.Load("Unit_RandomBoxEffect_Roulette");
+            });
             // The town scene's popup menu manager holds the popup prefab.
             if (Mgr_UnitPopupMenu.instance.prefabBuildMenu.GetComponent<UnitPopupMenu>() == null) { Mgr_UnitPopupMenu.instance.prefabBuildMenu = (GameObject)Resources.Load("UnitPopupMenu"); }
             Scene<Dlg_Produce>("Dlg_ProduceList", r =>
@@ -366,7 +373,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The storage view's use on a random box asks first (the client's two-button box); its OK
-        /// unseals the box. Until the opening effect is done (its dialog clears the flag), a second
+        /// unseals the box, and the random box effect shows what came out. Until the opening effect is done (its dialog clears the flag), a second
         /// box is not sent.
         /// </summary>
         [Fact]
@@ -385,6 +392,13 @@ namespace Game.Tests
                 Tap(PlayerScene.PathOf(rConfirm.gameObject), "OnClick_Right");
                 GameClient.RunUntil(() => false, 0.5f);
             }
+            // The box's effect shows the box and what came out of it (its roulette's end is an animation event).
+            MyUIUnitBase rEffect = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_RandomBoxEffect, ref rEffect));
+            Assert.True(rEffect.IsShow);
+            Unit_RandomBoxEffect_Roulette rRoulette = rEffect.GetComponentInChildren<Unit_RandomBoxEffect_Roulette>();
+            Assert.Equal(UITableHelper.instance.GetItemName(8001u), rRoulette.SourceItemIcon.Text_Name.text);
+            Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => UITableHelper.instance.GetItemName(r.ItemIndex) == rRoulette.TargetItemIcon.Text_Name.text);
             Assert.Null(Item(ltBox[0].Self.Object));
             Assert.NotNull(Item(ltBox[1].Self.Object));
             UISavedValue.IsSended_ItemUnseal = false;
