@@ -226,6 +226,32 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A profits work (work 11; no view starts one, so the client's cost request) harvested
+        /// twice: each harvest pays its gold and the client recycles it (SendWorkRecycle), which
+        /// starts the same work again on its unit.
+        /// </summary>
+        [Fact]
+        public void HarvestingAProfitsWorkRecyclesIt()
+        {
+            Enter();
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First(r => r.ItemIndex == 5001);
+            CClientWork rWork = null;
+            Assert.True(Simulation.SendWorkCost(rUnit.Self, 11));
+            Wait(() => UIHelper.LookupWork(rUnit, ref rWork));
+            for (int i = 0; i < 2; ++i)
+            {
+                CClientWork rOld = rWork;
+                int nGold = Land.Money.Gold;
+                Assert.True(Simulation.SendWorkAccelerate(rOld.Self, rOld.UnitIdentity, 1));
+                Wait(() => rOld.IsReward);
+                Assert.True(Simulation.SendWorkResult(rOld.Self, rOld.UnitIdentity));
+                Wait(() => UIHelper.LookupWork(rUnit, ref rWork) && rWork.Self.Object != rOld.Self.Object);
+                Assert.Equal(11u, rWork.WorkIndex);
+                Assert.Equal(nGold + 10, Land.Money.Gold);
+            }
+        }
+
+        /// <summary>
         /// One of the two materials a potion needs: the produce view refuses with its own message
         /// naming the material, and nothing is sent.
         /// </summary>
