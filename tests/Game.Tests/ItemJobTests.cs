@@ -89,6 +89,22 @@ namespace Game.Tests
             return rScript;
         }
 
+        /// <summary>
+        /// The storage view (the house dialog's items tab; the house dialog's multi-view is prefab
+        /// content, so the view stands in the town scene itself), with its item icon and item
+        /// popup prefabs.
+        /// </summary>
+        public static View_House_Items HouseItems()
+        {
+            PlayerScene.Prefabs["Inventory_ItemUnit"] = new string[] { "=Inventory_ItemUnit+UICheckbox startsChecked=False" };
+            return Scene<View_House_Items>("View_House_Items", r =>
+            {
+                r.UnitType = MyUIUnitBase.UNIT_TYPE.View;
+                r.PrefabItemIcon = (GameObject)Resources.Load("Inventory_ItemUnit");
+                r.prefabItemPopup = (GameObject)Resources.Load("ItemPopupDescriptionMgr_Inventory");
+            });
+        }
+
         public static void Wait(Func<bool> rCondition)
         {
             Assert.True(GameClient.RunUntil(rCondition, 5f), MessageBoxText());
@@ -406,7 +422,7 @@ namespace Game.Tests
         public void TheStorageViewOpensABoxAfterItsConfirmationAndOnlyOneAtATime()
         {
             Enter();
-            View_House_Items rView = Scene<View_House_Items>("View_House_Items", r => { r.UnitType = MyUIUnitBase.UNIT_TYPE.View; });
+            View_House_Items rView = HouseItems();
             List<CClientItem> ltBox = Gain(8001, 2);
             UISavedValue.IsSended_ItemUnseal = false;
             foreach (CClientItem rBox in ltBox)
@@ -424,10 +440,41 @@ namespace Game.Tests
             Assert.True(rEffect.IsShow);
             Unit_RandomBoxEffect_Roulette rRoulette = rEffect.GetComponentInChildren<Unit_RandomBoxEffect_Roulette>();
             Assert.Equal(UITableHelper.instance.GetItemName(8001u), rRoulette.SourceItemIcon.Text_Name.text);
-            Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => UITableHelper.instance.GetItemName(r.ItemIndex) == rRoulette.TargetItemIcon.Text_Name.text);
+            Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => r.ItemIndex == rRoulette.TargetItemIcon.ItemIndex);
             Assert.Null(Item(ltBox[0].Self.Object));
             Assert.NotNull(Item(ltBox[1].Self.Object));
             UISavedValue.IsSended_ItemUnseal = false;
+        }
+
+        /// <summary>
+        /// A forged item in the storage view's equipment tab: its icon's tap opens the item popup
+        /// with its name and its socket's text.
+        /// </summary>
+        [Fact]
+        public void TheStorageViewsPopupShowsAForgedItemAndItsSocket()
+        {
+            Enter();
+            View_House_Items rView = HouseItems();
+            CClientItem rItem = Gain(1003, 1)[0];
+            Assert.True(Simulation.SendWorkForge(rItem.Self));
+            Wait(() => rItem.SocketList[0] != 0u);
+
+            // The tab grid's focus on the equipment tab.
+            rView.gameObject.SendMessage("OnGridLerpFinish", (int)ITEM_UI_KIND.Equipment);
+            Inventory_ItemUnit rIcon = null;
+            Wait(() => (rIcon = rView.GetComponentsInChildren<Inventory_ItemUnit>().FirstOrDefault(r => r.ItemID != null && r.ItemID.Object == rItem.Self.Object)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            // The popup prefab's socket icon grid holds the icon prefab.
+            ItemPopupDescriptionMgr_Inventory rPopup = rView.GetComponentInChildren<ItemPopupDescriptionMgr_Inventory>(true);
+            rPopup.socketMgr.iconMgr.prefabIcon = (GameObject)Resources.Load("Unit_IconBuffMgr");
+            Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rIcon.gameObject), PlayerLoop.RunFrames));
+
+            Assert.True(rPopup.IsOpened);
+            Assert.Same(rItem, rPopup.TargetItem);
+            Assert.Equal(UITableHelper.instance.GetItemName(rItem), rPopup.Text_ItemName.text);
+            CSocketText rSocket = null;
+            Assert.True(UITableHelper.instance.SocketTextTable.LookupData(rItem.SocketList[0], ref rSocket));
+            Assert.Contains(rSocket.Description, rPopup.socketMgr.Text_ItemDescription.text);
         }
 
         [Fact]
