@@ -35,7 +35,11 @@ public static class PlayerScene
             }
         },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu", "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
+            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar", "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG", "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin",
+            "Dlg_CropList=Dlg_PrefabBase UnitID=Dlg_CropList UnitType=DLG PrefabView=View_CropList",
+            "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -45,8 +49,12 @@ public static class PlayerScene
     /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
-        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
+        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "NoticeMessage", new string[] { "Text=LabelMoverMgr", "=AutoDestroy" } },
+        { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
+        { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
     };
 
     private static Assembly ms_GameAssembly;

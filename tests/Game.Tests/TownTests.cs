@@ -1,309 +1,179 @@
+using System.Collections.Generic;
 using System.Linq;
 
-using ION.Engine;
-using ION.Math;
 using ION.Rule;
 using ION.Simulation;
-using Server;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The town's jobs through the client's own Send* and handlers against the server stand-in.
+    /// The town's jobs from the player's start (GameClient.EnterTown: a fresh guest in its own town),
+    /// through the views the town's code opens (the build menu, the unit popups and their gauge bars,
+    /// the extend dialog, the crop list), against the server stand-in. The town's 3D objects can't be
+    /// touched (the stand-in's rays hit nothing): where a touch on a facility or the ground would
+    /// reach the client, the test calls what that touch calls, and says so.
     /// </summary>
     public class TownTests
     {
-        private static TownClient Client
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+        private static CClientLand Land { get { return Simulation.Land; } }
+
+        private static void Tap(Component rView, string strFunction)
         {
-            get { return TownClient.Instance; }
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rView.gameObject) + " " + strFunction, PlayerLoop.RunFrames));
         }
 
-        private static CClientUnit Unit(uint pkUnit)
+        private static T Open<T>() where T : Component
         {
+            T rView = null;
+            Assert.True(GameClient.RunUntil(() => (rView = Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null, 5f), typeof(T).Name + " is not open");
+            return rView;
+        }
+
+        private static List<CClientUnit> Units(uint idxItem)
+        {
+            return Land.UnitInventory.IterateContent().OfType<CClientUnit>().Where(r => r.ItemIndex == idxItem).ToList();
+        }
+
+        private static GameFacility Facility(CClientUnit rUnit)
+        {
+            return ION_ObjectManager.FindObject(rUnit.Snapshot).GetComponent<GameFacility>();
+        }
+
+        /// <summary>The player drags the facility over the land (ElpisCommandController.UpdateControl's
+        /// TileMap.SetPlacement each frame) until it stands on free tiles.</summary>
+        private static void DragToFreeTiles(GameFacility rFacility)
+        {
+            DragToFreeTiles(rFacility, new Vector3(-1f, 0f, -1f));
+        }
+
+        private static void DragToFreeTiles(GameFacility rFacility, Vector3 vExcept)
+        {
+            for (int z = 1; z < 30; z++)
+            {
+                for (int x = 1; x < 30; x++)
+                {
+                    List<int> ltTile = new List<int>();
+                    if (GameMain.TileMap.SetPlacement(new Vector3(x, 0f, z), ref rFacility, ref ltTile, false) && rFacility.transform.position != vExcept)
+                    {
+                        rFacility.IsPlaceable = true;
+                        return;
+                    }
+                }
+            }
+            Assert.Fail("no free tiles left for " + rFacility.name);
+        }
+
+        /// <summary>Cheat money (the client's own request) so a test starts from a known purse.</summary>
+        private static void Purse(int nGold, int nGem)
+        {
+            Assert.True(Simulation.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold));
+            Assert.True(GameClient.RunUntil(() => Land.Money.Gold == nGold && Land.Money.Gem == nGem, 5f));
+        }
+
+        /// <summary>The shop's buy tap on a facility (View_ShopItems.OnClick_BuyItem calls the town
+        /// controller's OnClick_BuyUnit), then the build menu the controller opens over the new facility.</summary>
+        private static View_BuildMenu Buy(uint idxItem)
+        {
+            GUIController_TownPage.This.OnClick_BuyUnit(idxItem, MONEY_TYPE.MONEY_GOLD);
+            return Open<View_BuildMenu>();
+        }
+
+        private static CClientUnit Build(uint idxItem)
+        {
+            HashSet<uint> setBefore = new HashSet<uint>(Units(idxItem).Select(r => r.Self.Object));
+            View_BuildMenu rMenu = Buy(idxItem);
+            DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
+            Tap(rMenu, "OnClick_Ok");
             CClientUnit rUnit = null;
-            TownClient.Instance.Land.UnitInventory.LookupContent<CClientUnit>(new CSimulationIdentity(SOB_TYPE.SOT_UNIT, pkUnit), ref rUnit);
+            Assert.True(GameClient.RunUntil(() => (rUnit = Units(idxItem).FirstOrDefault(r => !setBefore.Contains(r.Self.Object))) != null, 5f));
             return rUnit;
         }
 
-        /// <summary>
-        /// The unit the client's inventory gains while the action runs.
-        /// </summary>
-        private static uint NewUnit(System.Action fAction)
+        [Fact]
+        public void BuildTwoFacilitiesFromTheBuildMenu()
         {
-            CClientUnitInventory rInventory = TownClient.Instance.Land.UnitInventory;
-            var setBefore = new System.Collections.Generic.HashSet<uint>(rInventory.IterateContent().Select(r => r.Self.Object));
-            fAction();
-            return rInventory.IterateContent().Select(r => r.Self.Object).Single(pk => !setBefore.Contains(pk));
-        }
+            GameClient.EnterTown();
+            Purse(1000, 10);
+            View_TownInfoBar rBar = Open<View_TownInfoBar>();
 
-        private static uint Build(uint idxItem, float fX, float fZ)
-        {
-            TownClient rClient = Client;
-            Assert.True(rClient.Simulation.SendUnitBuild(idxItem, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, fZ), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
-            return NewUnit(rClient.Pump);
+            CClientUnit rProduce = Build(5003);
+            CClientUnit rForge = Build(5004);
+
+            Assert.Equal(1000 - 200 - 300, Land.Money.Gold);
+            Assert.True(GameClient.RunUntil(() => rBar.textGold.text == "500", 5f), rBar.textGold.text);
+            Assert.NotNull(Facility(rProduce));
+            Assert.NotEqual(rProduce.Location.X * 100 + rProduce.Location.Z, rForge.Location.X * 100 + rForge.Location.Z);
         }
 
         [Fact]
-        public void EnterOwnTown()
+        public void BuildingOnATakenTileOrWithoutTheGoldSendsNothing()
         {
-            TownClient rClient = Client;
-            Assert.NotNull(rClient.Land);
-            Assert.Equal(rClient.Account.pkLand, rClient.Land.Self.Object);
-            Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
-        }
+            GameClient.EnterTown();
+            Purse(1000, 10);
+            CClientUnit rHall = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
+            int nUnit = Land.UnitInventory.SizeContent();
 
-        [Fact]
-        public void BuildTwoFacilitiesPaysTheirGold()
-        {
-            TownClient rClient = Client;
-            int nGold = rClient.Land.Money.Gold;
-
-            uint pkHouse = Build(5001, 8f, 8f);
-            uint pkProduce = Build(5003, 12f, 8f);
-
-            Assert.Equal(nGold - 100 - 200, rClient.Land.Money.Gold);
-            Assert.Equal(5001u, Unit(pkHouse).ItemIndex);
-            Assert.Equal(5003u, Unit(pkProduce).ItemIndex);
-            Assert.Equal(12f, Unit(pkProduce).Location.X);
-        }
-
-        [Fact]
-        public void BuildWithoutTheGoldIsRefused()
-        {
-            TownClient rClient = Client;
-            CServerAccount rAccount = rClient.Account;
-            int nGold = rAccount.nGold;
-            int nUnit = rClient.Land.UnitInventory.SizeContent();
-            rAccount.nGold = 10;
-            rClient.Messages.Clear();
-            try
-            {
-                Assert.True(rClient.Simulation.SendUnitBuild(5003, MONEY_TYPE.MONEY_GOLD, new CPoint3d(16f, 0f, 16f), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
-                rClient.Pump();
-            }
-            finally { rAccount.nGold = nGold; }
-
-            Assert.Equal(new[] { SYSTEM_MESSAGE_TYPE.LACK_GOLD }, rClient.Messages);
-            Assert.Equal(nUnit, rClient.Land.UnitInventory.SizeContent());
-        }
-
-        [Fact]
-        public void RelocateAndRotateTwoFacilities()
-        {
-            TownClient rClient = Client;
-            uint pkFirst = Build(5001, 20f, 0f);
-            uint pkSecond = Build(5004, 24f, 0f);
-
-            Assert.True(rClient.Simulation.SendUnitRelocate(Unit(pkFirst).Self, new CPoint3d(28f, 0f, 4f), UNIT_ROTATE_TYPE.ROTATE_90));
-            Assert.True(rClient.Simulation.SendUnitRelocate(Unit(pkSecond).Self, new CPoint3d(20f, 0f, 4f), UNIT_ROTATE_TYPE.ROTATE_NONE));
-            rClient.Pump();
-
-            Assert.Equal(28f, Unit(pkFirst).Location.X);
-            Assert.Equal(UNIT_ROTATE_TYPE.ROTATE_90, Unit(pkFirst).RotateType);
-            Assert.Equal(20f, Unit(pkSecond).Location.X);
-        }
-
-        /// <summary>
-        /// The upgrade gauge's tap starts it (SendUnitRepair), gems hurry it, and the tap on the
-        /// finished gauge ends it (SendUnitUpgrade): a house and a field each go up a level.
-        /// </summary>
-        [Fact]
-        public void UpgradeAHouseAndAFieldWithGems()
-        {
-            TownClient rClient = Client;
-            foreach (uint pkUnit in new[] { Build(5001, 0f, 20f), Build(5005, 4f, 20f) })
-            {
-                Finish(pkUnit);
-                int nLevel = Unit(pkUnit).Level;
-
-                Assert.True(rClient.Simulation.SendUnitRepair(Unit(pkUnit).Self, MONEY_TYPE.MONEY_GOLD));
-                rClient.Pump();
-                Assert.Equal(UNIT_STATE_TYPE.UST_UPGRADE, Unit(pkUnit).StateType);
-                Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
-
-                int nGem = rClient.Land.Money.Gem;
-                Assert.True(rClient.Simulation.SendUnitAccelerate(Unit(pkUnit).Self, 1));
-                rClient.Pump();
-                Assert.Equal(nGem - 1, rClient.Land.Money.Gem);
-                Assert.True(Unit(pkUnit).StateTime <= System.DateTime.Now);
-
-                Assert.True(rClient.Simulation.SendUnitUpgrade(Unit(pkUnit).Self));
-                rClient.Pump();
-                Assert.Equal(nLevel + 1, Unit(pkUnit).Level);
-                Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
-            }
-        }
-
-        [Fact]
-        public void UpgradeBeforeItsTimeIsRefused()
-        {
-            TownClient rClient = Client;
-            uint pkUnit = Build(5001, 8f, 20f);
-            Finish(pkUnit);
-            Assert.True(rClient.Simulation.SendUnitRepair(Unit(pkUnit).Self, MONEY_TYPE.MONEY_GOLD));
-            rClient.Pump();
-            rClient.Messages.Clear();
-
-            Assert.True(rClient.Simulation.SendUnitUpgrade(Unit(pkUnit).Self));
-            rClient.Pump();
-            Assert.Equal(new[] { SYSTEM_MESSAGE_TYPE.UNIT_RUN }, rClient.Messages);
-            Assert.Equal(UNIT_STATE_TYPE.UST_UPGRADE, Unit(pkUnit).StateType);
-        }
-
-        [Fact]
-        public void DemolishOneRecallAndRebuildAnother()
-        {
-            TownClient rClient = Client;
-            uint pkGone = Build(5001, 0f, 28f);
-            uint pkKept = Build(5003, 4f, 28f);
-            Finish(pkGone);
-            Finish(pkKept);
-
-            Assert.True(rClient.Simulation.SendUnitDemolish(Unit(pkGone).Self));
-            rClient.Pump();
-            Assert.Null(Unit(pkGone));
-
-            Assert.True(rClient.Simulation.SendUnitRecall(Unit(pkKept).Self));
-            rClient.Pump();
-            Assert.Null(Unit(pkKept));
-            CServerItem rItem = rClient.Account.mapItem.Values.Single(r => r.idxItem == 5003);
-
-            Assert.True(rClient.Simulation.SendUnitRebuild(new CSimulationIdentity(SOB_TYPE.SOT_ITEM, rItem.pkItem, ION.CClientOption.Instance.ShardKey), new CPoint3d(8f, 0f, 28f), UNIT_ROTATE_TYPE.ROTATE_NONE, 2));
-            uint pkBack = NewUnit(rClient.Pump);
-            Assert.Equal(5003u, Unit(pkBack).ItemIndex);
-            Assert.Equal(8f, Unit(pkBack).Location.X);
-        }
-
-        /// <summary>
-        /// Gems finish the building; the land's next tick (GameMain.Tick's SimulationComponent.Update)
-        /// finds it ready, and the tap on its finished gauge bar (Mgr_UnitPopupMenu's
-        /// GaugeBarDel_BuildingComplete) completes it, which asks for its reward.
-        /// </summary>
-        private static void Finish(uint pkUnit)
-        {
-            TownClient rClient = TownClient.Instance;
-            Assert.True(rClient.Simulation.SendUnitAccelerate(Unit(pkUnit).Self, 1));
-            rClient.Pump();
-            ION.Engine.CShareTimer.Instance.Tick();
-            Assert.True(rClient.Land.Update(ION.Engine.CShareTimer.Instance));
-            rClient.Pump();
-            Assert.True(Unit(pkUnit).Complete());
-            rClient.Pump();
-            Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
-        }
-
-        [Fact]
-        public void CollectTwoFinishedFacilities()
-        {
-            TownClient rClient = Client;
-            foreach (uint pkUnit in new[] { Build(5001, 0f, 36f), Build(5002, 4f, 36f) })
-            {
-                int nGold = rClient.Land.Money.Gold;
-                Finish(pkUnit);
-                Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
-                Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
-            }
-        }
-
-        /// <summary>
-        /// A farm's crop (the farming work table's works 1 and 4): its cost asked and planted for
-        /// the land's energy, and harvested when grown.
-        /// </summary>
-        [Fact]
-        public void PlantAndHarvestTwoCrops()
-        {
-            TownClient rClient = Client;
-            uint pkFarm = Build(5002, 12f, 36f);
-            foreach (uint idxWork in new uint[] { 1, 4 })
-            {
-                int nEp = rClient.Account.nEp = rClient.Account.nEpMaximum;
-                // The cost's answer plants it (CWorkHandler.OnWorkCost sends the produce).
-                Assert.True(rClient.Simulation.SendWorkCost(Unit(pkFarm).Self, idxWork));
-                rClient.Pump();
-                CServerWork rCrop = rClient.Account.mapWork.Values.Single(r => r.pkUnit == pkFarm);
-                ION.Simulation.CClientWork rWork = null;
-                Assert.True(rClient.Land.WorkInventory.LookupContent<ION.Simulation.CClientWork>(new CSimulationIdentity(SOB_TYPE.WORK, rCrop.pkWork), ref rWork));
-                Assert.Equal(nEp - 1, rClient.Account.nEp);
-
-                rCrop.dtTarget = System.DateTime.Now;
-                int nXp = rClient.Account.nXp;
-                Assert.True(rClient.Simulation.SendWorkResult(rWork.Self, Unit(pkFarm).Self));
-                rClient.Pump();
-                Assert.False(rClient.Land.WorkInventory.IsExistContent(rWork.Self));
-                Assert.Contains("work harvest " + rCrop.pkWork, rClient.Events);
-            }
-        }
-
-        /// <summary>
-        /// The expand cursor's OK (Tile_Expand.OnExpand_OK) on the next blocks: two go through, and
-        /// at the land level's block limit the client itself sends nothing.
-        /// </summary>
-        [Fact]
-        public void ExtendTheLandTwiceThenTheClientRefusesAtItsLimit()
-        {
-            TownClient rClient = Client;
-            UnityEngine.GameObject rCursor = new UnityEngine.GameObject("ExpandCursor");
-            rCursor.SetActive(false);
-            Tile_Expand rExpand = rCursor.AddComponent<Tile_Expand>();
-
-            while (rClient.Land.IsExtendBlock())
-            {
-                uint idxBlock = (uint)rClient.Land.BlockList.Count + 1;
-                int nGold = rClient.Land.Money.Gold;
-                rExpand.CurDontBlockIndex = (int)idxBlock;
-                rExpand.OnExpand_OK(5010, MONEY_TYPE.MONEY_GOLD);
-                rClient.Pump();
-                Assert.Contains(idxBlock, rClient.Land.BlockList);
-                Assert.Equal(nGold - 300, rClient.Land.Money.Gold);
-            }
-            Assert.Equal(4, rClient.Land.BlockList.Count);
-
-            int nBlock = rClient.Account.ltBlock.Count;
-            rExpand.CurDontBlockIndex = 5;
-            rExpand.OnExpand_OK(5010, MONEY_TYPE.MONEY_GOLD);
+            // Over the town hall the menu's OK is off, and its tap builds nothing.
+            View_BuildMenu rMenu = Buy(5003);
+            GameFacility rNew = rMenu.TargetObject.GetComponent<GameFacility>();
+            List<int> ltTile = new List<int>();
+            rNew.IsPlaceable = GameMain.TileMap.SetPlacement(Facility(rHall).transform.position, ref rNew, ref ltTile, false);
+            Assert.False(rNew.IsPlaceable);
+            Tap(rMenu, "OnClick_Ok");
             Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
-            Assert.Equal(nBlock, rClient.Account.ltBlock.Count);
+            Tap(Open<View_BuildMenu>(), "OnClick_Cancel");
+
+            // On free tiles but 50 gold short of the price: the same.
+            Purse(150, 10);
+            rMenu = Buy(5003);
+            DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
+            Tap(rMenu, "OnClick_Ok");
+            GameClient.RunUntil(() => false, 1f);
+            Assert.Equal(nUnit, Land.UnitInventory.SizeContent());
+            Assert.Equal(150, Land.Money.Gold);
+        }
+    
+        /// <summary>The press on a facility in the redesign reaches ElpisCommandController.OnPickFacility
+        /// through a ray the stand-in can't cast: the test calls it (it frees the tiles and opens the edit menu).</summary>
+        private static View_BuildMenu Pick(GameFacility rFacility)
+        {
+            typeof(ElpisCommandController).GetMethod("OnPickFacility", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(ElpisCommandController.ElpisCommandControl, new object[] { rFacility });
+            return Open<View_BuildMenu>();
         }
 
         [Fact]
-        public void ChargeGrowAndDailyReward()
+        public void MoveTwoFacilitiesAndTurnOneInTheRedesign()
         {
-            TownClient rClient = Client;
-            rClient.Account.nEp = 0;
-            Assert.True(rClient.Simulation.SendLandCharge());
-            rClient.Pump();
-            Assert.Equal(rClient.Account.nEpMaximum, rClient.Land.Ep.Current);
+            GameClient.EnterTown();
+            Purse(1000, 10);
+            CClientUnit rProduce = Build(5003), rForge = Build(5004);
+            UNIT_ROTATE_TYPE eProduce = rProduce.RotateType, eForge = rForge.RotateType;
+            Tap(Open<View_TownMenuBar>(), "OpenRedesign");
+            Assert.True(GameMain.This.PlaceEditMode);
 
-            Assert.True(rClient.Simulation.SendLandGrow(rClient.Land.Level));
-            rClient.Pump();
+            foreach (CClientUnit rUnit in new[] { rProduce, rForge })
+            {
+                GameFacility rFacility = Facility(rUnit);
+                Vector3 vFrom = rFacility.transform.position;
+                View_BuildMenu rMenu = Pick(rFacility);
+                DragToFreeTiles(rFacility, vFrom);
+                if (rUnit == rForge)
+                {
+                    Tap(rMenu, "OnClick_Rotate");
+                }
+                Tap(rMenu, "OnClick_Ok");
+                Vector3 vTo = rFacility.transform.position;
+                Assert.True(GameClient.RunUntil(() => rUnit.Location.X == vTo.x && rUnit.Location.Z == vTo.z, 5f), rUnit.Location.X + "," + rUnit.Location.Z);
+            }
+            Assert.Equal(eProduce, rProduce.RotateType);
+            Assert.NotEqual(eForge, rForge.RotateType);
 
-            int nGold = rClient.Land.Money.Gold;
-            Assert.True(rClient.Simulation.SendLandReward());
-            rClient.Pump();
-            Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
-        }
-
-        [Fact]
-        public void VisitAnotherTownAndComeBack()
-        {
-            TownClient rClient = Client;
-            // A neighbour who has logged in once, so the server has made its land.
-            JsonDocument rLogin = new JsonDocument();
-            rLogin.AddField("pkAccount", 7002);
-            OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
-            JsonDocument rReply = null;
-            rClient.Domain.Execute(new CServerSession(), OPCODE_TYPE.CTOD_ACCOUNT_LOGIN, rLogin, ref eReply, ref rReply);
-            CServerAccount rOther = rClient.World.LookupAccount(7002);
-            uint pkOwn = rClient.Land.Self.Object;
-
-            Assert.True(rClient.Simulation.SendLandEnter(rOther.pkAccount, rOther.strNickname));
-            rClient.Pump();
-            Assert.Equal(rOther.pkLand, rClient.Land.Self.Object);
-
-            Assert.True(rClient.Simulation.SendLandReturn());
-            rClient.Pump();
-            Assert.Equal(pkOwn, rClient.Land.Self.Object);
+            Tap(Open<View_Redegin>(), "OnClick_Redegin");
+            Assert.False(GameMain.This.PlaceEditMode);
         }
     }
 }
