@@ -10,7 +10,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The town's jobs through the client's own Send* and handlers against the server stand-in.
+    /// The town jobs not yet moved onto the player's start path (TownTests): through the client's own Send* and
+    /// handlers against the server stand-in in this process (TownClient).
     /// </summary>
     public class TownSendTests
     {
@@ -42,66 +43,6 @@ namespace Game.Tests
             TownClient rClient = Client;
             Assert.True(rClient.Simulation.SendUnitBuild(idxItem, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, fZ), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
             return NewUnit(rClient.Pump);
-        }
-
-        [Fact]
-        public void EnterOwnTown()
-        {
-            TownClient rClient = Client;
-            Assert.NotNull(rClient.Land);
-            Assert.Equal(rClient.Account.pkLand, rClient.Land.Self.Object);
-            Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
-        }
-
-        [Fact]
-        public void BuildTwoFacilitiesPaysTheirGold()
-        {
-            TownClient rClient = Client;
-            int nGold = rClient.Land.Money.Gold;
-
-            uint pkHouse = Build(5001, 8f, 8f);
-            uint pkProduce = Build(5003, 12f, 8f);
-
-            Assert.Equal(nGold - 100 - 200, rClient.Land.Money.Gold);
-            Assert.Equal(5001u, Unit(pkHouse).ItemIndex);
-            Assert.Equal(5003u, Unit(pkProduce).ItemIndex);
-            Assert.Equal(12f, Unit(pkProduce).Location.X);
-        }
-
-        [Fact]
-        public void BuildWithoutTheGoldIsRefused()
-        {
-            TownClient rClient = Client;
-            CServerAccount rAccount = rClient.Account;
-            int nGold = rAccount.nGold;
-            int nUnit = rClient.Land.UnitInventory.SizeContent();
-            rAccount.nGold = 10;
-            rClient.Messages.Clear();
-            try
-            {
-                Assert.True(rClient.Simulation.SendUnitBuild(5003, MONEY_TYPE.MONEY_GOLD, new CPoint3d(16f, 0f, 16f), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
-                rClient.Pump();
-            }
-            finally { rAccount.nGold = nGold; }
-
-            Assert.Equal(new[] { SYSTEM_MESSAGE_TYPE.LACK_GOLD }, rClient.Messages);
-            Assert.Equal(nUnit, rClient.Land.UnitInventory.SizeContent());
-        }
-
-        [Fact]
-        public void RelocateAndRotateTwoFacilities()
-        {
-            TownClient rClient = Client;
-            uint pkFirst = Build(5001, 20f, 0f);
-            uint pkSecond = Build(5004, 24f, 0f);
-
-            Assert.True(rClient.Simulation.SendUnitRelocate(Unit(pkFirst).Self, new CPoint3d(28f, 0f, 4f), UNIT_ROTATE_TYPE.ROTATE_90));
-            Assert.True(rClient.Simulation.SendUnitRelocate(Unit(pkSecond).Self, new CPoint3d(20f, 0f, 4f), UNIT_ROTATE_TYPE.ROTATE_NONE));
-            rClient.Pump();
-
-            Assert.Equal(28f, Unit(pkFirst).Location.X);
-            Assert.Equal(UNIT_ROTATE_TYPE.ROTATE_90, Unit(pkFirst).RotateType);
-            Assert.Equal(20f, Unit(pkSecond).Location.X);
         }
 
         /// <summary>
@@ -191,19 +132,6 @@ namespace Game.Tests
             Assert.True(Unit(pkUnit).Complete());
             rClient.Pump();
             Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
-        }
-
-        [Fact]
-        public void CollectTwoFinishedFacilities()
-        {
-            TownClient rClient = Client;
-            foreach (uint pkUnit in new[] { Build(5001, 0f, 36f), Build(5002, 4f, 36f) })
-            {
-                int nGold = rClient.Land.Money.Gold;
-                Finish(pkUnit);
-                Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
-                Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
-            }
         }
 
         /// <summary>

@@ -25,10 +25,38 @@ namespace Game.Tests
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rView.gameObject) + " " + strFunction, PlayerLoop.RunFrames));
         }
 
+        /// <summary>A tap on a facility reaches the town page's OnClick_Facility (ElpisCommandController.OnClickFacility)
+        /// through a ray the stand-in can't cast: the test calls it.</summary>
+        private static void TapFacility(CClientUnit rUnit)
+        {
+            NGUI_Main.Instance.PageController.OnClick_Facility(Facility(rUnit));
+        }
+
+        /// <summary>The status bar the facility's tap opens: its accelerate button, confirmed in the price box.</summary>
+        private static void Accelerate(CClientUnit rUnit)
+        {
+            TapFacility(rUnit);
+            Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
+
+            Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
+        }
+
+        /// <summary>The popup the land's tick puts over a facility, tapped; its gauge bar runs out.</summary>
+        private static void TapPopup(CClientUnit rUnit)
+        {
+            GameObject goFacility = Facility(rUnit).gameObject;
+            UnitPopupMenu rPopup = null;
+            Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<UnitPopupMenu>().FirstOrDefault(r => r.TargetObject == goFacility)) != null, 5f), "no popup over " + goFacility.name);
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rPopup.gameObject), PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => !Mgr_Gaugebar.instance.IsExistGaugebar(goFacility), 5f));
+        }
+
         private static T Open<T>() where T : Component
         {
             T rView = null;
             Assert.True(GameClient.RunUntil(() => (rView = Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null, 5f), typeof(T).Name + " is not open");
+            // The view shows on the frames after it is made (MyUIUnitBase.SetShow's deferred Show).
+            PlayerLoop.RunFrames(3);
             return rView;
         }
 
@@ -124,7 +152,6 @@ namespace Game.Tests
             Assert.False(rNew.IsPlaceable);
             Tap(rMenu, "OnClick_Ok");
             Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
-            Tap(Open<View_BuildMenu>(), "OnClick_Cancel");
 
             // On free tiles but 50 gold short of the price: the same.
             Purse(150, 10);
@@ -174,6 +201,26 @@ namespace Game.Tests
 
             Tap(Open<View_Redegin>(), "OnClick_Redegin");
             Assert.False(GameMain.This.PlaceEditMode);
+        }
+    
+        [Fact]
+        public void FinishTwoFacilitiesWithGemsAndCollectWhatTheyYield()
+        {
+            GameClient.EnterTown();
+            Purse(1000, 10);
+            View_TownInfoBar rBar = Open<View_TownInfoBar>();
+            foreach (uint idxItem in new uint[] { 5003, 5004 })
+            {
+                CClientUnit rUnit = Build(idxItem);
+                int nGold = Land.Money.Gold, nGem = Land.Money.Gem;
+                Accelerate(rUnit);
+                Assert.True(GameClient.RunUntil(() => Land.Money.Gem == nGem - 1, 5f));
+
+                TapPopup(rUnit);
+                Assert.True(GameClient.RunUntil(() => Land.Money.Gold == nGold + 100, 5f));
+                Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rUnit.StateType);
+                Assert.True(GameClient.RunUntil(() => rBar.textGold.text == Land.Money.Gold.ToString(), 5f), rBar.textGold.text);
+            }
         }
     }
 }
