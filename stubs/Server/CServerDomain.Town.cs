@@ -58,7 +58,9 @@ namespace Server
                 case OPCODE_TYPE.CTOD_UNIT_DEMOLISH:
                     {
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        // The client's sell box offers the item's sell price.
                         rAccount.mapUnit.Remove(rUnit.pkUnit);
+                        rAccount.nGold += SellPrice(rUnit.idxItem);
                         eReply = OPCODE_TYPE.DTOC_UNIT_DEMOLISH;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);

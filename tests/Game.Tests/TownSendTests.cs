@@ -45,37 +45,6 @@ namespace Game.Tests
             return NewUnit(rClient.Pump);
         }
 
-        /// <summary>
-        /// The upgrade gauge's tap starts it (SendUnitRepair), gems hurry it, and the tap on the
-        /// finished gauge ends it (SendUnitUpgrade): a house and a field each go up a level.
-        /// </summary>
-        [Fact]
-        public void UpgradeAHouseAndAFieldWithGems()
-        {
-            TownClient rClient = Client;
-            foreach (uint pkUnit in new[] { Build(5001, 0f, 20f), Build(5005, 4f, 20f) })
-            {
-                Finish(pkUnit);
-                int nLevel = Unit(pkUnit).Level;
-
-                Assert.True(rClient.Simulation.SendUnitRepair(Unit(pkUnit).Self, MONEY_TYPE.MONEY_GOLD));
-                rClient.Pump();
-                Assert.Equal(UNIT_STATE_TYPE.UST_UPGRADE, Unit(pkUnit).StateType);
-                Assert.Equal(rClient.Account.nGold, rClient.Land.Money.Gold);
-
-                int nGem = rClient.Land.Money.Gem;
-                Assert.True(rClient.Simulation.SendUnitAccelerate(Unit(pkUnit).Self, 1));
-                rClient.Pump();
-                Assert.Equal(nGem - 1, rClient.Land.Money.Gem);
-                Assert.True(Unit(pkUnit).StateTime <= System.DateTime.Now);
-
-                Assert.True(rClient.Simulation.SendUnitUpgrade(Unit(pkUnit).Self));
-                rClient.Pump();
-                Assert.Equal(nLevel + 1, Unit(pkUnit).Level);
-                Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
-            }
-        }
-
         [Fact]
         public void UpgradeBeforeItsTimeIsRefused()
         {
@@ -90,30 +59,6 @@ namespace Game.Tests
             rClient.Pump();
             Assert.Equal(new[] { SYSTEM_MESSAGE_TYPE.UNIT_RUN }, rClient.Messages);
             Assert.Equal(UNIT_STATE_TYPE.UST_UPGRADE, Unit(pkUnit).StateType);
-        }
-
-        [Fact]
-        public void DemolishOneRecallAndRebuildAnother()
-        {
-            TownClient rClient = Client;
-            uint pkGone = Build(5001, 0f, 28f);
-            uint pkKept = Build(5003, 4f, 28f);
-            Finish(pkGone);
-            Finish(pkKept);
-
-            Assert.True(rClient.Simulation.SendUnitDemolish(Unit(pkGone).Self));
-            rClient.Pump();
-            Assert.Null(Unit(pkGone));
-
-            Assert.True(rClient.Simulation.SendUnitRecall(Unit(pkKept).Self));
-            rClient.Pump();
-            Assert.Null(Unit(pkKept));
-            CServerItem rItem = rClient.Account.mapItem.Values.Single(r => r.idxItem == 5003);
-
-            Assert.True(rClient.Simulation.SendUnitRebuild(new CSimulationIdentity(SOB_TYPE.SOT_ITEM, rItem.pkItem, ION.CClientOption.Instance.ShardKey), new CPoint3d(8f, 0f, 28f), UNIT_ROTATE_TYPE.ROTATE_NONE, 2));
-            uint pkBack = NewUnit(rClient.Pump);
-            Assert.Equal(5003u, Unit(pkBack).ItemIndex);
-            Assert.Equal(8f, Unit(pkBack).Location.X);
         }
 
         /// <summary>

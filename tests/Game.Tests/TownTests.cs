@@ -41,6 +41,15 @@ namespace Game.Tests
             Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
         }
 
+        /// <summary>A building finished with gems and its popup tapped (its reward collected).</summary>
+        private static CClientUnit Finish(CClientUnit rUnit)
+        {
+            Accelerate(rUnit);
+            TapPopup(rUnit);
+            Assert.True(GameClient.RunUntil(() => rUnit.StateType == UNIT_STATE_TYPE.UST_COMPLETE, 5f));
+            return rUnit;
+        }
+
         /// <summary>The popup the land's tick puts over a facility, tapped; its gauge bar runs out.</summary>
         private static void TapPopup(CClientUnit rUnit)
         {
@@ -97,8 +106,14 @@ namespace Game.Tests
         /// <summary>Cheat money (the client's own request) so a test starts from a known purse.</summary>
         private static void Purse(int nGold, int nGem)
         {
-            Assert.True(Simulation.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold));
-            Assert.True(GameClient.RunUntil(() => Land.Money.Gold == nGold && Land.Money.Gem == nGem, 5f));
+            // A reply of the last test (a reward) may still be on its way: then the offset is sent again.
+            for (int i = 0; i < 3 && !(Land.Money.Gold == nGold && Land.Money.Gem == nGem); i++)
+            {
+                Assert.True(Simulation.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold));
+                GameClient.RunUntil(() => Land.Money.Gold == nGold && Land.Money.Gem == nGem, 3f);
+            }
+            Assert.Equal(nGold, Land.Money.Gold);
+            Assert.Equal(nGem, Land.Money.Gem);
         }
 
         /// <summary>The shop's buy tap on a facility (View_ShopItems.OnClick_BuyItem calls the town
@@ -220,6 +235,69 @@ namespace Game.Tests
                 Assert.True(GameClient.RunUntil(() => Land.Money.Gold == nGold + 100, 5f));
                 Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rUnit.StateType);
                 Assert.True(GameClient.RunUntil(() => rBar.textGold.text == Land.Money.Gold.ToString(), 5f), rBar.textGold.text);
+            }
+        }
+    
+        [Fact]
+        public void SellOneFacilityRecallAnotherAndRebuildItFromStorage()
+        {
+            GameClient.EnterTown();
+            Purse(1000, 10);
+            CClientUnit rSold = Finish(Build(5003)), rRecalled = Finish(Build(5004));
+            Tap(Open<View_TownMenuBar>(), "OpenRedesign");
+
+            // The edit menu's sell, confirmed in the box; the sale goes when its gauge runs out.
+            int nGold = Land.Money.Gold;
+            View_BuildMenu rMenu = Pick(Facility(rSold));
+            Assert.True(rMenu.IsSale);
+            Tap(rMenu, "OnClick_Sell");
+            Tap(Open<View_MB_TwoButton>(), "OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => !Land.UnitInventory.IsExistContent(rSold.Self), 5f));
+            Assert.Equal(nGold + 200, Land.Money.Gold);
+
+            // The edit menu's recall: the facility goes back to storage as its item.
+            Tap(Pick(Facility(rRecalled)), "OnClick_Recall");
+            CClientItem rItem = null;
+            Assert.True(GameClient.RunUntil(() => (rItem = Land.ItemInventory.IterateContent().OfType<CClientItem>().FirstOrDefault(r => r.ItemIndex == 5004)) != null, 5f));
+            Assert.False(Land.UnitInventory.IsExistContent(rRecalled.Self));
+            Tap(Open<View_Redegin>(), "OnClick_Redegin");
+
+            // Its use from the inventory (View_NewHeroUI_Item's use button calls OnClick_RebuildByItem)
+            // opens the build menu over it; placed and confirmed, it stands again, finished.
+            HashSet<uint> setBefore = new HashSet<uint>(Units(5004).Select(r => r.Self.Object));
+            GUIController_TownPage.This.OnClick_RebuildByItem(rItem, rItem.ItemIndex);
+            rMenu = Open<View_BuildMenu>();
+            DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
+            Tap(rMenu, "OnClick_Ok");
+            CClientUnit rBack = null;
+            Assert.True(GameClient.RunUntil(() => (rBack = Units(5004).FirstOrDefault(r => !setBefore.Contains(r.Self.Object))) != null, 5f));
+            Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rBack.StateType);
+            Assert.False(Land.ItemInventory.IsExistContent(rItem.Self));
+        }
+    
+        /// <summary>
+        /// The shop's house or field item (View_ShopItems.OnClick_BuyItem) calls the town controller's
+        /// OnClick_Upgrade: a gauge bar over each such facility, and when it runs out the upgrade starts
+        /// for gold; gems from its status bar hurry it, and its popup's gauge ends it.
+        /// </summary>
+        [Fact]
+        public void UpgradeTheHouseAndAFieldWithGems()
+        {
+            GameClient.EnterTown();
+            Purse(1000, 10);
+            CClientUnit rField = Finish(Build(5005));
+            CClientUnit rHouse = Units(5001).First();
+            foreach (CClientUnit rUnit in new[] { rHouse, rField })
+            {
+                int nLevel = rUnit.Level, nGem = Land.Money.Gem;
+                GUIController_TownPage.This.OnClick_Upgrade(rUnit.RoleType);
+                Assert.True(GameClient.RunUntil(() => rUnit.StateType == UNIT_STATE_TYPE.UST_UPGRADE, 5f));
+
+                Accelerate(rUnit);
+                Assert.True(GameClient.RunUntil(() => Land.Money.Gem == nGem - 1, 5f));
+                TapPopup(rUnit);
+                Assert.True(GameClient.RunUntil(() => rUnit.Level == nLevel + 1, 5f));
+                Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rUnit.StateType);
             }
         }
     }
