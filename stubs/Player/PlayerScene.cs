@@ -30,13 +30,17 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price",
                 "UIRoot+NGUI_Main+Starter",
             }
         },
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
-                                      "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View", "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu", "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
+            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar", "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG", "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin", "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
+            "Dlg_CropList=Dlg_PrefabBase UnitID=Dlg_CropList UnitType=DLG PrefabView=View_CropList",
+            "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
+            "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -46,8 +50,14 @@ public static class PlayerScene
     /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
-        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
+        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "NoticeMessage", new string[] { "Text=LabelMoverMgr", "=AutoDestroy" } },
+        { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View",
+            "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View", "Status=View_StatusBar_Status UnitID=View_StatusBar_Status UnitType=View", "=View_StatusBar" } },
+        { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
+        { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
     };
 
