@@ -214,7 +214,7 @@ public static class PlayerScene
         }
         foreach (Assembly assembly in new Assembly[] { typeof(UICamera).Assembly, typeof(GameObject).Assembly })
         {
-            type = assembly.GetType(typeName);
+            type = assembly.GetType(typeName) ?? assembly.GetType("UnityEngine." + typeName);
             if (type != null)
             {
                 return type;

@@ -182,12 +182,15 @@ namespace Server
                         rAvatar.idxKind = rAvatar.idxNext;
                         rAvatar.idxNext = 0;
                         rAvatar.eConditionType = (int)CONDITION_TYPE.CONDITION_HEALTH;
-                        AddDefaultSkill(rAvatar);
+                        // The reply lists only the skills the upgrade gives or raises (the handler takes a held one as raised).
+                        List<CServerSkill> ltNew = new List<CServerSkill>();
+                        CServerSkill rNew = AddDefaultSkill(rAvatar);
+                        if (rNew != null) { ltNew.Add(rNew); }
                         eReply = OPCODE_TYPE.DTOC_AVATAR_UPGRADE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkAvatar", rAvatar.pkAvatar);
                         rReply.AddField("idxKind", rAvatar.idxKind);
-                        rReply.AddField("aSkill", CServerJson.Skills(rAvatar.ltSkill));
+                        rReply.AddField("aSkill", CServerJson.Skills(ltNew));
                         rReply.AddField("aMission", CServerJson.Array());
                         return true;
                     }
@@ -260,19 +263,20 @@ namespace Server
         }
 
         /// <summary>
-        /// Gives the hero its kind's first skill when it has none of that index yet.
+        /// Gives the hero its kind's first skill when it has none of that index yet; returns it (else null).
         /// </summary>
-        protected void AddDefaultSkill(CServerAvatar rAvatar)
+        protected CServerSkill AddDefaultSkill(CServerAvatar rAvatar)
         {
             CAvatarDataTable rTable = m_rTables.Lookup<CAvatarDataTable>(TABLE_TYPE.AVATAR_DATA);
             CAvatarData rData = null;
-            if (rTable == null || !rTable.LookupData(rAvatar.idxKind, ref rData) || rData.DefaultSkill == 0) { return; }
-            foreach (CServerSkill rHeld in rAvatar.ltSkill) { if (rHeld.idxSkill == rData.DefaultSkill) { return; } }
+            if (rTable == null || !rTable.LookupData(rAvatar.idxKind, ref rData) || rData.DefaultSkill == 0) { return null; }
+            foreach (CServerSkill rHeld in rAvatar.ltSkill) { if (rHeld.idxSkill == rData.DefaultSkill) { return null; } }
             CServerSkill rSkill = new CServerSkill();
             rSkill.pkSkill = m_rWorld.NextKey();
             rSkill.idxSkill = rData.DefaultSkill;
             rSkill.nLevel = System.Math.Max(1, rData.DefaultSkillLevel);
             rAvatar.ltSkill.Add(rSkill);
+            return rSkill;
         }
 
         /// <summary>

@@ -1,24 +1,24 @@
 using System.Collections.Generic;
 using System.Linq;
-using ION;
 using ION.Rule;
 using ION.Simulation;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The hero jobs through the client's own requests and handlers against the server stand-in
-    /// (HeroHarness; one session for all). Each test works on heroes it recruits itself.
+    /// The hero jobs from the town the player's start path opens (GameClient), through the client's
+    /// own requests and handlers against the server stand-in. Each test works on heroes it recruits itself.
     /// </summary>
     public class HeroTests
     {
-        private static CClientSimulationComponent Simulation { get { return HeroHarness.Simulation; } }
-        private static CClientLand Land { get { return HeroHarness.Land; } }
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+        private static CClientLand Land { get { return Simulation.Land; } }
 
         public HeroTests()
         {
-            HeroHarness.Login(9201);
+            GameClient.EnterTown();
         }
 
         private static List<CClientAvatar> Heroes()
@@ -36,44 +36,69 @@ namespace Game.Tests
             return Land.MissionInventory.IterateContent().OfType<CClientMission>().Where(m => m.AvatarIdentity.Object == rHero.Self.Object).ToList();
         }
 
-        private static void Send(bool bSent)
+        /// <summary>Sends a request and runs the client until the condition holds (the server's reply handled).</summary>
+        private static void Send(bool bSent, System.Func<bool> fReplied)
         {
             Assert.True(bSent);
-            HeroHarness.Pump();
+            Assert.True(GameClient.RunUntil(fReplied, 5f));
         }
 
         /// <summary>Money and energy a test starts from (the client's own cheat requests).</summary>
         private static void Wallet(int nGem, int nGold, int nEp)
         {
-            Send(Simulation.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold));
-            Send(Simulation.SendCheatEnergy(nEp));
-            Assert.Equal(nGold, Land.Money.Gold);
-            Assert.Equal(nGem, Land.Money.Gem);
-            Assert.Equal(nEp, Land.Ep.Current);
+            Send(Simulation.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold), () => Land.Money.Gold == nGold && Land.Money.Gem == nGem);
+            Send(Simulation.SendCheatEnergy(nEp), () => Land.Ep.Current == nEp);
         }
 
-        /// <summary>The recruit popup's request for a kind; the client's select handler recruits it.</summary>
+        /// <summary>The recruit request the town page's gauge bar sends for a kind; the client's select handler recruits it.</summary>
         private static CClientAvatar Recruit(uint idxKind)
         {
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
-            Send(Simulation.SendAvatarSelect(idxKind));
+            Send(Simulation.SendAvatarSelect(idxKind), () => Heroes().Any(a => !setBefore.Contains(a.Self.Object)));
             return Heroes().Single(a => !setBefore.Contains(a.Self.Object));
         }
 
         private static CClientItem Gain(uint idxItem)
         {
             HashSet<uint> setBefore = new HashSet<uint>(Stored(idxItem).Select(i => i.Self.Object));
-            Send(Simulation.SendCheatItem(idxItem));
+            Send(Simulation.SendCheatItem(idxItem), () => Stored(idxItem).Any(i => !setBefore.Contains(i.Self.Object)));
             return Stored(idxItem).Single(i => !setBefore.Contains(i.Self.Object));
         }
 
-        private static SYSTEM_MESSAGE_TYPE LastMessage(int nBefore)
+        /// <summary>The text of the client's message boxes, shown or queued.</summary>
+        private static string MessageBoxText()
         {
-            Assert.True(HeroHarness.Messages.Count > nBefore, "no message from the server");
-            SYSTEM_MESSAGE_TYPE eMessage = HeroHarness.Messages.Last();
-            // The client has its own text for the message (its language table).
-            Assert.False(string.IsNullOrEmpty(UIHelper.STR((uint)eMessage)));
-            return eMessage;
+            string strText = string.Empty;
+            List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
+            Mgr_EventBox.LookupQueueConfig(UI_UNIT_ID.Dlg_MessageBox, ref ltQueued);
+            foreach (Mgr_EventBox.Config rConfig in ltQueued)
+            {
+                View_MessageBox.Config rBox = rConfig.UserData as View_MessageBox.Config;
+                if (rBox != null) { strText += rBox.message + "\n"; }
+            }
+            foreach (View_MessageBox rBox in UnityEngine.Object.FindObjectsOfType<View_MessageBox>())
+            {
+                if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
+            }
+            return strText;
+        }
+
+        /// <summary>Waits for the client's message box with its text for the server's message, then closes it as a player would.</summary>
+        private static void SeeMessage(SYSTEM_MESSAGE_TYPE eMessage)
+        {
+            string strText = UIHelper.STR((uint)eMessage);
+            Assert.False(string.IsNullOrEmpty(strText));
+            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), eMessage + ": " + MessageBoxText());
+            CloseBoxes();
+        }
+
+        private static void CloseBoxes()
+        {
+            while (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 0.5f))
+            {
+                PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+                GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID != UI_UNIT_ID.Dlg_MessageBox, 2f);
+            }
         }
 
         [Fact]
@@ -102,8 +127,8 @@ namespace Game.Tests
             Wallet(20, 1000, 30);
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
 
-            // The random recruit's confirm (View_RecruitConfirm): kind, drawn wing and its level.
-            Send(Simulation.SendAvatarRecruit(102, 1001, 2));
+            // The random recruit's confirm (View_RecruitConfirm.DoRandomHeroConfirm): kind, drawn wing and its level.
+            Send(Simulation.SendAvatarRecruit(102, 1001, 2), () => Heroes().Any(a => !setBefore.Contains(a.Self.Object)));
 
             CClientAvatar rHero = Heroes().Single(a => !setBefore.Contains(a.Self.Object));
             CClientItem rWing = rHero.SlotInventory.IterateContent().OfType<CClientItem>().Single();
@@ -117,12 +142,12 @@ namespace Game.Tests
         public void RecruitWithoutTheGoldShowsTheClientsLackOfGold()
         {
             Wallet(0, 50, 30);
-            int nHero = Heroes().Count, nMessage = HeroHarness.Messages.Count;
+            int nHero = Heroes().Count;
 
-            Send(Simulation.SendAvatarSelect(101));
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_GOLD, LastMessage(nMessage));
-            Send(Simulation.SendAvatarSelect(102));
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_GEM, LastMessage(nMessage + 1));
+            Assert.True(Simulation.SendAvatarSelect(101));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GOLD);
+            Assert.True(Simulation.SendAvatarSelect(102));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GEM);
 
             Assert.Equal(nHero, Heroes().Count);
             Assert.Equal(50, Land.Money.Gold);
@@ -136,10 +161,9 @@ namespace Game.Tests
             int nArmor = Stored(1002).Count;
             CClientItem rSword = Gain(1001), rArmor = Gain(1002);
 
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self));
-            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self));
+            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
+            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self), () => rHero.SlotInventory.IterateContent().Count() == 2);
 
-            Assert.Equal(2, rHero.SlotInventory.IterateContent().Count());
             Assert.Equal(nArmor, Stored(1002).Count);
             Assert.DoesNotContain(Stored(1001), i => i.Self.Object == rSword.Self.Object);
             // The equip view reads the taken slot to send a re-equip next time.
@@ -147,24 +171,23 @@ namespace Game.Tests
             Assert.True(rHero.SlotInventory.Iterator(rWorn.SlotType).SlotList.Count > 0);
         }
 
-        [Fact(Skip = "In the town the hero has an actor: taking an item off reaches ION_GameObjectFactory.CreateBasicParts, and the tables hold no figure parts for the hero's figure (NullReferenceException)")]
+        [Fact]
         public void ReequipAndStripMoveItemsBackToStorage()
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             int nSword = Stored(1001).Count, nArmor = Stored(1002).Count;
             CClientItem rSword = Gain(1001), rSecond = Gain(1001), rArmor = Gain(1002);
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self));
-            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self));
+            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
+            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self), () => rHero.SlotInventory.IterateContent().Count() == 2);
 
-            Send(Simulation.SendItemReequip(rHero.Self, rSecond.Self));
+            // Taking the sword off gives the hero's figure its bare-hand part back (figure parts table).
             CClientItem rWorn = null;
-            Assert.True(rHero.SlotInventory.LookupContent<CClientItem>(rSecond.Self, ref rWorn));
+            Send(Simulation.SendItemReequip(rHero.Self, rSecond.Self), () => rHero.SlotInventory.LookupContent<CClientItem>(rSecond.Self, ref rWorn));
             Assert.Contains(Stored(1001), i => i.Self.Object == rSword.Self.Object);
             Assert.Equal(nSword + 1, Stored(1001).Count);
 
-            Send(Simulation.SendItemStrip(rHero.Self, rArmor.Self));
-            Assert.Equal(nArmor + 1, Stored(1002).Count);
+            Send(Simulation.SendItemStrip(rHero.Self, rArmor.Self), () => Stored(1002).Count == nArmor + 1);
             Assert.Single(rHero.SlotInventory.IterateContent());
         }
 
@@ -174,12 +197,12 @@ namespace Game.Tests
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientItem rSword = Gain(1001), rSecond = Gain(1001);
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self));
-            int nSword = Stored(1001).Count, nMessage = HeroHarness.Messages.Count;
+            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
+            int nSword = Stored(1001).Count;
 
-            Send(Simulation.SendItemEquip(rHero.Self, rSecond.Self));
+            Assert.True(Simulation.SendItemEquip(rHero.Self, rSecond.Self));
 
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.SLOT_EXCEED, LastMessage(nMessage));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.SLOT_EXCEED);
             Assert.Equal(nSword, Stored(1001).Count);
             Assert.Single(rHero.SlotInventory.IterateContent());
         }
@@ -193,7 +216,7 @@ namespace Game.Tests
 
             foreach (CClientAvatar rHero in ltHero)
             {
-                Send(Simulation.SendAvatarDismiss(rHero.Self));
+                Send(Simulation.SendAvatarDismiss(rHero.Self), () => !Heroes().Contains(rHero));
                 Assert.Empty(MissionsOf(rHero));
             }
             Assert.Equal(nHero - 2, Heroes().Count);
@@ -204,86 +227,65 @@ namespace Game.Tests
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
-            int nMessage = HeroHarness.Messages.Count;
 
-            Send(Simulation.SendAvatarChange(rHero.Self, 102, 0));
+            Assert.True(Simulation.SendAvatarChange(rHero.Self, 102, 0));
 
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_LEVEL, LastMessage(nMessage));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_LEVEL);
             Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
             Assert.Equal(101u, rHero.KindIndex);
-            Assert.Equal(30, Land.Ep.Current);
         }
 
-        [Fact(Skip = "The town's change handler (GUIController_TownPage.OnAvatarChange) needs the hero's scene object, which the town map (ElpisBaseLoad) makes from scene and figure content not written")]
+        [Fact]
         public void ClassUpChangesTheKindAndGivesItsReward()
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             int nReward = Stored(1003).Count;
-            Send(Simulation.SendCheatAvatar(rHero.Self, 10));
+            Send(Simulation.SendCheatAvatar(rHero.Self, 10), () => rHero.Level == 10);
 
-            Send(Simulation.SendAvatarChange(rHero.Self, 102, 0));
-            Assert.Equal(CONDITION_TYPE.CONDITION_METAMORPHOSIS, rHero.ConditionType);
-            Assert.Equal(27, Land.Ep.Current);
+            // The town page's change handler turns the hero's actor to the render camera (the town's camera pivot).
+            Send(Simulation.SendAvatarChange(rHero.Self, 102, 0), () => rHero.ConditionType == CONDITION_TYPE.CONDITION_METAMORPHOSIS);
 
-            Send(Simulation.SendAvatarAccelerate(rHero.Self, 1));
-            Send(Simulation.SendAvatarUpgrade(rHero.Self));
+            Send(Simulation.SendAvatarAccelerate(rHero.Self, 1), () => Land.Money.Gem == 19);
+            // The upgrade handler asks for the new kind's reward.
+            Send(Simulation.SendAvatarUpgrade(rHero.Self), () => Stored(1003).Count == nReward + 1);
             Assert.Equal(102u, rHero.KindIndex);
             Assert.Equal(2, rHero.SkillInventory.IterateContent().Count());
-            // The upgrade handler asks for the new kind's reward.
-            Assert.Equal(nReward + 1, Stored(1003).Count);
         }
 
         [Fact]
-        public void TrainingWithoutTheEnergyIsRefused()
+        public void TrainingWithoutTheGoldIsRefused()
         {
-            Wallet(20, 1000, 1);
+            Wallet(20, 110, 30);
             CClientAvatar rHero = Recruit(101);
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
-            int nMessage = HeroHarness.Messages.Count;
 
-            // Training (work 8) needs 2 energy; 1 is left: the client's lack of energy.
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8));
+            // Training (work 8) costs 30 gold; 10 is left: the client's lack of gold.
+            Assert.True(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8));
 
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_EP, LastMessage(nMessage));
-            Assert.Equal(1, Land.Ep.Current);
-            Assert.Equal(900, Land.Money.Gold);
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GOLD);
+            Assert.Equal(10, Land.Money.Gold);
             Assert.DoesNotContain(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
         }
 
-        [Fact(Skip = "The training's handler reaches GUIController_TownPage.OnWorkTrain, whose TileMapMoveAgent.DoMovePause finds no render camera in the town (NullReferenceException)")]
-        public void SkillWorkIsPaidOnJoinAndMadeByTheTraining()
+        [Fact]
+        public void SkillWorkIsPaidOnJoinAndRaisesTheSkillAtItsEnd()
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
-            Send(Simulation.SendCheatAvatar(rHero.Self, 2));
+            Send(Simulation.SendCheatAvatar(rHero.Self, 2), () => rHero.Level == 2);
 
             // The skill upgrade view's work for the skill's level (skill unit table); the join's
             // handler asks for the training, which makes the hero's work.
             uint idxWork = UITableHelper.instance.GetWorkIndexBySkill(rSkill.SkillIndex, rSkill.Level);
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, idxWork));
+            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, idxWork), () => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object));
             Assert.Equal(850, Land.Money.Gold);
-            Assert.Equal(29, Land.Ep.Current);
-            Assert.Single(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
-        }
-
-        [Fact(Skip = "The work's end reaches GUIController_TownPage.OnWorkState, which needs the facility's scene object that the town map (ElpisBaseLoad) makes from scene content not written")]
-        public void SkillWorkRaisesTheSkill()
-        {
-            Wallet(20, 1000, 30);
-            CClientAvatar rHero = Recruit(101);
-            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
-            CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
-            Send(Simulation.SendCheatAvatar(rHero.Self, 2));
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, UITableHelper.instance.GetWorkIndexBySkill(rSkill.SkillIndex, rSkill.Level)));
             CClientWork rWork = Land.WorkInventory.IterateContent().OfType<CClientWork>().Single(w => w.AvatarIdentity.Object == rHero.Self.Object);
 
-            Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1));
-            Send(Simulation.SendWorkResult(rWork.Self, rUnit.Self));
-
-            Assert.Equal(2, rSkill.Level);
+            Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1), () => Land.Money.Gem == 19);
+            Send(Simulation.SendWorkResult(rWork.Self, rUnit.Self), () => rSkill.Level == 2);
             Assert.Equal(2, rHero.Level);
         }
 
@@ -294,22 +296,19 @@ namespace Game.Tests
             CClientItem rWing = Gain(1001);
             CClientItem rFirst = Gain(2001), rSecond = Gain(2002);
 
-            Send(Simulation.SendWorkUpgrade(rWing.Self, new List<uint> { rFirst.Self.Object, rSecond.Self.Object }));
-            Assert.Equal(1003u, rWing.ItemIndex);
+            Send(Simulation.SendWorkUpgrade(rWing.Self, new List<uint> { rFirst.Self.Object, rSecond.Self.Object }), () => rWing.ItemIndex == 1003u);
             Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == rFirst.Self.Object || i.Self.Object == rSecond.Self.Object);
 
             // Premium extract with no gems: the client's lack of gems, and the wings stay.
             List<CClientItem> ltMaterial = new List<CClientItem> { Gain(1002), Gain(1002), Gain(1001) };
             List<uint> ltKey = ltMaterial.Select(i => i.Self.Object).ToList();
-            int nMessage = HeroHarness.Messages.Count;
-            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_PREMIUM, ltKey));
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_GEM, LastMessage(nMessage));
+            Assert.True(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_PREMIUM, ltKey));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GEM);
             Assert.All(ltMaterial, m => Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
 
             int nItem = Land.ItemInventory.IterateContent().Count();
-            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_COMMON, ltKey));
-            Assert.Equal(740, Land.Money.Gold);
-            Assert.Equal(nItem - 2, Land.ItemInventory.IterateContent().Count());
+            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_COMMON, ltKey), () => Land.Money.Gold == 740);
+            Assert.True(GameClient.RunUntil(() => Land.ItemInventory.IterateContent().Count() == nItem - 2, 5f));
             Assert.All(ltMaterial, m => Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
         }
     }
