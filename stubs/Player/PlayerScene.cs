@@ -35,7 +35,11 @@ public static class PlayerScene
             }
         },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
+            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
+            "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item", "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
+            "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -47,6 +51,7 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
     };
 
     private static Assembly ms_GameAssembly;

@@ -92,6 +92,29 @@ namespace Game.Tests
             CloseBoxes();
         }
 
+        /// <summary>The player's tap on a view object; the function is what the prefab's button would send there.</summary>
+        private static void Tap(Component rView, string strFunction)
+        {
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rView.gameObject) + (strFunction != null ? " " + strFunction : string.Empty), PlayerLoop.RunFrames));
+        }
+
+        /// <summary>Waits for the client's own dialog to come up from its event box queue.</summary>
+        private static T Opened<T>(UI_UNIT_ID idUnit) where T : MyUIUnitBase
+        {
+            Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == idUnit, 5f), "open: " + Mgr_EventBox.CurrentBoxID);
+            MyUIUnitBase rUnit = null;
+            Assert.True(DlgMgr.instance.LookupUnit(idUnit, ref rUnit));
+            return (T)rUnit;
+        }
+
+        /// <summary>The view a prefab-based dialog of the client shows, once its event box queue opens it.</summary>
+        private static T OpenedView<T>(UI_UNIT_ID idUnit) where T : View_PrefabBase
+        {
+            Dlg_PrefabBase rDlg = Opened<Dlg_PrefabBase>(idUnit);
+            Assert.True(GameClient.RunUntil(() => rDlg.TargetView != null && rDlg.TargetView.IsShow, 5f));
+            return (T)rDlg.TargetView;
+        }
+
         private static void CloseBoxes()
         {
             while (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 0.5f))
@@ -119,6 +142,24 @@ namespace Game.Tests
                 Assert.Single(rHero.SkillInventory.IterateContent());
                 Assert.Single(MissionsOf(rHero));
             }
+        }
+
+        [Fact]
+        public void RecruitFromTheConfirmViewPaysAfterTheTownsGaugeBar()
+        {
+            Wallet(20, 1000, 30);
+            HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
+
+            // A recruit card's second tap (View_Recruit_CardStyle.OnClick_Hero) opens the kind's confirm this way.
+            UIOpenHelper.Open_RecruitConfirm(null, 101);
+            View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
+            Tap(rView, "OnClick_Recruit");
+
+            // The town page's "recruiting" gauge bar sends the request when it runs out.
+            Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 10f));
+            Assert.Equal(101u, Heroes().Single(a => !setBefore.Contains(a.Self.Object)).KindIndex);
+            Assert.Equal(900, Land.Money.Gold);
+            Assert.False(UISavedValue.IsSended_Recruit);
         }
 
         [Fact]
@@ -223,34 +264,53 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClassUpBelowTheUpgradeLevelIsRefused()
+        public void ClassUpFromItsDialogChangesTheHeroIntoTheChosenKind()
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
-
-            Assert.True(Simulation.SendAvatarChange(rHero.Self, 102, 0));
-
-            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_LEVEL);
-            Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
-            Assert.Equal(101u, rHero.KindIndex);
-        }
-
-        [Fact]
-        public void ClassUpChangesTheKindAndGivesItsReward()
-        {
-            Wallet(20, 1000, 30);
-            CClientAvatar rHero = Recruit(101);
-            int nReward = Stored(1003).Count;
             Send(Simulation.SendCheatAvatar(rHero.Self, 10), () => rHero.Level == 10);
 
-            // The town page's change handler turns the hero's actor to the render camera (the town's camera pivot).
-            Send(Simulation.SendAvatarChange(rHero.Self, 102, 0), () => rHero.ConditionType == CONDITION_TYPE.CONDITION_METAMORPHOSIS);
+            // The hero info view's class-up button (View_Hero_Info) opens the dialog for the hero; it lists the
+            // kinds of the hero's upgrade series; the player picks one and confirms.
+            UIOpenHelper.OpenClassUp(rHero.Self);
+            Dlg_ClassUp rDlg = Opened<Dlg_ClassUp>(UI_UNIT_ID.Dlg_ClassUp);
+            HeroModel_KindIndex rChoice = rDlg.gridHero.GetComponentsInChildren<HeroModel_KindIndex>().Single();
+            Assert.Equal(102u, rChoice.KindIndex);
+            // The first kind comes checked, and the dialog tells what the hero becomes.
+            Assert.True(GameClient.RunUntil(() => !string.IsNullOrEmpty(rDlg.Text_Description1.text), 5f));
+            Tap(rChoice, null);
+            Tap(rDlg, "OnClick_ClassUp");
 
+            Assert.True(GameClient.RunUntil(() => rHero.ConditionType == CONDITION_TYPE.CONDITION_METAMORPHOSIS, 5f));
+            Assert.Equal(102u, rHero.UpgradeProxy.KindIndex);
+            Assert.False(rDlg.IsShow);
+
+            // The change's end comes from a tap on the hero's figure in town (its status bar's accelerate, the popup
+            // menu's gauge bar sending the upgrade: Mgr_UnitPopupMenu.GaugeBarDel_AvatarUpgrade): those requests as sent.
+            int nReward = Stored(1003).Count;
             Send(Simulation.SendAvatarAccelerate(rHero.Self, 1), () => Land.Money.Gem == 19);
             // The upgrade handler asks for the new kind's reward.
             Send(Simulation.SendAvatarUpgrade(rHero.Self), () => Stored(1003).Count == nReward + 1);
             Assert.Equal(102u, rHero.KindIndex);
             Assert.Equal(2, rHero.SkillInventory.IterateContent().Count());
+        }
+
+        [Fact]
+        public void ClassUpDialogRefusesAHeroBelowTheUpgradeLevel()
+        {
+            Wallet(20, 1000, 30);
+            CClientAvatar rHero = Recruit(101);
+
+            UIOpenHelper.OpenClassUp(rHero.Self);
+            Dlg_ClassUp rDlg = Opened<Dlg_ClassUp>(UI_UNIT_ID.Dlg_ClassUp);
+            Tap(rDlg, "OnClick_ClassUp");
+
+            // The client's own check (the upgrade row's level 10), before any request.
+            string strText = UIHelper.STR(400020002, 10);
+            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), MessageBoxText());
+            CloseBoxes();
+            Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
+            Assert.False(rDlg.IsShow);
         }
 
         [Fact]
