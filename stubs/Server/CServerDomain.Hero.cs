@@ -27,6 +27,30 @@ namespace Server
                         if (rRecruitTable == null || !rRecruitTable.LookupData(CServerJson.U(rOperand, "idxKind"), ref rRecruit)) { return Message(SYSTEM_MESSAGE_TYPE.AVATAR_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         bool bGem = rRecruit.MoneyType == MONEY_TYPE.MONEY_GEM;
                         if (!Pay(rAccount, bGem ? CServerTables.MONEY_GEM : CServerTables.MONEY_GOLD, bGem ? rRecruit.Gem : rRecruit.Gold, ref eReply, ref rReply)) { return true; }
+                        if (CServerJson.U(rOperand, "idxKind") == 0)
+                        {
+                            // Kind 0 is the random recruit: the draw (here the last listed kind and the first
+                            // equipment, from the gacha) goes to the client's confirm, which sends the recruit.
+                            List<uint> ltKind = m_rTables.Keys(TABLE_TYPE.RECRUIT_UNIT);
+                            uint idxDrawn = 0;
+                            foreach (uint idxEquipment in m_rTables.Keys(TABLE_TYPE.ITEM_DATA)) { if (IsEquipment(idxEquipment)) { idxDrawn = idxEquipment; break; } }
+                            JsonDocument rDrawn = CServerJson.Object();
+                            rDrawn.AddField("idxItem", idxDrawn);
+                            rDrawn.AddField("eCauseType", (int)CAUSE_TYPE.CAUSE_GACHA);
+                            rDrawn.AddField("nLevel", 1);
+                            rDrawn.AddField("nNumber", 1);
+                            rDrawn.AddField("aSocket", CServerJson.Sockets(null));
+                            eReply = OPCODE_TYPE.DTOC_AVATAR_RANDOM;
+                            rReply = CServerJson.Object();
+                            rReply.AddField("idxKind", ltKind[ltKind.Count - 1]);
+                            rReply.AddField("nLevel", 1);
+                            rReply.AddField("Money", CServerJson.Money(rAccount));
+                            JsonDocument rItems = CServerJson.Array();
+                            rItems.AddField(rDrawn);
+                            rReply.AddField("aItem", rItems);
+                            rReply.AddField("aSkill", CServerJson.Array());
+                            return true;
+                        }
                         eReply = OPCODE_TYPE.DTOC_AVATAR_SELECT;
                         rReply = CServerJson.Object();
                         rReply.AddField("idxKind", CServerJson.U(rOperand, "idxKind"));

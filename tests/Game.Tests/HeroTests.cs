@@ -98,12 +98,12 @@ namespace Game.Tests
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rView.gameObject) + (strFunction != null ? " " + strFunction : string.Empty), PlayerLoop.RunFrames));
         }
 
-        /// <summary>Waits for the client's own dialog to come up from its event box queue.</summary>
+        /// <summary>Waits for the client's own dialog to come up (from its event box queue or opened at once).</summary>
         private static T Opened<T>(UI_UNIT_ID idUnit) where T : MyUIUnitBase
         {
-            Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == idUnit, 5f), "open: " + Mgr_EventBox.CurrentBoxID);
             MyUIUnitBase rUnit = null;
             Assert.True(DlgMgr.instance.LookupUnit(idUnit, ref rUnit));
+            Assert.True(GameClient.RunUntil(() => rUnit.IsShow, 5f), "not open: " + idUnit);
             return (T)rUnit;
         }
 
@@ -112,6 +112,8 @@ namespace Game.Tests
         {
             Dlg_PrefabBase rDlg = Opened<Dlg_PrefabBase>(idUnit);
             Assert.True(GameClient.RunUntil(() => rDlg.TargetView != null && rDlg.TargetView.IsShow, 5f));
+            // A unit set to show shows on its next frame.
+            PlayerLoop.RunFrames(2);
             return (T)rDlg.TargetView;
         }
 
@@ -163,19 +165,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RecruitConfirmedWithADrawnWingComesWearingIt()
+        public void RandomRecruitConfirmedFromItsViewComesWearingTheDrawnItem()
         {
             Wallet(20, 1000, 30);
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
 
-            // The random recruit's confirm (View_RecruitConfirm.DoRandomHeroConfirm): kind, drawn wing and its level.
-            Send(Simulation.SendAvatarRecruit(102, 1001, 2), () => Heroes().Any(a => !setBefore.Contains(a.Self.Object)));
+            // The random card's price box, confirmed (View_Recruit_CardStyle.DoRecruitAvatar), starts the
+            // town page's recruit for kind 0; the server's draw opens the confirm in its random layout.
+            GUIController_TownPage.This.DoRecruit(0, null);
+            View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
+            Assert.Equal(10, Land.Money.Gem);
+            Assert.Empty(Heroes().Where(a => !setBefore.Contains(a.Self.Object)));
+            Tap(rView, "OnClick_Confirm");
 
+            Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 5f));
             CClientAvatar rHero = Heroes().Single(a => !setBefore.Contains(a.Self.Object));
-            CClientItem rWing = rHero.SlotInventory.IterateContent().OfType<CClientItem>().Single();
-            Assert.Equal(1001u, rWing.ItemIndex);
-            Assert.Equal(2, rWing.Level);
-            Assert.Equal(1, rHero.Level);
+            Assert.Equal(102u, rHero.KindIndex);
+            CClientItem rDrawn = null;
+            Assert.True(GameClient.RunUntil(() => (rDrawn = rHero.SlotInventory.IterateContent().OfType<CClientItem>().SingleOrDefault()) != null, 5f));
+            Assert.Equal(1001u, rDrawn.ItemIndex);
             Assert.Equal(1000, Land.Money.Gold);
         }
 
