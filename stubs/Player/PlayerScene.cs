@@ -34,8 +34,9 @@ public static class PlayerScene
                 "UIRoot+NGUI_Main+Starter",
             }
         },
-        { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
+        { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
+                                      "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item", "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
@@ -51,6 +52,7 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
     };
 
