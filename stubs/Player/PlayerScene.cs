@@ -35,12 +35,22 @@ public static class PlayerScene
             }
         },
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu", "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
-            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar", "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
-            "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG", "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin", "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage",
+            "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu",
+            "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
+            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
+            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
+            "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
+            "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin",
+            "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
             "Dlg_CropList=Dlg_PrefabBase UnitID=Dlg_CropList UnitType=DLG PrefabView=View_CropList",
             "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
-            "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage", "NGUI_PageController_Town" } },
+            "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
+            "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
+            "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
+            "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -59,6 +69,7 @@ public static class PlayerScene
         { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
+        { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -226,7 +237,7 @@ public static class PlayerScene
         }
         foreach (Assembly assembly in new Assembly[] { typeof(UICamera).Assembly, typeof(GameObject).Assembly })
         {
-            type = assembly.GetType(typeName);
+            type = assembly.GetType(typeName) ?? assembly.GetType("UnityEngine." + typeName);
             if (type != null)
             {
                 return type;
