@@ -30,14 +30,20 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1",
+                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward",
+                "Mgr_CallBack",
                 "UIRoot+NGUI_Main+Starter",
             }
         },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
+        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
+            "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
+            "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
+            "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG",
+            "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG", "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
@@ -47,6 +53,10 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
+        { "SkillButton", new string[] { "=SkillButton+UIButtonMessage" } },
+        { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
+        { "NameCard_Monster", new string[] { "=View_NameCard" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -116,9 +126,11 @@ public static class PlayerScene
             }
             else
             {
-                made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
                 int slash = paths[i].LastIndexOf('/');
                 int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
+                // An object a script's wired field already made under its parent is that object.
+                Transform wired = parent < 0 ? null : made[parent].transform.Find(paths[i].Substring(slash + 1));
+                made[i] = wired != null ? wired.gameObject : new GameObject(paths[i].Substring(slash + 1));
                 made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
             }
             string[] words = objects[i].Split(' ');
@@ -214,7 +226,7 @@ public static class PlayerScene
         }
         foreach (Assembly assembly in new Assembly[] { typeof(UICamera).Assembly, typeof(GameObject).Assembly })
         {
-            type = assembly.GetType(typeName);
+            type = assembly.GetType(typeName) ?? assembly.GetType("UnityEngine." + typeName);
             if (type != null)
             {
                 return type;

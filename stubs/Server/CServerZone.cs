@@ -199,6 +199,11 @@ namespace Server
                         }
                         break;
 
+                    case OPCODE_TYPE.CTOZ_CHEST_RELOAD:
+                        // The dungeon page asks once it is ready; the client has no handler for a
+                        // reload's reply, and its chests stay as the enter's load gave them.
+                        break;
+
                     case OPCODE_TYPE.CTOZ_SKILL_EFFECT:
                         {
                             CTOZ_SKILL_EFFECT sEffect = new CTOZ_SKILL_EFFECT();

@@ -1,45 +1,111 @@
 using System.Collections.Generic;
+using System.Linq;
 using ION.Rule;
 using ION.Simulation;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Entering dungeon areas the way the town page does (lobby explore, area ready, zone accept,
-    /// area open): the zone's enter event starts the client's load chain (item look, chest, skill,
-    /// cooltime, dynashot, unit, spawn, friend, mission, item, publish), then the area's start
-    /// attaches, spawns and publishes its mobs. An area costs an energy point; without one the
-    /// zone refuses it and the client gets its LACK_EP message.
+    /// The way into a dungeon area as the player takes it from town: the dungeon's map popup (the one the
+    /// dungeon list opens), its boss marker, the box that asks which way (Mgr_CallBack.DoGotoArea), then the
+    /// lobby and zone, the dungeon page and its stage mark's start button, which starts the area's mobs.
     /// </summary>
+    public static class DungeonPlayer
+    {
+        public const string Page = "UIRoot/NGUIMainCamera/NGUI_PageController_Dungeon";
+        public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+
+        public static T Shown<T>() where T : Component
+        {
+            return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>The message-box view's config now shown (null when none).</summary>
+        public static MBConfig Box()
+        {
+            MyUIUnitBase rBox = null;
+            return DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_MessageBox, ref rBox) && rBox.IsShow ? rBox.UserData as MBConfig : null;
+        }
+
+        public static void Tap(Component rTarget, string strFunction)
+        {
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rTarget.gameObject) + " " + strFunction, PlayerLoop.RunFrames));
+        }
+
+        /// <summary>Opens the map of the area's dungeon for the land's first hero (as View_DungeonList_Dungeon's
+        /// OnDoubleCheck_Dungeon does: its list icons are prefab content) and taps the area's boss marker.</summary>
+        public static void TapBoss(uint idxArea)
+        {
+            CClientAvatar rHero = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+            ION.Share.CDungeonArea rArea = null;
+            Assert.True(UITableHelper.instance.DungeonAreaTable.LookupData(idxArea, ref rArea));
+            UIOpenHelper.OpenPopupDungeonMap(rHero.Self, rArea.DungeonIndex, null);
+            System.Func<DungeonMap_Boss> fnBoss = () => Object.FindObjectsOfType<DungeonMap_Boss>().FirstOrDefault(b => b.AreaIndex == idxArea && b.gameObject.activeInHierarchy && b.eventTarget != null);
+            Assert.True(GameClient.RunUntil(() => fnBoss() != null, 5f));
+            Tap(fnBoss(), "OnClick_EnterDungeon");
+        }
+
+        /// <summary>The boss marker, then the box's first way.</summary>
+        public static void Choose(uint idxArea)
+        {
+            TapBoss(idxArea);
+            Assert.True(GameClient.RunUntil(() => Shown<View_MB_ThreeButton>() != null, 5f));
+            Tap(Shown<View_MB_ThreeButton>(), "OnClick_Btn1");
+        }
+
+        /// <summary>From town into the area, started; returns its mobs once the client has them.</summary>
+        public static List<CClientActor> Enter(uint idxArea)
+        {
+            Choose(idxArea);
+            Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark OnClick_StartStage", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => Mobs().Count == 3, 10f));
+            return Mobs();
+        }
+
+        public static List<CClientActor> Mobs()
+        {
+            return Simulation.ActorManager.Iterator().ActorList.OfType<CClientActor>().Where(a => a.Self.Type == SOB_TYPE.MOB && a.IsPublish).ToList();
+        }
+    }
+
     public class DungeonEnterTests
     {
         [Fact]
-        public void TwoAreasLoadTheHeroAndTheirMobsAndNoEnergyIsRefused()
+        public void TheBossMarkerEntersTheAreaAndItsStartBringsTheMobs()
         {
-            DungeonClient rClient = DungeonClient.Instance;
-            Assert.True(rClient.Leave());
-            List<uint> ltArea = rClient.Town.Tables.Keys(TABLE_TYPE.DUNGEON_AREA);
-            List<CClientActor> ltMob = new List<CClientActor>();
+            GameClient.EnterTown();
+            CClientLand rLand = DungeonPlayer.Simulation.Land;
+            int nEp = rLand.Ep.Current;
+            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            Assert.Equal(201u, DungeonPlayer.Simulation.Area.AreaIndex);
+            Assert.Equal(AREA_SORT_TYPE.RST_DUNGEON, DungeonPlayer.Simulation.Area.SortType);
+            Assert.Equal(nEp - 1, rLand.Ep.Current);
+            Assert.Equal(3, ltMob.Select(m => m.KindIndex).Distinct().Count());
+        }
+    }
 
-            int nEp = rClient.Account.nEp;
-            Assert.True(rClient.Enter(ltArea[0], ltMob), rClient.Trace());
-            Assert.Equal(ltArea[0], rClient.Simulation.Area.AreaIndex);
-            Assert.Equal(rClient.ServerHero.nHpMaximum, rClient.Hero.Hp.Maximum);
-            Assert.Equal(2, rClient.Hero.SkillInventory.SizeContent());
-            Assert.Equal(nEp - 1, rClient.Simulation.Land.Ep.Current);
-            Assert.True(rClient.Leave(), rClient.Trace());
-
-            rClient.Account.nEp = 0;
-            Assert.False(rClient.Enter(ltArea[1], ltMob));
-            Assert.Contains(SYSTEM_MESSAGE_TYPE.LACK_EP, rClient.Messages);
-            Assert.Null(rClient.Simulation.Area);
-            Assert.True(rClient.Leave());
-
-            rClient.Account.nEp = 5;
-            Assert.True(rClient.Enter(ltArea[1], ltMob), rClient.Trace());
-            Assert.Equal(ltArea[1], rClient.Simulation.Area.AreaIndex);
-            Assert.Equal(4, rClient.Simulation.Land.Ep.Current);
+    /// <summary>
+    /// Area 201's way in costs a gem: without one the client refuses it itself (Mgr_CallBack.CanEnterArea)
+    /// and shows its box; the town stays. (Energy can't be brought low in town here: the stand-in's land
+    /// charge fills it again at once, so the energy branch of the same check isn't reached.)
+    /// </summary>
+    public class DungeonEnterRefusedTests
+    {
+        [Fact]
+        public void WithoutTheGemTheClientShowsItsBoxAndStaysInTown()
+        {
+            GameClient.EnterTown();
+            CClientLand rLand = DungeonPlayer.Simulation.Land;
+            Assert.True(DungeonPlayer.Simulation.SendCheatMoney(-rLand.Money.Gem, 0));
+            Assert.True(GameClient.RunUntil(() => rLand.Money.Gem == 0, 5f));
+            DungeonPlayer.Choose(201);
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Box() is View_MB_Shortcut.Config, 5f));
+            Assert.Equal(UIHelper.STR(410010015), ((View_MB_Shortcut.Config)DungeonPlayer.Box()).message);
+            Assert.True(NGUI_Main.Instance.PageController is NGUI_PageController_Town);
+            Assert.Null(DungeonPlayer.Simulation.Area);
         }
     }
 }
