@@ -30,12 +30,15 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,ExitGameSimple:View_MB_ExitGameSimple",
+                "Mgr_CallBack",
                 "UIRoot+NGUI_Main+Starter",
             }
         },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
+            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
+            "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=Localize:View_Popup_Language", "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -47,6 +50,7 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "View_Option", new string[] { "obj_Logout_Guest=", "obj_Logout_Guest/Button=UISlicedSprite", "obj_Logout_Guest/Icon=UISprite", "obj_Logout_Guest/Label=UILabel", "=View_Option" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -113,6 +117,11 @@ public static class PlayerScene
             if (i == last)
             {
                 made[i] = root;
+            }
+            else if (root.transform.Find(paths[i]) != null)
+            {
+                // an object the root's script was already given (a wired field): the entry fills it
+                made[i] = root.transform.Find(paths[i]).gameObject;
             }
             else
             {
