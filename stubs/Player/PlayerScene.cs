@@ -32,6 +32,7 @@ public static class PlayerScene
                 "Mgr_EventBox UnitType=Unit",
                 "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,ExitGameSimple:View_MB_ExitGameSimple",
                 "Mgr_CallBack",
+                "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
             }
         },
@@ -177,8 +178,8 @@ public static class PlayerScene
         return false;
     }
 
-    /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject as the prefab of that
-    /// name, an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
+    /// name (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -188,6 +189,11 @@ public static class PlayerScene
         if (type == typeof(GameObject))
         {
             return Resources.Load(value, typeof(GameObject));
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject asset = (GameObject)Resources.Load(value, typeof(GameObject));
+            return asset.GetComponent(type) ?? asset.AddComponent(type);
         }
         if (type.IsArray)
         {

@@ -12,6 +12,13 @@ namespace Game.Tests
         private const string Town = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/";
         private const string MenuBar = Town + "Dlg_TownMain/TownMenuBar";
         private const string Option = Town + "Dlg_Option/View_Option";
+        private const string Language = Town + "Dlg_Popup/View_Popup_Language";
+        private const string Box = "UIRoot/Dlg_MessageBox/View_MB_TwoButton";
+
+        private static bool Shown(string strPath)
+        {
+            return PlayerScene.Find(strPath) != null && PlayerScene.Find(strPath).activeInHierarchy;
+        }
 
         /// <summary>The town's option button; returns the view it opens.</summary>
         internal static View_Option OpenOption()
@@ -81,6 +88,32 @@ namespace Game.Tests
 
             Assert.Equal(!bPush, NGUI_Main.ClientOption.Push);
             Assert.Equal(bPush ? 0 : 1, PlayerPrefs.GetInt("Push", -1));
+        }
+    
+        [Fact]
+        public void LanguageChangesAfterTheBoxAndTheLabelsFollow()
+        {
+            OpenOption();
+            Assert.Equal(ION.Rule.LOCALIZATION_TYPE.EN, ION.CClientOption.Instance.LocalizationType);
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + Option + " OnClick_Language", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => Shown(Language), 2f));
+
+            // The language in use: nothing to change, the popup stays.
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + Language + " OnClick_EN", PlayerLoop.RunFrames));
+            PlayerLoop.RunFrames(5);
+            Assert.Equal(UI_UNIT_ID.Dlg_Popup, Mgr_EventBox.CurrentBoxID);
+
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + Language + " OnClick_KR", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => Shown(Box) && PlayerScene.Find(Box).GetComponent<View_MB_TwoButton>().Text_Message.text != string.Empty, 2f));
+            Assert.Equal(UIHelper.STR(200030), PlayerScene.Find(Box).GetComponent<View_MB_TwoButton>().Text_Message.text);
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + Box + " OnClick_Right", PlayerLoop.RunFrames));
+
+            // The tables reload in the new language behind the loading page, then the town's menu is back.
+            Assert.True(GameClient.RunUntil(() => !LoadingPageMgr.instance.IsShow() && DlgMgr.instance.IsOpenMainDlg(), 10f));
+            Assert.Equal(ION.Rule.LOCALIZATION_TYPE.KR, ION.CClientOption.Instance.LocalizationType);
+            Assert.Equal((int)ION.Rule.LOCALIZATION_TYPE.KR, PlayerPrefs.GetInt("eLocalizationType", 0));
+            View_Option rView = OpenOption();
+            Assert.StartsWith("사용자 ID: ", rView.Text_Kakao_UserID.text);
         }
     }
 }
