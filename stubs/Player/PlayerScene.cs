@@ -16,7 +16,7 @@ public static class PlayerScene
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
-    /// then "field=value" pairs the editor would have set on its scripts. The last is the level's root; the others go under it. The first
+    /// then "field=value" pairs the editor would have set on its scripts ("active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -34,6 +34,13 @@ public static class PlayerScene
                 "Mgr_CallBack",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
+            }
+        },
+        { "Patch", new string[]
+            {
+                "Logo=", "Logo/Fade=TweenScale eventReceiver=/PatchProcess callWhenFinished=OnFinish_GalrarexLogo", "Logo=UI_Logo tweener=/PatchProcess/Logo/Fade",
+                "MessageBox=MB_Patch active=false", "MessageBoxOkCancel=MB_Patch_OkCancel active=false", "Loading=PatchLoading",
+                "PatchProcess+PatchProcessUI UI_Patch=/PatchProcess LogoGalrarex=/PatchProcess/Logo messageBox=/PatchProcess/MessageBox messageBox_OKCancel=/PatchProcess/MessageBoxOkCancel patchLoading=/PatchProcess/Loading",
             }
         },
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
@@ -74,13 +81,19 @@ public static class PlayerScene
     /// <summary>Opens the first scene; the levels the code loads later come in through PlayerLoop.LevelLoaded.</summary>
     public static void Start()
     {
+        Start(FirstLevel);
+    }
+
+    /// <summary>Opens the given level first (Patch: the start of a phone build, its version check and patch before Main).</summary>
+    public static void Start(string level)
+    {
         if (!ms_Hooked)
         {
             PlayerLoop.LevelLoaded += OnLevelLoaded;
             PlayerLoop.PrefabMade += OnPrefabMade;
             ms_Hooked = true;
         }
-        Application.LoadLevel(FirstLevel);
+        Application.LoadLevel(level);
     }
 
     private static void OnLevelLoaded(string name, bool additive)
@@ -149,6 +162,11 @@ public static class PlayerScene
             for (int w = 1; w < words.Length; w++)
             {
                 string[] fieldValue = words[w].Split(new char[] { '=' }, 2);
+                if (fieldValue[0] == "active")
+                {
+                    made[i].SetActive(bool.Parse(fieldValue[1]));
+                    continue;
+                }
                 if (!SetField(components, fieldValue[0], fieldValue[1]))
                 {
                     Debug.LogError("Player: " + where + ": no field " + words[w]);
@@ -181,7 +199,7 @@ public static class PlayerScene
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
-    /// name (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// name or, starting with '/', the scene object at that path (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -190,11 +208,11 @@ public static class PlayerScene
         }
         if (type == typeof(GameObject))
         {
-            return Resources.Load(value, typeof(GameObject));
+            return value.StartsWith("/") ? Find(value) : Resources.Load(value, typeof(GameObject));
         }
         if (typeof(Component).IsAssignableFrom(type))
         {
-            GameObject asset = (GameObject)Resources.Load(value, typeof(GameObject));
+            GameObject asset = value.StartsWith("/") ? Find(value) : (GameObject)Resources.Load(value, typeof(GameObject));
             return asset.GetComponent(type) ?? asset.AddComponent(type);
         }
         if (type.IsArray)

@@ -18,6 +18,7 @@ namespace Server
         public bool     bWorking    = false;
         public string   strTitle    = "Notice";
         public string   strNotice   = "Welcome to the town.";
+        public int      nShowTime   = 1;
 
         public string Lookup(string strPath)
         {
@@ -35,7 +36,7 @@ namespace Server
             string strLanguage = LANGUAGE_FOR_GAME.ENG.ToString();
             JsonDocument rNotice = CServerJson.Object();
             rNotice.AddField("working", bWorking);
-            rNotice.AddField("notice_show_time", 0);
+            rNotice.AddField("notice_show_time", nShowTime);
             rNotice.AddField("working_notice", Text(strLanguage, "The servers are being looked after."));
             rNotice.AddField("notice_title", Text(strLanguage, strTitle));
             rNotice.AddField("notice", Text(strLanguage, strNotice));

@@ -13,6 +13,12 @@ namespace Server
         /// <summary>The accounts of the servers Start began (tests look at what the server keeps).</summary>
         public static CServerWorld World { get; private set; }
 
+        /// <summary>The web daemon Start made (its CDN files for a test to change).</summary>
+        public static CServerWeb Web
+        {
+            get { return ms_rWeb; }
+        }
+
         public static int Main(string[] args)
         {
             CServerOption rOption = Start(args);

@@ -1,58 +1,80 @@
-using ION.Rule;
+using System;
+using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The start's version check and notice (PatchProcess's steps) against the CDN beside the
-    /// server stand-in.
+    /// The start of a phone build: the Patch scene (PatchProcess, PatchProcessUI, the logo) checks the version and reads
+    /// the notice from the CDN beside the server stand-in's web daemon, then loads Main and its login page.
     /// </summary>
+    internal static class PatchStart
+    {
+        public const string MessageBox = "PatchProcess/MessageBox";
+
+        public static PatchProcessUI UI
+        {
+            get { return PlayerScene.Find("PatchProcess").GetComponent<PatchProcessUI>(); }
+        }
+
+        /// <summary>The servers (their ports are the client's own; another run may hold them a while), the CDN at the web
+        /// daemon's address, and the player opening the Patch scene.</summary>
+        public static void Open(string strLatestVersion)
+        {
+            Server.CServerOption rOption = null;
+            for (int i = 0; rOption == null; i++)
+            {
+                try { rOption = Server.Program.Start(new string[0]); }
+                catch (Exception) when (i < 120) { try { Server.Program.Stop(); } catch (Exception) { } Thread.Sleep(1000); }
+            }
+            Server.Program.Web.Cdn.Version = strLatestVersion;
+            VersionSetting.CDN_Address = "http://" + rOption.Host + ":" + rOption.WebPort;
+            PlayerLoop.Reset();
+            PlayerLoop.Quiet = true;
+            PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "PatchTests-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
+            PlayerScene.Start("Patch");
+        }
+    }
+
     public class PatchTests
     {
-        private static string RootLink
-        {
-            get { return VersionSetting.CDN_Address + "/" + PatchProcess.PlatformName(); }
-        }
-
         [Fact]
-        public void NoticeFromTheCdnReachesTheClient()
+        public void CurrentClientReadsTheNoticeAndGoesOnToTheLoginPageAndTheTownShowsIt()
         {
-            AccountHarness.Start();
-            using (NoticeProcess rProcess = NoticeProcess.StartDownLoad(RootLink, null))
-            {
-                Assert.True(AccountHarness.Until(() => rProcess.isDone));
-            }
+            PatchStart.Open(VersionSetting.ClientVersion);
+
+            // The logo, the checks and the patch screen's least time, then Main and the login page.
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 30f));
             Assert.NotNull(NGUI_Main.s_NoticeData);
-            Assert.False(NGUI_Main.s_NoticeData.Working);
-            Assert.Equal(AccountHarness.Web.Cdn.strTitle, NGUI_Main.s_NoticeData.GetNoticeTitle(LANGUAGE_FOR_GAME.ENG));
+            Assert.Equal(Server.Program.Web.Cdn.strNotice, NGUI_Main.s_NoticeData.GetNotice(ION.Rule.LANGUAGE_FOR_GAME.ENG));
+
+            // Into town through the login page: the notice opens there.
+            Assert.True(GameClient.LoginWith("P" + Guid.NewGuid().ToString("N").Substring(0, 12)));
+            GameClient.PickAccount(0);
+            Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_Notice, 30f));
+            Dlg_Notice rNotice = PlayerScene.Find("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Notice").GetComponent<Dlg_Notice>();
+            Assert.Equal(Server.Program.Web.Cdn.strNotice, rNotice.Text_Message.text);
         }
+    }
 
+    public class PatchOldClientTests
+    {
         [Fact]
-        public void VersionCheckLetsTheCurrentClientOnAndStopsAnOldOne()
+        public void OldClientIsToldToDownloadAndGoesNoFurther()
         {
-            AccountHarness.Start();
-            PatchProcessUI rUI = new GameObject("PatchProcessUI").AddComponent<PatchProcessUI>();
-            try
-            {
-                VersionChecker rChecker = VersionChecker.StartChecker(RootLink, rUI);
-                Assert.True(AccountHarness.Until(() => rChecker.isDone));
-                rChecker.Dispose();
+            PatchStart.Open("99.0");
 
-                // A newer version on the CDN: the client asks for the download and goes no further.
-                AccountHarness.Web.Cdn.Version = "99.0";
-                rChecker = VersionChecker.StartChecker(RootLink, rUI);
-                Assert.True(AccountHarness.Until(() => !string.IsNullOrEmpty(rUI.messageBox.textMessage.text)));
-                AccountHarness.Frames(10);
-                Assert.True(rUI.messageBox.gameObject.activeSelf);
-                Assert.False(rChecker.isDone);
-                rChecker.Dispose();
-            }
-            finally
-            {
-                AccountHarness.Web.Cdn.Version = VersionSetting.ClientVersion;
-                Object.Destroy(rUI.gameObject);
-            }
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(PatchStart.MessageBox).activeSelf, 20f));
+            MB_Patch rBox = PlayerScene.Find(PatchStart.MessageBox).GetComponent<MB_Patch>();
+            Assert.Equal("A new version is out. Please download it.", rBox.textMessage.text);
+
+            // Its button opens the download page; the box stays and the game does not start.
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PatchStart.MessageBox + " OnClick_Close", PlayerLoop.RunFrames));
+            GameClient.RunUntil(() => false, 5f);
+            Assert.True(rBox.IsOpen());
+            Assert.False(NGUI_Main.IsLive);
         }
     }
 }
