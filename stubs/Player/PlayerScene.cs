@@ -16,7 +16,7 @@ public static class PlayerScene
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
-    /// then "field=value" pairs the editor would have set on its scripts. The last is the level's root; the others go under it. The first
+    /// then "field=value" pairs the editor would have set on its scripts ("active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -30,10 +30,18 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1",
-                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,ExitGameSimple:View_MB_ExitGameSimple",
+                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language",
                 "Mgr_CallBack",
+                "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
+            }
+        },
+        { "Patch", new string[]
+            {
+                "Logo=", "Logo/Fade=TweenScale eventReceiver=/PatchProcess callWhenFinished=OnFinish_GalrarexLogo", "Logo=UI_Logo tweener=/PatchProcess/Logo/Fade",
+                "MessageBox=MB_Patch active=false", "MessageBoxOkCancel=MB_Patch_OkCancel active=false", "Loading=PatchLoading",
+                "PatchProcess+PatchProcessUI UI_Patch=/PatchProcess LogoGalrarex=/PatchProcess/Logo messageBox=/PatchProcess/MessageBox messageBox_OKCancel=/PatchProcess/MessageBoxOkCancel patchLoading=/PatchProcess/Loading",
             }
         },
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
@@ -52,6 +60,8 @@ public static class PlayerScene
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
+            "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
+            "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
@@ -83,6 +93,11 @@ public static class PlayerScene
         { "SkillButton", new string[] { "=SkillButton+UIButtonMessage" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
+        { "View_Option", new string[] { "obj_Logout_Guest=",
+            "obj_Logout_Guest/Button=UISlicedSprite",
+            "obj_Logout_Guest/Icon=UISprite",
+            "obj_Logout_Guest/Label=UILabel",
+            "=View_Option" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -103,13 +118,19 @@ public static class PlayerScene
     /// <summary>Opens the first scene; the levels the code loads later come in through PlayerLoop.LevelLoaded.</summary>
     public static void Start()
     {
+        Start(FirstLevel);
+    }
+
+    /// <summary>Opens the given level first (Patch: the start of a phone build, its version check and patch before Main).</summary>
+    public static void Start(string level)
+    {
         if (!ms_Hooked)
         {
             PlayerLoop.LevelLoaded += OnLevelLoaded;
             PlayerLoop.PrefabMade += OnPrefabMade;
             ms_Hooked = true;
         }
-        Application.LoadLevel(FirstLevel);
+        Application.LoadLevel(level);
     }
 
     private static void OnLevelLoaded(string name, bool additive)
@@ -150,6 +171,11 @@ public static class PlayerScene
             {
                 made[i] = root;
             }
+            else if (root.transform.Find(paths[i]) != null)
+            {
+                // an object the root's script was already given (a wired field): the entry fills it
+                made[i] = root.transform.Find(paths[i]).gameObject;
+            }
             else
             {
                 int slash = paths[i].LastIndexOf('/');
@@ -175,6 +201,11 @@ public static class PlayerScene
             for (int w = 1; w < words.Length; w++)
             {
                 string[] fieldValue = words[w].Split(new char[] { '=' }, 2);
+                if (fieldValue[0] == "active")
+                {
+                    made[i].SetActive(bool.Parse(fieldValue[1]));
+                    continue;
+                }
                 if (!SetField(components, fieldValue[0], fieldValue[1]))
                 {
                     Debug.LogError("Player: " + where + ": no field " + words[w]);
@@ -206,8 +237,8 @@ public static class PlayerScene
         return false;
     }
 
-    /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject as the prefab of that
-    /// name, an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
+    /// name or, starting with '/', the scene object at that path (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -216,7 +247,12 @@ public static class PlayerScene
         }
         if (type == typeof(GameObject))
         {
-            return Resources.Load(value, typeof(GameObject));
+            return value.StartsWith("/") ? Find(value) : Resources.Load(value, typeof(GameObject));
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject asset = value.StartsWith("/") ? Find(value) : (GameObject)Resources.Load(value, typeof(GameObject));
+            return asset.GetComponent(type) ?? asset.AddComponent(type);
         }
         if (type.IsArray)
         {
