@@ -30,12 +30,15 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut",
                 "UIRoot+NGUI_Main+Starter",
             }
         },
         { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
+            "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
+            "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
+            "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -47,6 +50,13 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
+        { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
+        { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
+        { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
+        { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
+        // A mission's view: its goals' icons.
+        { "View_MissionUI", new string[] { "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
     };
 
     private static Assembly ms_GameAssembly;

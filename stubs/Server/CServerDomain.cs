@@ -68,6 +68,8 @@ namespace Server
                 }
 
                 if (ExecuteItems(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
+                if (ExecuteShop(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
+                if (ExecuteMission(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteTown(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteHero(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteSocial(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }

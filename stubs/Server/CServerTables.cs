@@ -75,6 +75,8 @@ namespace Server
                 case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
                 case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
+                case TABLE_TYPE.MISSION_REWARD: return new CMissionRewardTable();
+                case TABLE_TYPE.PRODUCT_DATA:   return new CProductDataTable();
                 case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
                 case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
                 case TABLE_TYPE.EQUIPMENT_ITEM: return new CEquipmentItemTable();

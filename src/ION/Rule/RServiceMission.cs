@@ -57,6 +57,7 @@ namespace ION.Rule
 	public struct DTOC_MISSION_ACQUIRE
 	{
 		public uint pkMission;
+		public uint pkAvatar;
 		public uint idxMission;
 		public LIST_GOAL_DATA[] aGoal;
 
@@ -66,6 +67,7 @@ namespace ION.Rule
 		public DTOC_MISSION_ACQUIRE( ION.Engine.JsonDocument rDocument )
 		{
 			this.pkMission = ( uint )rDocument.GetField("pkMission").n;
+			this.pkAvatar = ( uint )rDocument.GetField("pkAvatar").n;
 			this.idxMission = ( uint )rDocument.GetField("idxMission").n;
 			ION.Engine.JsonDocument rGoal = rDocument.GetField("aGoal");
 			this.aGoal = new LIST_GOAL_DATA[rGoal.list.Count];

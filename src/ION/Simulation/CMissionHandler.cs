@@ -29,6 +29,7 @@ namespace ION.Simulation
 			CDebugRule.Assert(rMissionStream != null);
 
 			rMissionStream.idxMission = sAcquire.idxMission;
+			rMissionStream.kAvatarIdentity = new CSimulationIdentity(SOB_TYPE.T_AVATAR, sAcquire.pkAvatar, ClientOption.ShardKey);
 
 			CClientMission pMission = SimulationComponent.ObjectFactory.CreateObject(sidMission) as CClientMission;
 			CDebugRule.Assert(pMission != null);

@@ -1,0 +1,135 @@
+using System.Linq;
+using ION.Rule;
+using ION.Simulation;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The shop from the town the start path opens (GameClient): the shop dialog and its item view,
+    /// the client's confirm and lack boxes, against the server stand-in.
+    /// </summary>
+    public class ShopTests
+    {
+        private const string MessageBox = "UIRoot/Dlg_MessageBox/";
+
+        private static CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
+
+        private static void Tap(string strPath, string strFunction)
+        {
+            string strError = PlayerScene.Execute("tap " + strPath + " " + strFunction, PlayerLoop.RunFrames);
+            Assert.True(strError == string.Empty, strError + PlayerScene.Screen());
+        }
+
+        /// <summary>Money a test starts from (the client's cheat button request).</summary>
+        private static void Wallet(int nGold, int nGem)
+        {
+            Assert.True(CClientSimulationComponent.Instance.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold));
+            Assert.True(GameClient.RunUntil(() => Land.Money.Gold == nGold && Land.Money.Gem == nGem, 5f));
+        }
+
+        private static int Stored(uint idxItem)
+        {
+            return Land.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idxItem).Sum(i => i.Number);
+        }
+
+        private static Shop_ItemUnit Icon(uint idxItem)
+        {
+            return Object.FindObjectsOfType<Shop_ItemUnit>().FirstOrDefault(u => u.gameObject.activeInHierarchy && u.ShopItem != null && u.ItemIndex == idxItem);
+        }
+
+        /// <summary>Opens the shop on the recommended category (the town menu bar's shop button opens the same
+        /// dialog; the bar is in the town's main dialog prefab, not written) and picks the tab of etc. items.</summary>
+        private static View_ShopItems OpenShopEtcTab()
+        {
+            View_TownMenuBar.OpenShop(CATEGORY_TYPE.CATEGORY_RECOMMAND, 0);
+            Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC), 5f));
+            Shop_SecondTab rTab = Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC);
+            UICamera.Tap(rTab.gameObject);
+            Assert.True(GameClient.RunUntil(() => Icon(3001) != null && Icon(8001) != null, 5f));
+            return Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy);
+        }
+
+        private static void CloseShop()
+        {
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Shop/View_Shop", "OnClick_Close");
+            Assert.True(GameClient.RunUntil(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Shop), 5f));
+        }
+
+        /// <summary>Picks an item's icon and presses buy; returns the box the client opens.</summary>
+        private static MyUIUnitBase Buy(View_ShopItems rView, uint idxItem)
+        {
+            UICamera.Tap(Icon(idxItem).gameObject);
+            Assert.Equal(idxItem, rView.TargetItem);
+            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_BuyItem");
+            MyUIUnitBase rBox = null;
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MessageBox, ref rBox), 5f));
+            return rBox;
+        }
+
+        [Fact]
+        public void BuyingForGoldAndForGemsThroughTheShopView()
+        {
+            GameClient.EnterTown();
+            Wallet(1000, 10);
+            int nPotion = Stored(3001), nBox = Stored(8001);
+            View_ShopItems rView = OpenShopEtcTab();
+
+            // 3001 comes five at a time for 40 gold each; the client asks to confirm first.
+            Buy(rView, 3001);
+            Tap(MessageBox + "View_MB_TwoButton", "OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => Stored(3001) == nPotion + 5, 5f));
+            Assert.Equal(800, Land.Money.Gold);
+
+            // 8001 costs 3 gems. The view takes a new order once it has refreshed after the purchase (a few frames).
+            PlayerLoop.RunFrames(5);
+            Buy(rView, 8001);
+            Tap(MessageBox + "View_MB_TwoButton", "OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => Stored(8001) == nBox + 1, 5f));
+            Assert.Equal(7, Land.Money.Gem);
+            Assert.Equal(800, Land.Money.Gold);
+            CloseShop();
+        }
+
+        [Fact]
+        public void TooLittleGoldLocksTheItemAndTheClientSaysSo()
+        {
+            GameClient.EnterTown();
+            Wallet(100, 0);
+            int nPotion = Stored(3001);
+            View_ShopItems rView = OpenShopEtcTab();
+            Assert.True(Icon(3001).IsGoldLock);
+
+            // Five for 200 gold: the client's own lack-of-gold box, with its way to the cash shop.
+            MyUIUnitBase rBox = Buy(rView, 3001);
+            View_MB_Shortcut.Config rConfig = rBox.UserData as View_MB_Shortcut.Config;
+            Assert.NotNull(rConfig);
+            Assert.Equal(UIHelper.STR(410010015u), rConfig.message);
+            Tap(MessageBox + "View_MB_Shortcut", "OnClick_Close");
+            Assert.True(GameClient.RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 5f));
+
+            Assert.Equal(nPotion, Stored(3001));
+            Assert.Equal(100, Land.Money.Gold);
+            CloseShop();
+        }
+
+        [Fact]
+        public void SellingAStoredItemGivesItsSellPrice()
+        {
+            GameClient.EnterTown();
+            Wallet(1000, 0);
+            Assert.True(CClientSimulationComponent.Instance.SendCheatItem(3002));
+            Assert.True(GameClient.RunUntil(() => Stored(3002) > 0, 5f));
+            CClientItem rItem = Land.ItemInventory.IterateContent().OfType<CClientItem>().First(i => i.ItemIndex == 3002);
+            int nNumber = rItem.Number;
+
+            // The inventory view's sell (View_NewHeroUI_Item.DoSellItem after its confirm box) sends this; the
+            // inventory dialog is prefab content, not written.
+            Assert.True(CClientSimulationComponent.Instance.SendShopSell(rItem.Self, rItem.Level, 1));
+            Assert.True(GameClient.RunUntil(() => Stored(3002) == nNumber - 1, 5f));
+            // The item table sells 3002 for 30 gold.
+            Assert.Equal(1030, Land.Money.Gold);
+        }
+    }
+}
