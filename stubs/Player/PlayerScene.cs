@@ -29,7 +29,7 @@ public static class PlayerScene
                 "LoadingPageMgr/Simple=LoadingPage loadingType=Simple",
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
-                "Mgr_EventBox UnitType=Unit",
+                "Mgr_EventBox UnitType=Unit", "Mgr_CallBack",
                 "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut",
                 "UIRoot+NGUI_Main+Starter",
             }
@@ -55,8 +55,10 @@ public static class PlayerScene
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
         { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
-        // A mission's view: its goals' icons.
-        { "View_MissionUI", new string[] { "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
+        { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
+        // A mission's view: its goals' icons and its reward's.
+        { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
+            "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -123,6 +125,11 @@ public static class PlayerScene
             if (i == last)
             {
                 made[i] = root;
+            }
+            else if (root.transform.Find(paths[i]) != null)
+            {
+                // A prefab's object that its script's wired field made already: the entry sets its fields.
+                made[i] = root.transform.Find(paths[i]).gameObject;
             }
             else
             {

@@ -1,0 +1,107 @@
+using System.Linq;
+using ION.Rule;
+using ION.Simulation;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A hero's mission from the town the start path opens (GameClient): the mission's view (View_MissionUI)
+    /// clears it with gems through the client's price box, then takes its reward, against the server stand-in.
+    /// </summary>
+    public class TownMissionTests
+    {
+        private const string MissionView = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_MissionUI/View_MissionUI";
+        private const string MessageBox = "UIRoot/Dlg_MessageBox/";
+
+        private static CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
+
+        private static void Tap(string strPath, string strFunction)
+        {
+            string strError = PlayerScene.Execute("tap " + strPath + " " + strFunction, PlayerLoop.RunFrames);
+            Assert.True(strError == string.Empty, strError + PlayerScene.Screen());
+        }
+
+        private static void Wallet(int nGold, int nGem)
+        {
+            Assert.True(CClientSimulationComponent.Instance.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold));
+            Assert.True(GameClient.RunUntil(() => Land.Money.Gold == nGold && Land.Money.Gem == nGem, 5f));
+        }
+
+        private static int Stored(uint idxItem)
+        {
+            return Land.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idxItem).Sum(i => i.Number);
+        }
+
+        /// <summary>The town's first hero takes mission 2 (a hunt; one gem clears it). No view of the client sends
+        /// this request; its own request and handler are used.</summary>
+        private static CClientMission Acquire(out CClientAvatar rHero)
+        {
+            rHero = Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+            int nBefore = Land.MissionInventory.SizeContent();
+            Assert.True(CClientSimulationComponent.Instance.SendMissionAcquire(2, rHero.Self));
+            Assert.True(GameClient.RunUntil(() => Land.MissionInventory.SizeContent() == nBefore + 1, 5f));
+            return Land.MissionInventory.IterateContent().OfType<CClientMission>().Last();
+        }
+
+        /// <summary>Opens the mission's view as the town's mission list does on a card's click
+        /// (View_MissionList.OnClick_Mission; the list is in the town's main dialog prefab, not written).</summary>
+        private static void OpenView(CClientMission rMission)
+        {
+            UIOpenHelper.OpenMissionPopup(rMission.Self);
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(MissionView) != null && DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MissionUI), 5f));
+            PlayerLoop.RunFrames(3);
+        }
+
+        [Fact]
+        public void AHeroMissionClearedWithAGemGivesItsReward()
+        {
+            GameClient.EnterTown();
+            Wallet(100, 5);
+            CClientAvatar rHero;
+            CClientMission rMission = Acquire(out rHero);
+            // The new mission is the hero's (the views pick a hero's missions by it).
+            Assert.True(CSimulationIdentity.IsSame(rMission.AvatarIdentity, rHero.Self));
+            Assert.False(rMission.IsComplete());
+            int nPotion = Stored(3001);
+
+            OpenView(rMission);
+            Tap(MissionView, "OnClick_ClearByGem");
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(MessageBox + "View_MB_OkCancel_Price") != null, 5f));
+            Tap(MessageBox + "View_MB_OkCancel_Price", "OnClick_Ok");
+            Assert.True(GameClient.RunUntil(() => rMission.IsComplete(), 5f));
+            Assert.Equal(4, Land.Money.Gem);
+
+            // The reward table gives 50 gold, a gem and one 3001.
+            OpenView(rMission);
+            Tap(MissionView, "OnClick_Reward");
+            Assert.True(GameClient.RunUntil(() => !Land.MissionInventory.IterateContent().Contains(rMission), 5f));
+            Assert.Equal(150, Land.Money.Gold);
+            Assert.Equal(5, Land.Money.Gem);
+            Assert.Equal(nPotion + 1, Stored(3001));
+        }
+
+        [Fact]
+        public void ClearingWithoutGemsShowsTheClientsLackOfGems()
+        {
+            GameClient.EnterTown();
+            Wallet(100, 0);
+            CClientAvatar rHero;
+            CClientMission rMission = Acquire(out rHero);
+
+            OpenView(rMission);
+            Tap(MissionView, "OnClick_ClearByGem");
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(MessageBox + "View_MB_OkCancel_Price") != null, 5f));
+            Tap(MessageBox + "View_MB_OkCancel_Price", "OnClick_Ok");
+
+            // The client's own box: not enough gems to clear the mission, with its way to the cash shop.
+            MyUIUnitBase rBox = null;
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MessageBox, ref rBox) && rBox.UserData is View_MB_Shortcut.Config, 5f));
+            Assert.Equal(UIHelper.STR(410010008u), ((View_MB_Shortcut.Config)rBox.UserData).message);
+            Tap(MessageBox + "View_MB_Shortcut", "OnClick_Close");
+            Assert.False(rMission.IsComplete());
+            Assert.Equal(0, Land.Money.Gem);
+        }
+    }
+}
