@@ -62,6 +62,8 @@ public static class PlayerScene
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
+            "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
+            "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
@@ -98,6 +100,15 @@ public static class PlayerScene
             "obj_Logout_Guest/Icon=UISprite",
             "obj_Logout_Guest/Label=UILabel",
             "=View_Option" } },
+        // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
+        { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
+        { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
+        { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
+        { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
+        { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
+        // A mission's view: its goals' icons and its reward's.
+        { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
+            "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -180,9 +191,7 @@ public static class PlayerScene
             {
                 int slash = paths[i].LastIndexOf('/');
                 int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
-                // An object a script's wired field already made under its parent is that object.
-                Transform wired = parent < 0 ? null : made[parent].transform.Find(paths[i].Substring(slash + 1));
-                made[i] = wired != null ? wired.gameObject : new GameObject(paths[i].Substring(slash + 1));
+                made[i] = new GameObject(paths[i].Substring(slash + 1));
                 made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
             }
             string[] words = objects[i].Split(' ');
