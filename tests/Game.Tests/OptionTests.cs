@@ -12,7 +12,7 @@ namespace Game.Tests
         private const string Town = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/";
         private const string MenuBar = Town + "Dlg_TownMain/TownMenuBar";
         private const string Option = Town + "Dlg_Option/View_Option";
-        private const string Language = Town + "Dlg_Popup/View_Popup_Language";
+        private const string Language = "UIRoot/Dlg_Popup/View_Popup_Language";
         private const string Box = "UIRoot/Dlg_MessageBox/View_MB_TwoButton";
 
         private static bool Shown(string strPath)
