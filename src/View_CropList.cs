@@ -156,7 +156,7 @@ public class View_CropList : View_PrefabBase
 			
 			UIButtonMessage button = obj.AddComponent<UIButtonMessage>();
 			button.target = gameObject;
-			button.functionName = "OnClick_CropList";
+			button.functionName = "OnClick_Crop";
 			
 			m_CropList.Add(obj);
 			

@@ -221,13 +221,15 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_LAND_CHARGE:
                     {
-                        rAccount.nEp = rAccount.nEpMaximum;
-                        rAccount.dtChange = DateTime.Now;
+                        // The client asks each time its change time passes: a point of energy, and the
+                        // next in five minutes (the info bar's count).
+                        rAccount.nEp = Math.Min(rAccount.nEpMaximum, rAccount.nEp + 1);
+                        rAccount.dtChange = DateTime.Now.AddMinutes(5);
                         eReply = OPCODE_TYPE.DTOC_LAND_CHARGE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkLand", rAccount.pkLand);
                         rReply.AddField("nEp", rAccount.nEp);
-                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("nCountdown", CServerJson.Countdown(rAccount.dtChange));
                         return true;
                     }
 

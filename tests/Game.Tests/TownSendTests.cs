@@ -80,35 +80,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A farm's crop (the farming work table's works 1 and 4): its cost asked and planted for
-        /// the land's energy, and harvested when grown.
-        /// </summary>
-        [Fact]
-        public void PlantAndHarvestTwoCrops()
-        {
-            TownClient rClient = Client;
-            uint pkFarm = Build(5002, 12f, 36f);
-            foreach (uint idxWork in new uint[] { 1, 4 })
-            {
-                int nEp = rClient.Account.nEp = rClient.Account.nEpMaximum;
-                // The cost's answer plants it (CWorkHandler.OnWorkCost sends the produce).
-                Assert.True(rClient.Simulation.SendWorkCost(Unit(pkFarm).Self, idxWork));
-                rClient.Pump();
-                CServerWork rCrop = rClient.Account.mapWork.Values.Single(r => r.pkUnit == pkFarm);
-                ION.Simulation.CClientWork rWork = null;
-                Assert.True(rClient.Land.WorkInventory.LookupContent<ION.Simulation.CClientWork>(new CSimulationIdentity(SOB_TYPE.WORK, rCrop.pkWork), ref rWork));
-                Assert.Equal(nEp - 1, rClient.Account.nEp);
-
-                rCrop.dtTarget = System.DateTime.Now;
-                int nXp = rClient.Account.nXp;
-                Assert.True(rClient.Simulation.SendWorkResult(rWork.Self, Unit(pkFarm).Self));
-                rClient.Pump();
-                Assert.False(rClient.Land.WorkInventory.IsExistContent(rWork.Self));
-                Assert.Contains("work harvest " + rCrop.pkWork, rClient.Events);
-            }
-        }
-
-        /// <summary>
         /// The expand cursor's OK (Tile_Expand.OnExpand_OK) on the next blocks: two go through, and
         /// at the land level's block limit the client itself sends nothing.
         /// </summary>
@@ -146,7 +117,7 @@ namespace Game.Tests
             rClient.Account.nEp = 0;
             Assert.True(rClient.Simulation.SendLandCharge());
             rClient.Pump();
-            Assert.Equal(rClient.Account.nEpMaximum, rClient.Land.Ep.Current);
+            Assert.Equal(1, rClient.Land.Ep.Current);
 
             Assert.True(rClient.Simulation.SendLandGrow(rClient.Land.Level));
             rClient.Pump();

@@ -300,5 +300,68 @@ namespace Game.Tests
                 Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rUnit.StateType);
             }
         }
+    
+        private static void Energy(int nEp)
+        {
+            Assert.True(Simulation.SendCheatEnergy(nEp));
+            Assert.True(GameClient.RunUntil(() => Land.Ep.Current == nEp, 5f));
+        }
+
+        /// <summary>The farm's tap opens its crop list; its row of the work. The rows share a name, so
+        /// the test touches the row itself (UICamera.Tap, what the player's tap command does).</summary>
+        private static CropList_Item CropRow(CClientUnit rFarm, uint idxWork)
+        {
+            TapFacility(rFarm);
+            Open<View_CropList>();
+            CropList_Item rCrop = null;
+            Assert.True(GameClient.RunUntil(() => (rCrop = Object.FindObjectsOfType<CropList_Item>().FirstOrDefault(r => r.WorkIndex == idxWork)) != null, 5f));
+            return rCrop;
+        }
+
+        /// <summary>
+        /// The farm's tap opens its crop list (UIOpenHelper.OpenDlgByUnit_Force); a crop's tap plants it
+        /// when its gauge runs out (the cost, then the produce); gems from the work's status bar ripen
+        /// it, and the popup's gauge harvests it.
+        /// </summary>
+        [Fact]
+        public void PlantTwoCropsOnTheFarmAndHarvestThem()
+        {
+            GameClient.EnterTown();
+            Purse(1000, 10);
+            CClientUnit rFarm = Units(5002).First();
+            foreach (uint idxWork in new uint[] { 1, 4 })
+            {
+                Energy(Land.Ep.Maximum);
+                int nEp = Land.Ep.Current;
+                Assert.True(UICamera.Tap(CropRow(rFarm, idxWork).gameObject));
+                CClientWork rWork = null;
+                Assert.True(GameClient.RunUntil(() => UIHelper.LookupWork(rFarm, ref rWork) && rWork.WorkIndex == idxWork, 5f));
+                Assert.True(Land.Ep.Current < nEp);
+
+                TapFacility(rFarm);
+                Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
+                Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
+                int nGold = Land.Money.Gold;
+                TapPopup(rFarm);
+                Assert.True(GameClient.RunUntil(() => !Land.WorkInventory.IsExistContent(rWork.Self), 5f));
+                Assert.True(Land.Money.Gold > nGold);
+            }
+        }
+    
+        [Fact]
+        public void PlantingWithoutTheEnergyShowsTheClientsMessage()
+        {
+            GameClient.EnterTown();
+            CClientUnit rFarm = Units(5002).First();
+            // Empty, the land asks for its charge at once (CClientLand.Update): a point, short of the crop's two.
+            Assert.True(Simulation.SendCheatEnergy(0));
+            Assert.True(GameClient.RunUntil(() => Land.Ep.Current == 1, 5f));
+            Assert.True(UICamera.Tap(CropRow(rFarm, 4).gameObject));
+            Assert.True(GameClient.RunUntil(() => Open<View_MessageBox>().Text_Message.text == UIHelper.STR(96u), 5f));
+            PlayerLoop.RunFrames(60);
+            CClientWork rWork = null;
+            Assert.False(UIHelper.LookupWork(rFarm, ref rWork));
+            Tap(Open<View_MessageBox>(), "OnClick_Close");
+        }
     }
 }
