@@ -10,6 +10,15 @@ namespace Server
         private static CServerSocket ms_rLobby;
         private static CServerSocket ms_rZone;
 
+        /// <summary>The accounts of the servers Start began (tests look at what the server keeps).</summary>
+        public static CServerWorld World { get; private set; }
+
+        /// <summary>The web daemon Start made (its CDN files for a test to change).</summary>
+        public static CServerWeb Web
+        {
+            get { return ms_rWeb; }
+        }
+
         public static int Main(string[] args)
         {
             CServerOption rOption = Start(args);
@@ -39,6 +48,7 @@ namespace Server
             rOption.ApplyArguments(args);
 
             CServerWorld rWorld = new CServerWorld();
+            World = rWorld;
             CServerDomain rDomain = new CServerDomain(rWorld, rTables, rOption);
             ms_rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
             ms_rWeb.Start();
