@@ -83,6 +83,7 @@ public static class PlayerScene
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
         { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View",
             "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View",
             "Status=View_StatusBar_Status UnitID=View_StatusBar_Status UnitType=View",

@@ -79,37 +79,6 @@ namespace Game.Tests
             Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
         }
 
-        /// <summary>
-        /// The expand cursor's OK (Tile_Expand.OnExpand_OK) on the next blocks: two go through, and
-        /// at the land level's block limit the client itself sends nothing.
-        /// </summary>
-        [Fact]
-        public void ExtendTheLandTwiceThenTheClientRefusesAtItsLimit()
-        {
-            TownClient rClient = Client;
-            UnityEngine.GameObject rCursor = new UnityEngine.GameObject("ExpandCursor");
-            rCursor.SetActive(false);
-            Tile_Expand rExpand = rCursor.AddComponent<Tile_Expand>();
-
-            while (rClient.Land.IsExtendBlock())
-            {
-                uint idxBlock = (uint)rClient.Land.BlockList.Count + 1;
-                int nGold = rClient.Land.Money.Gold;
-                rExpand.CurDontBlockIndex = (int)idxBlock;
-                rExpand.OnExpand_OK(5010, MONEY_TYPE.MONEY_GOLD);
-                rClient.Pump();
-                Assert.Contains(idxBlock, rClient.Land.BlockList);
-                Assert.Equal(nGold - 300, rClient.Land.Money.Gold);
-            }
-            Assert.Equal(4, rClient.Land.BlockList.Count);
-
-            int nBlock = rClient.Account.ltBlock.Count;
-            rExpand.CurDontBlockIndex = 5;
-            rExpand.OnExpand_OK(5010, MONEY_TYPE.MONEY_GOLD);
-            Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
-            Assert.Equal(nBlock, rClient.Account.ltBlock.Count);
-        }
-
         [Fact]
         public void ChargeGrowAndDailyReward()
         {

@@ -103,6 +103,14 @@ namespace Game.Tests
             Assert.Fail("no free tiles left for " + rFacility.name);
         }
 
+        /// <summary>The town from the player's start, with no gauge bar of an earlier test still running (a
+        /// rebuild's gauge opens the main dialog when it runs out, closing whatever is open then).</summary>
+        private static void EnterTown()
+        {
+            GameClient.EnterTown();
+            Assert.True(GameClient.RunUntil(() => !Mgr_Gaugebar.instance.IsExistGaugebar(), 5f));
+        }
+
         /// <summary>Cheat money (the client's own request) so a test starts from a known purse.</summary>
         private static void Purse(int nGold, int nGem)
         {
@@ -138,7 +146,7 @@ namespace Game.Tests
         [Fact]
         public void BuildTwoFacilitiesFromTheBuildMenu()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             View_TownInfoBar rBar = Open<View_TownInfoBar>();
 
@@ -154,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void BuildingOnATakenTileOrWithoutTheGoldSendsNothing()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rHall = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
             int nUnit = Land.UnitInventory.SizeContent();
@@ -190,7 +198,7 @@ namespace Game.Tests
         [Fact]
         public void MoveTwoFacilitiesAndTurnOneInTheRedesign()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rProduce = Build(5003), rForge = Build(5004);
             UNIT_ROTATE_TYPE eProduce = rProduce.RotateType, eForge = rForge.RotateType;
@@ -221,7 +229,7 @@ namespace Game.Tests
         [Fact]
         public void FinishTwoFacilitiesWithGemsAndCollectWhatTheyYield()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             View_TownInfoBar rBar = Open<View_TownInfoBar>();
             foreach (uint idxItem in new uint[] { 5003, 5004 })
@@ -241,7 +249,7 @@ namespace Game.Tests
         [Fact]
         public void SellOneFacilityRecallAnotherAndRebuildItFromStorage()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rSold = Finish(Build(5003)), rRecalled = Finish(Build(5004));
             Tap(Open<View_TownMenuBar>(), "OpenRedesign");
@@ -283,7 +291,7 @@ namespace Game.Tests
         [Fact]
         public void UpgradeTheHouseAndAFieldWithGems()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rField = Finish(Build(5005));
             CClientUnit rHouse = Units(5001).First();
@@ -326,7 +334,7 @@ namespace Game.Tests
         [Fact]
         public void PlantTwoCropsOnTheFarmAndHarvestThem()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rFarm = Units(5002).First();
             foreach (uint idxWork in new uint[] { 1, 4 })
@@ -351,7 +359,7 @@ namespace Game.Tests
         [Fact]
         public void PlantingWithoutTheEnergyShowsTheClientsMessage()
         {
-            GameClient.EnterTown();
+            EnterTown();
             CClientUnit rFarm = Units(5002).First();
             // Empty, the land asks for its charge at once (CClientLand.Update): a point, short of the crop's two.
             Assert.True(Simulation.SendCheatEnergy(0));
@@ -362,6 +370,36 @@ namespace Game.Tests
             CClientWork rWork = null;
             Assert.False(UIHelper.LookupWork(rFarm, ref rWork));
             Tap(Open<View_MessageBox>(), "OnClick_Close");
+        }
+    
+        /// <summary>
+        /// The shop's block item (View_ShopItems.OnClick_BuyItem) starts the town's extend mode
+        /// (GUIController_TownPage.StartExtendMode): the expand cursor on the first block that can be
+        /// had, and the extend dialog; its OK runs a gauge, then the cursor asks for the block. Twice,
+        /// then at the land level's limit the client sends nothing.
+        /// </summary>
+        [Fact]
+        public void ExtendTheLandTwiceThenTheClientStopsAtItsLimit()
+        {
+            EnterTown();
+            Purse(1000, 10);
+            for (int i = 0; i < 2; i++)
+            {
+                int nBlock = Land.BlockList.Count, nGold = Land.Money.Gold;
+                GUIController_TownPage.This.StartExtendMode(5010, MONEY_TYPE.MONEY_GOLD);
+                uint idxBlock = (uint)ElpisBaseLoad.ExpandCusor.CurDontBlockIndex;
+                Tap(Open<Dlg_Extent>(), "OnClick_Ok");
+                Assert.True(GameClient.RunUntil(() => Land.BlockList.Count == nBlock + 1, 5f));
+                Assert.Contains(idxBlock, Land.BlockList);
+                Assert.Equal(nGold - 300, Land.Money.Gold);
+                Assert.False(GameMain.This.ExtendMode);
+            }
+
+            GUIController_TownPage.This.StartExtendMode(5010, MONEY_TYPE.MONEY_GOLD);
+            Tap(Open<Dlg_Extent>(), "OnClick_Ok");
+            Assert.True(GameClient.RunUntil(() => !ElpisBaseLoad.ExpandCusor.IsSending, 5f));
+            Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
+            Assert.Equal(4, Land.BlockList.Count);
         }
     }
 }
