@@ -65,7 +65,7 @@ public static class PlayerScene
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
             "NGUI_PageController_Town" } },
-        { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
+        { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",

@@ -96,27 +96,5 @@ namespace Game.Tests
             rClient.Pump();
             Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
         }
-
-        [Fact]
-        public void VisitAnotherTownAndComeBack()
-        {
-            TownClient rClient = Client;
-            // A neighbour who has logged in once, so the server has made its land.
-            JsonDocument rLogin = new JsonDocument();
-            rLogin.AddField("pkAccount", 7002);
-            OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
-            JsonDocument rReply = null;
-            rClient.Domain.Execute(new CServerSession(), OPCODE_TYPE.CTOD_ACCOUNT_LOGIN, rLogin, ref eReply, ref rReply);
-            CServerAccount rOther = rClient.World.LookupAccount(7002);
-            uint pkOwn = rClient.Land.Self.Object;
-
-            Assert.True(rClient.Simulation.SendLandEnter(rOther.pkAccount, rOther.strNickname));
-            rClient.Pump();
-            Assert.Equal(rOther.pkLand, rClient.Land.Self.Object);
-
-            Assert.True(rClient.Simulation.SendLandReturn());
-            rClient.Pump();
-            Assert.Equal(pkOwn, rClient.Land.Self.Object);
-        }
     }
 }

@@ -401,5 +401,49 @@ namespace Game.Tests
             Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
             Assert.Equal(4, Land.BlockList.Count);
         }
+    
+        /// <summary>A neighbour who has played once: a land like the player's own on the server.</summary>
+        private static Server.CServerAccount Neighbour()
+        {
+            Server.CServerWorld rWorld = Server.Program.World;
+            Server.CServerAccount rOwn = rWorld.LookupAccount(ION.CClientOption.Instance.AccountKey);
+            Server.CServerAccount rOther = rWorld.CreateAccount(0, "Neighbour");
+            lock (rWorld.SyncRoot)
+            {
+                rOther.idxKind = rOwn.idxKind;
+                rOther.nLevel = rOwn.nLevel;
+                rOther.ltBlock.AddRange(rOwn.ltBlock);
+                foreach (Server.CServerUnit rUnit in rOwn.mapUnit.Values.Where(r => r.idxItem == 5009 || r.idxItem == 5001))
+                {
+                    Server.CServerUnit rCopy = new Server.CServerUnit { pkUnit = rWorld.NextKey(), idxItem = rUnit.idxItem, nLevel = rUnit.nLevel,
+                        eStateType = rUnit.eStateType, fX = rUnit.fX, fY = rUnit.fY, fZ = rUnit.fZ, eRotateType = rUnit.eRotateType };
+                    rOther.mapUnit[rCopy.pkUnit] = rCopy;
+                }
+            }
+            return rOther;
+        }
+
+        /// <summary>
+        /// A neighbour's town and back. A visit starts from the friend list's or the arena rank's
+        /// confirm (SendFriendVisit, SendAvatarVisit), whose reply's handler sends SendLandEnter with the
+        /// neighbour's key; a fresh guest has neither friends nor the arena, so the test sends that. The
+        /// way back is the visited town's return button (Dlg_FriendTown.OnClick_Return), confirmed.
+        /// </summary>
+        [Fact]
+        public void VisitANeighboursTownAndComeBack()
+        {
+            EnterTown();
+            Server.CServerAccount rOther = Neighbour();
+            uint pkOwn = Land.Self.Object;
+
+            Assert.True(Simulation.SendLandEnter(rOther.pkAccount, rOther.strNickname));
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_AnotherTown && Simulation.Land != null && Land.Self.Object == rOther.pkLand, 30f));
+            Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<GameFacility>().Any(r => r.SimulPlacementUnit != null && r.SimulPlacementUnit.ItemIndex == 5009), 30f));
+
+            Tap(Open<Dlg_FriendTown>(), "OnClick_Return");
+            Tap(Open<View_MB_TwoButton>(), "OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && Simulation.Land != null && Land.Self.Object == pkOwn, 30f));
+            Assert.True(GameClient.RunUntil(() => GUIController_TownPage.This != null && Mgr_BuildMenu.instance != null, 30f));
+        }
     }
 }
