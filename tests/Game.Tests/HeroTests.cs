@@ -86,9 +86,14 @@ namespace Game.Tests
         /// <summary>Waits for the client's message box with its text for the server's message, then closes it as a player would.</summary>
         private static void SeeMessage(SYSTEM_MESSAGE_TYPE eMessage)
         {
-            string strText = UIHelper.STR((uint)eMessage);
+            SeeText(UIHelper.STR((uint)eMessage));
+        }
+
+        /// <summary>Waits for a message box of the client with the text, then closes it as a player would.</summary>
+        private static void SeeText(string strText)
+        {
             Assert.False(string.IsNullOrEmpty(strText));
-            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), eMessage + ": " + MessageBoxText());
+            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), strText + ": " + MessageBoxText());
             CloseBoxes();
         }
 
@@ -257,7 +262,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DismissRemovesTheHeroAndItsMissions()
+        public void DismissFromTheTownPageRemovesTheHeroAndItsMissions()
         {
             Wallet(20, 1000, 30);
             List<CClientAvatar> ltHero = new List<CClientAvatar> { Recruit(101), Recruit(101) };
@@ -265,10 +270,29 @@ namespace Game.Tests
 
             foreach (CClientAvatar rHero in ltHero)
             {
-                Send(Simulation.SendAvatarDismiss(rHero.Self), () => !Heroes().Contains(rHero));
+                // The dismiss confirm's last OK (View_Hero_Info / Dlg_HeroSelect.DoDeleteHero) hands the hero to the
+                // town page, whose "dismiss" gauge bar sends the request when it runs out.
+                GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
+                Assert.True(GameClient.RunUntil(() => !Heroes().Contains(rHero), 10f));
                 Assert.Empty(MissionsOf(rHero));
             }
             Assert.Equal(nHero - 2, Heroes().Count);
+        }
+
+        [Fact]
+        public void DismissOfAHeroAtWorkIsRefused()
+        {
+            Wallet(20, 1000, 30);
+            CClientAvatar rHero = Recruit(101);
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
+            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8), () => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object));
+
+            GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
+
+            // The client's own check: a hero at work can't be dismissed (its message 124), and nothing is sent.
+            SeeText(UIHelper.STR(124));
+            GameClient.RunUntil(() => false, 1f);
+            Assert.Contains(rHero, Heroes());
         }
 
         [Fact]
@@ -314,9 +338,7 @@ namespace Game.Tests
             Tap(rDlg, "OnClick_ClassUp");
 
             // The client's own check (the upgrade row's level 10), before any request.
-            string strText = UIHelper.STR(400020002, 10);
-            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), MessageBoxText());
-            CloseBoxes();
+            SeeText(UIHelper.STR(400020002, 10));
             Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
             Assert.False(rDlg.IsShow);
         }
