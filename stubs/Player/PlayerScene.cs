@@ -39,6 +39,7 @@ public static class PlayerScene
                                       "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item", "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
@@ -54,6 +55,7 @@ public static class PlayerScene
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
+        { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
     };
 
     private static Assembly ms_GameAssembly;

@@ -97,10 +97,12 @@ namespace Game.Tests
             CloseBoxes();
         }
 
-        /// <summary>The player's tap on a view object; the function is what the prefab's button would send there.</summary>
+        /// <summary>The player's tap on a view object (as the player's "tap", on the object itself: cards of a list
+        /// share their path); the function is what the prefab's button would send there.</summary>
         private static void Tap(Component rView, string strFunction)
         {
-            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rView.gameObject) + (strFunction != null ? " " + strFunction : string.Empty), PlayerLoop.RunFrames));
+            Assert.True(UICamera.Tap(rView.gameObject), PlayerScene.PathOf(rView.gameObject) + " can't be touched");
+            if (strFunction != null) { rView.gameObject.SendMessage(strFunction, rView.gameObject, SendMessageOptions.DontRequireReceiver); }
         }
 
         /// <summary>Waits for the client's own dialog to come up (from its event box queue or opened at once).</summary>
@@ -152,13 +154,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RecruitFromTheConfirmViewPaysAfterTheTownsGaugeBar()
+        public void RecruitFromTheCardsAndTheConfirmViewPaysAfterTheTownsGaugeBar()
         {
             Wallet(20, 1000, 30);
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
 
-            // A recruit card's second tap (View_Recruit_CardStyle.OnClick_Hero) opens the kind's confirm this way.
-            UIOpenHelper.Open_RecruitConfirm(null, 101);
+            // The tavern's menu (UIOpenHelper.OpenDlgByUnit_Force for the recruit role) lists a card a kind; the
+            // first tap on a card checks it and tells its introduction, the second opens the kind's confirm.
+            UIOpenHelper.OpenRecruitMenu();
+            MyUIUnit_DLG rMenu = Opened<MyUIUnit_DLG>(UI_UNIT_ID.Dlg_Recruit);
+            Assert.True(GameClient.RunUntil(() => rMenu.GetComponentsInChildren<Card_Recruit>().Length == 3, 5f));
+            Card_Recruit rCard = rMenu.GetComponentsInChildren<Card_Recruit>().Single(c => c.KindIndex == 101);
+            Assert.Equal("Knight", rCard.TextName.text);
+            Tap(rCard, null);
+            Tap(rCard, null);
             View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
             Tap(rView, "OnClick_Recruit");
 
