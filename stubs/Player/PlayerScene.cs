@@ -41,6 +41,7 @@ public static class PlayerScene
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item", "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
+            "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },

@@ -386,6 +386,10 @@ namespace Game.Tests
             Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1), () => Land.Money.Gem == 19);
             Send(Simulation.SendWorkResult(rWork.Self, rUnit.Self), () => rSkill.Level == 2);
             Assert.Equal(2, rHero.Level);
+
+            // The town page has the hero tell the work's end (its work text) in the hero talk view.
+            View_HeroTalk rTalk = OpenedView<View_HeroTalk>(UI_UNIT_ID.Dlg_HeroTalk);
+            Assert.Equal("My Slash cuts deeper now.", rTalk.Text_Talk.text);
         }
 
         [Fact]
