@@ -887,7 +887,7 @@ public class NGUI_PageControllerBase : MonoBehaviour
 
     /// <summary>
     /// Stamps the check time and clears the pending list request, then refreshes the note dialog
-    /// and the page's main unit.
+    /// and the note box (which asked for the list), and the page's main unit.
     /// </summary>
     protected bool OnNoteList(CClientNoteInventory rNoteInventory)
     {
@@ -895,6 +895,7 @@ public class NGUI_PageControllerBase : MonoBehaviour
 
         UISavedValue.IsSended_NoteBoxList = false;
         Refresh(UI_UNIT_ID.Dlg_Note);
+        Refresh(UI_UNIT_ID.Dlg_NoteBox);
         Refresh(GetMainUnitID());
 
         return true;

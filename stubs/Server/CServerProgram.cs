@@ -10,6 +10,10 @@ namespace Server
         private static CServerSocket ms_rLobby;
         private static CServerSocket ms_rZone;
 
+        /// <summary>The accounts and the web daemon's domain of the servers Start made (a test acts as a second account through them).</summary>
+        public static CServerWorld World { get; private set; }
+        public static CServerDomain Domain { get; private set; }
+
         public static int Main(string[] args)
         {
             CServerOption rOption = Start(args);
@@ -38,8 +42,8 @@ namespace Server
             rOption.ApplyUrl(rTables.DomainUrl());
             rOption.ApplyArguments(args);
 
-            CServerWorld rWorld = new CServerWorld();
-            CServerDomain rDomain = new CServerDomain(rWorld, rTables, rOption);
+            CServerWorld rWorld = World = new CServerWorld();
+            CServerDomain rDomain = Domain = new CServerDomain(rWorld, rTables, rOption);
             ms_rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
             ms_rWeb.Start();
 

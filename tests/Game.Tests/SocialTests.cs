@@ -1,227 +1,289 @@
+using System.Collections.Generic;
+using System.Linq;
+
 using ION;
 using ION.Rule;
 using ION.Simulation;
 using Server;
+using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Friends, notes and gifts through the client's own requests, handlers and town page, with two
-    /// accounts on the in-process domain.
+    /// Friends, notes and gifts from the start (GameClient: the client's own account in its town),
+    /// through the dialogs the code opens, with other accounts on the server stand-in (COther).
     /// </summary>
     public class SocialTests
     {
-        private readonly ITestOutputHelper m_rOutput;
-        public SocialTests(ITestOutputHelper rOutput) { m_rOutput = rOutput; }
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
 
-        private static CClientFriend Friend(uint pkAccount)
+        private static CClientFriend Friend(COther rOther) { return SocialScene.Friend(rOther.Account.pkAccount); }
+
+        private static List<Unit_NewFriend_Rank> Cards()
         {
-            return SocialBench.Instance.Friend(pkAccount);
+            View_New_Friend_Rank rView = SocialScene.Window<View_New_Friend_Rank>(UI_UNIT_ID.Dlg_New_Friend);
+            return rView == null ? new List<Unit_NewFriend_Rank>() : rView.GetComponentsInChildren<Unit_NewFriend_Rank>().ToList();
+        }
+
+        /// <summary>The friend list the town menu bar's friend button opens, once it shows the card of this nickname.</summary>
+        private static Unit_NewFriend_Rank OpenFriendCard(string strNickname)
+        {
+            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_New_Friend, null);
+            Assert.True(GameClient.RunUntil(() => Cards().Any(c => c.textNickname.text == strNickname), 5f), string.Join(",", Cards().Select(c => c.textNickname.text)));
+            return Cards().First(c => c.textNickname.text == strNickname);
+        }
+
+        private static List<NoteBox_Note> NoteCards()
+        {
+            View_NoteBox_Recv rView = SocialScene.Window<View_NoteBox_Recv>(UI_UNIT_ID.Dlg_NoteBox);
+            return rView == null ? new List<NoteBox_Note>() : rView.GetComponentsInChildren<NoteBox_Note>().ToList();
+        }
+
+        /// <summary>The note box (UIOpenHelper.OpenNoteBoxDlg), once it shows a note with this text.</summary>
+        private static NoteBox_Note OpenNoteCard(string strMessage)
+        {
+            UIOpenHelper.OpenNoteBoxDlg();
+            Assert.True(GameClient.RunUntil(() => NoteCards().Any(c => c.text_Title.text == strMessage), 5f), string.Join(",", NoteCards().Select(c => c.text_Title.text)) + " window " + (SocialScene.Window<View_NoteBox_Recv>(UI_UNIT_ID.Dlg_NoteBox) != null) + " notes " + string.Join(",", Simulation.Land.NoteInventory.IterateContent().OfType<CClientNote>().Select(n => n.Message)));
+            return NoteCards().First(c => c.text_Title.text == strMessage);
+        }
+
+        private static CClientNote Note(string strMessage)
+        {
+            return Simulation.Land.NoteInventory.IterateContent().OfType<CClientNote>().FirstOrDefault(n => n.Message == strMessage);
         }
 
         [Fact]
-        public void SearchedFriendWaitsUntilTheOtherSideAsksBack()
+        public void FriendListShowsACardForEachFriend()
         {
-            SocialBench rBench = SocialBench.Instance;
-            CServerAccount rB = rBench.Login(612);
-            CServerAccount rA = rBench.Login(611);
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+            COther rC = SocialScene.MakeFriend();
 
-            // The town page asks for each account the search finds.
-            UISavedValue.StrFriendSearch_Target = rB.strNickname;
-            Assert.True(rBench.Client.SendFriendSearch(rB.strNickname));
-            rBench.Pump();
-            Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, Friend(rB.pkAccount).StateType);
+            OpenFriendCard(UIHelper.NickName(Friend(rC)));
+            string[] aName = Cards().Select(c => c.textNickname.text).ToArray();
+            Assert.Contains(UIHelper.NickName(Friend(rB)), aName);
+            Assert.Contains(UIHelper.GetNickName(), aName);
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_New_Friend);
+        }
 
-            // The other side sees the request and agrees by asking back: both are friends.
-            rBench.Login(rB.pkAccount);
-            Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, Friend(rA.pkAccount).StateType);
-            Assert.True(rBench.Client.SendFriendRequest(rA.strUser));
-            rBench.Pump();
-            Assert.Contains(OPCODE_TYPE.DTOC_FRIEND_REQUEST, rBench.Replies);
-            rBench.Login(rB.pkAccount);
-            Assert.Equal(FRIEND_STATE_TYPE.FS_ADMIT, Friend(rA.pkAccount).StateType);
-            rBench.Login(rA.pkAccount);
-            Assert.Equal(FRIEND_STATE_TYPE.FS_ADMIT, Friend(rB.pkAccount).StateType);
+        [Fact]
+        public void FriendRequestInANoteIsAgreedFromTheNoteBox()
+        {
+            SocialScene.EnterTown();
+            // The other side asks, and its client mails the note it sends on its request's reply (UIHelper.SendFriendWho).
+            COther rB = new COther();
+            rB.Do(OPCODE_TYPE.CTOD_FRIEND_REQUEST, "strUser", SocialScene.Me.strUser);
+            string strWho = UIHelper.STR(414000018);
+            rB.Do(OPCODE_TYPE.CTOD_NOTE_MAIL, "pkAccount", SocialScene.Me.pkAccount, "strUser", SocialScene.Me.strUser, "strWriter", rB.Account.strNickname, "strMessage", strWho);
+
+            NoteBox_Note rCard = OpenNoteCard(strWho);
+            Assert.Equal(string.Empty, SocialScene.Tap(rCard, "OnClick_AddFriend"));
+            Assert.Equal(UIHelper.STR(410020012u, UIHelper.NickName(rB.Account.strNickname)), SocialScene.BoxText());
+            SocialScene.TapBox("OnClick_Right");
+
+            Assert.True(GameClient.RunUntil(() => Friend(rB) != null && Friend(rB).StateType == FRIEND_STATE_TYPE.FS_ADMIT, 5f));
+            Assert.Equal(UIHelper.STR(410020003u, UIHelper.NickName(Friend(rB))), SocialScene.BoxText());
+            lock (Server.Program.World.SyncRoot) { Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, rB.Account.mapFriend[SocialScene.Me.pkAccount].eStateType); }
+            SocialScene.CloseBoxes();
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_NoteBox);
+        }
+
+        [Fact]
+        public void DisownFromTheFriendListLeavesBothLists()
+        {
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+            string strName = UIHelper.NickName(Friend(rB));
+
+            Assert.Equal(string.Empty, SocialScene.Tap(OpenFriendCard(strName).realFriendOn.transform, null));
+            Assert.Equal(UIHelper.STR(410020013, strName), SocialScene.BoxText());
+            SocialScene.TapBox("OnClick_Right");
+
+            Assert.True(GameClient.RunUntil(() => Friend(rB) == null, 5f), SocialScene.BoxText());
+            Assert.Equal(UIHelper.STR(410020005u, strName), SocialScene.BoxText());
+            lock (Server.Program.World.SyncRoot) { Assert.False(rB.Account.mapFriend.ContainsKey(SocialScene.Me.pkAccount)); }
+            SocialScene.CloseBoxes();
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_New_Friend);
+        }
+
+        [Fact]
+        public void SearchedFriendIsAskedAndWaitsForTheOtherSide()
+        {
+            SocialScene.EnterTown();
+            COther rB = new COther();
+
+            // No view of the first commit sends the search (View_New_Friend_Recommend is empty): the
+            // client's own request, with the name the page's handler reads.
+            UISavedValue.StrFriendSearch_Target = rB.Account.strNickname;
+            Assert.True(Simulation.SendFriendSearch(rB.Account.strNickname));
+            Assert.True(GameClient.RunUntil(() => Friend(rB) != null, 5f));
+            Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, Friend(rB).StateType);
+            Assert.Equal(UIHelper.STR(410020003u, UIHelper.NickName(Friend(rB))), SocialScene.BoxText());
+            SocialScene.CloseBoxes();
         }
 
         [Fact]
         public void SearchForANameThatIsNotThereShowsTheClientsMessage()
         {
-            SocialBench rBench = SocialBench.Instance;
-            rBench.Login(621);
-
+            SocialScene.EnterTown();
             UISavedValue.StrFriendSearch_Target = "Nobody";
-            Assert.True(rBench.Client.SendFriendSearch("Nobody"));
-            rBench.Pump();
-            Assert.Equal(UIHelper.STR(410020015u, "Nobody"), rBench.LastMessage());
-            m_rOutput.WriteLine(rBench.LastMessage());
-        }
-
-        [Fact]
-        public void DisownedFriendLeavesBothLists()
-        {
-            SocialBench rBench = SocialBench.Instance;
-            CServerAccount rB = rBench.Login(632);
-            CServerAccount rA = rBench.Login(631);
-            rBench.MakeFriends(rA, rB);
-            Assert.Equal(FRIEND_STATE_TYPE.FS_ADMIT, Friend(rB.pkAccount).StateType);
-
-            Assert.True(rBench.Client.SendFriendDisown(Friend(rB.pkAccount).Self));
-            rBench.Pump();
-            Assert.Null(Friend(rB.pkAccount));
-            Assert.Equal(UIHelper.STR(410020005u, UIHelper.NickName(rB.strNickname)), rBench.LastMessage());
-
-            rBench.Login(rB.pkAccount);
-            Assert.Null(Friend(rA.pkAccount));
-        }
-
-        [Fact]
-        public void VisitAFriendsTownAndTakeTheVisitReward()
-        {
-            SocialBench rBench = SocialBench.Instance;
-            CServerAccount rB = rBench.Login(642);
-            CServerAccount rA = rBench.Login(641);
-            rBench.MakeFriends(rA, rB);
-            rA.nEp = 10;
-            int nGold = rA.nGold;
-            rBench.Login(rA.pkAccount);
-
-            CClientFriend rFriend = Friend(rB.pkAccount);
-            Assert.True(rBench.Client.SendFriendVisit(rFriend.Self, rFriend.SortType));
-            rBench.Pump();
-            Assert.Equal(rB.pkLand, rBench.Client.Land.Self.Object);
-            Assert.Equal(rA.pkLand, rBench.Client.Home.Self.Object);
-
-            Assert.True(rBench.Client.SendFriendReward());
-            rBench.Pump();
-            Assert.Contains(OPCODE_TYPE.DTOC_FRIEND_REWARD, rBench.Replies);
-            Assert.Equal(11, rBench.Client.Home.Ep.Current);
-            Assert.Equal(nGold + 100, rBench.Client.Home.Money.Gold);
-            Assert.True(rBench.Client.Home.FriendInventory.IsExistContent(rFriend.Self));
-
-            // The next reward for this friend waits a day.
-            Assert.True(rBench.Client.SendFriendReward());
-            rBench.Pump();
-            Assert.Equal(11, rBench.Client.Home.Ep.Current);
-        }
-
-        [Fact]
-        public void EnergyGiftArrivesAsANoteWhoseItemTheFriendTakesThenTears()
-        {
-            SocialBench rBench = SocialBench.Instance;
-            CServerAccount rB = rBench.Login(652);
-            CServerAccount rA = rBench.Login(651);
-            rBench.MakeFriends(rA, rB);
-
-            // What Unit_NewFriend_Rank.SendEnergyToFriend sends.
-            Assert.True(rBench.Client.SendFriendPost(rB.pkAccount, CClientOption.Instance.User, CClientOption.Instance.Nickname, "A gift", 90019, 1));
-            rBench.Pump();
-            Assert.Equal(new[] { OPCODE_TYPE.DTOC_FRIEND_POST, OPCODE_TYPE.DTOC_NOTE_POST }, rBench.Replies.GetRange(rBench.Replies.Count - 2, 2).ToArray());
-
-            rBench.Login(rB.pkAccount);
-            Assert.True(rBench.Client.SendNoteList(0));
-            rBench.Pump();
-            CClientNote rGiftNote = null;
-            foreach (CClientNote rNote in rBench.Client.Land.NoteInventory.IterateContent())
-            {
-                m_rOutput.WriteLine(rNote.ToString());
-                if (rNote.Message == "A gift") { rGiftNote = rNote; }
-            }
-            Assert.NotNull(rGiftNote);
-            Assert.Equal(rA.strUser, rGiftNote.User);
-            Assert.Equal(1, rGiftNote.GiftInventory.SizeContent());
-
-            rB.nEp = 10;
-            rBench.Client.Land.Ep.Current = 10;
-            CClientItem rGift = null;
-            foreach (CClientItem rItem in rGiftNote.GiftInventory.IterateContent()) { rGift = rItem; }
-            Assert.True(rBench.Client.SendNoteItem(rGiftNote.Self, rGift.Self));
-            rBench.Pump();
-            Assert.Contains(OPCODE_TYPE.DTOC_NOTE_ENERGY, rBench.Replies);
-            Assert.DoesNotContain(OPCODE_TYPE.DTOC_NOTE_ENERGY, rBench.Refused);
-            Assert.Equal(0, rGiftNote.GiftInventory.SizeContent());
-            Assert.Equal(11, rBench.Client.Land.Ep.Current);
-
-            Assert.True(rBench.Client.SendNoteTear(rGiftNote.Self));
-            rBench.Pump();
-            Assert.False(rBench.Client.Land.NoteInventory.IsExistContent(rGiftNote.Self));
-            Assert.DoesNotContain(rGiftNote.Self.Object, rB.mapNote.Keys);
-        }
-
-        [Fact]
-        public void GiftWorkshopTurnsMaterialsIntoTheGiftItsTableNames()
-        {
-            SocialBench rBench = SocialBench.Instance;
-            CServerAccount rA = rBench.Login(661);
-            Assert.True(rBench.Client.SendCheatItem(2001));
-            Assert.True(rBench.Client.SendCheatItem(2002));
-            rBench.Pump();
-            System.Collections.Generic.List<uint> ltMaterial = new System.Collections.Generic.List<uint>(rA.mapItem.Keys);
-            Assert.Equal(2, ltMaterial.Count);
-
-            Assert.True(rBench.Client.SendWorkGift(ltMaterial));
-            rBench.Pump();
-            Assert.Contains(OPCODE_TYPE.DTOC_WORK_GIFT, rBench.Replies);
-            Assert.DoesNotContain(OPCODE_TYPE.DTOC_WORK_GIFT, rBench.Refused);
-
-            // The materials carry no FP in the tables: the total is 1, whose gift unit is item 2003.
-            CClientItem rGift = null;
-            foreach (CClientItem rItem in rBench.Client.Land.ItemInventory.IterateContent())
-            {
-                Assert.DoesNotContain(rItem.Self.Object, ltMaterial);
-                if (rItem.ItemIndex == 2003) { rGift = rItem; }
-            }
-            Assert.NotNull(rGift);
-            Assert.Single(rA.mapItem.Values);
-        }
-
-        [Fact]
-        public void NotePostedFromTheNoteDialogIsListedOnTheBoard()
-        {
-            SocialBench rBench = SocialBench.Instance;
-            CServerAccount rA = rBench.Login(671);
-
-            // Dlg_Note's post button with text typed in its input.
-            UnityEngine.GameObject rObject = new UnityEngine.GameObject("Dlg_Note");
-            Dlg_Note rDialog = rObject.AddComponent<Dlg_Note>();
-            rDialog.Text_Input.text = "Hello board";
-            rDialog.SendMessage("OnClick_Post");
-            rBench.Pump();
-            Assert.Contains(OPCODE_TYPE.DTOC_NOTE_MAIL, rBench.Replies);
-            Assert.Equal(string.Empty, rDialog.Text_Input.text);
-
-            Assert.True(rBench.Client.SendNoteList(rBench.Client.Land.NoteInventory.SizeContent()));
-            rBench.Pump();
-            CClientNote rPosted = null;
-            foreach (CClientNote rNote in rBench.Client.Land.NoteInventory.IterateContent())
-            {
-                if (rNote.Message == "Hello board") { rPosted = rNote; }
-            }
-            Assert.NotNull(rPosted);
-            Assert.Equal(rA.strNickname, rPosted.Writer);
-            Assert.Equal(rA.strUser, rPosted.User);
+            Assert.True(Simulation.SendFriendSearch("Nobody"));
+            Assert.Equal(UIHelper.STR(410020015u, "Nobody"), SocialScene.BoxText());
+            SocialScene.CloseBoxes();
         }
 
         [Fact]
         public void RecommendationsSkipFriendsAndStopAtFive()
         {
-            SocialBench rBench = SocialBench.Instance;
-            for (uint pkAccount = 683; pkAccount <= 689; ++pkAccount) { rBench.Login(pkAccount); }
-            CServerAccount rB = rBench.Login(682);
-            CServerAccount rA = rBench.Login(681);
-            rBench.MakeFriends(rA, rB);
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+            for (int i = 0; i < 6; ++i) { new COther(); }
 
+            // No view of the first commit sends it: the client's own request.
             UISavedValue.FriendRecommendList.Clear();
-            Assert.True(rBench.Client.SendFriendRecommend(rA.pkAccount, rA.nLevel));
-            rBench.Pump();
+            Assert.True(Simulation.SendFriendRecommend(SocialScene.Me.pkAccount, Simulation.Home.Level));
+            Assert.True(GameClient.RunUntil(() => UISavedValue.FriendRecommendList.Count == 5, 5f));
+            GameClient.RunUntil(() => false, 0.2f);
             Assert.Equal(5, UISavedValue.FriendRecommendList.Count);
-            foreach (LIST_FRIEND_DATA sFriend in UISavedValue.FriendRecommendList)
+            Assert.DoesNotContain(UISavedValue.FriendRecommendList.Cast<LIST_FRIEND_DATA>(), f => f.pkAccount == rB.Account.pkAccount || f.pkAccount == SocialScene.Me.pkAccount);
+        }
+
+        [Fact]
+        public void VisitAFriendsTownFromTheListTakesTheVisitRewardAndReturns()
+        {
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+            int nGold = Simulation.Home.Money.Gold;
+
+            // A tap on the friend's card asks to visit; OK sends it.
+            Unit_NewFriend_Rank rCard = OpenFriendCard(UIHelper.NickName(Friend(rB)));
+            Assert.Equal(string.Empty, SocialScene.Tap(rCard, null));
+            SocialScene.TapBox("OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_AnotherTown && Simulation.Land.Self.Object == rB.Account.pkLand, 20f), NGUI_Main.Instance.PageController + " " + Simulation.Land.Self + " " + SocialScene.BoxText());
+            Assert.True(GameClient.RunUntil(() => Simulation.Home.Money.Gold == nGold + 100, 5f));
+            // The energy is full (the town charges it at once), so the reward's energy is 0.
+            Assert.Equal(UIHelper.STR(410020018, new object[] { UIHelper.GetLandOwnerName(), 0, 100 }), SocialScene.BoxText());
+            SocialScene.CloseBoxes();
+
+            // The friend town's bar: return, OK.
+            Assert.True(GameClient.RunUntil(() => Dlg_FriendTown.This != null && Dlg_FriendTown.This.IsShow, 5f));
+            Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_Return"));
+            SocialScene.TapBox("OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && Simulation.Land == Simulation.Home, 20f));
+            SocialScene.EnterTown();
+        }
+
+        [Fact]
+        public void EnergySentToAFriendArrivesAsANoteWithTheEnergyItem()
+        {
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+
+            // What Unit_NewFriend_Rank.SendEnergyToFriend sends; its button shows only when the notice
+            // service says so (IsShowKakaoEnergy), and the notice service stand-in can't be reached.
+            Assert.True(Simulation.SendFriendPost(rB.Account.pkAccount, CClientOption.Instance.User, CClientOption.Instance.Nickname, "A gift", 90019, 1));
+            // The client answers the reply with the note itself.
+            Assert.True(GameClient.RunUntil(() => { lock (Server.Program.World.SyncRoot) { return rB.Account.mapNote.Values.Any(n => n.strMessage == "A gift"); } }, 5f));
+            lock (Server.Program.World.SyncRoot)
             {
-                Assert.NotEqual(rA.pkAccount, sFriend.pkAccount);
-                Assert.NotEqual(rB.pkAccount, sFriend.pkAccount);
+                CServerNote rNote = rB.Account.mapNote.Values.First(n => n.strMessage == "A gift");
+                Assert.Equal(SocialScene.Me.strUser, rNote.strUser);
+                Assert.Equal(90019u, rNote.ltItem.Single().idxItem);
             }
+        }
+
+        [Fact]
+        public void EnergyNoteFromAFriendIsTakenFromTheNoteBox()
+        {
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+            // The friend's client sends energy: the post, then the note with the energy item.
+            rB.Do(OPCODE_TYPE.CTOD_FRIEND_POST, "pkAccount", SocialScene.Me.pkAccount);
+            rB.Do(OPCODE_TYPE.CTOD_NOTE_POST, "pkAccount", SocialScene.Me.pkAccount, "strWriter", rB.Account.strNickname, "strMessage", "Energy for you", "idxItem", 90019u, "nNumber", 1);
+            // Energy spent on the server (the town's charge fills the client's at once when it is told).
+            lock (Server.Program.World.SyncRoot) { SocialScene.Me.nEp = 10; }
+
+            // A gift note's button takes its gift; the client tears the note then.
+            Assert.Equal(string.Empty, SocialScene.Tap(OpenNoteCard("Energy for you"), "OnClick_NoteButton"));
+            Assert.True(GameClient.RunUntil(() => Simulation.Home.Ep.Current == 11, 5f));
+            Assert.True(GameClient.RunUntil(() => Note("Energy for you") == null, 5f));
+            lock (Server.Program.World.SyncRoot) { Assert.DoesNotContain(SocialScene.Me.mapNote.Values, n => n.strMessage == "Energy for you"); }
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_NoteBox);
+        }
+
+        [Fact]
+        public void ItemInANoteIsTakenFromTheNoteBoxAndTheNoteTorn()
+        {
+            SocialScene.EnterTown();
+            COther rB = new COther();
+            rB.Do(OPCODE_TYPE.CTOD_NOTE_POST, "pkAccount", SocialScene.Me.pkAccount, "strWriter", rB.Account.strNickname, "strMessage", "A material", "idxItem", 2001u, "nNumber", 1);
+            int nBefore = Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Count(i => i.ItemIndex == 2001);
+
+            // The note's own box (MB_Note_ItemType), then its OK.
+            Assert.Equal(string.Empty, SocialScene.Tap(OpenNoteCard("A material"), "OnClick_SelectNote"));
+            SocialScene.TapBox("OnClick_OK");
+            Assert.True(GameClient.RunUntil(() => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Count(i => i.ItemIndex == 2001) == nBefore + 1, 5f));
+            // The client tears the note once its item is taken.
+            Assert.True(GameClient.RunUntil(() => Note("A material") == null, 5f));
+            lock (Server.Program.World.SyncRoot) { Assert.DoesNotContain(SocialScene.Me.mapNote.Values, n => n.strMessage == "A material"); }
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_NoteBox);
+        }
+
+        [Fact]
+        public void NoteIsTornFromTheNoteBox()
+        {
+            SocialScene.EnterTown();
+            COther rB = new COther();
+            rB.Do(OPCODE_TYPE.CTOD_NOTE_MAIL, "pkAccount", SocialScene.Me.pkAccount, "strWriter", rB.Account.strNickname, "strMessage", "Tear me");
+
+            Assert.Equal(string.Empty, SocialScene.Tap(OpenNoteCard("Tear me"), "OnClick_NoteButton"));
+            Assert.Equal(UIHelper.STR(415000003u), SocialScene.BoxText());
+            SocialScene.TapBox("OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => Note("Tear me") == null, 5f));
+            lock (Server.Program.World.SyncRoot) { Assert.DoesNotContain(SocialScene.Me.mapNote.Values, n => n.strMessage == "Tear me"); }
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_NoteBox);
+        }
+
+        [Fact]
+        public void NotePostedFromTheNoteDialogIsListedOnTheBoard()
+        {
+            SocialScene.EnterTown();
+            UIOpenHelper.OpenNoteDlg();
+            MyUIUnitBase rUnit = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Note, ref rUnit));
+            Dlg_Note rDialog = (Dlg_Note)rUnit;
+            Assert.True(GameClient.RunUntil(() => rDialog.IsShow, 2f));
+
+            Assert.Equal(string.Empty, PlayerScene.Execute("type " + PlayerScene.PathOf(rDialog.Text_Input.gameObject) + " Hello board", PlayerLoop.RunFrames));
+            Assert.Equal(string.Empty, SocialScene.Tap(rDialog, "OnClick_Post"));
+            Assert.Equal(string.Empty, rDialog.Text_Input.text);
+
+            // The reply doesn't add the note to the board's list (CNoteHandler.OnNoteMail): the next
+            // opening asks for the list and shows it.
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Note);
+            UIOpenHelper.OpenNoteDlg();
+            Assert.True(GameClient.RunUntil(() => rDialog.GetComponentsInChildren<NoteBody_Base>(true).Any(b => b.Text_Body.text == "Hello board"), 5f));
+            Assert.Equal(CClientOption.Instance.User, Note("Hello board").User);
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Note);
+        }
+
+        [Fact]
+        public void GiftWorkshopTurnsMaterialsIntoTheGiftItsTableNames()
+        {
+            SocialScene.EnterTown();
+            List<CClientItem> Stored(uint idx) => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idx).ToList();
+            int nGift = Stored(2003).Count;
+            Assert.True(Simulation.SendCheatItem(2001));
+            Assert.True(Simulation.SendCheatItem(2002));
+            Assert.True(GameClient.RunUntil(() => Stored(2001).Count > 0 && Stored(2002).Count > 0, 5f));
+            List<uint> ltMaterial = new List<uint> { Stored(2001).Last().Self.Object, Stored(2002).Last().Self.Object };
+
+            // What View_Gift_Main's material gift sends (DoSendWorkGif_Item).
+            Assert.True(Simulation.SendWorkGift(ltMaterial));
+            // The materials carry no FP in the tables: the total is 1, whose gift unit is item 2003.
+            Assert.True(GameClient.RunUntil(() => Stored(2003).Count == nGift + 1, 5f));
+            Assert.DoesNotContain(Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>(), i => ltMaterial.Contains(i.Self.Object));
         }
     }
 }

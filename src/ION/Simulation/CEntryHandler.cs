@@ -147,6 +147,13 @@ namespace ION.Simulation
         throw new CSimulationException("CEntryHandler::OnLandEnter");
       }
 
+      // A friend's town: the visit reward is asked for once its land is the one shown.
+      CClientLand rHomeLand = SimulationComponent.Home;
+      if (rHomeLand != null && rHomeLand != rSelfLand && rHomeLand.FriendInventory.IsExistUser(Instruction.strUser))
+      {
+        if (!RewardFriend(rHomeLand, Instruction.strUser, Instruction.strNickname)) return CDebugRule.ErrorReturn<Boolean>(false);
+      }
+
       if (!SimulationComponent.SendFriendLoad())
       {
         return CDebugRule.ErrorReturn<Boolean>(false);

@@ -1,0 +1,280 @@
+// Test harness (not a Unity or game type): what the town scene and the social prefabs hold for these jobs, and a second account on the server stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using ION;
+using ION.Engine;
+using ION.Rule;
+using ION.Simulation;
+using Server;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Scenes and prefabs are not written. The town scene holds the social dialogs under its page
+    /// (the page's OnConnect registers its children with DlgMgr; these are registered the same way
+    /// once the page is up), and each dialog's window prefab holds its views and the cards they add:
+    /// this class says what they hold, as the editor would have wired it, and nothing else.
+    /// </summary>
+    public static class SocialScene
+    {
+        private static bool ms_bHooked;
+
+        public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+
+        /// <summary>Into town (GameClient) with the social dialogs in place.</summary>
+        public static NGUI_PageController_Town EnterTown()
+        {
+            if (!ms_bHooked)
+            {
+                PlayerLoop.PrefabMade += OnPrefabMade;
+                PlayerLoop.LevelLoaded += OnLevelLoaded;
+                ms_bHooked = true;
+                if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) { PlayerLoop.Log = new System.IO.StreamWriter(Environment.GetEnvironmentVariable("SOCIAL_LOG")) { AutoFlush = true }; } // DEBUG
+            }
+            NGUI_PageController_Town rTown = GameClient.EnterTown();
+            MessageBoxViews();
+            // The first scene's packet handler (the page's reactors' other half: the visit reward's message, ...).
+            if (UnityEngine.Object.FindObjectsOfType<UIPacketHandler>().Length == 0)
+            {
+                GameObject rHandler = new GameObject("UIPacketHandler");
+                rHandler.transform.parent = PlayerScene.Find("UIRoot").transform;
+                rHandler.AddComponent<UIPacketHandler>();
+            }
+            CloseBoxes();
+            return rTown;
+        }
+
+        /// <summary>The dialogs of each page's scene, under its page (whose OnConnect registers them),
+        /// once the level's objects are made (the player makes them after this is told).</summary>
+        private static void OnLevelLoaded(string strLevel, bool bAdditive)
+        {
+            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_AnotherTown")
+            {
+                new GameObject("SocialScene").AddComponent<CSocialScenePlacer>();
+            }
+        }
+
+        public static void PlaceDialogs()
+        {
+            NGUI_PageControllerBase rPage = PlayerLoop.SceneObjects().Select(o => o.GetComponent<NGUI_PageControllerBase>()).LastOrDefault(p => p != null);
+            List<MyUIUnit_DLG> ltDlg = new List<MyUIUnit_DLG>();
+            if (rPage is NGUI_PageController_Town)
+            {
+                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_New_Friend, "View_NewFriend"));
+                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_NoteBox, "View_NoteBox"));
+                Dlg_Note rNote = Dlg<Dlg_Note>(rPage.transform, UI_UNIT_ID.Dlg_Note, null);
+                rNote.prefabNote = Resources.Load<GameObject>("Line_Note");
+                ltDlg.Add(rNote);
+            }
+            else if (rPage is NGUI_PageController_AnotherTown)
+            {
+                ltDlg.Add(Dlg<Dlg_FriendTown>(rPage.transform, UI_UNIT_ID.Dlg_AnotherTownMain, null));
+            }
+            // A page already connected has registered its children: these go the same way.
+            if (rPage != null && rPage.IsConnect) { DlgMgr.instance.AddDlg(ltDlg.ToArray()); }
+        }
+
+        private static T Dlg<T>(Transform rPage, UI_UNIT_ID eID, string strWindow) where T : MyUIUnit_DLG
+        {
+            GameObject rObject = new GameObject(eID.ToString());
+            rObject.transform.parent = rPage;
+            T rDlg = rObject.AddComponent<T>();
+            rDlg.UnitID = eID;
+            rDlg.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
+            if (strWindow != null) { (rDlg as Dlg_PrefabBase).PrefabView = Resources.Load<GameObject>(strWindow); }
+            return rDlg;
+        }
+
+        /// <summary>The first scene's message box holds a view for each box type these jobs open.</summary>
+        private static void MessageBoxViews()
+        {
+            MyUIUnitBase rUnit = null;
+            Xunit.Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_MessageBox, ref rUnit));
+            Dlg_MessageBox rBox = (Dlg_MessageBox)rUnit;
+            foreach (View_MessageBox.MB_Type eType in new[] { View_MessageBox.MB_Type.TwoButton, View_MessageBox.MB_Type.Note_Item, View_MessageBox.MB_Type.Note_Messgae })
+            {
+                if (rBox.Views.Any(v => v.MBType == eType)) { continue; }
+                Dlg_MessageBox.ViewGroup rGroup = new Dlg_MessageBox.ViewGroup();
+                rGroup.MBType = eType;
+                rGroup.prefabView = Resources.Load<GameObject>(eType == View_MessageBox.MB_Type.TwoButton ? "View_MB_TwoButton" : eType == View_MessageBox.MB_Type.Note_Item ? "View_MB_Note_Item" : "View_MB_Note_Message");
+                rBox.Views = rBox.Views.Concat(new[] { rGroup }).ToArray();
+            }
+        }
+
+        /// <summary>What each prefab holds beyond the script of its name.</summary>
+        private static void OnPrefabMade(string strName, GameObject rPrefab)
+        {
+            switch (strName)
+            {
+                case "View_NewFriend":
+                    {
+                        View_New_Friend_Rank rRank = View<View_New_Friend_Rank>(rPrefab, rPrefab.GetComponent<View_MultiViewBase>());
+                        rRank.prefabRankUnit = Resources.Load<GameObject>("Unit_NewFriend_Rank");
+                        break;
+                    }
+                case "View_NoteBox":
+                    {
+                        View_NoteBox_Recv rRecv = View<View_NoteBox_Recv>(rPrefab, rPrefab.AddComponent<View_MultiViewBase>());
+                        rRecv.prefabNote = Resources.Load<GameObject>("NoteBox_Note");
+                        break;
+                    }
+                case "Line_Note":
+                    {
+                        // A board line: a body for a friend's note and one for the owner's.
+                        Line_Note rLine = rPrefab.GetComponent<Line_Note>();
+                        rLine.FriendPart.AddComponent<NoteBody_Base>();
+                        rLine.MyPart.AddComponent<NoteBody_Base>();
+                        break;
+                    }
+                case "Unit_NewFriend_Rank":
+                    {
+                        // The card's button: a tap on it tells the list (View_New_Friend_Rank sets the target);
+                        // the friend mark's buttons tell the card.
+                        rPrefab.AddComponent<UIButtonMessage>().functionName = "OnClick_Friend";
+                        Unit_NewFriend_Rank rCard = rPrefab.GetComponent<Unit_NewFriend_Rank>();
+                        Button(rCard.realFriendOn, rPrefab, "OnClick_ToggleFriend");
+                        Button(rCard.realFriendOff, rPrefab, "OnClick_ToggleFriend");
+                        break;
+                    }
+            }
+        }
+
+        private static void Button(GameObject rButton, GameObject rTarget, string strFunction)
+        {
+            UIButtonMessage rMessage = rButton.AddComponent<UIButtonMessage>();
+            rMessage.target = rTarget;
+            rMessage.functionName = strFunction;
+        }
+
+        /// <summary>A window's view (the window's only one), under a panel as NGUI has it.</summary>
+        private static T View<T>(GameObject rWindow, View_MultiViewBase rMulti) where T : MyUIUnit_MultiViewBase
+        {
+            rWindow.AddComponent<UIPanel>();
+            GameObject rObject = new GameObject(typeof(T).Name);
+            rObject.transform.parent = rWindow.transform;
+            T rView = rObject.AddComponent<T>();
+            rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
+            rMulti.m_Views = new MyUIUnit_MultiViewBase[] { rView };
+            return rView;
+        }
+
+        /// <summary>The window a dialog shows now, or null.</summary>
+        public static T Window<T>(UI_UNIT_ID eID) where T : Component
+        {
+            View_PrefabBase rView = null;
+            if (!DlgMgr.instance.Lookup_PrefabbaseView(eID, ref rView) || rView == null) { return null; }
+            return rView.GetComponentInChildren<T>();
+        }
+
+        public static string Tap(Component rTarget, string strFunction)
+        {
+            return PlayerScene.Execute("tap " + PlayerScene.PathOf(rTarget.gameObject) + (strFunction == null ? string.Empty : " " + strFunction), PlayerLoop.RunFrames);
+        }
+
+        /// <summary>The text of the box shown now (after the frames it takes to come up), or null.</summary>
+        public static string BoxText()
+        {
+            GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f);
+            View_PrefabBase rView = null;
+            GameClient.RunUntil(() => DlgMgr.instance.Lookup_PrefabbaseView(UI_UNIT_ID.Dlg_MessageBox, ref rView) && rView != null && rView.IsStarted, 2f);
+            if (rView is View_MessageBox) { return ((View_MessageBox)rView).Text_Message.text; }
+            if (rView is View_MB_TwoButton) { return ((View_MB_TwoButton.Config)rView.UserData).message; }
+            return null;
+        }
+
+        /// <summary>Taps a button of the box shown now (OnClick_Right: a two-button box's OK).</summary>
+        public static void TapBox(string strFunction)
+        {
+            BoxText();
+            View_PrefabBase rView = null;
+            Xunit.Assert.True(DlgMgr.instance.Lookup_PrefabbaseView(UI_UNIT_ID.Dlg_MessageBox, ref rView), "no box");
+            Xunit.Assert.Equal(string.Empty, Tap(rView, strFunction));
+            PlayerLoop.RunFrames(2);
+        }
+
+        /// <summary>Closes the boxes shown and queued, as a player would.</summary>
+        public static void CloseBoxes()
+        {
+            for (int i = 0; i < 20 && GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 0.3f); ++i)
+            {
+                View_PrefabBase rView = null;
+                if (DlgMgr.instance.Lookup_PrefabbaseView(UI_UNIT_ID.Dlg_MessageBox, ref rView) && rView != null) { Tap(rView, "OnClick_Close"); }
+                PlayerLoop.RunFrames(2);
+            }
+        }
+
+        public static CClientFriend Friend(uint pkAccount)
+        {
+            CClientFriend rFriend = null;
+            Simulation.Home.FriendInventory.LookupContent<CClientFriend>(new CSimulationIdentity(SOB_TYPE.FRIEND, pkAccount), ref rFriend);
+            return rFriend;
+        }
+
+        /// <summary>The client's own account on the server.</summary>
+        public static CServerAccount Me
+        {
+            get { lock (Server.Program.World.SyncRoot) { return Server.Program.World.LookupAccount(CClientOption.Instance.AccountKey); } }
+        }
+
+        /// <summary>
+        /// A friend of the client's account: the other asks (its own session on the server), and the
+        /// client asks back with the request its note box's add button sends (that path has a test of
+        /// its own).
+        /// </summary>
+        public static COther MakeFriend()
+        {
+            COther rOther = new COther();
+            rOther.Do(OPCODE_TYPE.CTOD_FRIEND_REQUEST, "strUser", Me.strUser);
+            Xunit.Assert.True(Simulation.SendFriendRequest(rOther.Account.strUser));
+            Xunit.Assert.True(GameClient.RunUntil(() => Friend(rOther.Account.pkAccount) != null && Friend(rOther.Account.pkAccount).StateType == FRIEND_STATE_TYPE.FS_ADMIT, 5f));
+            CloseBoxes();
+            return rOther;
+        }
+    }
+
+    /// <summary>Places the page's dialogs at its first frame (SocialScene.PlaceDialogs).</summary>
+    public class CSocialScenePlacer : MonoBehaviour
+    {
+        private void Start()
+        {
+            SocialScene.PlaceDialogs();
+            Destroy(gameObject);
+        }
+    }
+
+    /// <summary>A second account, made on the server stand-in by a login of its own, acting through the server's domain.</summary>
+    public class COther
+    {
+        private static uint ms_pkNext = 7100;
+
+        public CServerSession Session = new CServerSession();
+        public CServerAccount Account;
+
+        public COther()
+        {
+            uint pkAccount = ++ms_pkNext;
+            Do(OPCODE_TYPE.CTOD_ACCOUNT_LOGIN, "pkAccount", pkAccount);
+            lock (Server.Program.World.SyncRoot) { Account = Server.Program.World.LookupAccount(pkAccount); }
+        }
+
+        /// <summary>A request as this account's client sends it (field, value, ...); returns the reply's opcode.</summary>
+        public OPCODE_TYPE Do(OPCODE_TYPE eOpcode, params object[] aField)
+        {
+            JsonDocument rOperand = new JsonDocument();
+            for (int i = 0; i + 1 < aField.Length; i += 2)
+            {
+                object rValue = aField[i + 1];
+                if (rValue is string) { rOperand.AddField((string)aField[i], (string)rValue); }
+                else if (rValue is uint) { rOperand.AddField((string)aField[i], (uint)rValue); }
+                else { rOperand.AddField((string)aField[i], Convert.ToInt32(rValue)); }
+            }
+            OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
+            JsonDocument rReply = null;
+            Server.Program.Domain.Execute(Session, eOpcode, JsonDocument.Parse(rOperand.ToString()), ref eReply, ref rReply);
+            return eReply;
+        }
+    }
+}
