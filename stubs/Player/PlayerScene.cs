@@ -16,7 +16,7 @@ public static class PlayerScene
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
-    /// then "field=value" pairs the editor would have set on its scripts. The last is the level's root; the others go under it. The first
+    /// then "field=value" pairs the editor would have set on its scripts ("active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -30,14 +30,47 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,ExitGameSimple:View_MB_ExitGameSimple",
+                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language",
+                "Mgr_CallBack",
+                "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
             }
         },
-        { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit", "NGUI_PageController_Town" } },
+        { "Patch", new string[]
+            {
+                "Logo=", "Logo/Fade=TweenScale eventReceiver=/PatchProcess callWhenFinished=OnFinish_GalrarexLogo", "Logo=UI_Logo tweener=/PatchProcess/Logo/Fade",
+                "MessageBox=MB_Patch active=false", "MessageBoxOkCancel=MB_Patch_OkCancel active=false", "Loading=PatchLoading",
+                "PatchProcess+PatchProcessUI UI_Patch=/PatchProcess LogoGalrarex=/PatchProcess/Logo messageBox=/PatchProcess/MessageBox messageBox_OKCancel=/PatchProcess/MessageBoxOkCancel patchLoading=/PatchProcess/Loading",
+            }
+        },
+        { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
+        { "NGUIPage_Town", new string[] { "GUIController_TownPage",
+            "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu",
+            "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
+            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
+            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
+            "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
+            "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin",
+            "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
+            "Dlg_CropList=Dlg_PrefabBase UnitID=Dlg_CropList UnitType=DLG PrefabView=View_CropList",
+            "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
+            "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
+            "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
+            "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
+            "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
+            "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
+            "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
+            "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
+            "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
+        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
+            "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
+            "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
+            "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG",
+            "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG", "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
@@ -45,8 +78,37 @@ public static class PlayerScene
     /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
-        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
+        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
+            "=AutoDestroy" } },
+        { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View",
+            "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View",
+            "Status=View_StatusBar_Status UnitID=View_StatusBar_Status UnitType=View",
+            "=View_StatusBar" } },
+        { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
+        { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
+        { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
+        { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
+        { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
+        { "SkillButton", new string[] { "=SkillButton+UIButtonMessage" } },
+        { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
+        { "NameCard_Monster", new string[] { "=View_NameCard" } },
+        { "View_Option", new string[] { "obj_Logout_Guest=",
+            "obj_Logout_Guest/Button=UISlicedSprite",
+            "obj_Logout_Guest/Icon=UISprite",
+            "obj_Logout_Guest/Label=UILabel",
+            "=View_Option" } },
+        // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
+        { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
+        { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
+        { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
+        { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
+        { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
+        // A mission's view: its goals' icons and its reward's.
+        { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
+            "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
     };
 
     private static Assembly ms_GameAssembly;
@@ -67,13 +129,19 @@ public static class PlayerScene
     /// <summary>Opens the first scene; the levels the code loads later come in through PlayerLoop.LevelLoaded.</summary>
     public static void Start()
     {
+        Start(FirstLevel);
+    }
+
+    /// <summary>Opens the given level first (Patch: the start of a phone build, its version check and patch before Main).</summary>
+    public static void Start(string level)
+    {
         if (!ms_Hooked)
         {
             PlayerLoop.LevelLoaded += OnLevelLoaded;
             PlayerLoop.PrefabMade += OnPrefabMade;
             ms_Hooked = true;
         }
-        Application.LoadLevel(FirstLevel);
+        Application.LoadLevel(level);
     }
 
     private static void OnLevelLoaded(string name, bool additive)
@@ -114,11 +182,16 @@ public static class PlayerScene
             {
                 made[i] = root;
             }
+            else if (root.transform.Find(paths[i]) != null)
+            {
+                // an object the root's script was already given (a wired field): the entry fills it
+                made[i] = root.transform.Find(paths[i]).gameObject;
+            }
             else
             {
-                made[i] = new GameObject(paths[i].Substring(paths[i].LastIndexOf('/') + 1));
                 int slash = paths[i].LastIndexOf('/');
                 int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
+                made[i] = new GameObject(paths[i].Substring(slash + 1));
                 made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
             }
             string[] words = objects[i].Split(' ');
@@ -137,6 +210,11 @@ public static class PlayerScene
             for (int w = 1; w < words.Length; w++)
             {
                 string[] fieldValue = words[w].Split(new char[] { '=' }, 2);
+                if (fieldValue[0] == "active")
+                {
+                    made[i].SetActive(bool.Parse(fieldValue[1]));
+                    continue;
+                }
                 if (!SetField(components, fieldValue[0], fieldValue[1]))
                 {
                     Debug.LogError("Player: " + where + ": no field " + words[w]);
@@ -168,8 +246,8 @@ public static class PlayerScene
         return false;
     }
 
-    /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject as the prefab of that
-    /// name, an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
+    /// name or, starting with '/', the scene object at that path (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -178,7 +256,12 @@ public static class PlayerScene
         }
         if (type == typeof(GameObject))
         {
-            return Resources.Load(value, typeof(GameObject));
+            return value.StartsWith("/") ? Find(value) : Resources.Load(value, typeof(GameObject));
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject asset = value.StartsWith("/") ? Find(value) : (GameObject)Resources.Load(value, typeof(GameObject));
+            return asset.GetComponent(type) ?? asset.AddComponent(type);
         }
         if (type.IsArray)
         {
@@ -214,7 +297,7 @@ public static class PlayerScene
         }
         foreach (Assembly assembly in new Assembly[] { typeof(UICamera).Assembly, typeof(GameObject).Assembly })
         {
-            type = assembly.GetType(typeName);
+            type = assembly.GetType(typeName) ?? assembly.GetType("UnityEngine." + typeName);
             if (type != null)
             {
                 return type;

@@ -10,9 +10,17 @@ namespace Server
         private static CServerSocket ms_rLobby;
         private static CServerSocket ms_rZone;
 
-        /// <summary>The accounts and the web daemon's domain of the servers Start made (a test acts as a second account through them).</summary>
+        /// <summary>The accounts of the servers Start began (tests look at what the server keeps).</summary>
         public static CServerWorld World { get; private set; }
+
+        /// <summary>The web daemon's domain Start made (a test acts as a second account through it).</summary>
         public static CServerDomain Domain { get; private set; }
+
+        /// <summary>The web daemon Start made (its CDN files for a test to change).</summary>
+        public static CServerWeb Web
+        {
+            get { return ms_rWeb; }
+        }
 
         public static int Main(string[] args)
         {
@@ -42,7 +50,8 @@ namespace Server
             rOption.ApplyUrl(rTables.DomainUrl());
             rOption.ApplyArguments(args);
 
-            CServerWorld rWorld = World = new CServerWorld();
+            CServerWorld rWorld = new CServerWorld();
+            World = rWorld;
             CServerDomain rDomain = Domain = new CServerDomain(rWorld, rTables, rOption);
             ms_rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
             ms_rWeb.Start();
