@@ -51,7 +51,7 @@ namespace Game.Tests
         /// once the level's objects are made (the player makes them after this is told).</summary>
         private static void OnLevelLoaded(string strLevel, bool bAdditive)
         {
-            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_AnotherTown")
+            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_AnotherTown" || strLevel == "NGUIPage_Dungeon")
             {
                 new GameObject("SocialScene").AddComponent<CSocialScenePlacer>();
             }
@@ -72,6 +72,16 @@ namespace Game.Tests
             else if (rPage is NGUI_PageController_AnotherTown)
             {
                 ltDlg.Add(Dlg<Dlg_FriendTown>(rPage.transform, UI_UNIT_ID.Dlg_AnotherTownMain, null));
+            }
+            else if (rPage is NGUI_PageController_Dungeon)
+            {
+                // The chat bar (its input tells the dialog), the emotion picker, and the chat card the card manager makes.
+                Dlg_Chat rChat = Dlg<Dlg_Chat>(rPage.transform, UI_UNIT_ID.Dlg_Chat, null);
+                rChat.TextInput.eventReceiver = rChat.gameObject;
+                ltDlg.Add(rChat);
+                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_DungeonEmotion, "View_DungeonEmotion"));
+                Mgr_ChatCard rCards = PlayerLoop.SceneObjects().Select(o => o.GetComponent<Mgr_ChatCard>()).LastOrDefault(c => c != null);
+                if (rCards != null) { rCards.PrefabChatCard = Resources.Load<GameObject>("View_ChatCard"); }
             }
             // A page already connected has registered its children: these go the same way.
             if (rPage != null && rPage.IsConnect) { DlgMgr.instance.AddDlg(ltDlg.ToArray()); }
@@ -119,6 +129,19 @@ namespace Game.Tests
                     {
                         View_NoteBox_Recv rRecv = View<View_NoteBox_Recv>(rPrefab, rPrefab.AddComponent<View_MultiViewBase>());
                         rRecv.prefabNote = Resources.Load<GameObject>("NoteBox_Note");
+                        break;
+                    }
+                case "View_DungeonEmotion":
+                    // Each emotion's button: an icon with its name, telling the picker its emotion.
+                    rPrefab.GetComponent<View_DungeonEmotion>().PrefabItem = Resources.Load<GameObject>("Icon_Emotion");
+                    break;
+                case "Icon_Emotion":
+                    {
+                        rPrefab.AddComponent<Unit_IconBase>();
+                        rPrefab.AddComponent<UIButtonDataMessage>().functionName = "OnClick_Emotion";
+                        GameObject rName = new GameObject("Name");
+                        rName.transform.parent = rPrefab.transform;
+                        rName.AddComponent<UILabel>();
                         break;
                     }
                 case "Line_Note":

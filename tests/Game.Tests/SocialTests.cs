@@ -287,3 +287,67 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Chat and emotions in a dungeon area (the way in as DungeonPlayer takes it from town), through the
+    /// dungeon's chat bar and emotion picker, over the zone stand-in.
+    /// </summary>
+    public class SocialDungeonTests
+    {
+        private static Dlg_Chat IntoDungeon()
+        {
+            // Once in, the tests of this class stay there.
+            if (!NGUI_Main.IsLive || !(NGUI_Main.Instance.PageController is NGUI_PageController_Dungeon))
+            {
+                SocialScene.EnterTown();
+                DungeonPlayer.Choose(201);
+                Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+            }
+            MyUIUnitBase rUnit = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Chat, ref rUnit));
+            return (Dlg_Chat)rUnit;
+        }
+
+        private static string Line(string strName, string strMessage)
+        {
+            return string.Format("[F0F040]({0})[-] {1}", strName, strMessage);
+        }
+
+        [Fact]
+        public void ChatFromTheChatBarComesBackWithTheBadWordMasked()
+        {
+            Dlg_Chat rChat = IntoDungeon();
+            // The dungeon's chat button.
+            UIOpenHelper.ToggleChatDlg();
+            Assert.True(GameClient.RunUntil(() => rChat.IsShow, 2f));
+
+            // "badword" is the bad-word table's word: the client shows it masked.
+            Assert.Equal(string.Empty, PlayerScene.Execute("type " + PlayerScene.PathOf(rChat.TextInput.gameObject) + " hello badword", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => rChat.TextList_ViewPart.textLabel.text.Contains("hello"), 5f));
+            Assert.Equal(Line(UIHelper.GetNickName(), "hello  * "), rChat.TextList_ViewPart.textLabel.text.Split('\n').Last());
+            View_ChatCard rCard = Object.FindObjectsOfType<View_ChatCard>().FirstOrDefault();
+            Assert.NotNull(rCard);
+            Assert.Equal("hello  * ", rCard.TextChat.text);
+        }
+
+        [Fact]
+        public void EmotionFromThePickerIsToldInTheChat()
+        {
+            Dlg_Chat rChat = IntoDungeon();
+            // The dungeon's emotion button.
+            DlgMgr.instance.ToggleDlg(UI_UNIT_ID.Dlg_DungeonEmotion, true);
+            View_DungeonEmotion rPicker = null;
+            Assert.True(GameClient.RunUntil(() => (rPicker = SocialScene.Window<View_DungeonEmotion>(UI_UNIT_ID.Dlg_DungeonEmotion)) != null && rPicker.GetComponentsInChildren<UIButtonDataMessage>().Length == 2, 5f));
+
+            // The greeting (emotion 1, no target needed).
+            UIButtonDataMessage rGreet = rPicker.GetComponentsInChildren<UIButtonDataMessage>().First(b => b.ID == 1);
+            Assert.Equal(string.Empty, SocialScene.Tap(rGreet, null));
+            Assert.True(GameClient.RunUntil(() => rChat.TextList_ViewPart.textLabel.text.Contains(UIHelper.STR(190000002u)), 5f), rChat.TextList_ViewPart.textLabel.text);
+            Assert.Equal(Line(UIHelper.NickName(Simulation.Hero.Name), UIHelper.STR(190000002u)), rChat.TextList_ViewPart.textLabel.text.Split('\n').Last());
+        }
+
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+    }
+}
