@@ -36,6 +36,7 @@ namespace Game.Tests
             }
             NGUI_PageController_Town rTown = GameClient.EnterTown();
             MessageBoxViews();
+            PopupViews();
             // The first scene's packet handler (the page's reactors' other half: the visit reward's message, ...).
             if (UnityEngine.Object.FindObjectsOfType<UIPacketHandler>().Length == 0)
             {
@@ -114,6 +115,19 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The first scene's popup holds a view for the friend-invite mission's popup.</summary>
+        private static void PopupViews()
+        {
+            MyUIUnitBase rUnit = null;
+            Xunit.Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup, ref rUnit));
+            Dlg_Popup rPopup = (Dlg_Popup)rUnit;
+            if (rPopup.Views.Any(v => v.PopupType == Dlg_Popup.Popup_Type.FriendInviteMission)) { return; }
+            Dlg_Popup.ViewGroup rGroup = new Dlg_Popup.ViewGroup();
+            rGroup.PopupType = Dlg_Popup.Popup_Type.FriendInviteMission;
+            rGroup.prefabView = Resources.Load<GameObject>("View_Popup_FriendInviteMission");
+            rPopup.Views = rPopup.Views.Concat(new[] { rGroup }).ToArray();
+        }
+
         /// <summary>What each prefab holds beyond the script of its name.</summary>
         private static void OnPrefabMade(string strName, GameObject rPrefab)
         {
@@ -121,8 +135,14 @@ namespace Game.Tests
             {
                 case "View_NewFriend":
                     {
-                        View_New_Friend_Rank rRank = View<View_New_Friend_Rank>(rPrefab, rPrefab.GetComponent<View_MultiViewBase>());
+                        // Its tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL).
+                        View_MultiViewBase rWindow = rPrefab.GetComponent<View_MultiViewBase>();
+                        View_New_Friend_Rank rRank = View<View_New_Friend_Rank>(rPrefab, rWindow);
                         rRank.prefabRankUnit = Resources.Load<GameObject>("Unit_NewFriend_Rank");
+                        View_New_Friend_Add rAdd = View<View_New_Friend_Add>(rPrefab, rWindow);
+                        rAdd.prefabNote = Resources.Load<GameObject>("Unit_NewFriend_Edit");
+                        View_New_Friend_Invite rInvite = View<View_New_Friend_Invite>(rPrefab, rWindow);
+                        rInvite.prefabNote = Resources.Load<GameObject>("Unit_NewFriend_Invite");
                         break;
                     }
                 case "View_NoteBox":
@@ -172,15 +192,15 @@ namespace Game.Tests
             rMessage.functionName = strFunction;
         }
 
-        /// <summary>A window's view (the window's only one), under a panel as NGUI has it.</summary>
+        /// <summary>A window's next view, under a panel as NGUI has it.</summary>
         private static T View<T>(GameObject rWindow, View_MultiViewBase rMulti) where T : MyUIUnit_MultiViewBase
         {
-            rWindow.AddComponent<UIPanel>();
+            if (rWindow.GetComponent<UIPanel>() == null) { rWindow.AddComponent<UIPanel>(); }
             GameObject rObject = new GameObject(typeof(T).Name);
             rObject.transform.parent = rWindow.transform;
             T rView = rObject.AddComponent<T>();
             rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
-            rMulti.m_Views = new MyUIUnit_MultiViewBase[] { rView };
+            rMulti.m_Views = rMulti.m_Views.Concat(new MyUIUnit_MultiViewBase[] { rView }).ToArray();
             return rView;
         }
 

@@ -269,6 +269,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InviteMissionPopupSendsThePlayerToTheInviteListWithTheMissionsCount()
+        {
+            SocialScene.EnterTown();
+            // A land mission whose goal is inviting friends (mission 13: three invites).
+            CClientMission rMission = null;
+            CClientGoal rGoal = null;
+            Assert.True(Simulation.SendMissionAcquire(13));
+            Assert.True(GameClient.RunUntil(() => UIHelper.LookupFriendInviteMissionGoal(ref rMission, ref rGoal), 5f));
+
+            // The town menu bar's invite button (View_TownMenuBar) opens the mission's popup; its close,
+            // with the mission not done, opens the friend dialog on its invite tab.
+            UIOpenHelper.OpenPopup_FreindInviteMission(rMission.Self);
+            View_Popup_FriendInviteMission rPopup = null;
+            Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_FriendInviteMission>().FirstOrDefault()) != null && rPopup.IsStarted, 5f));
+            Assert.Equal(string.Empty, SocialScene.Tap(rPopup, "OnClick_Close"));
+            View_New_Friend_Invite rInvite = null;
+            Assert.True(GameClient.RunUntil(() => (rInvite = SocialScene.Window<View_New_Friend_Invite>(UI_UNIT_ID.Dlg_New_Friend)) != null && rInvite.Text_MissionGoal.text != string.Empty, 5f));
+            string strCount = string.Format("[FF8000]({0})[-]", UITableHelper.instance.GetGoalCountText(rGoal.GoalIndex, rGoal.Step, false));
+            Assert.Equal(UIHelper.STR(400060009, strCount), rInvite.Text_MissionGoal.text);
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_New_Friend);
+        }
+
+        [Fact]
         public void GiftWorkshopTurnsMaterialsIntoTheGiftItsTableNames()
         {
             SocialScene.EnterTown();
