@@ -13,6 +13,9 @@ namespace Server
         /// <summary>The accounts of the servers Start began (tests look at what the server keeps).</summary>
         public static CServerWorld World { get; private set; }
 
+        /// <summary>The web daemon's domain Start made (a test acts as a second account through it).</summary>
+        public static CServerDomain Domain { get; private set; }
+
         /// <summary>The web daemon Start made (its CDN files for a test to change).</summary>
         public static CServerWeb Web
         {
@@ -49,7 +52,7 @@ namespace Server
 
             CServerWorld rWorld = new CServerWorld();
             World = rWorld;
-            CServerDomain rDomain = new CServerDomain(rWorld, rTables, rOption);
+            CServerDomain rDomain = Domain = new CServerDomain(rWorld, rTables, rOption);
             ms_rWeb = new CServerWeb(rOption, rDomain, new CServerEnvelope(rTables.License));
             ms_rWeb.Start();
 
