@@ -50,6 +50,7 @@ public static class PlayerScene
                                       "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=Localize:View_Popup_Language", "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
+        { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 

@@ -214,7 +214,14 @@ namespace UnityEngine
                     }
                 }
             }
-            return found.ToArray();
+            if (!typeof(Object).IsAssignableFrom(type))
+            {
+                return found.ToArray();
+            }
+            // as Unity's, an array of the type asked for (NGUITools.FindActive casts it to T[])
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
