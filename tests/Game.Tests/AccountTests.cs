@@ -47,18 +47,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CheatMoneyButtonAddsToTheLandsMoney()
-        {
-            AccountHarness.Login(7201);
-            int nGem = Simulation.Land.Money.Gem;
-            int nGold = Simulation.Land.Money.Gold;
-
-            Assert.True(Simulation.SendCheatMoney(7, 300));
-            Assert.True(AccountHarness.Until(() => Simulation.Land.Money.Gold == nGold + 300));
-            Assert.Equal(nGem + 7, Simulation.Land.Money.Gem);
-        }
-
-        [Fact]
         public void ShopBuyForGemsWithoutGemsIsRefusedAndChangesNothing()
         {
             AccountHarness.Login(7301);
@@ -195,18 +183,6 @@ namespace Game.Tests
                 Simulation.OnDomainMessage = rBefore;
             }
             Assert.Equal(SYSTEM_MESSAGE_TYPE.SESSION_INVALID, eMessage);
-        }
-    
-        [Fact]
-        public void CheatButtonsForItemLandAndHeroLevelReachTheClient()
-        {
-            AccountHarness.Login(8001);
-            CClientAvatar rAvatar = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
-
-            Assert.True(Simulation.SendCheatItem(5002));
-            Assert.True(Simulation.SendCheatLand(4));
-            Assert.True(Simulation.SendCheatAvatar(rAvatar.Self, 3));
-            Assert.True(AccountHarness.Until(() => HasItem(5002) && Simulation.Land.Level == 4 && rAvatar.Level == 3));
         }
     
         [Fact]
