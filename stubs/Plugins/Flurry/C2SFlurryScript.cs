@@ -54,8 +54,14 @@ public class C2SFlurryScript : MonoBehaviour
         Reward_Work,
     }
 
+    /// <summary>
+    /// The events reported, in order, as "event param value" (what the SDK would queue to send).
+    /// </summary>
+    public static readonly System.Collections.Generic.List<string> Sent = new System.Collections.Generic.List<string>();
+
     public void Send(string strEventID, string strParamName, string strParamValue)
     {
+        Sent.Add(strEventID + " " + strParamName + " " + strParamValue);
         Debug.Log("Flurry event " + strEventID + " {" + strParamName + ": " + strParamValue + "}");
     }
 }

@@ -1,0 +1,58 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Ads and analytics through their stand-ins, on a phone (the hub's login page attaches the SDK modules; the PC
+    /// page doesn't), where the SDK's call is all there is to see: the install tracking the start attaches, and the exit
+    /// box's more-games button (an ad for the maker's games, reported to analytics).
+    /// </summary>
+    public class AnalyticsTests
+    {
+        private const string ExitBox = "UIRoot/Dlg_MessageBox/View_MB_ExitGameSimple";
+
+        /// <summary>A phone's start: the hub page's guest play, into the town (once; later calls return at once).</summary>
+        private static void EnterTownOnAPhone()
+        {
+            if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town)
+            {
+                return;
+            }
+            PlayerLoop.Platform = RuntimePlatform.Android;
+            GameClient.Start();
+            Assert.True(GameClient.RunUntil(() => !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
+            PlayerScene.Execute("tap " + GameClient.LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin, 30f));
+            // The hub's friend list can't be had (the sign-in stand-in answers as a device without it): the player
+            // closes the client's box about it.
+            if (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
+            {
+                PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+                GameClient.RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 2f);
+            }
+        }
+
+        [Fact]
+        public void ThePhonesStartStartsInstallTracking()
+        {
+            EnterTownOnAPhone();
+            Assert.True(Partytrack.Started);
+        }
+
+        [Fact]
+        public void MoreGamesOnTheExitBoxReportsTheClickAndTheGameGoesOn()
+        {
+            EnterTownOnAPhone();
+            PlayerLoop.QueueKey(KeyCode.Escape);
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(ExitBox) != null && PlayerScene.Find(ExitBox).activeInHierarchy, 2f));
+
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + ExitBox + " OnClick_MoreGame", PlayerLoop.RunFrames));
+            Assert.Contains("Advertising Count MoreGame_Click", C2SFlurryScript.Sent);
+            // The hub's games page can't be shown on this device: the box stays and the game goes on.
+            PlayerLoop.RunFrames(5);
+            Assert.True(PlayerScene.Find(ExitBox).activeInHierarchy);
+            Assert.False(PlayerLoop.QuitRequested);
+        }
+    }
+}
