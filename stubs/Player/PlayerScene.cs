@@ -73,6 +73,7 @@ public static class PlayerScene
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG", "NGUI_PageController_Dungeon" } },
+        { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
