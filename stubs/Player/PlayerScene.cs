@@ -34,11 +34,12 @@ public static class PlayerScene
                 "UIRoot+NGUI_Main+Starter",
             }
         },
-        { "NGUIPage_Login", new string[] { "NGUI_PageController_Login" } },
+        { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
-            "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
-            "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
-            "NGUI_PageController_Town" } },
+                                      "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+                                      "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
+                                      "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
+                                      "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -50,6 +51,7 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
+        { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
         { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
