@@ -31,7 +31,7 @@ public static class PlayerScene
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
                 "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,ExitGameSimple:View_MB_ExitGameSimple",
-                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language",
+                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language,MissionComplete:View_Popup_MissionComplete,DailyBonus:View_Popup_DailyBonus",
                 "Mgr_CallBack",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
@@ -66,6 +66,9 @@ public static class PlayerScene
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
+            "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
+            "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
+            "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
@@ -111,9 +114,11 @@ public static class PlayerScene
         { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
         { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
-        // A mission's view: its goals' icons and its reward's.
+        // A mission's view: its goals' icons and its reward's; the mission-complete and daily bonus popups show a reward the same way.
         { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
+        { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
+            "=View_Popup_MissionComplete" } },
     };
 
     private static Assembly ms_GameAssembly;

@@ -8,12 +8,14 @@ namespace Game.Tests
 {
     /// <summary>
     /// A hero's mission from the town the start path opens (GameClient): the mission's view (View_MissionUI)
-    /// clears it with gems through the client's price box, then takes its reward, against the server stand-in.
+    /// clears it with gems through the client's price box, then takes its reward; the mission-complete popup
+    /// and the tutorial it starts (Dlg_Tutorial), against the server stand-in.
     /// </summary>
     public class TownMissionTests
     {
         private const string MissionView = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_MissionUI/View_MissionUI";
         private const string MessageBox = "UIRoot/Dlg_MessageBox/";
+        private const string Tutorial = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Tutorial";
 
         private static CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
 
@@ -21,6 +23,12 @@ namespace Game.Tests
         {
             string strError = PlayerScene.Execute("tap " + strPath + " " + strFunction, PlayerLoop.RunFrames);
             Assert.True(strError == string.Empty, strError + PlayerScene.Screen());
+        }
+
+        private static string Label(string strPath)
+        {
+            GameObject rObject = PlayerScene.Find(strPath);
+            return rObject == null ? null : rObject.GetComponent<UILabel>().text;
         }
 
         private static void Wallet(int nGold, int nGem)
@@ -55,7 +63,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHeroMissionClearedWithAGemGivesItsReward()
+        public void AHeroMissionClearedWithAGemGivesItsRewardThenItsTutorial()
         {
             GameClient.EnterTown();
             Wallet(100, 5);
@@ -80,6 +88,16 @@ namespace Game.Tests
             Assert.Equal(150, Land.Money.Gold);
             Assert.Equal(5, Land.Money.Gem);
             Assert.Equal(nPotion + 1, Stored(3001));
+
+            // The client's mission-complete popup; closing it starts the tutorial the tutorial table
+            // ties to this mission's completion, which talks until the player goes on.
+            Assert.True(GameClient.RunUntil(() => Label("UIRoot/Dlg_Popup/View_Popup_MissionComplete/Text_Description") == UIHelper.STR(130, "First Hunt"), 5f));
+            Tap("UIRoot/Dlg_Popup/View_Popup_MissionComplete", "OnClick_Close");
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Tutorial) && PlayerScene.Find(Tutorial + "/nextButton").activeInHierarchy, 5f));
+            Assert.Equal(UIHelper.STR(190000007u), Label(Tutorial + "/textTalk_Left"));
+            Tap(Tutorial, "OnClick_Next");
+            Assert.True(GameClient.RunUntil(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Tutorial), 5f));
+            Assert.True(UIHelper.IsCompleteTutorial(3));
         }
 
         [Fact]
