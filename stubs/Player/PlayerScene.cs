@@ -30,7 +30,7 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,TwoButton:View_MB_TwoButton",
                 "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward",
                 "Mgr_CallBack",
                 "UIRoot+NGUI_Main+Starter",
