@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using ION.Rule;
+using ION.Simulation;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The hero brought down in an area: the dungeon page opens its revival box (View_MB_Revival_Type1),
+    /// whose revival asks to be sure, and the sure box's OK (Mgr_CallBack.CB_Revival) checks the price
+    /// and sends the revival; the zone gives the hero its health back.
+    /// </summary>
+    public class DungeonRevivalTests
+    {
+        [Fact]
+        public void TheRevivalBoxRevivesTheHero()
+        {
+            GameClient.EnterTown();
+            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            CClientSimulationComponent rSim = DungeonPlayer.Simulation;
+            CClientAvatar rHero = rSim.Hero;
+            int nGem = rSim.Land.Money.Gem;
+
+            // A mob's blows as the actor that runs its AI sends them (its controller's SendCombatAttack).
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            for (int nHit = 0; nHit < 100 && rHero.ConditionType != CONDITION_TYPE.CONDITION_DEATH; ++nHit)
+            {
+                int nHp = rHero.Hp.Current;
+                Assert.True(rSim.SendCombatAttack(ltMob[0].Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+                Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < nHp, 5f));
+            }
+
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_MB_Revival_Type1>() != null, 5f));
+            DungeonPlayer.Tap(DungeonPlayer.Shown<View_MB_Revival_Type1>(), "OnClick_Revival");
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_MB_TwoButton>() != null, 5f));
+            DungeonPlayer.Tap(DungeonPlayer.Shown<View_MB_TwoButton>(), "OnClick_Right");
+
+            Assert.True(GameClient.RunUntil(() => rHero.ConditionType == CONDITION_TYPE.CONDITION_HEALTH, 5f));
+            Assert.Equal(rHero.Hp.Maximum, rHero.Hp.Current);
+            // A first-level hero's revival is priced at no gem (CClientAvatar.PriceRevival).
+            Assert.Equal(nGem, rSim.Land.Money.Gem);
+        }
+    }
+}
