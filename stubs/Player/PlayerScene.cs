@@ -70,7 +70,7 @@ public static class PlayerScene
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
-        { "SkillButton", new string[] { "AllLock=UISprite", "reservedAniAgent=Animation", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock" } },
+        { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr", "=AutoDestroy" } },
@@ -153,7 +153,7 @@ public static class PlayerScene
                 int slash = paths[i].LastIndexOf('/');
                 int parent = slash < 0 ? -1 : Array.IndexOf(paths, paths[i].Substring(0, slash));
                 // An object a script's wired field already made under its parent is that object.
-                Transform wired = (parent < 0 ? root.transform : made[parent].transform).Find(paths[i].Substring(slash + 1));
+                Transform wired = parent < 0 ? null : made[parent].transform.Find(paths[i].Substring(slash + 1));
                 made[i] = wired != null ? wired.gameObject : new GameObject(paths[i].Substring(slash + 1));
                 made[i].transform.parent = parent < 0 ? root.transform : made[parent].transform;
             }
