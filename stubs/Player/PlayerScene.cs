@@ -71,7 +71,8 @@ public static class PlayerScene
             "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
+        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
+            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0", "CFaceAtlasMgr",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG",
@@ -100,7 +101,7 @@ public static class PlayerScene
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
-        { "SkillButton", new string[] { "=SkillButton+UIButtonMessage" } },
+        { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
         { "View_Option", new string[] { "obj_Logout_Guest=",
@@ -247,6 +248,13 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType))
+            {
+                // A component field: the one of that type on the child of that name.
+                Transform child = c.transform.Find(value);
+                info.SetValue(c, child == null ? null : child.GetComponent(info.FieldType));
+                return true;
+            }
             if (info != null)
             {
                 info.SetValue(c, Parse(info.FieldType, value));
