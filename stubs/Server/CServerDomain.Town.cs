@@ -58,7 +58,9 @@ namespace Server
                 case OPCODE_TYPE.CTOD_UNIT_DEMOLISH:
                     {
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        // The client's sell box offers the item's sell price.
                         rAccount.mapUnit.Remove(rUnit.pkUnit);
+                        rAccount.nGold += SellPrice(rUnit.idxItem);
                         eReply = OPCODE_TYPE.DTOC_UNIT_DEMOLISH;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkUnit", rUnit.pkUnit);
@@ -219,13 +221,15 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_LAND_CHARGE:
                     {
-                        rAccount.nEp = rAccount.nEpMaximum;
-                        rAccount.dtChange = DateTime.Now;
+                        // The client asks each time its change time passes: a point of energy, and the
+                        // next in five minutes (the info bar's count).
+                        rAccount.nEp = Math.Min(rAccount.nEpMaximum, rAccount.nEp + 1);
+                        rAccount.dtChange = DateTime.Now.AddMinutes(5);
                         eReply = OPCODE_TYPE.DTOC_LAND_CHARGE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkLand", rAccount.pkLand);
                         rReply.AddField("nEp", rAccount.nEp);
-                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("nCountdown", CServerJson.Countdown(rAccount.dtChange));
                         return true;
                     }
 

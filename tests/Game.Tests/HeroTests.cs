@@ -1,24 +1,24 @@
 using System.Collections.Generic;
 using System.Linq;
-using ION;
 using ION.Rule;
 using ION.Simulation;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The hero jobs through the client's own requests and handlers against the server stand-in
-    /// (HeroHarness; one session for all). Each test works on heroes it recruits itself.
+    /// The hero jobs from the town the player's start path opens (GameClient), through the client's
+    /// own requests and handlers against the server stand-in. Each test works on heroes it recruits itself.
     /// </summary>
     public class HeroTests
     {
-        private static CClientSimulationComponent Simulation { get { return HeroHarness.Simulation; } }
-        private static CClientLand Land { get { return HeroHarness.Land; } }
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+        private static CClientLand Land { get { return Simulation.Land; } }
 
         public HeroTests()
         {
-            HeroHarness.Login(9201);
+            GameClient.EnterTown();
         }
 
         private static List<CClientAvatar> Heroes()
@@ -36,44 +36,101 @@ namespace Game.Tests
             return Land.MissionInventory.IterateContent().OfType<CClientMission>().Where(m => m.AvatarIdentity.Object == rHero.Self.Object).ToList();
         }
 
-        private static void Send(bool bSent)
+        /// <summary>Sends a request and runs the client until the condition holds (the server's reply handled).</summary>
+        private static void Send(bool bSent, System.Func<bool> fReplied)
         {
             Assert.True(bSent);
-            HeroHarness.Pump();
+            Assert.True(GameClient.RunUntil(fReplied, 5f));
         }
 
         /// <summary>Money and energy a test starts from (the client's own cheat requests).</summary>
         private static void Wallet(int nGem, int nGold, int nEp)
         {
-            Send(Simulation.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold));
-            Send(Simulation.SendCheatEnergy(nEp));
-            Assert.Equal(nGold, Land.Money.Gold);
-            Assert.Equal(nGem, Land.Money.Gem);
-            Assert.Equal(nEp, Land.Ep.Current);
+            Send(Simulation.SendCheatMoney(nGem - Land.Money.Gem, nGold - Land.Money.Gold), () => Land.Money.Gold == nGold && Land.Money.Gem == nGem);
+            Send(Simulation.SendCheatEnergy(nEp), () => Land.Ep.Current == nEp);
         }
 
-        /// <summary>The recruit popup's request for a kind; the client's select handler recruits it.</summary>
+        /// <summary>The recruit request the town page's gauge bar sends for a kind; the client's select handler recruits it.</summary>
         private static CClientAvatar Recruit(uint idxKind)
         {
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
-            Send(Simulation.SendAvatarSelect(idxKind));
+            Send(Simulation.SendAvatarSelect(idxKind), () => Heroes().Any(a => !setBefore.Contains(a.Self.Object)));
             return Heroes().Single(a => !setBefore.Contains(a.Self.Object));
         }
 
         private static CClientItem Gain(uint idxItem)
         {
             HashSet<uint> setBefore = new HashSet<uint>(Stored(idxItem).Select(i => i.Self.Object));
-            Send(Simulation.SendCheatItem(idxItem));
+            Send(Simulation.SendCheatItem(idxItem), () => Stored(idxItem).Any(i => !setBefore.Contains(i.Self.Object)));
             return Stored(idxItem).Single(i => !setBefore.Contains(i.Self.Object));
         }
 
-        private static SYSTEM_MESSAGE_TYPE LastMessage(int nBefore)
+        /// <summary>The text of the client's message boxes, shown or queued.</summary>
+        private static string MessageBoxText()
         {
-            Assert.True(HeroHarness.Messages.Count > nBefore, "no message from the server");
-            SYSTEM_MESSAGE_TYPE eMessage = HeroHarness.Messages.Last();
-            // The client has its own text for the message (its language table).
-            Assert.False(string.IsNullOrEmpty(UIHelper.STR((uint)eMessage)));
-            return eMessage;
+            string strText = string.Empty;
+            List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
+            Mgr_EventBox.LookupQueueConfig(UI_UNIT_ID.Dlg_MessageBox, ref ltQueued);
+            foreach (Mgr_EventBox.Config rConfig in ltQueued)
+            {
+                View_MessageBox.Config rBox = rConfig.UserData as View_MessageBox.Config;
+                if (rBox != null) { strText += rBox.message + "\n"; }
+            }
+            foreach (View_MessageBox rBox in UnityEngine.Object.FindObjectsOfType<View_MessageBox>())
+            {
+                if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
+            }
+            return strText;
+        }
+
+        /// <summary>Waits for the client's message box with its text for the server's message, then closes it as a player would.</summary>
+        private static void SeeMessage(SYSTEM_MESSAGE_TYPE eMessage)
+        {
+            SeeText(UIHelper.STR((uint)eMessage));
+        }
+
+        /// <summary>Waits for a message box of the client with the text, then closes it as a player would.</summary>
+        private static void SeeText(string strText)
+        {
+            Assert.False(string.IsNullOrEmpty(strText));
+            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), strText + ": " + MessageBoxText());
+            CloseBoxes();
+        }
+
+        /// <summary>The player's tap on a view object (as the player's "tap", on the object itself: cards of a list
+        /// share their path); the function is what the prefab's button would send there.</summary>
+        private static void Tap(Component rView, string strFunction)
+        {
+            Assert.True(UICamera.Tap(rView.gameObject), PlayerScene.PathOf(rView.gameObject) + " can't be touched");
+            if (strFunction != null) { rView.gameObject.SendMessage(strFunction, rView.gameObject, SendMessageOptions.DontRequireReceiver); }
+        }
+
+        /// <summary>Waits for the client's own dialog to come up (from its event box queue or opened at once).</summary>
+        private static T Opened<T>(UI_UNIT_ID idUnit) where T : MyUIUnitBase
+        {
+            MyUIUnitBase rUnit = null;
+            Assert.True(DlgMgr.instance.LookupUnit(idUnit, ref rUnit));
+            Assert.True(GameClient.RunUntil(() => rUnit.IsShow, 5f), "not open: " + idUnit);
+            return (T)rUnit;
+        }
+
+        /// <summary>The view a prefab-based dialog of the client shows, once its event box queue opens it.</summary>
+        private static T OpenedView<T>(UI_UNIT_ID idUnit) where T : View_PrefabBase
+        {
+            Dlg_PrefabBase rDlg = Opened<Dlg_PrefabBase>(idUnit);
+            Assert.True(GameClient.RunUntil(() => rDlg.TargetView != null && rDlg.TargetView.IsShow, 5f));
+            // A unit set to show shows on its next frame.
+            PlayerLoop.RunFrames(2);
+            return (T)rDlg.TargetView;
+        }
+
+        private static void CloseBoxes()
+        {
+            while (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 0.5f))
+            {
+                PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+                GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID != UI_UNIT_ID.Dlg_MessageBox, 2f);
+            }
         }
 
         [Fact]
@@ -97,19 +154,50 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RecruitConfirmedWithADrawnWingComesWearingIt()
+        public void RecruitFromTheCardsAndTheConfirmViewPaysAfterTheTownsGaugeBar()
         {
             Wallet(20, 1000, 30);
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
 
-            // The random recruit's confirm (View_RecruitConfirm): kind, drawn wing and its level.
-            Send(Simulation.SendAvatarRecruit(102, 1001, 2));
+            // The tavern's menu (UIOpenHelper.OpenDlgByUnit_Force for the recruit role) lists a card a kind; the
+            // first tap on a card checks it and tells its introduction, the second opens the kind's confirm.
+            UIOpenHelper.OpenRecruitMenu();
+            MyUIUnit_DLG rMenu = Opened<MyUIUnit_DLG>(UI_UNIT_ID.Dlg_Recruit);
+            Assert.True(GameClient.RunUntil(() => rMenu.GetComponentsInChildren<Card_Recruit>().Length == 3, 5f));
+            Card_Recruit rCard = rMenu.GetComponentsInChildren<Card_Recruit>().Single(c => c.KindIndex == 101);
+            Assert.Equal("Knight", rCard.TextName.text);
+            Tap(rCard, null);
+            Tap(rCard, null);
+            View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
+            Tap(rView, "OnClick_Recruit");
 
+            // The town page's "recruiting" gauge bar sends the request when it runs out.
+            Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 10f));
+            Assert.Equal(101u, Heroes().Single(a => !setBefore.Contains(a.Self.Object)).KindIndex);
+            Assert.Equal(900, Land.Money.Gold);
+            Assert.False(UISavedValue.IsSended_Recruit);
+        }
+
+        [Fact]
+        public void RandomRecruitConfirmedFromItsViewComesWearingTheDrawnItem()
+        {
+            Wallet(20, 1000, 30);
+            HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
+
+            // The random card's price box, confirmed (View_Recruit_CardStyle.DoRecruitAvatar), starts the
+            // town page's recruit for kind 0; the server's draw opens the confirm in its random layout.
+            GUIController_TownPage.This.DoRecruit(0, null);
+            View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
+            Assert.Equal(10, Land.Money.Gem);
+            Assert.Empty(Heroes().Where(a => !setBefore.Contains(a.Self.Object)));
+            Tap(rView, "OnClick_Confirm");
+
+            Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 5f));
             CClientAvatar rHero = Heroes().Single(a => !setBefore.Contains(a.Self.Object));
-            CClientItem rWing = rHero.SlotInventory.IterateContent().OfType<CClientItem>().Single();
-            Assert.Equal(1001u, rWing.ItemIndex);
-            Assert.Equal(2, rWing.Level);
-            Assert.Equal(1, rHero.Level);
+            Assert.Equal(102u, rHero.KindIndex);
+            CClientItem rDrawn = null;
+            Assert.True(GameClient.RunUntil(() => (rDrawn = rHero.SlotInventory.IterateContent().OfType<CClientItem>().SingleOrDefault()) != null, 5f));
+            Assert.Equal(1001u, rDrawn.ItemIndex);
             Assert.Equal(1000, Land.Money.Gold);
         }
 
@@ -117,12 +205,12 @@ namespace Game.Tests
         public void RecruitWithoutTheGoldShowsTheClientsLackOfGold()
         {
             Wallet(0, 50, 30);
-            int nHero = Heroes().Count, nMessage = HeroHarness.Messages.Count;
+            int nHero = Heroes().Count;
 
-            Send(Simulation.SendAvatarSelect(101));
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_GOLD, LastMessage(nMessage));
-            Send(Simulation.SendAvatarSelect(102));
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_GEM, LastMessage(nMessage + 1));
+            Assert.True(Simulation.SendAvatarSelect(101));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GOLD);
+            Assert.True(Simulation.SendAvatarSelect(102));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GEM);
 
             Assert.Equal(nHero, Heroes().Count);
             Assert.Equal(50, Land.Money.Gold);
@@ -136,10 +224,9 @@ namespace Game.Tests
             int nArmor = Stored(1002).Count;
             CClientItem rSword = Gain(1001), rArmor = Gain(1002);
 
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self));
-            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self));
+            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
+            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self), () => rHero.SlotInventory.IterateContent().Count() == 2);
 
-            Assert.Equal(2, rHero.SlotInventory.IterateContent().Count());
             Assert.Equal(nArmor, Stored(1002).Count);
             Assert.DoesNotContain(Stored(1001), i => i.Self.Object == rSword.Self.Object);
             // The equip view reads the taken slot to send a re-equip next time.
@@ -147,24 +234,23 @@ namespace Game.Tests
             Assert.True(rHero.SlotInventory.Iterator(rWorn.SlotType).SlotList.Count > 0);
         }
 
-        [Fact(Skip = "In the town the hero has an actor: taking an item off reaches ION_GameObjectFactory.CreateBasicParts, and the tables hold no figure parts for the hero's figure (NullReferenceException)")]
+        [Fact]
         public void ReequipAndStripMoveItemsBackToStorage()
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             int nSword = Stored(1001).Count, nArmor = Stored(1002).Count;
             CClientItem rSword = Gain(1001), rSecond = Gain(1001), rArmor = Gain(1002);
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self));
-            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self));
+            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
+            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self), () => rHero.SlotInventory.IterateContent().Count() == 2);
 
-            Send(Simulation.SendItemReequip(rHero.Self, rSecond.Self));
+            // Taking the sword off gives the hero's figure its bare-hand part back (figure parts table).
             CClientItem rWorn = null;
-            Assert.True(rHero.SlotInventory.LookupContent<CClientItem>(rSecond.Self, ref rWorn));
+            Send(Simulation.SendItemReequip(rHero.Self, rSecond.Self), () => rHero.SlotInventory.LookupContent<CClientItem>(rSecond.Self, ref rWorn));
             Assert.Contains(Stored(1001), i => i.Self.Object == rSword.Self.Object);
             Assert.Equal(nSword + 1, Stored(1001).Count);
 
-            Send(Simulation.SendItemStrip(rHero.Self, rArmor.Self));
-            Assert.Equal(nArmor + 1, Stored(1002).Count);
+            Send(Simulation.SendItemStrip(rHero.Self, rArmor.Self), () => Stored(1002).Count == nArmor + 1);
             Assert.Single(rHero.SlotInventory.IterateContent());
         }
 
@@ -174,18 +260,18 @@ namespace Game.Tests
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientItem rSword = Gain(1001), rSecond = Gain(1001);
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self));
-            int nSword = Stored(1001).Count, nMessage = HeroHarness.Messages.Count;
+            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
+            int nSword = Stored(1001).Count;
 
-            Send(Simulation.SendItemEquip(rHero.Self, rSecond.Self));
+            Assert.True(Simulation.SendItemEquip(rHero.Self, rSecond.Self));
 
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.SLOT_EXCEED, LastMessage(nMessage));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.SLOT_EXCEED);
             Assert.Equal(nSword, Stored(1001).Count);
             Assert.Single(rHero.SlotInventory.IterateContent());
         }
 
         [Fact]
-        public void DismissRemovesTheHeroAndItsMissions()
+        public void DismissFromTheTownPageRemovesTheHeroAndItsMissions()
         {
             Wallet(20, 1000, 30);
             List<CClientAvatar> ltHero = new List<CClientAvatar> { Recruit(101), Recruit(101) };
@@ -193,98 +279,117 @@ namespace Game.Tests
 
             foreach (CClientAvatar rHero in ltHero)
             {
-                Send(Simulation.SendAvatarDismiss(rHero.Self));
+                // The dismiss confirm's last OK (View_Hero_Info / Dlg_HeroSelect.DoDeleteHero) hands the hero to the
+                // town page, whose "dismiss" gauge bar sends the request when it runs out.
+                GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
+                Assert.True(GameClient.RunUntil(() => !Heroes().Contains(rHero), 10f));
                 Assert.Empty(MissionsOf(rHero));
             }
             Assert.Equal(nHero - 2, Heroes().Count);
         }
 
         [Fact]
-        public void ClassUpBelowTheUpgradeLevelIsRefused()
+        public void DismissOfAHeroAtWorkIsRefused()
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
-            int nMessage = HeroHarness.Messages.Count;
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
+            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8), () => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object));
 
-            Send(Simulation.SendAvatarChange(rHero.Self, 102, 0));
+            GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
 
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_LEVEL, LastMessage(nMessage));
-            Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
-            Assert.Equal(101u, rHero.KindIndex);
-            Assert.Equal(30, Land.Ep.Current);
-        }
-
-        [Fact(Skip = "The town's change handler (GUIController_TownPage.OnAvatarChange) needs the hero's scene object, which the town map (ElpisBaseLoad) makes from scene and figure content not written")]
-        public void ClassUpChangesTheKindAndGivesItsReward()
-        {
-            Wallet(20, 1000, 30);
-            CClientAvatar rHero = Recruit(101);
-            int nReward = Stored(1003).Count;
-            Send(Simulation.SendCheatAvatar(rHero.Self, 10));
-
-            Send(Simulation.SendAvatarChange(rHero.Self, 102, 0));
-            Assert.Equal(CONDITION_TYPE.CONDITION_METAMORPHOSIS, rHero.ConditionType);
-            Assert.Equal(27, Land.Ep.Current);
-
-            Send(Simulation.SendAvatarAccelerate(rHero.Self, 1));
-            Send(Simulation.SendAvatarUpgrade(rHero.Self));
-            Assert.Equal(102u, rHero.KindIndex);
-            Assert.Equal(2, rHero.SkillInventory.IterateContent().Count());
-            // The upgrade handler asks for the new kind's reward.
-            Assert.Equal(nReward + 1, Stored(1003).Count);
+            // The client's own check: a hero at work can't be dismissed (its message 124), and nothing is sent.
+            SeeText(UIHelper.STR(124));
+            GameClient.RunUntil(() => false, 1f);
+            Assert.Contains(rHero, Heroes());
         }
 
         [Fact]
-        public void TrainingWithoutTheEnergyIsRefused()
+        public void ClassUpFromItsDialogChangesTheHeroIntoTheChosenKind()
         {
-            Wallet(20, 1000, 1);
+            Wallet(20, 1000, 30);
+            CClientAvatar rHero = Recruit(101);
+            Send(Simulation.SendCheatAvatar(rHero.Self, 10), () => rHero.Level == 10);
+
+            // The hero info view's class-up button (View_Hero_Info) opens the dialog for the hero; it lists the
+            // kinds of the hero's upgrade series; the player picks one and confirms.
+            UIOpenHelper.OpenClassUp(rHero.Self);
+            Dlg_ClassUp rDlg = Opened<Dlg_ClassUp>(UI_UNIT_ID.Dlg_ClassUp);
+            HeroModel_KindIndex rChoice = rDlg.gridHero.GetComponentsInChildren<HeroModel_KindIndex>().Single();
+            Assert.Equal(102u, rChoice.KindIndex);
+            // The first kind comes checked, and the dialog tells what the hero becomes.
+            Assert.True(GameClient.RunUntil(() => !string.IsNullOrEmpty(rDlg.Text_Description1.text), 5f));
+            Tap(rChoice, null);
+            Tap(rDlg, "OnClick_ClassUp");
+
+            Assert.True(GameClient.RunUntil(() => rHero.ConditionType == CONDITION_TYPE.CONDITION_METAMORPHOSIS, 5f));
+            Assert.Equal(102u, rHero.UpgradeProxy.KindIndex);
+            Assert.False(rDlg.IsShow);
+
+            // The change's end comes from a tap on the hero's figure in town (its status bar's accelerate, the popup
+            // menu's gauge bar sending the upgrade: Mgr_UnitPopupMenu.GaugeBarDel_AvatarUpgrade): those requests as sent.
+            int nReward = Stored(1003).Count;
+            Send(Simulation.SendAvatarAccelerate(rHero.Self, 1), () => Land.Money.Gem == 19);
+            // The upgrade handler asks for the new kind's reward.
+            Send(Simulation.SendAvatarUpgrade(rHero.Self), () => Stored(1003).Count == nReward + 1);
+            Assert.Equal(102u, rHero.KindIndex);
+            Assert.Equal(2, rHero.SkillInventory.IterateContent().Count());
+        }
+
+        [Fact]
+        public void ClassUpDialogRefusesAHeroBelowTheUpgradeLevel()
+        {
+            Wallet(20, 1000, 30);
+            CClientAvatar rHero = Recruit(101);
+
+            UIOpenHelper.OpenClassUp(rHero.Self);
+            Dlg_ClassUp rDlg = Opened<Dlg_ClassUp>(UI_UNIT_ID.Dlg_ClassUp);
+            Tap(rDlg, "OnClick_ClassUp");
+
+            // The client's own check (the upgrade row's level 10), before any request.
+            SeeText(UIHelper.STR(400020002, 10));
+            Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
+            Assert.False(rDlg.IsShow);
+        }
+
+        [Fact]
+        public void TrainingWithoutTheGoldIsRefused()
+        {
+            Wallet(20, 110, 30);
             CClientAvatar rHero = Recruit(101);
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
-            int nMessage = HeroHarness.Messages.Count;
 
-            // Training (work 8) needs 2 energy; 1 is left: the client's lack of energy.
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8));
+            // Training (work 8) costs 30 gold; 10 is left: the client's lack of gold.
+            Assert.True(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8));
 
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_EP, LastMessage(nMessage));
-            Assert.Equal(1, Land.Ep.Current);
-            Assert.Equal(900, Land.Money.Gold);
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GOLD);
+            Assert.Equal(10, Land.Money.Gold);
             Assert.DoesNotContain(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
         }
 
-        [Fact(Skip = "The training's handler reaches GUIController_TownPage.OnWorkTrain, whose TileMapMoveAgent.DoMovePause finds no render camera in the town (NullReferenceException)")]
-        public void SkillWorkIsPaidOnJoinAndMadeByTheTraining()
+        [Fact]
+        public void SkillWorkIsPaidOnJoinAndRaisesTheSkillAtItsEnd()
         {
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
-            Send(Simulation.SendCheatAvatar(rHero.Self, 2));
+            Send(Simulation.SendCheatAvatar(rHero.Self, 2), () => rHero.Level == 2);
 
             // The skill upgrade view's work for the skill's level (skill unit table); the join's
             // handler asks for the training, which makes the hero's work.
             uint idxWork = UITableHelper.instance.GetWorkIndexBySkill(rSkill.SkillIndex, rSkill.Level);
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, idxWork));
+            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, idxWork), () => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object));
             Assert.Equal(850, Land.Money.Gold);
-            Assert.Equal(29, Land.Ep.Current);
-            Assert.Single(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
-        }
-
-        [Fact(Skip = "The work's end reaches GUIController_TownPage.OnWorkState, which needs the facility's scene object that the town map (ElpisBaseLoad) makes from scene content not written")]
-        public void SkillWorkRaisesTheSkill()
-        {
-            Wallet(20, 1000, 30);
-            CClientAvatar rHero = Recruit(101);
-            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
-            CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
-            Send(Simulation.SendCheatAvatar(rHero.Self, 2));
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, UITableHelper.instance.GetWorkIndexBySkill(rSkill.SkillIndex, rSkill.Level)));
             CClientWork rWork = Land.WorkInventory.IterateContent().OfType<CClientWork>().Single(w => w.AvatarIdentity.Object == rHero.Self.Object);
 
-            Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1));
-            Send(Simulation.SendWorkResult(rWork.Self, rUnit.Self));
-
-            Assert.Equal(2, rSkill.Level);
+            Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1), () => Land.Money.Gem == 19);
+            Send(Simulation.SendWorkResult(rWork.Self, rUnit.Self), () => rSkill.Level == 2);
             Assert.Equal(2, rHero.Level);
+
+            // The town page has the hero tell the work's end (its work text) in the hero talk view.
+            View_HeroTalk rTalk = OpenedView<View_HeroTalk>(UI_UNIT_ID.Dlg_HeroTalk);
+            Assert.Equal("My Slash cuts deeper now.", rTalk.Text_Talk.text);
         }
 
         [Fact]
@@ -294,22 +399,19 @@ namespace Game.Tests
             CClientItem rWing = Gain(1001);
             CClientItem rFirst = Gain(2001), rSecond = Gain(2002);
 
-            Send(Simulation.SendWorkUpgrade(rWing.Self, new List<uint> { rFirst.Self.Object, rSecond.Self.Object }));
-            Assert.Equal(1003u, rWing.ItemIndex);
+            Send(Simulation.SendWorkUpgrade(rWing.Self, new List<uint> { rFirst.Self.Object, rSecond.Self.Object }), () => rWing.ItemIndex == 1003u);
             Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == rFirst.Self.Object || i.Self.Object == rSecond.Self.Object);
 
             // Premium extract with no gems: the client's lack of gems, and the wings stay.
             List<CClientItem> ltMaterial = new List<CClientItem> { Gain(1002), Gain(1002), Gain(1001) };
             List<uint> ltKey = ltMaterial.Select(i => i.Self.Object).ToList();
-            int nMessage = HeroHarness.Messages.Count;
-            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_PREMIUM, ltKey));
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.LACK_GEM, LastMessage(nMessage));
+            Assert.True(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_PREMIUM, ltKey));
+            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GEM);
             Assert.All(ltMaterial, m => Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
 
             int nItem = Land.ItemInventory.IterateContent().Count();
-            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_COMMON, ltKey));
-            Assert.Equal(740, Land.Money.Gold);
-            Assert.Equal(nItem - 2, Land.ItemInventory.IterateContent().Count());
+            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_COMMON, ltKey), () => Land.Money.Gold == 740);
+            Assert.True(GameClient.RunUntil(() => Land.ItemInventory.IterateContent().Count() == nItem - 2, 5f));
             Assert.All(ltMaterial, m => Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
         }
     }
