@@ -55,6 +55,8 @@ public static class PlayerScene
             "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin",
             "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
             "Dlg_CropList=Dlg_PrefabBase UnitID=Dlg_CropList UnitType=DLG PrefabView=View_CropList",
+            "Dlg_ProduceList=Dlg_Produce UnitID=Dlg_ProduceList UnitType=DLG PrefabView_Posion=View_ProduceList_Posion PrefabView_EquipItem=View_ProduceList_Item",
+            "Dlg_RandomBoxEffect UnitID=Dlg_RandomBoxEffect UnitType=DLG prefabEffect_Roulette=Unit_RandomBoxEffect_Roulette",
             "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
@@ -115,6 +117,11 @@ public static class PlayerScene
         { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
         { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
+        // The produce list's rows, the random box's effect, the storage's item icons.
+        { "View_ProduceList_Posion", new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" } },
+        { "ProduceList_Item_Name", new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" } },
+        { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+AnimationAgent" } },
+        { "Inventory_ItemUnit", new string[] { "=Inventory_ItemUnit+UICheckbox startsChecked=False" } },
         // A mission's view: its goals' icons and its reward's; the mission-complete and daily bonus popups show a reward the same way.
         { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },

@@ -5,8 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// A full storage (its own process: the account's storage stays full): the finished workshop's
-    /// tap refuses to collect the potion with the client's own message, and nothing is sent.
+    /// A full storage (its own process: the account's storage stays full): the tap on the finished
+    /// workshop's popup refuses to collect the potion with the client's own message, and nothing is sent.
     /// </summary>
     public class ItemInventoryFullTests
     {
@@ -21,15 +21,14 @@ namespace Game.Tests
             ItemJobTests.Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Produce");
             CClientWork rWork = null;
             ItemJobTests.Wait(() => UIHelper.LookupWork(rFacility.SimulPlacementUnit, ref rWork));
-            Assert.True(ItemJobTests.Simulation.SendWorkAccelerate(rWork.Self, rWork.UnitIdentity, 1));
-            ItemJobTests.Wait(() => Mgr_UnitPopupMenu.instance.IsExist(rFacility.gameObject.GetHashCode()));
+            ItemJobTests.Accelerate(rFacility);
 
             // The storage filled up to the house's slots.
             int nFree = NGUI_Main.Instance.InventoryMaxCount - UIHelper.GetLandItemCount();
             ItemJobTests.Gain(1001, nFree);
             Assert.False(UIHelper.IsEnoughInventory(1));
 
-            rTown.OnClick_Facility(rFacility);
+            ItemJobTests.TapPopup(rFacility);
             ItemJobTests.Wait(() => ItemJobTests.MessageBoxText().Contains(UIHelper.STR(410010010u, new object[] { NGUI_Main.Instance.InventoryMaxCount, NGUI_Main.Instance.InventoryMaxCount, 1 })));
             GameClient.RunUntil(() => false, 1.5f);
             Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());

@@ -19,7 +19,6 @@ namespace Game.Tests
     /// </summary>
     public class ItemJobTests
     {
-        public const string Town = "UIRoot/NGUIMainCamera/NGUI_PageController_Town";
 
         public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
         public static CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
@@ -29,80 +28,30 @@ namespace Game.Tests
             Enter();
         }
 
-        /// <summary>
-        /// The town, with the scene objects and prefab content of the item views that the first
-        /// commit's scene and prefabs would hold (not written): the gauge bar and hit mark managers, the popup menu's prefab, the message box's two-button view, the random box's effect dialog, the produce
-        /// dialog, and the row prefab the produce list fills its grid with.
-        /// </summary>
         public static NGUI_PageController_Town Enter()
         {
-            NGUI_PageController_Town rTown = GameClient.EnterTown();
-            PlayerScene.Prefabs["View_ProduceList_Posion"] = new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" };
-            PlayerScene.Prefabs["ItemIconStepBG"] = new string[] { "=Unit_IconItem_StepBG" };
-            PlayerScene.Prefabs["ProduceList_Item_Name"] = new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" };
-            Scene<Mgr_HitMark>("Mgr_HitMark", r =>
-            {
-                r.UnitType = MyUIUnitBase.UNIT_TYPE.Unit;
-                r.prefabHitMark_Number = r.prefabHitMark_Sprite = r.prefabHitMark_All = (GameObject)Resources.Load("Unit_HitMark");
-                r.hitMarkAni = new HitMark_Animation[] { new HitMark_Animation(), new HitMark_Animation(), new HitMark_Animation() };
-            });
-            Scene<Mgr_Gaugebar>("Mgr_Gaugebar", r => { r.UnitType = MyUIUnitBase.UNIT_TYPE.Unit; r.prefabGaugebar = (GameObject)Resources.Load("Unit_Gaugebar"); });
-            // The first scene's message box holds a view for each kind of box; the two-button one is used here.
-            Dlg_MessageBox rBox = PlayerScene.Find("UIRoot/Dlg_MessageBox").GetComponent<Dlg_MessageBox>();
-            if (!rBox.Views.Any(r => r.MBType == View_MessageBox.MB_Type.TwoButton))
-            {
-                rBox.Views = rBox.Views.Concat(new Dlg_MessageBox.ViewGroup[] { new Dlg_MessageBox.ViewGroup { MBType = View_MessageBox.MB_Type.TwoButton, prefabView = (GameObject)Resources.Load("View_MB_TwoButton") } }).ToArray();
-            }
-            PlayerScene.Prefabs["Unit_RandomBoxEffect_Roulette"] = new string[] { "=Unit_RandomBoxEffect_Roulette+AnimationAgent" };
-            Scene<Dlg_RandomBoxEffect>("Dlg_RandomBoxEffect", r =>
-            {
-                r.UnitID = UI_UNIT_ID.Dlg_RandomBoxEffect;
-                r.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
-                r.prefabEffect_Roulette = (GameObject)Resources.Load("Unit_RandomBoxEffect_Roulette");
-            });
-            // The town scene's popup menu manager holds the popup prefab.
-            if (Mgr_UnitPopupMenu.instance.prefabBuildMenu.GetComponent<UnitPopupMenu>() == null) { Mgr_UnitPopupMenu.instance.prefabBuildMenu = (GameObject)Resources.Load("UnitPopupMenu"); }
-            Scene<Dlg_Produce>("Dlg_ProduceList", r =>
-            {
-                r.UnitID = UI_UNIT_ID.Dlg_ProduceList;
-                r.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
-                r.PrefabView_Posion = (GameObject)Resources.Load("View_ProduceList_Posion");
-                r.PrefabView_EquipItem = (GameObject)Resources.Load("View_ProduceList_Item");
-            });
-            return rTown;
-        }
-
-        /// <summary>An object of the town scene with its script (made once); a dialog is registered as the page's connect does.</summary>
-        public static T Scene<T>(string strName, Action<T> rSet) where T : Component
-        {
-            Transform rTown = GameClient.EnterTown().transform;
-            Transform rOld = rTown.Find(strName);
-            if (rOld != null) { return rOld.GetComponent<T>(); }
-            GameObject rObject = new GameObject(strName);
-            rObject.SetActive(false);
-            rObject.transform.parent = rTown;
-            T rScript = rObject.AddComponent<T>();
-            rSet(rScript);
-            MyUIUnitBase rUnit = rScript as MyUIUnitBase;
-            if (rUnit != null && rUnit.IsDlg) { DlgMgr.instance.AddDlg(new MyUIUnitBase[] { rUnit }); }
-            else { rObject.SetActive(true); }
-            return rScript;
+            return GameClient.EnterTown();
         }
 
         /// <summary>
         /// The storage view (the house dialog's items tab; the house dialog's multi-view is prefab
-        /// content, so the view stands in the town scene itself), with its item icon and item
-        /// popup prefabs.
+        /// content, so the view stands in the town scene itself, made once), with its item icon
+        /// and item popup prefabs.
         /// </summary>
         public static View_House_Items HouseItems()
         {
-            PlayerScene.Prefabs["Inventory_ItemUnit"] = new string[] { "=Inventory_ItemUnit+UICheckbox startsChecked=False" };
-            return Scene<View_House_Items>("View_House_Items", r =>
-            {
-                r.UnitType = MyUIUnitBase.UNIT_TYPE.View;
-                r.PrefabItemIcon = (GameObject)Resources.Load("Inventory_ItemUnit");
-                r.prefabItemPopup = (GameObject)Resources.Load("ItemPopupDescriptionMgr_Inventory");
-            });
+            Transform rTown = Enter().transform;
+            Transform rOld = rTown.Find("View_House_Items");
+            if (rOld != null) { return rOld.GetComponent<View_House_Items>(); }
+            GameObject rObject = new GameObject("View_House_Items");
+            rObject.SetActive(false);
+            rObject.transform.parent = rTown;
+            View_House_Items rView = rObject.AddComponent<View_House_Items>();
+            rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
+            rView.PrefabItemIcon = (GameObject)Resources.Load("Inventory_ItemUnit");
+            rView.prefabItemPopup = (GameObject)Resources.Load("ItemPopupDescriptionMgr_Inventory");
+            rObject.SetActive(true);
+            return rView;
         }
 
         public static void Wait(Func<bool> rCondition)
@@ -141,8 +90,9 @@ namespace Game.Tests
             return Stored(idxItem).Where(r => !setBefore.Contains(r.Self.Object)).ToList();
         }
 
-        /// <summary>A finished facility of the index on the land: the build menu's request, gems to finish it, and the
-        /// completion its finished gauge bar calls (CClientUnit.Complete). One is built a land, later calls find it.</summary>
+        /// <summary>A finished facility of the index on the land: the build menu's request, then as the player
+        /// finishes it: the status bar's accelerate confirmed in the price box, and the tap on its popup. One is
+        /// built a land, later calls find it.</summary>
         public static GameFacility Facility(uint idxUnit, float fX)
         {
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == idxUnit);
@@ -150,13 +100,44 @@ namespace Game.Tests
             {
                 Assert.True(Simulation.SendUnitBuild(idxUnit, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, 8f), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
                 Wait(() => (rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == idxUnit)) != null);
-                Assert.True(Simulation.SendUnitAccelerate(rUnit.Self, 1));
-                Wait(() => rUnit.StatePercent == 100);
-                Assert.True(rUnit.Complete());
+                Accelerate(FacilityOf(rUnit));
+                TapPopup(FacilityOf(rUnit));
                 Wait(() => rUnit.StateType == UNIT_STATE_TYPE.UST_COMPLETE && ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
                 GameClient.RunUntil(() => false, 0.3f);
             }
-            return UnityEngine.Object.FindObjectsOfType<GameFacility>().Single(r => r.SimulPlacementUnit == rUnit);
+            return FacilityOf(rUnit);
+        }
+
+        public static GameFacility FacilityOf(CClientUnit rUnit)
+        {
+            GameFacility rFacility = null;
+            Wait(() => (rFacility = UnityEngine.Object.FindObjectsOfType<GameFacility>().FirstOrDefault(r => r.SimulPlacementUnit == rUnit)) != null);
+            return rFacility;
+        }
+
+        /// <summary>The facility's tap opens its status bar; its accelerate, confirmed in the price box.</summary>
+        public static void Accelerate(GameFacility rFacility)
+        {
+            NGUI_Main.Instance.PageController.OnClick_Facility(rFacility);
+            Tap(PlayerScene.PathOf(Open<View_StatusBar_Progress>().gameObject), "OnClick_Accelerating");
+            Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
+        }
+
+        /// <summary>The popup the land's tick puts over a finished facility, tapped; its gauge bar runs out.</summary>
+        public static void TapPopup(GameFacility rFacility)
+        {
+            UnitPopupMenu rPopup = null;
+            Wait(() => (rPopup = UnityEngine.Object.FindObjectsOfType<UnitPopupMenu>().FirstOrDefault(r => r.TargetObject == rFacility.gameObject)) != null);
+            Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rPopup.gameObject), PlayerLoop.RunFrames));
+            Wait(() => !Mgr_Gaugebar.instance.IsExistGaugebar(rFacility.gameObject));
+        }
+
+        public static T Open<T>() where T : Component
+        {
+            T rView = null;
+            Wait(() => (rView = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null);
+            GameClient.RunUntil(() => false, 0.1f);
+            return rView;
         }
 
         public static string Tap(string strPath, string strFunction)
@@ -205,9 +186,8 @@ namespace Game.Tests
         /// <summary>
         /// The potion workshop: its tap opens the produce dialog with the potion list; its produce
         /// button starts the gauge bar, whose end asks the work's cost (the materials go) and the
-        /// cost's answer starts the work. Gems hurry it, as the status bar's accelerate asks (its
-        /// dialog is not made here: the client's request), and the tap on the finished workshop
-        /// collects the potion through its popup's gauge bar.
+        /// cost's answer starts the work. The status bar's accelerate hurries it for gems, and the
+        /// tap on the finished workshop's popup collects the potion through its gauge bar.
         /// </summary>
         [Fact]
         public void ProduceTwoPotionsInTheWorkshopAndCollectThem()
@@ -231,11 +211,10 @@ namespace Game.Tests
                 Assert.Equal(nEp - 1, Land.Ep.Current);
 
                 int nGem = Land.Money.Gem;
-                Assert.True(Simulation.SendWorkAccelerate(rWork.Self, rWork.UnitIdentity, 1));
-                Wait(() => Land.Money.Gem == nGem - 1);
-                Wait(() => Mgr_UnitPopupMenu.instance.IsExist(rFacility.gameObject.GetHashCode()));
+                Accelerate(rFacility);
+                Wait(() => Land.Money.Gem < nGem);
 
-                rTown.OnClick_Facility(rFacility);
+                TapPopup(rFacility);
                 Wait(() => Count(3001) == nPotion + 1);
                 Assert.False(Land.WorkInventory.IsExistContent(rWork.Self));
             }
