@@ -57,6 +57,16 @@ public static class PlayerScene
             "Dlg_CropList=Dlg_PrefabBase UnitID=Dlg_CropList UnitType=DLG PrefabView=View_CropList",
             "Dlg_ProduceList=Dlg_Produce UnitID=Dlg_ProduceList UnitType=DLG PrefabView_Posion=View_ProduceList_Posion PrefabView_EquipItem=View_ProduceList_Item",
             "Dlg_RandomBoxEffect UnitID=Dlg_RandomBoxEffect UnitType=DLG prefabEffect_Roulette=Unit_RandomBoxEffect_Roulette",
+            // The enchant dialog: its window (saved hidden, so it wakes with its views given) holds the choice of money and the enchant view with its three tabs.
+            "Dlg_EnchantUI=", "Dlg_EnchantUI/View_EnchantUI= active=false",
+            "Dlg_EnchantUI/View_EnchantUI/Select=View_EnchantUI_Select UnitType=View",
+            "Dlg_EnchantUI/View_EnchantUI/Main=View_EnchantUI_Main UnitID=View_EnchantUI_Main UnitType=View prefabItem=ItemUnit_Simulation prefabItemPopupMgr=ItemPopupDescriptionMgr",
+            "Dlg_EnchantUI/View_EnchantUI/Main/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
+            "Dlg_EnchantUI/View_EnchantUI/Main/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
+            "Dlg_EnchantUI/View_EnchantUI/Main/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
+            "Dlg_EnchantUI/View_EnchantUI/Main=View_EnchantUI_Main tabs=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab1,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab2,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab3",
+            "Dlg_EnchantUI/View_EnchantUI=View_EnchantUI m_Views=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Select,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main active=true",
+            "Dlg_EnchantUI=Dlg_ViewBase UnitID=Dlg_EnchantUI UnitType=DLG TargetView=View_EnchantUI",
             "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
@@ -117,11 +127,14 @@ public static class PlayerScene
         { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
         { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
-        // The produce list's rows, the random box's effect, the storage's item icons.
+        // The produce list's rows, the random box's effect, the storage's and the enchant view's item icons and item popups (with their socket icons).
         { "View_ProduceList_Posion", new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" } },
         { "ProduceList_Item_Name", new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" } },
         { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+AnimationAgent" } },
-        { "Inventory_ItemUnit", new string[] { "=Inventory_ItemUnit+UICheckbox startsChecked=False" } },
+        { "Inventory_ItemUnit", new string[] { "socketIconMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Inventory_ItemUnit+UICheckbox startsChecked=False" } },
+        { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
+        { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr" } },
+        { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
         // A mission's view: its goals' icons and its reward's; the mission-complete and daily bonus popups show a reward the same way.
         { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },

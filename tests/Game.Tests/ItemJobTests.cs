@@ -294,23 +294,32 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The enchant dialog opened on an item (as its popup's enchant button does): the view
+        /// lists it and shows the price; its gold tab, then its gem tab, and the enchant button
+        /// raise the level for that price.
+        /// </summary>
         [Fact]
-        public void ReinforceRaisesTheLevelForTheMoneyChosen()
+        public void TheEnchantViewReinforcesForTheMoneyOfItsTab()
         {
             Enter();
-            List<CClientItem> ltTarget = Gain(1002, 2);
-            MONEY_TYPE[] aMoney = new MONEY_TYPE[] { MONEY_TYPE.MONEY_GOLD, MONEY_TYPE.MONEY_GEM };
-            for (int i = 0; i < 2; ++i)
+            CClientItem rItem = Gain(1002, 1)[0];
+            foreach (int nTab in new int[] { 2, 1 })
             {
-                int nGem = Land.Money.Gem, nGold = Land.Money.Gold;
-                // The price the enchant view shows for it.
+                int nLevel = rItem.Level, nGem = Land.Money.Gem, nGold = Land.Money.Gold;
                 CMoneyBundle rPrice = new CMoneyBundle();
-                Assert.True(ltTarget[i].PriceEnchant(ref rPrice));
+                Assert.True(rItem.PriceEnchant(ref rPrice));
 
-                Assert.True(Simulation.SendWorkReinforce(ltTarget[i].Self, aMoney[i]));
-                Wait(() => ltTarget[i].Level == 2);
-                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GEM ? nGem - rPrice.Gem : nGem, Land.Money.Gem);
-                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GOLD ? nGold - rPrice.Gold : nGold, Land.Money.Gold);
+                UIOpenHelper.Open_EnchantUI(rItem);
+                View_EnchantUI_Main rView = Open<View_EnchantUI_Main>();
+                // The view shows the item's price once it has picked it.
+                Wait(() => rView.Text_Gold.text == UIHelper.GetString_PriceGold(rPrice.Gold) && rView.Text_Gem.text == UIHelper.GetString_PriceGem(rPrice.Gem));
+                Tap(PlayerScene.PathOf(rView.tabs[nTab - 1].gameObject), "");
+                Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Enchant");
+
+                Wait(() => rItem.Level == nLevel + 1);
+                Assert.Equal(nTab == 1 ? nGem - rPrice.Gem : nGem, Land.Money.Gem);
+                Assert.Equal(nTab == 2 ? nGold - rPrice.Gold : nGold, Land.Money.Gold);
             }
         }
 
@@ -443,9 +452,7 @@ namespace Game.Tests
             Inventory_ItemUnit rIcon = null;
             Wait(() => (rIcon = rView.GetComponentsInChildren<Inventory_ItemUnit>().FirstOrDefault(r => r.ItemID != null && r.ItemID.Object == rItem.Self.Object)) != null);
             GameClient.RunUntil(() => false, 0.2f);
-            // The popup prefab's socket icon grid holds the icon prefab.
             ItemPopupDescriptionMgr_Inventory rPopup = rView.GetComponentInChildren<ItemPopupDescriptionMgr_Inventory>(true);
-            rPopup.socketMgr.iconMgr.prefabIcon = (GameObject)Resources.Load("Unit_IconBuffMgr");
             Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rIcon.gameObject), PlayerLoop.RunFrames));
 
             Assert.True(rPopup.IsOpened);
