@@ -140,6 +140,13 @@ namespace Game.Tests
             return rView;
         }
 
+        /// <summary>The touch on a list's icon (the icons are clones of one prefab and share a name, so no path tells them apart).</summary>
+        public static void TapObject(GameObject rObject)
+        {
+            Assert.True(UICamera.Tap(rObject));
+            PlayerLoop.RunFrames(1);
+        }
+
         public static string Tap(string strPath, string strFunction)
         {
             return PlayerScene.Execute("tap " + strPath + " " + strFunction, PlayerLoop.RunFrames);
@@ -323,6 +330,42 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The forge's tap opens its dialog; the item picked in its list of items becomes the
+        /// target, and the forge for gems, confirmed in the price box, opens a socket on it.
+        /// </summary>
+        [Fact]
+        public void TheForgeOpensASocketOnTheItemPickedInItsList()
+        {
+            NGUI_PageController_Town rTown = Enter();
+            GameFacility rForge = Facility(5004, 12f);
+            CClientItem rItem = Gain(1003, 1)[0];
+            UISavedValue.IsSended_ItemForge = false;
+
+            rTown.OnClick_Facility(rForge);
+            View_Forge_Main rMain = Open<View_Forge_Main>();
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Target");
+            View_Forge_Target rList = Open<View_Forge_Target>();
+            Item_ForgeTarget rIcon = null;
+            Wait(() => (rIcon = rList.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rItem)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            TapObject(rIcon.gameObject);
+            Tap(PlayerScene.PathOf(rList.gameObject), "OnClick_Ok");
+            Wait(() => View_Forge_Main.TargetItemID != null && View_Forge_Main.TargetItemID.Object == rItem.Self.Object);
+
+            int nGem = Land.Money.Gem;
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGem");
+            Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
+            Wait(() => rItem.SocketList[0] != 0u);
+            CForgeWorkTable rTable = null;
+            CForgeWork rPrice = null;
+            GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
+            Assert.True(UITableHelper.instance.LookupItemGrade(rItem.ItemIndex, ref eGrade));
+            Assert.True(CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
+            Assert.True(rTable.LookupData(eGrade, 1u, ref rPrice));
+            Assert.Equal(nGem - rPrice.ExpensePrice.Gem, Land.Money.Gem);
+        }
+
         [Fact]
         public void ForgeOpensASocketWithAMaterialOrGems()
         {
@@ -453,7 +496,7 @@ namespace Game.Tests
             Wait(() => (rIcon = rView.GetComponentsInChildren<Inventory_ItemUnit>().FirstOrDefault(r => r.ItemID != null && r.ItemID.Object == rItem.Self.Object)) != null);
             GameClient.RunUntil(() => false, 0.2f);
             ItemPopupDescriptionMgr_Inventory rPopup = rView.GetComponentInChildren<ItemPopupDescriptionMgr_Inventory>(true);
-            Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rIcon.gameObject), PlayerLoop.RunFrames));
+            TapObject(rIcon.gameObject);
 
             Assert.True(rPopup.IsOpened);
             Assert.Same(rItem, rPopup.TargetItem);
