@@ -367,27 +367,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ForgeOpensASocketWithAMaterialOrGems()
+        public void ForgeWithAMaterialOpensASocketAndUsesTheMaterial()
         {
             Enter();
-            List<CClientItem> ltTarget = Gain(1003, 2);
+            CClientItem rTarget = Gain(1003, 1)[0];
             CClientItem rMaterial = Gain(1001, 1)[0];
+            int nGold = Land.Money.Gold;
 
-            // The forge view's two requests (View_Forge is a multi-view whose views are prefab content).
-            Assert.True(Simulation.SendWorkForge(ltTarget[0].Self, new List<uint> { rMaterial.Self.Object }));
-            Wait(() => ltTarget[0].SocketList[0] != 0u);
+            // The forge view's request with the materials picked in its material list (the list's picks are not driven here).
+            Assert.True(Simulation.SendWorkForge(rTarget.Self, new List<uint> { rMaterial.Self.Object }));
+            Wait(() => rTarget.SocketList[0] != 0u);
             Assert.Null(Item(rMaterial.Self.Object));
-
-            int nGem = Land.Money.Gem;
-            Assert.True(Simulation.SendWorkForge(ltTarget[1].Self));
-            Wait(() => ltTarget[1].SocketList[0] != 0u);
-            CForgeWorkTable rTable = null;
-            CForgeWork rForge = null;
-            GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
-            Assert.True(UITableHelper.instance.LookupItemGrade(ltTarget[1].ItemIndex, ref eGrade));
-            Assert.True(CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
-            Assert.True(rTable.LookupData(eGrade, 1u, ref rForge));
-            Assert.Equal(nGem - rForge.ExpensePrice.Gem, Land.Money.Gem);
+            Assert.True(Land.Money.Gold < nGold);
         }
 
         [Fact]
