@@ -16,7 +16,7 @@ public static class PlayerScene
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
-    /// then "field=value" pairs the editor would have set on its scripts. The last is the level's root; the others go under it. The first
+    /// then "field=value" pairs the editor would have set on its scripts (no spaces in a value). The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -30,13 +30,21 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox",
+                "Mgr_CallBack",
+                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=GuestToHub:View_Popup_GuestToHub",
+                "SystemMessageLine=SystemMessageTextLine",
+                "Mgr_SystemMessage UnitID=Mgr_SystemMessage UnitType=MGR Lines=UIRoot/SystemMessageLine",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,TwoButton:View_MB_TwoButton,"
+                    + "CountGauge:View_MB_CountGauge,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,OkCancel_Price:View_MB_OkCancel_Price,"
+                    + "BlackScreen:View_MB_BlackScreen,EnergyEmpty:View_MB_EnergyEmpty,Note_Item:View_MB_Note_Item,Note_Messgae:View_MB_Note_Message,"
+                    + "DeleteUser:View_MB_DeleteUser,ExitGame:View_MB_ExitGame,ExitGameSimple:View_MB_ExitGameSimple,EnchantSuccess:View_MB_EnchantSuccess,ItemInfo:View_MB_ItemInfo",
                 "UIRoot+NGUI_Main+Starter",
             }
         },
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "GUIController_TownPage", "Mgr_UnitPopupMenu", "Mgr_BuildMenu", "Mgr_NoticeMessage UnitType=Unit",
-                                      "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View", "NGUI_PageController_Town" } },
+                                      "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+                                      "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option", "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -171,7 +179,7 @@ public static class PlayerScene
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject as the prefab of that
-    /// name, an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// name, a script as the one on the scene object at that path (made before), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -181,6 +189,11 @@ public static class PlayerScene
         if (type == typeof(GameObject))
         {
             return Resources.Load(value, typeof(GameObject));
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject go = Find(value);
+            return go != null ? go.GetComponent(type) : null;
         }
         if (type.IsArray)
         {

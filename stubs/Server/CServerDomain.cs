@@ -230,9 +230,9 @@ namespace Server
             if (eOpcode == OPCODE_TYPE.CTOD_ACCOUNT_CHANGE)
             {
                 eReply = OPCODE_TYPE.DTOC_ACCOUNT_CHANGE;
+                // The answer names the user asked for: the client binds it, or asks which data to keep for it.
                 bool bExist = rOther != null && rOther != rAccount;
-                if (!bExist && !string.IsNullOrEmpty(strUser)) { rAccount.strUser = strUser; }
-                rReply.AddField("strUser", rAccount.strUser);
+                rReply.AddField("strUser", strUser);
                 rReply.AddField("strNickname", rAccount.strNickname);
                 rReply.AddField("eResultType", (int)(bExist ? BIND_RESULT_TYPE.EXIST_ACCOUNT : BIND_RESULT_TYPE.ENABLE_BIND));
                 return true;

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The account, shop and test-button jobs: each sends through the client's own request code
+    /// The shop and test-button jobs (the account jobs are in AccountLoginTests): each sends through the client's own request code
     /// (CClientSimulationComponent / CClientTaskComponent) to the server stand-in and checks what
     /// the client's handlers made of the answer.
     /// </summary>
@@ -84,74 +84,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AccountBindGivesTheAccountTheHubUser()
-        {
-            AccountHarness.Login(7401);
-            Assert.True(Simulation.SendAccountBind("hub-7401", CClientOption.Instance.Nickname));
-            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "hub-7401"));
-            Assert.Equal("hub-7401", AccountHarness.World.LookupAccount(7401).strUser);
-        }
-
-        [Fact]
-        public void AccountChangeToAUserAnotherAccountHoldsIsRefused()
-        {
-            AccountHarness.Login(7501);
-            string strOther = CClientOption.Instance.User;
-            AccountHarness.Login(7502);
-            string strNickname = CClientOption.Instance.Nickname;
-
-            BIND_RESULT_TYPE eResult = BIND_RESULT_TYPE.UNKNOWN;
-            CClientSimulationComponent.ReactorOnAccountChange rBefore = Simulation.OnAccountChange;
-            Simulation.OnAccountChange += (eResultType, strUser) => { eResult = eResultType; return true; };
-            try
-            {
-                Assert.True(Simulation.SendAccountChange(MARKET_TYPE.UNKNOWN, CClientOption.Instance.User, strOther, string.Empty));
-                Assert.True(AccountHarness.Until(() => eResult != BIND_RESULT_TYPE.UNKNOWN));
-            }
-            finally
-            {
-                Simulation.OnAccountChange = rBefore;
-            }
-            Assert.Equal(BIND_RESULT_TYPE.EXIST_ACCOUNT, eResult);
-            Assert.Equal(strNickname, CClientOption.Instance.Nickname);
-        }
-
-        [Fact]
-        public void AccountDeleteClearsThePlayTime()
-        {
-            AccountHarness.Login(7601);
-            CClientOption.Instance.PlayMinute = 25;
-            Assert.True(Simulation.SendAccountDelete());
-            Assert.True(AccountHarness.Until(() => CClientOption.Instance.PlayMinute == 0));
-            Assert.Equal(string.Empty, AccountHarness.World.LookupAccount(7601).strNickname);
-        }
-
-        [Fact]
-        public void HubSignInOpensTheHubUsersLand()
-        {
-            AccountHarness.Start();
-            AccountHarness.LogoutIfIn();
-            Assert.True(CClientTaskComponent.Instance.ConnectDomain());
-            Assert.True(CClientTaskComponent.Instance.Auth("HubPlayer", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "hub-user-1", "device-1", "session-1"));
-            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "hub-user-1" && Simulation.Land != null
-                && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("hub-user-1").pkLand));
-            Assert.Equal("HubPlayer", CClientOption.Instance.Nickname);
-        }
-
-        [Fact]
-        public void KakaoSignInOpensTheKakaoUsersLand()
-        {
-            AccountHarness.Start();
-            AccountHarness.LogoutIfIn();
-            Assert.True(CClientTaskComponent.Instance.ConnectDomain());
-            Assert.True(CClientTaskComponent.Instance.Auth("카카오친구", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "kakao-user-1", string.Empty, "client", "token", "1.0"));
-            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "kakao-user-1" && Simulation.Land != null
-                && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("kakao-user-1").pkLand));
-            // The request escapes the name for the wire; the login answer's reader turns it back.
-            Assert.Equal("카카오친구", CClientOption.Instance.Nickname);
-        }
-    
-        [Fact]
         public void CashShopPurchaseStaysUnpaid()
         {
             AccountHarness.Login(7701);
@@ -174,30 +106,6 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void LogoutLetsGoOfTheLandAndTheServerForgetsTheSession()
-        {
-            AccountHarness.Login(7901);
-            AccountHarness.LogoutIfIn();
-            Assert.False(Simulation.IsExistHome());
-            Assert.Equal(0u, CClientOption.Instance.AccountKey);
-
-            // A request on the old session is refused with the server's own message.
-            SYSTEM_MESSAGE_TYPE eMessage = SYSTEM_MESSAGE_TYPE.DONT_WORRY;
-            CClientSimulationComponent.ReactorDomainMessage rBefore = Simulation.OnDomainMessage;
-            Simulation.OnDomainMessage = (eMessageType, eProcessType) => { eMessage = eMessageType; return true; };
-            try
-            {
-                Assert.True(Simulation.SendNoteLoad());
-                Assert.True(AccountHarness.Until(() => eMessage != SYSTEM_MESSAGE_TYPE.DONT_WORRY));
-            }
-            finally
-            {
-                Simulation.OnDomainMessage = rBefore;
-            }
-            Assert.Equal(SYSTEM_MESSAGE_TYPE.SESSION_INVALID, eMessage);
-        }
-    
-        [Fact]
         public void CheatButtonsForItemLandAndHeroLevelReachTheClient()
         {
             AccountHarness.Login(8001);
@@ -209,25 +117,5 @@ namespace Game.Tests
             Assert.True(AccountHarness.Until(() => HasItem(5002) && Simulation.Land.Level == 4 && rAvatar.Level == 3));
         }
     
-        [Fact]
-        public void HubGuestStaysAGuestUntilBoundToAHubUser()
-        {
-            AccountHarness.Start();
-            AccountHarness.LogoutIfIn();
-            Assert.True(CClientTaskComponent.Instance.ConnectDomain());
-            // No session key: the client signs in as the hub's guest.
-            Assert.True(CClientTaskComponent.Instance.Auth("GuestPlayer", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "guest-uid-1", "device-2", string.Empty));
-            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "guest-uid-1" && Simulation.Land != null
-                && Simulation.Land.Self.Object == AccountHarness.World.LookupUser("guest-uid-1").pkLand));
-            Assert.True(CClientOption.Instance.IsGuest);
-            uint pkAccount = CClientOption.Instance.AccountKey;
-
-            Assert.True(Simulation.SendAccountBind("hub-uid-2", CClientOption.Instance.Nickname));
-            Assert.True(AccountHarness.Until(() => CClientOption.Instance.User == "hub-uid-2"));
-
-            // Signed in again, the bound account is no guest.
-            AccountHarness.Login(pkAccount);
-            Assert.False(CClientOption.Instance.IsGuest);
-        }
     }
 }

@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Shop and cheat jobs from inside the town the player's start path opens (GameClient: the
-    /// hub sign-in page's guest play), with the town page's own reactors and messages.
+    /// PC login page), with the town page's own reactors and messages.
     /// </summary>
     public class AccountTownTests
     {
@@ -55,19 +55,6 @@ namespace Game.Tests
             Assert.True(Simulation.SendShopBuy(5002, MONEY_TYPE.MONEY_GOLD, 1, true));
             Assert.True(GameClient.RunUntil(() => Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == 5002), 5f));
             Assert.Equal(nGold - 50, Simulation.Land.Money.Gold);
-        }
-    
-        [Fact]
-        public void DeletingTheAccountFromTownGoesBackToTheLoginPage()
-        {
-            NGUI_PageController_Town rTown = GameClient.EnterTown();
-            ION.CClientOption.Instance.PlayMinute = 12;
-
-            // The option page's delete, confirmed: the town page sends it and returns to the login page.
-            rTown.DeleteCurrentAccount();
-            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Login, 10f));
-            Assert.True(GameClient.RunUntil(() => ION.CClientOption.Instance.PlayMinute == 0, 5f));
-            Assert.False(Simulation.IsExistHome());
         }
     }
 }

@@ -33,9 +33,19 @@ public static class GameClient
                 Thread.Sleep(1000);
             }
         }
+        // The client's components outlive the scene in this process: the page leaves first, taking its handlers off them.
+        if (NGUI_Main.Instance != null)
+        {
+            NGUI_Main.Instance.DestroyPage();
+        }
         PlayerLoop.Reset();
+        // So do the event boxes' queue and the open box's id: a new process has none.
+        Mgr_EventBox.CurrentBoxID = UI_UNIT_ID.Unknown;
+        Mgr_EventBox.ClearEventBox();
         PlayerLoop.Quiet = true;
         PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "GameClient-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
+        // The client's option outlives the scene in this process: read it from the new PlayerPrefs as a new process does.
+        ION.CClientOption.Instance.Load(string.Empty);
         PlayerScene.Start();
         RunUntil(() => NGUI_Main.Instance != null && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 10f);
         return NGUI_Main.Instance.PageController as NGUI_PageController_Login;
@@ -60,7 +70,10 @@ public static class GameClient
         }
         Start();
         Nickname = "P" + Guid.NewGuid().ToString("N").Substring(0, 12);
-        LoginWith(Nickname);
+        if (!LoginWith(Nickname))
+        {
+            throw new InvalidOperationException("the login page opened no login list for " + Nickname);
+        }
         PickAccount(0);
         RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f);
         RunUntil(() => !UISavedValue.IsNewLogin, 10f);
@@ -70,11 +83,17 @@ public static class GameClient
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
     }
 
-    /// <summary>On the PC login page: types the nickname into the ID field and taps Login; waits for the login list.</summary>
+    /// <summary>On the PC login page: types the nickname into the (empty) ID field and taps Login; waits for the login list.</summary>
     public static bool LoginWith(string strNickname)
     {
         RunUntil(() => PlayerScene.Find(LoginForPC) != null && PlayerScene.Find(LoginForPC).activeInHierarchy, 10f);
         PlayerScene.Execute("type " + LoginForPC + "/ID " + strNickname, PlayerLoop.RunFrames);
+        return TapLogin();
+    }
+
+    /// <summary>On the PC login page: taps Login with what the fields hold; waits for the login list.</summary>
+    public static bool TapLogin()
+    {
         PlayerScene.Execute("tap " + LoginForPC + " OnClick_Login", PlayerLoop.RunFrames);
         return RunUntil(() => PlayerScene.Find(LoginList + "/Grid_ID") != null && PlayerScene.Find(LoginList + "/Grid_ID").transform.childCount > 0, 20f);
     }
@@ -84,6 +103,14 @@ public static class GameClient
     {
         Transform rRow = PlayerScene.Find(LoginList + "/Grid_ID").transform.GetChild(nRow);
         PlayerScene.Execute("tap " + PlayerScene.PathOf(rRow.gameObject), PlayerLoop.RunFrames);
+    }
+
+    /// <summary>Whether the object at the path is on screen and, if it is a view, started (its Start fills it in the frame after it
+    /// opens; a player taps it once it has been drawn).</summary>
+    public static bool Shown(string strPath)
+    {
+        GameObject go = PlayerScene.Find(strPath);
+        return go != null && go.activeInHierarchy && (go.GetComponent<View_PrefabBase>() == null || go.GetComponent<View_PrefabBase>().IsStarted);
     }
 
     /// <summary>Runs frames in real time (the servers answer on other threads) until the condition holds or the seconds pass; tells whether it holds.</summary>
