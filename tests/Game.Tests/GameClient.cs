@@ -61,11 +61,18 @@ public static class GameClient
     public static string Nickname;
 
     /// <summary>Brings the client into its town once (Start, then the PC page: a fresh nickname typed, Login, the account
-    /// picked in the login list, until the town has loaded and the land is ready on the server); returns the town page.</summary>
+    /// picked in the login list, until the town has loaded and the land is ready on the server); returns the town page with
+    /// its main dialog shown and no box open.</summary>
     public static NGUI_PageController_Town EnterTown()
     {
         if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin)
         {
+            // A test before may have left a box open: it is closed, as a player would.
+            if (Mgr_EventBox.CurrentBoxID != UI_UNIT_ID.Unknown)
+            {
+                Mgr_EventBox.CloseEventBox();
+                PlayerLoop.RunFrames(3);
+            }
             return (NGUI_PageController_Town)NGUI_Main.Instance.PageController;
         }
         Start();
@@ -78,9 +85,14 @@ public static class GameClient
         RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f);
         RunUntil(() => !UISavedValue.IsNewLogin, 10f);
         // The town's main dialog (its info bar) shows in the frame after it opens.
-        MyUIUnitBase rMain = null;
-        RunUntil(() => DlgMgr.instance.LookupUnit(UI_UNIT_ID.TownMain_DLG, ref rMain) && rMain.IsShow, 5f);
+        RunUntil(MainShown, 5f);
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
+    }
+
+    private static bool MainShown()
+    {
+        MyUIUnitBase rMain = null;
+        return DlgMgr.instance.LookupUnit(UI_UNIT_ID.TownMain_DLG, ref rMain) && rMain.IsShow;
     }
 
     /// <summary>On the PC login page: types the nickname into the (empty) ID field and taps Login; waits for the login list.</summary>
