@@ -103,28 +103,6 @@ public class AccountLoginTests
         Assert.Equal(Server.Program.World.LookupAccount(90001).pkLand, Simulation.Land.Self.Object);
     }
 
-    /// <summary>A hub guest on a phone (the hub's script is attached only by the phone's sign-in page): guest play into town.</summary>
-    private static void EnterTownAsHubGuest()
-    {
-        PlayerLoop.Platform = RuntimePlatform.Android;
-        try
-        {
-            GameClient.Start();
-            Assert.True(GameClient.RunUntil(() => DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.IsStateSetComplete, 10f));
-            Execute("tap " + GameClient.LoginForHub + " OnClick_MainPage_GuestPlay");
-            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin, 30f));
-            // The hub's friend list can't be had: the client says so in a box.
-            if (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
-            {
-                Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close");
-            }
-        }
-        finally
-        {
-            PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
-        }
-    }
-
     /// <summary>The box the town page shows once the account is bound (bound to the user; sign in again), closed, back to the login page.</summary>
     private static void CloseTheBoundBox(string strUser)
     {
@@ -137,7 +115,7 @@ public class AccountLoginTests
     [Fact]
     public void AccountChangeToAFreeUserBindsTheGuestToIt()
     {
-        EnterTownAsHubGuest();
+        GameClient.EnterTownAsHubGuest();
         uint pkAccount = CClientOption.Instance.AccountKey;
         // The hub's script sends this once the hub gives the guest a user id (its stand-in can't: that needs the hub's
         // servers); the town page binds the user when the server allows it.
@@ -151,7 +129,7 @@ public class AccountLoginTests
     [Fact]
     public void AccountChangeToAUserAnotherAccountHoldsAsksWhichDataToKeep()
     {
-        EnterTownAsHubGuest();
+        GameClient.EnterTownAsHubGuest();
         uint pkAccount = CClientOption.Instance.AccountKey;
         Server.Program.World.CreateAccount(0, "Other").strUser = "hub-other-1";
         // Another account holds the user: the server refuses the change and the town page asks which data to keep.

@@ -95,6 +95,34 @@ public static class GameClient
         return DlgMgr.instance.LookupUnit(UI_UNIT_ID.TownMain_DLG, ref rMain) && rMain.IsShow;
     }
 
+    /// <summary>Brings a fresh client into its town as a hub guest on a phone (the hub's sign-in page and its guest play; only
+    /// that page attaches the device's SDK modules: hub, billing, ads, offerwall, push, analytics); returns the town page.</summary>
+    public static NGUI_PageController_Town EnterTownAsHubGuest()
+    {
+        PlayerLoop.Platform = RuntimePlatform.Android;
+        try
+        {
+            Start();
+            RunUntil(() => DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.IsStateSetComplete, 10f);
+            PlayerScene.Execute("tap " + LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
+            if (!RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin, 30f))
+            {
+                throw new InvalidOperationException("the hub guest did not reach the town");
+            }
+            // The hub's friend list can't be had (its stand-in answers as a device without the hub): the client says so in a box.
+            if (RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
+            {
+                PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+            }
+            RunUntil(MainShown, 5f);
+            return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
+        }
+        finally
+        {
+            PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
+        }
+    }
+
     /// <summary>On the PC login page: types the nickname into the (empty) ID field and taps Login; waits for the login list.</summary>
     public static bool LoginWith(string strNickname)
     {
