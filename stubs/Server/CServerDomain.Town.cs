@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using ION.Engine;
 using ION.Rule;
+using ION.Share;
 
 namespace Server
 {
@@ -125,6 +126,14 @@ namespace Server
                 case OPCODE_TYPE.CTOD_UNIT_CHARGE:
                     {
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        // The charge price of the hall's mastery work (what its status bar shows).
+                        CMasteryWorkTable rMasteryTable = m_rTables.Lookup<CMasteryWorkTable>(TABLE_TYPE.MASTERY_WORK);
+                        CMasteryWork rMastery = null;
+                        if (rMasteryTable != null && rMasteryTable.LookupData(rUnit.idxItem, ref rMastery) && rMastery.ChargePrice != null)
+                        {
+                            bool bGem = rMastery.ChargePrice.Gem != 0;
+                            if (!Pay(rAccount, bGem ? CServerTables.MONEY_GEM : CServerTables.MONEY_GOLD, bGem ? rMastery.ChargePrice.Gem : rMastery.ChargePrice.Gold, ref eReply, ref rReply)) { return true; }
+                        }
                         rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_RUN;
                         rUnit.dtState = DateTime.Now.Add(m_rTables.PeriodSpan(rUnit.idxItem));
                         eReply = OPCODE_TYPE.DTOC_UNIT_CHARGE;
@@ -143,7 +152,8 @@ namespace Server
 
                         rAccount.nGold += UNIT_REWARD_GOLD;
                         bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
-                        rUnit.eStateType = (int)UNIT_STATE_TYPE.UST_COMPLETE;
+                        // A facility with a run period (a mastery hall) stands idle, waiting for its charge.
+                        rUnit.eStateType = (int)(m_rTables.PeriodSpan(rUnit.idxItem) > TimeSpan.Zero ? UNIT_STATE_TYPE.UST_RUN : UNIT_STATE_TYPE.UST_COMPLETE);
                         rUnit.dtState = DateTime.Now;
 
                         eReply = OPCODE_TYPE.DTOC_UNIT_REWARD;

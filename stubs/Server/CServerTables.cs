@@ -102,6 +102,7 @@ namespace Server
                 case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
                 case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
                 case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
+                case TABLE_TYPE.MASTERY_WORK:   return new CMasteryWorkTable();
                 default:                        return null;
             }
         }

@@ -35,6 +35,7 @@ namespace Game.Tests
         /// <summary>The status bar the facility's tap opens: its accelerate button, confirmed in the price box.</summary>
         private static void Accelerate(CClientUnit rUnit)
         {
+            CloseLevelUp();
             TapFacility(rUnit);
             Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
 
@@ -63,7 +64,7 @@ namespace Game.Tests
         private static T Open<T>() where T : Component
         {
             T rView = null;
-            Assert.True(GameClient.RunUntil(() => (rView = Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null, 5f), typeof(T).Name + " is not open");
+            Assert.True(GameClient.RunUntil(() => (rView = Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null, 5f), typeof(T).Name + " is not open; box " + Mgr_EventBox.CurrentBoxID);
             // The view shows on the frames after it is made (MyUIUnitBase.SetShow's deferred Show).
             PlayerLoop.RunFrames(3);
             return rView;
@@ -109,6 +110,18 @@ namespace Game.Tests
         {
             GameClient.EnterTown();
             Assert.True(GameClient.RunUntil(() => !Mgr_Gaugebar.instance.IsExistGaugebar(), 5f));
+            CloseLevelUp();
+        }
+
+        /// <summary>A reward that filled the land's experience shows the level-up popup (and holds the
+        /// client's other boxes back until it goes): the player closes it.</summary>
+        private static void CloseLevelUp()
+        {
+            if (Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_Popup)
+            {
+                Tap(Open<View_Popup_LandLevelup>(), "OnClick_Close");
+                Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID != UI_UNIT_ID.Dlg_Popup, 5f));
+            }
         }
 
         /// <summary>Cheat money (the client's own request) so a test starts from a known purse.</summary>
@@ -444,6 +457,63 @@ namespace Game.Tests
             Tap(Open<View_MB_TwoButton>(), "OnClick_Right");
             Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && Simulation.Land != null && Land.Self.Object == pkOwn, 30f));
             Assert.True(GameClient.RunUntil(() => GUIController_TownPage.This != null && Mgr_BuildMenu.instance != null, 30f));
+        }
+    
+        /// <summary>
+        /// A mastery hall, built and finished, stands idle until charged: the tap on it opens its
+        /// status bar with the charge button. Without the gem the charge asks, the client's own box;
+        /// with it, the other hall runs its period. (One charge a town visit: the client's sent flag is
+        /// cleared only by UIPacketHandler's charge reactor, and no scene here holds that script.)
+        /// </summary>
+        [Fact]
+        public void ChargeAMasteryHallRefusedWithoutTheGemThenAnother()
+        {
+            EnterTown();
+            Purse(1000, 2);
+            CClientUnit rFirst = Finish(Build(5010)), rSecond = Finish(Build(5010));
+            Assert.Equal(0, Land.Money.Gem);
+
+            Assert.Equal(UNIT_STATE_TYPE.UST_RUN, rFirst.StateType);
+            TapFacility(rFirst);
+            View_StatusBar_RunType rBar = Open<View_StatusBar_RunType>();
+            Assert.True(rBar.obj_GemButton.activeSelf);
+            Tap(rBar, "OnClick_Accelerating");
+            Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 5f));
+            MyUIUnitBase rBox = null;
+            Assert.True(DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MessageBox, ref rBox));
+            Assert.Equal(View_MessageBox.MB_Type.Shotcut, ((MBConfig)rBox.UserData).GetMBType());
+            Tap(Open<View_MB_Shortcut>(), "OnClick_Close");
+
+            Purse(1000, 1);
+            TapFacility(rSecond);
+            rBar = Open<View_StatusBar_RunType>();
+            Assert.True(rBar.obj_GemButton.activeSelf);
+            Tap(rBar, "OnClick_Accelerating");
+            Assert.True(GameClient.RunUntil(() => Land.Money.Gem == 0 && rSecond.StatePercent < 100, 5f));
+            Assert.True(rFirst.StatePercent >= 100);
+        }
+    
+        /// <summary>
+        /// The reward that fills the land's experience (the land ten short of its next level on the
+        /// server) raises its level: the level-up popup shows it, and the player closes it.
+        /// </summary>
+        [Fact]
+        public void ARewardThatFillsTheExperienceRaisesTheLandsLevel()
+        {
+            EnterTown();
+            Purse(1000, 10);
+            int nLevel = Land.Level;
+            Server.CServerAccount rAccount = Server.Program.World.LookupAccount(ION.CClientOption.Instance.AccountKey);
+            lock (Server.Program.World.SyncRoot) { rAccount.nXp = rAccount.nXpMaximum - 10; }
+
+            CClientUnit rUnit = Build(5003);
+            Accelerate(rUnit);
+            TapPopup(rUnit);
+            Assert.True(GameClient.RunUntil(() => Land.Level == nLevel + 1, 5f));
+            View_Popup_LandLevelup rPopup = Open<View_Popup_LandLevelup>();
+            Assert.Equal("+ " + (nLevel + 1), rPopup.Text_Level.text);
+            Tap(rPopup, "OnClick_Close");
+            Assert.True(GameClient.RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 5f));
         }
     }
 }
