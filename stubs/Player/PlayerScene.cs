@@ -31,8 +31,8 @@ public static class PlayerScene
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
                 "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,ExitGameSimple:View_MB_ExitGameSimple",
-                "PopupAnimation=UnityEngine.Animation+AnimationAgent",
-                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG popupAnimation=/UIRoot/PopupAnimation Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language,MissionComplete:View_Popup_MissionComplete,DailyBonus:View_Popup_DailyBonus,LandLevelup:View_Popup_LandLevelup",
+                "Dlg_Popup=", "Dlg_Popup/popupAnimation=UnityEngine.Animation+AnimationAgent",
+                "Dlg_Popup=Dlg_Popup UnitID=Dlg_Popup UnitType=DLG popupAnimation=popupAnimation Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language,MissionComplete:View_Popup_MissionComplete,DailyBonus:View_Popup_DailyBonus,LandLevelup:View_Popup_LandLevelup",
                 "Mgr_CallBack",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
@@ -249,7 +249,7 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType))
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && !value.StartsWith("/"))
             {
                 // A component field: the one of that type on the child of that name.
                 Transform child = c.transform.Find(value);
