@@ -70,7 +70,7 @@ namespace Game.Tests
                 rNote.prefabNote = Resources.Load<GameObject>("Line_Note");
                 ltDlg.Add(rNote);
             }
-            else if (rPage is NGUI_PageController_AnotherTown)
+            else if (rPage is NGUI_PageController_AnotherTown && rPage.GetComponentInChildren<Dlg_FriendTown>(true) == null)
             {
                 ltDlg.Add(Dlg<Dlg_FriendTown>(rPage.transform, UI_UNIT_ID.Dlg_AnotherTownMain, null));
             }
