@@ -34,7 +34,8 @@ public static class PlayerScene
                     + "CountGauge:View_MB_CountGauge,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,OkCancel_Price:View_MB_OkCancel_Price,"
                     + "BlackScreen:View_MB_BlackScreen,EnergyEmpty:View_MB_EnergyEmpty,Note_Item:View_MB_Note_Item,Note_Messgae:View_MB_Note_Message,"
                     + "DeleteUser:View_MB_DeleteUser,ExitGame:View_MB_ExitGame,ExitGameSimple:View_MB_ExitGameSimple,EnchantSuccess:View_MB_EnchantSuccess,ItemInfo:View_MB_ItemInfo",
-                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=AvatarUpgradResult:View_Popup_AvatarUpgrade,Recruit:View_Popup_Recruit,MissionComplete:View_Popup_MissionComplete,"
+                "Dlg_Popup=", "Dlg_Popup/popupAnimation=UnityEngine.Animation+AnimationAgent",
+                "Dlg_Popup=Dlg_Popup UnitID=Dlg_Popup UnitType=DLG popupAnimation=popupAnimation Views=AvatarUpgradResult:View_Popup_AvatarUpgrade,Recruit:View_Popup_Recruit,MissionComplete:View_Popup_MissionComplete,"
                     + "LandLevelup:View_Popup_LandLevelup,DungeonReward:View_Popup_DungeonReward,DungeonMap:View_Popup_DungeonMap,DailyBonus:View_Popup_DailyBonus,"
                     + "FriendInviteMission:View_Popup_FriendInviteMission,ProductEvent:View_Popup_Cash_Event,DungeonInviteMessage:View_Popup_InviteMessage,"
                     + "Localize:View_Popup_Language,GuestToHub:View_Popup_GuestToHub",
@@ -256,7 +257,7 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType))
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && !value.StartsWith("/"))
             {
                 // A component field: the one of that type on the child of that name.
                 Transform child = c.transform.Find(value);
