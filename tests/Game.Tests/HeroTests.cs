@@ -80,6 +80,10 @@ namespace Game.Tests
             {
                 if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
             }
+            foreach (View_MB_Shortcut rBox in UnityEngine.Object.FindObjectsOfType<View_MB_Shortcut>())
+            {
+                if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
+            }
             return strText;
         }
 
@@ -124,13 +128,21 @@ namespace Game.Tests
             return (T)rDlg.TargetView;
         }
 
+        /// <summary>Closes the client's message boxes, as a player would, with the box's close (or cancel) button.</summary>
         private static void CloseBoxes()
         {
             while (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 0.5f))
             {
-                PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+                View_PrefabBase rBox = Box<View_PrefabBase>();
+                Tap(rBox, rBox is View_MB_OkCancel_Price ? "OnClick_Cancel" : "OnClick_Close");
                 GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID != UI_UNIT_ID.Dlg_MessageBox, 2f);
             }
+        }
+
+        /// <summary>The message box view the client shows now.</summary>
+        private static T Box<T>() where T : View_PrefabBase
+        {
+            return OpenedView<T>(UI_UNIT_ID.Dlg_MessageBox);
         }
 
         [Fact]
@@ -184,12 +196,18 @@ namespace Game.Tests
             Wallet(20, 1000, 30);
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
 
-            // The random card's price box, confirmed (View_Recruit_CardStyle.DoRecruitAvatar), starts the
-            // town page's recruit for kind 0; the server's draw opens the confirm in its random layout.
-            GUIController_TownPage.This.DoRecruit(0, null);
+            // The random card (kind 0), tapped twice, asks to pay its gems; its OK starts the town page's recruit for
+            // kind 0, and the server's draw opens the confirm in its random layout.
+            UIOpenHelper.OpenRecruitMenu();
+            MyUIUnit_DLG rMenu = Opened<MyUIUnit_DLG>(UI_UNIT_ID.Dlg_Recruit);
+            Assert.True(GameClient.RunUntil(() => rMenu.GetComponentsInChildren<Card_Recruit>().Length == 3, 5f));
+            Card_Recruit rCard = rMenu.GetComponentsInChildren<Card_Recruit>().Single(c => c.KindIndex == 0);
+            Tap(rCard, null);
+            Tap(rCard, null);
+            Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
             View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
             Assert.Equal(10, Land.Money.Gem);
-            Assert.Empty(Heroes().Where(a => !setBefore.Contains(a.Self.Object)));
+            Assert.DoesNotContain(Heroes(), a => !setBefore.Contains(a.Self.Object));
             Tap(rView, "OnClick_Confirm");
 
             Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 5f));
@@ -199,6 +217,21 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => (rDrawn = rHero.SlotInventory.IterateContent().OfType<CClientItem>().SingleOrDefault()) != null, 5f));
             Assert.Equal(1001u, rDrawn.ItemIndex);
             Assert.Equal(1000, Land.Money.Gold);
+        }
+
+        [Fact]
+        public void RecruitConfirmWithoutTheGoldShowsTheClientsShortcutToTheShop()
+        {
+            Wallet(20, 50, 30);
+            int nHero = Heroes().Count;
+
+            UIOpenHelper.Open_RecruitConfirm(null, 101);
+            Tap(OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm), "OnClick_Recruit");
+
+            // The client's own check: 100 gold for the knight, 50 held; its box offers the shop, and nothing is sent.
+            SeeText(UIHelper.STR(410010015));
+            Assert.Equal(nHero, Heroes().Count);
+            Assert.Equal(50, Land.Money.Gold);
         }
 
         [Fact]
