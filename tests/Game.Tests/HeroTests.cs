@@ -19,6 +19,8 @@ namespace Game.Tests
         public HeroTests()
         {
             GameClient.EnterTown();
+            // A box a test before left (a land level up, ...) is closed as a player would.
+            CloseBoxes();
         }
 
         private static List<CClientAvatar> Heroes()
@@ -142,7 +144,9 @@ namespace Game.Tests
         /// <summary>The message box view the client shows now.</summary>
         private static T Box<T>() where T : View_PrefabBase
         {
-            return OpenedView<T>(UI_UNIT_ID.Dlg_MessageBox);
+            View_PrefabBase rBox = OpenedView<View_PrefabBase>(UI_UNIT_ID.Dlg_MessageBox);
+            Assert.True(rBox is T, "box " + rBox.GetType().Name + ": " + MessageBoxText());
+            return (T)rBox;
         }
 
         [Fact]
@@ -304,21 +308,38 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DismissFromTheTownPageRemovesTheHeroAndItsMissions()
+        public void DismissTwoHeroesFromTheHeroListAfterItsTwoConfirms()
         {
             Wallet(20, 1000, 30);
-            List<CClientAvatar> ltHero = new List<CClientAvatar> { Recruit(101), Recruit(101) };
-            int nHero = Heroes().Count;
+            // The list has six places: the heroes of the tests before go (the client's own request); two new ones.
+            foreach (CClientAvatar rOld in Heroes()) { Send(Simulation.SendAvatarDismiss(rOld.Self), () => !Heroes().Contains(rOld)); }
+            Recruit(101);
+            Recruit(102);
 
-            foreach (CClientAvatar rHero in ltHero)
+            foreach (string strDelete in new string[] { "Delete2", "Delete1" })
             {
-                // The dismiss confirm's last OK (View_Hero_Info / Dlg_HeroSelect.DoDeleteHero) hands the hero to the
-                // town page, whose "dismiss" gauge bar sends the request when it runs out.
-                GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
+                CClientAvatar rHero = Land.AvatarInventory.Iterator().AvatarList[strDelete == "Delete2" ? 1 : 0];
+                // The town menu's hero button (in the town's main dialog, a prefab not written) opens the list this way.
+                CloseBoxes();
+                DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_HeroSelect);
+                Dlg_HeroSelect rList = Opened<Dlg_HeroSelect>(UI_UNIT_ID.Dlg_HeroSelect);
+                PlayerLoop.RunFrames(2);
+                Assert.Equal(UIHelper.STR(410090005), rList.Text_Title.text);
+                Tap(rList.transform.Find("Edit"), null);
+                Assert.Equal(UIHelper.STR(410090006), rList.Text_Title.text);
+                Tap(rList.transform.Find(strDelete), null);
+                View_MB_TwoButton rFirst = Box<View_MB_TwoButton>();
+                Assert.Equal(UIHelper.STR(410080001), rFirst.Text_Message.text);
+                Tap(rFirst, "OnClick_Right");
+                // The second box asks again, its confirm on the left.
+                Assert.True(GameClient.RunUntil(() => Box<View_MB_TwoButton>().Text_Message.text == UIHelper.STR(410080002), 5f));
+                Tap(Box<View_MB_TwoButton>(), "OnClick_Left");
+
+                // The town page's dismiss gauge bar sends it; the hero's missions go with it.
                 Assert.True(GameClient.RunUntil(() => !Heroes().Contains(rHero), 10f));
                 Assert.Empty(MissionsOf(rHero));
             }
-            Assert.Equal(nHero - 2, Heroes().Count);
+            Assert.Empty(Heroes());
         }
 
         [Fact]
