@@ -407,18 +407,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TrainingFromTheTownPageForTwoHeroes()
+        {
+            Wallet(20, 1000, 30);
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
+            GameObject goFacility = ION_ObjectManager.FindObject(rUnit.Snapshot);
+
+            foreach (CClientAvatar rHero in new CClientAvatar[] { Recruit(101), Recruit(102) })
+            {
+                // A training list entry, double checked (View_TrainingListPart.OnDoubleCheck_TrainingItem), hands its work
+                // (8: 30 gold) and facility to the town page; its gauge bar sends the join, then the training.
+                int nGold = Land.Money.Gold;
+                GUIController_TownPage.This.DoTraining(goFacility, 8, rHero.Self);
+                Assert.True(GameClient.RunUntil(() => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object), 10f));
+                Assert.Equal(nGold - 30, Land.Money.Gold);
+                Assert.Equal(BEHAVIOR_TYPE.BEHAVIOR_TRAINING, rHero.BehaviorType);
+            }
+        }
+
+        [Fact]
         public void TrainingWithoutTheGoldIsRefused()
         {
             Wallet(20, 110, 30);
             CClientAvatar rHero = Recruit(101);
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
 
-            // Training (work 8) costs 30 gold; 10 is left: the client's lack of gold.
-            Assert.True(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8));
+            // Training (work 8) costs 30 gold; 10 is left: when its gauge bar runs out the town page's own check
+            // shows the box that offers the shop, and nothing is sent.
+            GUIController_TownPage.This.DoTraining(ION_ObjectManager.FindObject(rUnit.Snapshot), 8, rHero.Self);
 
-            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GOLD);
+            SeeText(UIHelper.STR(410010015));
             Assert.Equal(10, Land.Money.Gold);
             Assert.DoesNotContain(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
+            Assert.False(GUIController_TownPage.This.IsHeroReadyTraining(rHero.Self));
         }
 
         [Fact]
@@ -430,10 +451,12 @@ namespace Game.Tests
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
             Send(Simulation.SendCheatAvatar(rHero.Self, 2), () => rHero.Level == 2);
 
-            // The skill upgrade view's work for the skill's level (skill unit table); the join's
-            // handler asks for the training, which makes the hero's work.
+            // The skill upgrade view's button (View_SkillUpgradePart.OnClick_SkillUpgrade_impl) hands the work for the
+            // skill's level (skill unit table) and its facility to the town page, whose gauge bar sends the join; the
+            // join's handler asks for the training, which makes the hero's work.
             uint idxWork = UITableHelper.instance.GetWorkIndexBySkill(rSkill.SkillIndex, rSkill.Level);
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, idxWork), () => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object));
+            GUIController_TownPage.This.DoSkillTraining(ION_ObjectManager.FindObject(rUnit.Snapshot), idxWork, rHero.Self);
+            Assert.True(GameClient.RunUntil(() => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object), 10f));
             Assert.Equal(850, Land.Money.Gold);
             CClientWork rWork = Land.WorkInventory.IterateContent().OfType<CClientWork>().Single(w => w.AvatarIdentity.Object == rHero.Self.Object);
 
