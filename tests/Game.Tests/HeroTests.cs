@@ -195,6 +195,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RecruitFromTheKindsPopupTellsTheKindAndRecruitsIt()
+        {
+            Wallet(20, 1000, 30);
+            HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
+
+            // The client's opener of a kind's recruit popup (UIOpenHelper.OpenRecruitHero; no view of the code calls it).
+            UIOpenHelper.OpenRecruitHero(null, 101);
+            View_Popup_Recruit rPopup = OpenedView<View_Popup_Recruit>(UI_UNIT_ID.Dlg_Popup);
+            Assert.Equal("Knight", rPopup.Text_ActorName.text);
+            Tap(rPopup, "OnClick_Recruit");
+
+            Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 10f));
+            Assert.Equal(900, Land.Money.Gold);
+        }
+
+        [Fact]
         public void RandomRecruitConfirmedFromItsViewComesWearingTheDrawnItem()
         {
             Wallet(20, 1000, 30);
