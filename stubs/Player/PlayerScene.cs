@@ -64,6 +64,8 @@ public static class PlayerScene
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
             "Dlg_HeroSelect UnitID=Dlg_HeroSelect UnitType=DLG arrayHeroPos=HeroPos,HeroPos,HeroPos,HeroPos,HeroPos,HeroPos arrayHeroDescription=HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription",
             "Dlg_HeroSelect/Edit=UIButtonMessage target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Edit",
+            "Dlg_HeroSelect/Hero1=UIButtonDataMessage ID=1 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Hero",
+            "Dlg_NewHeroUI=Dlg_PrefabBase UnitID=Dlg_NewHeroUI UnitType=DLG PrefabView=View_NewHeroUI",
             "Dlg_HeroSelect/Delete1=UIButtonDataMessage ID=1 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
             "Dlg_HeroSelect/Delete2=UIButtonDataMessage ID=2 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
             "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
@@ -97,6 +99,10 @@ public static class PlayerScene
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
+        { "View_NewHeroUI", new string[] { "Stars=RankStar stars=Star,Star,Star,Star,Star",
+            "Info=View_NewHeroUI_Info UnitType=View prefabSkillPopupMgr=SkillPopupDescriptionMgr prefabPvpPopupMgr=PVPPopupDescriptionMgr rankStarMgr=./Stars",
+            "=View_NewHeroUI m_Views=./Info prefabItemPopupMgr=ItemPopupDescriptionMgr" } },
+        { "char_shadow", new string[] { "=LoadEnd" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
         { "SkillButton", new string[] { "=SkillButton+UIButtonMessage" } },
@@ -118,6 +124,8 @@ public static class PlayerScene
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
     };
 
+    /// <summary>The root a list is being made under ("./path" in a field's value is the object at that path below it).</summary>
+    private static GameObject ms_MakeRoot;
     private static Assembly ms_GameAssembly;
     private static bool ms_Hooked;
 
@@ -175,11 +183,13 @@ public static class PlayerScene
     /// at once under its parent, then the root's scripts, so each script wakes with its children in place.</summary>
     private static void Make(string where, string[] objects, GameObject root)
     {
+        GameObject outer = ms_MakeRoot;
         int last = objects.Length - 1;
         if (root == null)
         {
             root = new GameObject(Path(objects[last]).Substring(Path(objects[last]).LastIndexOf('/') + 1));
         }
+        ms_MakeRoot = root;
         GameObject[] made = new GameObject[objects.Length];
         string[] paths = new string[objects.Length];
         for (int i = 0; i <= last; i++)
@@ -228,6 +238,7 @@ public static class PlayerScene
                 }
             }
         }
+        ms_MakeRoot = outer;
     }
 
     /// <summary>An entry's object path: before its '=', else its first script's name.</summary>
@@ -254,7 +265,7 @@ public static class PlayerScene
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
-    /// name or, starting with '/', the scene object at that path (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// name or, starting with '/', the scene object at that path, or with './', the object at that path below the root being made (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -263,11 +274,11 @@ public static class PlayerScene
         }
         if (type == typeof(GameObject))
         {
-            return value.StartsWith("/") ? Find(value) : Resources.Load(value, typeof(GameObject));
+            return value.StartsWith("/") ? Find(value) : value.StartsWith("./") ? ms_MakeRoot.transform.Find(value.Substring(2)).gameObject : Resources.Load(value, typeof(GameObject));
         }
         if (typeof(Component).IsAssignableFrom(type))
         {
-            GameObject asset = value.StartsWith("/") ? Find(value) : (GameObject)Resources.Load(value, typeof(GameObject));
+            GameObject asset = value.StartsWith("/") ? Find(value) : value.StartsWith("./") ? ms_MakeRoot.transform.Find(value.Substring(2)).gameObject : (GameObject)Resources.Load(value, typeof(GameObject));
             return asset.GetComponent(type) ?? asset.AddComponent(type);
         }
         if (type.IsArray)

@@ -359,6 +359,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HeroInfoFromTheHeroListShowsOneHeroThenTheNext()
+        {
+            Wallet(20, 1000, 30);
+            // The list has six places: the heroes of the tests before go (the client's own request); two new ones.
+            foreach (CClientAvatar rOld in Heroes()) { Send(Simulation.SendAvatarDismiss(rOld.Self), () => !Heroes().Contains(rOld)); }
+            List<CClientAvatar> ltHero = new List<CClientAvatar> { Recruit(101), Recruit(102) };
+
+            // The hero list's first place, tapped, opens the hero screen on its info tab.
+            CloseBoxes();
+            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_HeroSelect);
+            Dlg_HeroSelect rList = Opened<Dlg_HeroSelect>(UI_UNIT_ID.Dlg_HeroSelect);
+            PlayerLoop.RunFrames(2);
+            Tap(rList.transform.Find("Hero1"), null);
+            View_NewHeroUI rScreen = OpenedView<View_NewHeroUI>(UI_UNIT_ID.Dlg_NewHeroUI);
+            View_NewHeroUI_Info rInfo = rScreen.GetComponentInChildren<View_NewHeroUI_Info>();
+
+            foreach (CClientAvatar rHero in Land.AvatarInventory.Iterator().AvatarList)
+            {
+                Assert.True(GameClient.RunUntil(() => rInfo.Text_Name.text == UIHelper.STR(410090001, UIHelper.GetLandOwnerName(), UIHelper.GetAvatarName(rHero)), 5f), rInfo.Text_Name.text);
+                Assert.Contains(UIHelper.STR(400010001, rHero.CalcTAP()), rInfo.Text_Description1.text);
+                // Its arrow turns to the next hero.
+                Tap(rScreen, "OnClick_Right");
+            }
+        }
+
+        [Fact]
         public void DismissOfAHeroAtWorkIsRefused()
         {
             Wallet(20, 1000, 30);
