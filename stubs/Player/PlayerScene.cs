@@ -32,6 +32,7 @@ public static class PlayerScene
                 "Mgr_EventBox UnitType=Unit",
                 "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1",
                 "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward",
+                "Dlg_Popup/PopupAni=Animation+AnimationAgent", "Dlg_Popup popupAnimation=PopupAni",
                 "Mgr_CallBack",
                 "UIRoot+NGUI_Main+Starter",
             }
@@ -58,7 +59,7 @@ public static class PlayerScene
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0", "CFaceAtlasMgr",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
-            "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG",
+            "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG", "NGUI_PageController_Dungeon" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
@@ -71,6 +72,11 @@ public static class PlayerScene
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni" } },
+        { "View_Popup_DungeonReward", new string[] { "RewardMgr=MissionRewardMgr prefabXpIcon=RewardPoint prefabGoldIcon=RewardPoint prefabGemIcon=RewardPoint prefabItemIcon=RewardItem",
+            "=View_Popup_DungeonReward missionRewardMgr=RewardMgr" } },
+        { "RewardPoint", new string[] { "=RewardItemUnit_Point" } },
+        { "RewardItem", new string[] { "=RewardItemUnit_Item" } },
+        { "StageClearEffect", new string[] { "=Animation+AnimationAgent" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr", "=AutoDestroy" } },
@@ -147,6 +153,11 @@ public static class PlayerScene
             if (i == last)
             {
                 made[i] = root;
+            }
+            else if (Array.IndexOf(paths, paths[i]) < i)
+            {
+                // An entry naming an earlier entry's object adds to it (a field set once its children are made).
+                made[i] = made[Array.IndexOf(paths, paths[i])];
             }
             else
             {

@@ -322,6 +322,16 @@ namespace Server
                         ZTOC_ITEM_KEEP sOpened = rArea.ltKeep[nIndex];
                         rArea.ltKeep.RemoveAt(nIndex);
 
+                        // The chest leaves the area (the client's OnItemPull shows what it held).
+                        ZTOC_ITEM_PULL sPull = new ZTOC_ITEM_PULL();
+                        sPull.idArea = rArea.idArea;
+                        sPull.idItem = sOpened.idItem;
+                        sPull.idxItem = sOpened.idxItem;
+                        sPull.uLevel = 1;
+                        sPull.nNumber = 1;
+                        sPull.aSocket = new uint[4];
+                        rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_PULL, sPull);
+
                         CServerItem rItem = new CServerItem();
                         rItem.pkItem = m_rWorld.NextKey();
                         rItem.idxItem = sOpened.idxItem;

@@ -199,6 +199,22 @@ namespace Server
                         }
                         break;
 
+                    case OPCODE_TYPE.CTOZ_AREA_NEXT:
+                        {
+                            // The clear popup asks for the next stage; the stand-in's areas have one
+                            // stage, so a cleared one is done and its result follows.
+                            CTOZ_AREA_NEXT sNext = new CTOZ_AREA_NEXT();
+                            rInstruction.GetOperand(ref sNext);
+                            CServerArea rArea = rConnection.Tag as CServerArea;
+                            if (rArea == null || rArea.idArea != sNext.idArea || rArea.mapMob.Count > 0) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                            rArea.bComplete = true;
+                            ZTOC_AREA_RESULT sResult = new ZTOC_AREA_RESULT();
+                            sResult.idArea = rArea.idArea;
+                            sResult.idMaster = rArea.idAvatar;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_AREA_RESULT, sResult);
+                        }
+                        break;
+
                     case OPCODE_TYPE.CTOZ_CHEST_RELOAD:
                         // The dungeon page asks once it is ready; the client has no handler for a
                         // reload's reply, and its chests stay as the enter's load gave them.

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using ION.Rule;
+using ION.Simulation;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// An area fought to its end: the last mob's death clears it and keeps a chest for the hero; the
+    /// dungeon page opens its clear popup (Dlg_Popup_DungeonAreaClear), whose clip's end asks for the
+    /// next stage; the area is done, its result opens the reward popup (View_Popup_DungeonReward),
+    /// which takes the reward (gold, experience) and opens the chest into an item of the land, its box
+    /// effect (Dlg_DungeonBoxEffect) queued.
+    /// </summary>
+    public class DungeonClearTests
+    {
+        [Fact]
+        public void TheLastDeathClearsTheAreaAndItsRewardPaysAndOpensTheChest()
+        {
+            GameClient.EnterTown();
+            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            CClientSimulationComponent rSim = DungeonPlayer.Simulation;
+            CClientAvatar rHero = rSim.Hero;
+            CClientArea rArea = rSim.Area;
+            int nGold = rSim.Land.Money.Gold;
+            int nItem = rSim.Land.ItemInventory.SizeContent();
+
+            // The hero's blows as its combat agent sends them (SendCombatAttack): a tap on a mob needs the
+            // scene's colliders, which are not written.
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            foreach (CClientActor rMob in ltMob)
+            {
+                for (int nHit = 0; nHit < 100 && rMob.ConditionType != CONDITION_TYPE.CONDITION_DEATH; ++nHit)
+                {
+                    int nHp = rMob.Hp.Current;
+                    Assert.True(rSim.SendCombatAttack(rHero.Self, rMob.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+                    Assert.True(GameClient.RunUntil(() => rMob.Hp.Current < nHp, 5f));
+                }
+            }
+            MyUIUnitBase rClear = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup_DungeonClear, ref rClear));
+            Assert.True(GameClient.RunUntil(() => rClear.IsShow && rArea.GachaInventory.SizeContent() == 1, 5f));
+
+            // The clear clip's end, as its animation agent tells the popup (the clip is prefab content).
+            rClear.gameObject.SendMessage("AnimationEnd", "Dungeon_stage_clear");
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_Popup_DungeonReward>() != null, 5f));
+            Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.SizeContent() == nItem + 1, 5f));
+            Assert.True(rSim.Land.Money.Gold > nGold);
+            Assert.True(rHero.Xp.Current > 0);
+            Assert.Equal(0, rArea.GachaInventory.SizeContent());
+            // The opened chest's effect waits behind the reward popup.
+            List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
+            Mgr_EventBox.LookupQueueConfig(UI_UNIT_ID.Dlg_DungeonBoxEffect, ref ltQueued);
+            Assert.Single(ltQueued);
+        }
+    }
+}
