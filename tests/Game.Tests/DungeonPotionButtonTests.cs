@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Linq;
+using ION.Rule;
+using ION.Simulation;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Potions drunk from the dungeon page's potion button (View_Dungeon_PotionButton): its list opened,
+    /// the potion's icon tapped; each use takes one from the land's stack and gives the hero its health back.
+    /// (The zone's refusal of a spent stack: DungeonPotionTests.)
+    /// </summary>
+    public class DungeonPotionButtonTests
+    {
+        [Fact]
+        public void EachTapOnThePotionHealsTheHeroAndTakesOneFromTheStack()
+        {
+            GameClient.EnterTown();
+            CClientSimulationComponent rSim = DungeonPlayer.Simulation;
+            const uint POTION = 3001;
+            // Two potions bought as the town's shop sends it.
+            Assert.True(rSim.SendShopBuy(POTION, MONEY_TYPE.MONEY_GOLD, 2, false));
+            Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == POTION && i.Number == 2), 5f));
+            CClientItem rPotion = rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().First(i => i.ItemIndex == POTION);
+
+            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            CClientAvatar rHero = rSim.Hero;
+            const string PART = DungeonPlayer.Page + "/Dlg_DungeonMain/PotionPart";
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            for (int nLeft = 1; nLeft >= 0; --nLeft)
+            {
+                // A mob's blow as the actor that runs its AI sends it.
+                int nHp = rHero.Hp.Current;
+                Assert.True(rSim.SendCombatAttack(ltMob[0].Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+                Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < nHp, 5f));
+
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_Up", PlayerLoop.RunFrames));
+                Unit_IconItem_WithName rIcon = null;
+                Assert.True(GameClient.RunUntil(() => (rIcon = PlayerScene.Find(PART).GetComponentsInChildren<Unit_IconItem_WithName>().FirstOrDefault(i => i.ItemIndex == POTION && i.gameObject.activeInHierarchy)) != null, 5f));
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rIcon.gameObject), PlayerLoop.RunFrames));
+                Assert.True(GameClient.RunUntil(() => rHero.Hp.Current == rHero.Hp.Maximum && rPotion.Number == nLeft, 5f));
+            }
+        }
+    }
+}
