@@ -18,10 +18,12 @@ namespace Game.Tests
         public void TheLastDeathClearsTheAreaAndItsRewardPaysAndOpensTheChest()
         {
             GameClient.EnterTown();
-            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            // The dungeon's second area (the entry test takes the first).
+            List<CClientActor> ltMob = DungeonPlayer.Enter(202);
             CClientSimulationComponent rSim = DungeonPlayer.Simulation;
             CClientAvatar rHero = rSim.Hero;
             CClientArea rArea = rSim.Area;
+            Assert.Equal(202u, rArea.AreaIndex);
             int nGold = rSim.Land.Money.Gold;
             int nItem = rSim.Land.ItemInventory.SizeContent();
 

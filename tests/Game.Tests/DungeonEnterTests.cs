@@ -44,7 +44,11 @@ namespace Game.Tests
             UIOpenHelper.OpenPopupDungeonMap(rHero.Self, rArea.DungeonIndex, null);
             System.Func<DungeonMap_Boss> fnBoss = () => Object.FindObjectsOfType<DungeonMap_Boss>().FirstOrDefault(b => b.AreaIndex == idxArea && b.gameObject.activeInHierarchy && b.eventTarget != null);
             Assert.True(GameClient.RunUntil(() => fnBoss() != null, 5f));
-            Tap(fnBoss(), "OnClick_EnterDungeon");
+            // The markers stand side by side under the view here (their anchors are prefab content), so one path
+            // names them all: the marker is touched as the player's tap does, by its object.
+            DungeonMap_Boss rBoss = fnBoss();
+            Assert.True(UICamera.Tap(rBoss.gameObject));
+            rBoss.gameObject.SendMessage("OnClick_EnterDungeon", rBoss.gameObject, SendMessageOptions.DontRequireReceiver);
         }
 
         /// <summary>The boss marker, then the box's first way.</summary>
