@@ -32,7 +32,6 @@ namespace Game.Tests
                 PlayerLoop.PrefabMade += OnPrefabMade;
                 PlayerLoop.LevelLoaded += OnLevelLoaded;
                 ms_bHooked = true;
-                if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) { PlayerLoop.Log = new System.IO.StreamWriter(Environment.GetEnvironmentVariable("SOCIAL_LOG")) { AutoFlush = true }; } // DEBUG
             }
             NGUI_PageController_Town rTown = GameClient.EnterTown();
             MessageBoxViews();
@@ -66,6 +65,7 @@ namespace Game.Tests
             {
                 ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_New_Friend, "View_NewFriend"));
                 ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_NoteBox, "View_NoteBox"));
+                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_Gift, "View_Gift"));
                 Dlg_Note rNote = Dlg<Dlg_Note>(rPage.transform, UI_UNIT_ID.Dlg_Note, null);
                 rNote.prefabNote = Resources.Load<GameObject>("Line_Note");
                 ltDlg.Add(rNote);
@@ -151,6 +151,33 @@ namespace Game.Tests
                         rRecv.prefabNote = Resources.Load<GameObject>("NoteBox_Note");
                         break;
                     }
+                case "View_Gift":
+                    {
+                        // The gift workshop: its tabs choose, by gem, by materials (View_Gift_Select, View_Gift_Main twice).
+                        View_MultiViewBase rWindow = rPrefab.AddComponent<View_MultiViewBase>();
+                        View<View_Gift_Select>(rPrefab, rWindow);
+                        View<View_Gift_Main>(rPrefab, rWindow, "View_Gift_Gem").prefabMaterialItem = Resources.Load<GameObject>("Item_ForgeTarget");
+                        View<View_Gift_Main>(rPrefab, rWindow, "View_Gift_Item").prefabMaterialItem = Resources.Load<GameObject>("Item_ForgeTarget");
+                        GameObject rTabs = new GameObject("Tabs");
+                        rTabs.transform.parent = rPrefab.transform;
+                        List<UICheckbox> ltTab = new List<UICheckbox>();
+                        for (int i = 1; i <= 3; ++i)
+                        {
+                            GameObject rTab = new GameObject("Tab" + i);
+                            rTab.transform.parent = rTabs.transform;
+                            UICheckbox rBox = rTab.AddComponent<UICheckbox>();
+                            rBox.startsChecked = false;
+                            rBox.radioButtonRoot = rTabs.transform;
+                            rBox.eventReceiver = rPrefab;
+                            rBox.activeMessage = "OnChange_Tab";
+                            ltTab.Add(rBox);
+                        }
+                        rWindow.m_Tabs = ltTab.ToArray();
+                        break;
+                    }
+                case "Item_ForgeTarget":
+                    rPrefab.AddComponent<UICheckbox>().startsChecked = false;
+                    break;
                 case "View_DungeonEmotion":
                     // Each emotion's button: an icon with its name, telling the picker its emotion.
                     rPrefab.GetComponent<View_DungeonEmotion>().PrefabItem = Resources.Load<GameObject>("Icon_Emotion");
@@ -193,10 +220,10 @@ namespace Game.Tests
         }
 
         /// <summary>A window's next view, under a panel as NGUI has it.</summary>
-        private static T View<T>(GameObject rWindow, View_MultiViewBase rMulti) where T : MyUIUnit_MultiViewBase
+        private static T View<T>(GameObject rWindow, View_MultiViewBase rMulti, string strName = null) where T : MyUIUnit_MultiViewBase
         {
             if (rWindow.GetComponent<UIPanel>() == null) { rWindow.AddComponent<UIPanel>(); }
-            GameObject rObject = new GameObject(typeof(T).Name);
+            GameObject rObject = new GameObject(strName ?? typeof(T).Name);
             rObject.transform.parent = rWindow.transform;
             T rView = rObject.AddComponent<T>();
             rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
@@ -212,9 +239,19 @@ namespace Game.Tests
             return rView.GetComponentInChildren<T>();
         }
 
+        /// <summary>The player's tap on the object (and the function its button would send). Rows of a list
+        /// share a name, and a path finds the first: there the same touch goes to the row itself.</summary>
         public static string Tap(Component rTarget, string strFunction)
         {
-            return PlayerScene.Execute("tap " + PlayerScene.PathOf(rTarget.gameObject) + (strFunction == null ? string.Empty : " " + strFunction), PlayerLoop.RunFrames);
+            string strPath = PlayerScene.PathOf(rTarget.gameObject);
+            if (PlayerScene.Find(strPath) == rTarget.gameObject)
+            {
+                return PlayerScene.Execute("tap " + strPath + (strFunction == null ? string.Empty : " " + strFunction), PlayerLoop.RunFrames);
+            }
+            if (!UICamera.Tap(rTarget.gameObject)) { return strPath + " can't be touched"; }
+            if (strFunction != null) { rTarget.gameObject.SendMessage(strFunction, rTarget.gameObject, SendMessageOptions.DontRequireReceiver); }
+            PlayerLoop.RunFrames(1);
+            return string.Empty;
         }
 
         /// <summary>The text of the box shown now (after the frames it takes to come up), or null.</summary>

@@ -292,21 +292,42 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GiftWorkshopTurnsMaterialsIntoTheGiftItsTableNames()
+        public void GiftWorkshopTurnsTheChosenEquipmentIntoTheGiftItsTableNames()
         {
             SocialScene.EnterTown();
             List<CClientItem> Stored(uint idx) => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idx).ToList();
             int nGift = Stored(2003).Count;
-            Assert.True(Simulation.SendCheatItem(2001));
-            Assert.True(Simulation.SendCheatItem(2002));
-            Assert.True(GameClient.RunUntil(() => Stored(2001).Count > 0 && Stored(2002).Count > 0, 5f));
-            List<uint> ltMaterial = new List<uint> { Stored(2001).Last().Self.Object, Stored(2002).Last().Self.Object };
+            Assert.True(Simulation.SendCheatItem(1001));
+            Assert.True(Simulation.SendCheatItem(1002));
+            Assert.True(GameClient.RunUntil(() => Stored(1001).Count > 0 && Stored(1002).Count > 0, 5f));
+            List<uint> ltMaterial = new List<uint> { Stored(1001).Last().Self.Object, Stored(1002).Last().Self.Object };
+            int Count() => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => ltMaterial.Contains(i.Self.Object)).Sum(i => i.Number);
+            int nMaterial = Count();
 
-            // What View_Gift_Main's material gift sends (DoSendWorkGif_Item).
-            Assert.True(Simulation.SendWorkGift(ltMaterial));
-            // The materials carry no FP in the tables: the total is 1, whose gift unit is item 2003.
+            // The gift building's dialog (UIOpenHelper for URT_GIFT): by materials, the two chosen, gift, OK.
+            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_Gift, null);
+            View_Gift_Select rSelect = null;
+            Assert.True(GameClient.RunUntil(() => (rSelect = SocialScene.Window<View_Gift_Select>(UI_UNIT_ID.Dlg_Gift)) != null && rSelect.IsActive, 5f));
+            Assert.Equal(string.Empty, SocialScene.Tap(rSelect, "OnClick_ByItem"));
+            View_Gift_Main rMain = null;
+            Assert.True(GameClient.RunUntil(() => (rMain = SocialScene.Window<View_Gift_Select>(UI_UNIT_ID.Dlg_Gift).transform.parent.GetComponentsInChildren<View_Gift_Main>().FirstOrDefault(v => v.IsActive)) != null
+                && rMain.GetComponentsInChildren<Item_ForgeTarget>().Count(t => ltMaterial.Contains(t.TargetItem.Self.Object)) == 2, 5f));
+            // The list is built again in the frames after it opens; the player picks from it after that.
+            GameClient.RunUntil(() => false, 0.5f);
+            foreach (uint pkMaterial in ltMaterial)
+            {
+                Item_ForgeTarget rTarget = rMain.GetComponentsInChildren<Item_ForgeTarget>().First(t => t.TargetItem.Self.Object == pkMaterial);
+                Assert.Equal(string.Empty, SocialScene.Tap(rTarget, null));
+                Assert.True(rTarget.GetComponent<UICheckbox>().isChecked, PlayerScene.PathOf(rTarget.gameObject));
+            }
+            Assert.Equal(string.Empty, SocialScene.Tap(rMain, "OnClick_Gift"));
+            Assert.Equal(UIHelper.UI_STR(300010140u), SocialScene.BoxText());
+            SocialScene.TapBox("OnClick_Right");
+
+            // The equipment carries no FP in the tables: the total is 1, whose gift unit is item 2003.
             Assert.True(GameClient.RunUntil(() => Stored(2003).Count == nGift + 1, 5f));
-            Assert.DoesNotContain(Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>(), i => ltMaterial.Contains(i.Self.Object));
+            Assert.Equal(nMaterial - 2, Count());
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Gift);
         }
     }
 }
