@@ -115,17 +115,20 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The first scene's popup holds a view for the friend-invite mission's popup.</summary>
+        /// <summary>The first scene's popup holds a view for the friend-invite mission's popup and the invite messages'.</summary>
         private static void PopupViews()
         {
             MyUIUnitBase rUnit = null;
             Xunit.Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup, ref rUnit));
             Dlg_Popup rPopup = (Dlg_Popup)rUnit;
-            if (rPopup.Views.Any(v => v.PopupType == Dlg_Popup.Popup_Type.FriendInviteMission)) { return; }
-            Dlg_Popup.ViewGroup rGroup = new Dlg_Popup.ViewGroup();
-            rGroup.PopupType = Dlg_Popup.Popup_Type.FriendInviteMission;
-            rGroup.prefabView = Resources.Load<GameObject>("View_Popup_FriendInviteMission");
-            rPopup.Views = rPopup.Views.Concat(new[] { rGroup }).ToArray();
+            foreach (Dlg_Popup.Popup_Type eType in new[] { Dlg_Popup.Popup_Type.FriendInviteMission, Dlg_Popup.Popup_Type.DungeonInviteMessage })
+            {
+                if (rPopup.Views.Any(v => v.PopupType == eType)) { continue; }
+                Dlg_Popup.ViewGroup rGroup = new Dlg_Popup.ViewGroup();
+                rGroup.PopupType = eType;
+                rGroup.prefabView = Resources.Load<GameObject>(eType == Dlg_Popup.Popup_Type.FriendInviteMission ? "View_Popup_FriendInviteMission" : "View_Popup_InviteMessage");
+                rPopup.Views = rPopup.Views.Concat(new[] { rGroup }).ToArray();
+            }
         }
 
         /// <summary>What each prefab holds beyond the script of its name.</summary>
@@ -177,6 +180,13 @@ namespace Game.Tests
                     }
                 case "Item_ForgeTarget":
                     rPrefab.AddComponent<UICheckbox>().startsChecked = false;
+                    break;
+                case "View_Popup_InviteMessage":
+                    rPrefab.GetComponent<View_Popup_InviteMessage>().prefabMessageUnit = Resources.Load<GameObject>("Unit_InviteMessage");
+                    break;
+                case "Unit_InviteMessage":
+                    // A message row is a button (the popup points it at itself).
+                    rPrefab.AddComponent<UIButtonMessage>();
                     break;
                 case "View_DungeonEmotion":
                     // Each emotion's button: an icon with its name, telling the picker its emotion.

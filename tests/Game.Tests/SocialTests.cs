@@ -340,12 +340,15 @@ namespace Game.Tests
     /// </summary>
     public class SocialDungeonTests
     {
+        private static COther ms_rFriend;
+
         private static Dlg_Chat IntoDungeon()
         {
             // Once in, the tests of this class stay there.
             if (!NGUI_Main.IsLive || !(NGUI_Main.Instance.PageController is NGUI_PageController_Dungeon))
             {
                 SocialScene.EnterTown();
+                ms_rFriend = SocialScene.MakeFriend();
                 DungeonPlayer.Choose(201);
                 Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
             }
@@ -390,6 +393,25 @@ namespace Game.Tests
             Assert.Equal(string.Empty, SocialScene.Tap(rGreet, null));
             Assert.True(GameClient.RunUntil(() => rChat.TextList_ViewPart.textLabel.text.Contains(UIHelper.STR(190000002u)), 5f), rChat.TextList_ViewPart.textLabel.text);
             Assert.Equal(Line(UIHelper.NickName(Simulation.Hero.Name), UIHelper.STR(190000002u)), rChat.TextList_ViewPart.textLabel.text.Split('\n').Last());
+        }
+
+        [Fact]
+        public void InviteToAFriendWhoIsNotOnTheZoneShowsTheClientsMessage()
+        {
+            IntoDungeon();
+            CClientFriend rFriend = SocialScene.Friend(ms_rFriend.Account.pkAccount);
+            // The popup the friend-help list's card opens for a friend staying in a dungeon
+            // (View_Friend_KaKao_Help.OnClick_Friend); the stand-in's zone has no friend in an area,
+            // so the list doesn't offer one.
+            UIOpenHelper.OpenPopup_DungeonInviteMessage(true, rFriend.Self);
+            View_Popup_InviteMessage rPopup = null;
+            Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault()) != null && rPopup.GetComponentsInChildren<Unit_InviteMessage>().Length == 2, 5f));
+
+            // The second message of the table; the friend isn't on the zone, so the call doesn't go out.
+            Unit_InviteMessage rMessage = rPopup.GetComponentsInChildren<Unit_InviteMessage>().First(m => m.InviteMessage.idxMessage == 2);
+            Assert.Equal(string.Empty, SocialScene.Tap(rMessage, null));
+            Assert.Equal(UIHelper.STR(410020023, UIHelper.NickName(rFriend)), SocialScene.BoxText());
+            SocialScene.CloseBoxes();
         }
 
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
