@@ -2,9 +2,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
 
 using ION;
 using ION.Engine;
+using ION.Network;
 using ION.Rule;
 using ION.Simulation;
 using Server;
@@ -365,6 +368,102 @@ namespace Game.Tests
             JsonDocument rReply = null;
             Server.Program.Domain.Execute(Session, eOpcode, JsonDocument.Parse(rOperand.ToString()), ref eReply, ref rReply);
             return eReply;
+        }
+    }
+
+    /// <summary>
+    /// The second account's hero on the zone stand-in, over a socket of its own as its client would
+    /// connect (events sealed with the magic index the zone gives, as CClientSocketManager does):
+    /// it opens an area and keeps the events the zone sends it.
+    /// </summary>
+    public class CZoneOther : IDisposable
+    {
+        private TcpClient m_rClient = new TcpClient();
+        private ushort m_idxMagic;
+        private List<CEventReader> m_ltEvent = new List<CEventReader>();
+
+        public COther Other;
+        public ulong HeroIdentity;
+
+        public CZoneOther(COther rOther, uint idxArea)
+        {
+            Other = rOther;
+            uint pkAvatar;
+            lock (Server.Program.World.SyncRoot) { pkAvatar = rOther.Account.mapAvatar.Keys.First(); }
+            HeroIdentity = new CSimulationIdentity(SOB_TYPE.AVATAR, pkAvatar, rOther.Account.pkShard).Identity;
+            m_rClient.Connect("127.0.0.1", new CServerOption().ZonePort);
+            Thread rThread = new Thread(Read);
+            rThread.IsBackground = true;
+            rThread.Start();
+            ZTOC_CLIENT_ACCEPT sAccept = new ZTOC_CLIENT_ACCEPT();
+            Xunit.Assert.True(Wait(OPCODE_TYPE.ZTOC_CLIENT_ACCEPT, ref sAccept));
+            m_idxMagic = sAccept.idxMagic;
+
+            CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
+            sOpen.nVersionCode = CServerLobby.VERSION_CODE;
+            sOpen.idAvatar = HeroIdentity;
+            sOpen.idxArea = idxArea;
+            Send(OPCODE_TYPE.CTOZ_AREA_OPEN, sOpen);
+        }
+
+        public void Send<T>(OPCODE_TYPE eOpcode, T sOperand) where T : struct
+        {
+            CEventWriter rWriter = new CEventWriter(System.Runtime.InteropServices.Marshal.SizeOf(typeof(T)));
+            rWriter.SetBody(eOpcode, sOperand);
+            rWriter.SetHeader(m_idxMagic);
+            string strLicense = null;
+            Xunit.Assert.True(CClientNetworkComponent.Instance.EncodeLicense(m_idxMagic, ref strLicense));
+            rWriter.EncryptPayload(strLicense);
+            m_rClient.GetStream().Write(rWriter.Buffer, 0, rWriter.Size);
+            ++m_idxMagic;
+        }
+
+        /// <summary>Runs the client's frames until the zone has sent this event to the other; reads its operand.</summary>
+        public bool Wait<T>(OPCODE_TYPE eOpcode, ref T sOperand) where T : struct
+        {
+            CEventReader rFound = null;
+            bool bFound = GameClient.RunUntil(() => { lock (m_ltEvent) { rFound = m_ltEvent.FirstOrDefault(e => e.Opcode == eOpcode); } return rFound != null; }, 5f);
+            if (bFound) { rFound.GetOperand(ref sOperand); lock (m_ltEvent) { m_ltEvent.Remove(rFound); } }
+            return bFound;
+        }
+
+        private void Read()
+        {
+            try
+            {
+                NetworkStream rStream = m_rClient.GetStream();
+                byte[] aHeader = new byte[2];
+                while (Fill(rStream, aHeader))
+                {
+                    ushort shSize = BitConverter.ToUInt16(aHeader, 0);
+                    byte[] aBody = new byte[shSize - 2];
+                    if (!Fill(rStream, aBody)) { break; }
+                    CEventReader rReader = new CEventReader(shSize);
+                    rReader.SetPayload(aBody, aBody.Length);
+                    string strLicense = null;
+                    CClientNetworkComponent.Instance.EncodeLicense(rReader.Magic, ref strLicense);
+                    rReader.DecryptPayload(strLicense);
+                    lock (m_ltEvent) { m_ltEvent.Add(rReader); }
+                }
+            }
+            catch (Exception) { }
+        }
+
+        private static bool Fill(NetworkStream rStream, byte[] aBuffer)
+        {
+            int nRead = 0;
+            while (nRead < aBuffer.Length)
+            {
+                int nCount = rStream.Read(aBuffer, nRead, aBuffer.Length - nRead);
+                if (nCount <= 0) { return false; }
+                nRead += nCount;
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            m_rClient.Close();
         }
     }
 }

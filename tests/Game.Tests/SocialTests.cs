@@ -414,6 +414,37 @@ namespace Game.Tests
             SocialScene.CloseBoxes();
         }
 
+        [Fact]
+        public void InviteReachesAFriendInAnAreaAndItsRejectIsShown()
+        {
+            IntoDungeon();
+            COther rB = SocialScene.MakeFriend();
+            CClientFriend rFriend = SocialScene.Friend(rB.Account.pkAccount);
+            using (CZoneOther rZone = new CZoneOther(rB, 201))
+            {
+                // The popup the friend-help list's card opens for a friend staying in a dungeon; the
+                // first invite message goes to the friend's hero.
+                UIOpenHelper.OpenPopup_DungeonInviteMessage(true, rFriend.Self);
+                View_Popup_InviteMessage rPopup = null;
+                Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault()) != null && rPopup.GetComponentsInChildren<Unit_InviteMessage>().Length == 2, 5f));
+                Assert.Equal(string.Empty, SocialScene.Tap(rPopup.GetComponentsInChildren<Unit_InviteMessage>().First(m => m.InviteMessage.idxMessage == 1), null));
+                ZTOC_FRIEND_CALL sCall = new ZTOC_FRIEND_CALL();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_FRIEND_CALL, ref sCall));
+                Assert.Equal("1", sCall.strMessage);
+                Assert.Equal(UIHelper.STR(410020024, UIHelper.NickName(rFriend)), SocialScene.BoxText());
+                SocialScene.CloseBoxes();
+
+                // The friend's client rejects with the reject list's first message.
+                CTOZ_FRIEND_REJECT sReject = new CTOZ_FRIEND_REJECT();
+                sReject.idAvatar = sCall.idBeckoner;
+                sReject.strNickname = rB.Account.strNickname;
+                sReject.strMessage = "1";
+                rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_REJECT, sReject);
+                Assert.Equal(UIHelper.STR(410020030, new object[] { UIHelper.NickName(rB.Account.strNickname), "Sorry, not now." }), SocialScene.BoxText());
+                SocialScene.CloseBoxes();
+            }
+        }
+
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
     }
 }
