@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the zone's social events (chat, emotions, a friend's call into an area and its refusal).
+// Stand-in for the game's servers: the zone's social events (chat, emotions, the friends in areas, a friend's call into an area and its refusal).
 using System;
 using System.Collections.Generic;
 
@@ -101,6 +101,31 @@ namespace Server
                         sResult.idFriend = sCall.idFriend;
                         sResult.bResult = rFriend != null && rArea != null;
                         rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_RESULT, sResult);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOZ_FRIEND_STATE:
+                    {
+                        // The friends whose heroes are in an area on this zone, with that area (the
+                        // friend-help list offers those to call).
+                        List<ZTOC_FRIEND_STATE> ltState = new List<ZTOC_FRIEND_STATE>();
+                        foreach (CServerAccount rAccount in m_rWorld.Accounts)
+                        {
+                            if (!rAccount.mapAvatar.ContainsKey(rConnection.idAvatar)) { continue; }
+                            foreach (CServerFriend rFriend in rAccount.mapFriend.Values)
+                            {
+                                CServerConnection rOther = LookupAccount(rFriend.pkAccount);
+                                CServerArea rArea = rOther == null ? null : rOther.Tag as CServerArea;
+                                if (rArea == null) { continue; }
+                                ZTOC_FRIEND_STATE sState = new ZTOC_FRIEND_STATE();
+                                sState.idFriend = new CSimulationIdentity(SOB_TYPE.FRIEND, rFriend.pkAccount).Identity;
+                                sState.idTarget = rArea.idAvatar;
+                                sState.idArea = rArea.idArea;
+                                sState.idxArea = rArea.idxArea;
+                                ltState.Add(sState);
+                            }
+                        }
+                        rConnection.SendList(OPCODE_TYPE.ZTOC_FRIEND_STATE, ltState);
                         return true;
                     }
 

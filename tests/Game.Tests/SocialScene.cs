@@ -84,6 +84,7 @@ namespace Game.Tests
                 rChat.TextInput.eventReceiver = rChat.gameObject;
                 ltDlg.Add(rChat);
                 ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_DungeonEmotion, "View_DungeonEmotion"));
+                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_Friend, "View_Friend"));
                 Mgr_ChatCard rCards = PlayerLoop.SceneObjects().Select(o => o.GetComponent<Mgr_ChatCard>()).LastOrDefault(c => c != null);
                 if (rCards != null) { rCards.PrefabChatCard = Resources.Load<GameObject>("View_ChatCard"); }
             }
@@ -190,6 +191,23 @@ namespace Game.Tests
                 case "Unit_InviteMessage":
                     // A message row is a button (the popup points it at itself).
                     rPrefab.AddComponent<UIButtonMessage>();
+                    break;
+                case "View_Friend":
+                    {
+                        // The friend window slides in (its tween tells it when it is in place), holding the help list.
+                        rPrefab.AddComponent<TweenPosition>();
+                        GameObject rObject = new GameObject("View_Friend_KaKao_Help");
+                        rObject.transform.parent = rPrefab.transform;
+                        View_Friend_KaKao_Help rHelp = rObject.AddComponent<View_Friend_KaKao_Help>();
+                        rHelp.UnitID = UI_UNIT_ID.View_Friend_Help;
+                        rHelp.UnitType = MyUIUnitBase.UNIT_TYPE.View;
+                        rHelp.prefabListItem = Resources.Load<GameObject>("FriendCard_KaKao_Help");
+                        rPrefab.AddComponent<UIPanel>();
+                        break;
+                    }
+                case "FriendCard_KaKao_Help":
+                    // A friend's card is a button (the list points it at itself).
+                    rPrefab.AddComponent<UIButtonMessage>().functionName = "OnClick_Friend";
                     break;
                 case "View_DungeonEmotion":
                     // Each emotion's button: an icon with its name, telling the picker its emotion.

@@ -415,16 +415,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InviteReachesAFriendInAnAreaAndItsRejectIsShown()
+        public void FriendHelpListInvitesAFriendInAnAreaAndItsRejectIsShown()
         {
             IntoDungeon();
             COther rB = SocialScene.MakeFriend();
             CClientFriend rFriend = SocialScene.Friend(rB.Account.pkAccount);
             using (CZoneOther rZone = new CZoneOther(rB, 201))
             {
-                // The popup the friend-help list's card opens for a friend staying in a dungeon; the
-                // first invite message goes to the friend's hero.
-                UIOpenHelper.OpenPopup_DungeonInviteMessage(true, rFriend.Self);
+                // The stage mark's friend button: the help list shows the friend in its dungeon; a tap
+                // on its card opens the invite popup, and the first message goes to the friend's hero.
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark OnClick_Friend", PlayerLoop.RunFrames));
+                FriendCard_KaKao_Help rCard = null;
+                Assert.True(GameClient.RunUntil(() => (rCard = Object.FindObjectsOfType<FriendCard_KaKao_Help>().FirstOrDefault(c => c.TextName.text == UIHelper.NickName(rFriend))) != null && rFriend.IsStayArea, 5f));
+                Assert.Equal(string.Empty, SocialScene.Tap(rCard, null));
                 View_Popup_InviteMessage rPopup = null;
                 Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault()) != null && rPopup.GetComponentsInChildren<Unit_InviteMessage>().Length == 2, 5f));
                 Assert.Equal(string.Empty, SocialScene.Tap(rPopup.GetComponentsInChildren<Unit_InviteMessage>().First(m => m.InviteMessage.idxMessage == 1), null));
