@@ -54,7 +54,7 @@ namespace Game.Tests
         /// once the level's objects are made (the player makes them after this is told).</summary>
         private static void OnLevelLoaded(string strLevel, bool bAdditive)
         {
-            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_AnotherTown" || strLevel == "NGUIPage_Dungeon")
+            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_Dungeon")
             {
                 new GameObject("SocialScene").AddComponent<CSocialScenePlacer>();
             }
@@ -72,10 +72,6 @@ namespace Game.Tests
                 Dlg_Note rNote = Dlg<Dlg_Note>(rPage.transform, UI_UNIT_ID.Dlg_Note, null);
                 rNote.prefabNote = Resources.Load<GameObject>("Line_Note");
                 ltDlg.Add(rNote);
-            }
-            else if (rPage is NGUI_PageController_AnotherTown)
-            {
-                ltDlg.Add(Dlg<Dlg_FriendTown>(rPage.transform, UI_UNIT_ID.Dlg_AnotherTownMain, null));
             }
             else if (rPage is NGUI_PageController_Dungeon)
             {
