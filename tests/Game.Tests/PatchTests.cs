@@ -21,7 +21,7 @@ namespace Game.Tests
 
         /// <summary>The servers (their ports are the client's own; another run may hold them a while), the CDN at the web
         /// daemon's address, and the player opening the Patch scene.</summary>
-        public static void Open(string strLatestVersion)
+        public static void Open(string strLatestVersion, bool bWorking = false)
         {
             Server.CServerOption rOption = null;
             for (int i = 0; rOption == null; i++)
@@ -30,6 +30,7 @@ namespace Game.Tests
                 catch (Exception) when (i < 120) { try { Server.Program.Stop(); } catch (Exception) { } Thread.Sleep(1000); }
             }
             Server.Program.Web.Cdn.Version = strLatestVersion;
+            Server.Program.Web.Cdn.bWorking = bWorking;
             VersionSetting.CDN_Address = "http://" + rOption.Host + ":" + rOption.WebPort;
             PlayerLoop.Reset();
             PlayerLoop.Quiet = true;
@@ -69,12 +70,32 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => PlayerScene.Find(PatchStart.MessageBox).activeSelf, 20f));
             MB_Patch rBox = PlayerScene.Find(PatchStart.MessageBox).GetComponent<MB_Patch>();
             Assert.Equal("A new version is out. Please download it.", rBox.textMessage.text);
+            Assert.Equal("Checking the version...", PatchStart.UI.patchLoading.text_Message.text);
 
             // Its button opens the download page; the box stays and the game does not start.
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PatchStart.MessageBox + " OnClick_Close", PlayerLoop.RunFrames));
             GameClient.RunUntil(() => false, 5f);
             Assert.True(rBox.IsOpen());
             Assert.False(NGUI_Main.IsLive);
+        }
+    }
+
+    public class PatchMaintenanceTests
+    {
+        [Fact]
+        public void ServersInMaintenanceStopTheStartWithTheCdnsWord()
+        {
+            PatchStart.Open(VersionSetting.ClientVersion, true);
+
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(PatchStart.MessageBox).activeSelf, 20f));
+            MB_Patch rBox = PlayerScene.Find(PatchStart.MessageBox).GetComponent<MB_Patch>();
+            Assert.Equal("The servers are being looked after.", rBox.textMessage.text);
+            GameClient.RunUntil(() => false, 5f);
+            Assert.False(NGUI_Main.IsLive);
+
+            // Its button leaves the game.
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PatchStart.MessageBox + " OnClick_Close", PlayerLoop.RunFrames));
+            Assert.True(PlayerLoop.QuitRequested);
         }
     }
 }
