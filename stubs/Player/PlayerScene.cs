@@ -248,9 +248,9 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType))
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && !value.StartsWith("/"))
             {
-                // A component field: the one of that type on the child of that name.
+                // A component field: the one of that type on the child of that name (a path from '/': see Parse).
                 Transform child = c.transform.Find(value);
                 info.SetValue(c, child == null ? null : child.GetComponent(info.FieldType));
                 return true;
