@@ -1,4 +1,4 @@
-// Stand-in for the push SDK's Unity script: registers the game's local pushes through the push plugin (DRATADEXPushPlugin).
+// Stand-in for the push SDK's Unity script: keeps the game's local pushes as registered and hands them to the push plugin (DRATADEXPushPlugin).
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +9,11 @@ public class C2SPushScript : MonoBehaviour
     public static C2SPushScript This;
 
     private DRATADEXPushPlugin m_rPushPlugin;
+
+    /// <summary>
+    /// The local pushes registered and not taken back, by id: "title|message|seconds" as the device would keep them.
+    /// </summary>
+    public readonly System.Collections.Generic.Dictionary<int, string> Registered = new System.Collections.Generic.Dictionary<int, string>();
 
     void Awake()
     {
@@ -35,11 +40,13 @@ public class C2SPushScript : MonoBehaviour
     /// </summary>
     public void RegisterLocalpush(int nPushID, string strTitle, string strMessage, string strTicker, long nAfter)
     {
+        Registered[nPushID] = strTitle + "|" + strMessage + "|" + nAfter;
         m_rPushPlugin.registerLocalpush(nPushID, strTitle, strMessage, strTicker, "bar,popup", string.Empty, string.Empty, "app", nAfter);
     }
 
     public void UnRegisterLocalpush(int nPushID)
     {
+        Registered.Remove(nPushID);
         m_rPushPlugin.unRegisterLocalpush(nPushID);
     }
 }

@@ -13,7 +13,7 @@ namespace Game.Tests
         private const string ExitBox = "UIRoot/Dlg_MessageBox/View_MB_ExitGameSimple";
 
         /// <summary>A phone's start: the hub page's guest play, into the town (once; later calls return at once).</summary>
-        private static void EnterTownOnAPhone()
+        internal static void EnterTownOnAPhone()
         {
             if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town)
             {
@@ -53,6 +53,39 @@ namespace Game.Tests
             PlayerLoop.RunFrames(5);
             Assert.True(PlayerScene.Find(ExitBox).activeInHierarchy);
             Assert.False(PlayerLoop.QuitRequested);
+        }
+    }
+
+    /// <summary>
+    /// Push on a phone (the push script is attached on Android only): going to the background registers the
+    /// energy reminder when push is on, and none when the player has switched it off in the options.
+    /// </summary>
+    public class PushTests
+    {
+        [Fact]
+        public void PushOnRemindsOfEnergyInTheBackgroundAndOffDoesNot()
+        {
+            AnalyticsTests.EnterTownOnAPhone();
+            ION.Simulation.CClientSimulationComponent.Instance.SendCheatEnergy(0);
+            Assert.True(GameClient.RunUntil(() => ION.Simulation.CClientSimulationComponent.Instance.Land.Ep.Current == 0, 5f));
+            View_Option rView = OptionTests.OpenOption();
+            if (!NGUI_Main.ClientOption.Push)
+            {
+                OptionTests.Flip(rView, rView.sliderPush, "OnSliderChange_Push");
+            }
+            Assert.True(NGUI_Main.ClientOption.Push);
+
+            PlayerLoop.Pause(true);
+            Assert.StartsWith("Town news|Your energy is full again.|", C2SPushScript.This.Registered[20003]);
+            // Back in the game: the reminders are taken back.
+            PlayerLoop.Pause(false);
+            Assert.Empty(C2SPushScript.This.Registered);
+
+            OptionTests.Flip(rView, rView.sliderPush, "OnSliderChange_Push");
+            Assert.False(NGUI_Main.ClientOption.Push);
+            PlayerLoop.Pause(true);
+            Assert.Empty(C2SPushScript.This.Registered);
+            PlayerLoop.Pause(false);
         }
     }
 }

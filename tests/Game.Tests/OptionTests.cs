@@ -33,7 +33,7 @@ namespace Game.Tests
 
         /// <summary>The player drags the switch to its other end and lets go. The prefab wires the slider's
         /// change message to the view's handler and its release to OnSliderRelease (prefabs are not written).</summary>
-        private static void Flip(View_Option rView, UISlider rSlider, string strHandler)
+        internal static void Flip(View_Option rView, UISlider rSlider, string strHandler)
         {
             rSlider.eventReceiver = rView.gameObject;
             rSlider.functionName = strHandler;

@@ -1,4 +1,4 @@
-// Stand-in for the Flurry analytics SDK's Unity script: events go to the log, since nothing is sent from this device.
+// Stand-in for the Flurry analytics SDK's Unity script: events are kept in a list and go to the log, since nothing is sent from this device.
 using UnityEngine;
 
 /// <summary>

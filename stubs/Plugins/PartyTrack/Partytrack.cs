@@ -1,4 +1,4 @@
-// Stand-in for the PartyTrack install-tracking SDK: nothing is reported from this device.
+// Stand-in for the PartyTrack install-tracking SDK: it notes that it was started; nothing is reported from this device.
 using UnityEngine;
 
 public static class Partytrack
