@@ -214,14 +214,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (!typeof(Object).IsAssignableFrom(type))
-            {
-                return found.ToArray();
-            }
-            // as Unity's, an array of the type asked for (NGUITools.FindActive casts it to T[])
-            Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
-            found.CopyTo(typed);
-            return typed;
+            return found.ToArray();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

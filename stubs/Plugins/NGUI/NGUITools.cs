@@ -149,7 +149,7 @@ static public class NGUITools
     /// </summary>
     static public T[] FindActive<T>() where T : Component
     {
-        return Object.FindObjectsOfType(typeof(T)) as T[];
+        return Object.FindObjectsOfType<T>();
     }
 
     /// <summary>
