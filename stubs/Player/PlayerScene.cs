@@ -114,6 +114,7 @@ public static class PlayerScene
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
         { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_Popup_MissionComplete" } },
+        { "View_Popup_DailyBonus", new string[] { "Day1=DailyBonus_Day dayIndex=1", "Day2=DailyBonus_Day dayIndex=2 prefabItem=Unit_IconItem", "=View_Popup_DailyBonus" } },
     };
 
     private static Assembly ms_GameAssembly;
