@@ -8,7 +8,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The shop from the town the start path opens (GameClient): the shop dialog and its item view,
-    /// the client's confirm and lack boxes, against the server stand-in.
+    /// the client's confirm and lack boxes, the cash shop the lack box leads to (its purchase through the
+    /// billing stand-in), against the server stand-in.
     /// </summary>
     public class ShopTests
     {
@@ -112,6 +113,41 @@ namespace Game.Tests
             Assert.Equal(nPotion, Stored(3001));
             Assert.Equal(100, Land.Money.Gold);
             CloseShop();
+        }
+
+        [Fact]
+        public void TheCashShopFromTheLackOfGemsBoxStaysUnpaid()
+        {
+            GameClient.EnterTown();
+            // The phone's sign-in pages attach the SDK modules (billing among them); the PC page the start path
+            // takes does not, so the test attaches them as those pages do.
+            GameMain.This.AttachModules();
+            Wallet(1000, 0);
+            View_ShopItems rView = OpenShopEtcTab();
+
+            // 8001 costs gems: the client's lack box offers the cash shop, on its gem page.
+            MyUIUnitBase rBox = Buy(rView, 8001);
+            Assert.Equal(UIHelper.STR(410010014u), ((View_MB_Shortcut.Config)rBox.UserData).message);
+            Tap(MessageBox + "View_MB_Shortcut", "OnClick_ShotCut");
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_CashShop), 5f));
+            Unit_CashProduct rProduct = null;
+            Assert.True(GameClient.RunUntil(() => (rProduct = Object.FindObjectsOfType<Unit_CashProduct>().FirstOrDefault(u => u.gameObject.activeInHierarchy)) != null, 5f));
+            Assert.Equal("0.99", rProduct.Text_CashCount.text);
+
+            // The product (an event package: its popup's buy button): the client waits (its loading image)
+            // while the store is asked; the billing stand-in answers unpaid and the client's failure callback
+            // takes the wait away.
+            InAppUnityScript rInApp = GameMain.This.GetComponent<InAppUnityScript>();
+            UICamera.Tap(rProduct.gameObject);
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find("UIRoot/Dlg_Popup/View_Popup_Cash_Event") != null, 5f));
+            PlayerLoop.RunFrames(3);
+            Tap("UIRoot/Dlg_Popup/View_Popup_Cash_Event", "OnClick_Buy");
+            Assert.True(LoadingPageMgr.instance.IsShow(LoadingPageMgr.LOADING_TYPE.Simple));
+            Assert.True(GameClient.RunUntil(() => !LoadingPageMgr.instance.IsShow(LoadingPageMgr.LOADING_TYPE.Simple), 5f));
+            Assert.True(rInApp.CanBuyItem());
+            PlayerLoop.RunFrames(10);
+            Assert.Equal(0, Land.Money.Gem);
+            Assert.Equal(0, Stored(6002));
         }
 
         [Fact]
