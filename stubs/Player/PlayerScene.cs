@@ -59,7 +59,9 @@ public static class PlayerScene
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
+            "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
             "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
@@ -73,12 +75,14 @@ public static class PlayerScene
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
             "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
             "NGUI_PageController_Town" } },
-        { "NGUIPage_AnotherTown", new string[] { "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit", "Mgr_HitMark UnitType=Unit", "CFaceAtlasMgr",
+        { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
+        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
+            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0", "CFaceAtlasMgr",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG", "NGUI_PageController_Dungeon" } },
+        { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
@@ -91,6 +95,7 @@ public static class PlayerScene
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
         { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View",
             "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View",
             "Status=View_StatusBar_Status UnitID=View_StatusBar_Status UnitType=View",
@@ -99,8 +104,9 @@ public static class PlayerScene
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
+        { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
-        { "SkillButton", new string[] { "=SkillButton+UIButtonMessage" } },
+        { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
         { "View_Option", new string[] { "obj_Logout_Guest=",
@@ -248,6 +254,13 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType))
+            {
+                // A component field: the one of that type on the child of that name.
+                Transform child = c.transform.Find(value);
+                info.SetValue(c, child == null ? null : child.GetComponent(info.FieldType));
+                return true;
+            }
             if (info != null)
             {
                 info.SetValue(c, Parse(info.FieldType, value));

@@ -86,16 +86,23 @@ namespace Game.Tests
         /// <summary>Waits for the client's message box with its text for the server's message, then closes it as a player would.</summary>
         private static void SeeMessage(SYSTEM_MESSAGE_TYPE eMessage)
         {
-            string strText = UIHelper.STR((uint)eMessage);
+            SeeText(UIHelper.STR((uint)eMessage));
+        }
+
+        /// <summary>Waits for a message box of the client with the text, then closes it as a player would.</summary>
+        private static void SeeText(string strText)
+        {
             Assert.False(string.IsNullOrEmpty(strText));
-            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), eMessage + ": " + MessageBoxText());
+            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), strText + ": " + MessageBoxText());
             CloseBoxes();
         }
 
-        /// <summary>The player's tap on a view object; the function is what the prefab's button would send there.</summary>
+        /// <summary>The player's tap on a view object (as the player's "tap", on the object itself: cards of a list
+        /// share their path); the function is what the prefab's button would send there.</summary>
         private static void Tap(Component rView, string strFunction)
         {
-            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rView.gameObject) + (strFunction != null ? " " + strFunction : string.Empty), PlayerLoop.RunFrames));
+            Assert.True(UICamera.Tap(rView.gameObject), PlayerScene.PathOf(rView.gameObject) + " can't be touched");
+            if (strFunction != null) { rView.gameObject.SendMessage(strFunction, rView.gameObject, SendMessageOptions.DontRequireReceiver); }
         }
 
         /// <summary>Waits for the client's own dialog to come up (from its event box queue or opened at once).</summary>
@@ -147,13 +154,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RecruitFromTheConfirmViewPaysAfterTheTownsGaugeBar()
+        public void RecruitFromTheCardsAndTheConfirmViewPaysAfterTheTownsGaugeBar()
         {
             Wallet(20, 1000, 30);
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
 
-            // A recruit card's second tap (View_Recruit_CardStyle.OnClick_Hero) opens the kind's confirm this way.
-            UIOpenHelper.Open_RecruitConfirm(null, 101);
+            // The tavern's menu (UIOpenHelper.OpenDlgByUnit_Force for the recruit role) lists a card a kind; the
+            // first tap on a card checks it and tells its introduction, the second opens the kind's confirm.
+            UIOpenHelper.OpenRecruitMenu();
+            MyUIUnit_DLG rMenu = Opened<MyUIUnit_DLG>(UI_UNIT_ID.Dlg_Recruit);
+            Assert.True(GameClient.RunUntil(() => rMenu.GetComponentsInChildren<Card_Recruit>().Length == 3, 5f));
+            Card_Recruit rCard = rMenu.GetComponentsInChildren<Card_Recruit>().Single(c => c.KindIndex == 101);
+            Assert.Equal("Knight", rCard.TextName.text);
+            Tap(rCard, null);
+            Tap(rCard, null);
             View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
             Tap(rView, "OnClick_Recruit");
 
@@ -257,7 +271,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DismissRemovesTheHeroAndItsMissions()
+        public void DismissFromTheTownPageRemovesTheHeroAndItsMissions()
         {
             Wallet(20, 1000, 30);
             List<CClientAvatar> ltHero = new List<CClientAvatar> { Recruit(101), Recruit(101) };
@@ -265,10 +279,29 @@ namespace Game.Tests
 
             foreach (CClientAvatar rHero in ltHero)
             {
-                Send(Simulation.SendAvatarDismiss(rHero.Self), () => !Heroes().Contains(rHero));
+                // The dismiss confirm's last OK (View_Hero_Info / Dlg_HeroSelect.DoDeleteHero) hands the hero to the
+                // town page, whose "dismiss" gauge bar sends the request when it runs out.
+                GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
+                Assert.True(GameClient.RunUntil(() => !Heroes().Contains(rHero), 10f));
                 Assert.Empty(MissionsOf(rHero));
             }
             Assert.Equal(nHero - 2, Heroes().Count);
+        }
+
+        [Fact]
+        public void DismissOfAHeroAtWorkIsRefused()
+        {
+            Wallet(20, 1000, 30);
+            CClientAvatar rHero = Recruit(101);
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
+            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8), () => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object));
+
+            GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
+
+            // The client's own check: a hero at work can't be dismissed (its message 124), and nothing is sent.
+            SeeText(UIHelper.STR(124));
+            GameClient.RunUntil(() => false, 1f);
+            Assert.Contains(rHero, Heroes());
         }
 
         [Fact]
@@ -314,9 +347,7 @@ namespace Game.Tests
             Tap(rDlg, "OnClick_ClassUp");
 
             // The client's own check (the upgrade row's level 10), before any request.
-            string strText = UIHelper.STR(400020002, 10);
-            Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strText), 5f), MessageBoxText());
-            CloseBoxes();
+            SeeText(UIHelper.STR(400020002, 10));
             Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
             Assert.False(rDlg.IsShow);
         }
@@ -355,6 +386,10 @@ namespace Game.Tests
             Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1), () => Land.Money.Gem == 19);
             Send(Simulation.SendWorkResult(rWork.Self, rUnit.Self), () => rSkill.Level == 2);
             Assert.Equal(2, rHero.Level);
+
+            // The town page has the hero tell the work's end (its work text) in the hero talk view.
+            View_HeroTalk rTalk = OpenedView<View_HeroTalk>(UI_UNIT_ID.Dlg_HeroTalk);
+            Assert.Equal("My Slash cuts deeper now.", rTalk.Text_Talk.text);
         }
 
         [Fact]

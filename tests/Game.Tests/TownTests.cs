@@ -103,6 +103,14 @@ namespace Game.Tests
             Assert.Fail("no free tiles left for " + rFacility.name);
         }
 
+        /// <summary>The town from the player's start, with no gauge bar of an earlier test still running (a
+        /// rebuild's gauge opens the main dialog when it runs out, closing whatever is open then).</summary>
+        private static void EnterTown()
+        {
+            GameClient.EnterTown();
+            Assert.True(GameClient.RunUntil(() => !Mgr_Gaugebar.instance.IsExistGaugebar(), 5f));
+        }
+
         /// <summary>Cheat money (the client's own request) so a test starts from a known purse.</summary>
         private static void Purse(int nGold, int nGem)
         {
@@ -138,7 +146,7 @@ namespace Game.Tests
         [Fact]
         public void BuildTwoFacilitiesFromTheBuildMenu()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             View_TownInfoBar rBar = Open<View_TownInfoBar>();
 
@@ -154,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void BuildingOnATakenTileOrWithoutTheGoldSendsNothing()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rHall = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
             int nUnit = Land.UnitInventory.SizeContent();
@@ -190,7 +198,7 @@ namespace Game.Tests
         [Fact]
         public void MoveTwoFacilitiesAndTurnOneInTheRedesign()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rProduce = Build(5003), rForge = Build(5004);
             UNIT_ROTATE_TYPE eProduce = rProduce.RotateType, eForge = rForge.RotateType;
@@ -221,7 +229,7 @@ namespace Game.Tests
         [Fact]
         public void FinishTwoFacilitiesWithGemsAndCollectWhatTheyYield()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             View_TownInfoBar rBar = Open<View_TownInfoBar>();
             foreach (uint idxItem in new uint[] { 5003, 5004 })
@@ -241,7 +249,7 @@ namespace Game.Tests
         [Fact]
         public void SellOneFacilityRecallAnotherAndRebuildItFromStorage()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rSold = Finish(Build(5003)), rRecalled = Finish(Build(5004));
             Tap(Open<View_TownMenuBar>(), "OpenRedesign");
@@ -283,7 +291,7 @@ namespace Game.Tests
         [Fact]
         public void UpgradeTheHouseAndAFieldWithGems()
         {
-            GameClient.EnterTown();
+            EnterTown();
             Purse(1000, 10);
             CClientUnit rField = Finish(Build(5005));
             CClientUnit rHouse = Units(5001).First();
@@ -299,6 +307,143 @@ namespace Game.Tests
                 Assert.True(GameClient.RunUntil(() => rUnit.Level == nLevel + 1, 5f));
                 Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rUnit.StateType);
             }
+        }
+    
+        private static void Energy(int nEp)
+        {
+            Assert.True(Simulation.SendCheatEnergy(nEp));
+            Assert.True(GameClient.RunUntil(() => Land.Ep.Current == nEp, 5f));
+        }
+
+        /// <summary>The farm's tap opens its crop list; its row of the work. The rows share a name, so
+        /// the test touches the row itself (UICamera.Tap, what the player's tap command does).</summary>
+        private static CropList_Item CropRow(CClientUnit rFarm, uint idxWork)
+        {
+            TapFacility(rFarm);
+            Open<View_CropList>();
+            CropList_Item rCrop = null;
+            Assert.True(GameClient.RunUntil(() => (rCrop = Object.FindObjectsOfType<CropList_Item>().FirstOrDefault(r => r.WorkIndex == idxWork)) != null, 5f));
+            return rCrop;
+        }
+
+        /// <summary>
+        /// The farm's tap opens its crop list (UIOpenHelper.OpenDlgByUnit_Force); a crop's tap plants it
+        /// when its gauge runs out (the cost, then the produce); gems from the work's status bar ripen
+        /// it, and the popup's gauge harvests it.
+        /// </summary>
+        [Fact]
+        public void PlantTwoCropsOnTheFarmAndHarvestThem()
+        {
+            EnterTown();
+            Purse(1000, 10);
+            CClientUnit rFarm = Units(5002).First();
+            foreach (uint idxWork in new uint[] { 1, 4 })
+            {
+                Energy(Land.Ep.Maximum);
+                int nEp = Land.Ep.Current;
+                Assert.True(UICamera.Tap(CropRow(rFarm, idxWork).gameObject));
+                CClientWork rWork = null;
+                Assert.True(GameClient.RunUntil(() => UIHelper.LookupWork(rFarm, ref rWork) && rWork.WorkIndex == idxWork, 5f));
+                Assert.True(Land.Ep.Current < nEp);
+
+                TapFacility(rFarm);
+                Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
+                Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
+                int nGold = Land.Money.Gold;
+                TapPopup(rFarm);
+                Assert.True(GameClient.RunUntil(() => !Land.WorkInventory.IsExistContent(rWork.Self), 5f));
+                Assert.True(Land.Money.Gold > nGold);
+            }
+        }
+    
+        [Fact]
+        public void PlantingWithoutTheEnergyShowsTheClientsMessage()
+        {
+            EnterTown();
+            CClientUnit rFarm = Units(5002).First();
+            // Empty, the land asks for its charge at once (CClientLand.Update): a point, short of the crop's two.
+            Assert.True(Simulation.SendCheatEnergy(0));
+            Assert.True(GameClient.RunUntil(() => Land.Ep.Current == 1, 5f));
+            Assert.True(UICamera.Tap(CropRow(rFarm, 4).gameObject));
+            Assert.True(GameClient.RunUntil(() => Open<View_MessageBox>().Text_Message.text == UIHelper.STR(96u), 5f));
+            PlayerLoop.RunFrames(60);
+            CClientWork rWork = null;
+            Assert.False(UIHelper.LookupWork(rFarm, ref rWork));
+            Tap(Open<View_MessageBox>(), "OnClick_Close");
+        }
+    
+        /// <summary>
+        /// The shop's block item (View_ShopItems.OnClick_BuyItem) starts the town's extend mode
+        /// (GUIController_TownPage.StartExtendMode): the expand cursor on the first block that can be
+        /// had, and the extend dialog; its OK runs a gauge, then the cursor asks for the block. Twice,
+        /// then at the land level's limit the client sends nothing.
+        /// </summary>
+        [Fact]
+        public void ExtendTheLandTwiceThenTheClientStopsAtItsLimit()
+        {
+            EnterTown();
+            Purse(1000, 10);
+            for (int i = 0; i < 2; i++)
+            {
+                int nBlock = Land.BlockList.Count, nGold = Land.Money.Gold;
+                GUIController_TownPage.This.StartExtendMode(5010, MONEY_TYPE.MONEY_GOLD);
+                uint idxBlock = (uint)ElpisBaseLoad.ExpandCusor.CurDontBlockIndex;
+                Tap(Open<Dlg_Extent>(), "OnClick_Ok");
+                Assert.True(GameClient.RunUntil(() => Land.BlockList.Count == nBlock + 1, 5f));
+                Assert.Contains(idxBlock, Land.BlockList);
+                Assert.Equal(nGold - 300, Land.Money.Gold);
+                Assert.False(GameMain.This.ExtendMode);
+            }
+
+            GUIController_TownPage.This.StartExtendMode(5010, MONEY_TYPE.MONEY_GOLD);
+            Tap(Open<Dlg_Extent>(), "OnClick_Ok");
+            Assert.True(GameClient.RunUntil(() => !ElpisBaseLoad.ExpandCusor.IsSending, 5f));
+            Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
+            Assert.Equal(4, Land.BlockList.Count);
+        }
+    
+        /// <summary>A neighbour who has played once: a land like the player's own on the server.</summary>
+        private static Server.CServerAccount Neighbour()
+        {
+            Server.CServerWorld rWorld = Server.Program.World;
+            Server.CServerAccount rOwn = rWorld.LookupAccount(ION.CClientOption.Instance.AccountKey);
+            Server.CServerAccount rOther = rWorld.CreateAccount(0, "Neighbour");
+            lock (rWorld.SyncRoot)
+            {
+                rOther.idxKind = rOwn.idxKind;
+                rOther.nLevel = rOwn.nLevel;
+                rOther.ltBlock.AddRange(rOwn.ltBlock);
+                foreach (Server.CServerUnit rUnit in rOwn.mapUnit.Values.Where(r => r.idxItem == 5009 || r.idxItem == 5001))
+                {
+                    Server.CServerUnit rCopy = new Server.CServerUnit { pkUnit = rWorld.NextKey(), idxItem = rUnit.idxItem, nLevel = rUnit.nLevel,
+                        eStateType = rUnit.eStateType, fX = rUnit.fX, fY = rUnit.fY, fZ = rUnit.fZ, eRotateType = rUnit.eRotateType };
+                    rOther.mapUnit[rCopy.pkUnit] = rCopy;
+                }
+            }
+            return rOther;
+        }
+
+        /// <summary>
+        /// A neighbour's town and back. A visit starts from the friend list's or the arena rank's
+        /// confirm (SendFriendVisit, SendAvatarVisit), whose reply's handler sends SendLandEnter with the
+        /// neighbour's key; a fresh guest has neither friends nor the arena, so the test sends that. The
+        /// way back is the visited town's return button (Dlg_FriendTown.OnClick_Return), confirmed.
+        /// </summary>
+        [Fact]
+        public void VisitANeighboursTownAndComeBack()
+        {
+            EnterTown();
+            Server.CServerAccount rOther = Neighbour();
+            uint pkOwn = Land.Self.Object;
+
+            Assert.True(Simulation.SendLandEnter(rOther.pkAccount, rOther.strNickname));
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_AnotherTown && Simulation.Land != null && Land.Self.Object == rOther.pkLand, 30f));
+            Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<GameFacility>().Any(r => r.SimulPlacementUnit != null && r.SimulPlacementUnit.ItemIndex == 5009), 30f));
+
+            Tap(Open<Dlg_FriendTown>(), "OnClick_Return");
+            Tap(Open<View_MB_TwoButton>(), "OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && Simulation.Land != null && Land.Self.Object == pkOwn, 30f));
+            Assert.True(GameClient.RunUntil(() => GUIController_TownPage.This != null && Mgr_BuildMenu.instance != null, 30f));
         }
     }
 }
