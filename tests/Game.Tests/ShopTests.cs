@@ -40,11 +40,11 @@ namespace Game.Tests
             return Object.FindObjectsOfType<Shop_ItemUnit>().FirstOrDefault(u => u.gameObject.activeInHierarchy && u.ShopItem != null && u.ItemIndex == idxItem);
         }
 
-        /// <summary>Opens the shop on the recommended category (the town menu bar's shop button opens the same
-        /// dialog; the bar is in the town's main dialog prefab, not written) and picks the tab of etc. items.</summary>
+        /// <summary>Opens the shop from the town menu bar's shop button (its one category, the recommended items)
+        /// and picks the tab of etc. items.</summary>
         private static View_ShopItems OpenShopEtcTab()
         {
-            View_TownMenuBar.OpenShop(CATEGORY_TYPE.CATEGORY_RECOMMAND, 0);
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar", "OnClick_OpenShop");
             Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC), 5f));
             Shop_SecondTab rTab = Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC);
             UICamera.Tap(rTab.gameObject);

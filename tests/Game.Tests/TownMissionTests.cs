@@ -53,11 +53,12 @@ namespace Game.Tests
             return Land.MissionInventory.IterateContent().OfType<CClientMission>().Last();
         }
 
-        /// <summary>Opens the mission's view as the town's mission list does on a card's click
-        /// (View_MissionList.OnClick_Mission; the list is in the town's main dialog prefab, not written).</summary>
+        /// <summary>Opens the mission's view: its card in the town's mission list (View_MissionList), tapped.</summary>
         private static void OpenView(CClientMission rMission)
         {
-            UIOpenHelper.OpenMissionPopup(rMission.Self);
+            Card_Mission rCard = null;
+            Assert.True(GameClient.RunUntil(() => (rCard = Object.FindObjectsOfType<Card_Mission>().FirstOrDefault(c => c.gameObject.activeInHierarchy && CSimulationIdentity.IsSame(c.MissionID, rMission.Self))) != null, 5f));
+            Assert.True(UICamera.Tap(rCard.gameObject));
             Assert.True(GameClient.RunUntil(() => PlayerScene.Find(MissionView) != null && DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MissionUI), 5f));
             PlayerLoop.RunFrames(3);
         }
