@@ -60,6 +60,7 @@ public static class PlayerScene
             "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
             "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
             "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_TownMain/View_MissionList=View_MissionList UnitType=View prefabMission=Card_Mission",
             "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
             "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin",
             "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
@@ -93,6 +94,11 @@ public static class PlayerScene
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
+            "Dlg_CashShop=", "Dlg_CashShop/View=",
+            "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+            "Dlg_CashShop/View/Gem=View_CashShop UnitType=View ViewType=Gem prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+            "Dlg_CashShop/View=View_MultiViewBase m_Views=/NGUI_PageController_Town/Dlg_CashShop/View/Gold,/NGUI_PageController_Town/Dlg_CashShop/View/Gem",
+            "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View",
             "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
             "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
@@ -165,11 +171,13 @@ public static class PlayerScene
         { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
         { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr" } },
         { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
+        { "Card_Mission", new string[] { "=Card_Mission+UIButtonMessage" } },
         // A mission's view: its goals' icons and its reward's; the mission-complete and daily bonus popups show a reward the same way.
         { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
         { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_Popup_MissionComplete" } },
+        { "View_Popup_DailyBonus", new string[] { "Day1=DailyBonus_Day dayIndex=1", "Day2=DailyBonus_Day dayIndex=2 prefabItem=Unit_IconItem", "=View_Popup_DailyBonus" } },
     };
 
     /// <summary>The root a list is being made under ("./path" in a field's value is the object at that path below it).</summary>
