@@ -16,7 +16,7 @@ public static class PlayerScene
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
-    /// then "field=value" pairs the editor would have set on its scripts ("active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
+    /// then "field=value" pairs the editor would have set on its scripts (no spaces in a value; "active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -30,9 +30,18 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,ExitGameSimple:View_MB_ExitGameSimple",
-                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language,MissionComplete:View_Popup_MissionComplete,DailyBonus:View_Popup_DailyBonus",
-                "Mgr_CallBack",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,TwoButton:View_MB_TwoButton,"
+                    + "CountGauge:View_MB_CountGauge,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,OkCancel_Price:View_MB_OkCancel_Price,"
+                    + "BlackScreen:View_MB_BlackScreen,EnergyEmpty:View_MB_EnergyEmpty,Note_Item:View_MB_Note_Item,Note_Messgae:View_MB_Note_Message,"
+                    + "DeleteUser:View_MB_DeleteUser,ExitGame:View_MB_ExitGame,ExitGameSimple:View_MB_ExitGameSimple,EnchantSuccess:View_MB_EnchantSuccess,ItemInfo:View_MB_ItemInfo",
+                "Dlg_Popup=", "Dlg_Popup/popupAnimation=UnityEngine.Animation+AnimationAgent",
+                "Dlg_Popup=Dlg_Popup UnitID=Dlg_Popup UnitType=DLG popupAnimation=popupAnimation Views=AvatarUpgradResult:View_Popup_AvatarUpgrade,Recruit:View_Popup_Recruit,MissionComplete:View_Popup_MissionComplete,"
+                    + "LandLevelup:View_Popup_LandLevelup,DungeonReward:View_Popup_DungeonReward,DungeonMap:View_Popup_DungeonMap,DailyBonus:View_Popup_DailyBonus,"
+                    + "FriendInviteMission:View_Popup_FriendInviteMission,ProductEvent:View_Popup_Cash_Event,DungeonInviteMessage:View_Popup_InviteMessage,"
+                    + "Localize:View_Popup_Language,GuestToHub:View_Popup_GuestToHub",
+                "Mgr_CallBack", "CFaceAtlasMgr",
+                "SystemMessageLine=SystemMessageTextLine",
+                "Mgr_SystemMessage UnitID=Mgr_SystemMessage UnitType=MGR Lines=/UIRoot/SystemMessageLine",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
             }
@@ -51,6 +60,7 @@ public static class PlayerScene
             "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
             "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
             "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_TownMain/View_MissionList=View_MissionList UnitType=View prefabMission=Card_Mission",
             "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
             "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin",
             "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
@@ -82,20 +92,34 @@ public static class PlayerScene
             "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
+            "Dlg_HeroSelect UnitID=Dlg_HeroSelect UnitType=DLG arrayHeroPos=HeroPos,HeroPos,HeroPos,HeroPos,HeroPos,HeroPos arrayHeroDescription=HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription",
+            "Dlg_HeroSelect/Edit=UIButtonMessage target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Edit",
+            "Dlg_HeroSelect/Hero1=UIButtonDataMessage ID=1 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Hero",
+            "Dlg_NewHeroUI=Dlg_PrefabBase UnitID=Dlg_NewHeroUI UnitType=DLG PrefabView=View_NewHeroUI",
+            "Dlg_HeroSelect/Delete1=UIButtonDataMessage ID=1 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
+            "Dlg_HeroSelect/Delete2=UIButtonDataMessage ID=2 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
             "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
+            "Dlg_CashShop=", "Dlg_CashShop/View=",
+            "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+            "Dlg_CashShop/View/Gem=View_CashShop UnitType=View ViewType=Gem prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+            "Dlg_CashShop/View=View_MultiViewBase m_Views=/NGUI_PageController_Town/Dlg_CashShop/View/Gold,/NGUI_PageController_Town/Dlg_CashShop/View/Gem",
+            "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View",
             "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
             "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
+            "Dlg_ArenaRank=Dlg_PrefabBase UnitID=Dlg_ArenaRank UnitType=DLG PrefabView=View_ArenaRanking",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
-            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0", "CFaceAtlasMgr",
+            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
-            "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG",
+            "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
+            "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
+            "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG", "NGUI_PageController_Dungeon" } },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -109,6 +133,14 @@ public static class PlayerScene
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
+        { "View_Popup_DungeonReward", new string[] { "RewardMgr=MissionRewardMgr prefabXpIcon=RewardPoint prefabGoldIcon=RewardPoint prefabGemIcon=RewardPoint prefabItemIcon=RewardItem",
+            "=View_Popup_DungeonReward missionRewardMgr=RewardMgr" } },
+        { "RewardPoint", new string[] { "=RewardItemUnit_Point" } },
+        { "RewardItem", new string[] { "=RewardItemUnit_Item" } },
+        { "View_ArenaRanking", new string[] { "=View_ArenaRanking prefabRankUnit=ArenaRankUnit" } },
+        { "ArenaRankUnit", new string[] { "=Unit_ArenaRank" } },
+        { "PotionIcon", new string[] { "=Unit_IconItem_WithName+UIButtonMessage functionName=OnClick_Potion" } },
+        { "StageClearEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
         { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View",
@@ -119,9 +151,13 @@ public static class PlayerScene
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
+        { "View_NewHeroUI", new string[] { "Stars=RankStar stars=Star,Star,Star,Star,Star",
+            "Info=View_NewHeroUI_Info UnitType=View prefabSkillPopupMgr=SkillPopupDescriptionMgr prefabPvpPopupMgr=PVPPopupDescriptionMgr rankStarMgr=./Stars",
+            "=View_NewHeroUI m_Views=./Info prefabItemPopupMgr=ItemPopupDescriptionMgr" } },
+        { "char_shadow", new string[] { "=LoadEnd" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
-        { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni" } },
+        { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
         { "View_Option", new string[] { "obj_Logout_Guest=",
@@ -144,13 +180,17 @@ public static class PlayerScene
         { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
         { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr" } },
         { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
+        { "Card_Mission", new string[] { "=Card_Mission+UIButtonMessage" } },
         // A mission's view: its goals' icons and its reward's; the mission-complete and daily bonus popups show a reward the same way.
         { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
         { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_Popup_MissionComplete" } },
+        { "View_Popup_DailyBonus", new string[] { "Day1=DailyBonus_Day dayIndex=1", "Day2=DailyBonus_Day dayIndex=2 prefabItem=Unit_IconItem", "=View_Popup_DailyBonus" } },
     };
 
+    /// <summary>The root a list is being made under ("./path" in a field's value is the object at that path below it).</summary>
+    private static GameObject ms_MakeRoot;
     private static Assembly ms_GameAssembly;
     private static bool ms_Hooked;
 
@@ -208,11 +248,13 @@ public static class PlayerScene
     /// at once under its parent, then the root's scripts, so each script wakes with its children in place.</summary>
     private static void Make(string where, string[] objects, GameObject root)
     {
+        GameObject outer = ms_MakeRoot;
         int last = objects.Length - 1;
         if (root == null)
         {
             root = new GameObject(Path(objects[last]).Substring(Path(objects[last]).LastIndexOf('/') + 1));
         }
+        ms_MakeRoot = root;
         GameObject[] made = new GameObject[objects.Length];
         string[] paths = new string[objects.Length];
         for (int i = 0; i <= last; i++)
@@ -261,6 +303,7 @@ public static class PlayerScene
                 }
             }
         }
+        ms_MakeRoot = outer;
     }
 
     /// <summary>An entry's object path: before its '=', else its first script's name.</summary>
@@ -277,9 +320,9 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType))
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && !value.StartsWith("/"))
             {
-                // A component field: the one of that type on the child of that name.
+                // A component field: the one of that type on the child of that name (a path from '/': see Parse).
                 Transform child = c.transform.Find(value);
                 info.SetValue(c, child == null ? null : child.GetComponent(info.FieldType));
                 return true;
@@ -294,7 +337,7 @@ public static class PlayerScene
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
-    /// name or, starting with '/', the scene object at that path (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// name or, starting with '/', the scene object at that path, or with './', the object at that path below the root being made (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -303,11 +346,11 @@ public static class PlayerScene
         }
         if (type == typeof(GameObject))
         {
-            return value.StartsWith("/") ? Find(value) : Resources.Load(value, typeof(GameObject));
+            return value.StartsWith("/") ? Find(value) : value.StartsWith("./") ? ms_MakeRoot.transform.Find(value.Substring(2)).gameObject : Resources.Load(value, typeof(GameObject));
         }
         if (typeof(Component).IsAssignableFrom(type))
         {
-            GameObject asset = value.StartsWith("/") ? Find(value) : (GameObject)Resources.Load(value, typeof(GameObject));
+            GameObject asset = value.StartsWith("/") ? Find(value) : value.StartsWith("./") ? ms_MakeRoot.transform.Find(value.Substring(2)).gameObject : (GameObject)Resources.Load(value, typeof(GameObject));
             return asset.GetComponent(type) ?? asset.AddComponent(type);
         }
         if (type.IsArray)

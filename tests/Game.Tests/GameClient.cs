@@ -33,9 +33,19 @@ public static class GameClient
                 Thread.Sleep(1000);
             }
         }
+        // The client's components outlive the scene in this process: the page leaves first, taking its handlers off them.
+        if (NGUI_Main.Instance != null)
+        {
+            NGUI_Main.Instance.DestroyPage();
+        }
         PlayerLoop.Reset();
+        // So do the event boxes' queue and the open box's id: a new process has none.
+        Mgr_EventBox.CurrentBoxID = UI_UNIT_ID.Unknown;
+        Mgr_EventBox.ClearEventBox();
         PlayerLoop.Quiet = true;
         PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "GameClient-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
+        // The client's option outlives the scene in this process: read it from the new PlayerPrefs as a new process does.
+        ION.CClientOption.Instance.Load(string.Empty);
         PlayerScene.Start();
         RunUntil(() => NGUI_Main.Instance != null && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 10f);
         return NGUI_Main.Instance.PageController as NGUI_PageController_Login;
@@ -51,30 +61,79 @@ public static class GameClient
     public static string Nickname;
 
     /// <summary>Brings the client into its town once (Start, then the PC page: a fresh nickname typed, Login, the account
-    /// picked in the login list, until the town has loaded and the land is ready on the server); returns the town page.</summary>
+    /// picked in the login list, until the town has loaded and the land is ready on the server); returns the town page with
+    /// its main dialog shown and no box open.</summary>
     public static NGUI_PageController_Town EnterTown()
     {
         if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin)
         {
+            // A test before may have left a box open: it is closed, as a player would.
+            if (Mgr_EventBox.CurrentBoxID != UI_UNIT_ID.Unknown)
+            {
+                Mgr_EventBox.CloseEventBox();
+                PlayerLoop.RunFrames(3);
+            }
             return (NGUI_PageController_Town)NGUI_Main.Instance.PageController;
         }
         Start();
         Nickname = "P" + Guid.NewGuid().ToString("N").Substring(0, 12);
-        LoginWith(Nickname);
+        if (!LoginWith(Nickname))
+        {
+            throw new InvalidOperationException("the login page opened no login list for " + Nickname);
+        }
         PickAccount(0);
         RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f);
         RunUntil(() => !UISavedValue.IsNewLogin, 10f);
         // The town's main dialog (its info bar) shows in the frame after it opens.
-        MyUIUnitBase rMain = null;
-        RunUntil(() => DlgMgr.instance.LookupUnit(UI_UNIT_ID.TownMain_DLG, ref rMain) && rMain.IsShow, 5f);
+        RunUntil(MainShown, 5f);
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
     }
 
-    /// <summary>On the PC login page: types the nickname into the ID field and taps Login; waits for the login list.</summary>
+    private static bool MainShown()
+    {
+        MyUIUnitBase rMain = null;
+        return DlgMgr.instance.LookupUnit(UI_UNIT_ID.TownMain_DLG, ref rMain) && rMain.IsShow;
+    }
+
+    /// <summary>Brings a fresh client into its town as a hub guest on a phone (the hub's sign-in page and its guest play; only
+    /// that page attaches the device's SDK modules: hub, billing, ads, offerwall, push, analytics); returns the town page.</summary>
+    public static NGUI_PageController_Town EnterTownAsHubGuest()
+    {
+        PlayerLoop.Platform = RuntimePlatform.Android;
+        try
+        {
+            Start();
+            RunUntil(() => DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.IsStateSetComplete, 10f);
+            PlayerScene.Execute("tap " + LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
+            if (!RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin, 30f))
+            {
+                throw new InvalidOperationException("the hub guest did not reach the town");
+            }
+            // The hub's friend list can't be had (its stand-in answers as a device without the hub): the client says so in a box.
+            if (RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 2f))
+            {
+                PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+            }
+            RunUntil(MainShown, 5f);
+            return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
+        }
+        finally
+        {
+            PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
+        }
+    }
+
+    /// <summary>On the PC login page: types the nickname into the (empty) ID field and taps Login; waits for the login list.</summary>
     public static bool LoginWith(string strNickname)
     {
         RunUntil(() => PlayerScene.Find(LoginForPC) != null && PlayerScene.Find(LoginForPC).activeInHierarchy, 10f);
         PlayerScene.Execute("type " + LoginForPC + "/ID " + strNickname, PlayerLoop.RunFrames);
+        return TapLogin();
+    }
+
+    /// <summary>On the PC login page: taps Login with what the fields hold; waits for the login list.</summary>
+    public static bool TapLogin()
+    {
         PlayerScene.Execute("tap " + LoginForPC + " OnClick_Login", PlayerLoop.RunFrames);
         return RunUntil(() => PlayerScene.Find(LoginList + "/Grid_ID") != null && PlayerScene.Find(LoginList + "/Grid_ID").transform.childCount > 0, 20f);
     }
@@ -84,6 +143,14 @@ public static class GameClient
     {
         Transform rRow = PlayerScene.Find(LoginList + "/Grid_ID").transform.GetChild(nRow);
         PlayerScene.Execute("tap " + PlayerScene.PathOf(rRow.gameObject), PlayerLoop.RunFrames);
+    }
+
+    /// <summary>Whether the object at the path is on screen and, if it is a view, started (its Start fills it in the frame after it
+    /// opens; a player taps it once it has been drawn).</summary>
+    public static bool Shown(string strPath)
+    {
+        GameObject go = PlayerScene.Find(strPath);
+        return go != null && go.activeInHierarchy && (go.GetComponent<View_PrefabBase>() == null || go.GetComponent<View_PrefabBase>().IsStarted);
     }
 
     /// <summary>Runs frames in real time (the servers answer on other threads) until the condition holds or the seconds pass; tells whether it holds.</summary>

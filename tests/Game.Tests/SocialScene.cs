@@ -2,9 +2,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
 
 using ION;
 using ION.Engine;
+using ION.Network;
 using ION.Rule;
 using ION.Simulation;
 using Server;
@@ -32,7 +35,6 @@ namespace Game.Tests
                 PlayerLoop.PrefabMade += OnPrefabMade;
                 PlayerLoop.LevelLoaded += OnLevelLoaded;
                 ms_bHooked = true;
-                if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) { PlayerLoop.Log = new System.IO.StreamWriter(Environment.GetEnvironmentVariable("SOCIAL_LOG")) { AutoFlush = true }; } // DEBUG
             }
             NGUI_PageController_Town rTown = GameClient.EnterTown();
             MessageBoxViews();
@@ -52,7 +54,7 @@ namespace Game.Tests
         /// once the level's objects are made (the player makes them after this is told).</summary>
         private static void OnLevelLoaded(string strLevel, bool bAdditive)
         {
-            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_AnotherTown" || strLevel == "NGUIPage_Dungeon")
+            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_Dungeon")
             {
                 new GameObject("SocialScene").AddComponent<CSocialScenePlacer>();
             }
@@ -66,13 +68,10 @@ namespace Game.Tests
             {
                 ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_New_Friend, "View_NewFriend"));
                 ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_NoteBox, "View_NoteBox"));
+                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_Gift, "View_Gift"));
                 Dlg_Note rNote = Dlg<Dlg_Note>(rPage.transform, UI_UNIT_ID.Dlg_Note, null);
                 rNote.prefabNote = Resources.Load<GameObject>("Line_Note");
                 ltDlg.Add(rNote);
-            }
-            else if (rPage is NGUI_PageController_AnotherTown)
-            {
-                ltDlg.Add(Dlg<Dlg_FriendTown>(rPage.transform, UI_UNIT_ID.Dlg_AnotherTownMain, null));
             }
             else if (rPage is NGUI_PageController_Dungeon)
             {
@@ -81,6 +80,7 @@ namespace Game.Tests
                 rChat.TextInput.eventReceiver = rChat.gameObject;
                 ltDlg.Add(rChat);
                 ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_DungeonEmotion, "View_DungeonEmotion"));
+                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_Friend, "View_Friend"));
                 Mgr_ChatCard rCards = PlayerLoop.SceneObjects().Select(o => o.GetComponent<Mgr_ChatCard>()).LastOrDefault(c => c != null);
                 if (rCards != null) { rCards.PrefabChatCard = Resources.Load<GameObject>("View_ChatCard"); }
             }
@@ -115,17 +115,20 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The first scene's popup holds a view for the friend-invite mission's popup.</summary>
+        /// <summary>The first scene's popup holds a view for the friend-invite mission's popup and the invite messages'.</summary>
         private static void PopupViews()
         {
             MyUIUnitBase rUnit = null;
             Xunit.Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup, ref rUnit));
             Dlg_Popup rPopup = (Dlg_Popup)rUnit;
-            if (rPopup.Views.Any(v => v.PopupType == Dlg_Popup.Popup_Type.FriendInviteMission)) { return; }
-            Dlg_Popup.ViewGroup rGroup = new Dlg_Popup.ViewGroup();
-            rGroup.PopupType = Dlg_Popup.Popup_Type.FriendInviteMission;
-            rGroup.prefabView = Resources.Load<GameObject>("View_Popup_FriendInviteMission");
-            rPopup.Views = rPopup.Views.Concat(new[] { rGroup }).ToArray();
+            foreach (Dlg_Popup.Popup_Type eType in new[] { Dlg_Popup.Popup_Type.FriendInviteMission, Dlg_Popup.Popup_Type.DungeonInviteMessage })
+            {
+                if (rPopup.Views.Any(v => v.PopupType == eType)) { continue; }
+                Dlg_Popup.ViewGroup rGroup = new Dlg_Popup.ViewGroup();
+                rGroup.PopupType = eType;
+                rGroup.prefabView = Resources.Load<GameObject>(eType == Dlg_Popup.Popup_Type.FriendInviteMission ? "View_Popup_FriendInviteMission" : "View_Popup_InviteMessage");
+                rPopup.Views = rPopup.Views.Concat(new[] { rGroup }).ToArray();
+            }
         }
 
         /// <summary>What each prefab holds beyond the script of its name.</summary>
@@ -151,6 +154,57 @@ namespace Game.Tests
                         rRecv.prefabNote = Resources.Load<GameObject>("NoteBox_Note");
                         break;
                     }
+                case "View_Gift":
+                    {
+                        // The gift workshop: its tabs choose, by gem, by materials (View_Gift_Select, View_Gift_Main twice).
+                        View_MultiViewBase rWindow = rPrefab.AddComponent<View_MultiViewBase>();
+                        View<View_Gift_Select>(rPrefab, rWindow);
+                        View<View_Gift_Main>(rPrefab, rWindow, "View_Gift_Gem").prefabMaterialItem = Resources.Load<GameObject>("Item_ForgeTarget");
+                        View<View_Gift_Main>(rPrefab, rWindow, "View_Gift_Item").prefabMaterialItem = Resources.Load<GameObject>("Item_ForgeTarget");
+                        GameObject rTabs = new GameObject("Tabs");
+                        rTabs.transform.parent = rPrefab.transform;
+                        List<UICheckbox> ltTab = new List<UICheckbox>();
+                        for (int i = 1; i <= 3; ++i)
+                        {
+                            GameObject rTab = new GameObject("Tab" + i);
+                            rTab.transform.parent = rTabs.transform;
+                            UICheckbox rBox = rTab.AddComponent<UICheckbox>();
+                            rBox.startsChecked = false;
+                            rBox.radioButtonRoot = rTabs.transform;
+                            rBox.eventReceiver = rPrefab;
+                            rBox.activeMessage = "OnChange_Tab";
+                            ltTab.Add(rBox);
+                        }
+                        rWindow.m_Tabs = ltTab.ToArray();
+                        break;
+                    }
+                case "Item_ForgeTarget":
+                    rPrefab.AddComponent<UICheckbox>().startsChecked = false;
+                    break;
+                case "View_Popup_InviteMessage":
+                    rPrefab.GetComponent<View_Popup_InviteMessage>().prefabMessageUnit = Resources.Load<GameObject>("Unit_InviteMessage");
+                    break;
+                case "Unit_InviteMessage":
+                    // A message row is a button (the popup points it at itself).
+                    rPrefab.AddComponent<UIButtonMessage>();
+                    break;
+                case "View_Friend":
+                    {
+                        // The friend window slides in (its tween tells it when it is in place), holding the help list.
+                        rPrefab.AddComponent<TweenPosition>();
+                        GameObject rObject = new GameObject("View_Friend_KaKao_Help");
+                        rObject.transform.parent = rPrefab.transform;
+                        View_Friend_KaKao_Help rHelp = rObject.AddComponent<View_Friend_KaKao_Help>();
+                        rHelp.UnitID = UI_UNIT_ID.View_Friend_Help;
+                        rHelp.UnitType = MyUIUnitBase.UNIT_TYPE.View;
+                        rHelp.prefabListItem = Resources.Load<GameObject>("FriendCard_KaKao_Help");
+                        rPrefab.AddComponent<UIPanel>();
+                        break;
+                    }
+                case "FriendCard_KaKao_Help":
+                    // A friend's card is a button (the list points it at itself).
+                    rPrefab.AddComponent<UIButtonMessage>().functionName = "OnClick_Friend";
+                    break;
                 case "View_DungeonEmotion":
                     // Each emotion's button: an icon with its name, telling the picker its emotion.
                     rPrefab.GetComponent<View_DungeonEmotion>().PrefabItem = Resources.Load<GameObject>("Icon_Emotion");
@@ -193,10 +247,10 @@ namespace Game.Tests
         }
 
         /// <summary>A window's next view, under a panel as NGUI has it.</summary>
-        private static T View<T>(GameObject rWindow, View_MultiViewBase rMulti) where T : MyUIUnit_MultiViewBase
+        private static T View<T>(GameObject rWindow, View_MultiViewBase rMulti, string strName = null) where T : MyUIUnit_MultiViewBase
         {
             if (rWindow.GetComponent<UIPanel>() == null) { rWindow.AddComponent<UIPanel>(); }
-            GameObject rObject = new GameObject(typeof(T).Name);
+            GameObject rObject = new GameObject(strName ?? typeof(T).Name);
             rObject.transform.parent = rWindow.transform;
             T rView = rObject.AddComponent<T>();
             rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
@@ -212,9 +266,19 @@ namespace Game.Tests
             return rView.GetComponentInChildren<T>();
         }
 
+        /// <summary>The player's tap on the object (and the function its button would send). Rows of a list
+        /// share a name, and a path finds the first: there the same touch goes to the row itself.</summary>
         public static string Tap(Component rTarget, string strFunction)
         {
-            return PlayerScene.Execute("tap " + PlayerScene.PathOf(rTarget.gameObject) + (strFunction == null ? string.Empty : " " + strFunction), PlayerLoop.RunFrames);
+            string strPath = PlayerScene.PathOf(rTarget.gameObject);
+            if (PlayerScene.Find(strPath) == rTarget.gameObject)
+            {
+                return PlayerScene.Execute("tap " + strPath + (strFunction == null ? string.Empty : " " + strFunction), PlayerLoop.RunFrames);
+            }
+            if (!UICamera.Tap(rTarget.gameObject)) { return strPath + " can't be touched"; }
+            if (strFunction != null) { rTarget.gameObject.SendMessage(strFunction, rTarget.gameObject, SendMessageOptions.DontRequireReceiver); }
+            PlayerLoop.RunFrames(1);
+            return string.Empty;
         }
 
         /// <summary>The text of the box shown now (after the frames it takes to come up), or null.</summary>
@@ -318,6 +382,102 @@ namespace Game.Tests
             JsonDocument rReply = null;
             Server.Program.Domain.Execute(Session, eOpcode, JsonDocument.Parse(rOperand.ToString()), ref eReply, ref rReply);
             return eReply;
+        }
+    }
+
+    /// <summary>
+    /// The second account's hero on the zone stand-in, over a socket of its own as its client would
+    /// connect (events sealed with the magic index the zone gives, as CClientSocketManager does):
+    /// it opens an area and keeps the events the zone sends it.
+    /// </summary>
+    public class CZoneOther : IDisposable
+    {
+        private TcpClient m_rClient = new TcpClient();
+        private ushort m_idxMagic;
+        private List<CEventReader> m_ltEvent = new List<CEventReader>();
+
+        public COther Other;
+        public ulong HeroIdentity;
+
+        public CZoneOther(COther rOther, uint idxArea)
+        {
+            Other = rOther;
+            uint pkAvatar;
+            lock (Server.Program.World.SyncRoot) { pkAvatar = rOther.Account.mapAvatar.Keys.First(); }
+            HeroIdentity = new CSimulationIdentity(SOB_TYPE.AVATAR, pkAvatar, rOther.Account.pkShard).Identity;
+            m_rClient.Connect("127.0.0.1", new CServerOption().ZonePort);
+            Thread rThread = new Thread(Read);
+            rThread.IsBackground = true;
+            rThread.Start();
+            ZTOC_CLIENT_ACCEPT sAccept = new ZTOC_CLIENT_ACCEPT();
+            Xunit.Assert.True(Wait(OPCODE_TYPE.ZTOC_CLIENT_ACCEPT, ref sAccept));
+            m_idxMagic = sAccept.idxMagic;
+
+            CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
+            sOpen.nVersionCode = CServerLobby.VERSION_CODE;
+            sOpen.idAvatar = HeroIdentity;
+            sOpen.idxArea = idxArea;
+            Send(OPCODE_TYPE.CTOZ_AREA_OPEN, sOpen);
+        }
+
+        public void Send<T>(OPCODE_TYPE eOpcode, T sOperand) where T : struct
+        {
+            CEventWriter rWriter = new CEventWriter(System.Runtime.InteropServices.Marshal.SizeOf(typeof(T)));
+            rWriter.SetBody(eOpcode, sOperand);
+            rWriter.SetHeader(m_idxMagic);
+            string strLicense = null;
+            Xunit.Assert.True(CClientNetworkComponent.Instance.EncodeLicense(m_idxMagic, ref strLicense));
+            rWriter.EncryptPayload(strLicense);
+            m_rClient.GetStream().Write(rWriter.Buffer, 0, rWriter.Size);
+            ++m_idxMagic;
+        }
+
+        /// <summary>Runs the client's frames until the zone has sent this event to the other; reads its operand.</summary>
+        public bool Wait<T>(OPCODE_TYPE eOpcode, ref T sOperand) where T : struct
+        {
+            CEventReader rFound = null;
+            bool bFound = GameClient.RunUntil(() => { lock (m_ltEvent) { rFound = m_ltEvent.FirstOrDefault(e => e.Opcode == eOpcode); } return rFound != null; }, 5f);
+            if (bFound) { rFound.GetOperand(ref sOperand); lock (m_ltEvent) { m_ltEvent.Remove(rFound); } }
+            return bFound;
+        }
+
+        private void Read()
+        {
+            try
+            {
+                NetworkStream rStream = m_rClient.GetStream();
+                byte[] aHeader = new byte[2];
+                while (Fill(rStream, aHeader))
+                {
+                    ushort shSize = BitConverter.ToUInt16(aHeader, 0);
+                    byte[] aBody = new byte[shSize - 2];
+                    if (!Fill(rStream, aBody)) { break; }
+                    CEventReader rReader = new CEventReader(shSize);
+                    rReader.SetPayload(aBody, aBody.Length);
+                    string strLicense = null;
+                    CClientNetworkComponent.Instance.EncodeLicense(rReader.Magic, ref strLicense);
+                    rReader.DecryptPayload(strLicense);
+                    lock (m_ltEvent) { m_ltEvent.Add(rReader); }
+                }
+            }
+            catch (Exception) { }
+        }
+
+        private static bool Fill(NetworkStream rStream, byte[] aBuffer)
+        {
+            int nRead = 0;
+            while (nRead < aBuffer.Length)
+            {
+                int nCount = rStream.Read(aBuffer, nRead, aBuffer.Length - nRead);
+                if (nCount <= 0) { return false; }
+                nRead += nCount;
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            m_rClient.Close();
         }
     }
 }
