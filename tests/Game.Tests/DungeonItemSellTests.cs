@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using ION.Rule;
 using ION.Simulation;
@@ -7,32 +6,31 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Selling from the storage while in an area, as the dungeon inventory's confirmed sell sends it
-    /// (View_DungeonInventory.DoSellItem: CTOZ_ITEM_SELL). The area is reached through DungeonClient
-    /// (no start path into an area yet): part of a stack leaves its count, the whole stack goes, each
-    /// for the item table's sell price.
+    /// Selling from the storage while in an area (entered from town through the world map: DungeonPlayer),
+    /// as the dungeon inventory's confirmed sell sends it (View_DungeonInventory.DoSellItem: CTOZ_ITEM_SELL;
+    /// the dungeon page's inventory dialog is not in its scene here): part of a stack leaves its count, then
+    /// the rest of the stack goes, each for the item table's sell price.
     /// </summary>
     public class DungeonItemSellTests
     {
         [Fact]
         public void SellingPartOfAStackThenTheRestInAnArea()
         {
-            DungeonClient rClient = DungeonClient.Instance;
-            Assert.True(rClient.Leave());
+            GameClient.EnterTown();
+            CClientSimulationComponent rSim = CClientSimulationComponent.Instance;
             const uint POTION = 3001;
-            Assert.True(rClient.Simulation.SendShopBuy(POTION, MONEY_TYPE.MONEY_GOLD, 3, false));
-            rClient.Town.Pump();
-            CClientItem rPotion = rClient.Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().Single(r => r.ItemIndex == POTION);
-            Assert.Equal(3, rPotion.Number);
+            Assert.True(rSim.SendShopBuy(POTION, MONEY_TYPE.MONEY_GOLD, 3, false));
+            Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == POTION && i.Number == 3), 5f));
+            CClientItem rPotion = rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().First(i => i.ItemIndex == POTION);
+            int nPrice = UITableHelper.instance.GetItemPrice(POTION, 1);
 
-            Assert.True(rClient.Enter(rClient.Town.Tables.Keys(TABLE_TYPE.DUNGEON_AREA)[0], new List<CClientActor>()), rClient.Trace());
-            int nPrice = Server.CServerTables.SellPrice(rClient.Town.Tables, POTION);
+            DungeonPlayer.Enter(201);
             foreach (int nSell in new int[] { 2, 1 })
             {
-                int nGold = rClient.Simulation.Land.Money.Gold, nLeft = rPotion.Number - nSell;
-                Assert.True(rClient.Simulation.SendItemSell(rClient.Hero, rPotion.Self, nSell));
-                Assert.True(rClient.Pump(() => rClient.Simulation.Land.Money.Gold == nGold + nPrice * nSell), rClient.Trace());
-                Assert.Equal(nLeft, rClient.Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().Where(r => r.ItemIndex == POTION).Sum(r => r.Number));
+                int nGold = rSim.Land.Money.Gold, nLeft = rPotion.Number - nSell;
+                Assert.True(rSim.SendItemSell(rSim.Hero, rPotion.Self, nSell));
+                Assert.True(GameClient.RunUntil(() => rSim.Land.Money.Gold == nGold + nPrice * nSell, 5f));
+                Assert.Equal(nLeft, rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == POTION).Sum(i => i.Number));
             }
         }
     }
