@@ -283,37 +283,20 @@ namespace Game.Tests
             DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_ProduceList);
         }
 
-        [Fact]
-        public void EnchantRaisesTheLevelAndUsesAStone()
-        {
-            Enter();
-            Gain(2001, 2);
-            CClientItem rStone = Stored(2001)[0];
-            foreach (CClientItem rTarget in Gain(1001, 2))
-            {
-                int nStone = rStone.Number, nGold = Land.Money.Gold;
-                // The enchant view's request (View_EnchantUI_Main is a multi-view whose views are prefab content).
-                Assert.True(Simulation.SendWorkEnchant(rTarget.Self, rStone.Self));
-                Wait(() => rTarget.Level == 2);
-                Assert.Equal(nStone - 1, rStone.Number);
-                // The stone is the whole price.
-                Assert.Equal(nGold, Land.Money.Gold);
-            }
-        }
-
         /// <summary>
         /// The enchant dialog opened on an item (as its popup's enchant button does): the view
-        /// lists it and shows the price; its gold tab, then its gem tab, and the enchant button
-        /// raise the level for that price.
+        /// lists it and shows the price; its gold tab, its gem tab, then its stone tab, and the
+        /// enchant button raise the level for that price (the stone is the whole price).
         /// </summary>
         [Fact]
-        public void TheEnchantViewReinforcesForTheMoneyOfItsTab()
+        public void TheEnchantViewRaisesTheLevelForTheMoneyOrStoneOfItsTab()
         {
             Enter();
             CClientItem rItem = Gain(1002, 1)[0];
-            foreach (int nTab in new int[] { 2, 1 })
+            Gain(29000, 1);
+            foreach (int nTab in new int[] { 2, 1, 3 })
             {
-                int nLevel = rItem.Level, nGem = Land.Money.Gem, nGold = Land.Money.Gold;
+                int nLevel = rItem.Level, nGem = Land.Money.Gem, nGold = Land.Money.Gold, nStone = Count(29000);
                 CMoneyBundle rPrice = new CMoneyBundle();
                 Assert.True(rItem.PriceEnchant(ref rPrice));
 
@@ -327,7 +310,32 @@ namespace Game.Tests
                 Wait(() => rItem.Level == nLevel + 1);
                 Assert.Equal(nTab == 1 ? nGem - rPrice.Gem : nGem, Land.Money.Gem);
                 Assert.Equal(nTab == 2 ? nGold - rPrice.Gold : nGold, Land.Money.Gold);
+                Assert.Equal(nTab == 3 ? nStone - 1 : nStone, Count(29000));
             }
+        }
+
+        /// <summary>
+        /// The stone tab without a stone: the enchant view refuses with its own message naming
+        /// the stone, and nothing is sent.
+        /// </summary>
+        [Fact]
+        public void TheEnchantViewWithoutAStoneShowsItsMessage()
+        {
+            Enter();
+            CClientItem rItem = Gain(1001, 1)[0];
+            Assert.Equal(0, Count(29000));
+            UIOpenHelper.Open_EnchantUI(rItem);
+            View_EnchantUI_Main rView = Open<View_EnchantUI_Main>();
+            Wait(() => rView.Text_Gold.text != "");
+            Tap(PlayerScene.PathOf(rView.tabs[2].gameObject), "");
+            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Enchant");
+
+            Wait(() => MessageBoxText().Contains(UIHelper.STR(100039, UITableHelper.instance.GetItemName(29000u))));
+            GameClient.RunUntil(() => false, 1f);
+            Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
+            Assert.Equal(1, rItem.Level);
+            CloseMessageBox();
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_EnchantUI);
         }
 
         /// <summary>
