@@ -42,8 +42,7 @@ public class AccountLoginTests
         uint pkAccount = CClientOption.Instance.AccountKey;
 
         OptionThenConfirm("OnClick_LoginPage");
-        Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Login
-            && PlayerScene.Find(GameClient.LoginForPC) != null && PlayerScene.Find(GameClient.LoginForPC).activeInHierarchy, 10f));
+        Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Login && GameClient.Shown(GameClient.LoginForPC), 10f));
         Assert.Equal(0u, CClientOption.Instance.AccountKey);
         Assert.False(Simulation.IsExistHome());
         // The page fills the ID field with the nickname it saved.
@@ -152,7 +151,8 @@ public class AccountLoginTests
         GameClient.Start();
         NGUI_Main.Instance.InitMainTable();
         Assert.True(GameClient.RunUntil(() => UITableHelper.instance.IsAllReadyTable, 10f));
-        // The sign-in SDKs' stand-ins can't reach their servers: the requests the pages make after their sign-in.
+        // The requests the sign-in pages make after the SDK's sign-in: the hub's stand-in can't reach the hub's servers, and
+        // the login page never chooses the Kakao page (it shows the PC page or the hub's).
         Assert.True(CClientTaskComponent.Instance.ConnectDomain());
         Assert.True(CClientTaskComponent.Instance.Auth("HubPlayer", MARKET_TYPE.UNKNOWN, 'U', string.Empty, "hub-user-1", "device-1", "session-1"));
         Assert.True(GameClient.RunUntil(() => CClientOption.Instance.User == "hub-user-1" && Simulation.Land != null, 10f));
