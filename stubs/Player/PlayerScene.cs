@@ -43,6 +43,7 @@ public static class PlayerScene
                 "SystemMessageLine=SystemMessageTextLine",
                 "Mgr_SystemMessage UnitID=Mgr_SystemMessage UnitType=MGR Lines=/UIRoot/SystemMessageLine",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
+                "UIPacketHandler",
                 "UIRoot+NGUI_Main+Starter",
             }
         },

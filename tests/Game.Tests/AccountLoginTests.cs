@@ -8,6 +8,8 @@ using ION.Task;
 using UnityEngine;
 using Xunit;
 
+namespace Game.Tests;
+
 public class AccountLoginTests
 {
     private const string Town = "UIRoot/NGUIMainCamera/NGUI_PageController_Town";

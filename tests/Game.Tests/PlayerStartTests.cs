@@ -5,6 +5,8 @@ using ION.Simulation;
 using UnityEngine;
 using Xunit;
 
+namespace Game.Tests;
+
 public class PlayerStartTests
 {
     private const string InfoBar = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/View_TownInfoBar";

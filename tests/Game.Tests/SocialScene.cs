@@ -39,13 +39,6 @@ namespace Game.Tests
             NGUI_PageController_Town rTown = GameClient.EnterTown();
             MessageBoxViews();
             PopupViews();
-            // The first scene's packet handler (the page's reactors' other half: the visit reward's message, ...).
-            if (UnityEngine.Object.FindObjectsOfType<UIPacketHandler>().Length == 0)
-            {
-                GameObject rHandler = new GameObject("UIPacketHandler");
-                rHandler.transform.parent = PlayerScene.Find("UIRoot").transform;
-                rHandler.AddComponent<UIPacketHandler>();
-            }
             CloseBoxes();
             return rTown;
         }
