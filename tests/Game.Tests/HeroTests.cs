@@ -152,6 +152,7 @@ namespace Game.Tests
         [Fact]
         public void RecruitTakesEachKindsPriceAndGivesTheHeroItsMission()
         {
+            // The request the town page's recruit gauge bar sends (GaugeBarDel_Recruit), for a gold and a gem kind.
             Wallet(20, 1000, 30);
 
             CClientAvatar rGoldHero = Recruit(101);
@@ -257,6 +258,7 @@ namespace Game.Tests
         [Fact]
         public void RecruitWithoutTheGoldShowsTheClientsLackOfGold()
         {
+            // The server's refusal of the request as sent (the views check the money first).
             Wallet(0, 50, 30);
             int nHero = Heroes().Count;
 
@@ -272,6 +274,8 @@ namespace Game.Tests
         [Fact]
         public void EquipPutsTwoItemsFromStorageIntoTheirSlots()
         {
+            // The requests the hero screen's equip tab sends (View_NewHeroUI_Equip.OnClick_Equip), as sent: that tab
+            // isn't reached (the screen's Start puts its tab back to the first, and its item lists are prefab content).
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             int nArmor = Stored(1002).Count;
@@ -290,6 +294,7 @@ namespace Game.Tests
         [Fact]
         public void ReequipAndStripMoveItemsBackToStorage()
         {
+            // The equip tab's requests as sent (see above).
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             int nSword = Stored(1001).Count, nArmor = Stored(1002).Count;
@@ -310,6 +315,7 @@ namespace Game.Tests
         [Fact]
         public void EquipIntoATakenSlotIsRefused()
         {
+            // The server's refusal of a plain equip into a taken slot (the equip tab sends a re-equip there).
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientItem rSword = Gain(1001), rSecond = Gain(1001);
@@ -514,6 +520,8 @@ namespace Game.Tests
         [Fact]
         public void WingUpgradeAndExtractSpendTheMaterials()
         {
+            // The requests the wing screen's upgrade and extract views send (View_NewWingUI_Upgrade/_Extract, after
+            // their price boxes), as sent: their material lists are prefab content not written.
             Wallet(0, 1000, 30);
             CClientItem rWing = Gain(1001);
             CClientItem rFirst = Gain(2001), rSecond = Gain(2002);
