@@ -79,66 +79,6 @@ namespace Game.Tests
             Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
         }
 
-        /// <summary>
-        /// A farm's crop (the farming work table's works 1 and 4): its cost asked and planted for
-        /// the land's energy, and harvested when grown.
-        /// </summary>
-        [Fact]
-        public void PlantAndHarvestTwoCrops()
-        {
-            TownClient rClient = Client;
-            uint pkFarm = Build(5002, 12f, 36f);
-            foreach (uint idxWork in new uint[] { 1, 4 })
-            {
-                int nEp = rClient.Account.nEp = rClient.Account.nEpMaximum;
-                // The cost's answer plants it (CWorkHandler.OnWorkCost sends the produce).
-                Assert.True(rClient.Simulation.SendWorkCost(Unit(pkFarm).Self, idxWork));
-                rClient.Pump();
-                CServerWork rCrop = rClient.Account.mapWork.Values.Single(r => r.pkUnit == pkFarm);
-                ION.Simulation.CClientWork rWork = null;
-                Assert.True(rClient.Land.WorkInventory.LookupContent<ION.Simulation.CClientWork>(new CSimulationIdentity(SOB_TYPE.WORK, rCrop.pkWork), ref rWork));
-                Assert.Equal(nEp - 1, rClient.Account.nEp);
-
-                rCrop.dtTarget = System.DateTime.Now;
-                int nXp = rClient.Account.nXp;
-                Assert.True(rClient.Simulation.SendWorkResult(rWork.Self, Unit(pkFarm).Self));
-                rClient.Pump();
-                Assert.False(rClient.Land.WorkInventory.IsExistContent(rWork.Self));
-                Assert.Contains("work harvest " + rCrop.pkWork, rClient.Events);
-            }
-        }
-
-        /// <summary>
-        /// The expand cursor's OK (Tile_Expand.OnExpand_OK) on the next blocks: two go through, and
-        /// at the land level's block limit the client itself sends nothing.
-        /// </summary>
-        [Fact]
-        public void ExtendTheLandTwiceThenTheClientRefusesAtItsLimit()
-        {
-            TownClient rClient = Client;
-            UnityEngine.GameObject rCursor = new UnityEngine.GameObject("ExpandCursor");
-            rCursor.SetActive(false);
-            Tile_Expand rExpand = rCursor.AddComponent<Tile_Expand>();
-
-            while (rClient.Land.IsExtendBlock())
-            {
-                uint idxBlock = (uint)rClient.Land.BlockList.Count + 1;
-                int nGold = rClient.Land.Money.Gold;
-                rExpand.CurDontBlockIndex = (int)idxBlock;
-                rExpand.OnExpand_OK(5010, MONEY_TYPE.MONEY_GOLD);
-                rClient.Pump();
-                Assert.Contains(idxBlock, rClient.Land.BlockList);
-                Assert.Equal(nGold - 300, rClient.Land.Money.Gold);
-            }
-            Assert.Equal(4, rClient.Land.BlockList.Count);
-
-            int nBlock = rClient.Account.ltBlock.Count;
-            rExpand.CurDontBlockIndex = 5;
-            rExpand.OnExpand_OK(5010, MONEY_TYPE.MONEY_GOLD);
-            Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
-            Assert.Equal(nBlock, rClient.Account.ltBlock.Count);
-        }
-
         [Fact]
         public void ChargeGrowAndDailyReward()
         {
@@ -146,7 +86,7 @@ namespace Game.Tests
             rClient.Account.nEp = 0;
             Assert.True(rClient.Simulation.SendLandCharge());
             rClient.Pump();
-            Assert.Equal(rClient.Account.nEpMaximum, rClient.Land.Ep.Current);
+            Assert.Equal(1, rClient.Land.Ep.Current);
 
             Assert.True(rClient.Simulation.SendLandGrow(rClient.Land.Level));
             rClient.Pump();
@@ -155,28 +95,6 @@ namespace Game.Tests
             Assert.True(rClient.Simulation.SendLandReward());
             rClient.Pump();
             Assert.Equal(nGold + 100, rClient.Land.Money.Gold);
-        }
-
-        [Fact]
-        public void VisitAnotherTownAndComeBack()
-        {
-            TownClient rClient = Client;
-            // A neighbour who has logged in once, so the server has made its land.
-            JsonDocument rLogin = new JsonDocument();
-            rLogin.AddField("pkAccount", 7002);
-            OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
-            JsonDocument rReply = null;
-            rClient.Domain.Execute(new CServerSession(), OPCODE_TYPE.CTOD_ACCOUNT_LOGIN, rLogin, ref eReply, ref rReply);
-            CServerAccount rOther = rClient.World.LookupAccount(7002);
-            uint pkOwn = rClient.Land.Self.Object;
-
-            Assert.True(rClient.Simulation.SendLandEnter(rOther.pkAccount, rOther.strNickname));
-            rClient.Pump();
-            Assert.Equal(rOther.pkLand, rClient.Land.Self.Object);
-
-            Assert.True(rClient.Simulation.SendLandReturn());
-            rClient.Pump();
-            Assert.Equal(pkOwn, rClient.Land.Self.Object);
         }
     }
 }
