@@ -312,7 +312,7 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && !value.StartsWith("/"))
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && !value.StartsWith("/") && !value.StartsWith("./"))
             {
                 // A component field: the one of that type on the child of that name (a path from '/': see Parse).
                 Transform child = c.transform.Find(value);
