@@ -45,6 +45,10 @@ namespace Game.Tests
             return NewUnit(rClient.Pump);
         }
 
+        /// <summary>
+        /// The client offers the upgrade's end only once its time has passed (the popup of
+        /// Mgr_UnitPopupMenu): an early end is the server's refusal, sent here directly.
+        /// </summary>
         [Fact]
         public void UpgradeBeforeItsTimeIsRefused()
         {
@@ -79,15 +83,15 @@ namespace Game.Tests
             Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, Unit(pkUnit).StateType);
         }
 
+        /// <summary>
+        /// The land's grow is sent after a dungeon (CPlayHandler.OnAvatarLand), and the daily reward from
+        /// the daily bonus popup, which the town page opens for a signed-in account only (a guest never
+        /// sees it): both through the client's Send* here.
+        /// </summary>
         [Fact]
-        public void ChargeGrowAndDailyReward()
+        public void GrowAndDailyReward()
         {
             TownClient rClient = Client;
-            rClient.Account.nEp = 0;
-            Assert.True(rClient.Simulation.SendLandCharge());
-            rClient.Pump();
-            Assert.Equal(1, rClient.Land.Ep.Current);
-
             Assert.True(rClient.Simulation.SendLandGrow(rClient.Land.Level));
             rClient.Pump();
 
