@@ -19,6 +19,8 @@ namespace Game.Tests
         public HeroTests()
         {
             GameClient.EnterTown();
+            // A box a test before left (a land level up, ...) is closed as a player would.
+            CloseBoxes();
         }
 
         private static List<CClientAvatar> Heroes()
@@ -80,6 +82,10 @@ namespace Game.Tests
             {
                 if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
             }
+            foreach (View_MB_Shortcut rBox in UnityEngine.Object.FindObjectsOfType<View_MB_Shortcut>())
+            {
+                if (rBox.gameObject.activeInHierarchy && rBox.Text_Message != null) { strText += rBox.Text_Message.text + "\n"; }
+            }
             return strText;
         }
 
@@ -124,13 +130,23 @@ namespace Game.Tests
             return (T)rDlg.TargetView;
         }
 
+        /// <summary>Closes the client's message boxes, as a player would, with the box's close (or cancel) button.</summary>
         private static void CloseBoxes()
         {
             while (GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 0.5f))
             {
-                PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
+                View_PrefabBase rBox = Box<View_PrefabBase>();
+                Tap(rBox, rBox is View_MB_OkCancel_Price ? "OnClick_Cancel" : "OnClick_Close");
                 GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID != UI_UNIT_ID.Dlg_MessageBox, 2f);
             }
+        }
+
+        /// <summary>The message box view the client shows now.</summary>
+        private static T Box<T>() where T : View_PrefabBase
+        {
+            View_PrefabBase rBox = OpenedView<View_PrefabBase>(UI_UNIT_ID.Dlg_MessageBox);
+            Assert.True(rBox is T, "box " + rBox.GetType().Name + ": " + MessageBoxText());
+            return (T)rBox;
         }
 
         [Fact]
@@ -179,17 +195,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RecruitFromTheKindsPopupTellsTheKindAndRecruitsIt()
+        {
+            Wallet(20, 1000, 30);
+            HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
+
+            // The client's opener of a kind's recruit popup (UIOpenHelper.OpenRecruitHero; no view of the code calls it).
+            UIOpenHelper.OpenRecruitHero(null, 101);
+            View_Popup_Recruit rPopup = OpenedView<View_Popup_Recruit>(UI_UNIT_ID.Dlg_Popup);
+            Assert.Equal("Knight", rPopup.Text_ActorName.text);
+            Tap(rPopup, "OnClick_Recruit");
+
+            Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 10f));
+            Assert.Equal(900, Land.Money.Gold);
+        }
+
+        [Fact]
         public void RandomRecruitConfirmedFromItsViewComesWearingTheDrawnItem()
         {
             Wallet(20, 1000, 30);
             HashSet<uint> setBefore = new HashSet<uint>(Heroes().Select(a => a.Self.Object));
 
-            // The random card's price box, confirmed (View_Recruit_CardStyle.DoRecruitAvatar), starts the
-            // town page's recruit for kind 0; the server's draw opens the confirm in its random layout.
-            GUIController_TownPage.This.DoRecruit(0, null);
+            // The random card (kind 0), tapped twice, asks to pay its gems; its OK starts the town page's recruit for
+            // kind 0, and the server's draw opens the confirm in its random layout.
+            UIOpenHelper.OpenRecruitMenu();
+            MyUIUnit_DLG rMenu = Opened<MyUIUnit_DLG>(UI_UNIT_ID.Dlg_Recruit);
+            Assert.True(GameClient.RunUntil(() => rMenu.GetComponentsInChildren<Card_Recruit>().Length == 3, 5f));
+            Card_Recruit rCard = rMenu.GetComponentsInChildren<Card_Recruit>().Single(c => c.KindIndex == 0);
+            Tap(rCard, null);
+            Tap(rCard, null);
+            Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
             View_RecruitConfirm rView = OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm);
             Assert.Equal(10, Land.Money.Gem);
-            Assert.Empty(Heroes().Where(a => !setBefore.Contains(a.Self.Object)));
+            Assert.DoesNotContain(Heroes(), a => !setBefore.Contains(a.Self.Object));
             Tap(rView, "OnClick_Confirm");
 
             Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 5f));
@@ -199,6 +237,21 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => (rDrawn = rHero.SlotInventory.IterateContent().OfType<CClientItem>().SingleOrDefault()) != null, 5f));
             Assert.Equal(1001u, rDrawn.ItemIndex);
             Assert.Equal(1000, Land.Money.Gold);
+        }
+
+        [Fact]
+        public void RecruitConfirmWithoutTheGoldShowsTheClientsShortcutToTheShop()
+        {
+            Wallet(20, 50, 30);
+            int nHero = Heroes().Count;
+
+            UIOpenHelper.Open_RecruitConfirm(null, 101);
+            Tap(OpenedView<View_RecruitConfirm>(UI_UNIT_ID.Dlg_RecruitConfirm), "OnClick_Recruit");
+
+            // The client's own check: 100 gold for the knight, 50 held; its box offers the shop, and nothing is sent.
+            SeeText(UIHelper.STR(410010015));
+            Assert.Equal(nHero, Heroes().Count);
+            Assert.Equal(50, Land.Money.Gold);
         }
 
         [Fact]
@@ -271,21 +324,64 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DismissFromTheTownPageRemovesTheHeroAndItsMissions()
+        public void DismissTwoHeroesFromTheHeroListAfterItsTwoConfirms()
         {
             Wallet(20, 1000, 30);
-            List<CClientAvatar> ltHero = new List<CClientAvatar> { Recruit(101), Recruit(101) };
-            int nHero = Heroes().Count;
+            // The list has six places: the heroes of the tests before go (the client's own request); two new ones.
+            foreach (CClientAvatar rOld in Heroes()) { Send(Simulation.SendAvatarDismiss(rOld.Self), () => !Heroes().Contains(rOld)); }
+            Recruit(101);
+            Recruit(102);
 
-            foreach (CClientAvatar rHero in ltHero)
+            foreach (string strDelete in new string[] { "Delete2", "Delete1" })
             {
-                // The dismiss confirm's last OK (View_Hero_Info / Dlg_HeroSelect.DoDeleteHero) hands the hero to the
-                // town page, whose "dismiss" gauge bar sends the request when it runs out.
-                GUIController_TownPage.This.DoDeleteAvatar(null, rHero.Self);
+                CClientAvatar rHero = Land.AvatarInventory.Iterator().AvatarList[strDelete == "Delete2" ? 1 : 0];
+                // The town menu's hero button (in the town's main dialog, a prefab not written) opens the list this way.
+                CloseBoxes();
+                DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_HeroSelect);
+                Dlg_HeroSelect rList = Opened<Dlg_HeroSelect>(UI_UNIT_ID.Dlg_HeroSelect);
+                PlayerLoop.RunFrames(2);
+                Assert.Equal(UIHelper.STR(410090005), rList.Text_Title.text);
+                Tap(rList.transform.Find("Edit"), null);
+                Assert.Equal(UIHelper.STR(410090006), rList.Text_Title.text);
+                Tap(rList.transform.Find(strDelete), null);
+                View_MB_TwoButton rFirst = Box<View_MB_TwoButton>();
+                Assert.Equal(UIHelper.STR(410080001), rFirst.Text_Message.text);
+                Tap(rFirst, "OnClick_Right");
+                // The second box asks again, its confirm on the left.
+                Assert.True(GameClient.RunUntil(() => Box<View_MB_TwoButton>().Text_Message.text == UIHelper.STR(410080002), 5f));
+                Tap(Box<View_MB_TwoButton>(), "OnClick_Left");
+
+                // The town page's dismiss gauge bar sends it; the hero's missions go with it.
                 Assert.True(GameClient.RunUntil(() => !Heroes().Contains(rHero), 10f));
                 Assert.Empty(MissionsOf(rHero));
             }
-            Assert.Equal(nHero - 2, Heroes().Count);
+            Assert.Empty(Heroes());
+        }
+
+        [Fact]
+        public void HeroInfoFromTheHeroListShowsOneHeroThenTheNext()
+        {
+            Wallet(20, 1000, 30);
+            // The list has six places: the heroes of the tests before go (the client's own request); two new ones.
+            foreach (CClientAvatar rOld in Heroes()) { Send(Simulation.SendAvatarDismiss(rOld.Self), () => !Heroes().Contains(rOld)); }
+            List<CClientAvatar> ltHero = new List<CClientAvatar> { Recruit(101), Recruit(102) };
+
+            // The hero list's first place, tapped, opens the hero screen on its info tab.
+            CloseBoxes();
+            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_HeroSelect);
+            Dlg_HeroSelect rList = Opened<Dlg_HeroSelect>(UI_UNIT_ID.Dlg_HeroSelect);
+            PlayerLoop.RunFrames(2);
+            Tap(rList.transform.Find("Hero1"), null);
+            View_NewHeroUI rScreen = OpenedView<View_NewHeroUI>(UI_UNIT_ID.Dlg_NewHeroUI);
+            View_NewHeroUI_Info rInfo = rScreen.GetComponentInChildren<View_NewHeroUI_Info>();
+
+            foreach (CClientAvatar rHero in Land.AvatarInventory.Iterator().AvatarList)
+            {
+                Assert.True(GameClient.RunUntil(() => rInfo.Text_Name.text == UIHelper.STR(410090001, UIHelper.GetLandOwnerName(), UIHelper.GetAvatarName(rHero)), 5f), rInfo.Text_Name.text);
+                Assert.Contains(UIHelper.STR(400010001, rHero.CalcTAP()), rInfo.Text_Description1.text);
+                // Its arrow turns to the next hero.
+                Tap(rScreen, "OnClick_Right");
+            }
         }
 
         [Fact]
@@ -353,18 +449,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TrainingFromTheTownPageForTwoHeroes()
+        {
+            Wallet(20, 1000, 30);
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
+            GameObject goFacility = ION_ObjectManager.FindObject(rUnit.Snapshot);
+
+            foreach (CClientAvatar rHero in new CClientAvatar[] { Recruit(101), Recruit(102) })
+            {
+                // A training list entry, double checked (View_TrainingListPart.OnDoubleCheck_TrainingItem), hands its work
+                // (8: 30 gold) and facility to the town page; its gauge bar sends the join, then the training.
+                int nGold = Land.Money.Gold;
+                GUIController_TownPage.This.DoTraining(goFacility, 8, rHero.Self);
+                Assert.True(GameClient.RunUntil(() => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object), 10f));
+                Assert.Equal(nGold - 30, Land.Money.Gold);
+                Assert.Equal(BEHAVIOR_TYPE.BEHAVIOR_TRAINING, rHero.BehaviorType);
+            }
+        }
+
+        [Fact]
         public void TrainingWithoutTheGoldIsRefused()
         {
             Wallet(20, 110, 30);
             CClientAvatar rHero = Recruit(101);
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
 
-            // Training (work 8) costs 30 gold; 10 is left: the client's lack of gold.
-            Assert.True(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, 8));
+            // Training (work 8) costs 30 gold; 10 is left: when its gauge bar runs out the town page's own check
+            // shows the box that offers the shop, and nothing is sent.
+            GUIController_TownPage.This.DoTraining(ION_ObjectManager.FindObject(rUnit.Snapshot), 8, rHero.Self);
 
-            SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GOLD);
+            SeeText(UIHelper.STR(410010015));
             Assert.Equal(10, Land.Money.Gold);
             Assert.DoesNotContain(Land.WorkInventory.IterateContent().OfType<CClientWork>(), w => w.AvatarIdentity.Object == rHero.Self.Object);
+            Assert.False(GUIController_TownPage.This.IsHeroReadyTraining(rHero.Self));
         }
 
         [Fact]
@@ -376,10 +493,12 @@ namespace Game.Tests
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
             Send(Simulation.SendCheatAvatar(rHero.Self, 2), () => rHero.Level == 2);
 
-            // The skill upgrade view's work for the skill's level (skill unit table); the join's
-            // handler asks for the training, which makes the hero's work.
+            // The skill upgrade view's button (View_SkillUpgradePart.OnClick_SkillUpgrade_impl) hands the work for the
+            // skill's level (skill unit table) and its facility to the town page, whose gauge bar sends the join; the
+            // join's handler asks for the training, which makes the hero's work.
             uint idxWork = UITableHelper.instance.GetWorkIndexBySkill(rSkill.SkillIndex, rSkill.Level);
-            Send(Simulation.SendWorkJoin(rUnit.Self, rHero.Self, idxWork), () => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object));
+            GUIController_TownPage.This.DoSkillTraining(ION_ObjectManager.FindObject(rUnit.Snapshot), idxWork, rHero.Self);
+            Assert.True(GameClient.RunUntil(() => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object), 10f));
             Assert.Equal(850, Land.Money.Gold);
             CClientWork rWork = Land.WorkInventory.IterateContent().OfType<CClientWork>().Single(w => w.AvatarIdentity.Object == rHero.Self.Object);
 

@@ -19,7 +19,6 @@ namespace Game.Tests
     /// </summary>
     public class ItemJobTests
     {
-        public const string Town = "UIRoot/NGUIMainCamera/NGUI_PageController_Town";
 
         public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
         public static CClientLand Land { get { return CClientSimulationComponent.Instance.Land; } }
@@ -29,64 +28,30 @@ namespace Game.Tests
             Enter();
         }
 
-        /// <summary>
-        /// The town, with the scene objects and prefab content of the item views that the first
-        /// commit's scene and prefabs would hold (not written): the gauge bar and hit mark managers, the popup menu's prefab, the message box's two-button view, the random box's effect dialog, the produce
-        /// dialog, and the row prefab the produce list fills its grid with.
-        /// </summary>
         public static NGUI_PageController_Town Enter()
         {
-            NGUI_PageController_Town rTown = GameClient.EnterTown();
-            PlayerScene.Prefabs["View_ProduceList_Posion"] = new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" };
-            PlayerScene.Prefabs["ItemIconStepBG"] = new string[] { "=Unit_IconItem_StepBG" };
-            PlayerScene.Prefabs["ProduceList_Item_Name"] = new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" };
-            Scene<Mgr_HitMark>("Mgr_HitMark", r =>
-            {
-                r.UnitType = MyUIUnitBase.UNIT_TYPE.Unit;
-                r.prefabHitMark_Number = r.prefabHitMark_Sprite = r.prefabHitMark_All = (GameObject)Resources.Load("Unit_HitMark");
-                r.hitMarkAni = new HitMark_Animation[] { new HitMark_Animation(), new HitMark_Animation(), new HitMark_Animation() };
-            });
-            Scene<Mgr_Gaugebar>("Mgr_Gaugebar", r => { r.UnitType = MyUIUnitBase.UNIT_TYPE.Unit; r.prefabGaugebar = (GameObject)Resources.Load("Unit_Gaugebar"); });
-            // The first scene's message box holds a view for each kind of box; the two-button one is used here.
-            Dlg_MessageBox rBox = PlayerScene.Find("UIRoot/Dlg_MessageBox").GetComponent<Dlg_MessageBox>();
-            if (!rBox.Views.Any(r => r.MBType == View_MessageBox.MB_Type.TwoButton))
-            {
-                rBox.Views = rBox.Views.Concat(new Dlg_MessageBox.ViewGroup[] { new Dlg_MessageBox.ViewGroup { MBType = View_MessageBox.MB_Type.TwoButton, prefabView = (GameObject)Resources.Load("View_MB_TwoButton") } }).ToArray();
-            }
-            PlayerScene.Prefabs["Unit_RandomBoxEffect_Roulette"] = new string[] { "=Unit_RandomBoxEffect_Roulette+AnimationAgent" };
-            Scene<Dlg_RandomBoxEffect>("Dlg_RandomBoxEffect", r =>
-            {
-                r.UnitID = UI_UNIT_ID.Dlg_RandomBoxEffect;
-                r.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
-                r.prefabEffect_Roulette = (GameObject)Resources.Load("Unit_RandomBoxEffect_Roulette");
-            });
-            // The town scene's popup menu manager holds the popup prefab.
-            if (Mgr_UnitPopupMenu.instance.prefabBuildMenu.GetComponent<UnitPopupMenu>() == null) { Mgr_UnitPopupMenu.instance.prefabBuildMenu = (GameObject)Resources.Load("UnitPopupMenu"); }
-            Scene<Dlg_Produce>("Dlg_ProduceList", r =>
-            {
-                r.UnitID = UI_UNIT_ID.Dlg_ProduceList;
-                r.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
-                r.PrefabView_Posion = (GameObject)Resources.Load("View_ProduceList_Posion");
-                r.PrefabView_EquipItem = (GameObject)Resources.Load("View_ProduceList_Item");
-            });
-            return rTown;
+            return GameClient.EnterTown();
         }
 
-        /// <summary>An object of the town scene with its script (made once); a dialog is registered as the page's connect does.</summary>
-        public static T Scene<T>(string strName, Action<T> rSet) where T : Component
+        /// <summary>
+        /// The storage view (the house dialog's items tab; the house dialog's multi-view is prefab
+        /// content, so the view stands in the town scene itself, made once), with its item icon
+        /// and item popup prefabs.
+        /// </summary>
+        public static View_House_Items HouseItems()
         {
-            Transform rTown = GameClient.EnterTown().transform;
-            Transform rOld = rTown.Find(strName);
-            if (rOld != null) { return rOld.GetComponent<T>(); }
-            GameObject rObject = new GameObject(strName);
+            Transform rTown = Enter().transform;
+            Transform rOld = rTown.Find("View_House_Items");
+            if (rOld != null) { return rOld.GetComponent<View_House_Items>(); }
+            GameObject rObject = new GameObject("View_House_Items");
             rObject.SetActive(false);
             rObject.transform.parent = rTown;
-            T rScript = rObject.AddComponent<T>();
-            rSet(rScript);
-            MyUIUnitBase rUnit = rScript as MyUIUnitBase;
-            if (rUnit != null && rUnit.IsDlg) { DlgMgr.instance.AddDlg(new MyUIUnitBase[] { rUnit }); }
-            else { rObject.SetActive(true); }
-            return rScript;
+            View_House_Items rView = rObject.AddComponent<View_House_Items>();
+            rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
+            rView.PrefabItemIcon = (GameObject)Resources.Load("Inventory_ItemUnit");
+            rView.prefabItemPopup = (GameObject)Resources.Load("ItemPopupDescriptionMgr_Inventory");
+            rObject.SetActive(true);
+            return rView;
         }
 
         public static void Wait(Func<bool> rCondition)
@@ -125,8 +90,9 @@ namespace Game.Tests
             return Stored(idxItem).Where(r => !setBefore.Contains(r.Self.Object)).ToList();
         }
 
-        /// <summary>A finished facility of the index on the land: the build menu's request, gems to finish it, and the
-        /// completion its finished gauge bar calls (CClientUnit.Complete). One is built a land, later calls find it.</summary>
+        /// <summary>A finished facility of the index on the land: the build menu's request, then as the player
+        /// finishes it: the status bar's accelerate confirmed in the price box, and the tap on its popup. One is
+        /// built a land, later calls find it.</summary>
         public static GameFacility Facility(uint idxUnit, float fX)
         {
             CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == idxUnit);
@@ -134,13 +100,44 @@ namespace Game.Tests
             {
                 Assert.True(Simulation.SendUnitBuild(idxUnit, MONEY_TYPE.MONEY_GOLD, new CPoint3d(fX, 0f, 8f), UNIT_ROTATE_TYPE.ROTATE_NONE, 1));
                 Wait(() => (rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == idxUnit)) != null);
-                Assert.True(Simulation.SendUnitAccelerate(rUnit.Self, 1));
-                Wait(() => rUnit.StatePercent == 100);
-                Assert.True(rUnit.Complete());
+                Accelerate(FacilityOf(rUnit));
+                TapPopup(FacilityOf(rUnit));
                 Wait(() => rUnit.StateType == UNIT_STATE_TYPE.UST_COMPLETE && ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
                 GameClient.RunUntil(() => false, 0.3f);
             }
-            return UnityEngine.Object.FindObjectsOfType<GameFacility>().Single(r => r.SimulPlacementUnit == rUnit);
+            return FacilityOf(rUnit);
+        }
+
+        public static GameFacility FacilityOf(CClientUnit rUnit)
+        {
+            GameFacility rFacility = null;
+            Wait(() => (rFacility = UnityEngine.Object.FindObjectsOfType<GameFacility>().FirstOrDefault(r => r.SimulPlacementUnit == rUnit)) != null);
+            return rFacility;
+        }
+
+        /// <summary>The facility's tap opens its status bar; its accelerate, confirmed in the price box.</summary>
+        public static void Accelerate(GameFacility rFacility)
+        {
+            NGUI_Main.Instance.PageController.OnClick_Facility(rFacility);
+            Tap(PlayerScene.PathOf(Open<View_StatusBar_Progress>().gameObject), "OnClick_Accelerating");
+            Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
+        }
+
+        /// <summary>The popup the land's tick puts over a finished facility, tapped; its gauge bar runs out.</summary>
+        public static void TapPopup(GameFacility rFacility)
+        {
+            UnitPopupMenu rPopup = null;
+            Wait(() => (rPopup = UnityEngine.Object.FindObjectsOfType<UnitPopupMenu>().FirstOrDefault(r => r.TargetObject == rFacility.gameObject)) != null);
+            Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rPopup.gameObject), PlayerLoop.RunFrames));
+            Wait(() => !Mgr_Gaugebar.instance.IsExistGaugebar(rFacility.gameObject));
+        }
+
+        public static T Open<T>() where T : Component
+        {
+            T rView = null;
+            Wait(() => (rView = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null);
+            GameClient.RunUntil(() => false, 0.1f);
+            return rView;
         }
 
         public static string Tap(string strPath, string strFunction)
@@ -189,9 +186,8 @@ namespace Game.Tests
         /// <summary>
         /// The potion workshop: its tap opens the produce dialog with the potion list; its produce
         /// button starts the gauge bar, whose end asks the work's cost (the materials go) and the
-        /// cost's answer starts the work. Gems hurry it, as the status bar's accelerate asks (its
-        /// dialog is not made here: the client's request), and the tap on the finished workshop
-        /// collects the potion through its popup's gauge bar.
+        /// cost's answer starts the work. The status bar's accelerate hurries it for gems, and the
+        /// tap on the finished workshop's popup collects the potion through its gauge bar.
         /// </summary>
         [Fact]
         public void ProduceTwoPotionsInTheWorkshopAndCollectThem()
@@ -215,11 +211,10 @@ namespace Game.Tests
                 Assert.Equal(nEp - 1, Land.Ep.Current);
 
                 int nGem = Land.Money.Gem;
-                Assert.True(Simulation.SendWorkAccelerate(rWork.Self, rWork.UnitIdentity, 1));
-                Wait(() => Land.Money.Gem == nGem - 1);
-                Wait(() => Mgr_UnitPopupMenu.instance.IsExist(rFacility.gameObject.GetHashCode()));
+                Accelerate(rFacility);
+                Wait(() => Land.Money.Gem < nGem);
 
-                rTown.OnClick_Facility(rFacility);
+                TapPopup(rFacility);
                 Wait(() => Count(3001) == nPotion + 1);
                 Assert.False(Land.WorkInventory.IsExistContent(rWork.Self));
             }
@@ -299,23 +294,32 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The enchant dialog opened on an item (as its popup's enchant button does): the view
+        /// lists it and shows the price; its gold tab, then its gem tab, and the enchant button
+        /// raise the level for that price.
+        /// </summary>
         [Fact]
-        public void ReinforceRaisesTheLevelForTheMoneyChosen()
+        public void TheEnchantViewReinforcesForTheMoneyOfItsTab()
         {
             Enter();
-            List<CClientItem> ltTarget = Gain(1002, 2);
-            MONEY_TYPE[] aMoney = new MONEY_TYPE[] { MONEY_TYPE.MONEY_GOLD, MONEY_TYPE.MONEY_GEM };
-            for (int i = 0; i < 2; ++i)
+            CClientItem rItem = Gain(1002, 1)[0];
+            foreach (int nTab in new int[] { 2, 1 })
             {
-                int nGem = Land.Money.Gem, nGold = Land.Money.Gold;
-                // The price the enchant view shows for it.
+                int nLevel = rItem.Level, nGem = Land.Money.Gem, nGold = Land.Money.Gold;
                 CMoneyBundle rPrice = new CMoneyBundle();
-                Assert.True(ltTarget[i].PriceEnchant(ref rPrice));
+                Assert.True(rItem.PriceEnchant(ref rPrice));
 
-                Assert.True(Simulation.SendWorkReinforce(ltTarget[i].Self, aMoney[i]));
-                Wait(() => ltTarget[i].Level == 2);
-                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GEM ? nGem - rPrice.Gem : nGem, Land.Money.Gem);
-                Assert.Equal(aMoney[i] == MONEY_TYPE.MONEY_GOLD ? nGold - rPrice.Gold : nGold, Land.Money.Gold);
+                UIOpenHelper.Open_EnchantUI(rItem);
+                View_EnchantUI_Main rView = Open<View_EnchantUI_Main>();
+                // The view shows the item's price once it has picked it.
+                Wait(() => rView.Text_Gold.text == UIHelper.GetString_PriceGold(rPrice.Gold) && rView.Text_Gem.text == UIHelper.GetString_PriceGem(rPrice.Gem));
+                Tap(PlayerScene.PathOf(rView.tabs[nTab - 1].gameObject), "");
+                Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Enchant");
+
+                Wait(() => rItem.Level == nLevel + 1);
+                Assert.Equal(nTab == 1 ? nGem - rPrice.Gem : nGem, Land.Money.Gem);
+                Assert.Equal(nTab == 2 ? nGold - rPrice.Gold : nGold, Land.Money.Gold);
             }
         }
 
@@ -406,7 +410,7 @@ namespace Game.Tests
         public void TheStorageViewOpensABoxAfterItsConfirmationAndOnlyOneAtATime()
         {
             Enter();
-            View_House_Items rView = Scene<View_House_Items>("View_House_Items", r => { r.UnitType = MyUIUnitBase.UNIT_TYPE.View; });
+            View_House_Items rView = HouseItems();
             List<CClientItem> ltBox = Gain(8001, 2);
             UISavedValue.IsSended_ItemUnseal = false;
             foreach (CClientItem rBox in ltBox)
@@ -424,10 +428,39 @@ namespace Game.Tests
             Assert.True(rEffect.IsShow);
             Unit_RandomBoxEffect_Roulette rRoulette = rEffect.GetComponentInChildren<Unit_RandomBoxEffect_Roulette>();
             Assert.Equal(UITableHelper.instance.GetItemName(8001u), rRoulette.SourceItemIcon.Text_Name.text);
-            Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => UITableHelper.instance.GetItemName(r.ItemIndex) == rRoulette.TargetItemIcon.Text_Name.text);
+            Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => r.ItemIndex == rRoulette.TargetItemIcon.ItemIndex);
             Assert.Null(Item(ltBox[0].Self.Object));
             Assert.NotNull(Item(ltBox[1].Self.Object));
             UISavedValue.IsSended_ItemUnseal = false;
+        }
+
+        /// <summary>
+        /// A forged item in the storage view's equipment tab: its icon's tap opens the item popup
+        /// with its name and its socket's text.
+        /// </summary>
+        [Fact]
+        public void TheStorageViewsPopupShowsAForgedItemAndItsSocket()
+        {
+            Enter();
+            View_House_Items rView = HouseItems();
+            CClientItem rItem = Gain(1003, 1)[0];
+            Assert.True(Simulation.SendWorkForge(rItem.Self));
+            Wait(() => rItem.SocketList[0] != 0u);
+
+            // The tab grid's focus on the equipment tab.
+            rView.gameObject.SendMessage("OnGridLerpFinish", (int)ITEM_UI_KIND.Equipment);
+            Inventory_ItemUnit rIcon = null;
+            Wait(() => (rIcon = rView.GetComponentsInChildren<Inventory_ItemUnit>().FirstOrDefault(r => r.ItemID != null && r.ItemID.Object == rItem.Self.Object)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            ItemPopupDescriptionMgr_Inventory rPopup = rView.GetComponentInChildren<ItemPopupDescriptionMgr_Inventory>(true);
+            Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rIcon.gameObject), PlayerLoop.RunFrames));
+
+            Assert.True(rPopup.IsOpened);
+            Assert.Same(rItem, rPopup.TargetItem);
+            Assert.Equal(UITableHelper.instance.GetItemName(rItem), rPopup.Text_ItemName.text);
+            CSocketText rSocket = null;
+            Assert.True(UITableHelper.instance.SocketTextTable.LookupData(rItem.SocketList[0], ref rSocket));
+            Assert.Contains(rSocket.Description, rPopup.socketMgr.Text_ItemDescription.text);
         }
 
         [Fact]

@@ -292,21 +292,42 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GiftWorkshopTurnsMaterialsIntoTheGiftItsTableNames()
+        public void GiftWorkshopTurnsTheChosenEquipmentIntoTheGiftItsTableNames()
         {
             SocialScene.EnterTown();
             List<CClientItem> Stored(uint idx) => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idx).ToList();
             int nGift = Stored(2003).Count;
-            Assert.True(Simulation.SendCheatItem(2001));
-            Assert.True(Simulation.SendCheatItem(2002));
-            Assert.True(GameClient.RunUntil(() => Stored(2001).Count > 0 && Stored(2002).Count > 0, 5f));
-            List<uint> ltMaterial = new List<uint> { Stored(2001).Last().Self.Object, Stored(2002).Last().Self.Object };
+            Assert.True(Simulation.SendCheatItem(1001));
+            Assert.True(Simulation.SendCheatItem(1002));
+            Assert.True(GameClient.RunUntil(() => Stored(1001).Count > 0 && Stored(1002).Count > 0, 5f));
+            List<uint> ltMaterial = new List<uint> { Stored(1001).Last().Self.Object, Stored(1002).Last().Self.Object };
+            int Count() => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => ltMaterial.Contains(i.Self.Object)).Sum(i => i.Number);
+            int nMaterial = Count();
 
-            // What View_Gift_Main's material gift sends (DoSendWorkGif_Item).
-            Assert.True(Simulation.SendWorkGift(ltMaterial));
-            // The materials carry no FP in the tables: the total is 1, whose gift unit is item 2003.
+            // The gift building's dialog (UIOpenHelper for URT_GIFT): by materials, the two chosen, gift, OK.
+            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_Gift, null);
+            View_Gift_Select rSelect = null;
+            Assert.True(GameClient.RunUntil(() => (rSelect = SocialScene.Window<View_Gift_Select>(UI_UNIT_ID.Dlg_Gift)) != null && rSelect.IsActive, 5f));
+            Assert.Equal(string.Empty, SocialScene.Tap(rSelect, "OnClick_ByItem"));
+            View_Gift_Main rMain = null;
+            Assert.True(GameClient.RunUntil(() => (rMain = SocialScene.Window<View_Gift_Select>(UI_UNIT_ID.Dlg_Gift).transform.parent.GetComponentsInChildren<View_Gift_Main>().FirstOrDefault(v => v.IsActive)) != null
+                && rMain.GetComponentsInChildren<Item_ForgeTarget>().Count(t => ltMaterial.Contains(t.TargetItem.Self.Object)) == 2, 5f));
+            // The list is built again in the frames after it opens; the player picks from it after that.
+            GameClient.RunUntil(() => false, 0.5f);
+            foreach (uint pkMaterial in ltMaterial)
+            {
+                Item_ForgeTarget rTarget = rMain.GetComponentsInChildren<Item_ForgeTarget>().First(t => t.TargetItem.Self.Object == pkMaterial);
+                Assert.Equal(string.Empty, SocialScene.Tap(rTarget, null));
+                Assert.True(rTarget.GetComponent<UICheckbox>().isChecked, PlayerScene.PathOf(rTarget.gameObject));
+            }
+            Assert.Equal(string.Empty, SocialScene.Tap(rMain, "OnClick_Gift"));
+            Assert.Equal(UIHelper.UI_STR(300010140u), SocialScene.BoxText());
+            SocialScene.TapBox("OnClick_Right");
+
+            // The equipment carries no FP in the tables: the total is 1, whose gift unit is item 2003.
             Assert.True(GameClient.RunUntil(() => Stored(2003).Count == nGift + 1, 5f));
-            Assert.DoesNotContain(Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>(), i => ltMaterial.Contains(i.Self.Object));
+            Assert.Equal(nMaterial - 2, Count());
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Gift);
         }
     }
 }
@@ -319,12 +340,15 @@ namespace Game.Tests
     /// </summary>
     public class SocialDungeonTests
     {
+        private static COther ms_rFriend;
+
         private static Dlg_Chat IntoDungeon()
         {
             // Once in, the tests of this class stay there.
             if (!NGUI_Main.IsLive || !(NGUI_Main.Instance.PageController is NGUI_PageController_Dungeon))
             {
                 SocialScene.EnterTown();
+                ms_rFriend = SocialScene.MakeFriend();
                 DungeonPlayer.Choose(201);
                 Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
             }
@@ -369,6 +393,59 @@ namespace Game.Tests
             Assert.Equal(string.Empty, SocialScene.Tap(rGreet, null));
             Assert.True(GameClient.RunUntil(() => rChat.TextList_ViewPart.textLabel.text.Contains(UIHelper.STR(190000002u)), 5f), rChat.TextList_ViewPart.textLabel.text);
             Assert.Equal(Line(UIHelper.NickName(Simulation.Hero.Name), UIHelper.STR(190000002u)), rChat.TextList_ViewPart.textLabel.text.Split('\n').Last());
+        }
+
+        [Fact]
+        public void InviteToAFriendWhoIsNotOnTheZoneShowsTheClientsMessage()
+        {
+            IntoDungeon();
+            CClientFriend rFriend = SocialScene.Friend(ms_rFriend.Account.pkAccount);
+            // The popup the friend-help list's card opens for a friend staying in a dungeon
+            // (View_Friend_KaKao_Help.OnClick_Friend); the stand-in's zone has no friend in an area,
+            // so the list doesn't offer one.
+            UIOpenHelper.OpenPopup_DungeonInviteMessage(true, rFriend.Self);
+            View_Popup_InviteMessage rPopup = null;
+            Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault()) != null && rPopup.GetComponentsInChildren<Unit_InviteMessage>().Length == 2, 5f));
+
+            // The second message of the table; the friend isn't on the zone, so the call doesn't go out.
+            Unit_InviteMessage rMessage = rPopup.GetComponentsInChildren<Unit_InviteMessage>().First(m => m.InviteMessage.idxMessage == 2);
+            Assert.Equal(string.Empty, SocialScene.Tap(rMessage, null));
+            Assert.Equal(UIHelper.STR(410020023, UIHelper.NickName(rFriend)), SocialScene.BoxText());
+            SocialScene.CloseBoxes();
+        }
+
+        [Fact]
+        public void FriendHelpListInvitesAFriendInAnAreaAndItsRejectIsShown()
+        {
+            IntoDungeon();
+            COther rB = SocialScene.MakeFriend();
+            CClientFriend rFriend = SocialScene.Friend(rB.Account.pkAccount);
+            using (CZoneOther rZone = new CZoneOther(rB, 201))
+            {
+                // The stage mark's friend button: the help list shows the friend in its dungeon; a tap
+                // on its card opens the invite popup, and the first message goes to the friend's hero.
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark OnClick_Friend", PlayerLoop.RunFrames));
+                FriendCard_KaKao_Help rCard = null;
+                Assert.True(GameClient.RunUntil(() => (rCard = Object.FindObjectsOfType<FriendCard_KaKao_Help>().FirstOrDefault(c => c.TextName.text == UIHelper.NickName(rFriend))) != null && rFriend.IsStayArea, 5f));
+                Assert.Equal(string.Empty, SocialScene.Tap(rCard, null));
+                View_Popup_InviteMessage rPopup = null;
+                Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault()) != null && rPopup.GetComponentsInChildren<Unit_InviteMessage>().Length == 2, 5f));
+                Assert.Equal(string.Empty, SocialScene.Tap(rPopup.GetComponentsInChildren<Unit_InviteMessage>().First(m => m.InviteMessage.idxMessage == 1), null));
+                ZTOC_FRIEND_CALL sCall = new ZTOC_FRIEND_CALL();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_FRIEND_CALL, ref sCall));
+                Assert.Equal("1", sCall.strMessage);
+                Assert.Equal(UIHelper.STR(410020024, UIHelper.NickName(rFriend)), SocialScene.BoxText());
+                SocialScene.CloseBoxes();
+
+                // The friend's client rejects with the reject list's first message.
+                CTOZ_FRIEND_REJECT sReject = new CTOZ_FRIEND_REJECT();
+                sReject.idAvatar = sCall.idBeckoner;
+                sReject.strNickname = rB.Account.strNickname;
+                sReject.strMessage = "1";
+                rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_REJECT, sReject);
+                Assert.Equal(UIHelper.STR(410020030, new object[] { UIHelper.NickName(rB.Account.strNickname), "Sorry, not now." }), SocialScene.BoxText());
+                SocialScene.CloseBoxes();
+            }
         }
 
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
