@@ -27,24 +27,12 @@ namespace Game.Tests
             int nGold = rSim.Land.Money.Gold;
             int nItem = rSim.Land.ItemInventory.SizeContent();
 
-            // The hero's blows as its combat agent sends them (SendCombatAttack): a tap on a mob needs the
-            // scene's colliders, which are not written.
-            POINT_3D<float> pt3dHere = new POINT_3D<float>();
-            foreach (CClientActor rMob in ltMob)
-            {
-                for (int nHit = 0; nHit < 100 && rMob.ConditionType != CONDITION_TYPE.CONDITION_DEATH; ++nHit)
-                {
-                    int nHp = rMob.Hp.Current;
-                    Assert.True(rSim.SendCombatAttack(rHero.Self, rMob.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
-                    Assert.True(GameClient.RunUntil(() => rMob.Hp.Current < nHp, 5f));
-                }
-            }
+            DungeonPlayer.Kill(ltMob);
             MyUIUnitBase rClear = null;
             Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup_DungeonClear, ref rClear));
             Assert.True(GameClient.RunUntil(() => rClear.IsShow && rArea.GachaInventory.SizeContent() == 1, 5f));
 
-            // The clear clip's end, as its animation agent tells the popup (the clip is prefab content).
-            rClear.gameObject.SendMessage("AnimationEnd", "Dungeon_stage_clear");
+            DungeonPlayer.EndClearClip();
             Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_Popup_DungeonReward>() != null, 5f));
             Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.SizeContent() == nItem + 1, 5f));
             Assert.True(rSim.Land.Money.Gold > nGold);

@@ -69,6 +69,32 @@ namespace Game.Tests
             return Mobs();
         }
 
+        /// <summary>The hero's blows on each mob till it dies, as its combat agent sends them (SendCombatAttack):
+        /// a tap on a mob needs the scene's colliders, which are not written.</summary>
+        public static void Kill(List<CClientActor> ltMob)
+        {
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            foreach (CClientActor rMob in ltMob)
+            {
+                for (int nHit = 0; nHit < 100 && rMob.ConditionType != CONDITION_TYPE.CONDITION_DEATH; ++nHit)
+                {
+                    int nHp = rMob.Hp.Current;
+                    Assert.True(Simulation.SendCombatAttack(Simulation.Hero.Self, rMob.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+                    Assert.True(GameClient.RunUntil(() => rMob.Hp.Current < nHp, 5f));
+                }
+            }
+        }
+
+        /// <summary>Waits for the area's clear popup and ends its clip, as its animation agent tells the popup
+        /// (the clip is prefab content); the popup then asks for the next stage.</summary>
+        public static void EndClearClip()
+        {
+            MyUIUnitBase rClear = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup_DungeonClear, ref rClear));
+            Assert.True(GameClient.RunUntil(() => rClear.IsShow, 5f));
+            rClear.gameObject.SendMessage("AnimationEnd", "Dungeon_stage_clear");
+        }
+
         public static List<CClientActor> Mobs()
         {
             return Simulation.ActorManager.Iterator().ActorList.OfType<CClientActor>().Where(a => a.Self.Type == SOB_TYPE.MOB && a.IsPublish).ToList();
