@@ -16,7 +16,7 @@ public static class PlayerScene
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
-    /// then "field=value" pairs the editor would have set on its scripts ("active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
+    /// then "field=value" pairs the editor would have set on its scripts (no spaces in a value; "active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -30,10 +30,18 @@ public static class PlayerScene
                 "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
                 "LoadingPageMgr/Image=LoadingPage loadingType=Image",
                 "Mgr_EventBox UnitType=Unit",
-                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,TwoButton:View_MB_TwoButton,OkCancel_Price:View_MB_OkCancel_Price,Shotcut:View_MB_Shortcut,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,ExitGameSimple:View_MB_ExitGameSimple",
-                "Dlg_Popup UnitID=Dlg_Popup UnitType=DLG Views=DungeonMap:View_Popup_DungeonMap,DungeonReward:View_Popup_DungeonReward,Localize:View_Popup_Language,MissionComplete:View_Popup_MissionComplete,DailyBonus:View_Popup_DailyBonus",
-                "Dlg_Popup/PopupAni=Animation+AnimationAgent", "Dlg_Popup popupAnimation=PopupAni",
+                "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,TwoButton:View_MB_TwoButton,"
+                    + "CountGauge:View_MB_CountGauge,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,OkCancel_Price:View_MB_OkCancel_Price,"
+                    + "BlackScreen:View_MB_BlackScreen,EnergyEmpty:View_MB_EnergyEmpty,Note_Item:View_MB_Note_Item,Note_Messgae:View_MB_Note_Message,"
+                    + "DeleteUser:View_MB_DeleteUser,ExitGame:View_MB_ExitGame,ExitGameSimple:View_MB_ExitGameSimple,EnchantSuccess:View_MB_EnchantSuccess,ItemInfo:View_MB_ItemInfo",
+                "Dlg_Popup=", "Dlg_Popup/popupAnimation=UnityEngine.Animation+AnimationAgent",
+                "Dlg_Popup=Dlg_Popup UnitID=Dlg_Popup UnitType=DLG popupAnimation=popupAnimation Views=AvatarUpgradResult:View_Popup_AvatarUpgrade,Recruit:View_Popup_Recruit,MissionComplete:View_Popup_MissionComplete,"
+                    + "LandLevelup:View_Popup_LandLevelup,DungeonReward:View_Popup_DungeonReward,DungeonMap:View_Popup_DungeonMap,DailyBonus:View_Popup_DailyBonus,"
+                    + "FriendInviteMission:View_Popup_FriendInviteMission,ProductEvent:View_Popup_Cash_Event,DungeonInviteMessage:View_Popup_InviteMessage,"
+                    + "Localize:View_Popup_Language,GuestToHub:View_Popup_GuestToHub",
                 "Mgr_CallBack", "CFaceAtlasMgr",
+                "SystemMessageLine=SystemMessageTextLine",
+                "Mgr_SystemMessage UnitID=Mgr_SystemMessage UnitType=MGR Lines=/UIRoot/SystemMessageLine",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIRoot+NGUI_Main+Starter",
             }
@@ -52,10 +60,23 @@ public static class PlayerScene
             "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
             "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
             "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
+            "Dlg_TownMain/View_MissionList=View_MissionList UnitType=View prefabMission=Card_Mission",
             "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
             "Dlg_Redegin=Dlg_PrefabBase UnitID=Dlg_Redegin UnitType=DLG PrefabView=View_Redegin",
             "Dlg_StatusBar=Dlg_PrefabBase UnitID=Dlg_StatusBar UnitType=DLG PrefabView=View_StatusBar",
             "Dlg_CropList=Dlg_PrefabBase UnitID=Dlg_CropList UnitType=DLG PrefabView=View_CropList",
+            "Dlg_ProduceList=Dlg_Produce UnitID=Dlg_ProduceList UnitType=DLG PrefabView_Posion=View_ProduceList_Posion PrefabView_EquipItem=View_ProduceList_Item",
+            "Dlg_RandomBoxEffect UnitID=Dlg_RandomBoxEffect UnitType=DLG prefabEffect_Roulette=Unit_RandomBoxEffect_Roulette",
+            // The enchant dialog: its window (saved hidden, so it wakes with its views given) holds the choice of money and the enchant view with its three tabs.
+            "Dlg_EnchantUI=", "Dlg_EnchantUI/View_EnchantUI= active=false",
+            "Dlg_EnchantUI/View_EnchantUI/Select=View_EnchantUI_Select UnitType=View",
+            "Dlg_EnchantUI/View_EnchantUI/Main=View_EnchantUI_Main UnitID=View_EnchantUI_Main UnitType=View prefabItem=ItemUnit_Simulation prefabItemPopupMgr=ItemPopupDescriptionMgr",
+            "Dlg_EnchantUI/View_EnchantUI/Main/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
+            "Dlg_EnchantUI/View_EnchantUI/Main/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
+            "Dlg_EnchantUI/View_EnchantUI/Main/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
+            "Dlg_EnchantUI/View_EnchantUI/Main=View_EnchantUI_Main tabs=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab1,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab2,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab3",
+            "Dlg_EnchantUI/View_EnchantUI=View_EnchantUI m_Views=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Select,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main active=true",
+            "Dlg_EnchantUI=Dlg_ViewBase UnitID=Dlg_EnchantUI UnitType=DLG TargetView=View_EnchantUI",
             "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
@@ -63,10 +84,21 @@ public static class PlayerScene
             "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
+            "Dlg_HeroSelect UnitID=Dlg_HeroSelect UnitType=DLG arrayHeroPos=HeroPos,HeroPos,HeroPos,HeroPos,HeroPos,HeroPos arrayHeroDescription=HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription",
+            "Dlg_HeroSelect/Edit=UIButtonMessage target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Edit",
+            "Dlg_HeroSelect/Hero1=UIButtonDataMessage ID=1 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Hero",
+            "Dlg_NewHeroUI=Dlg_PrefabBase UnitID=Dlg_NewHeroUI UnitType=DLG PrefabView=View_NewHeroUI",
+            "Dlg_HeroSelect/Delete1=UIButtonDataMessage ID=1 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
+            "Dlg_HeroSelect/Delete2=UIButtonDataMessage ID=2 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
             "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
+            "Dlg_CashShop=", "Dlg_CashShop/View=",
+            "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+            "Dlg_CashShop/View/Gem=View_CashShop UnitType=View ViewType=Gem prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+            "Dlg_CashShop/View=View_MultiViewBase m_Views=/NGUI_PageController_Town/Dlg_CashShop/View/Gold,/NGUI_PageController_Town/Dlg_CashShop/View/Gem",
+            "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View",
             "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
             "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
@@ -91,21 +123,16 @@ public static class PlayerScene
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera", "=CameraControl" } },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
-        { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
-        { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
+        { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
+            "=AutoDestroy" } },
         { "View_Popup_DungeonReward", new string[] { "RewardMgr=MissionRewardMgr prefabXpIcon=RewardPoint prefabGoldIcon=RewardPoint prefabGemIcon=RewardPoint prefabItemIcon=RewardItem",
             "=View_Popup_DungeonReward missionRewardMgr=RewardMgr" } },
         { "RewardPoint", new string[] { "=RewardItemUnit_Point" } },
         { "RewardItem", new string[] { "=RewardItemUnit_Item" } },
         { "View_ArenaRanking", new string[] { "=View_ArenaRanking prefabRankUnit=ArenaRankUnit" } },
         { "ArenaRankUnit", new string[] { "=Unit_ArenaRank" } },
-        { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
         { "PotionIcon", new string[] { "=Unit_IconItem_WithName+UIButtonMessage functionName=OnClick_Potion" } },
         { "StageClearEffect", new string[] { "=Animation+AnimationAgent" } },
-        { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
-        { "NameCard_Monster", new string[] { "=View_NameCard" } },
-        { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
-            "=AutoDestroy" } },
         { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
         { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View",
@@ -116,7 +143,15 @@ public static class PlayerScene
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
+        { "View_NewHeroUI", new string[] { "Stars=RankStar stars=Star,Star,Star,Star,Star",
+            "Info=View_NewHeroUI_Info UnitType=View prefabSkillPopupMgr=SkillPopupDescriptionMgr prefabPvpPopupMgr=PVPPopupDescriptionMgr rankStarMgr=./Stars",
+            "=View_NewHeroUI m_Views=./Info prefabItemPopupMgr=ItemPopupDescriptionMgr" } },
+        { "char_shadow", new string[] { "=LoadEnd" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
+        { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
+        { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
+        { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
+        { "NameCard_Monster", new string[] { "=View_NameCard" } },
         { "View_Option", new string[] { "obj_Logout_Guest=",
             "obj_Logout_Guest/Button=UISlicedSprite",
             "obj_Logout_Guest/Icon=UISprite",
@@ -127,13 +162,26 @@ public static class PlayerScene
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
         { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
+        { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
+        // The produce list's rows, the random box's effect, the storage's and the enchant view's item icons and item popups (with their socket icons).
+        { "View_ProduceList_Posion", new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" } },
+        { "ProduceList_Item_Name", new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" } },
+        { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+AnimationAgent" } },
+        { "Inventory_ItemUnit", new string[] { "socketIconMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Inventory_ItemUnit+UICheckbox startsChecked=False" } },
+        { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
+        { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr" } },
+        { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
+        { "Card_Mission", new string[] { "=Card_Mission+UIButtonMessage" } },
         // A mission's view: its goals' icons and its reward's; the mission-complete and daily bonus popups show a reward the same way.
         { "View_MissionUI", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
         { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_Popup_MissionComplete" } },
+        { "View_Popup_DailyBonus", new string[] { "Day1=DailyBonus_Day dayIndex=1", "Day2=DailyBonus_Day dayIndex=2 prefabItem=Unit_IconItem", "=View_Popup_DailyBonus" } },
     };
 
+    /// <summary>The root a list is being made under ("./path" in a field's value is the object at that path below it).</summary>
+    private static GameObject ms_MakeRoot;
     private static Assembly ms_GameAssembly;
     private static bool ms_Hooked;
 
@@ -191,11 +239,13 @@ public static class PlayerScene
     /// at once under its parent, then the root's scripts, so each script wakes with its children in place.</summary>
     private static void Make(string where, string[] objects, GameObject root)
     {
+        GameObject outer = ms_MakeRoot;
         int last = objects.Length - 1;
         if (root == null)
         {
             root = new GameObject(Path(objects[last]).Substring(Path(objects[last]).LastIndexOf('/') + 1));
         }
+        ms_MakeRoot = root;
         GameObject[] made = new GameObject[objects.Length];
         string[] paths = new string[objects.Length];
         for (int i = 0; i <= last; i++)
@@ -244,6 +294,7 @@ public static class PlayerScene
                 }
             }
         }
+        ms_MakeRoot = outer;
     }
 
     /// <summary>An entry's object path: before its '=', else its first script's name.</summary>
@@ -260,9 +311,9 @@ public static class PlayerScene
         foreach (Component c in components)
         {
             FieldInfo info = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && c.transform.Find(value) != null)
+            if (info != null && typeof(Component).IsAssignableFrom(info.FieldType) && !value.StartsWith("/"))
             {
-                // A component field: the one of that type on the child of that name.
+                // A component field: the one of that type on the child of that name (a path from '/': see Parse).
                 Transform child = c.transform.Find(value);
                 info.SetValue(c, child == null ? null : child.GetComponent(info.FieldType));
                 return true;
@@ -277,7 +328,7 @@ public static class PlayerScene
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
-    /// name or, starting with '/', the scene object at that path (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// name or, starting with '/', the scene object at that path, or with './', the object at that path below the root being made (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -286,11 +337,11 @@ public static class PlayerScene
         }
         if (type == typeof(GameObject))
         {
-            return value.StartsWith("/") ? Find(value) : Resources.Load(value, typeof(GameObject));
+            return value.StartsWith("/") ? Find(value) : value.StartsWith("./") ? ms_MakeRoot.transform.Find(value.Substring(2)).gameObject : Resources.Load(value, typeof(GameObject));
         }
         if (typeof(Component).IsAssignableFrom(type))
         {
-            GameObject asset = value.StartsWith("/") ? Find(value) : (GameObject)Resources.Load(value, typeof(GameObject));
+            GameObject asset = value.StartsWith("/") ? Find(value) : value.StartsWith("./") ? ms_MakeRoot.transform.Find(value.Substring(2)).gameObject : (GameObject)Resources.Load(value, typeof(GameObject));
             return asset.GetComponent(type) ?? asset.AddComponent(type);
         }
         if (type.IsArray)
