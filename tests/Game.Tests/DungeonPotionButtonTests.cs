@@ -10,6 +10,7 @@ namespace Game.Tests
     /// <summary>
     /// Potions drunk from the dungeon page's potion button (View_Dungeon_PotionButton): its list opened,
     /// the potion's icon tapped; each use takes one from the land's stack and gives the hero its health back.
+    /// At full health the quick button refuses with the client's message.
     /// (The zone's refusal of a spent stack: DungeonPotionTests.)
     /// </summary>
     public class DungeonPotionButtonTests
@@ -28,6 +29,11 @@ namespace Game.Tests
             List<CClientActor> ltMob = DungeonPlayer.Enter(201);
             CClientAvatar rHero = rSim.Hero;
             const string PART = DungeonPlayer.Page + "/Dlg_DungeonMain/PotionPart";
+            // The quick potion button at full health: the client's own refusal, its system message.
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_UsePotion", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"" + UIHelper.STR(410010013u) + "\""), 5f));
+            Assert.Equal(2, rPotion.Number);
+
             POINT_3D<float> pt3dHere = new POINT_3D<float>();
             for (int nLeft = 1; nLeft >= 0; --nLeft)
             {
