@@ -6,7 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The hero brought down in an area: the dungeon page opens its revival box (View_MB_Revival_Type1),
+    /// The hero brought down in an area: its skill buttons lock (a tap shows the client's refusal), and the
+    /// dungeon page opens its revival box (View_MB_Revival_Type1),
     /// whose revival asks to be sure, and the sure box's OK (Mgr_CallBack.CB_Revival) checks the price
     /// and sends the revival; the zone gives the hero its health back.
     /// </summary>
@@ -29,6 +30,12 @@ namespace Game.Tests
                 Assert.True(rSim.SendCombatAttack(ltMob[0].Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
                 Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < nHp, 5f));
             }
+
+            // A dead hero's skill button is locked: a tap is the client's own refusal, its system message.
+            SkillButton rSkill = DungeonPlayer.Shown<SkillButton>();
+            Assert.True(GameClient.RunUntil(() => rSkill.IsLock, 5f));
+            DungeonPlayer.Tap(rSkill, string.Empty);
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"" + UIHelper.STR(410010005u) + "\""), 5f));
 
             Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_MB_Revival_Type1>() != null, 5f));
             DungeonPlayer.Tap(DungeonPlayer.Shown<View_MB_Revival_Type1>(), "OnClick_Revival");
