@@ -437,11 +437,11 @@ namespace Game.Tests
 
         /// <summary>
         /// The storage view's use on a random box asks first (the client's two-button box); its OK
-        /// unseals the box, and the random box effect shows what came out. Until the opening effect is done (its dialog clears the flag), a second
-        /// box is not sent.
+        /// unseals the box, and the random box effect shows what came out. The unseal's reply (the first scene's packet handler) lets the
+        /// next box be sent.
         /// </summary>
         [Fact]
-        public void TheStorageViewOpensABoxAfterItsConfirmationAndOnlyOneAtATime()
+        public void TheStorageViewOpensTwoBoxesEachAfterItsConfirmation()
         {
             Enter();
             View_House_Items rView = HouseItems();
@@ -464,8 +464,7 @@ namespace Game.Tests
             Assert.Equal(UITableHelper.instance.GetItemName(8001u), rRoulette.SourceItemIcon.Text_Name.text);
             Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => r.ItemIndex == rRoulette.TargetItemIcon.ItemIndex);
             Assert.Null(Item(ltBox[0].Self.Object));
-            Assert.NotNull(Item(ltBox[1].Self.Object));
-            UISavedValue.IsSended_ItemUnseal = false;
+            Assert.Null(Item(ltBox[1].Self.Object));
         }
 
         /// <summary>

@@ -51,29 +51,6 @@ public class PlayerStartTests
     }
 
     [Fact]
-    public void HubGuestOnAPhoneEntersTheTown()
-    {
-        PlayerLoop.Platform = RuntimePlatform.Android;
-        try
-        {
-            GameClient.Start();
-            // A first-time player gets the guest button only; its tap signs in through the hub and starts the game.
-            Assert.True(GameClient.RunUntil(() => !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
-            Assert.False(PlayerScene.Find(GameClient.LoginForPC).activeInHierarchy);
-            PlayerScene.Execute("tap " + GameClient.LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
-
-            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f));
-            Assert.True(GameClient.RunUntil(() => !UISavedValue.IsNewLogin, 10f));
-            Assert.True(ION.CClientOption.Instance.IsGuest);
-            Assert.False(CClientSimulationComponent.Instance.Land.AvatarInventory.IsEmptyContent());
-        }
-        finally
-        {
-            PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
-        }
-    }
-
-    [Fact]
     public void LoginWithTheServerDownShowsTheErrorAndStaysOnTheLoginPage()
     {
         GameClient.Start();
@@ -93,6 +70,33 @@ public class PlayerStartTests
         finally
         {
             Server.Program.Start(new string[0]);
+        }
+    }
+}
+
+/// <summary>The phone's start in a process of its own: the hub's sign-in leaves the client's web queue as a phone's, not as the PC login's tests need it.</summary>
+public class PlayerStartHubTests
+{
+    [Fact]
+    public void HubGuestOnAPhoneEntersTheTown()
+    {
+        PlayerLoop.Platform = RuntimePlatform.Android;
+        try
+        {
+            GameClient.Start();
+            // A first-time player gets the guest button only; its tap signs in through the hub and starts the game.
+            Assert.True(GameClient.RunUntil(() => !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
+            Assert.False(PlayerScene.Find(GameClient.LoginForPC).activeInHierarchy);
+            PlayerScene.Execute("tap " + GameClient.LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
+
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f));
+            Assert.True(GameClient.RunUntil(() => !UISavedValue.IsNewLogin, 10f));
+            Assert.True(ION.CClientOption.Instance.IsGuest);
+            Assert.False(CClientSimulationComponent.Instance.Land.AvatarInventory.IsEmptyContent());
+        }
+        finally
+        {
+            PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
         }
     }
 }
