@@ -462,11 +462,10 @@ namespace Game.Tests
         /// <summary>
         /// A mastery hall, built and finished, stands idle until charged: the tap on it opens its
         /// status bar with the charge button. Without the gem the charge asks, the client's own box;
-        /// with it, the other hall runs its period. (One charge a town visit: the client's sent flag is
-        /// cleared only by UIPacketHandler's charge reactor, and no scene here holds that script.)
+        /// with it, both halls run their period.
         /// </summary>
         [Fact]
-        public void ChargeAMasteryHallRefusedWithoutTheGemThenAnother()
+        public void ChargeTwoMasteryHallsAfterTheClientRefusesWithoutTheGem()
         {
             EnterTown();
             Purse(1000, 2);
@@ -484,13 +483,16 @@ namespace Game.Tests
             Assert.Equal(View_MessageBox.MB_Type.Shotcut, ((MBConfig)rBox.UserData).GetMBType());
             Tap(Open<View_MB_Shortcut>(), "OnClick_Close");
 
-            Purse(1000, 1);
-            TapFacility(rSecond);
-            rBar = Open<View_StatusBar_RunType>();
-            Assert.True(rBar.obj_GemButton.activeSelf);
-            Tap(rBar, "OnClick_Accelerating");
-            Assert.True(GameClient.RunUntil(() => Land.Money.Gem == 0 && rSecond.StatePercent < 100, 5f));
-            Assert.True(rFirst.StatePercent >= 100);
+            Purse(1000, 2);
+            foreach (CClientUnit rHall in new[] { rSecond, rFirst })
+            {
+                int nGem = Land.Money.Gem;
+                TapFacility(rHall);
+                rBar = Open<View_StatusBar_RunType>();
+                Assert.True(rBar.obj_GemButton.activeSelf);
+                Tap(rBar, "OnClick_Accelerating");
+                Assert.True(GameClient.RunUntil(() => Land.Money.Gem == nGem - 1 && rHall.StatePercent < 100, 5f));
+            }
         }
     
         /// <summary>
