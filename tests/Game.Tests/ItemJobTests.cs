@@ -445,11 +445,11 @@ namespace Game.Tests
 
         /// <summary>
         /// The storage view's use on a random box asks first (the client's two-button box); its OK
-        /// unseals the box (the packet handler frees the next one on the answer), and the random
-        /// box effect shows what came out. Two boxes, one after the other.
+        /// unseals the box, and the random box effect shows what came out. The unseal's reply (the first scene's packet handler) lets the
+        /// next box be sent.
         /// </summary>
         [Fact]
-        public void TheStorageViewOpensTwoBoxesAfterTheirConfirmation()
+        public void TheStorageViewOpensTwoBoxesEachAfterItsConfirmation()
         {
             Enter();
             View_House_Items rView = HouseItems();
