@@ -271,44 +271,67 @@ namespace Game.Tests
             Assert.Equal(50, Land.Money.Gold);
         }
 
-        [Fact]
-        public void EquipPutsTwoItemsFromStorageIntoTheirSlots()
+        /// <summary>The hero screen opened from the hero list's first place, turned by its arrow to the hero.</summary>
+        private static View_NewHeroUI OpenHeroScreen(CClientAvatar rHero)
         {
-            // The requests the hero screen's equip tab sends (View_NewHeroUI_Equip.OnClick_Equip), as sent: that tab
-            // isn't reached (the screen's Start puts its tab back to the first, and its item lists are prefab content).
-            Wallet(20, 1000, 30);
-            CClientAvatar rHero = Recruit(101);
-            int nArmor = Stored(1002).Count;
-            CClientItem rSword = Gain(1001), rArmor = Gain(1002);
+            CloseBoxes();
+            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_HeroSelect);
+            Dlg_HeroSelect rList = Opened<Dlg_HeroSelect>(UI_UNIT_ID.Dlg_HeroSelect);
+            PlayerLoop.RunFrames(2);
+            Tap(rList.transform.Find("Hero1"), null);
+            View_NewHeroUI rScreen = OpenedView<View_NewHeroUI>(UI_UNIT_ID.Dlg_NewHeroUI);
+            for (int i = 0; HeroFaceView.Hero != rHero && i < 6; i++) { Tap(rScreen, "OnClick_Right"); }
+            Assert.Same(rHero, HeroFaceView.Hero);
+            return rScreen;
+        }
 
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
-            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self), () => rHero.SlotInventory.IterateContent().Count() == 2);
+        /// <summary>The icon of an item in the equip tab's land list (null when it isn't listed).</summary>
+        private static ItemUnit_Simulation Listed(View_NewHeroUI_Equip rTab, CClientItem rItem)
+        {
+            return rTab.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rItem.Self.Object);
+        }
 
-            Assert.Equal(nArmor, Stored(1002).Count);
-            Assert.DoesNotContain(Stored(1001), i => i.Self.Object == rSword.Self.Object);
-            // The equip view reads the taken slot to send a re-equip next time.
-            CClientItem rWorn = rHero.SlotInventory.IterateContent().OfType<CClientItem>().Single(i => i.Self.Object == rSword.Self.Object);
-            Assert.True(rHero.SlotInventory.Iterator(rWorn.SlotType).SlotList.Count > 0);
+        /// <summary>The player's tap on an item of the equip tab's land list, then on the tab's equip button; waits
+        /// until the hero wears it and the tab's list has it no more.</summary>
+        private static void EquipFromTheList(CClientAvatar rHero, View_NewHeroUI_Equip rTab, CClientItem rItem)
+        {
+            ItemUnit_Simulation rIcon = null;
+            Assert.True(GameClient.RunUntil(() => (rIcon = Listed(rTab, rItem)) != null, 5f));
+            Tap(rIcon, null);
+            Tap(rTab, "OnClick_Equip");
+            CClientItem rWorn = null;
+            Assert.True(GameClient.RunUntil(() => rHero.SlotInventory.LookupContent<CClientItem>(rItem.Self, ref rWorn) && Listed(rTab, rItem) == null, 5f));
         }
 
         [Fact]
-        public void ReequipAndStripMoveItemsBackToStorage()
+        public void EquipReequipAndStripFromTheHeroScreensEquipTab()
         {
-            // The equip tab's requests as sent (see above).
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             int nSword = Stored(1001).Count, nArmor = Stored(1002).Count;
             CClientItem rSword = Gain(1001), rSecond = Gain(1001), rArmor = Gain(1002);
-            Send(Simulation.SendItemEquip(rHero.Self, rSword.Self), () => rHero.SlotInventory.IterateContent().Count() == 1);
-            Send(Simulation.SendItemEquip(rHero.Self, rArmor.Self), () => rHero.SlotInventory.IterateContent().Count() == 2);
 
-            // Taking the sword off gives the hero's figure its bare-hand part back (figure parts table).
-            CClientItem rWorn = null;
-            Send(Simulation.SendItemReequip(rHero.Self, rSecond.Self), () => rHero.SlotInventory.LookupContent<CClientItem>(rSecond.Self, ref rWorn));
-            Assert.Contains(Stored(1001), i => i.Self.Object == rSword.Self.Object);
+            // The hero screen opens on its first tab; the player taps the equip tab.
+            View_NewHeroUI rScreen = OpenHeroScreen(rHero);
+            Tap(rScreen.transform.Find("Tab2"), null);
+            View_NewHeroUI_Equip rTab = rScreen.GetComponentInChildren<View_NewHeroUI_Equip>();
+            Assert.True(GameClient.RunUntil(() => rTab.IsShow, 5f));
+
+            EquipFromTheList(rHero, rTab, rSword);
+            EquipFromTheList(rHero, rTab, rArmor);
+            Assert.Equal(2, rHero.SlotInventory.IterateContent().Count());
+            Assert.Equal(nArmor, Stored(1002).Count);
+
+            // The second sword into the taken slot: the tab sends a re-equip, and the first goes back to storage and the list.
+            EquipFromTheList(rHero, rTab, rSecond);
+            Assert.True(GameClient.RunUntil(() => Listed(rTab, rSword) != null, 5f));
             Assert.Equal(nSword + 1, Stored(1001).Count);
+            Assert.Equal(2, rHero.SlotInventory.IterateContent().Count());
 
-            Send(Simulation.SendItemStrip(rHero.Self, rArmor.Self), () => Stored(1002).Count == nArmor + 1);
+            // The armor tapped on the hero turns the button to strip.
+            Tap(rScreen.HeroItems.transform.Find("Armor"), null);
+            Tap(rTab, "OnClick_Equip");
+            Assert.True(GameClient.RunUntil(() => Stored(1002).Count == nArmor + 1 && Listed(rTab, rArmor) != null, 5f));
             Assert.Single(rHero.SlotInventory.IterateContent());
         }
 
