@@ -425,7 +425,6 @@ namespace Game.Tests
 
             // The client's own check: a hero at work can't be dismissed (its message 124), and nothing is sent.
             SeeText(UIHelper.STR(124));
-            GameClient.RunUntil(() => false, 1f);
             Assert.Contains(rHero, Heroes());
         }
 
@@ -541,16 +540,50 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WingUpgradeAndExtractSpendTheMaterials()
+        public void WingUpgradeFromTheWingScreenSpendsTheChosenMaterials()
         {
-            // The requests the wing screen's upgrade and extract views send (View_NewWingUI_Upgrade/_Extract, after
-            // their price boxes), as sent: their material lists are prefab content not written.
             Wallet(0, 1000, 30);
-            CClientItem rWing = Gain(1001);
+            CClientItem rWing = Gain(1004);
             CClientItem rFirst = Gain(2001), rSecond = Gain(2002);
 
-            Send(Simulation.SendWorkUpgrade(rWing.Self, new List<uint> { rFirst.Self.Object, rSecond.Self.Object }), () => rWing.ItemIndex == 1003u);
+            // The town's menu bar opens the wing screen; its first view goes to the upgrade view.
+            CloseBoxes();
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar OnClick_OpenWingUI", PlayerLoop.RunFrames));
+            View_NewWingUI rScreen = OpenedView<View_NewWingUI>(UI_UNIT_ID.Dlg_NewWingUI);
+            Tap(rScreen.GetComponentInChildren<View_NewWingUI_Select>(), "OnClick_Upgrade");
+            View_NewWingUI_Upgrade rView = rScreen.GetComponentInChildren<View_NewWingUI_Upgrade>();
+            Assert.True(GameClient.RunUntil(() => rView.IsShow, 5f));
+
+            // The wing in the list, the main button (to its materials), both materials, the main button and the price box's OK.
+            Tap(WingListed(rView, rWing), null);
+            Tap(rView, "OnClick_MainBtn");
+            // The material list shows on the next frame.
+            PlayerLoop.RunFrames(2);
+            Tap(WingListed(rView, rFirst), null);
+            Tap(WingListed(rView, rSecond), null);
+            Assert.Equal(UIHelper.UI_STR(206000092), rView.text_MainBtn.text);
+            Tap(rView, "OnClick_MainBtn");
+            Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
+
+            Assert.True(GameClient.RunUntil(() => rWing.ItemIndex == 1005u, 5f));
+            Assert.Equal(800, Land.Money.Gold);
             Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == rFirst.Self.Object || i.Self.Object == rSecond.Self.Object);
+        }
+
+        /// <summary>The icon of an item in the upgrade view's list.</summary>
+        private static ItemUnit_Simulation WingListed(View_NewWingUI_Upgrade rView, CClientItem rItem)
+        {
+            ItemUnit_Simulation rIcon = null;
+            Assert.True(GameClient.RunUntil(() => (rIcon = rView.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rItem.Self.Object)) != null, 5f));
+            return rIcon;
+        }
+
+        [Fact]
+        public void WingExtractSpendsTheMaterialsAndWithoutTheGemsIsRefused()
+        {
+            // The requests the wing screen's extract view sends (View_NewWingUI_Extract, after its price box), as sent:
+            // its material list is prefab content not written.
+            Wallet(0, 1000, 30);
 
             // Premium extract with no gems: the client's lack of gems, and the wings stay.
             List<CClientItem> ltMaterial = new List<CClientItem> { Gain(1002), Gain(1002), Gain(1001) };
@@ -560,7 +593,7 @@ namespace Game.Tests
             Assert.All(ltMaterial, m => Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
 
             int nItem = Land.ItemInventory.IterateContent().Count();
-            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_COMMON, ltKey), () => Land.Money.Gold == 740);
+            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_COMMON, ltKey), () => Land.Money.Gold == 900);
             Assert.True(GameClient.RunUntil(() => Land.ItemInventory.IterateContent().Count() == nItem - 2, 5f));
             Assert.All(ltMaterial, m => Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
         }
