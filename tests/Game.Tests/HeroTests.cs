@@ -579,23 +579,45 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WingExtractSpendsTheMaterialsAndWithoutTheGemsIsRefused()
+        public void WingExtractFromTheWingScreenSpendsTheFourChosenWings()
         {
-            // The requests the wing screen's extract view sends (View_NewWingUI_Extract, after its price box), as sent:
-            // its material list is prefab content not written.
+            Wallet(0, 1000, 30);
+            List<CClientItem> ltWing = new List<CClientItem> { Gain(1004), Gain(1004), Gain(1005), Gain(1004) };
+
+            // The town's menu bar opens the wing screen; its first view goes to the extract view (gold tab).
+            CloseBoxes();
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar OnClick_OpenWingUI", PlayerLoop.RunFrames));
+            View_NewWingUI rScreen = OpenedView<View_NewWingUI>(UI_UNIT_ID.Dlg_NewWingUI);
+            Tap(rScreen.GetComponentInChildren<View_NewWingUI_Select>(), "OnClick_Extract");
+            View_NewWingUI_Extract rView = rScreen.GetComponentInChildren<View_NewWingUI_Extract>();
+            Assert.True(GameClient.RunUntil(() => rView.IsShow, 5f));
+            PlayerLoop.RunFrames(2);
+
+            // The four wings in the list, the main button and the price box's OK.
+            foreach (CClientItem rWing in ltWing)
+            {
+                ItemUnit_Simulation rIcon = null;
+                Assert.True(GameClient.RunUntil(() => (rIcon = rView.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rWing.Self.Object)) != null, 5f));
+                Tap(rIcon, null);
+            }
+            Tap(rView, "OnClick_MainBtn");
+            Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
+
+            Assert.True(GameClient.RunUntil(() => Land.Money.Gold == 900, 5f));
+            Assert.True(GameClient.RunUntil(() => ltWing.All(w => !Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.Self.Object == w.Self.Object)), 5f));
+        }
+
+        [Fact]
+        public void WingPremiumExtractWithoutTheGemsIsRefused()
+        {
+            // The server's refusal of the extract view's premium request as sent (the view checks the gems first).
             Wallet(0, 1000, 30);
 
-            // Premium extract with no gems: the client's lack of gems, and the wings stay.
-            List<CClientItem> ltMaterial = new List<CClientItem> { Gain(1002), Gain(1002), Gain(1001) };
+            List<CClientItem> ltMaterial = new List<CClientItem> { Gain(1004), Gain(1004), Gain(1005), Gain(1004) };
             List<uint> ltKey = ltMaterial.Select(i => i.Self.Object).ToList();
             Assert.True(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_PREMIUM, ltKey));
             SeeMessage(SYSTEM_MESSAGE_TYPE.LACK_GEM);
             Assert.All(ltMaterial, m => Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
-
-            int nItem = Land.ItemInventory.IterateContent().Count();
-            Send(Simulation.SendWorkExtract(EXTRACT_TYPE.EXTRACT_COMMON, ltKey), () => Land.Money.Gold == 900);
-            Assert.True(GameClient.RunUntil(() => Land.ItemInventory.IterateContent().Count() == nItem - 2, 5f));
-            Assert.All(ltMaterial, m => Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == m.Self.Object));
         }
     }
 }
