@@ -584,7 +584,20 @@ namespace Game.Tests
             Wallet(0, 1000, 30);
             List<CClientItem> ltWing = new List<CClientItem> { Gain(1004), Gain(1004), Gain(1005), Gain(1004) };
 
-            // The town's menu bar opens the wing screen; its first view goes to the extract view (gold tab).
+            // The extract view's gold tab, the four wings in its list, the main button and the price box's OK.
+            View_NewWingUI_Extract rView = OpenExtract();
+            Tap(rView.transform.Find("GoldTab"), null);
+            PickWings(rView, ltWing);
+            Tap(rView, "OnClick_MainBtn");
+            Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
+
+            Assert.True(GameClient.RunUntil(() => Land.Money.Gold == 900, 5f));
+            Assert.True(GameClient.RunUntil(() => ltWing.All(w => !Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.Self.Object == w.Self.Object)), 5f));
+        }
+
+        /// <summary>The town's menu bar opens the wing screen; its first view goes to the extract view.</summary>
+        private static View_NewWingUI_Extract OpenExtract()
+        {
             CloseBoxes();
             Assert.Equal(string.Empty, PlayerScene.Execute("tap UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar OnClick_OpenWingUI", PlayerLoop.RunFrames));
             View_NewWingUI rScreen = OpenedView<View_NewWingUI>(UI_UNIT_ID.Dlg_NewWingUI);
@@ -592,19 +605,35 @@ namespace Game.Tests
             View_NewWingUI_Extract rView = rScreen.GetComponentInChildren<View_NewWingUI_Extract>();
             Assert.True(GameClient.RunUntil(() => rView.IsShow, 5f));
             PlayerLoop.RunFrames(2);
+            return rView;
+        }
 
-            // The four wings in the list, the main button and the price box's OK.
+        /// <summary>The player's taps on the wings in the extract view's list.</summary>
+        private static void PickWings(View_NewWingUI_Extract rView, List<CClientItem> ltWing)
+        {
             foreach (CClientItem rWing in ltWing)
             {
                 ItemUnit_Simulation rIcon = null;
                 Assert.True(GameClient.RunUntil(() => (rIcon = rView.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rWing.Self.Object)) != null, 5f));
                 Tap(rIcon, null);
             }
-            Tap(rView, "OnClick_MainBtn");
-            Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
+        }
 
-            Assert.True(GameClient.RunUntil(() => Land.Money.Gold == 900, 5f));
-            Assert.True(GameClient.RunUntil(() => ltWing.All(w => !Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.Self.Object == w.Self.Object)), 5f));
+        [Fact]
+        public void WingExtractOnTheGemTabWithoutTheGemsShowsTheClientsShortcutToTheShop()
+        {
+            Wallet(0, 1000, 30);
+            List<CClientItem> ltWing = new List<CClientItem> { Gain(1004), Gain(1004), Gain(1005), Gain(1004) };
+
+            View_NewWingUI_Extract rView = OpenExtract();
+            Tap(rView.transform.Find("GemTab"), null);
+            PickWings(rView, ltWing);
+            Tap(rView, "OnClick_MainBtn");
+
+            // The view's own check: 4 gems for a step-2 wing, none held; nothing is sent.
+            SeeText(UIHelper.STR(410010014));
+            Assert.All(ltWing, w => Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == w.Self.Object));
+            Assert.Equal(1000, Land.Money.Gold);
         }
 
         [Fact]
