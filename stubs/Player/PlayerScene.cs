@@ -59,6 +59,7 @@ public static class PlayerScene
             "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu",
             "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
             "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
+            "Mgr_SignBoard UnitType=Unit PrefabChatCard=View_SignBoard",
             "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
             "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_TownMain/View_MissionList=View_MissionList UnitType=View prefabMission=Card_Mission",

@@ -1,6 +1,6 @@
 // The Unity stand-in: UnityEngine.Input. There is no device: no touch, click or key unless the host
-// queues one (PlayerLoop.QueueTouch, QueueMouseClick, QueueKey); each is pressed for one frame and
-// released the next.
+// queues one (PlayerLoop.QueueTouch, QueueMouseClick, QueueMouseDrag, QueueKey); each is pressed for one frame and
+// released the next (a drag: pressed, moved the next frame, released the one after).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,6 +20,8 @@ namespace UnityEngine
             internal Vector2 m_Position;
             internal KeyCode m_Key;
             internal bool m_Down;
+            internal bool m_Drag;
+            internal Vector2 m_To;
         }
 
         private static Queue<Press> ms_Queue = new Queue<Press>();
@@ -79,6 +81,16 @@ namespace UnityEngine
             ms_Queue.Enqueue(p);
         }
 
+        internal static void QueueMouseDrag(Vector2 from, Vector2 to)
+        {
+            Press p = new Press();
+            p.m_Kind = PressKind.MOUSE;
+            p.m_Position = from;
+            p.m_Drag = true;
+            p.m_To = to;
+            ms_Queue.Enqueue(p);
+        }
+
         internal static void QueueKey(KeyCode key)
         {
             Press p = new Press();
@@ -99,6 +111,13 @@ namespace UnityEngine
             }
             ms_KeysDown.Clear();
             ms_KeysUp.Clear();
+            if (ms_Current != null && ms_Current.m_Drag)
+            {
+                // A drag's second frame: the held button moves to its end point (released in the frame after).
+                ms_Current.m_Drag = false;
+                ms_MousePosition = ms_Current.m_To;
+                return;
+            }
             if (ms_Current != null && ms_Current.m_Down)
             {
                 Press p = ms_Current;

@@ -158,6 +158,12 @@ namespace UnityEngine
             Input.QueueMouseClick(position);
         }
 
+        /// <summary>The left mouse button is pressed at from in the next free frame, held and moved to to in the frame after, and released in the third.</summary>
+        public static void QueueMouseDrag(Vector2 from, Vector2 to)
+        {
+            Input.QueueMouseDrag(from, to);
+        }
+
         /// <summary>The key is pressed in the next free frame and released in the frame after.</summary>
         public static void QueueKey(KeyCode key)
         {

@@ -1,4 +1,4 @@
-// The Unity stand-in: UnityEngine.RaycastHit; Physics hits nothing, so it stays blank.
+// The Unity stand-in: UnityEngine.RaycastHit; what Physics.Raycast hit.
 namespace UnityEngine
 {
     public struct RaycastHit
@@ -12,6 +12,7 @@ namespace UnityEngine
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public Collider collider { get { return m_Collider; } }
+        internal Collider Collider { set { m_Collider = value; } }
         public Transform transform { get { return (object)m_Collider != null ? m_Collider.transform : null; } }
     }
 }
