@@ -1,4 +1,4 @@
-// The Unity stand-in: UnityEngine.NavMeshHit; NavMesh finds nothing, so it stays blank.
+// The Unity stand-in: UnityEngine.NavMeshHit, the point NavMesh.SamplePosition found.
 namespace UnityEngine
 {
     public struct NavMeshHit

@@ -1,4 +1,4 @@
-// The Unity stand-in: UnityEngine.NavMeshPath, the corners of a path (empty: there is no navigation mesh).
+// The Unity stand-in: UnityEngine.NavMeshPath, the corners of a path.
 namespace UnityEngine
 {
     public sealed class NavMeshPath

@@ -30,7 +30,6 @@ namespace Game.Tests
         public TownClient Town { get; private set; }
         public System.IO.StringWriter Log { get; } = new System.IO.StringWriter();
         public List<SYSTEM_MESSAGE_TYPE> Messages { get; } = new List<SYSTEM_MESSAGE_TYPE>();
-        public List<ZTOC_SKILL_STATE> SkillStates { get; } = new List<ZTOC_SKILL_STATE>();
         public List<string> Events { get; } = new List<string>();
 
         public CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
@@ -98,7 +97,6 @@ namespace Game.Tests
             lock (rClient.Events)
             {
                 rClient.Events.Add(strName);
-                if (strName == "OnSkillState" && aArgument.Length > 1 && aArgument[1] is ZTOC_SKILL_STATE) { rClient.SkillStates.Add((ZTOC_SKILL_STATE)aArgument[1]); }
                 if (strName == "OnZoneMessage" && aArgument.Length > 0 && aArgument[0] is SYSTEM_MESSAGE_TYPE) { rClient.Messages.Add((SYSTEM_MESSAGE_TYPE)aArgument[0]); }
             }
             return true;

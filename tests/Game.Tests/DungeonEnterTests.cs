@@ -34,11 +34,11 @@ namespace Game.Tests
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rTarget.gameObject) + " " + strFunction, PlayerLoop.RunFrames));
         }
 
-        /// <summary>Opens the map of the area's dungeon for the land's first hero (as View_DungeonList_Dungeon's
+        /// <summary>Opens the map of the area's dungeon for a hero (the land's first by default; as View_DungeonList_Dungeon's
         /// OnDoubleCheck_Dungeon does: its list icons are prefab content) and taps the area's boss marker.</summary>
-        public static void TapBoss(uint idxArea)
+        public static void TapBoss(uint idxArea, CClientAvatar rHero = null)
         {
-            CClientAvatar rHero = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+            rHero = rHero ?? Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
             ION.Share.CDungeonArea rArea = null;
             Assert.True(UITableHelper.instance.DungeonAreaTable.LookupData(idxArea, ref rArea));
             UIOpenHelper.OpenPopupDungeonMap(rHero.Self, rArea.DungeonIndex, null);
@@ -52,17 +52,17 @@ namespace Game.Tests
         }
 
         /// <summary>The boss marker, then the box's first way.</summary>
-        public static void Choose(uint idxArea)
+        public static void Choose(uint idxArea, CClientAvatar rHero = null)
         {
-            TapBoss(idxArea);
+            TapBoss(idxArea, rHero);
             Assert.True(GameClient.RunUntil(() => Shown<View_MB_ThreeButton>() != null, 5f));
             Tap(Shown<View_MB_ThreeButton>(), "OnClick_Btn1");
         }
 
         /// <summary>From town into the area, started; returns its mobs once the client has them.</summary>
-        public static List<CClientActor> Enter(uint idxArea)
+        public static List<CClientActor> Enter(uint idxArea, CClientAvatar rHero = null)
         {
-            Choose(idxArea);
+            Choose(idxArea, rHero);
             Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark OnClick_StartStage", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => Mobs().Count == 3, 10f));
