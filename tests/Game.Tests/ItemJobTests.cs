@@ -504,22 +504,45 @@ namespace Game.Tests
             Assert.Contains(rSocket.Description, rPopup.socketMgr.Text_ItemDescription.text);
         }
 
+        /// <summary>
+        /// The storage view's sell: a stack asks its count in the count gauge box, then the
+        /// two-button box confirms; a single item goes straight to the two-button box. The land's
+        /// gold grows by the sell price the client shows.
+        /// </summary>
         [Fact]
-        public void SellTakesPartOfAStackOrAWholeItemForGold()
+        public void TheStorageViewSellsPartOfAStackThenAWholeItemForGold()
         {
             Enter();
+            View_House_Items rView = HouseItems();
             Gain(2001, 2);
             CClientItem rStack = Stored(2001)[0];
             int nStack = rStack.Number, nGold = Land.Money.Gold;
-            // The storage view's sell, confirmed (View_House_Items.OnClick_SellItem's box).
-            Assert.True(Simulation.SendShopSell(rStack.Self, rStack.Level, 1));
+            Assert.True(nStack >= 2);
+            rView.TargetItem = rStack.Self;
+            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_SellItem");
+            View_MB_CountGauge rCount = Open<View_MB_CountGauge>();
+            Assert.Equal("1/" + nStack, rCount.Text_Count.text);
+            Tap(PlayerScene.PathOf(rCount.gameObject), "OnClick_OK");
+            Confirm();
             Wait(() => rStack.Number == nStack - 1);
-            // The gold is the sell price the client shows for it.
-            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1), Land.Money.Gold);
+            int nPrice = UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1);
+            Assert.Equal(nGold + nPrice, Land.Money.Gold);
 
             CClientItem rWhole = Gain(1002, 1)[0];
-            Assert.True(Simulation.SendShopSell(rWhole.Self, rWhole.Level, 1));
+            nGold = Land.Money.Gold;
+            rView.TargetItem = rWhole.Self;
+            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_SellItem");
+            Confirm();
             Wait(() => Item(rWhole.Self.Object) == null);
+            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rWhole.ItemIndex, 1), Land.Money.Gold);
+        }
+
+        /// <summary>The two-button box the client shows, confirmed by its right (OK) button.</summary>
+        static void Confirm()
+        {
+            Wait(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox && UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().Any(r => r.gameObject.activeInHierarchy));
+            View_MB_TwoButton rConfirm = UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().First(r => r.gameObject.activeInHierarchy);
+            Tap(PlayerScene.PathOf(rConfirm.gameObject), "OnClick_Right");
         }
     }
 }
