@@ -374,19 +374,51 @@ namespace Game.Tests
             Assert.Equal(nGem - rPrice.ExpensePrice.Gem, Land.Money.Gem);
         }
 
+        /// <summary>
+        /// The forge for gold: the item picked in the forge's list, a material picked in its
+        /// material list and handed to the forge view by the list's OK; the forge, confirmed in
+        /// the price box, opens a socket on the item and uses the material and gold.
+        /// </summary>
         [Fact]
-        public void ForgeWithAMaterialOpensASocketAndUsesTheMaterial()
+        public void TheForgeForGoldUsesTheMaterialPickedInItsList()
         {
-            Enter();
+            NGUI_PageController_Town rTown = Enter();
+            GameFacility rForge = Facility(5004, 12f);
             CClientItem rTarget = Gain(1003, 1)[0];
             CClientItem rMaterial = Gain(1001, 1)[0];
-            int nGold = Land.Money.Gold;
+            UISavedValue.IsSended_ItemForge = false;
 
-            // The forge view's request with the materials picked in its material list (the list's picks are not driven here).
-            Assert.True(Simulation.SendWorkForge(rTarget.Self, new List<uint> { rMaterial.Self.Object }));
+            rTown.OnClick_Facility(rForge);
+            View_Forge_Main rMain = Open<View_Forge_Main>();
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Target");
+            View_Forge_Target rList = Open<View_Forge_Target>();
+            Item_ForgeTarget rIcon = null;
+            Wait(() => (rIcon = rList.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rTarget)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            TapObject(rIcon.gameObject);
+            Tap(PlayerScene.PathOf(rList.gameObject), "OnClick_Ok");
+            Wait(() => View_Forge_Main.TargetItemID != null && View_Forge_Main.TargetItemID.Object == rTarget.Self.Object);
+
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Material");
+            View_Forge_Material rMaterials = Open<View_Forge_Material>();
+            Wait(() => (rIcon = rMaterials.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rMaterial)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            TapObject(rIcon.gameObject);
+            Tap(PlayerScene.PathOf(rMaterials.gameObject), "OnClick_Ok");
+            Wait(() => rMain.Materials.Contains(rMaterial));
+
+            int nGold = Land.Money.Gold;
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGold");
+            Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
             Wait(() => rTarget.SocketList[0] != 0u);
             Assert.Null(Item(rMaterial.Self.Object));
-            Assert.True(Land.Money.Gold < nGold);
+            CForgeWorkTable rTable = null;
+            CForgeWork rPrice = null;
+            GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
+            Assert.True(UITableHelper.instance.LookupItemGrade(rTarget.ItemIndex, ref eGrade));
+            Assert.True(CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
+            Assert.True(rTable.LookupData(eGrade, 1u, ref rPrice));
+            Assert.Equal(nGold - rPrice.ExpensePrice.Gold, Land.Money.Gold);
         }
 
         [Fact]
