@@ -375,7 +375,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The forge for gold: the item picked in the forge's list, a material picked in its
+        /// The forge for gold: the item picked in the forge's list (without a material the forge
+        /// refuses with its message), a material picked in its
         /// material list and handed to the forge view by the list's OK; the forge, confirmed in
         /// the price box, opens a socket on the item and uses the material and gold.
         /// </summary>
@@ -398,6 +399,10 @@ namespace Game.Tests
             TapObject(rIcon.gameObject);
             Tap(PlayerScene.PathOf(rList.gameObject), "OnClick_Ok");
             Wait(() => View_Forge_Main.TargetItemID != null && View_Forge_Main.TargetItemID.Object == rTarget.Self.Object);
+            // Without a material the forge for gold refuses with its message.
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGold");
+            Wait(() => MessageBoxText().Contains(UIHelper.STR(400010028)));
+            CloseMessageBox();
 
             Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Material");
             View_Forge_Material rMaterials = Open<View_Forge_Material>();
