@@ -374,19 +374,56 @@ namespace Game.Tests
             Assert.Equal(nGem - rPrice.ExpensePrice.Gem, Land.Money.Gem);
         }
 
+        /// <summary>
+        /// The forge for gold: the item picked in the forge's list (without a material the forge
+        /// refuses with its message), a material picked in its
+        /// material list and handed to the forge view by the list's OK; the forge, confirmed in
+        /// the price box, opens a socket on the item and uses the material and gold.
+        /// </summary>
         [Fact]
-        public void ForgeWithAMaterialOpensASocketAndUsesTheMaterial()
+        public void TheForgeForGoldUsesTheMaterialPickedInItsList()
         {
-            Enter();
+            NGUI_PageController_Town rTown = Enter();
+            GameFacility rForge = Facility(5004, 12f);
             CClientItem rTarget = Gain(1003, 1)[0];
             CClientItem rMaterial = Gain(1001, 1)[0];
-            int nGold = Land.Money.Gold;
+            UISavedValue.IsSended_ItemForge = false;
 
-            // The forge view's request with the materials picked in its material list (the list's picks are not driven here).
-            Assert.True(Simulation.SendWorkForge(rTarget.Self, new List<uint> { rMaterial.Self.Object }));
+            rTown.OnClick_Facility(rForge);
+            View_Forge_Main rMain = Open<View_Forge_Main>();
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Target");
+            View_Forge_Target rList = Open<View_Forge_Target>();
+            Item_ForgeTarget rIcon = null;
+            Wait(() => (rIcon = rList.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rTarget)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            TapObject(rIcon.gameObject);
+            Tap(PlayerScene.PathOf(rList.gameObject), "OnClick_Ok");
+            Wait(() => View_Forge_Main.TargetItemID != null && View_Forge_Main.TargetItemID.Object == rTarget.Self.Object);
+            // Without a material the forge for gold refuses with its message.
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGold");
+            Wait(() => MessageBoxText().Contains(UIHelper.STR(400010028)));
+            CloseMessageBox();
+
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Material");
+            View_Forge_Material rMaterials = Open<View_Forge_Material>();
+            Wait(() => (rIcon = rMaterials.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rMaterial)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            TapObject(rIcon.gameObject);
+            Tap(PlayerScene.PathOf(rMaterials.gameObject), "OnClick_Ok");
+            Wait(() => rMain.Materials.Contains(rMaterial));
+
+            int nGold = Land.Money.Gold;
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGold");
+            Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
             Wait(() => rTarget.SocketList[0] != 0u);
             Assert.Null(Item(rMaterial.Self.Object));
-            Assert.True(Land.Money.Gold < nGold);
+            CForgeWorkTable rTable = null;
+            CForgeWork rPrice = null;
+            GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
+            Assert.True(UITableHelper.instance.LookupItemGrade(rTarget.ItemIndex, ref eGrade));
+            Assert.True(CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
+            Assert.True(rTable.LookupData(eGrade, 1u, ref rPrice));
+            Assert.Equal(nGold - rPrice.ExpensePrice.Gold, Land.Money.Gold);
         }
 
         [Fact]
@@ -504,22 +541,45 @@ namespace Game.Tests
             Assert.Contains(rSocket.Description, rPopup.socketMgr.Text_ItemDescription.text);
         }
 
+        /// <summary>
+        /// The storage view's sell: a stack asks its count in the count gauge box, then the
+        /// two-button box confirms; a single item goes straight to the two-button box. The land's
+        /// gold grows by the sell price the client shows.
+        /// </summary>
         [Fact]
-        public void SellTakesPartOfAStackOrAWholeItemForGold()
+        public void TheStorageViewSellsPartOfAStackThenAWholeItemForGold()
         {
             Enter();
+            View_House_Items rView = HouseItems();
             Gain(2001, 2);
             CClientItem rStack = Stored(2001)[0];
             int nStack = rStack.Number, nGold = Land.Money.Gold;
-            // The storage view's sell, confirmed (View_House_Items.OnClick_SellItem's box).
-            Assert.True(Simulation.SendShopSell(rStack.Self, rStack.Level, 1));
+            Assert.True(nStack >= 2);
+            rView.TargetItem = rStack.Self;
+            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_SellItem");
+            View_MB_CountGauge rCount = Open<View_MB_CountGauge>();
+            Assert.Equal("1/" + nStack, rCount.Text_Count.text);
+            Tap(PlayerScene.PathOf(rCount.gameObject), "OnClick_OK");
+            Confirm();
             Wait(() => rStack.Number == nStack - 1);
-            // The gold is the sell price the client shows for it.
-            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1), Land.Money.Gold);
+            int nPrice = UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1);
+            Assert.Equal(nGold + nPrice, Land.Money.Gold);
 
             CClientItem rWhole = Gain(1002, 1)[0];
-            Assert.True(Simulation.SendShopSell(rWhole.Self, rWhole.Level, 1));
+            nGold = Land.Money.Gold;
+            rView.TargetItem = rWhole.Self;
+            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_SellItem");
+            Confirm();
             Wait(() => Item(rWhole.Self.Object) == null);
+            Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rWhole.ItemIndex, 1), Land.Money.Gold);
+        }
+
+        /// <summary>The two-button box the client shows, confirmed by its right (OK) button.</summary>
+        static void Confirm()
+        {
+            Wait(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox && UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().Any(r => r.gameObject.activeInHierarchy));
+            View_MB_TwoButton rConfirm = UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().First(r => r.gameObject.activeInHierarchy);
+            Tap(PlayerScene.PathOf(rConfirm.gameObject), "OnClick_Right");
         }
     }
 }
