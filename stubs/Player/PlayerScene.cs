@@ -157,7 +157,7 @@ public static class PlayerScene
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
         { "View_NewHeroUI", new string[] { "Stars=RankStar stars=Star,Star,Star,Star,Star",
             "Info=View_NewHeroUI_Info UnitType=View prefabSkillPopupMgr=SkillPopupDescriptionMgr prefabPvpPopupMgr=PVPPopupDescriptionMgr rankStarMgr=./Stars",
-            // The equip tab: the land's equipment list (its icons tell the tab) and the button's text; the hero's weapon and armor slots; a tab a view.
+            // The equip tab (its list of the land's equipment and its item popups), the hero's weapon and armor slots, and a tab a view.
             "Equip=View_NewHeroUI_Equip UnitID=View_NewHeroUI_Equip UnitType=View prefabPopupEquip=ItemPopupInfo_Equip",
             "Equip/LandItems=LandEquipItems eventObject=./Equip prefabItem=ItemUnit_Simulation targetTypes=Equipment",
             "HeroItems=HeroEquipItems",
