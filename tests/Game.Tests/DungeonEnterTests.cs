@@ -119,8 +119,7 @@ namespace Game.Tests
 
     /// <summary>
     /// Area 201's way in costs a gem: without one the client refuses it itself (Mgr_CallBack.CanEnterArea)
-    /// and shows its box; the town stays. (Energy can't be brought low in town here: the stand-in's land
-    /// charge fills it again at once, so the energy branch of the same check isn't reached.)
+    /// and shows its box; the town stays.
     /// </summary>
     public class DungeonEnterRefusedTests
     {
@@ -136,6 +135,28 @@ namespace Game.Tests
             Assert.Equal(UIHelper.STR(410010015), ((View_MB_Shortcut.Config)DungeonPlayer.Box()).message);
             Assert.True(NGUI_Main.Instance.PageController is NGUI_PageController_Town);
             Assert.Null(DungeonPlayer.Simulation.Area);
+        }
+    }
+
+    /// <summary>
+    /// Emptied, the land asks for its charge at once and has one point, short of area 201's two (its work
+    /// row): the client refuses it itself (Mgr_CallBack.CanEnterArea) with its energy box; the town stays.
+    /// </summary>
+    public class DungeonEnterNoEnergyTests
+    {
+        [Fact]
+        public void WithTheLastPointTheClientShowsItsEnergyBoxAndStaysInTown()
+        {
+            GameClient.EnterTown();
+            CClientLand rLand = DungeonPlayer.Simulation.Land;
+            Assert.True(DungeonPlayer.Simulation.SendCheatEnergy(0));
+            Assert.True(GameClient.RunUntil(() => rLand.Ep.Current == 1, 5f));
+            DungeonPlayer.Choose(201);
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Box() is View_MB_Shortcut.Config, 5f));
+            Assert.Equal(UIHelper.STR(410010022), ((View_MB_Shortcut.Config)DungeonPlayer.Box()).message);
+            Assert.True(NGUI_Main.Instance.PageController is NGUI_PageController_Town);
+            Assert.Null(DungeonPlayer.Simulation.Area);
+            Assert.Equal(1, rLand.Ep.Current);
         }
     }
 }
