@@ -11,12 +11,9 @@ using ION.Rule;
 /// PatchLog.xml: &lt;PATCH_LOG&gt;&lt;FILE NAME="x.ion" VERSION="n" /&gt;...&lt;/PATCH_LOG&gt;;
 /// DownLoadTable.txt: one "NAME VERSION" line per downloaded file (written by MainFetch).
 /// </summary>
-public class CheckPatchLog : MonoBehaviour, IDisposable
+public class CheckPatchLog : PatchStep
 {
 	public const string DOWNLOAD_TABLE = "DownLoadTable.txt";
-
-	bool m_isDone = false;
-	public bool isDone { get { return m_isDone; } }
 
 	List<string> m_PatchLogs = new List<string>();
 	public List<string> PatchLogs { get { return m_PatchLogs; } }
@@ -26,18 +23,6 @@ public class CheckPatchLog : MonoBehaviour, IDisposable
 	/// </summary>
 	public static Dictionary<string, string> ms_mapPatchVersion = new Dictionary<string, string>();
 
-	public PatchProcessUI UI_Patch;
-	string m_strPatchRootLink = string.Empty;
-
-	void OnDestroy()
-	{
-		this.UI_Patch = null;
-	}
-
-	public void Dispose()
-	{
-		UnityEngine.Object.Destroy( gameObject );
-	}
 
 	/// <summary>
 	/// NAME to VERSION of the files already downloaded.
@@ -102,12 +87,7 @@ public class CheckPatchLog : MonoBehaviour, IDisposable
 
 	public static CheckPatchLog Run( PatchProcessUI _UI_Patch, string strPatchRootLink )
 	{
-		GameObject go = new GameObject( "CheckPatchLog" );
-		DontDestroyOnLoad( go );
-
-		CheckPatchLog process = go.AddComponent<CheckPatchLog>();
-		process.UI_Patch = _UI_Patch;
-		process.m_strPatchRootLink = strPatchRootLink;
+		CheckPatchLog process = Begin<CheckPatchLog>( strPatchRootLink, _UI_Patch );
 
 		return process;
 	}

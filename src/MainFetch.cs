@@ -10,24 +10,9 @@ using ION.Rule;
 /// one after another, showing the progress, and records each in DownLoadTable.txt with the
 /// version the patch log gave it.
 /// </summary>
-public class MainFetch : MonoBehaviour, IDisposable
+public class MainFetch : PatchStep
 {
-	bool m_isDone = false;
-	public bool isDone { get { return m_isDone; } }
-
-	public PatchProcessUI UI_Patch;
-	string m_strPatchRootLink = string.Empty;
 	List<string> m_PatchLogs = null;
-
-	void OnDestroy()
-	{
-		this.UI_Patch = null;
-	}
-
-	public void Dispose()
-	{
-		UnityEngine.Object.Destroy( gameObject );
-	}
 
 	IEnumerator Start()
 	{
@@ -86,12 +71,7 @@ public class MainFetch : MonoBehaviour, IDisposable
 
 	public static MainFetch Run( PatchProcessUI _UI_Patch, string strPatchRootLink, List<string> PatchLogs )
 	{
-		GameObject go = new GameObject( "MainFetch" );
-		DontDestroyOnLoad( go );
-
-		MainFetch process = go.AddComponent<MainFetch>();
-		process.UI_Patch = _UI_Patch;
-		process.m_strPatchRootLink = strPatchRootLink;
+		MainFetch process = Begin<MainFetch>( strPatchRootLink, _UI_Patch );
 		process.m_PatchLogs = PatchLogs;
 
 		return process;

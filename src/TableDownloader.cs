@@ -10,23 +10,8 @@ using ION.Rule;
 /// it. Otherwise there is nothing to download: the tables come from Resources, or the asset
 /// manager loads the bundle already on the device.
 /// </summary>
-public class TableDownloader : MonoBehaviour, IDisposable
+public class TableDownloader : PatchStep
 {
-	bool m_isDone = false;
-	public bool isDone { get { return m_isDone; } }
-
-	public PatchProcessUI UI_Patch;
-	string m_strPatchRootLink = string.Empty;
-
-	void OnDestroy()
-	{
-		this.UI_Patch = null;
-	}
-
-	public void Dispose()
-	{
-		UnityEngine.Object.Destroy( gameObject );
-	}
 
 	IEnumerator Start()
 	{
@@ -60,12 +45,7 @@ public class TableDownloader : MonoBehaviour, IDisposable
 
 	public static TableDownloader StartDownLoad( string strPatchRootLink, PatchProcessUI _UI_Patch )
 	{
-		GameObject go = new GameObject( "TableDownloader" );
-		DontDestroyOnLoad( go );
-
-		TableDownloader downloader = go.AddComponent<TableDownloader>();
-		downloader.UI_Patch = _UI_Patch;
-		downloader.m_strPatchRootLink = strPatchRootLink;
+		TableDownloader downloader = Begin<TableDownloader>( strPatchRootLink, _UI_Patch );
 
 		return downloader;
 	}

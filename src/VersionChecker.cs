@@ -8,23 +8,8 @@ using ION.Rule;
 /// client is told to download the new version and goes no further; when the file cannot be read
 /// the player is told to check the network and startup goes on.
 /// </summary>
-public class VersionChecker : MonoBehaviour, IDisposable
+public class VersionChecker : PatchStep
 {
-	bool m_isDone = false;
-	public bool isDone { get { return m_isDone; } }
-
-	public PatchProcessUI UI_Patch;
-	string m_strPatchRootLink = string.Empty;
-
-	void OnDestroy()
-	{
-		this.UI_Patch = null;
-	}
-
-	public void Dispose()
-	{
-		UnityEngine.Object.Destroy( gameObject );
-	}
 
 	IEnumerator Start()
 	{
@@ -70,12 +55,7 @@ public class VersionChecker : MonoBehaviour, IDisposable
 
 	public static VersionChecker StartChecker( string strPatchRootLink, PatchProcessUI _UI_Patch )
 	{
-		GameObject go = new GameObject( "VersionChecker" );
-		DontDestroyOnLoad( go );
-
-		VersionChecker checker = go.AddComponent<VersionChecker>();
-		checker.UI_Patch = _UI_Patch;
-		checker.m_strPatchRootLink = strPatchRootLink;
+		VersionChecker checker = Begin<VersionChecker>( strPatchRootLink, _UI_Patch );
 
 		return checker;
 	}
