@@ -257,6 +257,9 @@ namespace Server
         {
             List<uint> ltKind = m_rTables.Keys(TABLE_TYPE.LAND_FORM);
             rAccount.idxKind = ltKind.Count > 0 ? ltKind[0] : 1u;
+            // It starts at the first exploration step (the dungeon-unit table's first row: the world map's open areas).
+            List<uint> ltExploration = m_rTables.Keys(TABLE_TYPE.DUNGEON_UNIT);
+            rAccount.idxExploration = ltExploration.Count > 0 ? ltExploration[0] : 1u;
 
             CLandFormTable rLandFormTable = m_rTables.Lookup<CLandFormTable>(TABLE_TYPE.LAND_FORM);
             CLandForm rLandForm = null;
