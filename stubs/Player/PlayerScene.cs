@@ -183,7 +183,8 @@ public static class PlayerScene
         { "char_shadow", new string[] { "=LoadEnd" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         // The world map: its views (hero choice, the map with its table of areas, an area's scenario with its talk box's
-        // text, an area without one), its info bar (slid open and shut by its two tweens) and its areas' button.
+        // text, an area without one), its info bar (slid open and shut by its two tweens), its cleared dungeon missions' icon
+        // and its areas' button.
         { "View_WorldMap", new string[] { "HeroSelect=",
             "HeroSelect/Hero1=HeroDescription+UICheckbox ID=1 startsChecked=False activeMessage=OnSelect_Hero eventReceiver=./HeroSelect", "HeroSelect/Hero2=HeroDescription+UICheckbox ID=2 startsChecked=False activeMessage=OnSelect_Hero eventReceiver=./HeroSelect",
             "HeroSelect/Hero3=HeroDescription+UICheckbox ID=3 startsChecked=False activeMessage=OnSelect_Hero eventReceiver=./HeroSelect", "HeroSelect/Hero4=HeroDescription+UICheckbox ID=4 startsChecked=False activeMessage=OnSelect_Hero eventReceiver=./HeroSelect",
@@ -194,8 +195,13 @@ public static class PlayerScene
             "Scenario=View_WorldMap_Scenario UnitID=View_WorldMap_Scenario UnitType=View", "Scenario/ScenarioMgr/groupTalkBox/moverMgr=LabelMoverMgr",
             "Scenario/ScenarioMgr/groupTalkBox/moverMgr/label=UILabel", "Scenario/ScenarioMgr/groupTalkBox/moverMgr=LabelMoverMgr label=label",
             "Area=View_WorldMap_Normal UnitType=View",
-            "InfoBar=TweenPosition tweenGroup=100", "InfoBar=TweenScale tweenGroup=200", "InfoBar=View_TownInfoBar+TweenMoveMgr UnitType=View",
-            "=View_WorldMap m_Views=./HeroSelect,./Map,./Scenario,./Area viewTownInfobar=./InfoBar mainTable=./Map/Table" } },
+            "viewTownInfobar=TweenPosition tweenGroup=100", "viewTownInfobar=TweenScale tweenGroup=200", "viewTownInfobar=TweenMoveMgr",
+            "MissionClearIconMgr=DungeonMissionClearIconMgr prefabIcon=DungeonMissionIcon",
+            "=View_WorldMap m_Views=./HeroSelect,./Map,./Scenario,./Area mainTable=./Map/Table" } },
+        { "DungeonMissionIcon", new string[] { "=Unit_IconDungeonMission+UIButtonMessage" } },
+        // The knight's body and the goblin chief (the world map's hero and area 202's scenario show them): a model carries its animation.
+        { "Knight_Body", new string[] { "=Animation+AnimationAgent" } },
+        { "GoblinChief", new string[] { "=Animation+AnimationAgent" } },
         { "WorldMap_Object", new string[] { "=WorldMap_Object+UIButtonMessage+BoxCollider functionName=OnClick_WorldMapObject prefabEffectObject=AreaOpenEffect" } },
         { "AreaOpenEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
