@@ -183,7 +183,7 @@ public static class PlayerScene
         { "char_shadow", new string[] { "=LoadEnd" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         // The world map: its views (hero choice, the map with its table of areas, an area's scenario with its talk box's
-        // text, an area without one), its info bar (slid open and shut by its two tweens), its cleared dungeon missions' icon
+        // text, an area without one with its enter buttons), its info bar (slid open and shut by its two tweens), its cleared dungeon missions' icon
         // and its areas' button.
         { "View_WorldMap", new string[] { "HeroSelect=",
             "HeroSelect/Hero1=HeroDescription+UICheckbox ID=1 startsChecked=False activeMessage=OnSelect_Hero eventReceiver=./HeroSelect", "HeroSelect/Hero2=HeroDescription+UICheckbox ID=2 startsChecked=False activeMessage=OnSelect_Hero eventReceiver=./HeroSelect",
@@ -194,7 +194,8 @@ public static class PlayerScene
             "Map/Table/Areas=AddWorldmapObjectByTable prefabWorldmapObject=WorldMap_Object eventTarget=./ EventObject=./",
             "Scenario=View_WorldMap_Scenario UnitID=View_WorldMap_Scenario UnitType=View", "Scenario/ScenarioMgr/groupTalkBox/moverMgr=LabelMoverMgr",
             "Scenario/ScenarioMgr/groupTalkBox/moverMgr/label=UILabel", "Scenario/ScenarioMgr/groupTalkBox/moverMgr=LabelMoverMgr label=label",
-            "Area=View_WorldMap_Normal UnitType=View",
+            "Area=View_WorldMap_Normal UnitType=View", "Area/Btn_Single=UIButtonMessage target=./ functionName=OnClick_EnterField",
+            "Area/Btn_Multi=UIButtonMessage target=./ functionName=OnClick_EnterField",
             "viewTownInfobar=TweenPosition tweenGroup=100", "viewTownInfobar=TweenScale tweenGroup=200", "viewTownInfobar=TweenMoveMgr",
             "MissionClearIconMgr=DungeonMissionClearIconMgr prefabIcon=DungeonMissionIcon",
             "=View_WorldMap m_Views=./HeroSelect,./Map,./Scenario,./Area mainTable=./Map/Table" } },

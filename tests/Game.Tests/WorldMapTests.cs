@@ -49,10 +49,11 @@ namespace Game.Tests
         public void AnOpenAreaShowsItsScenarioOrItsOwnViewWhoseEnterTakesTheHeroIn()
         {
             View_WorldMap rMap = Open();
-            // The one hero goes straight to the map (no hero choice); the first step's areas are open, a field is not.
+            // The one hero goes straight to the map (no hero choice); the first step's areas are open, a field is shut to a tap.
             Assert.Equal(UI_UNIT_ID.View_WorldMap_Map, ViewShown(rMap));
             Assert.True(Area(rMap, 201).IsOpen && Area(rMap, 202).IsOpen);
             Assert.False(Area(rMap, 101).IsOpen);
+            Assert.False(UICamera.Tap(Area(rMap, 101).gameObject));
 
             // Area 202 has a scenario: its view shows the area.
             TapArea(rMap, 202);
@@ -60,13 +61,16 @@ namespace Game.Tests
             View_WorldMap_Scenario rScenario = (View_WorldMap_Scenario)rMap.GetView(2);
             Assert.True(GameClient.RunUntil(() => rScenario.FieldUI.Text_FieldName.text == "Deep Cave", 2f));
 
-            // Back to the map; area 201 has none: the area's own view (the fourth), whose enter button goes in.
+            // Back to the map; area 201 has none: the area's own view (the fourth), whose enter button takes the hero in.
             DungeonPlayer.Tap(rMap, "OnClick_Back");
             Assert.Equal(UI_UNIT_ID.View_WorldMap_Map, ViewShown(rMap));
             TapArea(rMap, 201);
             Assert.Equal(4, rMap.CurrentViewIndex);
-            Assert.Equal(201u, ((View_WorldMap_Normal)rMap.GetView(3)).FieldUI.AreaIndex);
-            DungeonPlayer.Tap(rMap, "OnClick_EnterField");
+            View_WorldMap_Normal rArea = (View_WorldMap_Normal)rMap.GetView(3);
+            Assert.Equal(201u, rArea.FieldUI.AreaIndex);
+            // Four heroes may go in together: the party's button.
+            Assert.False(rArea.Btn_Single.activeSelf);
+            DungeonPlayer.Tap(rArea.Btn_Multi.transform, null);
             Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
             Assert.Equal(201u, DungeonPlayer.Simulation.Area.AreaIndex);
         }
