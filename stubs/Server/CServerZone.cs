@@ -90,6 +90,7 @@ namespace Server
                             rInstruction.GetOperand(ref sEnter);
                             CServerArea rArea = null;
                             if (!m_mapArea.TryGetValue(sEnter.idArea, out rArea)) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.REENTRY); break; }
+                            if (JoinArea(rConnection, rArea, sEnter.idAvatar)) { break; }
                             rArea.idAvatar = sEnter.idAvatar;
                             rArea.idxKind = AvatarKind(sEnter.idAvatar);
                             rArea.bMaster = false;
@@ -232,6 +233,7 @@ namespace Server
                         if (ExecuteHero(rConnection, rInstruction)) { break; }
                         if (ExecuteItems(rConnection, rInstruction)) { break; }
                         if (ExecuteSocial(rConnection, rInstruction)) { break; }
+                        if (ExecuteAlly(rConnection, rInstruction)) { break; }
                         Console.WriteLine("zone: no answer for " + rInstruction.Opcode);
                         Message(rConnection, SYSTEM_MESSAGE_TYPE.OPCODE_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                         break;
@@ -326,10 +328,10 @@ namespace Server
         }
 
         /// <summary>
-        /// A hit on one of the area's mobs or on the hero: the damage and the health left, and its
-        /// death at zero. The client's damage and death handlers read idSource as the actor hit and
-        /// idTarget as the one who hit it (CCombatHandler.OnCombatDamage, OnCombatDeath). A mob's
-        /// death may leave a chest for the hero; the last one clears the area.
+        /// A hit on one of the area's mobs or on a hero in it: the damage and the health left, and its
+        /// death at zero, told to everyone in the area. The client's damage and death handlers read
+        /// idSource as the actor hit and idTarget as the one who hit it (CCombatHandler.OnCombatDamage,
+        /// OnCombatDeath). A mob's death may leave a chest for the hero; the last one clears the area.
         /// </summary>
         private void Damage(CServerConnection rConnection, ulong idSource, ulong idTarget, int nDamage, DAMAGE_TYPE eDamageType)
         {
@@ -346,7 +348,7 @@ namespace Server
                 nHp = rMob.nHp;
                 nHpMaximum = rMob.nHpMaximum;
             }
-            else if (idTarget == rArea.idAvatar && (rAvatar = LookupAvatar(idTarget, out rAccount)) != null && rAvatar.nHp > 0)
+            else if (IsHeroIn(rConnection, idTarget) && (rAvatar = LookupAvatar(idTarget, out rAccount)) != null && rAvatar.nHp > 0)
             {
                 rAvatar.nHp = System.Math.Max(0, rAvatar.nHp - nDamage);
                 nHp = rAvatar.nHp;
@@ -364,13 +366,13 @@ namespace Server
             sDamage.uDamage = nDamage;
             sDamage.sHp.uMaximum = nHpMaximum;
             sDamage.sHp.uCurrent = nHp;
-            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_DAMAGE, sDamage);
+            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_COMBAT_DAMAGE, sDamage); }
 
             if (nHp > 0) { return; }
             ZTOC_COMBAT_DEATH sDeath = new ZTOC_COMBAT_DEATH();
             sDeath.idSource = idTarget;
             sDeath.idTarget = idSource;
-            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_DEATH, sDeath);
+            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_COMBAT_DEATH, sDeath); }
             if (rMob == null) { return; }
 
             rArea.mapMob.Remove(idTarget);
