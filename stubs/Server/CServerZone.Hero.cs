@@ -49,7 +49,7 @@ namespace Server
         {
             CServerArea rArea = rConnection.Tag as CServerArea;
             CServerAccount rAccount = null;
-            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(rArea.idAvatar, out rAccount);
+            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(Hero(rConnection), out rAccount);
 
             switch (rInstruction.Opcode)
             {
@@ -167,7 +167,7 @@ namespace Server
                         ZTOC_AVATAR_SPAWN sSpawn = new ZTOC_AVATAR_SPAWN();
                         sSpawn.sCp.uMaximum = rAccount.nCpMaximum;
                         sSpawn.sCp.uCurrent = rAccount.nCp;
-                        sSpawn.idAvatar = rArea.idAvatar;
+                        sSpawn.idAvatar = Hero(rConnection);
                         sSpawn.eConditionType = rAvatar.nHp > 0 ? CONDITION_TYPE.CONDITION_HEALTH : CONDITION_TYPE.CONDITION_DEATH;
                         sSpawn.uLevel = rAvatar.nLevel;
                         sSpawn.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
@@ -205,7 +205,7 @@ namespace Server
                     {
                         ZTOC_AVATAR_PUBLISH sPublish = new ZTOC_AVATAR_PUBLISH();
                         sPublish.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
-                        sPublish.idAvatar = rArea.idAvatar;
+                        sPublish.idAvatar = Hero(rConnection);
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_PUBLISH, sPublish);
                     }
                     return true;
@@ -230,8 +230,8 @@ namespace Server
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
 
                         ZTOC_AVATAR_REVIVAL sReply = new ZTOC_AVATAR_REVIVAL();
-                        sReply.idTarget = rArea.idAvatar;
-                        sReply.idSource = rArea.idAvatar;
+                        sReply.idTarget = Hero(rConnection);
+                        sReply.idSource = Hero(rConnection);
                         sReply.uLevel = rAvatar.nLevel;
                         sReply.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
                         sReply.sHp = Point(rAvatar.nHpMaximum, rAvatar.nHp);
@@ -262,7 +262,7 @@ namespace Server
                         rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
 
                         ZTOC_ABILITY_HP sHp = new ZTOC_ABILITY_HP();
-                        sHp.idActor = rArea.idAvatar;
+                        sHp.idActor = Hero(rConnection);
                         sHp.sHp = Point(rAvatar.nHpMaximum, rAvatar.nHp);
                         rConnection.Send(OPCODE_TYPE.ZTOC_ABILITY_HP, sHp);
                     }
@@ -404,7 +404,7 @@ namespace Server
             }
 
             CServerAccount rAccount = null;
-            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(rArea.idAvatar, out rAccount);
+            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(Hero(rConnection), out rAccount);
             CServerSkill rSkill = rAvatar == null ? null : rAvatar.ltSkill.Find(s => Identity(SOB_TYPE.SKILL, s.pkSkill, 0) == sSkill.idSkill);
             CSkillData rData = null;
             if (rSkill != null)

@@ -20,7 +20,7 @@ namespace Server
 
             CServerArea rArea = rConnection.Tag as CServerArea;
             CServerAccount rAccount = null;
-            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(rArea.idAvatar, out rAccount);
+            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(Hero(rConnection), out rAccount);
             CTOZ_ITEM_SELL sSell = new CTOZ_ITEM_SELL();
             rInstruction.GetOperand(ref sSell);
 
