@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the zone's answers about another hero in the same area (its entry into an area another hero holds, the chain that shows it to the others, and its revival by an ally's help).
+// Stand-in for the game's servers: the zone's answers about another hero in the same area (its entry into an area another hero holds, the chain that shows it to the others, and a hero's revival, by itself or by an ally's help).
 using System;
 using System.Collections.Generic;
 
@@ -143,36 +143,45 @@ namespace Server
                             Message(rConnection, SYSTEM_MESSAGE_TYPE.AVATAR_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                             return true;
                         }
-                        if (sHelp.uGem < 0 || sHelp.uGold < 0 || rHelper.nGem < sHelp.uGem || rHelper.nGold < sHelp.uGold)
-                        {
-                            Message(rConnection, rHelper.nGem < sHelp.uGem ? SYSTEM_MESSAGE_TYPE.LACK_GEM : SYSTEM_MESSAGE_TYPE.LACK_GOLD, SYSTEM_PROCESS_TYPE.NOTICE);
-                            return true;
-                        }
-                        rHelper.nGem -= sHelp.uGem;
-                        rHelper.nGold -= sHelp.uGold;
-                        rTarget.nHp = rTarget.nHpMaximum;
-                        rTarget.nMp = rTarget.nMpMaximum;
-
-                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
-                        sMoney.uGem = rHelper.nGem;
-                        sMoney.uGold = rHelper.nGold;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
-
-                        ZTOC_AVATAR_REVIVAL sRevival = new ZTOC_AVATAR_REVIVAL();
-                        sRevival.idTarget = sHelp.idTarget;
-                        sRevival.idSource = sHelp.idSource;
-                        sRevival.uLevel = rTarget.nLevel;
-                        sRevival.sXp = Point(rTarget.nXpMaximum, rTarget.nXp);
-                        sRevival.sHp = Point(rTarget.nHpMaximum, rTarget.nHp);
-                        sRevival.sMp = Point(rTarget.nMpMaximum, rTarget.nMp);
-                        sRevival.sLp = Point(rTarget.nLpMaximum, rTarget.nLp);
-                        sRevival.fTAS = ATTACK_SPEED;
-                        sRevival.fTDS = RUN_SPEED;
-                        foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_REVIVAL, sRevival); }
+                        Revive(rConnection, rHelper, sHelp.idSource, rTarget, sHelp.idTarget, sHelp.uGem, sHelp.uGold);
                         return true;
                     }
             }
             return false;
+        }
+
+        /// <summary>
+        /// A hero raised (by itself or another's help): the payer's gem and gold are checked and
+        /// taken, the hero gets its health back, and everyone in the area sees the revival.
+        /// </summary>
+        private void Revive(CServerConnection rConnection, CServerAccount rPayer, ulong idSource, CServerAvatar rTarget, ulong idTarget, int nGem, int nGold)
+        {
+            if (nGem < 0 || nGold < 0 || rPayer.nGem < nGem || rPayer.nGold < nGold)
+            {
+                Message(rConnection, rPayer.nGem < nGem ? SYSTEM_MESSAGE_TYPE.LACK_GEM : SYSTEM_MESSAGE_TYPE.LACK_GOLD, SYSTEM_PROCESS_TYPE.NOTICE);
+                return;
+            }
+            rPayer.nGem -= nGem;
+            rPayer.nGold -= nGold;
+            rTarget.nHp = rTarget.nHpMaximum;
+            rTarget.nMp = rTarget.nMpMaximum;
+
+            ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
+            sMoney.uGem = rPayer.nGem;
+            sMoney.uGold = rPayer.nGold;
+            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+
+            ZTOC_AVATAR_REVIVAL sRevival = new ZTOC_AVATAR_REVIVAL();
+            sRevival.idTarget = idTarget;
+            sRevival.idSource = idSource;
+            sRevival.uLevel = rTarget.nLevel;
+            sRevival.sXp = Point(rTarget.nXpMaximum, rTarget.nXp);
+            sRevival.sHp = Point(rTarget.nHpMaximum, rTarget.nHp);
+            sRevival.sMp = Point(rTarget.nMpMaximum, rTarget.nMp);
+            sRevival.sLp = Point(rTarget.nLpMaximum, rTarget.nLp);
+            sRevival.fTAS = ATTACK_SPEED;
+            sRevival.fTDS = RUN_SPEED;
+            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_REVIVAL, sRevival); }
         }
     }
 }

@@ -214,32 +214,7 @@ namespace Server
                     {
                         CTOZ_AVATAR_REVIVAL sRevival = new CTOZ_AVATAR_REVIVAL();
                         rInstruction.GetOperand(ref sRevival);
-                        if (sRevival.uGem < 0 || sRevival.uGold < 0 || rAccount.nGem < sRevival.uGem || rAccount.nGold < sRevival.uGold)
-                        {
-                            Message(rConnection, rAccount.nGem < sRevival.uGem ? SYSTEM_MESSAGE_TYPE.LACK_GEM : SYSTEM_MESSAGE_TYPE.LACK_GOLD, SYSTEM_PROCESS_TYPE.NOTICE);
-                            return true;
-                        }
-                        rAccount.nGem -= sRevival.uGem;
-                        rAccount.nGold -= sRevival.uGold;
-                        rAvatar.nHp = rAvatar.nHpMaximum;
-                        rAvatar.nMp = rAvatar.nMpMaximum;
-
-                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
-                        sMoney.uGem = rAccount.nGem;
-                        sMoney.uGold = rAccount.nGold;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
-
-                        ZTOC_AVATAR_REVIVAL sReply = new ZTOC_AVATAR_REVIVAL();
-                        sReply.idTarget = Hero(rConnection);
-                        sReply.idSource = Hero(rConnection);
-                        sReply.uLevel = rAvatar.nLevel;
-                        sReply.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
-                        sReply.sHp = Point(rAvatar.nHpMaximum, rAvatar.nHp);
-                        sReply.sMp = Point(rAvatar.nMpMaximum, rAvatar.nMp);
-                        sReply.sLp = Point(rAvatar.nLpMaximum, rAvatar.nLp);
-                        sReply.fTAS = ATTACK_SPEED;
-                        sReply.fTDS = RUN_SPEED;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_REVIVAL, sReply);
+                        Revive(rConnection, rAccount, Hero(rConnection), rAvatar, Hero(rConnection), sRevival.uGem, sRevival.uGold);
                     }
                     return true;
 
