@@ -9,7 +9,7 @@ namespace Server
     /// <summary>
     /// The files the client fetches by GET from the CDN root (VersionSetting.CDN_Address):
     /// Version.txt (the newest client version; the stand-in publishes the version it was built
-    /// with) and Notice.txt (the notice board and maintenance flag, NoticeData's fields). Any
+    /// with) and Notice.txt (the notice board, maintenance flag and energy button flag, NoticeData's fields). Any
     /// other file is not found, which the client's downloaders treat as nothing to fetch.
     /// </summary>
     public class CServerCdn
@@ -19,6 +19,9 @@ namespace Server
         public string   strTitle    = "Notice";
         public string   strNotice   = "Welcome to the town.";
         public int      nShowTime   = 1;
+        // The friend list's energy button (kakao_energy_button_show_android): a notice without the
+        // key hides it, so the notice of a running service carries it on.
+        public bool     bShowEnergy = true;
 
         public string Lookup(string strPath)
         {
@@ -41,6 +44,7 @@ namespace Server
             rNotice.AddField("notice_title", Text(strLanguage, strTitle));
             rNotice.AddField("notice", Text(strLanguage, strNotice));
             rNotice.AddField("notice_new", Text(strLanguage, false));
+            rNotice.AddField("kakao_energy_button_show_android", bShowEnergy);
             return rNotice.ToString();
         }
 

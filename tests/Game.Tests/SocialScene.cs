@@ -222,9 +222,10 @@ namespace Game.Tests
                 case "Unit_NewFriend_Rank":
                     {
                         // The card's button: a tap on it tells the list (View_New_Friend_Rank sets the target);
-                        // the friend mark's buttons tell the card.
+                        // the friend mark's and the energy buttons tell the card.
                         rPrefab.AddComponent<UIButtonMessage>().functionName = "OnClick_Friend";
                         Unit_NewFriend_Rank rCard = rPrefab.GetComponent<Unit_NewFriend_Rank>();
+                        Button(rCard.energyButtonMgr.gameObject, rPrefab, "OnClick_Energy");
                         Button(rCard.realFriendOn, rPrefab, "OnClick_ToggleFriend");
                         Button(rCard.realFriendOff, rPrefab, "OnClick_ToggleFriend");
                         break;

@@ -175,25 +175,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EnergySentToAFriendArrivesAsANoteWithTheEnergyItem()
-        {
-            SocialScene.EnterTown();
-            COther rB = SocialScene.MakeFriend();
-
-            // What Unit_NewFriend_Rank.SendEnergyToFriend sends; its button shows only when the notice
-            // service says so (IsShowKakaoEnergy), and the notice service stand-in can't be reached.
-            Assert.True(Simulation.SendFriendPost(rB.Account.pkAccount, CClientOption.Instance.User, CClientOption.Instance.Nickname, "A gift", 90019, 1));
-            // The client answers the reply with the note itself.
-            Assert.True(GameClient.RunUntil(() => { lock (Server.Program.World.SyncRoot) { return rB.Account.mapNote.Values.Any(n => n.strMessage == "A gift"); } }, 5f));
-            lock (Server.Program.World.SyncRoot)
-            {
-                CServerNote rNote = rB.Account.mapNote.Values.First(n => n.strMessage == "A gift");
-                Assert.Equal(SocialScene.Me.strUser, rNote.strUser);
-                Assert.Equal(90019u, rNote.ltItem.Single().idxItem);
-            }
-        }
-
-        [Fact]
         public void EnergyNoteFromAFriendIsTakenFromTheNoteBox()
         {
             SocialScene.EnterTown();
