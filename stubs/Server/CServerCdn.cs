@@ -19,8 +19,8 @@ namespace Server
         public string   strTitle    = "Notice";
         public string   strNotice   = "Welcome to the town.";
         public int      nShowTime   = 1;
-        // The friend list's energy button (kakao_energy_button_show_android): a notice without the
-        // key hides it, so the notice of a running service carries it on.
+        // Shows the friend list rows' energy buttons (kakao_energy_button_show_android): on, since a
+        // notice without it (NoticeData keeps false) leaves the client no way to send energy.
         public bool     bShowEnergy = true;
 
         public string Lookup(string strPath)

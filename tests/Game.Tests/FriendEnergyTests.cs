@@ -48,7 +48,7 @@ namespace Game.Tests
         /// <summary>The friend list the town menu bar's friend button opens, once it shows the card of this nickname.</summary>
         private static Unit_NewFriend_Rank OpenFriendCard(string strNickname)
         {
-            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_New_Friend, null);
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar OnClick_Friend", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => Cards().Any(c => c.textNickname.text == strNickname), 5f));
             return Cards().First(c => c.textNickname.text == strNickname);
         }
