@@ -124,7 +124,8 @@ public static class PlayerScene
             "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
-            "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG", "NGUI_PageController_Dungeon" } },
+            "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG",
+            "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton", "NGUI_PageController_Dungeon" } },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
@@ -182,6 +183,8 @@ public static class PlayerScene
         { "char_shadow", new string[] { "=LoadEnd" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
+        // A friend's call in a dungeon: the first commit has no script of its window, a plain view shows it.
+        { "View_Dungeon_FriendCallButton", new string[] { "=View_PrefabBase" } },
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },

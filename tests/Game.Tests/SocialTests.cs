@@ -448,6 +448,34 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The friend's client calls the player into its area (its own invite popup's message).</summary>
+        private static DelayPacketData_OnFriendCall CallFromFriend(CZoneOther rZone, string strMessage)
+        {
+            CTOZ_FRIEND_CALL sCall = new CTOZ_FRIEND_CALL();
+            sCall.idFriend = new CSimulationIdentity(SOB_TYPE.FRIEND, SocialScene.Me.pkAccount).Identity;
+            sCall.strMessage = strMessage;
+            rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_CALL, sCall);
+            MyUIUnitBase rDlg = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Dungeon_FriendCallButton, ref rDlg));
+            Assert.True(GameClient.RunUntil(() => rDlg.IsShow && rDlg.UserData is DelayPacketData_OnFriendCall, 5f));
+            return (DelayPacketData_OnFriendCall)rDlg.UserData;
+        }
+
+        [Fact]
+        public void CallFromAFriendInAnAreaShowsTheCallDialog()
+        {
+            IntoDungeon();
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            {
+                DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
+                Assert.Equal(ms_rFriend.Account.strNickname, rCall.strNickname);
+                Assert.Equal(201u, rCall.idxArea);
+                Assert.Equal("1", rCall.strMessage);
+                Assert.Equal(rZone.HeroIdentity, rCall.rBeckonerIdentity.Identity);
+                DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Dungeon_FriendCallButton);
+            }
+        }
+
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
     }
 }
