@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the zone's social events (chat, emotions, the friends in areas, a friend's call into an area and its refusal).
+// Stand-in for the game's servers: the zone's social events (chat, emotions, the friends in areas, a friend's call into an area, its refusal and the called one's join).
 using System;
 using System.Collections.Generic;
 
@@ -90,7 +90,7 @@ namespace Server
                         if (rFriend != null && rArea != null)
                         {
                             ZTOC_FRIEND_CALL sReply = new ZTOC_FRIEND_CALL();
-                            sReply.idBeckoner = rArea.idAvatar;
+                            sReply.idBeckoner = HeroIdentity(rConnection);
                             sReply.idArea = rArea.idArea;
                             sReply.strNickname = Nickname(rConnection);
                             sReply.strMessage = sCall.strMessage;
@@ -119,13 +119,44 @@ namespace Server
                                 if (rArea == null) { continue; }
                                 ZTOC_FRIEND_STATE sState = new ZTOC_FRIEND_STATE();
                                 sState.idFriend = new CSimulationIdentity(SOB_TYPE.FRIEND, rFriend.pkAccount).Identity;
-                                sState.idTarget = rArea.idAvatar;
+                                sState.idTarget = HeroIdentity(rOther);
                                 sState.idArea = rArea.idArea;
                                 sState.idxArea = rArea.idxArea;
                                 ltState.Add(sState);
                             }
                         }
                         rConnection.SendList(OPCODE_TYPE.ZTOC_FRIEND_STATE, ltState);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOZ_FRIEND_AGREE:
+                    {
+                        // The called hero goes from its area into the caller's, at the entry point.
+                        CTOZ_FRIEND_AGREE sAgree = new CTOZ_FRIEND_AGREE();
+                        rInstruction.GetOperand(ref sAgree);
+                        CServerArea rArea = null;
+                        if (!m_mapArea.TryGetValue(sAgree.idArea, out rArea)) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE); return true; }
+                        CServerArea rPrev = rConnection.Tag as CServerArea;
+                        ZTOC_FRIEND_AGREE sReply = new ZTOC_FRIEND_AGREE();
+                        sReply.idPrevArea = rPrev == null ? 0 : rPrev.idArea;
+                        sReply.idNextArea = rArea.idArea;
+                        sReply.idxArea = rArea.idxArea;
+                        sReply.idxStage = rArea.idxStage;
+                        rConnection.Tag = rArea;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_AGREE, sReply);
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOZ_FRIEND_JOIN:
+                    {
+                        CTOZ_FRIEND_JOIN sJoin = new CTOZ_FRIEND_JOIN();
+                        rInstruction.GetOperand(ref sJoin);
+                        CServerArea rArea = rConnection.Tag as CServerArea;
+                        if (rArea == null || rArea.idArea != sJoin.idArea) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE); return true; }
+                        ZTOC_FRIEND_JOIN sReply = new ZTOC_FRIEND_JOIN();
+                        sReply.idArea = rArea.idArea;
+                        sReply.idxStage = rArea.idxStage;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_JOIN, sReply);
                         return true;
                     }
 
@@ -145,6 +176,18 @@ namespace Server
                     }
             }
             return false;
+        }
+
+        /// <summary>
+        /// The identity of the connection's own hero (an area joined by a call is another's).
+        /// </summary>
+        private ulong HeroIdentity(CServerConnection rConnection)
+        {
+            foreach (CServerAccount rAccount in m_rWorld.Accounts)
+            {
+                if (rAccount.mapAvatar.ContainsKey(rConnection.idAvatar)) { return new CSimulationIdentity(SOB_TYPE.AVATAR, rConnection.idAvatar, rAccount.pkShard).Identity; }
+            }
+            return 0;
         }
 
         private string Nickname(CServerConnection rConnection)

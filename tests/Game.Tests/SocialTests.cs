@@ -476,6 +476,52 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void CallFromAFriendIsRejectedFromTheRejectList()
+        {
+            IntoDungeon();
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            {
+                DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "2");
+                // The call window's refuse button: the first commit has no script of that window; the
+                // popup it opens is the invite popup's reject list, for the caller's hero.
+                UIOpenHelper.OpenPopup_DungeonInviteMessage(false, rCall.rBeckonerIdentity);
+                View_Popup_InviteMessage rPopup = null;
+                Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault(p => p.IsStarted && !((View_Popup_InviteMessage.Config)((Dlg_Popup.Config)p.UserData).UserData).isInvite)) != null, 5f));
+                Unit_InviteMessage rMessage = rPopup.GetComponentsInChildren<Unit_InviteMessage>().Single();
+                Assert.Equal("Sorry, not now.", rMessage.InviteMessage.strMessage);
+                Assert.Equal(string.Empty, SocialScene.Tap(rMessage, null));
+
+                // The caller's client hears the player's nickname and the message's index.
+                ZTOC_FRIEND_REJECT sReject = new ZTOC_FRIEND_REJECT();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_FRIEND_REJECT, ref sReject));
+                Assert.Equal(SocialScene.Me.strNickname, sReject.strNickname);
+                Assert.Equal("1", sReject.strMessage);
+                DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Dungeon_FriendCallButton);
+            }
+        }
+
+        [Fact]
+        public void CallFromAFriendIsJoinedIntoTheFriendsArea()
+        {
+            IntoDungeon();
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            {
+                DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
+                // The call window's join button: the first commit has no script of that window; the
+                // client's own request it would send.
+                UISavedValue.IsMoveDungeonByFriendCall = false;
+                NGUI_PageController_Dungeon rPage = NGUI_PageController_Dungeon.This;
+                Assert.True(Simulation.SendFriendAgree(Simulation.Hero, rCall.rAreaIdentity));
+
+                // The dungeon's page loads anew in the friend's area, told the move came from a call.
+                Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != rPage && NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+                Assert.True(UISavedValue.IsMoveDungeonByFriendCall);
+                Assert.Equal(rCall.rAreaIdentity.Identity, Simulation.Area.Self.Identity);
+                Assert.Equal(201u, Simulation.Area.AreaIndex);
+            }
+        }
+
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
     }
 }
