@@ -522,6 +522,36 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void FriendWhoCameOnTheCallIsNotCalledAgain()
+        {
+            IntoDungeon();
+            COther rB = SocialScene.MakeFriend();
+            CClientFriend rFriend = SocialScene.Friend(rB.Account.pkAccount);
+            using (CZoneOther rZone = new CZoneOther(rB, 201))
+            {
+                // The friend's client takes a call of the player's into the player's area (the agree
+                // its call window would send).
+                CTOZ_FRIEND_AGREE sAgree = new CTOZ_FRIEND_AGREE();
+                sAgree.idAvatar = rZone.HeroIdentity;
+                sAgree.idArea = Simulation.Area.Self.Identity;
+                rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_AGREE, sAgree);
+                ZTOC_FRIEND_AGREE sAgreed = new ZTOC_FRIEND_AGREE();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_FRIEND_AGREE, ref sAgreed));
+                Assert.Equal(sAgree.idArea, sAgreed.idNextArea);
+
+                // The help list shows the friend in the player's own area: its card says the friend can't help.
+                DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Friend);
+                PlayerLoop.RunFrames(2);
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark OnClick_Friend", PlayerLoop.RunFrames));
+                FriendCard_KaKao_Help rCard = null;
+                Assert.True(GameClient.RunUntil(() => (rCard = Object.FindObjectsOfType<FriendCard_KaKao_Help>().FirstOrDefault(c => c.TextName.text == UIHelper.NickName(rFriend))) != null && rFriend.AreaIdentity.IsSame(Simulation.Area.Self), 5f));
+                Assert.Equal(string.Empty, SocialScene.Tap(rCard, null));
+                Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"" + UIHelper.STR(410020025u) + "\""), 5f));
+                Assert.Null(Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault(p => p.IsStarted));
+            }
+        }
+
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
     }
 }
