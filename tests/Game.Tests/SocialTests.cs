@@ -335,8 +335,9 @@ namespace Game.Tests
 namespace Game.Tests
 {
     /// <summary>
-    /// Chat and emotions in a dungeon area (the way in as DungeonPlayer takes it from town), through the
-    /// dungeon's chat bar and emotion picker, over the zone stand-in.
+    /// Chat, emotions and friends' calls in a dungeon area (the way in as DungeonPlayer takes it from
+    /// town), through the dungeon's chat bar, emotion picker, friend-help list and call dialog, over
+    /// the zone stand-in with a friend's hero on it (CZoneOther).
     /// </summary>
     public class SocialDungeonTests
     {
@@ -454,10 +455,11 @@ namespace Game.Tests
             CTOZ_FRIEND_CALL sCall = new CTOZ_FRIEND_CALL();
             sCall.idFriend = new CSimulationIdentity(SOB_TYPE.FRIEND, SocialScene.Me.pkAccount).Identity;
             sCall.strMessage = strMessage;
-            rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_CALL, sCall);
             MyUIUnitBase rDlg = null;
             Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Dungeon_FriendCallButton, ref rDlg));
-            Assert.True(GameClient.RunUntil(() => rDlg.IsShow && rDlg.UserData is DelayPacketData_OnFriendCall, 5f));
+            object rShown = rDlg.UserData;
+            rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_CALL, sCall);
+            Assert.True(GameClient.RunUntil(() => rDlg.IsShow && rDlg.UserData is DelayPacketData_OnFriendCall && rDlg.UserData != rShown, 5f));
             return (DelayPacketData_OnFriendCall)rDlg.UserData;
         }
 
