@@ -90,7 +90,7 @@ namespace Server
                         if (rFriend != null && rArea != null)
                         {
                             ZTOC_FRIEND_CALL sReply = new ZTOC_FRIEND_CALL();
-                            sReply.idBeckoner = HeroIdentity(rConnection);
+                            sReply.idBeckoner = Hero(rConnection);
                             sReply.idArea = rArea.idArea;
                             sReply.strNickname = Nickname(rConnection);
                             sReply.strMessage = sCall.strMessage;
@@ -119,7 +119,7 @@ namespace Server
                                 if (rArea == null) { continue; }
                                 ZTOC_FRIEND_STATE sState = new ZTOC_FRIEND_STATE();
                                 sState.idFriend = new CSimulationIdentity(SOB_TYPE.FRIEND, rFriend.pkAccount).Identity;
-                                sState.idTarget = HeroIdentity(rOther);
+                                sState.idTarget = Hero(rOther);
                                 sState.idArea = rArea.idArea;
                                 sState.idxArea = rArea.idxArea;
                                 ltState.Add(sState);
@@ -176,18 +176,6 @@ namespace Server
                     }
             }
             return false;
-        }
-
-        /// <summary>
-        /// The identity of the connection's own hero (an area joined by a call is another's).
-        /// </summary>
-        private ulong HeroIdentity(CServerConnection rConnection)
-        {
-            foreach (CServerAccount rAccount in m_rWorld.Accounts)
-            {
-                if (rAccount.mapAvatar.ContainsKey(rConnection.idAvatar)) { return new CSimulationIdentity(SOB_TYPE.AVATAR, rConnection.idAvatar, rAccount.pkShard).Identity; }
-            }
-            return 0;
         }
 
         private string Nickname(CServerConnection rConnection)
