@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the CDN beside the web daemon (the newest client version and the notice the client reads at start).
+// Stand-in for the game's servers: the CDN beside the web daemon (the newest client version, the notice and the download option the client reads at start).
 using System;
 
 using ION.Engine;
@@ -9,8 +9,10 @@ namespace Server
     /// <summary>
     /// The files the client fetches by GET from the CDN root (VersionSetting.CDN_Address):
     /// Version.txt (the newest client version; the stand-in publishes the version it was built
-    /// with) and Notice.txt (the notice board and maintenance flag, NoticeData's fields). Any
-    /// other file is not found, which the client's downloaders treat as nothing to fetch.
+    /// with), Notice.txt (the notice board and maintenance flag, NoticeData's fields) and
+    /// DownLoadOption.xml (whether the arena is open and its town button shown, as
+    /// DownLoadOptionTable.Load reads it; no event dungeons). Any other file is not found, which
+    /// the client's downloaders treat as nothing to fetch.
     /// </summary>
     public class CServerCdn
     {
@@ -19,6 +21,7 @@ namespace Server
         public string   strTitle    = "Notice";
         public string   strNotice   = "Welcome to the town.";
         public int      nShowTime   = 1;
+        public bool     bArenaOpen  = false;
 
         public string Lookup(string strPath)
         {
@@ -27,6 +30,7 @@ namespace Server
             {
                 case "Version.txt": return Version;
                 case "Notice.txt":  return Notice();
+                case "DownLoadOption.xml": return DownLoadOption();
             }
             return null;
         }
@@ -42,6 +46,12 @@ namespace Server
             rNotice.AddField("notice", Text(strLanguage, strNotice));
             rNotice.AddField("notice_new", Text(strLanguage, false));
             return rNotice.ToString();
+        }
+
+        private string DownLoadOption()
+        {
+            string strOpen = bArenaOpen ? "1" : "0";
+            return "<DOWNLOAD_OPTION>\n  <PVP OPEN=\"" + strOpen + "\" ICON=\"" + strOpen + "\" />\n</DOWNLOAD_OPTION>\n";
         }
 
         private static JsonDocument Text(string strLanguage, string strText)

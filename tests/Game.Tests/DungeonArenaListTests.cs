@@ -14,10 +14,27 @@ namespace Game.Tests
     /// </summary>
     public class DungeonArenaListTests
     {
+        /// <summary>The start of a phone build (the Patch scene: its patch step fetches the download option from the CDN, and so
+        /// does the town's load after it) with the CDN naming the arena open, then the PC login page into the town of a fresh
+        /// account; GameClient.EnterTown then finds the client in town. The option is fetched only on this path: the Main scene
+        /// alone leaves the patch root link unset.</summary>
+        public static void EnterTownWithTheArenaOpen()
+        {
+            PatchStart.Open(VersionSetting.ClientVersion);
+            Server.Program.Web.Cdn.bArenaOpen = true;
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 30f));
+            Assert.True(GameClient.LoginWith("P" + System.Guid.NewGuid().ToString("N").Substring(0, 12)));
+            GameClient.PickAccount(0);
+            // The notice the patch step read opens in town: the player closes it.
+            Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_Notice && !UISavedValue.IsNewLogin, 30f));
+            GameClient.EnterTown();
+            Assert.True(DownLoadOptionTable.This.IsPvPActive);
+        }
+
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
         private static CClientLand Land { get { return Simulation.Land; } }
 
-        private static T Open<T>() where T : Component
+        public static T Open<T>() where T : Component
         {
             T rView = null;
             Assert.True(GameClient.RunUntil(() => (rView = Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null, 5f), typeof(T).Name + " is not open; box " + Mgr_EventBox.CurrentBoxID);
@@ -25,14 +42,14 @@ namespace Game.Tests
             return rView;
         }
 
-        private static GameFacility Facility(CClientUnit rUnit)
+        public static GameFacility Facility(CClientUnit rUnit)
         {
             return ION_ObjectManager.FindObject(rUnit.Snapshot).GetComponent<GameFacility>();
         }
 
         /// <summary>The shop's buy tap (GUIController_TownPage.OnClick_BuyUnit), the facility dragged to free
         /// tiles, the build menu's OK; then its accelerate in the status bar and the popup's tap.</summary>
-        private static CClientUnit BuildArena()
+        public static CClientUnit BuildArena()
         {
             GameClient.EnterTown();
             Assert.True(GameClient.RunUntil(() => !Mgr_Gaugebar.instance.IsExistGaugebar(), 5f));
@@ -77,5 +94,52 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectsOfType<View_ArenaList>().FirstOrDefault());
             DungeonPlayer.Tap(Open<View_MessageBox>(), "OnClick_Close");
         }
+
+        public static void Touch(Component rTarget)
+        {
+            Assert.True(UICamera.Tap(rTarget.gameObject));
+            PlayerLoop.RunFrames(1);
+        }
+
+        /// <summary>The list's area of that index (its item, which the list made from its prefab under its grid).</summary>
+        public static ArenaListItem Item(View_ArenaList rView, uint idxArea)
+        {
+            return rView.m_ArenaListMgr.Grid_Arena.GetComponentsInChildren<ArenaListItem>().FirstOrDefault(r => r.AreaIndex == idxArea);
+        }
+    }
+
+    /// <summary>
+    /// With the arena open the arena building's tap opens the list of its areas (each arena series' areas, the arena
+    /// work table's) beside the heroes' faces; the area tapped twice asks to go in, and the answer takes the chosen hero
+    /// through the lobby and zone onto the dungeon page of the arena area.
+    /// </summary>
+    public class DungeonArenaEnterTests
+    {
+        [Fact]
+        public void TheArenaListShowsTheBuildingsAreasAndTheChosenOneTakesTheHeroIn()
+        {
+            DungeonArenaListTests.EnterTownWithTheArenaOpen();
+            CClientUnit rArena = DungeonArenaListTests.BuildArena();
+            CClientAvatar rHero = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+            NGUI_Main.Instance.PageController.OnClick_Facility(DungeonArenaListTests.Facility(rArena));
+            View_ArenaList rView = DungeonArenaListTests.Open<View_ArenaList>();
+            ArenaListItem rItem = DungeonArenaListTests.Item(rView, 301);
+            Assert.Equal("Arena", rItem.Text_ArenaName.text);
+            Assert.Equal("Hill Arena", DungeonArenaListTests.Item(rView, 302).Text_ArenaName.text);
+
+            // The first tap picks the area, the second asks to go in (the items stand side by side under the grid here, their
+            // places are prefab content: one path names them all, so the item is touched by its object); the box's right button goes.
+            DungeonArenaListTests.Touch(rItem);
+            DungeonArenaListTests.Touch(rItem);
+            DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MB_TwoButton>(), "OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+            Assert.Equal(301u, Simulation.Area.AreaIndex);
+            Assert.Equal(AREA_SORT_TYPE.RST_ARENA, Simulation.Area.SortType);
+            Assert.True(Simulation.Hero.Self.IsSame(rHero.Self));
+            // The page welcomes the hero to the arena's room by its name.
+            Assert.True(GameClient.RunUntil(() => DungeonArenaListTests.Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410040012u, "Arena", Simulation.Area.Self.Object), 5f));
+        }
+
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
     }
 }
