@@ -142,4 +142,27 @@ namespace Game.Tests
 
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
     }
+
+    /// <summary>
+    /// An arena area takes only heroes of its series (the arena unit table's): the second area's series is of another kind
+    /// than the fresh account's hero, so its double tap shows the client's box (View_ArenaList.CanEnterArena) and no
+    /// hero leaves.
+    /// </summary>
+    public class DungeonArenaSeriesTests
+    {
+        [Fact]
+        public void AnAreaOfAnotherSeriesShowsTheClientsBoxAndTheHeroStays()
+        {
+            DungeonArenaListTests.EnterTownWithTheArenaOpen();
+            CClientUnit rArena = DungeonArenaListTests.BuildArena();
+            NGUI_Main.Instance.PageController.OnClick_Facility(DungeonArenaListTests.Facility(rArena));
+            ArenaListItem rItem = DungeonArenaListTests.Item(DungeonArenaListTests.Open<View_ArenaList>(), 302);
+            DungeonArenaListTests.Touch(rItem);
+            DungeonArenaListTests.Touch(rItem);
+            Assert.True(GameClient.RunUntil(() => DungeonArenaListTests.Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410010035u), 5f));
+            Assert.Null(DungeonPlayer.Shown<View_MB_TwoButton>());
+            Assert.True(NGUI_Main.Instance.PageController is NGUI_PageController_Town);
+            Assert.Null(CClientSimulationComponent.Instance.Area);
+        }
+    }
 }
