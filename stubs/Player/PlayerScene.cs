@@ -124,7 +124,7 @@ public static class PlayerScene
             "Dlg_ArenaList/View_ArenaList=View_ArenaList UnitType=View m_ArenaListMgr=./Dlg_ArenaList/View_ArenaList/Arenas ParentDlg=/NGUI_PageController_Town/Dlg_ArenaList active=true",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
+        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",

@@ -103,6 +103,7 @@ namespace Server
                 case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
                 case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
                 case TABLE_TYPE.MASTERY_WORK:   return new CMasteryWorkTable();
+                case TABLE_TYPE.ARENA_WORK:     return new CArenaWorkTable();
                 default:                        return null;
             }
         }

@@ -207,6 +207,13 @@ namespace Server
                         sPublish.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
                         sPublish.idAvatar = rArea.idAvatar;
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_PUBLISH, sPublish);
+                        // An arena has no start (the client shows no start button there): its mobs are there when the hero is.
+                        CArenaWorkTable rArenaTable = m_rTables.Lookup<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK);
+                        CArenaWork rArenaWork = null;
+                        if (rArea.mapMob.Count == 0 && rArenaTable != null && rArenaTable.LookupData(rArea.idxArea, ref rArenaWork))
+                        {
+                            SpawnMobs(rConnection, rArea);
+                        }
                     }
                     return true;
 

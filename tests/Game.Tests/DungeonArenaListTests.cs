@@ -138,6 +138,12 @@ namespace Game.Tests
             Assert.True(Simulation.Hero.Self.IsSame(rHero.Self));
             // The page welcomes the hero to the arena's room by its name.
             Assert.True(GameClient.RunUntil(() => DungeonArenaListTests.Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410040012u, "Arena", Simulation.Area.Self.Object), 5f));
+            DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MessageBox>(), "OnClick_Close");
+
+            // The arena's mobs are there with the hero (it has no start); its target among them asks the zone for the match
+            // (PvpInfoRequest), whose answer gives the arena manager its teams.
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Mobs().Count == 3, 10f));
+            Assert.True(GameClient.RunUntil(() => PVPManager.This.TeamCount == 2, 10f));
         }
 
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
