@@ -21,11 +21,12 @@ namespace Game.Tests
         public static void EnterTownWithTheArenaOpen()
         {
             PatchStart.Open(VersionSetting.ClientVersion);
+            // Set before the patch step's fetch, which comes frames later.
             Server.Program.Web.Cdn.bArenaOpen = true;
             Assert.True(GameClient.RunUntil(() => NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 30f));
             Assert.True(GameClient.LoginWith("P" + System.Guid.NewGuid().ToString("N").Substring(0, 12)));
             GameClient.PickAccount(0);
-            // The notice the patch step read opens in town: the player closes it.
+            // The notice the patch step read opens in town; EnterTown closes it as the player would.
             Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_Notice && !UISavedValue.IsNewLogin, 30f));
             GameClient.EnterTown();
             Assert.True(DownLoadOptionTable.This.IsPvPActive);
@@ -88,7 +89,8 @@ namespace Game.Tests
         public void TheArenaBuildingsTapWhileTheArenaIsShutShowsTheClientsBox()
         {
             CClientUnit rArena = BuildArena();
-            // No download option names the arena open (the start here fetches none): the client's own box.
+            // No download option names the arena open (the start from Main fetches none; the CDN's names it shut unless a test
+            // sets it open): the client's own box.
             NGUI_Main.Instance.PageController.OnClick_Facility(Facility(rArena));
             Assert.True(GameClient.RunUntil(() => Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410010036u), 5f));
             Assert.Null(Object.FindObjectsOfType<View_ArenaList>().FirstOrDefault());
