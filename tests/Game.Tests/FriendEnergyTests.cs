@@ -27,11 +27,7 @@ namespace Game.Tests
         {
             if (!ms_bStarted)
             {
-                PatchStart.Open(VersionSetting.ClientVersion);
-                Assert.True(GameClient.RunUntil(() => NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 30f));
-                Assert.True(GameClient.LoginWith("P" + Guid.NewGuid().ToString("N").Substring(0, 12)));
-                GameClient.PickAccount(0);
-                Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin, 30f));
+                PatchStart.EnterTown();
                 SocialScene.EnterTown();
                 SocialScene.PlaceDialogs();
                 ms_bStarted = true;
