@@ -17,7 +17,7 @@ namespace Game.Tests
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
         private static CClientLand Land { get { return Simulation.Land; } }
 
-        private static T Open<T>() where T : Component
+        public static T Open<T>() where T : Component
         {
             T rView = null;
             Assert.True(GameClient.RunUntil(() => (rView = Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null, 5f), typeof(T).Name + " is not open; box " + Mgr_EventBox.CurrentBoxID);
@@ -25,14 +25,14 @@ namespace Game.Tests
             return rView;
         }
 
-        private static GameFacility Facility(CClientUnit rUnit)
+        public static GameFacility Facility(CClientUnit rUnit)
         {
             return ION_ObjectManager.FindObject(rUnit.Snapshot).GetComponent<GameFacility>();
         }
 
         /// <summary>The shop's buy tap (GUIController_TownPage.OnClick_BuyUnit), the facility dragged to free
         /// tiles, the build menu's OK; then its accelerate in the status bar and the popup's tap.</summary>
-        private static CClientUnit BuildArena()
+        public static CClientUnit BuildArena()
         {
             GameClient.EnterTown();
             Assert.True(GameClient.RunUntil(() => !Mgr_Gaugebar.instance.IsExistGaugebar(), 5f));
@@ -71,11 +71,90 @@ namespace Game.Tests
         public void TheArenaBuildingsTapWhileTheArenaIsShutShowsTheClientsBox()
         {
             CClientUnit rArena = BuildArena();
-            // No download option names the arena open (the start here fetches none): the client's own box.
+            // No download option names the arena open (the start from Main fetches none; the CDN's names it shut unless a test
+            // sets it open): the client's own box.
             NGUI_Main.Instance.PageController.OnClick_Facility(Facility(rArena));
             Assert.True(GameClient.RunUntil(() => Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410010036u), 5f));
             Assert.Null(Object.FindObjectsOfType<View_ArenaList>().FirstOrDefault());
             DungeonPlayer.Tap(Open<View_MessageBox>(), "OnClick_Close");
+        }
+
+        public static void Touch(Component rTarget)
+        {
+            Assert.True(UICamera.Tap(rTarget.gameObject));
+            PlayerLoop.RunFrames(1);
+        }
+
+        /// <summary>The list's area of that index (its item, which the list made from its prefab under its grid).</summary>
+        public static ArenaListItem Item(View_ArenaList rView, uint idxArea)
+        {
+            return rView.m_ArenaListMgr.Grid_Arena.GetComponentsInChildren<ArenaListItem>().FirstOrDefault(r => r.AreaIndex == idxArea);
+        }
+    }
+
+    /// <summary>
+    /// With the arena open the arena building's tap opens the list of its areas (each arena series' areas, the arena
+    /// work table's) beside the heroes' faces; the area tapped twice asks to go in, and the answer takes the chosen hero
+    /// through the lobby and zone onto the dungeon page of the arena area.
+    /// </summary>
+    public class DungeonArenaEnterTests
+    {
+        [Fact]
+        public void TheArenaListShowsTheBuildingsAreasAndTheChosenOneTakesTheHeroIn()
+        {
+            PatchStart.EnterTown();
+            Assert.True(DownLoadOptionTable.This.IsPvPActive);
+            CClientUnit rArena = DungeonArenaListTests.BuildArena();
+            CClientAvatar rHero = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+            NGUI_Main.Instance.PageController.OnClick_Facility(DungeonArenaListTests.Facility(rArena));
+            View_ArenaList rView = DungeonArenaListTests.Open<View_ArenaList>();
+            ArenaListItem rItem = DungeonArenaListTests.Item(rView, 301);
+            Assert.Equal("Arena", rItem.Text_ArenaName.text);
+            Assert.Equal("Hill Arena", DungeonArenaListTests.Item(rView, 302).Text_ArenaName.text);
+
+            // The first tap picks the area, the second asks to go in (the items stand side by side under the grid here, their
+            // places are prefab content: one path names them all, so the item is touched by its object); the box's right button goes.
+            DungeonArenaListTests.Touch(rItem);
+            DungeonArenaListTests.Touch(rItem);
+            DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MB_TwoButton>(), "OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+            Assert.Equal(301u, Simulation.Area.AreaIndex);
+            Assert.Equal(AREA_SORT_TYPE.RST_ARENA, Simulation.Area.SortType);
+            Assert.True(Simulation.Hero.Self.IsSame(rHero.Self));
+            // The page welcomes the hero to the arena's room by its name.
+            Assert.True(GameClient.RunUntil(() => DungeonArenaListTests.Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410040012u, "Arena", Simulation.Area.Self.Object), 5f));
+            DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MessageBox>(), "OnClick_Close");
+
+            // The arena's mobs are there with the hero (it has no start); its target among them asks the zone for the match
+            // (PvpInfoRequest), whose answer gives the arena manager its teams.
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Mobs().Count == 3, 10f));
+            Assert.True(GameClient.RunUntil(() => PVPManager.This.TeamCount == 2, 10f));
+        }
+
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+    }
+
+    /// <summary>
+    /// An arena area takes only heroes of its series (the arena unit table's): the second area's series is of another kind
+    /// than the fresh account's hero, so its double tap shows the client's box (View_ArenaList.CanEnterArena) and no
+    /// hero leaves.
+    /// </summary>
+    public class DungeonArenaSeriesTests
+    {
+        [Fact]
+        public void AnAreaOfAnotherSeriesShowsTheClientsBoxAndTheHeroStays()
+        {
+            PatchStart.EnterTown();
+            Assert.True(DownLoadOptionTable.This.IsPvPActive);
+            CClientUnit rArena = DungeonArenaListTests.BuildArena();
+            NGUI_Main.Instance.PageController.OnClick_Facility(DungeonArenaListTests.Facility(rArena));
+            ArenaListItem rItem = DungeonArenaListTests.Item(DungeonArenaListTests.Open<View_ArenaList>(), 302);
+            DungeonArenaListTests.Touch(rItem);
+            DungeonArenaListTests.Touch(rItem);
+            Assert.True(GameClient.RunUntil(() => DungeonArenaListTests.Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410010035u), 5f));
+            Assert.Null(DungeonPlayer.Shown<View_MB_TwoButton>());
+            Assert.True(NGUI_Main.Instance.PageController is NGUI_PageController_Town);
+            Assert.Null(CClientSimulationComponent.Instance.Area);
         }
     }
 }

@@ -37,6 +37,20 @@ namespace Game.Tests
             PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "PatchTests-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
             PlayerScene.Start("Patch");
         }
+
+        /// <summary>The Patch scene's start, then the PC login page into the town of a fresh account; GameClient.EnterTown
+        /// then finds the client in town (and closes the notice). Only this start reads the CDN's notice and download option
+        /// (the patch step, and the town's load on a new login): the Main scene alone leaves the patch root link unset.</summary>
+        public static void EnterTown()
+        {
+            Open(VersionSetting.ClientVersion);
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 30f));
+            Assert.True(GameClient.LoginWith("P" + Guid.NewGuid().ToString("N").Substring(0, 12)));
+            GameClient.PickAccount(0);
+            // The notice the patch step read opens in town; EnterTown closes it as the player would.
+            Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_Notice && !UISavedValue.IsNewLogin, 30f));
+            GameClient.EnterTown();
+        }
     }
 
     public class PatchTests

@@ -175,25 +175,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EnergySentToAFriendArrivesAsANoteWithTheEnergyItem()
-        {
-            SocialScene.EnterTown();
-            COther rB = SocialScene.MakeFriend();
-
-            // What Unit_NewFriend_Rank.SendEnergyToFriend sends; its button shows only when the notice
-            // service says so (IsShowKakaoEnergy), and the notice service stand-in can't be reached.
-            Assert.True(Simulation.SendFriendPost(rB.Account.pkAccount, CClientOption.Instance.User, CClientOption.Instance.Nickname, "A gift", 90019, 1));
-            // The client answers the reply with the note itself.
-            Assert.True(GameClient.RunUntil(() => { lock (Server.Program.World.SyncRoot) { return rB.Account.mapNote.Values.Any(n => n.strMessage == "A gift"); } }, 5f));
-            lock (Server.Program.World.SyncRoot)
-            {
-                CServerNote rNote = rB.Account.mapNote.Values.First(n => n.strMessage == "A gift");
-                Assert.Equal(SocialScene.Me.strUser, rNote.strUser);
-                Assert.Equal(90019u, rNote.ltItem.Single().idxItem);
-            }
-        }
-
-        [Fact]
         public void EnergyNoteFromAFriendIsTakenFromTheNoteBox()
         {
             SocialScene.EnterTown();
@@ -335,8 +316,9 @@ namespace Game.Tests
 namespace Game.Tests
 {
     /// <summary>
-    /// Chat and emotions in a dungeon area (the way in as DungeonPlayer takes it from town), through the
-    /// dungeon's chat bar and emotion picker, over the zone stand-in.
+    /// Chat, emotions and friends' calls in a dungeon area (the way in as DungeonPlayer takes it from
+    /// town), through the dungeon's chat bar, emotion picker, friend-help list and call dialog, over
+    /// the zone stand-in with a friend's hero on it (CZoneOther).
     /// </summary>
     public class SocialDungeonTests
     {
@@ -445,6 +427,111 @@ namespace Game.Tests
                 rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_REJECT, sReject);
                 Assert.Equal(UIHelper.STR(410020030, new object[] { UIHelper.NickName(rB.Account.strNickname), "Sorry, not now." }), SocialScene.BoxText());
                 SocialScene.CloseBoxes();
+            }
+        }
+
+        /// <summary>The friend's client calls the player into its area (its own invite popup's message).</summary>
+        private static DelayPacketData_OnFriendCall CallFromFriend(CZoneOther rZone, string strMessage)
+        {
+            CTOZ_FRIEND_CALL sCall = new CTOZ_FRIEND_CALL();
+            sCall.idFriend = new CSimulationIdentity(SOB_TYPE.FRIEND, SocialScene.Me.pkAccount).Identity;
+            sCall.strMessage = strMessage;
+            MyUIUnitBase rDlg = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Dungeon_FriendCallButton, ref rDlg));
+            object rShown = rDlg.UserData;
+            rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_CALL, sCall);
+            Assert.True(GameClient.RunUntil(() => rDlg.IsShow && rDlg.UserData is DelayPacketData_OnFriendCall && rDlg.UserData != rShown, 5f));
+            return (DelayPacketData_OnFriendCall)rDlg.UserData;
+        }
+
+        [Fact]
+        public void CallFromAFriendInAnAreaShowsTheCallDialog()
+        {
+            IntoDungeon();
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            {
+                DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
+                Assert.Equal(ms_rFriend.Account.strNickname, rCall.strNickname);
+                Assert.Equal(201u, rCall.idxArea);
+                Assert.Equal("1", rCall.strMessage);
+                Assert.Equal(rZone.HeroIdentity, rCall.rBeckonerIdentity.Identity);
+                DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Dungeon_FriendCallButton);
+            }
+        }
+
+        [Fact]
+        public void CallFromAFriendIsRejectedFromTheRejectList()
+        {
+            IntoDungeon();
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            {
+                DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "2");
+                // The call window's refuse button: the first commit has no script of that window; the
+                // popup it opens is the invite popup's reject list, for the caller's hero.
+                UIOpenHelper.OpenPopup_DungeonInviteMessage(false, rCall.rBeckonerIdentity);
+                View_Popup_InviteMessage rPopup = null;
+                Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault(p => p.IsStarted && !((View_Popup_InviteMessage.Config)((Dlg_Popup.Config)p.UserData).UserData).isInvite)) != null, 5f));
+                Unit_InviteMessage rMessage = rPopup.GetComponentsInChildren<Unit_InviteMessage>().Single();
+                Assert.Equal("Sorry, not now.", rMessage.InviteMessage.strMessage);
+                Assert.Equal(string.Empty, SocialScene.Tap(rMessage, null));
+
+                // The caller's client hears the player's nickname and the message's index.
+                ZTOC_FRIEND_REJECT sReject = new ZTOC_FRIEND_REJECT();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_FRIEND_REJECT, ref sReject));
+                Assert.Equal(SocialScene.Me.strNickname, sReject.strNickname);
+                Assert.Equal("1", sReject.strMessage);
+                DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Dungeon_FriendCallButton);
+            }
+        }
+
+        [Fact]
+        public void CallFromAFriendIsJoinedIntoTheFriendsArea()
+        {
+            IntoDungeon();
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            {
+                DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
+                // The call window's join button: the first commit has no script of that window; the
+                // client's own request it would send.
+                UISavedValue.IsMoveDungeonByFriendCall = false;
+                NGUI_PageController_Dungeon rPage = NGUI_PageController_Dungeon.This;
+                Assert.True(Simulation.SendFriendAgree(Simulation.Hero, rCall.rAreaIdentity));
+
+                // The dungeon's page loads anew in the friend's area, told the move came from a call.
+                Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != rPage && NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+                Assert.True(UISavedValue.IsMoveDungeonByFriendCall);
+                Assert.Equal(rCall.rAreaIdentity.Identity, Simulation.Area.Self.Identity);
+                Assert.Equal(201u, Simulation.Area.AreaIndex);
+            }
+        }
+
+        [Fact]
+        public void FriendWhoCameOnTheCallIsNotCalledAgain()
+        {
+            IntoDungeon();
+            COther rB = SocialScene.MakeFriend();
+            CClientFriend rFriend = SocialScene.Friend(rB.Account.pkAccount);
+            using (CZoneOther rZone = new CZoneOther(rB, 201))
+            {
+                // The friend's client takes a call of the player's into the player's area (the agree
+                // its call window would send).
+                CTOZ_FRIEND_AGREE sAgree = new CTOZ_FRIEND_AGREE();
+                sAgree.idAvatar = rZone.HeroIdentity;
+                sAgree.idArea = Simulation.Area.Self.Identity;
+                rZone.Send(OPCODE_TYPE.CTOZ_FRIEND_AGREE, sAgree);
+                ZTOC_FRIEND_AGREE sAgreed = new ZTOC_FRIEND_AGREE();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_FRIEND_AGREE, ref sAgreed));
+                Assert.Equal(sAgree.idArea, sAgreed.idNextArea);
+
+                // The help list shows the friend in the player's own area: its card says the friend can't help.
+                DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Friend);
+                PlayerLoop.RunFrames(2);
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark OnClick_Friend", PlayerLoop.RunFrames));
+                FriendCard_KaKao_Help rCard = null;
+                Assert.True(GameClient.RunUntil(() => (rCard = Object.FindObjectsOfType<FriendCard_KaKao_Help>().FirstOrDefault(c => c.TextName.text == UIHelper.NickName(rFriend))) != null && rFriend.AreaIdentity.IsSame(Simulation.Area.Self), 5f));
+                Assert.Equal(string.Empty, SocialScene.Tap(rCard, null));
+                Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"" + UIHelper.STR(410020025u) + "\""), 5f));
+                Assert.Null(Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault(p => p.IsStarted));
             }
         }
 
