@@ -88,6 +88,8 @@ public static class PlayerScene
             "Dlg_Forge/View_Forge/Material/sliderSuccessRate/foreground=UISprite",
             "Dlg_Forge/View_Forge=View_Forge m_Views=/NGUI_PageController_Town/Dlg_Forge/View_Forge/Main,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Target,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Material active=true",
             "Dlg_Forge=Dlg_ViewBase UnitID=Dlg_Forge UnitType=DLG TargetView=View_Forge",
+            // The house dialog (the house's tap): its card-style window with the storage tab.
+            "Dlg_House=Dlg_PrefabBase UnitID=Dlg_House UnitType=DLG PrefabView=View_House_CardStyle",
             "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
@@ -225,6 +227,10 @@ public static class PlayerScene
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
         { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_Popup_MissionComplete" } },
+        // The house's card-style window: its storage tab (the item list, the item icons and the item popup).
+        { "View_House_CardStyle", new string[] { "Items=View_House_Items UnitType=View PrefabItemIcon=Inventory_ItemUnit prefabItemPopup=ItemPopupDescriptionMgr_Inventory",
+            "Tab1=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
+            "=View_House_CardStyle m_Views=./Items m_Tabs=./Tab1" } },
         { "View_Popup_DailyBonus", new string[] { "Day1=DailyBonus_Day dayIndex=1", "Day2=DailyBonus_Day dayIndex=2 prefabItem=Unit_IconItem", "=View_Popup_DailyBonus" } },
     };
 

@@ -34,24 +34,30 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The storage view (the house dialog's items tab; the house dialog's multi-view is prefab
-        /// content, so the view stands in the town scene itself, made once), with its item icon
-        /// and item popup prefabs.
+        /// The storage view: the house's tap opens the house dialog (UIOpenHelper.OpenDlgByUnit_Force),
+        /// whose card-style window shows its first tab, the storage.
         /// </summary>
-        public static View_House_Items HouseItems()
+        public static View_House_Items OpenStorage()
         {
-            Transform rTown = Enter().transform;
-            Transform rOld = rTown.Find("View_House_Items");
-            if (rOld != null) { return rOld.GetComponent<View_House_Items>(); }
-            GameObject rObject = new GameObject("View_House_Items");
-            rObject.SetActive(false);
-            rObject.transform.parent = rTown;
-            View_House_Items rView = rObject.AddComponent<View_House_Items>();
-            rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
-            rView.PrefabItemIcon = (GameObject)Resources.Load("Inventory_ItemUnit");
-            rView.prefabItemPopup = (GameObject)Resources.Load("ItemPopupDescriptionMgr_Inventory");
-            rObject.SetActive(true);
-            return rView;
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_House);
+            CClientUnit rHouse = null;
+            Assert.True(Land.LookupUnit(UNIT_ROLE_TYPE.URT_HOUSE, ref rHouse));
+            Enter().OnClick_Facility(FacilityOf(rHouse));
+            OpenView<View_House_CardStyle>(UI_UNIT_ID.Dlg_House);
+            return Open<View_House_Items>();
+        }
+
+        /// <summary>The item's icon tapped in the storage view, on the item's tab (the tab grid's focus): the view's item popup opens on it.</summary>
+        public static ItemPopupDescriptionMgr_Inventory Pick(View_House_Items rView, CClientItem rItem)
+        {
+            rView.gameObject.SendMessage("OnGridLerpFinish", (int)View_House_Items.GetItemKind(rItem));
+            Inventory_ItemUnit rIcon = null;
+            Wait(() => (rIcon = rView.GetComponentsInChildren<Inventory_ItemUnit>().FirstOrDefault(r => r.ItemID != null && r.ItemID.Object == rItem.Self.Object)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            TapObject(rIcon.gameObject);
+            ItemPopupDescriptionMgr_Inventory rPopup = rView.GetComponentInChildren<ItemPopupDescriptionMgr_Inventory>(true);
+            Assert.True(rPopup.IsOpened);
+            return rPopup;
         }
 
         public static void Wait(Func<bool> rCondition)
@@ -481,7 +487,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The storage view's use on a random box asks first (the client's two-button box); its OK
+        /// The use in the storage popup of a random box asks first (the client's two-button box); its OK
         /// unseals the box, and the random box effect shows what came out. The unseal's reply (the first scene's packet handler) lets the
         /// next box be sent.
         /// </summary>
@@ -489,13 +495,12 @@ namespace Game.Tests
         public void TheStorageViewOpensTwoBoxesEachAfterItsConfirmation()
         {
             Enter();
-            View_House_Items rView = HouseItems();
             List<CClientItem> ltBox = Gain(8001, 2);
+            View_House_Items rView = OpenStorage();
             UISavedValue.IsSended_ItemUnseal = false;
             foreach (CClientItem rBox in ltBox)
             {
-                rView.TargetItem = rBox.Self;
-                Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Use");
+                Tap(PlayerScene.PathOf(Pick(rView, rBox).gameObject), "OnClick_Use");
                 Wait(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox && UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().Any(r => r.gameObject.activeInHierarchy));
                 View_MB_TwoButton rConfirm = UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().First(r => r.gameObject.activeInHierarchy);
                 Tap(PlayerScene.PathOf(rConfirm.gameObject), "OnClick_Right");
@@ -520,20 +525,12 @@ namespace Game.Tests
         public void TheStorageViewsPopupShowsAForgedItemAndItsSocket()
         {
             Enter();
-            View_House_Items rView = HouseItems();
             CClientItem rItem = Gain(1003, 1)[0];
             Assert.True(Simulation.SendWorkForge(rItem.Self));
             Wait(() => rItem.SocketList[0] != 0u);
+            View_House_Items rView = OpenStorage();
 
-            // The tab grid's focus on the equipment tab.
-            rView.gameObject.SendMessage("OnGridLerpFinish", (int)ITEM_UI_KIND.Equipment);
-            Inventory_ItemUnit rIcon = null;
-            Wait(() => (rIcon = rView.GetComponentsInChildren<Inventory_ItemUnit>().FirstOrDefault(r => r.ItemID != null && r.ItemID.Object == rItem.Self.Object)) != null);
-            GameClient.RunUntil(() => false, 0.2f);
-            ItemPopupDescriptionMgr_Inventory rPopup = rView.GetComponentInChildren<ItemPopupDescriptionMgr_Inventory>(true);
-            TapObject(rIcon.gameObject);
-
-            Assert.True(rPopup.IsOpened);
+            ItemPopupDescriptionMgr_Inventory rPopup = Pick(rView, rItem);
             Assert.Same(rItem, rPopup.TargetItem);
             Assert.Equal(UITableHelper.instance.GetItemName(rItem), rPopup.Text_ItemName.text);
             CSocketText rSocket = null;
@@ -542,7 +539,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The storage view's sell: a stack asks its count in the count gauge box, then the
+        /// The sell in the storage popup: a stack asks its count in the count gauge box, then the
         /// two-button box confirms; a single item goes straight to the two-button box. The land's
         /// gold grows by the sell price the client shows.
         /// </summary>
@@ -550,13 +547,12 @@ namespace Game.Tests
         public void TheStorageViewSellsPartOfAStackThenAWholeItemForGold()
         {
             Enter();
-            View_House_Items rView = HouseItems();
             Gain(2001, 2);
+            View_House_Items rView = OpenStorage();
             CClientItem rStack = Stored(2001)[0];
             int nStack = rStack.Number, nGold = Land.Money.Gold;
             Assert.True(nStack >= 2);
-            rView.TargetItem = rStack.Self;
-            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_SellItem");
+            Tap(PlayerScene.PathOf(Pick(rView, rStack).gameObject), "OnClick_Sell");
             View_MB_CountGauge rCount = Open<View_MB_CountGauge>();
             Assert.Equal("1/" + nStack, rCount.Text_Count.text);
             Tap(PlayerScene.PathOf(rCount.gameObject), "OnClick_OK");
@@ -567,8 +563,7 @@ namespace Game.Tests
 
             CClientItem rWhole = Gain(1002, 1)[0];
             nGold = Land.Money.Gold;
-            rView.TargetItem = rWhole.Self;
-            Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_SellItem");
+            Tap(PlayerScene.PathOf(Pick(rView, rWhole).gameObject), "OnClick_Sell");
             Confirm();
             Wait(() => Item(rWhole.Self.Object) == null);
             Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rWhole.ItemIndex, 1), Land.Money.Gold);
