@@ -227,8 +227,16 @@ public static class PlayerScene
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
         { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_Popup_MissionComplete" } },
-        // The house's card-style window: its storage tab (the item list, the item icons and the item popup).
+        // The house's card-style window: its storage tab (the item list, the item icons, the item popup, and the grid of the
+        // item kinds, a cell a kind in ITEM_UI_KIND's order, whose tap focuses it).
         { "View_House_CardStyle", new string[] { "Items=View_House_Items UnitType=View PrefabItemIcon=Inventory_ItemUnit prefabItemPopup=ItemPopupDescriptionMgr_Inventory",
+            "Items/Grid_SelectPart=UIGrid",
+            "Items/Grid_SelectPart/Equipment=UIButton_GridFocus ID=1 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Wing=UIButton_GridFocus ID=2 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Potion=UIButton_GridFocus ID=3 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Ville=UIButton_GridFocus ID=4 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Crop=UIButton_GridFocus ID=5 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Special=UIButton_GridFocus ID=6 targetGrid=./Items/Grid_SelectPart",
             "Tab1=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
             "=View_House_CardStyle m_Views=./Items m_Tabs=./Tab1" } },
         { "View_Popup_DailyBonus", new string[] { "Day1=DailyBonus_Day dayIndex=1", "Day2=DailyBonus_Day dayIndex=2 prefabItem=Unit_IconItem", "=View_Popup_DailyBonus" } },

@@ -47,10 +47,10 @@ namespace Game.Tests
             return Open<View_House_Items>();
         }
 
-        /// <summary>The item's icon tapped in the storage view, on the item's tab (the tab grid's focus): the view's item popup opens on it.</summary>
+        /// <summary>The item's kind tapped in the storage view's kind grid, then the item's icon: the view's item popup opens on it.</summary>
         public static ItemPopupDescriptionMgr_Inventory Pick(View_House_Items rView, CClientItem rItem)
         {
-            rView.gameObject.SendMessage("OnGridLerpFinish", (int)View_House_Items.GetItemKind(rItem));
+            Tap(PlayerScene.PathOf(rView.Grid_SelectPart.transform.Find(View_House_Items.GetItemKind(rItem).ToString()).gameObject), "");
             Inventory_ItemUnit rIcon = null;
             Wait(() => (rIcon = rView.GetComponentsInChildren<Inventory_ItemUnit>().FirstOrDefault(r => r.ItemID != null && r.ItemID.Object == rItem.Self.Object)) != null);
             GameClient.RunUntil(() => false, 0.2f);
