@@ -104,6 +104,11 @@ public static class PlayerScene
             "Dlg_HeroSelect/Delete2=UIButtonDataMessage ID=2 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
             "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
+            // The social dialogs: the friend list, the note box and the gift workshop (each a window prefab), and the note board.
+            "Dlg_New_Friend=Dlg_PrefabBase UnitID=Dlg_New_Friend UnitType=DLG PrefabView=View_NewFriend",
+            "Dlg_NoteBox=Dlg_PrefabBase UnitID=Dlg_NoteBox UnitType=DLG PrefabView=View_NoteBox",
+            "Dlg_Gift=Dlg_PrefabBase UnitID=Dlg_Gift UnitType=DLG PrefabView=View_Gift",
+            "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
             "Dlg_CashShop=", "Dlg_CashShop/View=",
@@ -132,6 +137,11 @@ public static class PlayerScene
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG",
+            // The chat bar (its input tells the dialog), the emotion picker, the friend window, and the chat card the card manager makes.
+            "Dlg_Chat UnitID=Dlg_Chat UnitType=DLG", "Dlg_Chat/TextInput=UIInput eventReceiver=./Dlg_Chat",
+            "Dlg_DungeonEmotion=Dlg_PrefabBase UnitID=Dlg_DungeonEmotion UnitType=DLG PrefabView=View_DungeonEmotion",
+            "Dlg_Friend=Dlg_PrefabBase UnitID=Dlg_Friend UnitType=DLG PrefabView=View_Friend",
+            "Mgr_ChatCard PrefabChatCard=View_ChatCard",
             "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton", "NGUI_PageController_Dungeon" } },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -193,6 +203,39 @@ public static class PlayerScene
         { "char_shadow", new string[] { "=LoadEnd" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
+        // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL). A ranking card is a
+        // button telling the list (View_New_Friend_Rank sets the target); its energy and friend-mark buttons tell the card.
+        { "View_NewFriend", new string[] { "View_New_Friend_Rank=View_New_Friend_Rank UnitType=View prefabRankUnit=Unit_NewFriend_Rank",
+            "View_New_Friend_Add=View_New_Friend_Add UnitType=View prefabNote=Unit_NewFriend_Edit",
+            "View_New_Friend_Invite=View_New_Friend_Invite UnitType=View prefabNote=Unit_NewFriend_Invite",
+            "=View_NewFriend+UIPanel m_Views=./View_New_Friend_Rank,./View_New_Friend_Add,./View_New_Friend_Invite" } },
+        { "Unit_NewFriend_Rank", new string[] { "energyButtonMgr=UIButtonMessage target=./ functionName=OnClick_Energy",
+            "realFriendOn=UIButtonMessage target=./ functionName=OnClick_ToggleFriend",
+            "realFriendOff=UIButtonMessage target=./ functionName=OnClick_ToggleFriend",
+            "=Unit_NewFriend_Rank+UIButtonMessage functionName=OnClick_Friend" } },
+        { "View_NoteBox", new string[] { "View_NoteBox_Recv=View_NoteBox_Recv UnitType=View prefabNote=NoteBox_Note", "=View_MultiViewBase+UIPanel m_Views=./View_NoteBox_Recv" } },
+        // A board line: a body for a friend's note and one for the owner's.
+        { "Line_Note", new string[] { "FriendPart=NoteBody_Base", "MyPart=NoteBody_Base", "=Line_Note" } },
+        // The gift workshop: its tabs choose, by gem, by materials (View_Gift_Select, View_Gift_Main twice).
+        { "View_Gift", new string[] { "View_Gift_Select=View_Gift_Select UnitType=View",
+            "View_Gift_Gem=View_Gift_Main UnitType=View prefabMaterialItem=Item_ForgeTarget",
+            "View_Gift_Item=View_Gift_Main UnitType=View prefabMaterialItem=Item_ForgeTarget",
+            "Tabs=",
+            "Tabs/Tab1=UICheckbox startsChecked=False radioButtonRoot=./Tabs eventReceiver=./ activeMessage=OnChange_Tab",
+            "Tabs/Tab2=UICheckbox startsChecked=False radioButtonRoot=./Tabs eventReceiver=./ activeMessage=OnChange_Tab",
+            "Tabs/Tab3=UICheckbox startsChecked=False radioButtonRoot=./Tabs eventReceiver=./ activeMessage=OnChange_Tab",
+            "=View_MultiViewBase+UIPanel m_Views=./View_Gift_Select,./View_Gift_Gem,./View_Gift_Item m_Tabs=./Tabs/Tab1,./Tabs/Tab2,./Tabs/Tab3" } },
+        // The invite messages' popup: each message row is a button (the popup points it at itself).
+        { "View_Popup_InviteMessage", new string[] { "=View_Popup_InviteMessage prefabMessageUnit=Unit_InviteMessage" } },
+        { "Unit_InviteMessage", new string[] { "=Unit_InviteMessage+UIButtonMessage" } },
+        // The dungeon's friend window slides in (its tween tells it when it is in place), holding the help list; a friend's card
+        // is a button (the list points it at itself).
+        { "View_Friend", new string[] { "View_Friend_KaKao_Help=View_Friend_KaKao_Help UnitID=View_Friend_Help UnitType=View prefabListItem=FriendCard_KaKao_Help",
+            "=View_Friend+TweenPosition+UIPanel" } },
+        { "FriendCard_KaKao_Help", new string[] { "=FriendCard_KaKao_Help+UIButtonMessage functionName=OnClick_Friend" } },
+        // The emotion picker's buttons: an icon with its name, telling the picker its emotion.
+        { "View_DungeonEmotion", new string[] { "=View_DungeonEmotion PrefabItem=Icon_Emotion" } },
+        { "Icon_Emotion", new string[] { "Name=UILabel", "=Unit_IconBase+UIButtonDataMessage functionName=OnClick_Emotion" } },
         // A friend's call in a dungeon: the first commit has no script of its window, a plain view shows it.
         { "View_Dungeon_FriendCallButton", new string[] { "=View_PrefabBase" } },
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },

@@ -22,14 +22,12 @@ namespace Game.Tests
 
         private static CClientFriend Friend(COther rOther) { return SocialScene.Friend(rOther.Account.pkAccount); }
 
-        /// <summary>The Patch scene, sign-in and the town (its notice box closed), with the social dialogs in place.</summary>
+        /// <summary>The Patch scene, sign-in and the town (its notice box closed).</summary>
         private static void EnterTown()
         {
             if (!ms_bStarted)
             {
                 PatchStart.EnterTown();
-                SocialScene.EnterTown();
-                SocialScene.PlaceDialogs();
                 ms_bStarted = true;
             }
             SocialScene.EnterTown();

@@ -1,4 +1,4 @@
-// Test harness (not a Unity or game type): what the town scene and the social prefabs hold for these jobs, and a second account on the server stand-in.
+// Test harness (not a Unity or game type): small helpers of the social tests, and a second account on the server stand-in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,241 +15,17 @@ using UnityEngine;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// Scenes and prefabs are not written. The town scene holds the social dialogs under its page
-    /// (the page's OnConnect registers its children with DlgMgr; these are registered the same way
-    /// once the page is up), and each dialog's window prefab holds its views and the cards they add:
-    /// this class says what they hold, as the editor would have wired it, and nothing else.
-    /// </summary>
+    /// <summary>The social tests' helpers (the dialogs and their windows are in the player's scene lists, PlayerScene).</summary>
     public static class SocialScene
     {
-        private static bool ms_bHooked;
-
         public static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
 
-        /// <summary>Into town (GameClient) with the social dialogs in place.</summary>
+        /// <summary>Into town (GameClient), its boxes closed.</summary>
         public static NGUI_PageController_Town EnterTown()
         {
-            if (!ms_bHooked)
-            {
-                PlayerLoop.PrefabMade += OnPrefabMade;
-                PlayerLoop.LevelLoaded += OnLevelLoaded;
-                ms_bHooked = true;
-            }
             NGUI_PageController_Town rTown = GameClient.EnterTown();
-            MessageBoxViews();
-            PopupViews();
             CloseBoxes();
             return rTown;
-        }
-
-        /// <summary>The dialogs of each page's scene, under its page (whose OnConnect registers them),
-        /// once the level's objects are made (the player makes them after this is told).</summary>
-        private static void OnLevelLoaded(string strLevel, bool bAdditive)
-        {
-            if (strLevel == "NGUIPage_Town" || strLevel == "NGUIPage_Dungeon")
-            {
-                new GameObject("SocialScene").AddComponent<CSocialScenePlacer>();
-            }
-        }
-
-        public static void PlaceDialogs()
-        {
-            NGUI_PageControllerBase rPage = PlayerLoop.SceneObjects().Select(o => o.GetComponent<NGUI_PageControllerBase>()).LastOrDefault(p => p != null);
-            List<MyUIUnit_DLG> ltDlg = new List<MyUIUnit_DLG>();
-            if (rPage is NGUI_PageController_Town)
-            {
-                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_New_Friend, "View_NewFriend"));
-                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_NoteBox, "View_NoteBox"));
-                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_Gift, "View_Gift"));
-                Dlg_Note rNote = Dlg<Dlg_Note>(rPage.transform, UI_UNIT_ID.Dlg_Note, null);
-                rNote.prefabNote = Resources.Load<GameObject>("Line_Note");
-                ltDlg.Add(rNote);
-            }
-            else if (rPage is NGUI_PageController_Dungeon)
-            {
-                // The chat bar (its input tells the dialog), the emotion picker, and the chat card the card manager makes.
-                Dlg_Chat rChat = Dlg<Dlg_Chat>(rPage.transform, UI_UNIT_ID.Dlg_Chat, null);
-                rChat.TextInput.eventReceiver = rChat.gameObject;
-                ltDlg.Add(rChat);
-                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_DungeonEmotion, "View_DungeonEmotion"));
-                ltDlg.Add(Dlg<Dlg_PrefabBase>(rPage.transform, UI_UNIT_ID.Dlg_Friend, "View_Friend"));
-                Mgr_ChatCard rCards = PlayerLoop.SceneObjects().Select(o => o.GetComponent<Mgr_ChatCard>()).LastOrDefault(c => c != null);
-                if (rCards != null) { rCards.PrefabChatCard = Resources.Load<GameObject>("View_ChatCard"); }
-            }
-            // A page already connected has registered its children: these go the same way.
-            if (rPage != null && rPage.IsConnect) { DlgMgr.instance.AddDlg(ltDlg.ToArray()); }
-        }
-
-        private static T Dlg<T>(Transform rPage, UI_UNIT_ID eID, string strWindow) where T : MyUIUnit_DLG
-        {
-            GameObject rObject = new GameObject(eID.ToString());
-            rObject.transform.parent = rPage;
-            T rDlg = rObject.AddComponent<T>();
-            rDlg.UnitID = eID;
-            rDlg.UnitType = MyUIUnitBase.UNIT_TYPE.DLG;
-            if (strWindow != null) { (rDlg as Dlg_PrefabBase).PrefabView = Resources.Load<GameObject>(strWindow); }
-            return rDlg;
-        }
-
-        /// <summary>The first scene's message box holds a view for each box type these jobs open.</summary>
-        private static void MessageBoxViews()
-        {
-            MyUIUnitBase rUnit = null;
-            Xunit.Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_MessageBox, ref rUnit));
-            Dlg_MessageBox rBox = (Dlg_MessageBox)rUnit;
-            foreach (View_MessageBox.MB_Type eType in new[] { View_MessageBox.MB_Type.TwoButton, View_MessageBox.MB_Type.Note_Item, View_MessageBox.MB_Type.Note_Messgae })
-            {
-                if (rBox.Views.Any(v => v.MBType == eType)) { continue; }
-                Dlg_MessageBox.ViewGroup rGroup = new Dlg_MessageBox.ViewGroup();
-                rGroup.MBType = eType;
-                rGroup.prefabView = Resources.Load<GameObject>(eType == View_MessageBox.MB_Type.TwoButton ? "View_MB_TwoButton" : eType == View_MessageBox.MB_Type.Note_Item ? "View_MB_Note_Item" : "View_MB_Note_Message");
-                rBox.Views = rBox.Views.Concat(new[] { rGroup }).ToArray();
-            }
-        }
-
-        /// <summary>The first scene's popup holds a view for the friend-invite mission's popup and the invite messages'.</summary>
-        private static void PopupViews()
-        {
-            MyUIUnitBase rUnit = null;
-            Xunit.Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup, ref rUnit));
-            Dlg_Popup rPopup = (Dlg_Popup)rUnit;
-            foreach (Dlg_Popup.Popup_Type eType in new[] { Dlg_Popup.Popup_Type.FriendInviteMission, Dlg_Popup.Popup_Type.DungeonInviteMessage })
-            {
-                if (rPopup.Views.Any(v => v.PopupType == eType)) { continue; }
-                Dlg_Popup.ViewGroup rGroup = new Dlg_Popup.ViewGroup();
-                rGroup.PopupType = eType;
-                rGroup.prefabView = Resources.Load<GameObject>(eType == Dlg_Popup.Popup_Type.FriendInviteMission ? "View_Popup_FriendInviteMission" : "View_Popup_InviteMessage");
-                rPopup.Views = rPopup.Views.Concat(new[] { rGroup }).ToArray();
-            }
-        }
-
-        /// <summary>What each prefab holds beyond the script of its name.</summary>
-        private static void OnPrefabMade(string strName, GameObject rPrefab)
-        {
-            switch (strName)
-            {
-                case "View_NewFriend":
-                    {
-                        // Its tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL).
-                        View_MultiViewBase rWindow = rPrefab.GetComponent<View_MultiViewBase>();
-                        View_New_Friend_Rank rRank = View<View_New_Friend_Rank>(rPrefab, rWindow);
-                        rRank.prefabRankUnit = Resources.Load<GameObject>("Unit_NewFriend_Rank");
-                        View_New_Friend_Add rAdd = View<View_New_Friend_Add>(rPrefab, rWindow);
-                        rAdd.prefabNote = Resources.Load<GameObject>("Unit_NewFriend_Edit");
-                        View_New_Friend_Invite rInvite = View<View_New_Friend_Invite>(rPrefab, rWindow);
-                        rInvite.prefabNote = Resources.Load<GameObject>("Unit_NewFriend_Invite");
-                        break;
-                    }
-                case "View_NoteBox":
-                    {
-                        View_NoteBox_Recv rRecv = View<View_NoteBox_Recv>(rPrefab, rPrefab.AddComponent<View_MultiViewBase>());
-                        rRecv.prefabNote = Resources.Load<GameObject>("NoteBox_Note");
-                        break;
-                    }
-                case "View_Gift":
-                    {
-                        // The gift workshop: its tabs choose, by gem, by materials (View_Gift_Select, View_Gift_Main twice).
-                        View_MultiViewBase rWindow = rPrefab.AddComponent<View_MultiViewBase>();
-                        View<View_Gift_Select>(rPrefab, rWindow);
-                        View<View_Gift_Main>(rPrefab, rWindow, "View_Gift_Gem").prefabMaterialItem = Resources.Load<GameObject>("Item_ForgeTarget");
-                        View<View_Gift_Main>(rPrefab, rWindow, "View_Gift_Item").prefabMaterialItem = Resources.Load<GameObject>("Item_ForgeTarget");
-                        GameObject rTabs = new GameObject("Tabs");
-                        rTabs.transform.parent = rPrefab.transform;
-                        List<UICheckbox> ltTab = new List<UICheckbox>();
-                        for (int i = 1; i <= 3; ++i)
-                        {
-                            GameObject rTab = new GameObject("Tab" + i);
-                            rTab.transform.parent = rTabs.transform;
-                            UICheckbox rBox = rTab.AddComponent<UICheckbox>();
-                            rBox.startsChecked = false;
-                            rBox.radioButtonRoot = rTabs.transform;
-                            rBox.eventReceiver = rPrefab;
-                            rBox.activeMessage = "OnChange_Tab";
-                            ltTab.Add(rBox);
-                        }
-                        rWindow.m_Tabs = ltTab.ToArray();
-                        break;
-                    }
-                case "Item_ForgeTarget":
-                    rPrefab.AddComponent<UICheckbox>().startsChecked = false;
-                    break;
-                case "View_Popup_InviteMessage":
-                    rPrefab.GetComponent<View_Popup_InviteMessage>().prefabMessageUnit = Resources.Load<GameObject>("Unit_InviteMessage");
-                    break;
-                case "Unit_InviteMessage":
-                    // A message row is a button (the popup points it at itself).
-                    rPrefab.AddComponent<UIButtonMessage>();
-                    break;
-                case "View_Friend":
-                    {
-                        // The friend window slides in (its tween tells it when it is in place), holding the help list.
-                        rPrefab.AddComponent<TweenPosition>();
-                        GameObject rObject = new GameObject("View_Friend_KaKao_Help");
-                        rObject.transform.parent = rPrefab.transform;
-                        View_Friend_KaKao_Help rHelp = rObject.AddComponent<View_Friend_KaKao_Help>();
-                        rHelp.UnitID = UI_UNIT_ID.View_Friend_Help;
-                        rHelp.UnitType = MyUIUnitBase.UNIT_TYPE.View;
-                        rHelp.prefabListItem = Resources.Load<GameObject>("FriendCard_KaKao_Help");
-                        rPrefab.AddComponent<UIPanel>();
-                        break;
-                    }
-                case "FriendCard_KaKao_Help":
-                    // A friend's card is a button (the list points it at itself).
-                    rPrefab.AddComponent<UIButtonMessage>().functionName = "OnClick_Friend";
-                    break;
-                case "View_DungeonEmotion":
-                    // Each emotion's button: an icon with its name, telling the picker its emotion.
-                    rPrefab.GetComponent<View_DungeonEmotion>().PrefabItem = Resources.Load<GameObject>("Icon_Emotion");
-                    break;
-                case "Icon_Emotion":
-                    {
-                        rPrefab.AddComponent<Unit_IconBase>();
-                        rPrefab.AddComponent<UIButtonDataMessage>().functionName = "OnClick_Emotion";
-                        GameObject rName = new GameObject("Name");
-                        rName.transform.parent = rPrefab.transform;
-                        rName.AddComponent<UILabel>();
-                        break;
-                    }
-                case "Line_Note":
-                    {
-                        // A board line: a body for a friend's note and one for the owner's.
-                        Line_Note rLine = rPrefab.GetComponent<Line_Note>();
-                        rLine.FriendPart.AddComponent<NoteBody_Base>();
-                        rLine.MyPart.AddComponent<NoteBody_Base>();
-                        break;
-                    }
-                case "Unit_NewFriend_Rank":
-                    {
-                        // The card's button: a tap on it tells the list (View_New_Friend_Rank sets the target);
-                        // the friend mark's and the energy buttons tell the card.
-                        rPrefab.AddComponent<UIButtonMessage>().functionName = "OnClick_Friend";
-                        Unit_NewFriend_Rank rCard = rPrefab.GetComponent<Unit_NewFriend_Rank>();
-                        Button(rCard.energyButtonMgr.gameObject, rPrefab, "OnClick_Energy");
-                        Button(rCard.realFriendOn, rPrefab, "OnClick_ToggleFriend");
-                        Button(rCard.realFriendOff, rPrefab, "OnClick_ToggleFriend");
-                        break;
-                    }
-            }
-        }
-
-        private static void Button(GameObject rButton, GameObject rTarget, string strFunction)
-        {
-            UIButtonMessage rMessage = rButton.AddComponent<UIButtonMessage>();
-            rMessage.target = rTarget;
-            rMessage.functionName = strFunction;
-        }
-
-        /// <summary>A window's next view, under a panel as NGUI has it.</summary>
-        private static T View<T>(GameObject rWindow, View_MultiViewBase rMulti, string strName = null) where T : MyUIUnit_MultiViewBase
-        {
-            if (rWindow.GetComponent<UIPanel>() == null) { rWindow.AddComponent<UIPanel>(); }
-            GameObject rObject = new GameObject(strName ?? typeof(T).Name);
-            rObject.transform.parent = rWindow.transform;
-            T rView = rObject.AddComponent<T>();
-            rView.UnitType = MyUIUnitBase.UNIT_TYPE.View;
-            rMulti.m_Views = rMulti.m_Views.Concat(new MyUIUnit_MultiViewBase[] { rView }).ToArray();
-            return rView;
         }
 
         /// <summary>The window a dialog shows now, or null.</summary>
@@ -333,16 +109,6 @@ namespace Game.Tests
             Xunit.Assert.True(GameClient.RunUntil(() => Friend(rOther.Account.pkAccount) != null && Friend(rOther.Account.pkAccount).StateType == FRIEND_STATE_TYPE.FS_ADMIT, 5f));
             CloseBoxes();
             return rOther;
-        }
-    }
-
-    /// <summary>Places the page's dialogs at its first frame (SocialScene.PlaceDialogs).</summary>
-    public class CSocialScenePlacer : MonoBehaviour
-    {
-        private void Start()
-        {
-            SocialScene.PlaceDialogs();
-            Destroy(gameObject);
         }
     }
 
