@@ -11,7 +11,6 @@ namespace Game.Tests
     /// Potions drunk from the dungeon page's potion button (View_Dungeon_PotionButton): its list opened,
     /// the potion's icon tapped; each use takes one from the land's stack and gives the hero its health back.
     /// At full health the quick button refuses with the client's message.
-    /// (The zone's refusal of a spent stack: DungeonPotionTests.)
     /// </summary>
     public class DungeonPotionButtonTests
     {
