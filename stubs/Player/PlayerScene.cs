@@ -191,6 +191,8 @@ public static class PlayerScene
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
         { "char_shadow", new string[] { "=LoadEnd" } },
+        // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
+        { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
         // A friend's call in a dungeon: the first commit has no script of its window, a plain view shows it.
