@@ -10,7 +10,7 @@ namespace Game.Tests
     /// <summary>
     /// Potions drunk from the dungeon page's potion button (View_Dungeon_PotionButton): its list opened,
     /// the potion's icon tapped; each use takes one from the land's stack and gives the hero its health back.
-    /// At full health the quick button refuses with the client's message.
+    /// At full health the quick button refuses with the client's message; a spent stack's tap is the zone's refusal.
     /// </summary>
     public class DungeonPotionButtonTests
     {
@@ -47,6 +47,14 @@ namespace Game.Tests
                 Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rIcon.gameObject), PlayerLoop.RunFrames));
                 Assert.True(GameClient.RunUntil(() => rHero.Hp.Current == rHero.Hp.Maximum && rPotion.Number == nLeft, 5f));
             }
+
+            // The spent stack stays in the list (the client keeps an item whose count is 0): its tap is the zone's refusal,
+            // shown in the client's box.
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_Up", PlayerLoop.RunFrames));
+            Unit_IconItem_WithName rSpent = null;
+            Assert.True(GameClient.RunUntil(() => (rSpent = PlayerScene.Find(PART).GetComponentsInChildren<Unit_IconItem_WithName>().FirstOrDefault(i => i.ItemIndex == POTION && i.gameObject.activeInHierarchy)) != null, 5f));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rSpent.gameObject), PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Box() is View_MessageBox.Config rBox && rBox.message == UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.ITEM_INVALID), 5f));
         }
     }
 }
