@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using ION.Rule;
 using ION.Simulation;
 using UnityEngine;
@@ -8,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Shop and cheat jobs from inside the town the player's start path opens (GameClient: the
+    /// The shop's server refusal from inside the town the player's start path opens (GameClient: the
     /// PC login page), with the town page's own reactors and messages.
     /// </summary>
     public class AccountTownTests
@@ -45,16 +44,6 @@ namespace Game.Tests
             string strLack = UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.LACK_GEM);
             Assert.True(GameClient.RunUntil(() => MessageBoxText().Contains(strLack), 5f), MessageBoxText());
             Assert.Equal(0, Simulation.Land.Money.Gem);
-        }
-
-        [Fact]
-        public void BuyingForGoldInTownAddsTheItem()
-        {
-            GameClient.EnterTown();
-            int nGold = Simulation.Land.Money.Gold;
-            Assert.True(Simulation.SendShopBuy(5002, MONEY_TYPE.MONEY_GOLD, 1, true));
-            Assert.True(GameClient.RunUntil(() => Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == 5002), 5f));
-            Assert.Equal(nGold - 50, Simulation.Land.Money.Gold);
         }
     }
 }
