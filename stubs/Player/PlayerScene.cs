@@ -203,6 +203,8 @@ public static class PlayerScene
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
         { "char_shadow", new string[] { "=LoadEnd" } },
+        // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
+        { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
         // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL). A ranking card is a
