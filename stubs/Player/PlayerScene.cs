@@ -88,6 +88,8 @@ public static class PlayerScene
             "Dlg_Forge/View_Forge/Material/sliderSuccessRate/foreground=UISprite",
             "Dlg_Forge/View_Forge=View_Forge m_Views=/NGUI_PageController_Town/Dlg_Forge/View_Forge/Main,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Target,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Material active=true",
             "Dlg_Forge=Dlg_ViewBase UnitID=Dlg_Forge UnitType=DLG TargetView=View_Forge",
+            // The house dialog (the house's tap): its card-style window with the storage tab.
+            "Dlg_House=Dlg_PrefabBase UnitID=Dlg_House UnitType=DLG PrefabView=View_House_CardStyle",
             "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
@@ -104,6 +106,11 @@ public static class PlayerScene
             "Dlg_HeroSelect/Delete2=UIButtonDataMessage ID=2 target=/NGUI_PageController_Town/Dlg_HeroSelect functionName=OnClick_Delete",
             "Dlg_Option=Dlg_PrefabBase UnitID=Dlg_Option UnitType=DLG PrefabView=View_Option",
             "Dlg_Notice UnitID=Dlg_Notice UnitType=DLG",
+            // The social dialogs: the friend list, the note box and the gift workshop (each a window prefab), and the note board.
+            "Dlg_New_Friend=Dlg_PrefabBase UnitID=Dlg_New_Friend UnitType=DLG PrefabView=View_NewFriend",
+            "Dlg_NoteBox=Dlg_PrefabBase UnitID=Dlg_NoteBox UnitType=DLG PrefabView=View_NoteBox",
+            "Dlg_Gift=Dlg_PrefabBase UnitID=Dlg_Gift UnitType=DLG PrefabView=View_Gift",
+            "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
             "Dlg_CashShop=", "Dlg_CashShop/View=",
@@ -133,6 +140,11 @@ public static class PlayerScene
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG",
+            // The chat bar (its input tells the dialog), the emotion picker, the friend window, and the chat card the card manager makes.
+            "Dlg_Chat UnitID=Dlg_Chat UnitType=DLG", "Dlg_Chat/TextInput=UIInput eventReceiver=./Dlg_Chat",
+            "Dlg_DungeonEmotion=Dlg_PrefabBase UnitID=Dlg_DungeonEmotion UnitType=DLG PrefabView=View_DungeonEmotion",
+            "Dlg_Friend=Dlg_PrefabBase UnitID=Dlg_Friend UnitType=DLG PrefabView=View_Friend",
+            "Mgr_ChatCard PrefabChatCard=View_ChatCard",
             "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton", "NGUI_PageController_Dungeon" } },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -192,6 +204,8 @@ public static class PlayerScene
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
         { "char_shadow", new string[] { "=LoadEnd" } },
+        // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
+        { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         // The world map: its views (hero choice, the map with its table of areas, an area's scenario with its talk box's
         // text, an area without one with its enter buttons), its info bar (slid open and shut by its two tweens), its cleared dungeon missions' icon
@@ -217,6 +231,39 @@ public static class PlayerScene
         { "WorldMap_Object", new string[] { "=WorldMap_Object+UIButtonMessage+BoxCollider functionName=OnClick_WorldMapObject prefabEffectObject=AreaOpenEffect" } },
         { "AreaOpenEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
+        // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL). A ranking card is a
+        // button telling the list (View_New_Friend_Rank sets the target); its energy and friend-mark buttons tell the card.
+        { "View_NewFriend", new string[] { "View_New_Friend_Rank=View_New_Friend_Rank UnitType=View prefabRankUnit=Unit_NewFriend_Rank",
+            "View_New_Friend_Add=View_New_Friend_Add UnitType=View prefabNote=Unit_NewFriend_Edit",
+            "View_New_Friend_Invite=View_New_Friend_Invite UnitType=View prefabNote=Unit_NewFriend_Invite",
+            "=View_NewFriend+UIPanel m_Views=./View_New_Friend_Rank,./View_New_Friend_Add,./View_New_Friend_Invite" } },
+        { "Unit_NewFriend_Rank", new string[] { "energyButtonMgr=UIButtonMessage target=./ functionName=OnClick_Energy",
+            "realFriendOn=UIButtonMessage target=./ functionName=OnClick_ToggleFriend",
+            "realFriendOff=UIButtonMessage target=./ functionName=OnClick_ToggleFriend",
+            "=Unit_NewFriend_Rank+UIButtonMessage functionName=OnClick_Friend" } },
+        { "View_NoteBox", new string[] { "View_NoteBox_Recv=View_NoteBox_Recv UnitType=View prefabNote=NoteBox_Note", "=View_MultiViewBase+UIPanel m_Views=./View_NoteBox_Recv" } },
+        // A board line: a body for a friend's note and one for the owner's.
+        { "Line_Note", new string[] { "FriendPart=NoteBody_Base", "MyPart=NoteBody_Base", "=Line_Note" } },
+        // The gift workshop: its tabs choose, by gem, by materials (View_Gift_Select, View_Gift_Main twice).
+        { "View_Gift", new string[] { "View_Gift_Select=View_Gift_Select UnitType=View",
+            "View_Gift_Gem=View_Gift_Main UnitType=View prefabMaterialItem=Item_ForgeTarget",
+            "View_Gift_Item=View_Gift_Main UnitType=View prefabMaterialItem=Item_ForgeTarget",
+            "Tabs=",
+            "Tabs/Tab1=UICheckbox startsChecked=False radioButtonRoot=./Tabs eventReceiver=./ activeMessage=OnChange_Tab",
+            "Tabs/Tab2=UICheckbox startsChecked=False radioButtonRoot=./Tabs eventReceiver=./ activeMessage=OnChange_Tab",
+            "Tabs/Tab3=UICheckbox startsChecked=False radioButtonRoot=./Tabs eventReceiver=./ activeMessage=OnChange_Tab",
+            "=View_MultiViewBase+UIPanel m_Views=./View_Gift_Select,./View_Gift_Gem,./View_Gift_Item m_Tabs=./Tabs/Tab1,./Tabs/Tab2,./Tabs/Tab3" } },
+        // The invite messages' popup: each message row is a button (the popup points it at itself).
+        { "View_Popup_InviteMessage", new string[] { "=View_Popup_InviteMessage prefabMessageUnit=Unit_InviteMessage" } },
+        { "Unit_InviteMessage", new string[] { "=Unit_InviteMessage+UIButtonMessage" } },
+        // The dungeon's friend window slides in (its tween tells it when it is in place), holding the help list; a friend's card
+        // is a button (the list points it at itself).
+        { "View_Friend", new string[] { "View_Friend_KaKao_Help=View_Friend_KaKao_Help UnitID=View_Friend_Help UnitType=View prefabListItem=FriendCard_KaKao_Help",
+            "=View_Friend+TweenPosition+UIPanel" } },
+        { "FriendCard_KaKao_Help", new string[] { "=FriendCard_KaKao_Help+UIButtonMessage functionName=OnClick_Friend" } },
+        // The emotion picker's buttons: an icon with its name, telling the picker its emotion.
+        { "View_DungeonEmotion", new string[] { "=View_DungeonEmotion PrefabItem=Icon_Emotion" } },
+        { "Icon_Emotion", new string[] { "Name=UILabel", "=Unit_IconBase+UIButtonDataMessage functionName=OnClick_Emotion" } },
         // A friend's call in a dungeon: the first commit has no script of its window, a plain view shows it.
         { "View_Dungeon_FriendCallButton", new string[] { "=View_PrefabBase" } },
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
@@ -249,6 +296,18 @@ public static class PlayerScene
             "=View_MissionUI prefabGoalIcon=Icon_Goal" } },
         { "View_Popup_MissionComplete", new string[] { "missionRewardMgr=MissionRewardMgr prefabItemIcon=RewardItemUnit_Item prefabXpIcon=RewardItemUnit_Point prefabGoldIcon=RewardItemUnit_Point prefabGemIcon=RewardItemUnit_Point",
             "=View_Popup_MissionComplete" } },
+        // The house's card-style window: its storage tab (the item list, the item icons, the item popup, and the grid of the
+        // item kinds, a cell a kind in ITEM_UI_KIND's order, whose tap focuses it).
+        { "View_House_CardStyle", new string[] { "Items=View_House_Items UnitType=View PrefabItemIcon=Inventory_ItemUnit prefabItemPopup=ItemPopupDescriptionMgr_Inventory",
+            "Items/Grid_SelectPart=UIGrid",
+            "Items/Grid_SelectPart/Equipment=UIButton_GridFocus ID=1 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Wing=UIButton_GridFocus ID=2 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Potion=UIButton_GridFocus ID=3 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Ville=UIButton_GridFocus ID=4 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Crop=UIButton_GridFocus ID=5 targetGrid=./Items/Grid_SelectPart",
+            "Items/Grid_SelectPart/Special=UIButton_GridFocus ID=6 targetGrid=./Items/Grid_SelectPart",
+            "Tab1=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
+            "=View_House_CardStyle m_Views=./Items m_Tabs=./Tab1" } },
         { "View_Popup_DailyBonus", new string[] { "Day1=DailyBonus_Day dayIndex=1", "Day2=DailyBonus_Day dayIndex=2 prefabItem=Unit_IconItem", "=View_Popup_DailyBonus" } },
     };
 
