@@ -225,8 +225,7 @@ public static class PlayerScene
             "MissionClearIconMgr=DungeonMissionClearIconMgr prefabIcon=DungeonMissionIcon",
             "=View_WorldMap m_Views=./HeroSelect,./Map,./Scenario,./Area mainTable=./Map/Table" } },
         { "DungeonMissionIcon", new string[] { "=Unit_IconDungeonMission+UIButtonMessage" } },
-        // The knight's body and the goblin chief (the world map's hero and area 202's scenario show them): a model carries its animation.
-        { "Knight_Body", new string[] { "=Animation+AnimationAgent" } },
+        // The goblin chief (area 202's scenario shows it): a model carries its animation.
         { "GoblinChief", new string[] { "=Animation+AnimationAgent" } },
         { "WorldMap_Object", new string[] { "=WorldMap_Object+UIButtonMessage+BoxCollider functionName=OnClick_WorldMapObject prefabEffectObject=AreaOpenEffect" } },
         { "AreaOpenEffect", new string[] { "=Animation+AnimationAgent" } },
