@@ -15,12 +15,12 @@ namespace Game.Tests
     {
         public const string MenuBar = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar";
 
-        public static void TapWorldMap()
+        internal static void TapWorldMap()
         {
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + MenuBar + " OnClick_WorldMap", PlayerLoop.RunFrames));
         }
 
-        public static View_WorldMap Open()
+        internal static View_WorldMap Open()
         {
             GameClient.EnterTown();
             TapWorldMap();
