@@ -188,6 +188,8 @@ public static class PlayerScene
             "HeroItems/Armor=Inventory_NormalEquipUnit+UICheckbox EquipType=EQUIP_ARMOR PrefabIcon=Unit_IconItem startsChecked=False activeMessage=OnSelect_HeroItem eventReceiver=./",
             "Tab1=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
             "Tab2=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
+            // The hero's name scrolls: its mover is the name label with its tween.
+            "heroDescriptionMgr/NameMoverMgr/mover=LabelMover+TweenPosition+UILabel",
             "=View_NewHeroUI m_Views=./Info,./Equip m_Tabs=./Tab1,./Tab2 prefabItemPopupMgr=ItemPopupDescriptionMgr prefabEffectCostume=CostumeEffect" } },
         // The wing screen: its first view picks upgrade or extract; the upgrade view's list of wings (then of materials).
         { "View_NewWingUI", new string[] { "Select=View_NewWingUI_Select UnitID=View_NewWing_Select UnitType=View",
@@ -200,6 +202,9 @@ public static class PlayerScene
             "=View_NewWingUI m_Views=./Select,./Upgrade,./Extract" } },
         // The extract view's wing icon: its collider is turned off while enough wings are chosen.
         { "WingItemUnit", new string[] { "=ItemUnit_Simulation+UICheckbox+BoxCollider startsChecked=False" } },
+        // The skill and PvP popups close (and open) their own object.
+        { "SkillPopupDescriptionMgr", new string[] { "=SkillPopupDescriptionMgr CloseObject=./" } },
+        { "PVPPopupDescriptionMgr", new string[] { "=PVPPopupDescriptionMgr CloseObject=./" } },
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
         { "char_shadow", new string[] { "=LoadEnd" } },
