@@ -207,7 +207,7 @@ public static class PlayerScene
         { "PVPPopupDescriptionMgr", new string[] { "=PVPPopupDescriptionMgr CloseObject=./" } },
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
-        { "char_shadow", new string[] { "=LoadEnd" } },
+        { "char_shadow", new string[] { "=LoadEnd+Animation+AnimationAgent" } },
         // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
         { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
@@ -259,7 +259,9 @@ public static class PlayerScene
         // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
         { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
-        { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
+        // A shop item's price: the gold, gem and cash parts each hold their label.
+        { "Shop_ItemUnit", new string[] { "objGold=", "objGold/TextGold=UILabel", "objGem=", "objGem/TextGem=UILabel", "objCash=", "objCash/Price=UILabel",
+            "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item TextGold=./objGold/TextGold TextGem=./objGem/TextGem" } },
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
         { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
         // The produce list's rows, the random box's effect, the storage's and the enchant view's item icons and item popups (with their socket icons).
