@@ -25,10 +25,10 @@ public static class PlayerScene
             {
                 "UITableHelper", "DlgMgr",
                 "LoadingPageMgr",
-                "LoadingPageMgr/Normal=LoadingPage loadingType=Normal",
-                "LoadingPageMgr/Simple=LoadingPage loadingType=Simple",
-                "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
-                "LoadingPageMgr/Image=LoadingPage loadingType=Image",
+                "LoadingPageMgr/Normal=LoadingPage loadingType=Normal", "LoadingPageMgr/Normal/LoadingBar=Dlg_LoadingBar UnitType=Unit",
+                "LoadingPageMgr/Simple=LoadingPage loadingType=Simple", "LoadingPageMgr/Simple/LoadingBar=Dlg_LoadingBar UnitType=Unit",
+                "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random", "LoadingPageMgr/Random/LoadingBar=Dlg_LoadingBar UnitType=Unit",
+                "LoadingPageMgr/Image=LoadingPage loadingType=Image", "LoadingPageMgr/Image/LoadingBar=Dlg_LoadingBar UnitType=Unit",
                 "Mgr_EventBox UnitType=Unit",
                 "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,TwoButton:View_MB_TwoButton,"
                     + "CountGauge:View_MB_CountGauge,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,OkCancel_Price:View_MB_OkCancel_Price,"
@@ -40,7 +40,8 @@ public static class PlayerScene
                     + "FriendInviteMission:View_Popup_FriendInviteMission,ProductEvent:View_Popup_Cash_Event,DungeonInviteMessage:View_Popup_InviteMessage,"
                     + "Localize:View_Popup_Language,GuestToHub:View_Popup_GuestToHub",
                 "Mgr_CallBack", "CFaceAtlasMgr",
-                "SystemMessageLine=SystemMessageTextLine",
+                // A system message line: its open tween (group 100) and its close tween (group 200).
+                "SystemMessageLine=SystemMessageTextLine+TweenScale tweenGroup=100", "SystemMessageLine=TweenColor tweenGroup=200",
                 "Mgr_SystemMessage UnitID=Mgr_SystemMessage UnitType=MGR Lines=/UIRoot/SystemMessageLine",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIPacketHandler",
@@ -57,10 +58,10 @@ public static class PlayerScene
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "GUIController_TownPage",
             "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu",
-            "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
-            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
+            "Mgr_BuildMenu UnitType=Unit PrefabBuildMenu=View_BuildMenu",
+            "Mgr_Gaugebar UnitType=Unit prefabGaugebar=Unit_Gaugebar",
             "Mgr_SignBoard UnitType=Unit PrefabChatCard=View_SignBoard",
-            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
+            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/TownMenuBar=View_TownMenuBar UnitType=View",
             "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_TownMain/View_MissionList=View_MissionList UnitType=View prefabMission=Card_Mission",
             "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
@@ -94,7 +95,7 @@ public static class PlayerScene
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
-            "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit",
+            "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit ParentDlg=/NGUI_PageController_Town/Dlg_Recruit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
             "Dlg_HeroSelect UnitID=Dlg_HeroSelect UnitType=DLG arrayHeroPos=HeroPos,HeroPos,HeroPos,HeroPos,HeroPos,HeroPos arrayHeroDescription=HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription",
@@ -434,11 +435,33 @@ public static class PlayerScene
             }
             if (info != null)
             {
+                object blank = info.GetValue(c);
                 info.SetValue(c, Parse(info.FieldType, value));
+                DropBlank(c, field, blank, info.GetValue(c));
                 return true;
             }
         }
         return false;
+    }
+
+    /// <summary>A field given another object no longer holds the blank the wiring made for it (a child named after the
+    /// field): the blank goes, so no stray unit of it stays in the scene.</summary>
+    private static void DropBlank(Component owner, string field, object before, object now)
+    {
+        GameObject blank = before is Component ? ((Component)before).gameObject : before as GameObject;
+        GameObject given = now is Component ? ((Component)now).gameObject : now as GameObject;
+        if (blank == null || blank.name != field || blank.transform.parent != owner.transform)
+        {
+            return;
+        }
+        for (Transform t = given == null ? null : given.transform; t != null; t = t.parent)
+        {
+            if (t == blank.transform)
+            {
+                return;
+            }
+        }
+        UnityEngine.Object.DestroyImmediate(blank);
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
