@@ -61,7 +61,7 @@ public static class PlayerScene
             "Mgr_BuildMenu UnitType=Unit PrefabBuildMenu=View_BuildMenu",
             "Mgr_Gaugebar UnitType=Unit prefabGaugebar=Unit_Gaugebar",
             "Mgr_SignBoard UnitType=Unit PrefabChatCard=View_SignBoard",
-            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/TownMenuBar=View_TownMenuBar UnitType=View",
+            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/TownMenuBar=View_TownMenuBar UnitType=Unit",
             "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_TownMain/View_MissionList=View_MissionList UnitType=View prefabMission=Card_Mission",
             "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
@@ -211,6 +211,15 @@ public static class PlayerScene
         { "char_shadow", new string[] { "=LoadEnd+Animation+AnimationAgent" } },
         // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
         { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
+        // The recruit confirm view: its animation, and the item icons of its hero's description (with and without a wing).
+        { "View_RecruitConfirm", new string[] { "aniAgent=Animation+AnimationAgent",
+            "avatarDescription/boyd_WithWing/itemDescription=", "avatarDescription/boyd_NoWing/itemDescription=",
+            "avatarDescription/boyd_WithWing/itemDescription/IconSprite=UISprite", "avatarDescription/boyd_NoWing/itemDescription/IconSprite=UISprite",
+            "avatarDescription/boyd_WithWing/itemDescription=Unit_IconItem_WithName IconSprite=./avatarDescription/boyd_WithWing/itemDescription/IconSprite",
+            "avatarDescription/boyd_NoWing/itemDescription=Unit_IconItem_WithName IconSprite=./avatarDescription/boyd_NoWing/itemDescription/IconSprite",
+            "=View_RecruitConfirm" } },
+        // An armor worn takes the body's place, with the body's animation.
+        { "LeatherArmor", new string[] { "=Animation+AnimationAgent" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
         // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL). A ranking card is a
@@ -435,33 +444,11 @@ public static class PlayerScene
             }
             if (info != null)
             {
-                object blank = info.GetValue(c);
                 info.SetValue(c, Parse(info.FieldType, value));
-                DropBlank(c, field, blank, info.GetValue(c));
                 return true;
             }
         }
         return false;
-    }
-
-    /// <summary>A field given another object no longer holds the blank the wiring made for it (a child named after the
-    /// field): the blank goes, so no stray unit of it stays in the scene.</summary>
-    private static void DropBlank(Component owner, string field, object before, object now)
-    {
-        GameObject blank = before is Component ? ((Component)before).gameObject : before as GameObject;
-        GameObject given = now is Component ? ((Component)now).gameObject : now as GameObject;
-        if (blank == null || blank.name != field || blank.transform.parent != owner.transform)
-        {
-            return;
-        }
-        for (Transform t = given == null ? null : given.transform; t != null; t = t.parent)
-        {
-            if (t == blank.transform)
-            {
-                return;
-            }
-        }
-        UnityEngine.Object.DestroyImmediate(blank);
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
