@@ -25,10 +25,10 @@ public static class PlayerScene
             {
                 "UITableHelper", "DlgMgr",
                 "LoadingPageMgr",
-                "LoadingPageMgr/Normal=LoadingPage loadingType=Normal",
-                "LoadingPageMgr/Simple=LoadingPage loadingType=Simple",
-                "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random",
-                "LoadingPageMgr/Image=LoadingPage loadingType=Image",
+                "LoadingPageMgr/Normal=LoadingPage loadingType=Normal", "LoadingPageMgr/Normal/LoadingBar=Dlg_LoadingBar UnitType=Unit",
+                "LoadingPageMgr/Simple=LoadingPage loadingType=Simple", "LoadingPageMgr/Simple/LoadingBar=Dlg_LoadingBar UnitType=Unit",
+                "LoadingPageMgr/Random=LoadingPage_Random loadingType=Random", "LoadingPageMgr/Random/LoadingBar=Dlg_LoadingBar UnitType=Unit",
+                "LoadingPageMgr/Image=LoadingPage loadingType=Image", "LoadingPageMgr/Image/LoadingBar=Dlg_LoadingBar UnitType=Unit",
                 "Mgr_EventBox UnitType=Unit",
                 "Dlg_MessageBox UnitID=Dlg_MessageBox UnitType=DLG Views=Default:View_MessageBox,Shotcut:View_MB_Shortcut,TwoButton:View_MB_TwoButton,"
                     + "CountGauge:View_MB_CountGauge,ThreeButton:View_MB_ThreeButton,RevivalType1:View_MB_Revival_Type1,OkCancel_Price:View_MB_OkCancel_Price,"
@@ -40,7 +40,8 @@ public static class PlayerScene
                     + "FriendInviteMission:View_Popup_FriendInviteMission,ProductEvent:View_Popup_Cash_Event,DungeonInviteMessage:View_Popup_InviteMessage,"
                     + "Localize:View_Popup_Language,GuestToHub:View_Popup_GuestToHub",
                 "Mgr_CallBack", "CFaceAtlasMgr",
-                "SystemMessageLine=SystemMessageTextLine",
+                // A system message line: its open tween (group 100) and its close tween (group 200).
+                "SystemMessageLine=SystemMessageTextLine+TweenScale tweenGroup=100", "SystemMessageLine=TweenColor tweenGroup=200",
                 "Mgr_SystemMessage UnitID=Mgr_SystemMessage UnitType=MGR Lines=/UIRoot/SystemMessageLine",
                 "UILocalizeMgr localFonts=EN:Font_EN:Font_EN_Chat",
                 "UIPacketHandler",
@@ -57,10 +58,10 @@ public static class PlayerScene
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
         { "NGUIPage_Town", new string[] { "GUIController_TownPage",
             "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu",
-            "Mgr_BuildMenu PrefabBuildMenu=View_BuildMenu",
-            "Mgr_Gaugebar prefabGaugebar=Unit_Gaugebar",
+            "Mgr_BuildMenu UnitType=Unit PrefabBuildMenu=View_BuildMenu",
+            "Mgr_Gaugebar UnitType=Unit prefabGaugebar=Unit_Gaugebar",
             "Mgr_SignBoard UnitType=Unit PrefabChatCard=View_SignBoard",
-            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG",
+            "Dlg_TownMain UnitID=TownMain_DLG UnitType=DLG", "Dlg_TownMain/TownMenuBar=View_TownMenuBar UnitType=Unit",
             "Dlg_TownMain/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_TownMain/View_MissionList=View_MissionList UnitType=View prefabMission=Card_Mission",
             "Dlg_Extent UnitID=Dlg_Extent UnitType=DLG",
@@ -94,7 +95,7 @@ public static class PlayerScene
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
-            "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit",
+            "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit ParentDlg=/NGUI_PageController_Town/Dlg_Recruit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
             "Dlg_HeroSelect UnitID=Dlg_HeroSelect UnitType=DLG arrayHeroPos=HeroPos,HeroPos,HeroPos,HeroPos,HeroPos,HeroPos arrayHeroDescription=HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription",
@@ -171,8 +172,8 @@ public static class PlayerScene
         { "StageClearEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
         { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
-        { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View",
-            "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View",
+        { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View ParentView=./",
+            "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View ParentView=./",
             "Status=View_StatusBar_Status UnitID=View_StatusBar_Status UnitType=View",
             "=View_StatusBar" } },
         { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
@@ -189,6 +190,8 @@ public static class PlayerScene
             "HeroItems/Armor=Inventory_NormalEquipUnit+UICheckbox EquipType=EQUIP_ARMOR PrefabIcon=Unit_IconItem startsChecked=False activeMessage=OnSelect_HeroItem eventReceiver=./",
             "Tab1=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
             "Tab2=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
+            // The hero's name scrolls: its mover is the name label with its tween.
+            "heroDescriptionMgr/NameMoverMgr/mover=LabelMover+TweenPosition+UILabel",
             "=View_NewHeroUI m_Views=./Info,./Equip m_Tabs=./Tab1,./Tab2 prefabItemPopupMgr=ItemPopupDescriptionMgr prefabEffectCostume=CostumeEffect" } },
         // The wing screen: its first view picks upgrade or extract; the upgrade view's list of wings (then of materials).
         { "View_NewWingUI", new string[] { "Select=View_NewWingUI_Select UnitID=View_NewWing_Select UnitType=View",
@@ -201,11 +204,23 @@ public static class PlayerScene
             "=View_NewWingUI m_Views=./Select,./Upgrade,./Extract" } },
         // The extract view's wing icon: its collider is turned off while enough wings are chosen.
         { "WingItemUnit", new string[] { "=ItemUnit_Simulation+UICheckbox+BoxCollider startsChecked=False" } },
+        // The skill and PvP popups close (and open) their own object.
+        { "SkillPopupDescriptionMgr", new string[] { "=SkillPopupDescriptionMgr CloseObject=./" } },
+        { "PVPPopupDescriptionMgr", new string[] { "=PVPPopupDescriptionMgr CloseObject=./" } },
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
-        { "char_shadow", new string[] { "=LoadEnd" } },
+        { "char_shadow", new string[] { "=LoadEnd+Animation+AnimationAgent" } },
         // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
         { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
+        // The recruit confirm view: its animation, and the item icons of its hero's description (with and without a wing).
+        { "View_RecruitConfirm", new string[] { "aniAgent=Animation+AnimationAgent",
+            "avatarDescription/boyd_WithWing/itemDescription=", "avatarDescription/boyd_NoWing/itemDescription=",
+            "avatarDescription/boyd_WithWing/itemDescription/IconSprite=UISprite", "avatarDescription/boyd_NoWing/itemDescription/IconSprite=UISprite",
+            "avatarDescription/boyd_WithWing/itemDescription=Unit_IconItem_WithName IconSprite=./avatarDescription/boyd_WithWing/itemDescription/IconSprite",
+            "avatarDescription/boyd_NoWing/itemDescription=Unit_IconItem_WithName IconSprite=./avatarDescription/boyd_NoWing/itemDescription/IconSprite",
+            "=View_RecruitConfirm" } },
+        // An armor worn takes the body's place, with the body's animation.
+        { "LeatherArmor", new string[] { "=Animation+AnimationAgent" } },
         { "Card_Recruit", new string[] { "=Card_Recruit+UICheckbox activeMessage=OnSelect_Hero clickMessage=OnClick_Hero" } },
         // The world map: its views (hero choice, the map with its table of areas, an area's scenario with its talk box's
         // text, an area without one with its enter buttons), its info bar (slid open and shut by its two tweens), its cleared dungeon missions' icon
@@ -277,7 +292,9 @@ public static class PlayerScene
         // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
         { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
-        { "Shop_ItemUnit", new string[] { "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item" } },
+        // A shop item's price: the gold, gem and cash parts each hold their label.
+        { "Shop_ItemUnit", new string[] { "objGold=", "objGold/TextGold=UILabel", "objGem=", "objGem/TextGem=UILabel", "objCash=", "objCash/Price=UILabel",
+            "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item TextGold=./objGold/TextGold TextGem=./objGem/TextGem" } },
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
         { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
         // The produce list's rows, the random box's effect, the storage's and the enchant view's item icons and item popups (with their socket icons).
