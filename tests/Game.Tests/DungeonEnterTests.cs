@@ -22,6 +22,15 @@ namespace Game.Tests
             return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
         }
 
+        /// <summary>A stack of the item bought as the town's shop sends it; the land's stack once it holds that many.</summary>
+        public static CClientItem Buy(uint idxItem, int nNumber)
+        {
+            Assert.True(Simulation.SendShopBuy(idxItem, MONEY_TYPE.MONEY_GOLD, nNumber, false));
+            CClientItem rItem = null;
+            Assert.True(GameClient.RunUntil(() => (rItem = Simulation.Land.ItemInventory.IterateContent().OfType<CClientItem>().FirstOrDefault(i => i.ItemIndex == idxItem && i.Number == nNumber)) != null, 5f));
+            return rItem;
+        }
+
         /// <summary>The message-box view's config now shown (null when none).</summary>
         public static MBConfig Box()
         {

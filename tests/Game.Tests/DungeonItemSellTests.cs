@@ -19,9 +19,7 @@ namespace Game.Tests
             GameClient.EnterTown();
             CClientSimulationComponent rSim = CClientSimulationComponent.Instance;
             const uint POTION = 3001;
-            Assert.True(rSim.SendShopBuy(POTION, MONEY_TYPE.MONEY_GOLD, 3, false));
-            Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == POTION && i.Number == 3), 5f));
-            CClientItem rPotion = rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().First(i => i.ItemIndex == POTION);
+            CClientItem rPotion = DungeonPlayer.Buy(POTION, 3);
             int nPrice = UITableHelper.instance.GetItemPrice(POTION, 1);
 
             DungeonPlayer.Enter(201);

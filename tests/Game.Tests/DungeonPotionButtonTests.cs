@@ -21,9 +21,7 @@ namespace Game.Tests
             CClientSimulationComponent rSim = DungeonPlayer.Simulation;
             const uint POTION = 3001;
             // Two potions bought as the town's shop sends it.
-            Assert.True(rSim.SendShopBuy(POTION, MONEY_TYPE.MONEY_GOLD, 2, false));
-            Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == POTION && i.Number == 2), 5f));
-            CClientItem rPotion = rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().First(i => i.ItemIndex == POTION);
+            CClientItem rPotion = DungeonPlayer.Buy(POTION, 2);
 
             List<CClientActor> ltMob = DungeonPlayer.Enter(201);
             CClientAvatar rHero = rSim.Hero;

@@ -285,19 +285,26 @@ namespace Game.Tests
             return rScreen;
         }
 
-        /// <summary>The icon of an item in the equip tab's land list (null when it isn't listed).</summary>
-        private static ItemUnit_Simulation Listed(View_NewHeroUI_Equip rTab, CClientItem rItem)
+        /// <summary>The icon of an item in a view's item list (the equip tab's land list, the wing views' lists; null when
+        /// it isn't listed).</summary>
+        private static ItemUnit_Simulation Listed(Component rView, CClientItem rItem)
         {
-            return rTab.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rItem.Self.Object);
+            return rView.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rItem.Self.Object);
+        }
+
+        /// <summary>The icon of an item in a view's item list, once it is listed.</summary>
+        private static ItemUnit_Simulation ListedIcon(Component rView, CClientItem rItem)
+        {
+            ItemUnit_Simulation rIcon = null;
+            Assert.True(GameClient.RunUntil(() => (rIcon = Listed(rView, rItem)) != null, 5f));
+            return rIcon;
         }
 
         /// <summary>The player's tap on an item of the equip tab's land list, then on the tab's equip button; waits
         /// until the hero wears it and the tab's list has it no more.</summary>
         private static void EquipFromTheList(CClientAvatar rHero, View_NewHeroUI_Equip rTab, CClientItem rItem)
         {
-            ItemUnit_Simulation rIcon = null;
-            Assert.True(GameClient.RunUntil(() => (rIcon = Listed(rTab, rItem)) != null, 5f));
-            Tap(rIcon, null);
+            Tap(ListedIcon(rTab, rItem), null);
             Tap(rTab, "OnClick_Equip");
             CClientItem rWorn = null;
             Assert.True(GameClient.RunUntil(() => rHero.SlotInventory.LookupContent<CClientItem>(rItem.Self, ref rWorn) && Listed(rTab, rItem) == null, 5f));
@@ -555,12 +562,12 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => rView.IsShow, 5f));
 
             // The wing in the list, the main button (to its materials), both materials, the main button and the price box's OK.
-            Tap(WingListed(rView, rWing), null);
+            Tap(ListedIcon(rView, rWing), null);
             Tap(rView, "OnClick_MainBtn");
             // The material list shows on the next frame.
             PlayerLoop.RunFrames(2);
-            Tap(WingListed(rView, rFirst), null);
-            Tap(WingListed(rView, rSecond), null);
+            Tap(ListedIcon(rView, rFirst), null);
+            Tap(ListedIcon(rView, rSecond), null);
             Assert.Equal(UIHelper.UI_STR(206000092), rView.text_MainBtn.text);
             Tap(rView, "OnClick_MainBtn");
             Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
@@ -568,14 +575,6 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => rWing.ItemIndex == 1005u, 5f));
             Assert.Equal(800, Land.Money.Gold);
             Assert.DoesNotContain(Land.ItemInventory.IterateContent().OfType<CClientItem>(), i => i.Self.Object == rFirst.Self.Object || i.Self.Object == rSecond.Self.Object);
-        }
-
-        /// <summary>The icon of an item in the upgrade view's list.</summary>
-        private static ItemUnit_Simulation WingListed(View_NewWingUI_Upgrade rView, CClientItem rItem)
-        {
-            ItemUnit_Simulation rIcon = null;
-            Assert.True(GameClient.RunUntil(() => (rIcon = rView.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rItem.Self.Object)) != null, 5f));
-            return rIcon;
         }
 
         [Fact]
@@ -613,9 +612,7 @@ namespace Game.Tests
         {
             foreach (CClientItem rWing in ltWing)
             {
-                ItemUnit_Simulation rIcon = null;
-                Assert.True(GameClient.RunUntil(() => (rIcon = rView.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rWing.Self.Object)) != null, 5f));
-                Tap(rIcon, null);
+                Tap(ListedIcon(rView, rWing), null);
             }
         }
 

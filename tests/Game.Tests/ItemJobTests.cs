@@ -345,6 +345,25 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The forge's tap opens its dialog; the item picked in its list of items, with the list's OK,
+        /// becomes the forge's target.
+        /// </summary>
+        private static View_Forge_Main OpenForgeOn(NGUI_PageController_Town rTown, GameFacility rForge, CClientItem rItem)
+        {
+            rTown.OnClick_Facility(rForge);
+            View_Forge_Main rMain = Open<View_Forge_Main>();
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Target");
+            View_Forge_Target rList = Open<View_Forge_Target>();
+            Item_ForgeTarget rIcon = null;
+            Wait(() => (rIcon = rList.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rItem)) != null);
+            GameClient.RunUntil(() => false, 0.2f);
+            TapObject(rIcon.gameObject);
+            Tap(PlayerScene.PathOf(rList.gameObject), "OnClick_Ok");
+            Wait(() => View_Forge_Main.TargetItemID != null && View_Forge_Main.TargetItemID.Object == rItem.Self.Object);
+            return rMain;
+        }
+
+        /// <summary>
         /// The forge's tap opens its dialog; the item picked in its list of items becomes the
         /// target, and the forge for gems, confirmed in the price box, opens a socket on it.
         /// </summary>
@@ -356,16 +375,7 @@ namespace Game.Tests
             CClientItem rItem = Gain(1003, 1)[0];
             UISavedValue.IsSended_ItemForge = false;
 
-            rTown.OnClick_Facility(rForge);
-            View_Forge_Main rMain = Open<View_Forge_Main>();
-            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Target");
-            View_Forge_Target rList = Open<View_Forge_Target>();
-            Item_ForgeTarget rIcon = null;
-            Wait(() => (rIcon = rList.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rItem)) != null);
-            GameClient.RunUntil(() => false, 0.2f);
-            TapObject(rIcon.gameObject);
-            Tap(PlayerScene.PathOf(rList.gameObject), "OnClick_Ok");
-            Wait(() => View_Forge_Main.TargetItemID != null && View_Forge_Main.TargetItemID.Object == rItem.Self.Object);
+            View_Forge_Main rMain = OpenForgeOn(rTown, rForge, rItem);
 
             int nGem = Land.Money.Gem;
             Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGem");
@@ -395,16 +405,7 @@ namespace Game.Tests
             CClientItem rMaterial = Gain(1001, 1)[0];
             UISavedValue.IsSended_ItemForge = false;
 
-            rTown.OnClick_Facility(rForge);
-            View_Forge_Main rMain = Open<View_Forge_Main>();
-            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Target");
-            View_Forge_Target rList = Open<View_Forge_Target>();
-            Item_ForgeTarget rIcon = null;
-            Wait(() => (rIcon = rList.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rTarget)) != null);
-            GameClient.RunUntil(() => false, 0.2f);
-            TapObject(rIcon.gameObject);
-            Tap(PlayerScene.PathOf(rList.gameObject), "OnClick_Ok");
-            Wait(() => View_Forge_Main.TargetItemID != null && View_Forge_Main.TargetItemID.Object == rTarget.Self.Object);
+            View_Forge_Main rMain = OpenForgeOn(rTown, rForge, rTarget);
             // Without a material the forge for gold refuses with its message.
             Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGold");
             Wait(() => MessageBoxText().Contains(UIHelper.STR(400010028)));
@@ -412,6 +413,7 @@ namespace Game.Tests
 
             Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Material");
             View_Forge_Material rMaterials = Open<View_Forge_Material>();
+            Item_ForgeTarget rIcon = null;
             Wait(() => (rIcon = rMaterials.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rMaterial)) != null);
             GameClient.RunUntil(() => false, 0.2f);
             TapObject(rIcon.gameObject);
