@@ -140,7 +140,7 @@ public static class PlayerScene
             "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
-            "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG",
+            "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG prefabEffect_Keep=DungeonBoxEffect_Keep prefabEffect_Pull=DungeonBoxEffect_Pull",
             // The chat bar (its input tells the dialog), the emotion picker, the friend window, and the chat card the card manager makes.
             "Dlg_Chat UnitID=Dlg_Chat UnitType=DLG", "Dlg_Chat/TextInput=UIInput eventReceiver=./Dlg_Chat",
             "Dlg_DungeonEmotion=Dlg_PrefabBase UnitID=Dlg_DungeonEmotion UnitType=DLG PrefabView=View_DungeonEmotion",
@@ -169,7 +169,12 @@ public static class PlayerScene
         { "HeroFaceView", new string[] { "=HeroFaceView PrefabFaceButton=HeroFaceButton" } },
         { "HeroFaceButton", new string[] { "Face=Unit_IconFace", "=House_FaceButton+UIButton_GridFocus" } },
         { "PotionIcon", new string[] { "=Unit_IconItem_WithName+UIButtonMessage functionName=OnClick_Potion" } },
-        { "StageClearEffect", new string[] { "=Animation+AnimationAgent" } },
+        // The stage clear effect: its clip, whose end tells the popup.
+        { "StageClearEffect", new string[] { "=Animation+AnimationAgent m_Animations=Dungeon_stage_clear:1:OnAniEvent_UIAnimationEnd" } },
+        // The dungeon box's effects (a box kept, a box opened with the item's icon): a clip a box kind, whose end closes the dialog.
+        { "DungeonBoxEffect_Keep", new string[] { "=Animation+AnimationAgent m_Animations=Gacha_Silver_Keep:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Keep:1:OnAniEvent_UIAnimationEnd" } },
+        { "DungeonBoxEffect_Pull", new string[] { "Item=", "Item/IconSprite=UISprite", "Item=Unit_IconItem_WithName IconSprite=./Item/IconSprite",
+            "=Animation+AnimationAgent m_Animations=Gacha_Silver_Pull:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Pull:1:OnAniEvent_UIAnimationEnd" } },
         { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
         { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View ParentView=./",
@@ -212,8 +217,8 @@ public static class PlayerScene
         { "char_shadow", new string[] { "=LoadEnd+Animation+AnimationAgent" } },
         // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
         { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
-        // The recruit confirm view: its animation, and the item icons of its hero's description (with and without a wing).
-        { "View_RecruitConfirm", new string[] { "aniAgent=Animation+AnimationAgent",
+        // The recruit confirm view: its animation (a clip a layout, whose end shows the description), and the item icons of its hero's description (with and without a wing).
+        { "View_RecruitConfirm", new string[] { "aniAgent=Animation+AnimationAgent m_Animations=card_select:1:OnAniEvent_UIAnimationEnd,card_gamble:1:OnAniEvent_UIAnimationEnd",
             "avatarDescription/boyd_WithWing/itemDescription=", "avatarDescription/boyd_NoWing/itemDescription=",
             "avatarDescription/boyd_WithWing/itemDescription/IconSprite=UISprite", "avatarDescription/boyd_NoWing/itemDescription/IconSprite=UISprite",
             "avatarDescription/boyd_WithWing/itemDescription=Unit_IconItem_WithName IconSprite=./avatarDescription/boyd_WithWing/itemDescription/IconSprite",
@@ -475,7 +480,7 @@ public static class PlayerScene
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
-    /// name or, starting with '/', the scene object at that path, or with './', the object at that path below the root being made (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// name or, starting with '/', the scene object at that path, or with './', the object at that path below the root being made (its component of that type), an array as its elements (comma between them), an animation clip as its name, length and end event's function, a plain class as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -490,6 +495,16 @@ public static class PlayerScene
         {
             GameObject asset = value.StartsWith("/") ? Find(value) : value.StartsWith("./") ? ms_MakeRoot.transform.Find(value.Substring(2)).gameObject : (GameObject)Resources.Load(value, typeof(GameObject));
             return asset.GetComponent(type) ?? asset.AddComponent(type);
+        }
+        if (type == typeof(AnimationClip))
+        {
+            // A clip as "name:length:function": it runs for its length (seconds), and its event at the end calls the function.
+            string[] parts = value.Split(':');
+            AnimationClip clip = new AnimationClip();
+            clip.name = parts[0];
+            clip.length = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+            clip.events = new AnimationEvent[] { new AnimationEvent { time = clip.length, functionName = parts[2] } };
+            return clip;
         }
         if (type.IsArray)
         {

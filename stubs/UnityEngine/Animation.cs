@@ -1,6 +1,8 @@
-// The Unity stand-in: UnityEngine.Animation, holds its clips and which are playing; moves nothing.
+// The Unity stand-in: UnityEngine.Animation, holds its clips and which are playing; a playing clip runs for its
+// length (the player loop advances it each frame) and fires its events; moves nothing.
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -8,7 +10,10 @@ namespace UnityEngine
     {
         [SerializeField]
         private AnimationClip m_Clip;
+        [SerializeField]
+        private AnimationClip[] m_Animations = new AnimationClip[0];
         private List<AnimationState> m_States = new List<AnimationState>();
+        private static List<Animation> ms_Playing = new List<Animation>();
         public WrapMode wrapMode;
 
         public AnimationClip clip
@@ -29,14 +34,26 @@ namespace UnityEngine
             get { return GetState(name); }
         }
 
+        // A state by name; a clip the animation holds (its clip or one of its clips) gets its state the first time.
         private AnimationState GetState(string name)
         {
-            foreach (AnimationState s in m_States)
+            AnimationState state = m_States.Find(s => s.m_Name == name);
+            if (state != null)
             {
-                if (s.m_Name == name)
+                return state;
+            }
+            foreach (AnimationClip c in m_Animations)
+            {
+                if ((object)c != null && c.name == name)
                 {
-                    return s;
+                    AddClip(c, name);
+                    return GetState(name);
                 }
+            }
+            if ((object)m_Clip != null && m_Clip.name == name)
+            {
+                AddClip(m_Clip, name);
+                return GetState(name);
             }
             return null;
         }
@@ -64,7 +81,7 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            AnimationState s = GetState(newName);
+            AnimationState s = m_States.Find(o => o.m_Name == newName);
             if (s == null)
             {
                 s = new AnimationState();
@@ -107,6 +124,10 @@ namespace UnityEngine
             s.enabled = true;
             s.time = 0f;
             s.weight = 1f;
+            if (!ms_Playing.Contains(this))
+            {
+                ms_Playing.Add(this);
+            }
             return true;
         }
 
@@ -142,6 +163,10 @@ namespace UnityEngine
             {
                 s.enabled = true;
                 s.weight = targetWeight;
+                if (!ms_Playing.Contains(this))
+                {
+                    ms_Playing.Add(this);
+                }
             }
         }
 
@@ -166,6 +191,90 @@ namespace UnityEngine
 
         public void Sample()
         {
+        }
+
+        /// <summary>One frame of the playing clips (the player loop calls it after Update): each state's time
+        /// advances by its speed; the events passed fire; a clip that is not looped stops at its end (ClampForever
+        /// holds its last frame).</summary>
+        internal static void Advance(float deltaTime)
+        {
+            foreach (Animation a in ms_Playing.ToArray())
+            {
+                if (a.m_Destroyed || !a.isPlaying)
+                {
+                    ms_Playing.Remove(a);
+                    continue;
+                }
+                if (!a.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                foreach (AnimationState s in a.m_States.ToArray())
+                {
+                    if (s.enabled)
+                    {
+                        a.Advance(s, deltaTime * s.speed);
+                    }
+                }
+            }
+        }
+
+        private void Advance(AnimationState s, float delta)
+        {
+            float from = s.time;
+            float length = s.length;
+            s.time += delta;
+            bool end = s.time >= length;
+            Fire(s, from, end ? length : s.time, end);
+            if (!end || m_Destroyed)
+            {
+                return;
+            }
+            if (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong)
+            {
+                s.time = length > 0f ? s.time % length : 0f;
+                Fire(s, 0f, s.time, false);
+            }
+            else if (s.wrapMode == WrapMode.ClampForever)
+            {
+                s.time = length;
+            }
+            else
+            {
+                s.enabled = false;
+                s.time = 0f;
+            }
+        }
+
+        // The clip's events from 'from' up to 'to' (and at 'to' itself when the clip ends there), each sent to the
+        // object's scripts: the event itself, or its parameter of the type the function takes.
+        private void Fire(AnimationState s, float from, float to, bool atEnd)
+        {
+            if ((object)s.m_Clip == null)
+            {
+                return;
+            }
+            foreach (AnimationEvent e in s.m_Clip.events)
+            {
+                if (e.time < from || e.time > to || (e.time == to && !atEnd))
+                {
+                    continue;
+                }
+                e.m_State = s;
+                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+                {
+                    MethodInfo m = mb.GetType().GetMethod(e.functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (m == null || mb.m_Destroyed)
+                    {
+                        continue;
+                    }
+                    System.Type p = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
+                    object arg = p == null || p == typeof(AnimationEvent) ? (object)e : p == typeof(string) ? e.stringParameter
+                        : p == typeof(float) ? e.floatParameter : p == typeof(int) ? (object)e.intParameter : e.objectReferenceParameter;
+                    object result;
+                    Engine.Call(mb, e.functionName, arg, true, out result);
+                }
+            }
         }
 
         public IEnumerator GetEnumerator()

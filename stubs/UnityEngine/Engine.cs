@@ -1188,6 +1188,7 @@ namespace UnityEngine
             RunMessage("Update");
             RunInvokes();
             RunCoroutines(false);
+            Animation.Advance(Time.deltaTime);
             RunMessage("LateUpdate");
             RunCoroutines(true);
             RunDestroys();

@@ -1,6 +1,6 @@
 // The Unity stand-in: the player loop (not a Unity type) that the host program and tests step. Each
 // frame advances Time, presses queued input, then runs Start, FixedUpdate, Update, Invoke, coroutines,
-// LateUpdate, end-of-frame coroutines and the destroys due.
+// the playing animations, LateUpdate, end-of-frame coroutines and the destroys due.
 using System;
 using System.IO;
 

@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup_DungeonClear, ref rClear));
             Assert.True(GameClient.RunUntil(() => rClear.IsShow && rArea.GachaInventory.SizeContent() == 1, 5f));
 
-            DungeonPlayer.EndClearClip();
+            // The popup's clip ends by itself and asks for the next stage.
             Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_Popup_DungeonReward>() != null, 5f));
             Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.SizeContent() == nItem + 1, 5f));
             Assert.True(rSim.Land.Money.Gold > nGold);

@@ -94,16 +94,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Waits for the area's clear popup and ends its clip, as its animation agent tells the popup
-        /// (the clip is prefab content); the popup then asks for the next stage.</summary>
-        public static void EndClearClip()
-        {
-            MyUIUnitBase rClear = null;
-            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Popup_DungeonClear, ref rClear));
-            Assert.True(GameClient.RunUntil(() => rClear.IsShow, 5f));
-            rClear.gameObject.SendMessage("AnimationEnd", "Dungeon_stage_clear");
-        }
-
         public static List<CClientActor> Mobs()
         {
             return Simulation.ActorManager.Iterator().ActorList.OfType<CClientActor>().Where(a => a.Self.Type == SOB_TYPE.MOB && a.IsPublish).ToList();

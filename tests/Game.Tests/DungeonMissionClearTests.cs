@@ -28,7 +28,6 @@ namespace Game.Tests
 
             List<CClientActor> ltMob = DungeonPlayer.Enter(201);
             DungeonPlayer.Kill(ltMob);
-            DungeonPlayer.EndClearClip();
             Assert.True(GameClient.RunUntil(() => rGoal.Step == 1, 5f));
         }
     }
