@@ -293,6 +293,10 @@ public static class PlayerScene
             "obj_Logout_Guest/Button=UISlicedSprite",
             "obj_Logout_Guest/Icon=UISprite",
             "obj_Logout_Guest/Label=UILabel",
+            // Its switches: each slider tells the view its change and its release.
+            "sliderBGM=UISlider eventReceiver=./ functionName=OnSliderChange_BGM", "sliderSound=UISlider eventReceiver=./ functionName=OnSliderChange_Sound",
+            "sliderAddFriend=UISlider eventReceiver=./ functionName=OnSliderChange_AddFriend", "sliderGraphicQuality=UISlider eventReceiver=./ functionName=OnSliderChange_GraphicQuality",
+            "sliderInvite=UISlider eventReceiver=./ functionName=OnSliderChange_Invite", "sliderPush=UISlider eventReceiver=./ functionName=OnSliderChange_Push",
             "=View_Option" } },
         // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
         { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },

@@ -71,7 +71,7 @@ namespace Game.Tests
             View_Option rView = OptionTests.OpenOption();
             if (!NGUI_Main.ClientOption.Push)
             {
-                OptionTests.Flip(rView, rView.sliderPush, "OnSliderChange_Push");
+                OptionTests.Flip(rView.sliderPush);
             }
             Assert.True(NGUI_Main.ClientOption.Push);
 
@@ -81,7 +81,7 @@ namespace Game.Tests
             PlayerLoop.Pause(false);
             Assert.Empty(C2SPushScript.This.Registered);
 
-            OptionTests.Flip(rView, rView.sliderPush, "OnSliderChange_Push");
+            OptionTests.Flip(rView.sliderPush);
             Assert.False(NGUI_Main.ClientOption.Push);
             PlayerLoop.Pause(true);
             Assert.Empty(C2SPushScript.This.Registered);
