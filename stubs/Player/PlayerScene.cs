@@ -51,8 +51,9 @@ public static class PlayerScene
         { "Patch", new string[]
             {
                 "Logo=", "Logo/Fade=TweenScale eventReceiver=/PatchProcess callWhenFinished=OnFinish_GalrarexLogo", "Logo=UI_Logo tweener=/PatchProcess/Logo/Fade",
+                // The root is the patch page's UI root; its UI script wakes (sizing the root) before the patch script.
                 "MessageBox=MB_Patch active=false", "MessageBoxOkCancel=MB_Patch_OkCancel active=false", "Loading=PatchLoading",
-                "PatchProcess+PatchProcessUI UI_Patch=/PatchProcess LogoGalrarex=/PatchProcess/Logo messageBox=/PatchProcess/MessageBox messageBox_OKCancel=/PatchProcess/MessageBoxOkCancel patchLoading=/PatchProcess/Loading",
+                "PatchProcess=UIRoot+PatchProcessUI+PatchProcess UI_Patch=/PatchProcess LogoGalrarex=/PatchProcess/Logo messageBox=/PatchProcess/MessageBox messageBox_OKCancel=/PatchProcess/MessageBoxOkCancel patchLoading=/PatchProcess/Loading",
             }
         },
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
