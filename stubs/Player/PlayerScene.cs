@@ -299,8 +299,15 @@ public static class PlayerScene
             "sliderAddFriend=UISlider eventReceiver=./ functionName=OnSliderChange_AddFriend", "sliderGraphicQuality=UISlider eventReceiver=./ functionName=OnSliderChange_GraphicQuality",
             "sliderInvite=UISlider eventReceiver=./ functionName=OnSliderChange_Invite", "sliderPush=UISlider eventReceiver=./ functionName=OnSliderChange_Push",
             "=View_Option" } },
-        // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
-        { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
+        // The shop: its category tabs (a box an ID, CATEGORY_TYPE's recommended to function: the view makes an item view a box),
+        // its item view, the view's tabs and item icons.
+        { "View_Shop", new string[] { "Money=View_TownInfoBar", "Tabs=",
+            "Tabs/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab4=UICheckbox ID=4 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab5=UICheckbox ID=5 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "=View_Shop PrefabView=View_ShopItems" } },
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
         // A shop item's price: the gold, gem and cash parts each hold their label.
         { "Shop_ItemUnit", new string[] { "objGold=", "objGold/TextGold=UILabel", "objGem=", "objGem/TextGem=UILabel", "objCash=", "objCash/Price=UILabel",
