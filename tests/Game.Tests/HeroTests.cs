@@ -368,9 +368,9 @@ namespace Game.Tests
             Recruit(101);
             Recruit(102);
 
-            foreach (string strDelete in new string[] { "Delete2", "Delete1" })
+            foreach (int nSlot in new int[] { 2, 1 })
             {
-                CClientAvatar rHero = Land.AvatarInventory.Iterator().AvatarList[strDelete == "Delete2" ? 1 : 0];
+                CClientAvatar rHero = Land.AvatarInventory.Iterator().AvatarList[nSlot - 1];
                 // The town menu's hero button (in the town's main dialog, a prefab not written) opens the list this way.
                 CloseBoxes();
                 DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_HeroSelect);
@@ -379,7 +379,8 @@ namespace Game.Tests
                 Assert.Equal(UIHelper.STR(410090005), rList.Text_Title.text);
                 Tap(rList.transform.Find("Edit"), null);
                 Assert.Equal(UIHelper.STR(410090006), rList.Text_Title.text);
-                Tap(rList.transform.Find(strDelete), null);
+                Assert.Equal(UIHelper.GetAvatarName(rHero), rList.transform.Find("Description" + nSlot + "/Text_KindName").GetComponent<UILabel>().text);
+                Tap(rList.transform.Find("Description" + nSlot + "/objButtonDelete"), null);
                 View_MB_TwoButton rFirst = Box<View_MB_TwoButton>();
                 Assert.Equal(UIHelper.STR(410080001), rFirst.Text_Message.text);
                 Tap(rFirst, "OnClick_Right");
