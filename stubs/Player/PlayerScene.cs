@@ -205,11 +205,15 @@ public static class PlayerScene
             "HeroItems=HeroEquipItems",
             "HeroItems/Weapon=Inventory_NormalEquipUnit+UICheckbox EquipType=EQUIP_WEAPON PrefabIcon=Unit_IconItem startsChecked=False activeMessage=OnSelect_HeroItem eventReceiver=./",
             "HeroItems/Armor=Inventory_NormalEquipUnit+UICheckbox EquipType=EQUIP_ARMOR PrefabIcon=Unit_IconItem startsChecked=False activeMessage=OnSelect_HeroItem eventReceiver=./",
+            // The item tab (the second, where the inventory's shortcut goes): the land's other items, to use, unseal or sell.
+            "Item=View_NewHeroUI_Item UnitType=View prefabItemPopup=ItemPopupDescriptionMgr",
+            "Item/LandItems=LandEquipItems eventObject=./Item prefabItem=ItemUnit_Simulation targetTypes=Potion,Ville,Crop,Special",
             "Tab1=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
             "Tab2=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
+            "Tab3=UICheckbox startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./",
             // The hero's name scrolls: its mover is the name label with its tween.
             "heroDescriptionMgr/NameMoverMgr/mover=LabelMover+TweenPosition+UILabel",
-            "=View_NewHeroUI m_Views=./Info,./Equip m_Tabs=./Tab1,./Tab2 prefabItemPopupMgr=ItemPopupDescriptionMgr prefabEffectCostume=CostumeEffect" } },
+            "=View_NewHeroUI m_Views=./Info,./Item,./Equip m_Tabs=./Tab1,./Tab2,./Tab3 prefabItemPopupMgr=ItemPopupDescriptionMgr prefabEffectCostume=CostumeEffect" } },
         // The wing screen: its first view picks upgrade or extract; the upgrade view's list of wings (then of materials).
         { "View_NewWingUI", new string[] { "Select=View_NewWingUI_Select UnitID=View_NewWing_Select UnitType=View",
             "Upgrade=View_NewWingUI_Upgrade UnitID=View_NewWing_Upgrade UnitType=View prefabItemPopupMgr=ItemPopupDescriptionMgr",

@@ -320,7 +320,7 @@ namespace Game.Tests
 
             // The hero screen opens on its first tab; the player taps the equip tab.
             View_NewHeroUI rScreen = OpenHeroScreen(rHero);
-            Tap(rScreen.transform.Find("Tab2"), null);
+            Tap(rScreen.transform.Find("Tab3"), null);
             View_NewHeroUI_Equip rTab = rScreen.GetComponentInChildren<View_NewHeroUI_Equip>();
             Assert.True(GameClient.RunUntil(() => rTab.IsShow, 5f));
 

@@ -472,20 +472,28 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The town menu's inventory opens the hero screen; its item tab, the box's icon, its use and the
+        /// two-button box's OK unseal it into an item of its group.</summary>
         [Fact]
-        public void UnsealOpensTheBoxIntoAnItemOfItsGroup()
+        public void UnsealFromTheHeroScreensItemTabOpensTheBoxIntoAnItemOfItsGroup()
         {
             Enter();
-            foreach (CClientItem rBox in Gain(8001, 2))
-            {
-                int nNumber = Number();
-                // The hero item view's request (View_NewHeroUI_Item).
-                UISavedValue.IsSended_ItemUnseal = false;
-                Assert.True(Simulation.SendItemUnseal(rBox.Self));
-                Wait(() => Item(rBox.Self.Object) == null);
-                // What came out is in the storage (a new item or one more in a stack).
-                Wait(() => Number() == nNumber);
-            }
+            CClientItem rBox = Gain(8001, 1)[0];
+            int nNumber = Number();
+            UISavedValue.IsSended_ItemUnseal = false;
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar", "OnClick_OpenInven");
+            View_NewHeroUI rScreen = OpenView<View_NewHeroUI>(UI_UNIT_ID.Dlg_NewHeroUI);
+            Tap(PlayerScene.PathOf(rScreen.gameObject) + "/Tab2", "");
+            View_NewHeroUI_Item rTab = rScreen.GetComponentInChildren<View_NewHeroUI_Item>();
+            ItemUnit_Simulation rIcon = null;
+            Wait(() => (rIcon = rTab.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rBox.Self.Object)) != null);
+            TapObject(rIcon.gameObject);
+            Tap(PlayerScene.PathOf(rTab.gameObject), "OnClick_Use");
+            Wait(() => UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().Any(r => r.gameObject.activeInHierarchy));
+            Tap("UIRoot/Dlg_MessageBox/View_MB_TwoButton", "OnClick_Right");
+            Wait(() => Item(rBox.Self.Object) == null);
+            // What came out is in the storage (a new item or one more in a stack).
+            Wait(() => Number() == nNumber);
         }
 
         /// <summary>

@@ -283,10 +283,16 @@ namespace Game.Tests
             Assert.False(Land.UnitInventory.IsExistContent(rRecalled.Self));
             Tap(Open<View_Redegin>(), "OnClick_Redegin");
 
-            // Its use from the inventory (View_NewHeroUI_Item's use button calls OnClick_RebuildByItem)
-            // opens the build menu over it; placed and confirmed, it stands again, finished.
+            // Its use from the hero screen's item tab (the menu's inventory) opens the build menu over it; placed and
+            // confirmed, it stands again, finished.
             HashSet<uint> setBefore = new HashSet<uint>(Units(5004).Select(r => r.Self.Object));
-            GUIController_TownPage.This.OnClick_RebuildByItem(rItem, rItem.ItemIndex);
+            Tap(Open<View_TownMenuBar>(), "OnClick_OpenInven");
+            Tap(Open<View_NewHeroUI>().transform.Find("Tab2"), "");
+            View_NewHeroUI_Item rTab = Open<View_NewHeroUI_Item>();
+            ItemUnit_Simulation rIcon = null;
+            Assert.True(GameClient.RunUntil(() => (rIcon = rTab.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rItem.Self.Object)) != null, 5f));
+            Assert.True(UICamera.Tap(rIcon.gameObject));
+            Tap(rTab, "OnClick_Use");
             rMenu = Open<View_BuildMenu>();
             DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
             Tap(rMenu, "OnClick_Ok");
