@@ -143,6 +143,12 @@ public static class PlayerScene
             "Dlg_ArenaList/View_ArenaList/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_ArenaList/View_ArenaList heroDescriptionView=./Dlg_ArenaList/View_ArenaList/Description",
             "Dlg_ArenaList/View_ArenaList=View_ArenaList UnitType=View m_ArenaListMgr=./Dlg_ArenaList/View_ArenaList/Arenas ParentDlg=/NGUI_PageController_Town/Dlg_ArenaList active=true",
             "Dlg_WorldMap=Dlg_PrefabBase UnitID=Dlg_WorldMap UnitType=DLG PrefabView=View_WorldMap",
+            // The skill dialog (the skill building's, or the hero screen's skill button): its view (saved hidden) holds the heroes'
+            // faces (the face list hands itself to the view), the chosen hero's description and the skill part.
+            "Dlg_SkillUpgrade UnitID=Dlg_SkillUpgrade UnitType=DLG", "Dlg_SkillUpgrade/View_SkillUpgradePart= active=false",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Description=HeroDescriptionView",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_SkillUpgrade/View_SkillUpgradePart heroDescriptionView=./Dlg_SkillUpgrade/View_SkillUpgradePart/Description",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart=View_SkillUpgradePart UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_SkillUpgrade active=true",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
