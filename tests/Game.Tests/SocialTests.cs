@@ -166,8 +166,12 @@ namespace Game.Tests
             Assert.Equal(UIHelper.STR(410020018, new object[] { UIHelper.GetLandOwnerName(), 0, 100 }), SocialScene.BoxText());
             SocialScene.CloseBoxes();
 
-            // The friend town's bar: return, OK.
+            // The friend town's bar: its board, then return, OK. Its heroes walk and talk in bubbles.
             Assert.True(GameClient.RunUntil(() => Dlg_FriendTown.This != null && Dlg_FriendTown.This.IsShow, 5f));
+            Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<View_ChatCard>().Any(c => c.gameObject.activeInHierarchy), 60f));
+            Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_OpenPost"));
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Note), 5f));
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Note);
             Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_Return"));
             SocialScene.TapBox("OnClick_Right");
             Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && Simulation.Land == Simulation.Home, 20f));
