@@ -156,6 +156,8 @@ public static class PlayerScene
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
+            // The main dialog's left buttons: chat, emotions, inventory, mission, friends.
+            "Dlg_DungeonMain/View_Dungeon_LeftButtons=View_Dungeon_LeftButtons UnitType=View",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
             "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",

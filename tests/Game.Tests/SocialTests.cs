@@ -327,6 +327,7 @@ namespace Game.Tests
     public class SocialDungeonTests
     {
         private static COther ms_rFriend;
+        private const string LeftButtons = "UIRoot/NGUIMainCamera/NGUI_PageController_Dungeon/Dlg_DungeonMain/View_Dungeon_LeftButtons";
 
         private static Dlg_Chat IntoDungeon()
         {
@@ -352,8 +353,8 @@ namespace Game.Tests
         public void ChatFromTheChatBarComesBackWithTheBadWordMasked()
         {
             Dlg_Chat rChat = IntoDungeon();
-            // The dungeon's chat button.
-            UIOpenHelper.ToggleChatDlg();
+            // The main dialog's chat button.
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + LeftButtons + " OnClick_Chat", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => rChat.IsShow, 2f));
 
             // "badword" is the bad-word table's word: the client shows it masked.
@@ -369,8 +370,8 @@ namespace Game.Tests
         public void EmotionFromThePickerIsToldInTheChat()
         {
             Dlg_Chat rChat = IntoDungeon();
-            // The dungeon's emotion button.
-            DlgMgr.instance.ToggleDlg(UI_UNIT_ID.Dlg_DungeonEmotion, true);
+            // The main dialog's emotion button.
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + LeftButtons + " OnClick_Emotion", PlayerLoop.RunFrames));
             View_DungeonEmotion rPicker = null;
             Assert.True(GameClient.RunUntil(() => (rPicker = SocialScene.Window<View_DungeonEmotion>(UI_UNIT_ID.Dlg_DungeonEmotion)) != null && rPicker.GetComponentsInChildren<UIButtonDataMessage>().Length == 2, 5f));
 
