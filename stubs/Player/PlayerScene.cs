@@ -323,8 +323,6 @@ public static class PlayerScene
         // The emotion picker's buttons: an icon with its name, telling the picker its emotion.
         { "View_DungeonEmotion", new string[] { "=View_DungeonEmotion PrefabItem=Icon_Emotion" } },
         { "Icon_Emotion", new string[] { "Name=UILabel", "=Unit_IconBase+UIButtonDataMessage functionName=OnClick_Emotion" } },
-        // A friend's call in a dungeon: the first commit has no script of its window, a plain view shows it.
-        { "View_Dungeon_FriendCallButton", new string[] { "=View_PrefabBase" } },
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },

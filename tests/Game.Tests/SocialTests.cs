@@ -328,6 +328,7 @@ namespace Game.Tests
     {
         private static COther ms_rFriend;
         private const string LeftButtons = "UIRoot/NGUIMainCamera/NGUI_PageController_Dungeon/Dlg_DungeonMain/View_Dungeon_LeftButtons";
+        private const string CallWindow = "UIRoot/NGUIMainCamera/NGUI_PageController_Dungeon/Dlg_Dungeon_FriendCallButton/View_Dungeon_FriendCallButton";
 
         private static Dlg_Chat IntoDungeon()
         {
@@ -470,10 +471,9 @@ namespace Game.Tests
             IntoDungeon();
             using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
             {
-                DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "2");
-                // The call window's refuse button: the first commit has no script of that window; the
-                // popup it opens is the invite popup's reject list, for the caller's hero.
-                UIOpenHelper.OpenPopup_DungeonInviteMessage(false, rCall.rBeckonerIdentity);
+                CallFromFriend(rZone, "2");
+                // The call window's refuse opens the invite popup's reject list, for the caller's hero.
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + CallWindow + " OnClick_Refuse", PlayerLoop.RunFrames));
                 View_Popup_InviteMessage rPopup = null;
                 Assert.True(GameClient.RunUntil(() => (rPopup = Object.FindObjectsOfType<View_Popup_InviteMessage>().FirstOrDefault(p => p.IsStarted && !((View_Popup_InviteMessage.Config)((Dlg_Popup.Config)p.UserData).UserData).isInvite)) != null, 5f));
                 Unit_InviteMessage rMessage = rPopup.GetComponentsInChildren<Unit_InviteMessage>().Single();
@@ -496,11 +496,11 @@ namespace Game.Tests
             using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
             {
                 DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
-                // The call window's join button: the first commit has no script of that window; the
-                // client's own request it would send.
+                // The call window shows the caller and the message; its join asks to enter the caller's area.
+                Assert.True(GameClient.RunUntil(() => PlayerScene.Find(CallWindow).GetComponent<View_Dungeon_FriendCallButton>().Text_Nickname.text == UIHelper.NickName(ms_rFriend.Account.strNickname), 2f));
                 UISavedValue.IsMoveDungeonByFriendCall = false;
                 NGUI_PageController_Dungeon rPage = NGUI_PageController_Dungeon.This;
-                Assert.True(Simulation.SendFriendAgree(Simulation.Hero, rCall.rAreaIdentity));
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + CallWindow + " OnClick_Join", PlayerLoop.RunFrames));
 
                 // The dungeon's page loads anew in the friend's area, told the move came from a call.
                 Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != rPage && NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
