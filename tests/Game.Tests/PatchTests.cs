@@ -59,6 +59,8 @@ namespace Game.Tests
         public void CurrentClientReadsTheNoticeAndGoesOnToTheLoginPageAndTheTownShowsIt()
         {
             PatchStart.Open(VersionSetting.ClientVersion);
+            // The patch page's UI script sizes its root at once.
+            Assert.Equal(NGUI_Main.s_ScreenBaseSize, PlayerScene.Find("PatchProcess").GetComponent<UIRoot>().manualHeight);
 
             // The logo, the checks and the patch screen's least time, then Main and the login page.
             Assert.True(GameClient.RunUntil(() => NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 30f));

@@ -40,7 +40,7 @@ namespace Game.Tests
             return Object.FindObjectsOfType<Shop_ItemUnit>().FirstOrDefault(u => u.gameObject.activeInHierarchy && u.ShopItem != null && u.ItemIndex == idxItem);
         }
 
-        /// <summary>Opens the shop from the town menu bar's shop button (its one category, the recommended items)
+        /// <summary>Opens the shop from the town menu bar's shop button (on its recommended category)
         /// and picks the tab of etc. items.</summary>
         private static View_ShopItems OpenShopEtcTab()
         {
@@ -90,6 +90,9 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => Stored(8001) == nBox + 1, 5f));
             Assert.Equal(7, Land.Money.Gem);
             Assert.Equal(800, Land.Money.Gold);
+            // The function category's tab lists its facilities (the forge).
+            Tap(PlayerScene.PathOf(rView.transform.parent.gameObject) + "/Tabs/Tab5", "");
+            Assert.True(GameClient.RunUntil(() => Icon(5004) != null, 5f));
             CloseShop();
         }
 
