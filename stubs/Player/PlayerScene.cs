@@ -16,7 +16,8 @@ public static class PlayerScene
 
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
-    /// then "field=value" pairs the editor would have set on its scripts (no spaces in a value; "active=false": the object is saved hidden). The last is the level's root; the others go under it. The first
+    /// then "field=value" pairs the editor would have set on its scripts (no spaces in a value; "active=false": the object is saved hidden;
+    /// "layer=" and "tag=" its layer and tag; "tiles=N": its MeshCollider's box over N by N tiles). The last is the level's root; the others go under it. The first
     /// scene also holds the objects the code reaches as singletons: the loading pages (one per LOADING_TYPE)
     /// and the message-box units.</summary>
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
@@ -151,11 +152,18 @@ public static class PlayerScene
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
+    /// <summary>A facility model's placeholder (made before the lists that name it): its collider over its 2 by 2 or 3 by 3 tiles.</summary>
+    private static readonly string[] Tiles2 = { "=MeshCollider tiles=2" }, Tiles3 = { "=MeshCollider tiles=3" };
+
     /// <summary>Prefab name -> what the prefab holds beyond the script of its own name (the placeholder is the
     /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
-        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera", "=CameraControl" } },
+        { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera tag=MainCamera", "=CameraControl" } },
+        // The world's colliders: the town map's ground (on the Ground layer), each facility model's over its tiles.
+        { "Town", new string[] { "Ground=BoxCollider layer=Ground tag=Ground m_Center=0:-0.5:0 m_Size=2000:1:2000", "=" } },
+        { "House", Tiles2 }, { "WheatField", Tiles2 }, { "Workshop", Tiles2 }, { "Forge", Tiles2 }, { "FieldGate", Tiles2 }, { "CaveGate", Tiles2 },
+        { "Tavern", Tiles2 }, { "KnightHall", Tiles2 }, { "TrainingGround", Tiles2 }, { "Arena", Tiles3 }, { "TownHall", Tiles3 },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
@@ -344,15 +352,24 @@ public static class PlayerScene
         }
     }
 
-    /// <summary>Opens the first scene; the levels the code loads later come in through PlayerLoop.LevelLoaded.</summary>
-    public static void Start()
+    /// <summary>Opens the first scene; the levels the code loads later come in through PlayerLoop.LevelLoaded. The start
+    /// arguments are the host's settings: "--level Main|Patch" (Patch: the start of a phone build, its version check and
+    /// patch before Main) and "--platform desktop|Android|iPhone"; a desktop's Main by default.</summary>
+    public static void Start(params string[] args)
     {
-        Start(FirstLevel);
-    }
-
-    /// <summary>Opens the given level first (Patch: the start of a phone build, its version check and patch before Main).</summary>
-    public static void Start(string level)
-    {
+        string level = FirstLevel;
+        PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--level")
+            {
+                level = args[i + 1];
+            }
+            else if (args[i] == "--platform")
+            {
+                PlayerLoop.Platform = args[i + 1] == "Android" ? RuntimePlatform.Android : args[i + 1] == "iPhone" ? RuntimePlatform.IPhonePlayer : RuntimePlatform.WindowsPlayer;
+            }
+        }
         if (!ms_Hooked)
         {
             PlayerLoop.LevelLoaded += OnLevelLoaded;
@@ -435,6 +452,21 @@ public static class PlayerScene
                     made[i].SetActive(bool.Parse(fieldValue[1]));
                     continue;
                 }
+                if (fieldValue[0] == "tiles")
+                {
+                    // a facility model's collider: a box over its N by N tiles (a unit a tile), a unit high
+                    Mesh mesh = new Mesh();
+                    float n = float.Parse(fieldValue[1]);
+                    mesh.bounds = new Bounds(new Vector3(0f, 0.5f, 0f), new Vector3(n, 1f, n));
+                    made[i].GetComponent<MeshCollider>().sharedMesh = mesh;
+                    continue;
+                }
+                if (fieldValue[0] == "layer" || fieldValue[0] == "tag")
+                {
+                    // the object's layer (by name) or tag, as the editor sets them
+                    if (fieldValue[0] == "layer") made[i].layer = LayerMask.NameToLayer(fieldValue[1]); else made[i].tag = fieldValue[1];
+                    continue;
+                }
                 if (!SetField(components, fieldValue[0], fieldValue[1]))
                 {
                     Debug.LogError("Player: " + where + ": no field " + words[w]);
@@ -475,7 +507,7 @@ public static class PlayerScene
     }
 
     /// <summary>A value as the editor keeps it: enums and numbers by text, a GameObject (or a component) as the prefab of that
-    /// name or, starting with '/', the scene object at that path, or with './', the object at that path below the root being made (its component of that type), an array as its elements (comma between them), a plain class as its fields in order (colon between).</summary>
+    /// name or, starting with '/', the scene object at that path, or with './', the object at that path below the root being made (its component of that type), an array as its elements (comma between them), a plain class or struct (a Vector3) as its fields in order (colon between).</summary>
     private static object Parse(Type type, string value)
     {
         if (type.IsEnum)
@@ -501,7 +533,7 @@ public static class PlayerScene
             }
             return array;
         }
-        if (type.IsClass && type != typeof(string))
+        if ((type.IsClass && type != typeof(string)) || (type.IsValueType && !type.IsPrimitive))
         {
             object o = Activator.CreateInstance(type);
             string[] parts = value.Split(':');
@@ -534,35 +566,62 @@ public static class PlayerScene
         return null;
     }
 
-    /// <summary>The object at the hierarchy path (root/child/...), active or not.</summary>
+    /// <summary>The object at the hierarchy path (root/child/...), active or not. A step "name#N" is the N-th (from 1) of the
+    /// same-named objects there; a step without one is the first that leads on.</summary>
     public static GameObject Find(string path)
     {
-        string[] parts = path.Trim('/').Split(new char[] { '/' }, 2);
-        foreach (GameObject root in PlayerLoop.RootObjects())
+        return Find(new List<GameObject>(PlayerLoop.RootObjects()), path.Trim('/').Split('/'), 0);
+    }
+
+    private static GameObject Find(List<GameObject> level, string[] steps, int i)
+    {
+        int hash = steps[i].LastIndexOf('#');
+        int n;
+        string name = steps[i];
+        if (hash < 0 || !int.TryParse(steps[i].Substring(hash + 1), out n))
         {
-            if (root.name != parts[0])
+            n = 0;
+        }
+        else
+        {
+            name = steps[i].Substring(0, hash);
+        }
+        int seen = 0;
+        foreach (GameObject go in level)
+        {
+            if (go.name != name || (n > 0 && ++seen != n))
             {
                 continue;
             }
-            if (parts.Length == 1)
+            GameObject found = i == steps.Length - 1 ? go : Find(Children(go), steps, i + 1);
+            if (found != null || n > 0)
             {
-                return root;
-            }
-            Transform t = root.transform.Find(parts[1]);
-            if (t != null)
-            {
-                return t.gameObject;
+                return found;
             }
         }
         return null;
     }
 
+    private static List<GameObject> Children(GameObject go)
+    {
+        List<GameObject> children = new List<GameObject>();
+        foreach (Transform child in go.transform)
+        {
+            children.Add(child.gameObject);
+        }
+        return children;
+    }
+
+    /// <summary>The object's hierarchy path; a name shared with others at its place carries its index ("name#N").</summary>
     public static string PathOf(GameObject go)
     {
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null; t = t.parent)
+        string path = null;
+        for (Transform t = go.transform; t != null; t = t.parent)
         {
-            path = t.name + "/" + path;
+            List<GameObject> level = t.parent == null ? new List<GameObject>(PlayerLoop.RootObjects()) : Children(t.parent.gameObject);
+            List<GameObject> same = level.FindAll(o => o.name == t.name);
+            string step = same.Count > 1 ? t.name + "#" + (same.IndexOf(t.gameObject) + 1) : t.name;
+            path = path == null ? step : step + "/" + path;
         }
         return path;
     }
@@ -588,7 +647,55 @@ public static class PlayerScene
         return sb.ToString();
     }
 
-    /// <summary>Runs one command line (tap, type, screen, frames); returns what it prints.</summary>
+    /// <summary>Whether the object is of the world (not under NGUI's root): a touch reaches it through the screen.</summary>
+    private static bool IsWorld(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponent<UIRoot>() != null)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>A touch at the screen point of the world object's collider (through the main camera), moved by delta
+    /// before it lifts when delta is not zero: a phone's finger for a tap, else the mouse.</summary>
+    private static string TouchWorld(GameObject go, string path, Vector2 delta, Action<int> runFrames)
+    {
+        Collider collider = null;
+        foreach (Collider c in go.GetComponentsInChildren<Collider>())
+        {
+            if (c.enabled && c.gameObject.activeInHierarchy)
+            {
+                collider = c;
+                break;
+            }
+        }
+        if (collider == null || Camera.main == null)
+        {
+            return path + " can't be touched\n";
+        }
+        Vector3 point = Camera.main.WorldToScreenPoint(collider.bounds.center);
+        Vector2 from = new Vector2(point.x, point.y);
+        if (delta != Vector2.zero)
+        {
+            PlayerLoop.QueueMouseDrag(from, from + delta);
+        }
+        else if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            PlayerLoop.QueueTouch(from);
+        }
+        else
+        {
+            PlayerLoop.QueueMouseClick(from);
+        }
+        runFrames(delta != Vector2.zero ? 3 : 2);
+        return string.Empty;
+    }
+
+    /// <summary>Runs one command line (tap, type, drag, key, pause, screen, frames); returns what it prints.</summary>
     public static string Execute(string line, Action<int> runFrames)
     {
         string[] words = line.Trim().Split(new char[] { ' ' }, 2);
@@ -617,6 +724,10 @@ public static class PlayerScene
                 {
                     return "no object " + pathFunction[0] + "\n";
                 }
+                if (IsWorld(go))
+                {
+                    return TouchWorld(go, pathFunction[0], Vector2.zero, runFrames);
+                }
                 if (!UICamera.Tap(go))
                 {
                     return pathFunction[0] + " can't be touched\n";
@@ -627,6 +738,46 @@ public static class PlayerScene
                 }
                 return string.Empty;
             }
+            case "drag":
+            {
+                // drag <path> <dx> <dy>: NGUI's drag on a widget, a mouse drag across the world from a world object.
+                string[] pathDelta = arg.Split(' ');
+                float dx, dy;
+                if (pathDelta.Length != 3 || !float.TryParse(pathDelta[1], out dx) || !float.TryParse(pathDelta[2], out dy))
+                {
+                    return "drag <path> <dx> <dy>\n";
+                }
+                GameObject go = Find(pathDelta[0]);
+                if (go == null)
+                {
+                    return "no object " + pathDelta[0] + "\n";
+                }
+                if (IsWorld(go))
+                {
+                    return TouchWorld(go, pathDelta[0], new Vector2(dx, dy), runFrames);
+                }
+                return UICamera.Drag(go, new Vector2(dx, dy)) ? string.Empty : pathDelta[0] + " can't be touched\n";
+            }
+            case "key":
+            {
+                // key <name>: a key of the device (Unity's KeyCode; the phone's back key is Escape).
+                KeyCode key;
+                if (!Enum.TryParse(arg == "back" ? "Escape" : arg, true, out key))
+                {
+                    return "no key " + arg + "\n";
+                }
+                PlayerLoop.QueueKey(key);
+                runFrames(2);
+                return string.Empty;
+            }
+            case "pause":
+                // pause on|off: the application goes to the background and comes back.
+                if (arg != "on" && arg != "off")
+                {
+                    return "pause on|off\n";
+                }
+                PlayerLoop.Pause(arg == "on");
+                return string.Empty;
             case "type":
             {
                 string[] pathText = arg.Split(new char[] { ' ' }, 2);
@@ -643,7 +794,7 @@ public static class PlayerScene
                 return UICamera.Type(go, text) ? string.Empty : pathText[0] + " takes no text\n";
             }
             default:
-                return "commands: tap <path> [function], type <path> <text>, screen, frames N, quit\n";
+                return "commands: tap <path> [function], type <path> <text>, drag <path> <dx> <dy>, key <name>, pause on|off, screen, frames N, quit\n";
         }
     }
 }

@@ -1,5 +1,6 @@
 // The host's part (stand-in for the Unity player): opens the first scene and runs the player loop at
-// 30 frames a second, taking commands from standard input between frames.
+// 30 frames a second, taking commands from standard input between frames. Its start arguments choose the first level and
+// the platform (see PlayerScene.Start).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -30,7 +31,7 @@ public static class Program
         reader.IsBackground = true;
         reader.Start();
 
-        PlayerScene.Start();
+        PlayerScene.Start(args);
         while (!PlayerLoop.QuitRequested)
         {
             string line;

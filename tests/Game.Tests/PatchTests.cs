@@ -35,7 +35,7 @@ namespace Game.Tests
             PlayerLoop.Reset();
             PlayerLoop.Quiet = true;
             PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "PatchTests-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
-            PlayerScene.Start("Patch");
+            PlayerScene.Start("--level", "Patch");
         }
 
         /// <summary>The Patch scene's start, then the PC login page into the town of a fresh account; GameClient.EnterTown
