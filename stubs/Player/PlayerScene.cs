@@ -296,6 +296,10 @@ public static class PlayerScene
             "obj_Logout_Guest/Button=UISlicedSprite",
             "obj_Logout_Guest/Icon=UISprite",
             "obj_Logout_Guest/Label=UILabel",
+            // Its switches: each slider tells the view its change and its release.
+            "sliderSound=UISlider eventReceiver=./ functionName=OnSliderChange_Sound", "sliderBGM=UISlider eventReceiver=./ functionName=OnSliderChange_BGM",
+            "sliderPush=UISlider eventReceiver=./ functionName=OnSliderChange_Push", "sliderGraphicQuality=UISlider eventReceiver=./ functionName=OnSliderChange_GraphicQuality",
+            "sliderAddFriend=UISlider eventReceiver=./ functionName=OnSliderChange_AddFriend", "sliderInvite=UISlider eventReceiver=./ functionName=OnSliderChange_Invite",
             "=View_Option" } },
         // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
         { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
