@@ -665,8 +665,8 @@ public static class PlayerScene
     }
 
     /// <summary>A touch at the screen point of the world object's collider (through the main camera), moved by delta
-    /// before it lifts when delta is not zero: a phone's finger for a tap, else the mouse.</summary>
-    private static string TouchWorld(GameObject go, string path, Vector2 delta, Action<int> runFrames)
+    /// before it lifts when delta is not zero: a phone's finger for a tap, else the mouse. The frames after the command run it.</summary>
+    private static string TouchWorld(GameObject go, string path, Vector2 delta)
     {
         Collider collider = null;
         foreach (Collider c in go.GetComponentsInChildren<Collider>())
@@ -695,7 +695,6 @@ public static class PlayerScene
         {
             PlayerLoop.QueueMouseClick(from);
         }
-        runFrames(delta != Vector2.zero ? 3 : 2);
         return string.Empty;
     }
 
@@ -730,7 +729,7 @@ public static class PlayerScene
                 }
                 if (IsWorld(go))
                 {
-                    return TouchWorld(go, pathFunction[0], Vector2.zero, runFrames);
+                    return TouchWorld(go, pathFunction[0], Vector2.zero);
                 }
                 if (!UICamera.Tap(go))
                 {
@@ -758,7 +757,7 @@ public static class PlayerScene
                 }
                 if (IsWorld(go))
                 {
-                    return TouchWorld(go, pathDelta[0], new Vector2(dx, dy), runFrames);
+                    return TouchWorld(go, pathDelta[0], new Vector2(dx, dy));
                 }
                 return UICamera.Drag(go, new Vector2(dx, dy)) ? string.Empty : pathDelta[0] + " can't be touched\n";
             }
@@ -771,7 +770,6 @@ public static class PlayerScene
                     return "no key " + arg + "\n";
                 }
                 PlayerLoop.QueueKey(key);
-                runFrames(2);
                 return string.Empty;
             }
             case "pause":

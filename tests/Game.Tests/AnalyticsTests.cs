@@ -19,8 +19,7 @@ namespace Game.Tests
             {
                 return;
             }
-            PlayerLoop.Platform = RuntimePlatform.Android;
-            GameClient.Start();
+            GameClient.Start("--platform", "Android");
             Assert.True(GameClient.RunUntil(() => !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
             PlayerScene.Execute("tap " + GameClient.LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
             Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin, 30f));
@@ -44,7 +43,7 @@ namespace Game.Tests
         public void MoreGamesOnTheExitBoxReportsTheClickAndTheGameGoesOn()
         {
             EnterTownOnAPhone();
-            PlayerLoop.QueueKey(KeyCode.Escape);
+            PlayerScene.Execute("key back", PlayerLoop.RunFrames);
             Assert.True(GameClient.RunUntil(() => PlayerScene.Find(ExitBox) != null && PlayerScene.Find(ExitBox).activeInHierarchy, 2f));
 
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + ExitBox + " OnClick_MoreGame", PlayerLoop.RunFrames));

@@ -15,8 +15,8 @@ public static class GameClient
     /// <summary>The path of the hub sign-in page's object (its guest play button sends OnClick_MainPage_GuestPlay there).</summary>
     public const string LoginForHub = "UIRoot/NGUIMainCamera/NGUI_PageController_Login/LoginForHub";
 
-    /// <summary>Opens the first scene afresh (new PlayerPrefs, so a new guest) and runs it to the login page.</summary>
-    public static NGUI_PageController_Login Start()
+    /// <summary>Opens the first scene afresh (new PlayerPrefs, so a new guest) with the player's start arguments and runs it to the login page.</summary>
+    public static NGUI_PageController_Login Start(params string[] args)
     {
         // The ports are the client's own (its tables name them); another test run on this machine may hold them for a while.
         Stopwatch rWait = Stopwatch.StartNew();
@@ -46,7 +46,7 @@ public static class GameClient
         PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "GameClient-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
         // The client's option outlives the scene in this process: read it from the new PlayerPrefs as a new process does.
         ION.CClientOption.Instance.Load(string.Empty);
-        PlayerScene.Start();
+        PlayerScene.Start(args);
         RunUntil(() => NGUI_Main.Instance != null && NGUI_Main.Instance.PageController is NGUI_PageController_Login, 10f);
         return NGUI_Main.Instance.PageController as NGUI_PageController_Login;
     }
@@ -99,10 +99,8 @@ public static class GameClient
     /// that page attaches the device's SDK modules: hub, billing, ads, offerwall, push, analytics); returns the town page.</summary>
     public static NGUI_PageController_Town EnterTownAsHubGuest()
     {
-        PlayerLoop.Platform = RuntimePlatform.Android;
-        try
         {
-            Start();
+            Start("--platform", "Android");
             RunUntil(() => DRATADEXHub2Script.This != null && DRATADEXHub2Script.This.IsStateSetComplete, 10f);
             PlayerScene.Execute("tap " + LoginForHub + " OnClick_MainPage_GuestPlay", PlayerLoop.RunFrames);
             if (!RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin, 30f))
@@ -116,10 +114,6 @@ public static class GameClient
             }
             RunUntil(MainShown, 5f);
             return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
-        }
-        finally
-        {
-            PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
         }
     }
 

@@ -31,13 +31,10 @@ namespace Game.Tests
             return PlayerScene.Find(Option).GetComponent<View_Option>();
         }
 
-        /// <summary>The player drags the switch to its other end and lets go. The prefab wires the slider's
-        /// change message to the view's handler and its release to OnSliderRelease (prefabs are not written).</summary>
+        /// <summary>The player drags the switch to its other end and lets go.</summary>
         internal static void Flip(View_Option rView, UISlider rSlider, string strHandler)
         {
-            rSlider.eventReceiver = rView.gameObject;
-            rSlider.functionName = strHandler;
-            Assert.True(UICamera.Drag(rSlider.gameObject, new Vector2(rSlider.sliderValue < 0.5f ? 1f : -1f, 0f)));
+            Assert.Equal(string.Empty, PlayerScene.Execute("drag " + PlayerScene.PathOf(rSlider.gameObject) + (rSlider.sliderValue < 0.5f ? " 1 0" : " -1 0"), PlayerLoop.RunFrames));
             PlayerLoop.RunFrames(2);
         }
 

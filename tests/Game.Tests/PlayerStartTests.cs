@@ -80,10 +80,8 @@ public class PlayerStartHubTests
     [Fact]
     public void HubGuestOnAPhoneEntersTheTown()
     {
-        PlayerLoop.Platform = RuntimePlatform.Android;
-        try
         {
-            GameClient.Start();
+            GameClient.Start("--platform", "Android");
             // A first-time player gets the guest button only; its tap signs in through the hub and starts the game.
             Assert.True(GameClient.RunUntil(() => !PlayerScene.Find(GameClient.LoginForHub + "/Obj_HubPlay").activeInHierarchy, 10f));
             Assert.False(PlayerScene.Find(GameClient.LoginForPC).activeInHierarchy);
@@ -93,10 +91,6 @@ public class PlayerStartHubTests
             Assert.True(GameClient.RunUntil(() => !UISavedValue.IsNewLogin, 10f));
             Assert.True(ION.CClientOption.Instance.IsGuest);
             Assert.False(CClientSimulationComponent.Instance.Land.AvatarInventory.IsEmptyContent());
-        }
-        finally
-        {
-            PlayerLoop.Platform = RuntimePlatform.WindowsPlayer;
         }
     }
 }

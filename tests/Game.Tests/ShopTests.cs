@@ -47,7 +47,7 @@ namespace Game.Tests
             Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar", "OnClick_OpenShop");
             Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC), 5f));
             Shop_SecondTab rTab = Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC);
-            UICamera.Tap(rTab.gameObject);
+            Tap(PlayerScene.PathOf(rTab.gameObject), string.Empty);
             Assert.True(GameClient.RunUntil(() => Icon(3001) != null && Icon(8001) != null, 5f));
             return Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy);
         }
@@ -61,7 +61,7 @@ namespace Game.Tests
         /// <summary>Picks an item's icon and presses buy; returns the box the client opens.</summary>
         private static MyUIUnitBase Buy(View_ShopItems rView, uint idxItem)
         {
-            UICamera.Tap(Icon(idxItem).gameObject);
+            Tap(PlayerScene.PathOf(Icon(idxItem).gameObject), string.Empty);
             Assert.Equal(idxItem, rView.TargetItem);
             Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_BuyItem");
             MyUIUnitBase rBox = null;
@@ -118,10 +118,8 @@ namespace Game.Tests
         [Fact]
         public void TheCashShopFromTheLackOfGemsBoxStaysUnpaid()
         {
-            GameClient.EnterTown();
-            // The phone's sign-in pages attach the SDK modules (billing among them); the PC page the start path
-            // takes does not, so the test attaches them as those pages do.
-            GameMain.This.AttachModules();
+            // The phone's sign-in page attaches the SDK modules (billing among them); the PC page does not.
+            GameClient.EnterTownAsHubGuest();
             Wallet(1000, 0);
             View_ShopItems rView = OpenShopEtcTab();
 

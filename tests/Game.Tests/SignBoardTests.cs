@@ -14,17 +14,8 @@ namespace Game.Tests
         public void DraggingTheLandShowsTheBuildingsSignBoardsUntilRelease()
         {
             GameClient.EnterTown();
-            // The town map's ground (its mesh and collider are the level's content, not written): a flat box on the
-            // ground layer under the town, for the controller's rays to find the land.
-            GameObject goGround = new GameObject("Ground");
-            goGround.layer = LayerMask.NameToLayer("Ground");
-            goGround.tag = "Ground";
-            BoxCollider rGround = goGround.AddComponent<BoxCollider>();
-            rGround.center = new Vector3(0f, -0.5f, 0f);
-            rGround.size = new Vector3(2000f, 1f, 2000f);
-
-            // Pressed mid-screen, held and moved, then released.
-            PlayerLoop.QueueMouseDrag(new Vector2(Screen.width * .5f, Screen.height * .5f), new Vector2(Screen.width * .4f, Screen.height * .4f));
+            // Pressed on the town's ground, held and moved, then released.
+            Assert.Equal(string.Empty, PlayerScene.Execute("drag Town(Clone)/Ground -96 -64", PlayerLoop.RunFrames));
             PlayerLoop.RunFrames(2);
             string[] strNames = GameFacility.All.Where(f => f.SimulPlacementUnit != null && f.SimulPlacementUnit.RoleType == ION.Rule.UNIT_ROLE_TYPE.URT_HOUSE)
                 .Select(f => UITableHelper.instance.GetUnitName(f.SimulPlacementUnit.ItemIndex)).OrderBy(s => s).ToArray();
@@ -33,7 +24,6 @@ namespace Game.Tests
 
             PlayerLoop.RunFrames(1);
             Assert.Empty(Object.FindObjectsOfType<View_SignBoard>());
-            Object.Destroy(goGround);
         }
     }
 }

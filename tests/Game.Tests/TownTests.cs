@@ -25,11 +25,11 @@ namespace Game.Tests
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rView.gameObject) + " " + strFunction, PlayerLoop.RunFrames));
         }
 
-        /// <summary>A tap on a facility reaches the town page's OnClick_Facility (ElpisCommandController.OnClickFacility)
-        /// through a ray the stand-in can't cast: the test calls it.</summary>
+        /// <summary>The player's tap on a facility (the town's camera ray picks its model's collider).</summary>
         private static void TapFacility(CClientUnit rUnit)
         {
-            NGUI_Main.Instance.PageController.OnClick_Facility(Facility(rUnit));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(Facility(rUnit).gameObject), PlayerLoop.RunFrames));
+            PlayerLoop.RunFrames(2);
         }
 
         /// <summary>The status bar the facility's tap opens: its accelerate button, confirmed in the price box.</summary>
