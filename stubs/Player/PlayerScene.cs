@@ -152,18 +152,20 @@ public static class PlayerScene
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
 
-    /// <summary>A facility model's placeholder (made before the lists that name it): its collider over its 2 by 2 or 3 by 3 tiles.</summary>
-    private static readonly string[] Tiles2 = { "=MeshCollider tiles=2" }, Tiles3 = { "=MeshCollider tiles=3" };
+    /// <summary>A facility model's placeholder (made before the lists that name it): its tiles (2 by 2 or 3 by 3) and its collider over them.</summary>
+    private static readonly string[] Tiles2 = { "=TileBaseObject+MeshCollider W=2 H=2 tiles=2" }, Tiles3 = { "=TileBaseObject+MeshCollider W=3 H=3 tiles=3" };
 
     /// <summary>Prefab name -> what the prefab holds beyond the script of its own name (the placeholder is the
     /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera tag=MainCamera", "=CameraControl" } },
-        // The world's colliders: the town map's ground (on the Ground layer), each facility model's over its tiles.
+        // The world's colliders: the town map's ground (on the Ground layer), each facility model's (its figure's, its build state's) over its tiles.
         { "Town", new string[] { "Ground=BoxCollider layer=Ground tag=Ground m_Center=0:-0.5:0 m_Size=2000:1:2000", "=" } },
         { "House", Tiles2 }, { "WheatField", Tiles2 }, { "Workshop", Tiles2 }, { "Forge", Tiles2 }, { "FieldGate", Tiles2 }, { "CaveGate", Tiles2 },
         { "Tavern", Tiles2 }, { "KnightHall", Tiles2 }, { "TrainingGround", Tiles2 }, { "Arena", Tiles3 }, { "TownHall", Tiles3 },
+        { "Build_2X2_Building", Tiles2 }, { "Build_2X2_Upgrade", Tiles2 }, { "Build_2X2_Complete", Tiles2 },
+        { "Build_3X3_Building", Tiles3 }, { "Build_3X3_Upgrade", Tiles3 }, { "Build_3X3_Complete", Tiles3 },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
@@ -301,8 +303,9 @@ public static class PlayerScene
             "sliderPush=UISlider eventReceiver=./ functionName=OnSliderChange_Push", "sliderGraphicQuality=UISlider eventReceiver=./ functionName=OnSliderChange_GraphicQuality",
             "sliderAddFriend=UISlider eventReceiver=./ functionName=OnSliderChange_AddFriend", "sliderInvite=UISlider eventReceiver=./ functionName=OnSliderChange_Invite",
             "=View_Option" } },
-        // The shop: one category tab (the box on the view itself), its item view, the view's tabs and item icons.
-        { "View_Shop", new string[] { "Money=View_TownInfoBar", "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
+        // The shop: its category tabs (the recommended items' box on the view itself, the buildings'), its item view, the view's tabs and item icons.
+        { "View_Shop", new string[] { "Money=View_TownInfoBar", "Tab_Function=UICheckbox ID=5 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./",
+            "=View_Shop+UICheckbox ID=1 activeMessage=OnChange_Tab PrefabView=View_ShopItems" } },
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
         // A shop item's price: the gold, gem and cash parts each hold their label.
         { "Shop_ItemUnit", new string[] { "objGold=", "objGold/TextGold=UILabel", "objGem=", "objGem/TextGem=UILabel", "objCash=", "objCash/Price=UILabel",
