@@ -220,8 +220,10 @@ public static class PlayerScene
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
         { "char_shadow", new string[] { "=LoadEnd+Animation+AnimationAgent" } },
-        // A hero's body model carries its animation (the agent plays the clips the animation list names for the body).
-        { "Knight_Body", new string[] { "=Animation+AnimationAgent" } }, { "Archer_Body", new string[] { "=Animation+AnimationAgent" } },
+        // A hero's body model carries its animation (the agent plays the clips the animation list names for the body) and the
+        // hero's collider on the Player layer.
+        { "Knight_Body", new string[] { "=Animation+AnimationAgent+BoxCollider layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
+        { "Archer_Body", new string[] { "=Animation+AnimationAgent+BoxCollider layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
         // The recruit confirm view: its animation, and the item icons of its hero's description (with and without a wing).
         { "View_RecruitConfirm", new string[] { "aniAgent=Animation+AnimationAgent",
             "avatarDescription/boyd_WithWing/itemDescription=", "avatarDescription/boyd_NoWing/itemDescription=",
@@ -250,8 +252,9 @@ public static class PlayerScene
             "MissionClearIconMgr=DungeonMissionClearIconMgr prefabIcon=DungeonMissionIcon",
             "=View_WorldMap m_Views=./HeroSelect,./Map,./Scenario,./Area mainTable=./Map/Table" } },
         { "DungeonMissionIcon", new string[] { "=Unit_IconDungeonMission+UIButtonMessage" } },
-        // The goblin chief (area 202's scenario shows it): a model carries its animation.
-        { "GoblinChief", new string[] { "=Animation+AnimationAgent" } },
+        // The goblin chief (area 202's scenario shows it): a model carries its animation; a mob's model its collider on the NonPlayer layer.
+        { "GoblinChief", new string[] { "=Animation+AnimationAgent+BoxCollider layer=NonPlayer m_Center=0:1:0 m_Size=1:2:1" } },
+        { "Slime", new string[] { "=BoxCollider layer=NonPlayer m_Center=0:0.5:0 m_Size=1:1:1" } }, { "Goblin", new string[] { "=BoxCollider layer=NonPlayer m_Center=0:1:0 m_Size=1:2:1" } },
         { "WorldMap_Object", new string[] { "=WorldMap_Object+UIButtonMessage+BoxCollider functionName=OnClick_WorldMapObject prefabEffectObject=AreaOpenEffect" } },
         { "AreaOpenEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
@@ -654,7 +657,7 @@ public static class PlayerScene
         return sb.ToString();
     }
 
-    /// <summary>Whether the object is of the world (not under NGUI's root): a touch reaches it through the screen.</summary>
+    /// <summary>Whether the object is of the world (a collider on it or below, not under NGUI's root): a touch reaches it through the screen.</summary>
     private static bool IsWorld(GameObject go)
     {
         for (Transform t = go.transform; t != null; t = t.parent)
@@ -664,7 +667,7 @@ public static class PlayerScene
                 return false;
             }
         }
-        return true;
+        return go.GetComponentsInChildren<Collider>().Length > 0;
     }
 
     /// <summary>A touch at the screen point of the world object's collider (through the main camera), moved by delta

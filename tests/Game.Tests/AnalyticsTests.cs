@@ -70,21 +70,21 @@ namespace Game.Tests
             View_Option rView = OptionTests.OpenOption();
             if (!NGUI_Main.ClientOption.Push)
             {
-                OptionTests.Flip(rView, rView.sliderPush, "OnSliderChange_Push");
+                OptionTests.Flip(rView.sliderPush);
             }
             Assert.True(NGUI_Main.ClientOption.Push);
 
-            PlayerLoop.Pause(true);
+            PlayerScene.Execute("pause on", PlayerLoop.RunFrames);
             Assert.StartsWith("Town news|Your energy is full again.|", C2SPushScript.This.Registered[20003]);
             // Back in the game: the reminders are taken back.
-            PlayerLoop.Pause(false);
+            PlayerScene.Execute("pause off", PlayerLoop.RunFrames);
             Assert.Empty(C2SPushScript.This.Registered);
 
-            OptionTests.Flip(rView, rView.sliderPush, "OnSliderChange_Push");
+            OptionTests.Flip(rView.sliderPush);
             Assert.False(NGUI_Main.ClientOption.Push);
-            PlayerLoop.Pause(true);
+            PlayerScene.Execute("pause on", PlayerLoop.RunFrames);
             Assert.Empty(C2SPushScript.This.Registered);
-            PlayerLoop.Pause(false);
+            PlayerScene.Execute("pause off", PlayerLoop.RunFrames);
         }
     }
 }

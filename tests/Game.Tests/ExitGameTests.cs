@@ -13,7 +13,7 @@ namespace Game.Tests
 
         private static GameObject BackKey()
         {
-            PlayerLoop.QueueKey(KeyCode.Escape);
+            PlayerScene.Execute("key escape", PlayerLoop.RunFrames);
             Assert.True(GameClient.RunUntil(() => PlayerScene.Find(ExitBox) != null && PlayerScene.Find(ExitBox).activeInHierarchy, 2f));
             return PlayerScene.Find(ExitBox);
         }

@@ -32,7 +32,7 @@ namespace Game.Tests
         }
 
         /// <summary>The player drags the switch to its other end and lets go.</summary>
-        internal static void Flip(View_Option rView, UISlider rSlider, string strHandler)
+        internal static void Flip(UISlider rSlider)
         {
             Assert.Equal(string.Empty, PlayerScene.Execute("drag " + PlayerScene.PathOf(rSlider.gameObject) + (rSlider.sliderValue < 0.5f ? " 1 0" : " -1 0"), PlayerLoop.RunFrames));
             PlayerLoop.RunFrames(2);
@@ -45,8 +45,8 @@ namespace Game.Tests
             Assert.True(NGUI_Main.ClientOption.SOUND);
             Assert.True(NGUI_Main.ClientOption.BGM);
 
-            Flip(rView, rView.sliderSound, "OnSliderChange_Sound");
-            Flip(rView, rView.sliderBGM, "OnSliderChange_BGM");
+            Flip(rView.sliderSound);
+            Flip(rView.sliderBGM);
 
             Assert.Equal(1f, rView.sliderSound.sliderValue);
             Assert.False(NGUI_Main.ClientOption.SOUND);
@@ -56,7 +56,7 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("BGM", 1));
 
             // Sound back on: the listener plays again.
-            Flip(rView, rView.sliderSound, "OnSliderChange_Sound");
+            Flip(rView.sliderSound);
             Assert.True(NGUI_Main.ClientOption.SOUND);
             Assert.Equal(1f, AudioListener.volume);
         }
@@ -68,7 +68,7 @@ namespace Game.Tests
             Assert.False(GameMain.UseReduceEffect);
 
             // Off (1) by default: the drag puts it on.
-            Flip(rView, rView.sliderGraphicQuality, "OnSliderChange_GraphicQuality");
+            Flip(rView.sliderGraphicQuality);
 
             Assert.Equal(0f, rView.sliderGraphicQuality.sliderValue);
             Assert.True(GameMain.UseReduceEffect);
@@ -81,7 +81,7 @@ namespace Game.Tests
             View_Option rView = OpenOption();
             bool bPush = NGUI_Main.ClientOption.Push;
 
-            Flip(rView, rView.sliderPush, "OnSliderChange_Push");
+            Flip(rView.sliderPush);
 
             Assert.Equal(!bPush, NGUI_Main.ClientOption.Push);
             Assert.Equal(bPush ? 0 : 1, PlayerPrefs.GetInt("Push", -1));

@@ -192,11 +192,16 @@ namespace Game.Tests
             // On free tiles but 50 gold short of the price: the same.
             Purse(150, 10);
             rMenu = Buy(5003);
+            GameObject goSecond = rMenu.TargetObject;
             DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
             Tap(rMenu, "OnClick_Ok");
             GameClient.RunUntil(() => false, 1f);
             Assert.Equal(nUnit, Land.UnitInventory.SizeContent());
             Assert.Equal(150, Land.Money.Gold);
+            // The refused OK took the menu away and left both buildings picked, in front of the town's
+            // facilities (they would catch the later tests' taps): they are put away as the menu's cancel does.
+            ElpisCommandController.ElpisCommandControl.UnitPlacing_CANCEL(rNew.gameObject);
+            ElpisCommandController.ElpisCommandControl.UnitPlacing_CANCEL(goSecond);
         }
     
         /// <summary>The press on a facility in the redesign reaches ElpisCommandController.OnPickFacility
