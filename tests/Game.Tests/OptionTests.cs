@@ -34,7 +34,7 @@ namespace Game.Tests
         /// <summary>The player drags the switch to its other end and lets go.</summary>
         internal static void Flip(UISlider rSlider)
         {
-            Assert.True(UICamera.Drag(rSlider.gameObject, new Vector2(rSlider.sliderValue < 0.5f ? 1f : -1f, 0f)));
+            Assert.Equal(string.Empty, PlayerScene.Execute("drag " + PlayerScene.PathOf(rSlider.gameObject) + (rSlider.sliderValue < 0.5f ? " 1 0" : " -1 0"), PlayerLoop.RunFrames));
             PlayerLoop.RunFrames(2);
         }
 
