@@ -342,6 +342,34 @@ namespace Game.Tests
             Assert.Single(rHero.SlotInventory.IterateContent());
         }
 
+        /// <summary>
+        /// The equip tab's item popup: with the enchant hall (the shop's function category) standing, its
+        /// enchant button opens the enchant view on the item, which shows the item's price.
+        /// </summary>
+        [Fact]
+        public void TheEquipTabsItemPopupOpensTheEnchantViewOnItsItem()
+        {
+            Wallet(20, 1000, 30);
+            ItemJobTests.Facility(40002, 24f);
+            CClientAvatar rHero = Heroes().FirstOrDefault() ?? Recruit(101);
+            CClientItem rSword = Gain(1001);
+            CMoneyBundle rPrice = new CMoneyBundle();
+            Assert.True(rSword.PriceEnchant(ref rPrice));
+
+            View_NewHeroUI rScreen = OpenHeroScreen(rHero);
+            Tap(rScreen.transform.Find("Tab2"), null);
+            View_NewHeroUI_Equip rTab = rScreen.GetComponentInChildren<View_NewHeroUI_Equip>();
+            Assert.True(GameClient.RunUntil(() => rTab.IsShow, 5f));
+            Tap(ListedIcon(rTab, rSword), null);
+            ItemPopupDescriptionMgr rPopup = rTab.GetComponentsInChildren<ItemPopupDescriptionMgr>().First(p => p.isUseEnchantButton);
+            Assert.True(GameClient.RunUntil(() => rPopup.btnEnchant.activeInHierarchy, 5f));
+            Tap(rPopup.btnEnchant.transform, null);
+
+            View_EnchantUI_Main rView = null;
+            Assert.True(GameClient.RunUntil(() => (rView = Object.FindObjectsOfType<View_EnchantUI_Main>().FirstOrDefault(v => v.gameObject.activeInHierarchy)) != null
+                && rView.Text_Gold.text == UIHelper.GetString_PriceGold(rPrice.Gold), 5f), MessageBoxText());
+        }
+
         [Fact]
         public void EquipIntoATakenSlotIsRefused()
         {
@@ -522,9 +550,10 @@ namespace Game.Tests
         [Fact]
         public void SkillWorkIsPaidOnJoinAndRaisesTheSkillAtItsEnd()
         {
+            // The skill building the shop's function category sells (the hero screen's skill button asks for it).
+            CClientUnit rUnit = ItemJobTests.Facility(40005, 16f).SimulPlacementUnit;
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
-            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
             Send(Simulation.SendCheatAvatar(rHero.Self, 2), () => rHero.Level == 2);
 

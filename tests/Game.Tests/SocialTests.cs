@@ -275,7 +275,7 @@ namespace Game.Tests
         [Fact]
         public void GiftWorkshopTurnsTheChosenEquipmentIntoTheGiftItsTableNames()
         {
-            SocialScene.EnterTown();
+            NGUI_PageController_Town rTown = SocialScene.EnterTown();
             List<CClientItem> Stored(uint idx) => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idx).ToList();
             int nGift = Stored(2003).Count;
             Assert.True(Simulation.SendCheatItem(1001));
@@ -285,8 +285,8 @@ namespace Game.Tests
             int Count() => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => ltMaterial.Contains(i.Self.Object)).Sum(i => i.Number);
             int nMaterial = Count();
 
-            // The gift building's dialog (UIOpenHelper for URT_GIFT): by materials, the two chosen, gift, OK.
-            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_Gift, null);
+            // The gift workshop's tap opens its dialog (UIOpenHelper for URT_GIFT): by materials, the two chosen, gift, OK.
+            rTown.OnClick_Facility(ItemJobTests.Facility(5012, 20f));
             View_Gift_Select rSelect = null;
             Assert.True(GameClient.RunUntil(() => (rSelect = SocialScene.Window<View_Gift_Select>(UI_UNIT_ID.Dlg_Gift)) != null && rSelect.IsActive, 5f));
             Assert.Equal(string.Empty, SocialScene.Tap(rSelect, "OnClick_ByItem"));
