@@ -1772,20 +1772,18 @@ public class UITableHelper : MonoBehaviour
 		CDungeonText	rDungeonText	= null;
 		if ( DungeonTextTable.LookupData ( idxDungeon, ref rDungeonText ) == false )
 		{
-			// None of these error calls return, so a miss goes on to dereference null; only the
-			// last lookup's failure still ends in a true return with a null stage text.
-			CDebugRule.ErrorReturn( false );
+			return CDebugRule.ErrorReturn( false );
 		}
 		
 		CDungeonRoomText	rDungeonRoomText	= null;
 		if ( rDungeonText.LookupData ( idxRoom, ref rDungeonRoomText ) == false )
 		{
-			CDebugRule.ErrorReturn( false );
+			return CDebugRule.ErrorReturn( false );
 		}
 		
 		if ( rDungeonRoomText.LookupData ( idxStage, ref rStageText ) == false ) 
 		{
-			CDebugRule.ErrorReturn( false );
+			return CDebugRule.ErrorReturn( false );
 		}
 		
 		return true;

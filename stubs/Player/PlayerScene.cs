@@ -96,6 +96,8 @@ public static class PlayerScene
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit ParentDlg=/NGUI_PageController_Town/Dlg_Recruit",
+            // The blank the wiring gave the view's ParentDlg before the list set it: a plain unit of the dialog.
+            "Dlg_Recruit/View_Recruit_CardStyle/ParentDlg=MyUIUnitBase UnitType=Unit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
             "Dlg_HeroSelect UnitID=Dlg_HeroSelect UnitType=DLG arrayHeroPos=HeroPos,HeroPos,HeroPos,HeroPos,HeroPos,HeroPos arrayHeroDescription=HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription,HeroDescription",
@@ -129,15 +131,15 @@ public static class PlayerScene
             "Dlg_ArenaList/View_ArenaList/Arenas=ArenaListView PrefabArenaListItem=ArenaListItem CheckboxEventTarget=/NGUI_PageController_Town/Dlg_ArenaList/View_ArenaList CheckboxEventFunction=OnDoubleCheck_ArenaItem",
             "Dlg_ArenaList/View_ArenaList/Description=HeroDescriptionView",
             "Dlg_ArenaList/View_ArenaList/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_ArenaList/View_ArenaList heroDescriptionView=./Dlg_ArenaList/View_ArenaList/Description",
-            "Dlg_ArenaList/View_ArenaList=View_ArenaList UnitType=View m_ArenaListMgr=./Dlg_ArenaList/View_ArenaList/Arenas ParentDlg=/NGUI_PageController_Town/Dlg_ArenaList active=true",
+            "Dlg_ArenaList/View_ArenaList=View_ArenaList UnitType=View m_ArenaListMgr=./Dlg_ArenaList/View_ArenaList/Arenas ParentDlg=/NGUI_PageController_Town/Dlg_ArenaList active=true", "Dlg_ArenaList/View_ArenaList/ParentDlg=MyUIUnitBase UnitType=Unit",
             "Dlg_WorldMap=Dlg_PrefabBase UnitID=Dlg_WorldMap UnitType=DLG PrefabView=View_WorldMap",
             "NGUI_PageController_Town" } },
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
-            "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
+            "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark UnitType=View",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
-            "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
+            "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton UnitType=View prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG",
@@ -153,9 +155,14 @@ public static class PlayerScene
 
     /// <summary>Prefab name -> what the prefab holds beyond the script of its own name (the placeholder is the
     /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
+    private static readonly string[] TileBase = { "=TileBaseObject" };
+
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
     {
         { "CameraPoivot", new string[] { "CameraOffset=", "CameraOffset/Camera=UnityEngine.Camera", "=CameraControl" } },
+        // A facility's model carries its tile base (GameFacility.OnLoadEnd looks for it).
+        { "House", TileBase }, { "WheatField", TileBase }, { "Workshop", TileBase }, { "Forge", TileBase }, { "FieldGate", TileBase }, { "CaveGate", TileBase },
+        { "Tavern", TileBase }, { "KnightHall", TileBase }, { "TrainingGround", TileBase }, { "Arena", TileBase }, { "TownHall", TileBase },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
