@@ -118,7 +118,8 @@ namespace Game.Tests
             GameClient.EnterTown();
             CClientLand rLand = DungeonPlayer.Simulation.Land;
             int nEp = rLand.Ep.Current;
-            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            List<CClientActor> ltMob = null;
+            Assert.DoesNotContain(GameClient.Errors(() => ltMob = DungeonPlayer.Enter(201)), e => e.Contains("DlgMgr::AddDlg"));
             Assert.Equal(201u, DungeonPlayer.Simulation.Area.AreaIndex);
             Assert.Equal(AREA_SORT_TYPE.RST_DUNGEON, DungeonPlayer.Simulation.Area.SortType);
             Assert.Equal(nEp - 1, rLand.Ep.Current);

@@ -153,6 +153,15 @@ public static class GameClient
         return go != null && go.activeInHierarchy && (go.GetComponent<View_PrefabBase>() == null || go.GetComponent<View_PrefabBase>().IsStarted);
     }
 
+    /// <summary>The errors the client logs while the job runs.</summary>
+    public static System.Collections.Generic.List<string> Errors(Action fnJob)
+    {
+        System.Collections.Generic.List<string> ltError = new System.Collections.Generic.List<string>();
+        Application.RegisterLogCallback((strCondition, strStack, eType) => { if (eType == LogType.Error) ltError.Add(strCondition); });
+        try { fnJob(); } finally { Application.RegisterLogCallback(null); }
+        return ltError;
+    }
+
     /// <summary>Runs frames in real time (the servers answer on other threads) until the condition holds or the seconds pass; tells whether it holds.</summary>
     public static bool RunUntil(Func<bool> condition, float seconds)
     {

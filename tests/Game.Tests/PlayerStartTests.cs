@@ -19,10 +19,13 @@ public class PlayerStartTests
         // The nickname's accounts come back in the login list, one row with its account key each; a tap on it signs in.
         Assert.True(GameClient.LoginWith("Starter01"));
         string strRow = PlayerScene.PathOf(PlayerScene.Find(GameClient.LoginList + "/Grid_ID").transform.GetChild(0).gameObject);
-        GameClient.PickAccount(0);
-
-        Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f));
-        Assert.True(GameClient.RunUntil(() => !UISavedValue.IsNewLogin, 10f));
+        // The town loads without its facilities missing their tile base or a unit of its list without an ID.
+        Assert.DoesNotContain(GameClient.Errors(() =>
+        {
+            GameClient.PickAccount(0);
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town, 30f));
+            Assert.True(GameClient.RunUntil(() => !UISavedValue.IsNewLogin, 10f));
+        }), e => e.Contains("GameFacility::OnLoadEnd") || e.Contains("DlgMgr::AddDlg"));
         Assert.Equal("Starter01", ION.CClientOption.Instance.Nickname);
         CClientLand rLand = CClientSimulationComponent.Instance.Land;
         Assert.Equal(Server.Program.World.LookupNickname("Starter01").pkLand, rLand.Self.Object);

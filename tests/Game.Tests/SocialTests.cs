@@ -331,7 +331,7 @@ namespace Game.Tests
             {
                 SocialScene.EnterTown();
                 ms_rFriend = SocialScene.MakeFriend();
-                DungeonPlayer.Choose(201);
+                DungeonPlayer.Choose(202);
                 Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
             }
             MyUIUnitBase rUnit = null;
@@ -488,7 +488,7 @@ namespace Game.Tests
         public void CallFromAFriendIsJoinedIntoTheFriendsArea()
         {
             IntoDungeon();
-            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 202))
             {
                 DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
                 // The call window's join button: the first commit has no script of that window; the
@@ -501,7 +501,7 @@ namespace Game.Tests
                 Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != rPage && NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
                 Assert.True(UISavedValue.IsMoveDungeonByFriendCall);
                 Assert.Equal(rCall.rAreaIdentity.Identity, Simulation.Area.Self.Identity);
-                Assert.Equal(201u, Simulation.Area.AreaIndex);
+                Assert.Equal(202u, Simulation.Area.AreaIndex);
             }
         }
 
