@@ -396,6 +396,8 @@ public class ION_GameMainPacketManager
             if (uGold > 0)
                 GameMain.This.IncreaseGoldEffect();
         }
+        // The main dialog shows the land's new money on its next frame, once the land has it.
+        NGUI_Main.RefreshMain();
 
         return true;
     }

@@ -569,6 +569,9 @@ namespace Game.Tests
             Confirm();
             Wait(() => Item(rWhole.Self.Object) == null);
             Assert.Equal(nGold + UITableHelper.instance.GetItemPrice(rWhole.ItemIndex, 1), Land.Money.Gold);
+            // The town's info bar shows the new gold.
+            View_TownInfoBar rBar = PlayerScene.Find("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/View_TownInfoBar").GetComponent<View_TownInfoBar>();
+            Wait(() => rBar.textGold.text == Land.Money.Gold.ToString());
         }
 
         /// <summary>The two-button box the client shows, confirmed by its right (OK) button.</summary>

@@ -89,6 +89,8 @@ namespace Game.Tests
             Assert.Equal(150, Land.Money.Gold);
             Assert.Equal(5, Land.Money.Gem);
             Assert.Equal(nPotion + 1, Stored(3001));
+            // The town's info bar shows the new gold.
+            Assert.True(GameClient.RunUntil(() => Label("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/View_TownInfoBar/textGold") == "150", 2f));
 
             // The client's mission-complete popup; closing it starts the tutorial the tutorial table
             // ties to this mission's completion, which talks until the player goes on.
