@@ -98,6 +98,8 @@ public static class PlayerScene
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
             "Dlg_Recruit=MyUIUnit_DLG UnitID=Dlg_Recruit UnitType=DLG", "Dlg_Recruit/View_Recruit_CardStyle=View_Recruit_CardStyle UnitType=View prefabRecruiltCard=Card_Recruit ParentDlg=/NGUI_PageController_Town/Dlg_Recruit",
+            // The blank the wiring gave the view's ParentDlg before the list set it: a plain unit of the dialog.
+            "Dlg_Recruit/View_Recruit_CardStyle/ParentDlg=MyUIUnitBase UnitType=Unit",
             "Dlg_RecruitConfirm=Dlg_PrefabBase UnitID=Dlg_RecruitConfirm UnitType=DLG PrefabView=View_RecruitConfirm",
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk",
             // The hero list: a slot a place (its tap), a hero's description a place (its name and level labels, and its delete button).
@@ -142,7 +144,7 @@ public static class PlayerScene
             "Dlg_ArenaList/View_ArenaList/Arenas=ArenaListView PrefabArenaListItem=ArenaListItem CheckboxEventTarget=/NGUI_PageController_Town/Dlg_ArenaList/View_ArenaList CheckboxEventFunction=OnDoubleCheck_ArenaItem",
             "Dlg_ArenaList/View_ArenaList/Description=HeroDescriptionView",
             "Dlg_ArenaList/View_ArenaList/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_ArenaList/View_ArenaList heroDescriptionView=./Dlg_ArenaList/View_ArenaList/Description",
-            "Dlg_ArenaList/View_ArenaList=View_ArenaList UnitType=View m_ArenaListMgr=./Dlg_ArenaList/View_ArenaList/Arenas ParentDlg=/NGUI_PageController_Town/Dlg_ArenaList active=true",
+            "Dlg_ArenaList/View_ArenaList=View_ArenaList UnitType=View m_ArenaListMgr=./Dlg_ArenaList/View_ArenaList/Arenas ParentDlg=/NGUI_PageController_Town/Dlg_ArenaList active=true", "Dlg_ArenaList/View_ArenaList/ParentDlg=MyUIUnitBase UnitType=Unit",
             "Dlg_WorldMap=Dlg_PrefabBase UnitID=Dlg_WorldMap UnitType=DLG PrefabView=View_WorldMap",
             // The skill dialog (the skill building's, or the hero screen's skill button): its view (saved hidden) holds the heroes'
             // faces (the face list hands itself to the view), the chosen hero's description and the skill part.
@@ -156,11 +158,11 @@ public static class PlayerScene
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
-            "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark",
+            "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark UnitType=View",
             // The main dialog's left buttons: chat, emotions, inventory, mission, friends.
             "Dlg_DungeonMain/View_Dungeon_LeftButtons=View_Dungeon_LeftButtons UnitType=View",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
-            "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
+            "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton UnitType=View prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG prefabEffect_Keep=DungeonBoxEffect_Keep prefabEffect_Pull=DungeonBoxEffect_Pull",
@@ -186,6 +188,7 @@ public static class PlayerScene
         { "Town", new string[] { "Ground=BoxCollider layer=Ground tag=Ground m_Center=0:-0.5:0 m_Size=2000:1:2000", "=" } },
         { "House", Tiles2 }, { "WheatField", Tiles2 }, { "Workshop", Tiles2 }, { "Forge", Tiles2 }, { "FieldGate", Tiles2 }, { "CaveGate", Tiles2 },
         { "Tavern", Tiles2 }, { "KnightHall", Tiles2 }, { "TrainingGround", Tiles2 }, { "Arena", Tiles3 }, { "TownHall", Tiles3 },
+        { "MagicTower", Tiles2 }, { "EnchantHall", Tiles2 }, { "GiftWorkshop", Tiles2 },
         { "Build_2X2_Building", Tiles2 }, { "Build_2X2_Upgrade", Tiles2 }, { "Build_2X2_Complete", Tiles2 },
         { "Build_3X3_Building", Tiles3 }, { "Build_3X3_Upgrade", Tiles3 }, { "Build_3X3_Complete", Tiles3 },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
