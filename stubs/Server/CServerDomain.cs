@@ -306,6 +306,10 @@ namespace Server
                 rSkill.nLevel = System.Math.Max(1, rData.DefaultSkillLevel);
                 rAvatar.ltSkill.Add(rSkill);
             }
+            // Its health as the client computes it for a hero with nothing worn: the base of its ability (CalcTH).
+            CAvatarAbilityTable rAbilityTable = m_rTables.Lookup<CAvatarAbilityTable>(TABLE_TYPE.AVATAR_ABILITY);
+            CAvatarAbility rAbility = null;
+            if (rData != null && rAbilityTable != null && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility)) { rAvatar.nHpMaximum = rAvatar.nHp = rAbility.nCH; }
 
             rAccount.mapAvatar[rAvatar.pkAvatar] = rAvatar;
             return rAvatar;

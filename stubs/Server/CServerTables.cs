@@ -67,6 +67,7 @@ namespace Server
                 case TABLE_TYPE.CRYPTO_DATA:    return new CCryptoDataTable();
                 case TABLE_TYPE.LAND_FORM:      return new CLandFormTable();
                 case TABLE_TYPE.AVATAR_DATA:    return new CAvatarDataTable();
+                case TABLE_TYPE.AVATAR_ABILITY: return new CAvatarAbilityTable();
                 case TABLE_TYPE.UNIT_ITEM:      return new CUnitItemTable();
                 case TABLE_TYPE.GOLD_PRICE:     return new CGoldPriceTable();
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();

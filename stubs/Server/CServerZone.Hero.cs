@@ -55,10 +55,21 @@ namespace Server
             {
                 case OPCODE_TYPE.CTOZ_MOB_AGRO:
                     {
-                        // A mob's enemies: the stand-in's mobs hold none until they fight.
+                        // A mob's enemies: the hero it is on, if any.
                         CTOZ_MOB_AGRO sAgro = new CTOZ_MOB_AGRO();
                         rInstruction.GetOperand(ref sAgro);
-                        rConnection.SendList(OPCODE_TYPE.ZTOC_MOB_AGRO, sAgro.idMob, new List<ZTOC_MOB_AGRO>());
+                        List<ZTOC_MOB_AGRO> ltAgro = new List<ZTOC_MOB_AGRO>();
+                        CServerMob rMob = null;
+                        if (rArea != null && rArea.mapMob.TryGetValue(sAgro.idMob, out rMob) && rMob.idEnemy != 0)
+                        {
+                            ZTOC_MOB_AGRO sEnemy = new ZTOC_MOB_AGRO();
+                            sEnemy.idMob = rMob.idMob;
+                            sEnemy.idEnemy = rMob.idEnemy;
+                            sEnemy.idTarget = rMob.idEnemy;
+                            sEnemy.uAgro = 1;
+                            ltAgro.Add(sEnemy);
+                        }
+                        rConnection.SendList(OPCODE_TYPE.ZTOC_MOB_AGRO, sAgro.idMob, ltAgro);
                     }
                     return true;
 
@@ -138,12 +149,12 @@ namespace Server
 
                 case OPCODE_TYPE.CTOZ_COOLTIME_LOAD:
                 case OPCODE_TYPE.ZTOC_COOLTIME_LOAD:
-                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_LOAD, Cooltimes(rArea));
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_LOAD, Cooltimes(rArea, Hero(rConnection)));
                     return true;
 
                 case OPCODE_TYPE.CTOZ_COOLTIME_RELOAD:
                 case OPCODE_TYPE.ZTOC_COOLTIME_RELOAD:
-                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_RELOAD, Cooltimes(rArea));
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_RELOAD, Cooltimes(rArea, Hero(rConnection)));
                     return true;
 
                 case OPCODE_TYPE.CTOZ_DYNASHOT_LOAD:
@@ -345,15 +356,16 @@ namespace Server
         /// <summary>
         /// The hero's cooltimes still running, with the seconds left.
         /// </summary>
-        private List<ZTOC_COOLTIME_LOAD> Cooltimes(CServerArea rArea)
+        private List<ZTOC_COOLTIME_LOAD> Cooltimes(CServerArea rArea, ulong idHero)
         {
             List<ZTOC_COOLTIME_LOAD> ltCooltime = new List<ZTOC_COOLTIME_LOAD>();
-            foreach (KeyValuePair<uint, DateTime> rPair in rArea.mapCooltime)
+            Dictionary<uint, DateTime> mapCooltime = HeroCooltimes(rArea, idHero);
+            foreach (KeyValuePair<uint, DateTime> rPair in new List<KeyValuePair<uint, DateTime>>(mapCooltime))
             {
                 int nLeft = (int)System.Math.Ceiling((rPair.Value - DateTime.Now).TotalSeconds);
-                if (nLeft <= 0) { continue; }
+                if (nLeft <= 0) { mapCooltime.Remove(rPair.Key); continue; }
                 ZTOC_COOLTIME_LOAD sCooltime = new ZTOC_COOLTIME_LOAD();
-                sCooltime.idCooltime = Identity(SOB_TYPE.COOLTIME, rPair.Key, rArea.idAvatar);
+                sCooltime.idCooltime = Identity(SOB_TYPE.COOLTIME, rPair.Key, idHero);
                 sCooltime.idxCooltime = rPair.Key;
                 sCooltime.uCountdown = nLeft;
                 ltCooltime.Add(sCooltime);
@@ -361,10 +373,36 @@ namespace Server
             return ltCooltime;
         }
 
+        /// <summary>The cooltimes a hero holds in an area, by cooltime index, with their end.</summary>
+        private static Dictionary<uint, DateTime> HeroCooltimes(CServerArea rArea, ulong idHero)
+        {
+            Dictionary<uint, DateTime> mapCooltime = null;
+            if (!rArea.mapCooltime.TryGetValue(idHero, out mapCooltime)) { rArea.mapCooltime[idHero] = mapCooltime = new Dictionary<uint, DateTime>(); }
+            return mapCooltime;
+        }
+
+        /// <summary>
+        /// Ends each cooltime of the connection's hero that has run out (ZTOC_COOLTIME_INACTIVE takes it
+        /// from the client's cooltime inventory).
+        /// </summary>
+        private void ExpireCooltimes(CServerConnection rConnection, CServerArea rArea)
+        {
+            ulong idHero = Hero(rConnection);
+            Dictionary<uint, DateTime> mapCooltime = HeroCooltimes(rArea, idHero);
+            foreach (uint idxCooltime in new List<uint>(mapCooltime.Keys))
+            {
+                if (mapCooltime[idxCooltime] > DateTime.Now) { continue; }
+                mapCooltime.Remove(idxCooltime);
+                ZTOC_COOLTIME_INACTIVE sInactive = new ZTOC_COOLTIME_INACTIVE();
+                sInactive.idCooltime = Identity(SOB_TYPE.COOLTIME, idxCooltime, idHero);
+                rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_INACTIVE, sInactive);
+            }
+        }
+
         /// <summary>
         /// A skill request of the hero: refused while its cooltime runs, else answered with the
         /// state that follows the requested one, the skill's index and level; its start begins
-        /// the skill's cooltime (ZTOC_COOLTIME_ACTIVE).
+        /// the skill's cooltime (ZTOC_COOLTIME_ACTIVE, or ZTOC_COOLTIME_REACTIVE for one the client holds).
         /// </summary>
         private void SkillState(CServerConnection rConnection, CTOZ_SKILL_STATE sSkill)
         {
@@ -399,8 +437,10 @@ namespace Server
 
             if (rData != null && rData.CooltimeIndex != 0 && sReply.eSkillState == SKILL_STATE.SS_START)
             {
+                Dictionary<uint, DateTime> mapCooltime = HeroCooltimes(rArea, Hero(rConnection));
                 DateTime dtTarget;
-                if (rArea.mapCooltime.TryGetValue(rData.CooltimeIndex, out dtTarget) && dtTarget > DateTime.Now)
+                bool bHeld = mapCooltime.TryGetValue(rData.CooltimeIndex, out dtTarget);
+                if (bHeld && dtTarget > DateTime.Now)
                 {
                     sReply.eSkillResult = SKILL_RESULT.SRESULT_COOL_TIME;
                     rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
@@ -413,14 +453,20 @@ namespace Server
                 {
                     nPeriod = System.Math.Max(1, (int)System.Math.Ceiling(rCooltime.PeriodSpan.TotalSeconds));
                 }
-                rArea.mapCooltime[rData.CooltimeIndex] = DateTime.Now.AddSeconds(nPeriod);
+                mapCooltime[rData.CooltimeIndex] = DateTime.Now.AddSeconds(nPeriod);
 
+                // A cooltime the client still holds (run out, not yet ended) starts again (reactive).
                 rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
                 ZTOC_COOLTIME_ACTIVE sActive = new ZTOC_COOLTIME_ACTIVE();
-                sActive.idCooltime = Identity(SOB_TYPE.COOLTIME, rData.CooltimeIndex, rArea.idAvatar);
+                sActive.idCooltime = Identity(SOB_TYPE.COOLTIME, rData.CooltimeIndex, Hero(rConnection));
                 sActive.idxCooltime = rData.CooltimeIndex;
                 sActive.uCountdown = nPeriod;
-                rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_ACTIVE, sActive);
+                if (!bHeld) { rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_ACTIVE, sActive); return; }
+                ZTOC_COOLTIME_REACTIVE sReactive = new ZTOC_COOLTIME_REACTIVE();
+                sReactive.idCooltime = sActive.idCooltime;
+                sReactive.idxCooltime = sActive.idxCooltime;
+                sReactive.uCountdown = sActive.uCountdown;
+                rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_REACTIVE, sReactive);
                 return;
             }
             rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);

@@ -20,15 +20,19 @@ namespace Server
         private CServerOption   m_rOption;
         private Dictionary<ulong, CServerArea> m_mapArea = new Dictionary<ulong, CServerArea>();
 
+        private System.Threading.Timer m_rClock;
+
         private const int MOB_HP = 30;
         private const int ATTACK_DAMAGE = 10;
         private const int SKILL_DAMAGE = 20;
+        private const int CLOCK_MILLISECONDS = 100;
 
         public CServerZone(CServerWorld rWorld, CServerTables rTables, CServerOption rOption)
         {
             m_rWorld = rWorld;
             m_rTables = rTables;
             m_rOption = rOption;
+            m_rClock = new System.Threading.Timer(Tick, null, CLOCK_MILLISECONDS, CLOCK_MILLISECONDS);
         }
 
         public void OnOpen(CServerConnection rConnection)
@@ -132,6 +136,7 @@ namespace Server
                         {
                             CTOZ_MOVE_POINT sMove = new CTOZ_MOVE_POINT();
                             rInstruction.GetOperand(ref sMove);
+                            Locate(rConnection, sMove.idSource, sMove.pt3dTarget);
                             ZTOC_MOVE_POINT sReply = new ZTOC_MOVE_POINT();
                             sReply.idSource = sMove.idSource;
                             sReply.eMoveType = sMove.eMoveType;
@@ -146,6 +151,7 @@ namespace Server
                         {
                             CTOZ_MOVE_TARGET sMove = new CTOZ_MOVE_TARGET();
                             rInstruction.GetOperand(ref sMove);
+                            Locate(rConnection, sMove.idSource, sMove.pt3dTarget);
                             ZTOC_MOVE_TARGET sReply = new ZTOC_MOVE_TARGET();
                             sReply.idTarget = sMove.idTarget;
                             sReply.eMoveType = sMove.eMoveType;
@@ -159,6 +165,7 @@ namespace Server
                         {
                             CTOZ_MOVE_UPDATE sMove = new CTOZ_MOVE_UPDATE();
                             rInstruction.GetOperand(ref sMove);
+                            Locate(rConnection, sMove.idSource, sMove.pt3dSource);
                             ZTOC_MOVE_UPDATE sReply = new ZTOC_MOVE_UPDATE();
                             sReply.idSource = sMove.idSource;
                             rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_UPDATE, sReply);
@@ -169,6 +176,7 @@ namespace Server
                         {
                             CTOZ_MOVE_STOP sMove = new CTOZ_MOVE_STOP();
                             rInstruction.GetOperand(ref sMove);
+                            Locate(rConnection, sMove.idSource, sMove.pt3dSource);
                             ZTOC_MOVE_STOP sReply = new ZTOC_MOVE_STOP();
                             sReply.idSource = sMove.idSource;
                             sReply.fDirection = sMove.fDirection;
@@ -180,15 +188,19 @@ namespace Server
                         {
                             CTOZ_COMBAT_ATTACK sAttack = new CTOZ_COMBAT_ATTACK();
                             rInstruction.GetOperand(ref sAttack);
+                            // A mob's blow hurts by its table's attack; a hero's by the stand-in's own.
+                            CServerArea rArea = rConnection.Tag as CServerArea;
+                            CServerMob rAttacker = null;
+                            int nDamage = rArea != null && rArea.mapMob.TryGetValue(sAttack.idSource, out rAttacker) ? rAttacker.nAttack : ATTACK_DAMAGE;
                             ZTOC_COMBAT_ATTACK sReply = new ZTOC_COMBAT_ATTACK();
                             sReply.idSource = sAttack.idSource;
                             sReply.idTarget = sAttack.idTarget;
                             sReply.uAttackType = (int)sAttack.uAttackType;
-                            sReply.uDamage = ATTACK_DAMAGE;
+                            sReply.uDamage = nDamage;
                             sReply.pt3dPoint = sAttack.pt3dSource;
                             sReply.fDirection = sAttack.fDirection;
                             rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
-                            Damage(rConnection, sAttack.idSource, sAttack.idTarget, ATTACK_DAMAGE, DAMAGE_TYPE.DAMAGE_COMBAT);
+                            Damage(rConnection, sAttack.idSource, sAttack.idTarget, nDamage, DAMAGE_TYPE.DAMAGE_COMBAT);
                         }
                         break;
 
@@ -289,12 +301,14 @@ namespace Server
 
         /// <summary>
         /// The area's mobs: each kind the mob table holds, once, in a row before the entry point.
-        /// Their health is the stand-in's own (MOB_HP per level); the tables give kind and level.
+        /// Their health is the stand-in's own (MOB_HP per level); the tables give kind and level, and
+        /// the mob's ability (the avatar ability table) its attack and speeds.
         /// </summary>
         private void SpawnMobs(CServerConnection rConnection, CServerArea rArea)
         {
             CMobDataTable rTable = m_rTables.Lookup<CMobDataTable>(TABLE_TYPE.MOB_DATA);
             if (rTable == null) { return; }
+            CAvatarAbilityTable rAbilityTable = m_rTables.Lookup<CAvatarAbilityTable>(TABLE_TYPE.AVATAR_ABILITY);
 
             float fX = 0f;
             foreach (uint idxKind in m_rTables.Keys(TABLE_TYPE.MOB_DATA))
@@ -308,9 +322,20 @@ namespace Server
                 rMob.nLevel = System.Math.Max(1, rData.Level);
                 rMob.nHpMaximum = MOB_HP * rMob.nLevel;
                 rMob.nHp = rMob.nHpMaximum;
+                rMob.fSearchRange = rData.SearchRange;
+                CAvatarAbility rAbility = null;
+                if (rAbilityTable != null && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility))
+                {
+                    rMob.nAttack = rAbility.nCAP;
+                    rMob.fWalkSpeed = rAbility.fCOS;
+                    rMob.fRunSpeed = rAbility.fCDS;
+                    rMob.fAttackSpeed = rAbility.fCAS;
+                }
                 rArea.mapMob[rMob.idMob] = rMob;
 
                 fX += 3f;
+                rMob.pt3dPoint.x = fX;
+                rMob.pt3dPoint.z = 6f;
                 ZTOC_MOB_ATTACH sAttach = new ZTOC_MOB_ATTACH();
                 sAttach.idMob = rMob.idMob;
                 sAttach.idxKind = idxKind;
@@ -318,10 +343,14 @@ namespace Server
                 sAttach.uLevel = rMob.nLevel;
                 sAttach.sHp.uMaximum = rMob.nHpMaximum;
                 sAttach.sHp.uCurrent = rMob.nHp;
-                sAttach.pt3dSource.x = fX;
-                sAttach.pt3dSource.z = 6f;
+                sAttach.pt3dSource = rMob.pt3dPoint;
                 sAttach.pt3dRespawn = sAttach.pt3dSource;
                 sAttach.fDirection = 180f;
+                sAttach.fTOS = rMob.fWalkSpeed;
+                sAttach.fTDS = rMob.fRunSpeed;
+                sAttach.fTAS = rMob.fAttackSpeed;
+                sAttach.fTAD = ATTACK_DELAY;
+                sAttach.fTCC = CAST_TIME;
                 sAttach.bAppear = true;
                 rConnection.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, sAttach);
             }
@@ -344,6 +373,8 @@ namespace Server
             int nHp, nHpMaximum;
             if (rArea.mapMob.TryGetValue(idTarget, out rMob))
             {
+                // A mob hit by a hero turns on it (its agro) if it was on none.
+                if (rMob.idEnemy == 0 && IsHeroIn(rConnection, idSource)) { rMob.idEnemy = idSource; }
                 rMob.nHp = System.Math.Max(0, rMob.nHp - nDamage);
                 nHp = rMob.nHp;
                 nHpMaximum = rMob.nHpMaximum;
@@ -400,6 +431,60 @@ namespace Server
             }
         }
 
+        /// <summary>Where a hero of the area last moved to (its move requests).</summary>
+        private void Locate(CServerConnection rConnection, ulong idSource, POINT_3D<float> pt3dPoint)
+        {
+            CServerArea rArea = rConnection.Tag as CServerArea;
+            if (rArea != null && IsHeroIn(rConnection, idSource)) { rArea.mapPoint[idSource] = pt3dPoint; }
+        }
+
+        /// <summary>
+        /// The zone's clock: each area's hero loses the cooltimes that ran out, and each mob turns on
+        /// a hero that comes within its search range and strikes the hero it is on as often as its
+        /// attack speed lets it (ZTOC_COMBAT_ATTACK and the damage), until one of them falls.
+        /// </summary>
+        private void Tick(object rState)
+        {
+            lock (m_rWorld.SyncRoot)
+            {
+                foreach (CServerConnection rConnection in new List<CServerConnection>(m_ltConnection))
+                {
+                    CServerArea rArea = rConnection.Tag as CServerArea;
+                    if (rArea == null) { continue; }
+                    ExpireCooltimes(rConnection, rArea);
+
+                    ulong idHero = Hero(rConnection);
+                    CServerAccount rAccount = null;
+                    CServerAvatar rAvatar = LookupAvatar(idHero, out rAccount);
+                    if (rAvatar == null) { continue; }
+                    POINT_3D<float> pt3dHero;
+                    bool bLocated = rArea.mapPoint.TryGetValue(idHero, out pt3dHero);
+                    foreach (CServerMob rMob in new List<CServerMob>(rArea.mapMob.Values))
+                    {
+                        if (rMob.idEnemy == idHero && rAvatar.nHp <= 0) { rMob.idEnemy = 0; }
+                        if (rMob.idEnemy == 0 && rAvatar.nHp > 0 && bLocated && Distance(pt3dHero, rMob.pt3dPoint) <= rMob.fSearchRange) { rMob.idEnemy = idHero; }
+                        if (rMob.idEnemy != idHero || DateTime.Now < rMob.dtStrike) { continue; }
+                        rMob.dtStrike = DateTime.Now.AddSeconds(1f / System.Math.Max(0.1f, rMob.fAttackSpeed));
+
+                        ZTOC_COMBAT_ATTACK sAttack = new ZTOC_COMBAT_ATTACK();
+                        sAttack.idSource = rMob.idMob;
+                        sAttack.idTarget = idHero;
+                        sAttack.uAttackType = 1;
+                        sAttack.uDamage = rMob.nAttack;
+                        sAttack.pt3dPoint = rMob.pt3dPoint;
+                        foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sAttack); }
+                        Damage(rConnection, rMob.idMob, idHero, rMob.nAttack, DAMAGE_TYPE.DAMAGE_COMBAT);
+                    }
+                }
+            }
+        }
+
+        private static float Distance(POINT_3D<float> pt3dFrom, POINT_3D<float> pt3dTo)
+        {
+            float fX = pt3dTo.x - pt3dFrom.x, fZ = pt3dTo.z - pt3dFrom.z;
+            return (float)System.Math.Sqrt(fX * fX + fZ * fZ);
+        }
+
         private void Message(CServerConnection rConnection, SYSTEM_MESSAGE_TYPE eMessageType, SYSTEM_PROCESS_TYPE eProcessType)
         {
             ZTOC_CLIENT_MESSAGE sMessage = new ZTOC_CLIENT_MESSAGE();
@@ -426,7 +511,8 @@ namespace Server
         public Dictionary<ulong, CServerMob> mapMob = new Dictionary<ulong, CServerMob>();
         public List<ZTOC_CHEST_LOAD> ltChest = new List<ZTOC_CHEST_LOAD>();
         public List<ZTOC_ITEM_KEEP> ltKeep = new List<ZTOC_ITEM_KEEP>();
-        public Dictionary<uint, DateTime> mapCooltime = new Dictionary<uint, DateTime>();
+        public Dictionary<ulong, Dictionary<uint, DateTime>> mapCooltime = new Dictionary<ulong, Dictionary<uint, DateTime>>();
+        public Dictionary<ulong, POINT_3D<float>> mapPoint = new Dictionary<ulong, POINT_3D<float>>();
     }
 
     public class CServerMob
@@ -436,5 +522,13 @@ namespace Server
         public int          nLevel;
         public int          nHpMaximum;
         public int          nHp;
+        public int          nAttack                 = 1;
+        public float        fWalkSpeed;
+        public float        fRunSpeed;
+        public float        fAttackSpeed            = 1f;
+        public float        fSearchRange;
+        public POINT_3D<float> pt3dPoint;
+        public ulong        idEnemy;
+        public DateTime     dtStrike;
     }
 }

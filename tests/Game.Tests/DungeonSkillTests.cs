@@ -11,7 +11,7 @@ namespace Game.Tests
     /// the hero's skill needs a stick in hand (its use condition), so the hero is given a sword and
     /// equips it first; in the area a tap walks the hero to the nearest mob and casts (CTOZ_SKILL_STATE):
     /// the mob is hurt and the skill's cooltime runs. A second tap while it runs is the client's own
-    /// refusal, its system message.
+    /// refusal, its system message; the mob strikes back, and once the cooltime ends the skill casts again.
     /// </summary>
     public static class DungeonSkill
     {
@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => !rButton.IsLock, 5f));
             DungeonPlayer.Tap(rButton, string.Empty);
             Assert.True(GameClient.RunUntil(() => ltMob.Any(m => m.Hp.Current < m.Hp.Maximum), 10f));
-            Assert.NotNull(rButton.FindCoolTime());
+            Assert.True(GameClient.RunUntil(() => rButton.FindCoolTime() != null, 5f));
             Assert.True(GameClient.RunUntil(() => rButton.IsLock, 5f));
             return rButton.SkillIndex;
         }
@@ -53,6 +53,10 @@ namespace Game.Tests
 
             DungeonPlayer.Tap(DungeonPlayer.Shown<SkillButton>(), string.Empty);
             Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"" + UIHelper.STR(410010005u) + "\""), 5f));
+            // The mob beside the hero strikes it; the cooltime ends and the skill casts again.
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Simulation.Hero.Hp.Current < DungeonPlayer.Simulation.Hero.Hp.Maximum, 5f));
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<SkillButton>().FindCoolTime() == null, 10f));
+            DungeonSkill.Cast(ltMob);
         }
     }
 
