@@ -76,6 +76,7 @@ namespace Server
                 case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
                 case TABLE_TYPE.DUNGEON_UNIT:   return new CDungeonUnitTable();
+                case TABLE_TYPE.DUNGEON_REWARD: return new CDungeonRewardTable();
                 case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.MISSION_REWARD: return new CMissionRewardTable();
                 case TABLE_TYPE.PRODUCT_DATA:   return new CProductDataTable();

@@ -17,8 +17,6 @@ namespace Server
         private const float ATTACK_DELAY = 0.3f;
         private const float CAST_TIME = 0.5f;
         private const float SKILL_RANGE = 6f;
-        private const int AREA_GOLD = 100;
-        private const int AREA_XP = 20;
 
         /// <summary>
         /// A composite identity as the client reads it (CSimulationIdentity): the avatar's shard, the
@@ -288,8 +286,17 @@ namespace Server
                             return true;
                         }
                         rArea.bRewarded = true;
-                        rAccount.nGold += AREA_GOLD;
-                        rAvatar.nXp = System.Math.Min(rAvatar.nXpMaximum, rAvatar.nXp + AREA_XP);
+                        // The area's reward (the dungeon reward table): gold, gems, experience and its item.
+                        CDungeonRewardTable rRewardTable = m_rTables.Lookup<CDungeonRewardTable>(TABLE_TYPE.DUNGEON_REWARD);
+                        CDungeonReward rReward = null;
+                        if (rRewardTable == null || !rRewardTable.LookupData(rArea.idxArea, ref rReward)) { rReward = new CDungeonReward(); }
+                        rAccount.nGold += rReward.Gold;
+                        rAccount.nGem += rReward.Gem;
+                        rAvatar.nXp = System.Math.Min(rAvatar.nXpMaximum, rAvatar.nXp + rReward.Xp);
+                        if (rReward.ItemBundle != null && rReward.ItemBundle.ItemIndex != 0)
+                        {
+                            GainItem(rConnection, rAccount, rArea, rReward.ItemBundle.ItemIndex, rReward.ItemBundle.Level, rReward.ItemBundle.Number);
+                        }
 
                         ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
                         sMoney.uGem = rAccount.nGem;
@@ -315,34 +322,54 @@ namespace Server
                         ZTOC_ITEM_KEEP sOpened = rArea.ltKeep[nIndex];
                         rArea.ltKeep.RemoveAt(nIndex);
 
+                        // The chest is a gacha item: it opens into one item of its group's random list.
+                        CGachaItemTable rGachaTable = m_rTables.Lookup<CGachaItemTable>(TABLE_TYPE.GACHA_ITEM);
+                        CGachaItem rGacha = null;
+                        CItemRandomTable rRandomTable = m_rTables.Lookup<CItemRandomTable>(TABLE_TYPE.ITEM_RANDOM);
+                        CItemRandom rRandom = null;
+                        if (rGachaTable == null || !rGachaTable.LookupData(sOpened.idxItem, ref rGacha)
+                            || rRandomTable == null || !rRandomTable.LookupData(rGacha.GroupIndex, ref rRandom) || rRandom.ItemList.Count == 0)
+                        {
+                            Message(rConnection, SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                            return true;
+                        }
+                        uint idxDrawn = rRandom.ItemList[m_rRandom.Next(rRandom.ItemList.Count)];
+
                         // The chest leaves the area (the client's OnItemPull shows what it held).
                         ZTOC_ITEM_PULL sPull = new ZTOC_ITEM_PULL();
                         sPull.idArea = rArea.idArea;
                         sPull.idItem = sOpened.idItem;
-                        sPull.idxItem = sOpened.idxItem;
+                        sPull.idxItem = idxDrawn;
                         sPull.uLevel = 1;
                         sPull.nNumber = 1;
                         sPull.aSocket = new uint[4];
                         rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_PULL, sPull);
-
-                        CServerItem rItem = new CServerItem();
-                        rItem.pkItem = m_rWorld.NextKey();
-                        rItem.idxItem = sOpened.idxItem;
-                        rAccount.mapItem[rItem.pkItem] = rItem;
-
-                        ZTOC_ITEM_CREATE sCreate = new ZTOC_ITEM_CREATE();
-                        sCreate.idItem = Identity(SOB_TYPE.ITEM, rItem.pkItem, rArea.idAvatar);
-                        sCreate.idxItem = rItem.idxItem;
-                        sCreate.eCauseType = (CAUSE_TYPE)rItem.eCauseType;
-                        sCreate.uLevel = rItem.nLevel;
-                        sCreate.aSocket = new uint[4];
-                        sCreate.nNumber = rItem.nNumber;
-                        sCreate.bIdentify = true;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_CREATE, sCreate);
+                        GainItem(rConnection, rAccount, rArea, idxDrawn, 1, 1);
                     }
                     return true;
             }
             return false;
+        }
+
+        /// <summary>An item the hero's account gains in the area (ZTOC_ITEM_CREATE).</summary>
+        private void GainItem(CServerConnection rConnection, CServerAccount rAccount, CServerArea rArea, uint idxItem, int nLevel, int nNumber)
+        {
+            CServerItem rItem = new CServerItem();
+            rItem.pkItem = m_rWorld.NextKey();
+            rItem.idxItem = idxItem;
+            rItem.nLevel = System.Math.Max(1, nLevel);
+            rItem.nNumber = System.Math.Max(1, nNumber);
+            rAccount.mapItem[rItem.pkItem] = rItem;
+
+            ZTOC_ITEM_CREATE sCreate = new ZTOC_ITEM_CREATE();
+            sCreate.idItem = Identity(SOB_TYPE.ITEM, rItem.pkItem, rArea.idAvatar);
+            sCreate.idxItem = rItem.idxItem;
+            sCreate.eCauseType = (CAUSE_TYPE)rItem.eCauseType;
+            sCreate.uLevel = rItem.nLevel;
+            sCreate.aSocket = new uint[4];
+            sCreate.nNumber = rItem.nNumber;
+            sCreate.bIdentify = true;
+            rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_CREATE, sCreate);
         }
 
         private static LIMIT_POINT Point(int nMaximum, int nCurrent)

@@ -21,6 +21,7 @@ namespace Server
         private Dictionary<ulong, CServerArea> m_mapArea = new Dictionary<ulong, CServerArea>();
 
         private System.Threading.Timer m_rClock;
+        private Random          m_rRandom = new Random();
 
         private const int MOB_HP = 30;
         private const int ATTACK_DAMAGE = 10;
@@ -413,9 +414,9 @@ namespace Server
                 sClear.idArea = rArea.idArea;
                 rConnection.Send(OPCODE_TYPE.ZTOC_AREA_CLEAR, sClear);
 
-                // The area's chest: an item kept in the area (its gacha inventory) until the
+                // The area's chest: a gacha item kept in the area (its gacha inventory) until the
                 // reward popup opens it (CTOZ_AREA_CHEST).
-                List<uint> ltItem = m_rTables.Keys(TABLE_TYPE.MATERIAL_ITEM);
+                List<uint> ltItem = m_rTables.Keys(TABLE_TYPE.GACHA_ITEM);
                 if (ltItem.Count > 0)
                 {
                     ZTOC_ITEM_KEEP sKeep = new ZTOC_ITEM_KEEP();
@@ -441,7 +442,7 @@ namespace Server
         /// <summary>
         /// The zone's clock: each area's hero loses the cooltimes that ran out, and each mob turns on
         /// a hero that comes within its search range and strikes the hero it is on as often as its
-        /// attack speed lets it (ZTOC_COMBAT_ATTACK and the damage), until one of them falls.
+        /// attack speed lets it (the damage), until one of them falls.
         /// </summary>
         private void Tick(object rState)
         {
@@ -465,14 +466,6 @@ namespace Server
                         if (rMob.idEnemy == 0 && rAvatar.nHp > 0 && bLocated && Distance(pt3dHero, rMob.pt3dPoint) <= rMob.fSearchRange) { rMob.idEnemy = idHero; }
                         if (rMob.idEnemy != idHero || DateTime.Now < rMob.dtStrike) { continue; }
                         rMob.dtStrike = DateTime.Now.AddSeconds(1f / System.Math.Max(0.1f, rMob.fAttackSpeed));
-
-                        ZTOC_COMBAT_ATTACK sAttack = new ZTOC_COMBAT_ATTACK();
-                        sAttack.idSource = rMob.idMob;
-                        sAttack.idTarget = idHero;
-                        sAttack.uAttackType = 1;
-                        sAttack.uDamage = rMob.nAttack;
-                        sAttack.pt3dPoint = rMob.pt3dPoint;
-                        foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sAttack); }
                         Damage(rConnection, rMob.idMob, idHero, rMob.nAttack, DAMAGE_TYPE.DAMAGE_COMBAT);
                     }
                 }

@@ -9,7 +9,7 @@ namespace Game.Tests
     /// An area fought to its end: the last mob's death clears it and keeps a chest for the hero; the
     /// dungeon page opens its clear popup (Dlg_Popup_DungeonAreaClear), whose clip's end asks for the
     /// next stage; the area is done, its result opens the reward popup (View_Popup_DungeonReward),
-    /// which takes the reward (gold, experience) and opens the chest into an item of the land, its box
+    /// which takes the area's reward (gold, experience, item) and opens the chest (a gacha item) into an item of the land, its box
     /// effect (Dlg_DungeonBoxEffect) queued.
     /// </summary>
     public class DungeonClearTests
@@ -34,9 +34,13 @@ namespace Game.Tests
 
             DungeonPlayer.EndClearClip();
             Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_Popup_DungeonReward>() != null, 5f));
-            Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.SizeContent() == nItem + 1, 5f));
-            Assert.True(rSim.Land.Money.Gold > nGold);
-            Assert.True(rHero.Xp.Current > 0);
+            // The area's reward (its table's gold, experience and item) and the chest's item.
+            ION.Share.CDungeonRewardTable rTable = null;
+            ION.Share.CDungeonReward rReward = null;
+            Assert.True(ION.Share.CClientShareComponent.Instance.LookupTable(TABLE_TYPE.DUNGEON_REWARD, ref rTable) && rTable.LookupData(202, ref rReward));
+            Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.SizeContent() == nItem + 2, 5f));
+            Assert.Equal(nGold + rReward.Gold, rSim.Land.Money.Gold);
+            Assert.Equal(rReward.Xp, rHero.Xp.Current);
             Assert.Equal(0, rArea.GachaInventory.SizeContent());
             // The opened chest's effect waits behind the reward popup.
             List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();
