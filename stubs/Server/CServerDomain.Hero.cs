@@ -29,11 +29,27 @@ namespace Server
                         if (!Pay(rAccount, bGem ? CServerTables.MONEY_GEM : CServerTables.MONEY_GOLD, bGem ? rRecruit.Gem : rRecruit.Gold, ref eReply, ref rReply)) { return true; }
                         if (CServerJson.U(rOperand, "idxKind") == 0)
                         {
-                            // Kind 0 is the random recruit: the draw (here the last listed kind and the first
-                            // equipment, from the gacha) goes to the client's confirm, which sends the recruit.
+                            // Kind 0 is the random recruit: a kind drawn from the recruit table, and an equipment
+                            // drawn from the random-item table among those its series lets the kind wear; the
+                            // draw goes to the client's confirm, which sends the recruit.
                             List<uint> ltKind = m_rTables.Keys(TABLE_TYPE.RECRUIT_UNIT);
-                            uint idxDrawn = 0;
-                            foreach (uint idxEquipment in m_rTables.Keys(TABLE_TYPE.ITEM_DATA)) { if (IsEquipment(idxEquipment)) { idxDrawn = idxEquipment; break; } }
+                            ltKind.Remove(0);
+                            uint idxKind = ltKind[m_rRandom.Next(ltKind.Count)];
+                            List<uint> ltWearable = new List<uint>();
+                            CItemRandomTable rRandomTable = m_rTables.Lookup<CItemRandomTable>(TABLE_TYPE.ITEM_RANDOM);
+                            CSeriesDataTable rSeriesTable = m_rTables.Lookup<CSeriesDataTable>(TABLE_TYPE.SERIES_DATA);
+                            foreach (uint idxGroup in m_rTables.Keys(TABLE_TYPE.ITEM_RANDOM))
+                            {
+                                CItemRandom rRandom = null;
+                                if (rRandomTable == null || !rRandomTable.LookupData(idxGroup, ref rRandom)) { continue; }
+                                foreach (uint idxItem in rRandom.ItemList)
+                                {
+                                    CEquipmentItem rEquipment = Equipment(idxItem);
+                                    CSeriesData rSeries = null;
+                                    if (rEquipment != null && rSeriesTable != null && rSeriesTable.LookupData(rEquipment.SeriesIndex, ref rSeries) && rSeries.KindList.Contains(idxKind)) { ltWearable.Add(idxItem); }
+                                }
+                            }
+                            uint idxDrawn = ltWearable.Count > 0 ? ltWearable[m_rRandom.Next(ltWearable.Count)] : 0;
                             JsonDocument rDrawn = CServerJson.Object();
                             rDrawn.AddField("idxItem", idxDrawn);
                             rDrawn.AddField("eCauseType", (int)CAUSE_TYPE.CAUSE_GACHA);
@@ -42,7 +58,7 @@ namespace Server
                             rDrawn.AddField("aSocket", CServerJson.Sockets(null));
                             eReply = OPCODE_TYPE.DTOC_AVATAR_RANDOM;
                             rReply = CServerJson.Object();
-                            rReply.AddField("idxKind", ltKind[ltKind.Count - 1]);
+                            rReply.AddField("idxKind", idxKind);
                             rReply.AddField("nLevel", 1);
                             rReply.AddField("Money", CServerJson.Money(rAccount));
                             JsonDocument rItems = CServerJson.Array();

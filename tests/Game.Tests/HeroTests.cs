@@ -165,6 +165,8 @@ namespace Game.Tests
             {
                 Assert.Equal(CONDITION_TYPE.CONDITION_HEALTH, rHero.ConditionType);
                 Assert.Equal(1, rHero.Level);
+                // Its health as the client computes it from its tables.
+                Assert.Equal(rHero.CalcTH(), rHero.Hp.Maximum);
                 Assert.Single(rHero.SkillInventory.IterateContent());
                 Assert.Single(MissionsOf(rHero));
             }
@@ -233,10 +235,13 @@ namespace Game.Tests
 
             Assert.True(GameClient.RunUntil(() => Heroes().Any(a => !setBefore.Contains(a.Self.Object)), 5f));
             CClientAvatar rHero = Heroes().Single(a => !setBefore.Contains(a.Self.Object));
-            Assert.Equal(102u, rHero.KindIndex);
+            // A kind of the recruit table, wearing an equipment its series lets the kind wear.
+            Assert.Contains(rHero.KindIndex, new[] { 101u, 102u });
             CClientItem rDrawn = null;
             Assert.True(GameClient.RunUntil(() => (rDrawn = rHero.SlotInventory.IterateContent().OfType<CClientItem>().SingleOrDefault()) != null, 5f));
-            Assert.Equal(1001u, rDrawn.ItemIndex);
+            ION.Share.CEquipmentItem rEquipment = null;
+            Assert.True(UITableHelper.instance.EquipmentItemTable.LookupData(rDrawn.ItemIndex, ref rEquipment));
+            Assert.True(UIHelper.IsSeries(rHero.KindIndex, rEquipment.SeriesIndex));
             Assert.Equal(1000, Land.Money.Gold);
         }
 
