@@ -27,7 +27,7 @@ namespace Server
                         foreach (CServerAccount rEntry in m_rWorld.Accounts)
                         {
                             if (rEntry == rAccount || string.IsNullOrEmpty(rEntry.strNickname)) { continue; }
-                            if (eOpcode == OPCODE_TYPE.CTOD_FRIEND_SEARCH && rEntry.strNickname.IndexOf(strNickname, StringComparison.Ordinal) < 0) { continue; }
+                            if (eOpcode == OPCODE_TYPE.CTOD_FRIEND_SEARCH && rEntry.strNickname != strNickname) { continue; }
                             JsonDocument rFriend = Friend(rEntry, rAccount.mapFriend.ContainsKey(rEntry.pkAccount) ? rAccount.mapFriend[rEntry.pkAccount].eStateType : 0);
                             rFriend.AddField("nCp", rEntry.nCp);
                             rReply.AddField(rFriend);

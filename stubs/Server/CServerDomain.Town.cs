@@ -259,14 +259,25 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_LAND_REWARD:
                     {
-                        // The daily bonus: the day index moves on by one per collection.
-                        rAccount.idxDaily++;
-                        rAccount.nGold += UNIT_REWARD_GOLD;
+                        // The day's bonus: its row of the daily reward table, once; the next day's comes
+                        // with the next day's first login.
+                        CDailyRewardTable rDailyTable = m_rTables.Lookup<CDailyRewardTable>(TABLE_TYPE.DAILY_REWARD);
+                        CDailyReward rDaily = null;
+                        if (rAccount.idxDaily == 0 || rDailyTable == null || !rDailyTable.LookupData(rAccount.idxDaily, ref rDaily)) { return Message(SYSTEM_MESSAGE_TYPE.AUTHORITY_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rAccount.idxDaily = 0;
+                        rAccount.nDaily++;
+                        rAccount.nGold += rDaily.Gold;
+                        rAccount.nGem += rDaily.Gem;
+                        JsonDocument rItems = CServerJson.Array();
+                        if (rDaily.ItemBundle != null && rDaily.ItemBundle.ItemIndex != 0)
+                        {
+                            rItems.AddField(CServerJson.Item(GainItem(rAccount, rDaily.ItemBundle.ItemIndex, rDaily.ItemBundle.Level, rDaily.ItemBundle.Number)));
+                        }
                         eReply = OPCODE_TYPE.DTOC_LAND_REWARD;
                         rReply = CServerJson.Object();
                         rReply.AddField("idxDaily", rAccount.idxDaily);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
-                        rReply.AddField("aItem", CServerJson.Array());
+                        rReply.AddField("aItem", rItems);
                         return true;
                     }
 
@@ -287,7 +298,7 @@ namespace Server
         /// <summary>
         /// Adds land experience; a full bar raises the level (true) and starts the next bar.
         /// </summary>
-        protected bool GainLandXp(CServerAccount rAccount, int nXp)
+        public static bool GainLandXp(CServerAccount rAccount, int nXp)
         {
             rAccount.nXp += nXp;
             if (rAccount.nXp < rAccount.nXpMaximum) { return false; }

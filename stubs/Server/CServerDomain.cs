@@ -185,6 +185,14 @@ namespace Server
 
         protected bool AccountLogin(CServerAccount rAccount, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
+            // The day's first login brings the day's bonus (the next day of the daily reward table),
+            // which the login carries until it is collected.
+            List<uint> ltDay = m_rTables.Keys(TABLE_TYPE.DAILY_REWARD);
+            if (rAccount.dtDaily < DateTime.Today && ltDay.Count > 0)
+            {
+                rAccount.dtDaily = DateTime.Today;
+                rAccount.idxDaily = ltDay[rAccount.nDaily % ltDay.Count];
+            }
             eReply = OPCODE_TYPE.DTOC_ACCOUNT_LOGIN;
             rReply = CServerJson.Object();
             rReply.AddField("pkShard", (int)rAccount.pkShard);

@@ -97,6 +97,7 @@ namespace Server
                 case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
                 case TABLE_TYPE.RECRUIT_UNIT:   return new CRecruitUnitTable();
                 case TABLE_TYPE.SERIES_DATA:    return new CSeriesDataTable();
+                case TABLE_TYPE.DAILY_REWARD:   return new CDailyRewardTable();
                 case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
                 case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
                 case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();

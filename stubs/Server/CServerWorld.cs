@@ -111,6 +111,8 @@ namespace Server
         public string       strUser                 = string.Empty;
         public string       strNickname             = string.Empty;
         public uint         idxDaily;
+        public int          nDaily;
+        public DateTime     dtDaily                 = DateTime.MinValue;
         public bool         bGuest;
 
         public uint         pkLand;

@@ -63,7 +63,9 @@ namespace Server
                         sReply.eChatType = sChat.eChatType;
                         sReply.strNickname = sChat.strNickname;
                         sReply.strMessage = sChat.strMessage;
-                        foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_CHAT, sReply); }
+                        // A zone's or everyone's line goes to every hero on the zone; another stays in the area.
+                        bool bZone = sChat.eChatType == CHAT_TYPE.CHAT_ZONE || sChat.eChatType == CHAT_TYPE.CHAT_ALL;
+                        foreach (CServerConnection rOther in bZone ? new List<CServerConnection>(m_ltConnection) : Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_CHAT, sReply); }
                         return true;
                     }
 

@@ -31,6 +31,7 @@ namespace Game.Tests
                 PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
                 GameClient.RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 2f);
             }
+            GameClient.CollectDaily();
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Game.Tests
     /// </summary>
     public class DailyBonusTests
     {
-        private const string Popup = "UIRoot/Dlg_Popup/View_Popup_DailyBonus";
+        private const string Popup = GameClient.DailyBonus;
 
         private static string Label(string strPath)
         {
@@ -22,14 +22,13 @@ namespace Game.Tests
         [Fact]
         public void TheFirstDaysBonusIsCollectedFromItsPopup()
         {
-            GameClient.EnterTown();
+            GameClient.EnterTown(false);
             CClientLand rLand = CClientSimulationComponent.Instance.Land;
             int nGold = rLand.Money.Gold;
 
-            // The town page opens this popup on a day's first entry with the login's day index
-            // (NGUI_PageController_Town); the server stand-in's new account has none, so every test's town
-            // starts without it: this opens it as the page does on day 1.
-            UIOpenHelper.OpenPopup_DailyBonus(1u);
+            // The town page opens this popup on the day's first login with the login's day index
+            // (NGUI_PageController_Town): day 1 for a new account.
+            Assert.Equal(1u, ION.CClientOption.Instance.DailyIndex);
             // The days of the week and what each gives, from the client's daily reward table.
             Assert.True(GameClient.RunUntil(() => Label(Popup + "/Day2/textItemName") == UITableHelper.instance.GetItemName(new CItemBundle(3001, 2)), 5f));
             Assert.Equal(UIHelper.STR(411000002, 1), Label(Popup + "/Day1/textDay"));

@@ -9,7 +9,7 @@ namespace Game.Tests
     /// An area fought to its end: the last mob's death clears it and keeps a chest for the hero; the
     /// dungeon page opens its clear popup (Dlg_Popup_DungeonAreaClear), whose clip's end asks for the
     /// next stage; the area is done, its result opens the reward popup (View_Popup_DungeonReward),
-    /// which takes the area's reward (gold, experience, item) and opens the chest (a gacha item) into an item of the land, its box
+    /// which takes the area's reward (gold, experience, item; the land grows by it) and opens the chest (a gacha item) into an item of the land, its box
     /// effect (Dlg_DungeonBoxEffect) queued.
     /// </summary>
     public class DungeonClearTests
@@ -26,6 +26,9 @@ namespace Game.Tests
             Assert.Equal(202u, rArea.AreaIndex);
             int nGold = rSim.Land.Money.Gold;
             int nItem = rSim.Land.ItemInventory.SizeContent();
+            // The land a point short of its next level: the area's experience grows it.
+            int nLevel = rSim.Land.Level;
+            lock (Server.Program.World.SyncRoot) { SocialScene.Me.nXp = SocialScene.Me.nXpMaximum - 1; }
 
             DungeonPlayer.Kill(ltMob);
             MyUIUnitBase rClear = null;
@@ -41,6 +44,7 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => rSim.Land.ItemInventory.SizeContent() == nItem + 2, 5f));
             Assert.Equal(nGold + rReward.Gold, rSim.Land.Money.Gold);
             Assert.Equal(rReward.Xp, rHero.Xp.Current);
+            Assert.True(GameClient.RunUntil(() => rSim.Land.Level == nLevel + 1, 5f));
             Assert.Equal(0, rArea.GachaInventory.SizeContent());
             // The opened chest's effect waits behind the reward popup.
             List<Mgr_EventBox.Config> ltQueued = new List<Mgr_EventBox.Config>();

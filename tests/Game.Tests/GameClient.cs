@@ -63,7 +63,7 @@ public static class GameClient
     /// <summary>Brings the client into its town once (Start, then the PC page: a fresh nickname typed, Login, the account
     /// picked in the login list, until the town has loaded and the land is ready on the server); returns the town page with
     /// its main dialog shown and no box open.</summary>
-    public static NGUI_PageController_Town EnterTown()
+    public static NGUI_PageController_Town EnterTown(bool bCollectDaily = true)
     {
         if (NGUI_Main.IsLive && NGUI_Main.Instance.PageController is NGUI_PageController_Town && !UISavedValue.IsNewLogin)
         {
@@ -86,8 +86,21 @@ public static class GameClient
         RunUntil(() => !UISavedValue.IsNewLogin, 10f);
         // The town's main dialog (its info bar) shows in the frame after it opens.
         RunUntil(MainShown, 5f);
+        if (bCollectDaily) { CollectDaily(); }
         return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
     }
+
+    /// <summary>The day's first login opens the daily bonus: collected, as a player closes it.</summary>
+    public static void CollectDaily()
+    {
+        if (RunUntil(() => Shown(DailyBonus), 2f))
+        {
+            PlayerScene.Execute("tap " + DailyBonus + " OnClick_Close", PlayerLoop.RunFrames);
+            RunUntil(() => ION.CClientOption.Instance.DailyIndex == 0 && !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Popup), 5f);
+        }
+    }
+
+    public const string DailyBonus = "UIRoot/Dlg_Popup/View_Popup_DailyBonus";
 
     private static bool MainShown()
     {
@@ -115,6 +128,7 @@ public static class GameClient
                 PlayerScene.Execute("tap UIRoot/Dlg_MessageBox/View_MessageBox OnClick_Close", PlayerLoop.RunFrames);
             }
             RunUntil(MainShown, 5f);
+            CollectDaily();
             return NGUI_Main.Instance.PageController as NGUI_PageController_Town;
         }
         finally

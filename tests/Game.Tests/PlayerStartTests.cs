@@ -30,7 +30,8 @@ public class PlayerStartTests
         Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains(InfoBar + "/textGold \"" + rLand.Money.Gold + "\"\n"), 5f));
         string strScreen = PlayerScene.Screen();
         Assert.DoesNotContain(strRow, strScreen);
-        Assert.Equal(UI_UNIT_ID.Unknown, Mgr_EventBox.CurrentBoxID);
+        // The day's first login opens the daily bonus.
+        Assert.Equal(UI_UNIT_ID.Dlg_Popup, Mgr_EventBox.CurrentBoxID);
         Assert.Contains(InfoBar + "/textGem \"" + rLand.Money.Gem + "\"\n", strScreen);
         Assert.Contains(InfoBar + "/textEnergy \"" + rLand.Ep.Current + "/" + rLand.Ep.Maximum + "\"\n", strScreen);
     }

@@ -112,6 +112,9 @@ namespace Game.Tests
         {
             SocialScene.EnterTown();
             COther rB = new COther();
+            // A name that holds B's is not B's: its account is not asked.
+            COther rC = new COther();
+            lock (Server.Program.World.SyncRoot) { rC.Account.strNickname = rB.Account.strNickname + "son"; }
 
             // No view of the first commit sends the search (View_New_Friend_Recommend is empty): the
             // client's own request, with the name the page's handler reads.
@@ -120,6 +123,7 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => Friend(rB) != null, 5f));
             Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, Friend(rB).StateType);
             Assert.Equal(UIHelper.STR(410020003u, UIHelper.NickName(Friend(rB))), SocialScene.BoxText());
+            lock (Server.Program.World.SyncRoot) { Assert.Empty(rC.Account.mapFriend); }
             SocialScene.CloseBoxes();
         }
 
@@ -352,8 +356,17 @@ namespace Game.Tests
             UIOpenHelper.ToggleChatDlg();
             Assert.True(GameClient.RunUntil(() => rChat.IsShow, 2f));
 
-            // "badword" is the bad-word table's word: the client shows it masked.
-            Assert.Equal(string.Empty, PlayerScene.Execute("type " + PlayerScene.PathOf(rChat.TextInput.gameObject) + " hello badword", PlayerLoop.RunFrames));
+            // "badword" is the bad-word table's word: the client shows it masked. The friend's hero, in an
+            // area of its own on the zone, gets the line too.
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 201))
+            {
+                ZTOC_AREA_ENTER sEnter = new ZTOC_AREA_ENTER();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AREA_ENTER, ref sEnter));
+                Assert.Equal(string.Empty, PlayerScene.Execute("type " + PlayerScene.PathOf(rChat.TextInput.gameObject) + " hello badword", PlayerLoop.RunFrames));
+                ZTOC_AVATAR_CHAT sLine = new ZTOC_AVATAR_CHAT();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AVATAR_CHAT, ref sLine));
+                Assert.StartsWith("hello", sLine.strMessage);
+            }
             Assert.True(GameClient.RunUntil(() => rChat.TextList_ViewPart.textLabel.text.Contains("hello"), 5f));
             Assert.Equal(Line(UIHelper.GetNickName(), "hello  * "), rChat.TextList_ViewPart.textLabel.text.Split('\n').Last());
             View_ChatCard rCard = Object.FindObjectsOfType<View_ChatCard>().FirstOrDefault();
