@@ -105,10 +105,11 @@ namespace Server
             ushort idxMagic = 0;
             string idSession = null;
             string strResponse = string.Empty;
+            CServerSession rSession = null;
 
             if (m_rEnvelope.OpenRequest(strLabel, strHeader, strDocument, ref eOpcode, ref rOperand, ref idxMagic, ref idSession))
             {
-                CServerSession rSession = Session(idSession);
+                rSession = Session(idSession);
                 rSession.idxMagic = idxMagic;
 
                 OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
@@ -130,7 +131,7 @@ namespace Server
             if (strResponse.Length > 0)
             {
                 // The client takes the session from the reply header; a cookie it reads must carry expires.
-                rContext.Response.Headers.Add("Set-Cookie", "PHPSESSID=" + Session(idSession).idSession + "; expires=" + DateTime.UtcNow.AddSeconds(CServerEnvelope.EXPIRE_SECOND).ToString("R") + "; path=/");
+                rContext.Response.Headers.Add("Set-Cookie", "PHPSESSID=" + rSession.idSession + "; expires=" + DateTime.UtcNow.AddSeconds(CServerEnvelope.EXPIRE_SECOND).ToString("R") + "; path=/");
             }
             rContext.Response.StatusCode = 200;
             rContext.Response.ContentType = "text/plain; charset=utf-8";
