@@ -185,6 +185,14 @@ namespace Server
 
         protected bool AccountLogin(CServerAccount rAccount, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
+            // The day's first login brings the day's bonus (the next day of the daily reward table),
+            // which the login carries until it is collected.
+            List<uint> ltDay = m_rTables.Keys(TABLE_TYPE.DAILY_REWARD);
+            if (rAccount.dtDaily < DateTime.Today && ltDay.Count > 0)
+            {
+                rAccount.dtDaily = DateTime.Today;
+                rAccount.idxDaily = ltDay[rAccount.nDaily % ltDay.Count];
+            }
             eReply = OPCODE_TYPE.DTOC_ACCOUNT_LOGIN;
             rReply = CServerJson.Object();
             rReply.AddField("pkShard", (int)rAccount.pkShard);
@@ -306,6 +314,10 @@ namespace Server
                 rSkill.nLevel = System.Math.Max(1, rData.DefaultSkillLevel);
                 rAvatar.ltSkill.Add(rSkill);
             }
+            // Its health as the client computes it for a hero with nothing worn: the base of its ability (CalcTH).
+            CAvatarAbilityTable rAbilityTable = m_rTables.Lookup<CAvatarAbilityTable>(TABLE_TYPE.AVATAR_ABILITY);
+            CAvatarAbility rAbility = null;
+            if (rData != null && rAbilityTable != null && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility)) { rAvatar.nHpMaximum = rAvatar.nHp = rAbility.nCH; }
 
             rAccount.mapAvatar[rAvatar.pkAvatar] = rAvatar;
             return rAvatar;

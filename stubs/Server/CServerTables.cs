@@ -67,6 +67,7 @@ namespace Server
                 case TABLE_TYPE.CRYPTO_DATA:    return new CCryptoDataTable();
                 case TABLE_TYPE.LAND_FORM:      return new CLandFormTable();
                 case TABLE_TYPE.AVATAR_DATA:    return new CAvatarDataTable();
+                case TABLE_TYPE.AVATAR_ABILITY: return new CAvatarAbilityTable();
                 case TABLE_TYPE.UNIT_ITEM:      return new CUnitItemTable();
                 case TABLE_TYPE.GOLD_PRICE:     return new CGoldPriceTable();
                 case TABLE_TYPE.GEM_PRICE:      return new CGemPriceTable();
@@ -75,6 +76,7 @@ namespace Server
                 case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
                 case TABLE_TYPE.DUNGEON_UNIT:   return new CDungeonUnitTable();
+                case TABLE_TYPE.DUNGEON_REWARD: return new CDungeonRewardTable();
                 case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.MISSION_REWARD: return new CMissionRewardTable();
                 case TABLE_TYPE.PRODUCT_DATA:   return new CProductDataTable();
@@ -94,6 +96,8 @@ namespace Server
                 case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
                 case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
                 case TABLE_TYPE.RECRUIT_UNIT:   return new CRecruitUnitTable();
+                case TABLE_TYPE.SERIES_DATA:    return new CSeriesDataTable();
+                case TABLE_TYPE.DAILY_REWARD:   return new CDailyRewardTable();
                 case TABLE_TYPE.AVATAR_UPGRADE: return new CAvatarUpgradeTable();
                 case TABLE_TYPE.UPGRADE_REWARD: return new CUpgradeRewardTable();
                 case TABLE_TYPE.UPGRADE_WORK:   return new CUpgradeWorkTable();

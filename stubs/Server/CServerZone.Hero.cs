@@ -17,8 +17,6 @@ namespace Server
         private const float ATTACK_DELAY = 0.3f;
         private const float CAST_TIME = 0.5f;
         private const float SKILL_RANGE = 6f;
-        private const int AREA_GOLD = 100;
-        private const int AREA_XP = 20;
 
         /// <summary>
         /// A composite identity as the client reads it (CSimulationIdentity): the avatar's shard, the
@@ -55,10 +53,21 @@ namespace Server
             {
                 case OPCODE_TYPE.CTOZ_MOB_AGRO:
                     {
-                        // A mob's enemies: the stand-in's mobs hold none until they fight.
+                        // A mob's enemies: the hero it is on, if any.
                         CTOZ_MOB_AGRO sAgro = new CTOZ_MOB_AGRO();
                         rInstruction.GetOperand(ref sAgro);
-                        rConnection.SendList(OPCODE_TYPE.ZTOC_MOB_AGRO, sAgro.idMob, new List<ZTOC_MOB_AGRO>());
+                        List<ZTOC_MOB_AGRO> ltAgro = new List<ZTOC_MOB_AGRO>();
+                        CServerMob rMob = null;
+                        if (rArea != null && rArea.mapMob.TryGetValue(sAgro.idMob, out rMob) && rMob.idEnemy != 0)
+                        {
+                            ZTOC_MOB_AGRO sEnemy = new ZTOC_MOB_AGRO();
+                            sEnemy.idMob = rMob.idMob;
+                            sEnemy.idEnemy = rMob.idEnemy;
+                            sEnemy.idTarget = rMob.idEnemy;
+                            sEnemy.uAgro = 1;
+                            ltAgro.Add(sEnemy);
+                        }
+                        rConnection.SendList(OPCODE_TYPE.ZTOC_MOB_AGRO, sAgro.idMob, ltAgro);
                     }
                     return true;
 
@@ -138,12 +147,12 @@ namespace Server
 
                 case OPCODE_TYPE.CTOZ_COOLTIME_LOAD:
                 case OPCODE_TYPE.ZTOC_COOLTIME_LOAD:
-                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_LOAD, Cooltimes(rArea));
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_LOAD, Cooltimes(rArea, Hero(rConnection)));
                     return true;
 
                 case OPCODE_TYPE.CTOZ_COOLTIME_RELOAD:
                 case OPCODE_TYPE.ZTOC_COOLTIME_RELOAD:
-                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_RELOAD, Cooltimes(rArea));
+                    rConnection.SendList(OPCODE_TYPE.ZTOC_COOLTIME_RELOAD, Cooltimes(rArea, Hero(rConnection)));
                     return true;
 
                 case OPCODE_TYPE.CTOZ_DYNASHOT_LOAD:
@@ -277,8 +286,26 @@ namespace Server
                             return true;
                         }
                         rArea.bRewarded = true;
-                        rAccount.nGold += AREA_GOLD;
-                        rAvatar.nXp = System.Math.Min(rAvatar.nXpMaximum, rAvatar.nXp + AREA_XP);
+                        // The area's reward (the dungeon reward table): gold, gems, experience and its item.
+                        CDungeonRewardTable rRewardTable = m_rTables.Lookup<CDungeonRewardTable>(TABLE_TYPE.DUNGEON_REWARD);
+                        CDungeonReward rReward = null;
+                        if (rRewardTable == null || !rRewardTable.LookupData(rArea.idxArea, ref rReward)) { rReward = new CDungeonReward(); }
+                        rAccount.nGold += rReward.Gold;
+                        rAccount.nGem += rReward.Gem;
+                        rAvatar.nXp = System.Math.Min(rAvatar.nXpMaximum, rAvatar.nXp + rReward.Xp);
+                        // The land gains the area's experience too; its growth is told (ZTOC_AVATAR_LAND).
+                        if (CServerDomain.GainLandXp(rAccount, rReward.Xp))
+                        {
+                            ZTOC_AVATAR_LAND sLand = new ZTOC_AVATAR_LAND();
+                            sLand.uLevel = rAccount.nLevel;
+                            sLand.sXp = Point(rAccount.nXpMaximum, rAccount.nXp);
+                            sLand.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
+                            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_LAND, sLand);
+                        }
+                        if (rReward.ItemBundle != null && rReward.ItemBundle.ItemIndex != 0)
+                        {
+                            GainItem(rConnection, rAccount, rArea, rReward.ItemBundle.ItemIndex, rReward.ItemBundle.Level, rReward.ItemBundle.Number);
+                        }
 
                         ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
                         sMoney.uGem = rAccount.nGem;
@@ -304,34 +331,54 @@ namespace Server
                         ZTOC_ITEM_KEEP sOpened = rArea.ltKeep[nIndex];
                         rArea.ltKeep.RemoveAt(nIndex);
 
+                        // The chest is a gacha item: it opens into one item of its group's random list.
+                        CGachaItemTable rGachaTable = m_rTables.Lookup<CGachaItemTable>(TABLE_TYPE.GACHA_ITEM);
+                        CGachaItem rGacha = null;
+                        CItemRandomTable rRandomTable = m_rTables.Lookup<CItemRandomTable>(TABLE_TYPE.ITEM_RANDOM);
+                        CItemRandom rRandom = null;
+                        if (rGachaTable == null || !rGachaTable.LookupData(sOpened.idxItem, ref rGacha)
+                            || rRandomTable == null || !rRandomTable.LookupData(rGacha.GroupIndex, ref rRandom) || rRandom.ItemList.Count == 0)
+                        {
+                            Message(rConnection, SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
+                            return true;
+                        }
+                        uint idxDrawn = rRandom.ItemList[m_rRandom.Next(rRandom.ItemList.Count)];
+
                         // The chest leaves the area (the client's OnItemPull shows what it held).
                         ZTOC_ITEM_PULL sPull = new ZTOC_ITEM_PULL();
                         sPull.idArea = rArea.idArea;
                         sPull.idItem = sOpened.idItem;
-                        sPull.idxItem = sOpened.idxItem;
+                        sPull.idxItem = idxDrawn;
                         sPull.uLevel = 1;
                         sPull.nNumber = 1;
                         sPull.aSocket = new uint[4];
                         rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_PULL, sPull);
-
-                        CServerItem rItem = new CServerItem();
-                        rItem.pkItem = m_rWorld.NextKey();
-                        rItem.idxItem = sOpened.idxItem;
-                        rAccount.mapItem[rItem.pkItem] = rItem;
-
-                        ZTOC_ITEM_CREATE sCreate = new ZTOC_ITEM_CREATE();
-                        sCreate.idItem = Identity(SOB_TYPE.ITEM, rItem.pkItem, rArea.idAvatar);
-                        sCreate.idxItem = rItem.idxItem;
-                        sCreate.eCauseType = (CAUSE_TYPE)rItem.eCauseType;
-                        sCreate.uLevel = rItem.nLevel;
-                        sCreate.aSocket = new uint[4];
-                        sCreate.nNumber = rItem.nNumber;
-                        sCreate.bIdentify = true;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_CREATE, sCreate);
+                        GainItem(rConnection, rAccount, rArea, idxDrawn, 1, 1);
                     }
                     return true;
             }
             return false;
+        }
+
+        /// <summary>An item the hero's account gains in the area (ZTOC_ITEM_CREATE).</summary>
+        private void GainItem(CServerConnection rConnection, CServerAccount rAccount, CServerArea rArea, uint idxItem, int nLevel, int nNumber)
+        {
+            CServerItem rItem = new CServerItem();
+            rItem.pkItem = m_rWorld.NextKey();
+            rItem.idxItem = idxItem;
+            rItem.nLevel = System.Math.Max(1, nLevel);
+            rItem.nNumber = System.Math.Max(1, nNumber);
+            rAccount.mapItem[rItem.pkItem] = rItem;
+
+            ZTOC_ITEM_CREATE sCreate = new ZTOC_ITEM_CREATE();
+            sCreate.idItem = Identity(SOB_TYPE.ITEM, rItem.pkItem, rArea.idAvatar);
+            sCreate.idxItem = rItem.idxItem;
+            sCreate.eCauseType = (CAUSE_TYPE)rItem.eCauseType;
+            sCreate.uLevel = rItem.nLevel;
+            sCreate.aSocket = new uint[4];
+            sCreate.nNumber = rItem.nNumber;
+            sCreate.bIdentify = true;
+            rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_CREATE, sCreate);
         }
 
         private static LIMIT_POINT Point(int nMaximum, int nCurrent)
@@ -345,15 +392,16 @@ namespace Server
         /// <summary>
         /// The hero's cooltimes still running, with the seconds left.
         /// </summary>
-        private List<ZTOC_COOLTIME_LOAD> Cooltimes(CServerArea rArea)
+        private List<ZTOC_COOLTIME_LOAD> Cooltimes(CServerArea rArea, ulong idHero)
         {
             List<ZTOC_COOLTIME_LOAD> ltCooltime = new List<ZTOC_COOLTIME_LOAD>();
-            foreach (KeyValuePair<uint, DateTime> rPair in rArea.mapCooltime)
+            Dictionary<uint, DateTime> mapCooltime = HeroCooltimes(rArea, idHero);
+            foreach (KeyValuePair<uint, DateTime> rPair in new List<KeyValuePair<uint, DateTime>>(mapCooltime))
             {
                 int nLeft = (int)System.Math.Ceiling((rPair.Value - DateTime.Now).TotalSeconds);
-                if (nLeft <= 0) { continue; }
+                if (nLeft <= 0) { mapCooltime.Remove(rPair.Key); continue; }
                 ZTOC_COOLTIME_LOAD sCooltime = new ZTOC_COOLTIME_LOAD();
-                sCooltime.idCooltime = Identity(SOB_TYPE.COOLTIME, rPair.Key, rArea.idAvatar);
+                sCooltime.idCooltime = Identity(SOB_TYPE.COOLTIME, rPair.Key, idHero);
                 sCooltime.idxCooltime = rPair.Key;
                 sCooltime.uCountdown = nLeft;
                 ltCooltime.Add(sCooltime);
@@ -361,10 +409,36 @@ namespace Server
             return ltCooltime;
         }
 
+        /// <summary>The cooltimes a hero holds in an area, by cooltime index, with their end.</summary>
+        private static Dictionary<uint, DateTime> HeroCooltimes(CServerArea rArea, ulong idHero)
+        {
+            Dictionary<uint, DateTime> mapCooltime = null;
+            if (!rArea.mapCooltime.TryGetValue(idHero, out mapCooltime)) { rArea.mapCooltime[idHero] = mapCooltime = new Dictionary<uint, DateTime>(); }
+            return mapCooltime;
+        }
+
+        /// <summary>
+        /// Ends each cooltime of the connection's hero that has run out (ZTOC_COOLTIME_INACTIVE takes it
+        /// from the client's cooltime inventory).
+        /// </summary>
+        private void ExpireCooltimes(CServerConnection rConnection, CServerArea rArea)
+        {
+            ulong idHero = Hero(rConnection);
+            Dictionary<uint, DateTime> mapCooltime = HeroCooltimes(rArea, idHero);
+            foreach (uint idxCooltime in new List<uint>(mapCooltime.Keys))
+            {
+                if (mapCooltime[idxCooltime] > DateTime.Now) { continue; }
+                mapCooltime.Remove(idxCooltime);
+                ZTOC_COOLTIME_INACTIVE sInactive = new ZTOC_COOLTIME_INACTIVE();
+                sInactive.idCooltime = Identity(SOB_TYPE.COOLTIME, idxCooltime, idHero);
+                rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_INACTIVE, sInactive);
+            }
+        }
+
         /// <summary>
         /// A skill request of the hero: refused while its cooltime runs, else answered with the
         /// state that follows the requested one, the skill's index and level; its start begins
-        /// the skill's cooltime (ZTOC_COOLTIME_ACTIVE).
+        /// the skill's cooltime (ZTOC_COOLTIME_ACTIVE, or ZTOC_COOLTIME_REACTIVE for one the client holds).
         /// </summary>
         private void SkillState(CServerConnection rConnection, CTOZ_SKILL_STATE sSkill)
         {
@@ -399,8 +473,10 @@ namespace Server
 
             if (rData != null && rData.CooltimeIndex != 0 && sReply.eSkillState == SKILL_STATE.SS_START)
             {
+                Dictionary<uint, DateTime> mapCooltime = HeroCooltimes(rArea, Hero(rConnection));
                 DateTime dtTarget;
-                if (rArea.mapCooltime.TryGetValue(rData.CooltimeIndex, out dtTarget) && dtTarget > DateTime.Now)
+                bool bHeld = mapCooltime.TryGetValue(rData.CooltimeIndex, out dtTarget);
+                if (bHeld && dtTarget > DateTime.Now)
                 {
                     sReply.eSkillResult = SKILL_RESULT.SRESULT_COOL_TIME;
                     rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
@@ -413,14 +489,20 @@ namespace Server
                 {
                     nPeriod = System.Math.Max(1, (int)System.Math.Ceiling(rCooltime.PeriodSpan.TotalSeconds));
                 }
-                rArea.mapCooltime[rData.CooltimeIndex] = DateTime.Now.AddSeconds(nPeriod);
+                mapCooltime[rData.CooltimeIndex] = DateTime.Now.AddSeconds(nPeriod);
 
+                // A cooltime the client still holds (run out, not yet ended) starts again (reactive).
                 rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
                 ZTOC_COOLTIME_ACTIVE sActive = new ZTOC_COOLTIME_ACTIVE();
-                sActive.idCooltime = Identity(SOB_TYPE.COOLTIME, rData.CooltimeIndex, rArea.idAvatar);
+                sActive.idCooltime = Identity(SOB_TYPE.COOLTIME, rData.CooltimeIndex, Hero(rConnection));
                 sActive.idxCooltime = rData.CooltimeIndex;
                 sActive.uCountdown = nPeriod;
-                rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_ACTIVE, sActive);
+                if (!bHeld) { rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_ACTIVE, sActive); return; }
+                ZTOC_COOLTIME_REACTIVE sReactive = new ZTOC_COOLTIME_REACTIVE();
+                sReactive.idCooltime = sActive.idCooltime;
+                sReactive.idxCooltime = sActive.idxCooltime;
+                sReactive.uCountdown = sActive.uCountdown;
+                rConnection.Send(OPCODE_TYPE.ZTOC_COOLTIME_REACTIVE, sReactive);
                 return;
             }
             rConnection.Send(OPCODE_TYPE.ZTOC_SKILL_STATE, sReply);
