@@ -362,7 +362,7 @@ namespace Game.Tests
             Assert.True(rSword.PriceEnchant(ref rPrice));
 
             View_NewHeroUI rScreen = OpenHeroScreen(rHero);
-            Tap(rScreen.transform.Find("Tab2"), null);
+            Tap(rScreen.transform.Find("Tab3"), null);
             View_NewHeroUI_Equip rTab = rScreen.GetComponentInChildren<View_NewHeroUI_Equip>();
             Assert.True(GameClient.RunUntil(() => rTab.IsShow, 5f));
             Tap(ListedIcon(rTab, rSword), null);
