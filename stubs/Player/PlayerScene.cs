@@ -179,6 +179,10 @@ public static class PlayerScene
     /// <summary>A facility model's placeholder (made before the lists that name it): its tiles (2 by 2 or 3 by 3) and its collider over them.</summary>
     private static readonly string[] Tiles2 = { "=TileBaseObject+MeshCollider W=2 H=2 tiles=2" }, Tiles3 = { "=TileBaseObject+MeshCollider W=3 H=3 tiles=3" };
 
+    /// <summary>A hero's or mob's model: its animation with the clips the animation list names for it (AniListTable.xml).</summary>
+    private const string ActorClips = "Animation+AnimationAgent+BoxCollider m_Animations=idle_01:1,walk_01:1,run_01:1,attack_01:1,attack_02:1,damage_01:0.5,"
+        + "die_01:1,skill_start_01:0.5,skill_invoke_01:0.5,skill_complete_01:0.5";
+
     /// <summary>Prefab name -> what the prefab holds beyond the script of its own name (the placeholder is the
     /// root; entries as in Levels, the last one giving the root's scripts as "=A+B").</summary>
     public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
@@ -256,8 +260,8 @@ public static class PlayerScene
         { "char_shadow", new string[] { "=LoadEnd+Animation+AnimationAgent" } },
         // A hero's body model carries its animation (the agent plays the clips the animation list names for the body) and the
         // hero's collider on the Player layer.
-        { "Knight_Body", new string[] { "=Animation+AnimationAgent+BoxCollider layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
-        { "Archer_Body", new string[] { "=Animation+AnimationAgent+BoxCollider layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
+        { "Knight_Body", new string[] { "=" + ActorClips + " layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
+        { "Archer_Body", new string[] { "=" + ActorClips + " layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
         // The recruit confirm view: its animation (a clip a layout, whose end shows the description), and the class, skill and item icons, the price and the rank stars of its hero's description (with and without a wing).
         { "View_RecruitConfirm", new string[] { "aniAgent=Animation+AnimationAgent m_Animations=card_select:1:OnAniEvent_UIAnimationEnd,card_gamble:1:OnAniEvent_UIAnimationEnd",
             "avatarDescription/boyd_WithWing/itemDescription=", "avatarDescription/boyd_NoWing/itemDescription=",
@@ -300,9 +304,9 @@ public static class PlayerScene
             "MissionClearIconMgr=DungeonMissionClearIconMgr prefabIcon=DungeonMissionIcon",
             "=View_WorldMap m_Views=./HeroSelect,./Map,./Scenario,./Area mainTable=./Map/Table" } },
         { "DungeonMissionIcon", new string[] { "=Unit_IconDungeonMission+UIButtonMessage" } },
-        // The goblin chief (area 202's scenario shows it): a model carries its animation; a mob's model its collider on the NonPlayer layer.
-        { "GoblinChief", new string[] { "=Animation+AnimationAgent+BoxCollider layer=NonPlayer m_Center=0:1:0 m_Size=1:2:1" } },
-        { "Slime", new string[] { "=BoxCollider layer=NonPlayer m_Center=0:0.5:0 m_Size=1:1:1" } }, { "Goblin", new string[] { "=BoxCollider layer=NonPlayer m_Center=0:1:0 m_Size=1:2:1" } },
+        // The goblin chief (area 202's scenario shows it) and the mobs: a model carries its animation and its collider on the NonPlayer layer.
+        { "GoblinChief", new string[] { "=" + ActorClips + " layer=NonPlayer m_Center=0:1:0 m_Size=1:2:1" } },
+        { "Slime", new string[] { "=" + ActorClips + " layer=NonPlayer m_Center=0:0.5:0 m_Size=1:1:1" } }, { "Goblin", new string[] { "=" + ActorClips + " layer=NonPlayer m_Center=0:1:0 m_Size=1:2:1" } },
         { "WorldMap_Object", new string[] { "=WorldMap_Object+UIButtonMessage+BoxCollider functionName=OnClick_WorldMapObject prefabEffectObject=AreaOpenEffect" } },
         { "AreaOpenEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
@@ -587,12 +591,12 @@ public static class PlayerScene
         }
         if (type == typeof(AnimationClip))
         {
-            // A clip as "name:length:function": it runs for its length (seconds), and its event at the end calls the function.
+            // A clip as "name:length:function": it runs for its length (seconds), and its event at the end calls the function (none without one).
             string[] parts = value.Split(':');
             AnimationClip clip = new AnimationClip();
             clip.name = parts[0];
             clip.length = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
-            clip.events = new AnimationEvent[] { new AnimationEvent { time = clip.length, functionName = parts[2] } };
+            clip.events = parts.Length > 2 ? new AnimationEvent[] { new AnimationEvent { time = clip.length, functionName = parts[2] } } : new AnimationEvent[0];
             return clip;
         }
         if (type.IsArray)

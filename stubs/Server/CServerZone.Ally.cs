@@ -22,6 +22,10 @@ namespace Server
 
             rConnection.Tag = rArea;
             rConnection.idAvatar = (uint)idAvatar;
+            // The area takes its heroes side by side (its table's capacity): the entrant's entry point is the next beside the holder's.
+            POINT_3D<float> pt3dEntry = new POINT_3D<float>();
+            pt3dEntry.x = -ENTRY_SPACING * ltHolder.Count;
+            rArea.mapPoint[idAvatar] = pt3dEntry;
 
             ZTOC_AREA_ENTER sEnter = new ZTOC_AREA_ENTER();
             sEnter.idArea = rArea.idArea;
@@ -34,8 +38,8 @@ namespace Server
 
             foreach (CServerConnection rHolder in ltHolder)
             {
-                rHolder.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(idAvatar));
-                rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(Hero(rHolder)));
+                rHolder.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(idAvatar, rArea));
+                rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(Hero(rHolder), rArea));
             }
             return true;
         }
@@ -55,12 +59,17 @@ namespace Server
             return Neighbours(rConnection).Exists(c => Hero(c) == idAvatar);
         }
 
-        private ZTOC_AVATAR_ATTACH Attach(ulong idAvatar)
+        /// <summary>How far apart the area's entry points stand.</summary>
+        private const float ENTRY_SPACING = 2f;
+
+        /// <summary>A hero as the others see it, where it last stood in the area (its entry point at first).</summary>
+        private ZTOC_AVATAR_ATTACH Attach(ulong idAvatar, CServerArea rArea)
         {
             CServerAccount rAccount = null;
             CServerAvatar rAvatar = LookupAvatar(idAvatar, out rAccount);
             ZTOC_AVATAR_ATTACH sAttach = new ZTOC_AVATAR_ATTACH();
             sAttach.idAvatar = idAvatar;
+            rArea.mapPoint.TryGetValue(idAvatar, out sAttach.pt3dSource);
             sAttach.strNickname = rAccount.strNickname;
             sAttach.idxKind = rAvatar.idxKind;
             sAttach.strUser = rAccount.strUser;

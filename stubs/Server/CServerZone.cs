@@ -193,15 +193,7 @@ namespace Server
                             CServerArea rArea = rConnection.Tag as CServerArea;
                             CServerMob rAttacker = null;
                             int nDamage = rArea != null && rArea.mapMob.TryGetValue(sAttack.idSource, out rAttacker) ? rAttacker.nAttack : ATTACK_DAMAGE;
-                            ZTOC_COMBAT_ATTACK sReply = new ZTOC_COMBAT_ATTACK();
-                            sReply.idSource = sAttack.idSource;
-                            sReply.idTarget = sAttack.idTarget;
-                            sReply.uAttackType = (int)sAttack.uAttackType;
-                            sReply.uDamage = nDamage;
-                            sReply.pt3dPoint = sAttack.pt3dSource;
-                            sReply.fDirection = sAttack.fDirection;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
-                            Damage(rConnection, sAttack.idSource, sAttack.idTarget, nDamage, DAMAGE_TYPE.DAMAGE_COMBAT);
+                            Strike(rConnection, sAttack.idSource, sAttack.idTarget, (int)sAttack.uAttackType, nDamage, sAttack.pt3dSource, sAttack.fDirection);
                         }
                         break;
 
@@ -442,7 +434,7 @@ namespace Server
         /// <summary>
         /// The zone's clock: each area's hero loses the cooltimes that ran out, and each mob turns on
         /// a hero that comes within its search range and strikes the hero it is on as often as its
-        /// attack speed lets it (the damage), until one of them falls.
+        /// attack speed lets it (its attack, then the damage), until one of them falls.
         /// </summary>
         private void Tick(object rState)
         {
@@ -466,10 +458,24 @@ namespace Server
                         if (rMob.idEnemy == 0 && rAvatar.nHp > 0 && bLocated && Distance(pt3dHero, rMob.pt3dPoint) <= rMob.fSearchRange) { rMob.idEnemy = idHero; }
                         if (rMob.idEnemy != idHero || DateTime.Now < rMob.dtStrike) { continue; }
                         rMob.dtStrike = DateTime.Now.AddSeconds(1f / System.Math.Max(0.1f, rMob.fAttackSpeed));
-                        Damage(rConnection, rMob.idMob, idHero, rMob.nAttack, DAMAGE_TYPE.DAMAGE_COMBAT);
+                        Strike(rConnection, rMob.idMob, idHero, 1, rMob.nAttack, rMob.pt3dPoint, 0f);
                     }
                 }
             }
+        }
+
+        /// <summary>A blow: its attack (the attacker's clip) to the client, then its damage.</summary>
+        private void Strike(CServerConnection rConnection, ulong idSource, ulong idTarget, int uAttackType, int nDamage, POINT_3D<float> pt3dPoint, float fDirection)
+        {
+            ZTOC_COMBAT_ATTACK sReply = new ZTOC_COMBAT_ATTACK();
+            sReply.idSource = idSource;
+            sReply.idTarget = idTarget;
+            sReply.uAttackType = uAttackType;
+            sReply.uDamage = nDamage;
+            sReply.pt3dPoint = pt3dPoint;
+            sReply.fDirection = fDirection;
+            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
+            Damage(rConnection, idSource, idTarget, nDamage, DAMAGE_TYPE.DAMAGE_COMBAT);
         }
 
         private static float Distance(POINT_3D<float> pt3dFrom, POINT_3D<float> pt3dTo)

@@ -54,14 +54,13 @@ namespace Game.Tests
             return rAlly;
         }
 
-        /// <summary>The player's tap on the ally: the hero's controller hands a touched actor to the page
-        /// (ActorController_Hero.ClickHitCheck, from the collider's hit; colliders aren't written); then
-        /// the help box's OK.</summary>
+        /// <summary>The player's tap on the ally (at its own entry point beside the hero; the camera's ray picks its
+        /// collider); then the help box's OK.</summary>
         private static void Select(CClientAvatar rAlly)
         {
             GameObject rObject = null;
             Assert.True(CSnapshotRule.LookUpGameObject(rAlly, ref rObject));
-            NGUI_Main.Instance.PageController.ClickObject(rObject.GetComponent<GameActor>());
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rObject), PlayerLoop.RunFrames));
             View_MB_OkCancel_Price rBox = null;
             Assert.True(GameClient.RunUntil(() => (rBox = DungeonPlayer.Shown<View_MB_OkCancel_Price>()) != null && rBox.IsStarted, 5f));
             Assert.Equal(UIHelper.STR(410040008, UIHelper.NickName(rAlly)), rBox.Text_Message.text);
