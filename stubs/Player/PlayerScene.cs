@@ -793,7 +793,7 @@ public static class PlayerScene
             {
                 // tap <path> <function>: a tap on the button the prefab would have wired there (its
                 // UIButtonMessage calls the function on the object); prefabs are not written.
-                string[] pathFunction = arg.Split(new char[] { ' ' }, 2);
+                string[] pathFunction = Find(arg) != null ? new string[] { arg } : arg.Split(new char[] { ' ' }, 2);
                 GameObject go = Find(pathFunction[0]);
                 if (go == null)
                 {
