@@ -151,7 +151,12 @@ public static class PlayerScene
             "Dlg_SkillUpgrade UnitID=Dlg_SkillUpgrade UnitType=DLG", "Dlg_SkillUpgrade/View_SkillUpgradePart= active=false",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Description=HeroDescriptionView",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_SkillUpgrade/View_SkillUpgradePart heroDescriptionView=./Dlg_SkillUpgrade/View_SkillUpgradePart/Description",
-            "Dlg_SkillUpgrade/View_SkillUpgradePart=View_SkillUpgradePart UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_SkillUpgrade active=true", "Dlg_SkillUpgrade/View_SkillUpgradePart/ParentDlg=MyUIUnitBase UnitType=Unit",
+            // The skill part: a check icon a skill (its tap tells the part which is chosen), the chosen skill's texts and price.
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid=UIGrid",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill1=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill2=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart=View_SkillUpgradePart UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_SkillUpgrade SkillPart=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills active=true", "Dlg_SkillUpgrade/View_SkillUpgradePart/ParentDlg=MyUIUnitBase UnitType=Unit",
             "NGUI_PageController_Town" } },
         // A friend's town: its main dialog, the heroes' chat bubbles and the note board.
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
