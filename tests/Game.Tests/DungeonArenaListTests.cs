@@ -56,7 +56,7 @@ namespace Game.Tests
             CClientUnit rUnit = null;
             Assert.True(GameClient.RunUntil(() => (rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == 5007)) != null, 5f));
 
-            NGUI_Main.Instance.PageController.OnClick_Facility(Facility(rUnit));
+            ItemJobTests.TapFacility(Facility(rUnit));
             DungeonPlayer.Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
             DungeonPlayer.Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
             GameObject goFacility = Facility(rUnit).gameObject;
@@ -73,7 +73,7 @@ namespace Game.Tests
             CClientUnit rArena = BuildArena();
             // No download option names the arena open (the start from Main fetches none; the CDN's names it shut unless a test
             // sets it open): the client's own box.
-            NGUI_Main.Instance.PageController.OnClick_Facility(Facility(rArena));
+            ItemJobTests.TapFacility(Facility(rArena));
             Assert.True(GameClient.RunUntil(() => Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410010036u), 5f));
             Assert.Null(Object.FindObjectsOfType<View_ArenaList>().FirstOrDefault());
             DungeonPlayer.Tap(Open<View_MessageBox>(), "OnClick_Close");
@@ -106,7 +106,7 @@ namespace Game.Tests
             Assert.True(DownLoadOptionTable.This.IsPvPActive);
             CClientUnit rArena = DungeonArenaListTests.BuildArena();
             CClientAvatar rHero = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
-            NGUI_Main.Instance.PageController.OnClick_Facility(DungeonArenaListTests.Facility(rArena));
+            ItemJobTests.TapFacility(DungeonArenaListTests.Facility(rArena));
             View_ArenaList rView = DungeonArenaListTests.Open<View_ArenaList>();
             ArenaListItem rItem = DungeonArenaListTests.Item(rView, 301);
             Assert.Equal("Arena", rItem.Text_ArenaName.text);
@@ -147,7 +147,7 @@ namespace Game.Tests
             PatchStart.EnterTown();
             Assert.True(DownLoadOptionTable.This.IsPvPActive);
             CClientUnit rArena = DungeonArenaListTests.BuildArena();
-            NGUI_Main.Instance.PageController.OnClick_Facility(DungeonArenaListTests.Facility(rArena));
+            ItemJobTests.TapFacility(DungeonArenaListTests.Facility(rArena));
             ArenaListItem rItem = DungeonArenaListTests.Item(DungeonArenaListTests.Open<View_ArenaList>(), 302);
             DungeonArenaListTests.Touch(rItem);
             DungeonArenaListTests.Touch(rItem);

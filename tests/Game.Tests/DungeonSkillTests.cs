@@ -8,8 +8,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero's skill from the dungeon page's skill button (View_Dungeon_SkillButtons.OnClick_Skill):
-    /// the hero's skill needs a stick in hand (its use condition), so the hero is given a sword and
-    /// equips it first; in the area a tap walks the hero to the nearest mob and casts (CTOZ_SKILL_STATE):
+    /// the hero is given a sword and equips it first; in the area a tap walks the hero to the nearest mob and casts (CTOZ_SKILL_STATE):
     /// the mob is hurt and the skill's cooltime runs. A second tap while it runs is the client's own
     /// refusal, its system message; the mob strikes back, and once the cooltime ends the skill casts again.
     /// </summary>

@@ -554,7 +554,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SkillWorkIsPaidOnJoinAndRaisesTheSkillAtItsEnd()
+        public void SkillFromTheHeroScreensSkillButtonIsPaidOnJoinAndRaisedAtItsEnd()
         {
             // The skill building the shop's function category sells (the hero screen's skill button asks for it).
             CClientUnit rUnit = ItemJobTests.Facility(40005, 16f).SimulPlacementUnit;
@@ -563,11 +563,14 @@ namespace Game.Tests
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
             Send(Simulation.SendCheatAvatar(rHero.Self, 2), () => rHero.Level == 2);
 
-            // The skill upgrade view's button (View_SkillUpgradePart.OnClick_SkillUpgrade_impl) hands the work for the
-            // skill's level (skill unit table) and its facility to the town page, whose gauge bar sends the join; the
-            // join's handler asks for the training, which makes the hero's work.
-            uint idxWork = UITableHelper.instance.GetWorkIndexBySkill(rSkill.SkillIndex, rSkill.Level);
-            GUIController_TownPage.This.DoSkillTraining(ION_ObjectManager.FindObject(rUnit.Snapshot), idxWork, rHero.Self);
+            // The hero screen's skill button opens the skill building's dialog on the hero's skills; the skill's icon and the
+            // upgrade button hand the work for the skill's level and the building to the town page, whose gauge bar sends the
+            // join; the join's handler asks for the training, which makes the hero's work.
+            Tap(OpenHeroScreen(rHero), "OnClick_SkillUpgrade");
+            const string strPart = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_SkillUpgrade/View_SkillUpgradePart";
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(strPart + "/Skills/Grid/Skill1").GetComponent<House_SkillCheckIcon>().SkillID?.IsSame(rSkill.Self) == true, 5f));
+            Assert.Equal("", PlayerScene.Execute("tap " + strPart + "/Skills/Grid/Skill1", PlayerLoop.RunFrames));
+            Assert.Equal("", PlayerScene.Execute("tap " + strPart + " OnClick_SkillUpgrade", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object), 10f));
             Assert.Equal(850, Land.Money.Gold);
             CClientWork rWork = Land.WorkInventory.IterateContent().OfType<CClientWork>().Single(w => w.AvatarIdentity.Object == rHero.Self.Object);

@@ -16,7 +16,7 @@ namespace Game.Tests
             NGUI_PageController_Town rTown = ItemJobTests.Enter();
             GameFacility rFacility = ItemJobTests.Facility(5003, 8f);
             ItemJobTests.Gain(2003, 2);
-            rTown.OnClick_Facility(rFacility);
+            ItemJobTests.TapFacility(rFacility);
             View_ProduceList_Posion rView = ItemJobTests.OpenView<View_ProduceList_Posion>(UI_UNIT_ID.Dlg_ProduceList);
             ItemJobTests.Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Produce");
             CClientWork rWork = null;

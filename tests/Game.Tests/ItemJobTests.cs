@@ -42,7 +42,8 @@ namespace Game.Tests
             DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_House);
             CClientUnit rHouse = null;
             Assert.True(Land.LookupUnit(UNIT_ROLE_TYPE.URT_HOUSE, ref rHouse));
-            Enter().OnClick_Facility(FacilityOf(rHouse));
+            Enter();
+            TapFacility(FacilityOf(rHouse));
             OpenView<View_House_CardStyle>(UI_UNIT_ID.Dlg_House);
             return Open<View_House_Items>();
         }
@@ -124,7 +125,7 @@ namespace Game.Tests
         /// <summary>The facility's tap opens its status bar; its accelerate, confirmed in the price box.</summary>
         public static void Accelerate(GameFacility rFacility)
         {
-            NGUI_Main.Instance.PageController.OnClick_Facility(rFacility);
+            TapFacility(rFacility);
             Tap(PlayerScene.PathOf(Open<View_StatusBar_Progress>().gameObject), "OnClick_Accelerating");
             Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
         }
@@ -136,6 +137,13 @@ namespace Game.Tests
             Wait(() => (rPopup = UnityEngine.Object.FindObjectsOfType<UnitPopupMenu>().FirstOrDefault(r => r.TargetObject == rFacility.gameObject)) != null);
             Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rPopup.gameObject), PlayerLoop.RunFrames));
             Wait(() => !Mgr_Gaugebar.instance.IsExistGaugebar(rFacility.gameObject));
+        }
+
+        /// <summary>The player's tap on a facility (the town's camera ray picks its model's collider).</summary>
+        public static void TapFacility(GameFacility rFacility)
+        {
+            Assert.Equal("", PlayerScene.Execute("tap " + PlayerScene.PathOf(rFacility.gameObject), PlayerLoop.RunFrames));
+            PlayerLoop.RunFrames(2);
         }
 
         public static T Open<T>() where T : Component
@@ -213,7 +221,7 @@ namespace Game.Tests
                 Gain(2003, 2);
                 int nMaterial = Count(2003), nPotion = Count(3001), nEp = Land.Ep.Current;
 
-                rTown.OnClick_Facility(rFacility);
+                TapFacility(rFacility);
                 View_ProduceList_Posion rView = OpenView<View_ProduceList_Posion>(UI_UNIT_ID.Dlg_ProduceList);
                 Assert.Equal(2u, rView.TargetWorkIndex);
                 Assert.Equal("", Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Produce"));
@@ -272,7 +280,7 @@ namespace Game.Tests
             Assert.Equal(1, Count(2003));
             int nEp = Land.Ep.Current;
 
-            rTown.OnClick_Facility(rFacility);
+            TapFacility(rFacility);
             View_ProduceList_Posion rView = OpenView<View_ProduceList_Posion>(UI_UNIT_ID.Dlg_ProduceList);
             Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_Produce");
 
@@ -350,7 +358,7 @@ namespace Game.Tests
         /// </summary>
         private static View_Forge_Main OpenForgeOn(NGUI_PageController_Town rTown, GameFacility rForge, CClientItem rItem)
         {
-            rTown.OnClick_Facility(rForge);
+            TapFacility(rForge);
             View_Forge_Main rMain = Open<View_Forge_Main>();
             Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Target");
             View_Forge_Target rList = Open<View_Forge_Target>();

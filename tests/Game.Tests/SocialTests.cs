@@ -294,7 +294,7 @@ namespace Game.Tests
             int nMaterial = Count();
 
             // The gift workshop's tap opens its dialog (UIOpenHelper for URT_GIFT): by materials, the two chosen, gift, OK.
-            rTown.OnClick_Facility(ItemJobTests.Facility(5012, 20f));
+            ItemJobTests.TapFacility(ItemJobTests.Facility(5012, 20f));
             View_Gift_Select rSelect = null;
             Assert.True(GameClient.RunUntil(() => (rSelect = SocialScene.Window<View_Gift_Select>(UI_UNIT_ID.Dlg_Gift)) != null && rSelect.IsActive, 5f));
             Assert.Equal(string.Empty, SocialScene.Tap(rSelect, "OnClick_ByItem"));
