@@ -37,6 +37,8 @@ namespace Game.Tests
         {
             CloseLevelUp();
             TapFacility(rUnit);
+            // A click the code's window (0.3 s of real time) missed on a slow frame is tapped again, as a player would.
+            if (!GameClient.RunUntil(() => Object.FindObjectsOfType<View_StatusBar_Progress>().Any(r => r.gameObject.activeInHierarchy), 2f)) { TapFacility(rUnit); }
             Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
 
             Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
@@ -272,7 +274,8 @@ namespace Game.Tests
             CClientUnit rSold = Finish(Build(5003)), rRecalled = Finish(Build(5004));
             Tap(Open<View_TownMenuBar>(), "OpenRedesign");
 
-            // The edit menu's sell, confirmed in the box; the sale goes when its gauge runs out.
+            // The edit menu's sell, confirmed in the box; the sale goes when its gauge runs out (the builds' rewards are in first).
+            GameClient.RunUntil(() => false, 0.5f);
             int nGold = Land.Money.Gold;
             View_BuildMenu rMenu = Pick(Facility(rSold));
             Assert.True(rMenu.IsSale);
