@@ -156,7 +156,7 @@ public static class PlayerScene
         // A friend's town: its main dialog, the heroes' chat bubbles and the note board.
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note", "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
+        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Friend=NameCard_Friend PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark UnitType=View",
             // The main dialog's left buttons: chat, emotions, inventory, mission, friends.
@@ -306,11 +306,12 @@ public static class PlayerScene
         { "WorldMap_Object", new string[] { "=WorldMap_Object+UIButtonMessage+BoxCollider functionName=OnClick_WorldMapObject prefabEffectObject=AreaOpenEffect" } },
         { "AreaOpenEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
-        // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL). A ranking card is a
+        // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL); the lists' name filters tell their view. A ranking card is a
         // button telling the list (View_New_Friend_Rank sets the target); its energy and friend-mark buttons tell the card.
         { "View_NewFriend", new string[] { "View_New_Friend_Rank=View_New_Friend_Rank UnitType=View prefabRankUnit=Unit_NewFriend_Rank",
             "View_New_Friend_Add=View_New_Friend_Add UnitType=View prefabNote=Unit_NewFriend_Edit",
             "View_New_Friend_Invite=View_New_Friend_Invite UnitType=View prefabNote=Unit_NewFriend_Invite",
+            "View_New_Friend_Add/inputSort=UIInput eventReceiver=./View_New_Friend_Add", "View_New_Friend_Invite/inputSort=UIInput eventReceiver=./View_New_Friend_Invite",
             "=View_NewFriend+UIPanel m_Views=./View_New_Friend_Rank,./View_New_Friend_Add,./View_New_Friend_Invite" } },
         { "Unit_NewFriend_Rank", new string[] { "energyButtonMgr=UIButtonMessage target=./ functionName=OnClick_Energy",
             "realFriendOn=UIButtonMessage target=./ functionName=OnClick_ToggleFriend",
@@ -342,7 +343,7 @@ public static class PlayerScene
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
-        { "NameCard_User", new string[] { "=View_NameCard" } },
+        { "NameCard_User", new string[] { "=View_NameCard" } }, { "NameCard_Friend", new string[] { "=View_NameCard" } },
         { "View_Option", new string[] { "obj_Logout_Guest=",
             "obj_Logout_Guest/Button=UISlicedSprite",
             "obj_Logout_Guest/Icon=UISprite",

@@ -31,13 +31,18 @@ namespace Server
             sEnter.idAvatar = idAvatar;
             sEnter.idxKind = AvatarKind(idAvatar);
             rConnection.Send(OPCODE_TYPE.ZTOC_AREA_ENTER, sEnter);
+            Meet(rConnection, ltHolder, idAvatar);
+            return true;
+        }
 
+        /// <summary>Tells the heroes already in the area of the entrant's hero, and the entrant of theirs.</summary>
+        private void Meet(CServerConnection rConnection, List<CServerConnection> ltHolder, ulong idAvatar)
+        {
             foreach (CServerConnection rHolder in ltHolder)
             {
                 rHolder.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(idAvatar));
                 rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(Hero(rHolder)));
             }
-            return true;
         }
 
         /// <summary>The identity of the hero a connection plays (its avatar key, its account's shard).</summary>

@@ -149,8 +149,39 @@ namespace Server
                         return true;
                     }
 
+                case OPCODE_TYPE.CTOZ_FRIEND_ATTACH:
+                    {
+                        // A friend's hero shown in the sender's area: the sender hears that hero and its area.
+                        CTOZ_FRIEND_ATTACH sAttach = new CTOZ_FRIEND_ATTACH();
+                        rInstruction.GetOperand(ref sAttach);
+                        CServerConnection rFriend = LookupAccount(new CSimulationIdentity(sAttach.idFriend).Object);
+                        CServerArea rArea = rFriend == null ? null : rFriend.Tag as CServerArea;
+                        if (rArea != null)
+                        {
+                            ZTOC_FRIEND_ATTACH sReply = new ZTOC_FRIEND_ATTACH();
+                            sReply.idFriend = sAttach.idFriend;
+                            sReply.idTarget = Hero(rFriend);
+                            sReply.idArea = rArea.idArea;
+                            sReply.idxArea = rArea.idxArea;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_ATTACH, sReply);
+                        }
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOZ_FRIEND_DETACH:
+                    {
+                        // The friend's hero left the sender's area: the sender clears that friend's party.
+                        CTOZ_FRIEND_DETACH sDetach = new CTOZ_FRIEND_DETACH();
+                        rInstruction.GetOperand(ref sDetach);
+                        ZTOC_FRIEND_DETACH sReply = new ZTOC_FRIEND_DETACH();
+                        sReply.idFriend = sDetach.idFriend;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_DETACH, sReply);
+                        return true;
+                    }
+
                 case OPCODE_TYPE.CTOZ_FRIEND_JOIN:
                     {
+                        // The called hero's client confirms its entry: it and the heroes already there are told of each other.
                         CTOZ_FRIEND_JOIN sJoin = new CTOZ_FRIEND_JOIN();
                         rInstruction.GetOperand(ref sJoin);
                         CServerArea rArea = rConnection.Tag as CServerArea;
@@ -159,6 +190,7 @@ namespace Server
                         sReply.idArea = rArea.idArea;
                         sReply.idxStage = rArea.idxStage;
                         rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_JOIN, sReply);
+                        Meet(rConnection, Neighbours(rConnection).FindAll(c => c != rConnection), Hero(rConnection));
                         return true;
                     }
 
