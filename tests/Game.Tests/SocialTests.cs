@@ -29,7 +29,7 @@ namespace Game.Tests
         /// <summary>The friend list the town menu bar's friend button opens, once it shows the card of this nickname.</summary>
         private static Unit_NewFriend_Rank OpenFriendCard(string strNickname)
         {
-            DlgMgr.instance.OpenUnit(UI_UNIT_ID.Dlg_New_Friend, null);
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + WorldMapTests.MenuBar + " OnClick_Friend", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => Cards().Any(c => c.textNickname.text == strNickname), 5f), string.Join(",", Cards().Select(c => c.textNickname.text)));
             return Cards().First(c => c.textNickname.text == strNickname);
         }
@@ -40,10 +40,10 @@ namespace Game.Tests
             return rView == null ? new List<NoteBox_Note>() : rView.GetComponentsInChildren<NoteBox_Note>().ToList();
         }
 
-        /// <summary>The note box (UIOpenHelper.OpenNoteBoxDlg), once it shows a note with this text.</summary>
+        /// <summary>The note box the town menu bar's post button opens, once it shows a note with this text.</summary>
         private static NoteBox_Note OpenNoteCard(string strMessage)
         {
-            UIOpenHelper.OpenNoteBoxDlg();
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + WorldMapTests.MenuBar + " OnClick_OpenPost", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => NoteCards().Any(c => c.text_Title.text == strMessage), 5f), string.Join(",", NoteCards().Select(c => c.text_Title.text)) + " window " + (SocialScene.Window<View_NoteBox_Recv>(UI_UNIT_ID.Dlg_NoteBox) != null) + " notes " + string.Join(",", Simulation.Land.NoteInventory.IterateContent().OfType<CClientNote>().Select(n => n.Message)));
             return NoteCards().First(c => c.text_Title.text == strMessage);
         }
@@ -520,6 +520,10 @@ namespace Game.Tests
                 Assert.True(UISavedValue.IsMoveDungeonByFriendCall);
                 Assert.Equal(rCall.rAreaIdentity.Identity, Simulation.Area.Self.Identity);
                 Assert.Equal(202u, Simulation.Area.AreaIndex);
+                // The caller's hero is told of the player's hero in its area.
+                ZTOC_AVATAR_ATTACH sAttach = new ZTOC_AVATAR_ATTACH();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, ref sAttach));
+                Assert.Equal(Simulation.Hero.Self.Identity, sAttach.idAvatar);
             }
         }
 
