@@ -306,12 +306,11 @@ public static class PlayerScene
         { "WorldMap_Object", new string[] { "=WorldMap_Object+UIButtonMessage+BoxCollider functionName=OnClick_WorldMapObject prefabEffectObject=AreaOpenEffect" } },
         { "AreaOpenEffect", new string[] { "=Animation+AnimationAgent" } },
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
-        // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL); the lists' name filters tell their view. A ranking card is a
+        // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL). A ranking card is a
         // button telling the list (View_New_Friend_Rank sets the target); its energy and friend-mark buttons tell the card.
         { "View_NewFriend", new string[] { "View_New_Friend_Rank=View_New_Friend_Rank UnitType=View prefabRankUnit=Unit_NewFriend_Rank",
             "View_New_Friend_Add=View_New_Friend_Add UnitType=View prefabNote=Unit_NewFriend_Edit",
             "View_New_Friend_Invite=View_New_Friend_Invite UnitType=View prefabNote=Unit_NewFriend_Invite",
-            "View_New_Friend_Add/inputSort=UIInput eventReceiver=./View_New_Friend_Add", "View_New_Friend_Invite/inputSort=UIInput eventReceiver=./View_New_Friend_Invite",
             "=View_NewFriend+UIPanel m_Views=./View_New_Friend_Rank,./View_New_Friend_Add,./View_New_Friend_Invite" } },
         { "Unit_NewFriend_Rank", new string[] { "energyButtonMgr=UIButtonMessage target=./ functionName=OnClick_Energy",
             "realFriendOn=UIButtonMessage target=./ functionName=OnClick_ToggleFriend",
