@@ -42,6 +42,7 @@ namespace Server
         /// <summary>Tells the heroes already in the area of the entrant's hero, and the entrant of theirs.</summary>
         private void Meet(CServerConnection rConnection, List<CServerConnection> ltHolder, ulong idAvatar)
         {
+            CServerArea rArea = (CServerArea)rConnection.Tag;
             foreach (CServerConnection rHolder in ltHolder)
             {
                 rHolder.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(idAvatar, rArea));
