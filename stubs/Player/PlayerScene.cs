@@ -758,7 +758,7 @@ public static class PlayerScene
         {
             return path + " can't be touched\n";
         }
-        Vector3 point = Camera.main.WorldToScreenPoint(collider.bounds.center);
+        Vector3 point = VisiblePoint(collider);
         Vector2 from = new Vector2(point.x, point.y);
         if (delta != Vector2.zero)
         {
@@ -773,6 +773,24 @@ public static class PlayerScene
             PlayerLoop.QueueMouseClick(from);
         }
         return string.Empty;
+    }
+
+    /// <summary>A screen point of the collider that the camera's ray meets first (the part of it a person sees, not one
+    /// behind another object), else its centre's.</summary>
+    private static Vector3 VisiblePoint(Collider collider)
+    {
+        Bounds bounds = collider.bounds;
+        foreach (Vector3 offset in new Vector3[] { Vector3.zero, new Vector3(0f, 0.4f, 0f), new Vector3(-0.4f, 0.4f, -0.4f), new Vector3(0.4f, 0.4f, -0.4f),
+            new Vector3(-0.4f, 0.4f, 0.4f), new Vector3(0.4f, 0.4f, 0.4f), new Vector3(0f, -0.4f, 0f) })
+        {
+            Vector3 point = Camera.main.WorldToScreenPoint(bounds.center + Vector3.Scale(bounds.size, offset));
+            RaycastHit hit;
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(point), out hit) && hit.collider == collider)
+            {
+                return point;
+            }
+        }
+        return Camera.main.WorldToScreenPoint(bounds.center);
     }
 
     /// <summary>Runs one command line (tap, type, drag, key, pause, screen, frames); returns what it prints.</summary>
