@@ -780,9 +780,10 @@ public static class PlayerScene
     private static Vector3 VisiblePoint(Collider collider)
     {
         Bounds bounds = collider.bounds;
-        foreach (Vector3 offset in new Vector3[] { Vector3.zero, new Vector3(0f, 0.4f, 0f), new Vector3(-0.4f, 0.4f, -0.4f), new Vector3(0.4f, 0.4f, -0.4f),
-            new Vector3(-0.4f, 0.4f, 0.4f), new Vector3(0.4f, 0.4f, 0.4f), new Vector3(0f, -0.4f, 0f) })
+        // Its centre first, then points across it (a hero walking in front of a building hides part of it).
+        for (int i = 0; i < 27; i++)
         {
+            Vector3 offset = new Vector3((i % 3 + 1) % 3 - 1, (i / 3 % 3 + 1) % 3 - 1, (i / 9 + 1) % 3 - 1) * 0.4f;
             Vector3 point = Camera.main.WorldToScreenPoint(bounds.center + Vector3.Scale(bounds.size, offset));
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(point), out hit) && hit.collider == collider)

@@ -36,7 +36,7 @@ namespace Game.Tests
         /// tapped again, as a player would.</summary>
         private static T TapUntilOpen<T>(CClientUnit rUnit) where T : Component
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 5; i++)
             {
                 TapFacility(rUnit);
                 if (GameClient.RunUntil(() => Object.FindObjectsOfType<T>().Any(r => r.gameObject.activeInHierarchy), 2f)) { break; }
