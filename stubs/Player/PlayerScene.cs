@@ -786,7 +786,7 @@ public static class PlayerScene
             Vector3 offset = new Vector3((i % 3 + 1) % 3 - 1, (i / 3 % 3 + 1) % 3 - 1, (i / 9 + 1) % 3 - 1) * 0.4f;
             Vector3 point = Camera.main.WorldToScreenPoint(bounds.center + Vector3.Scale(bounds.size, offset));
             RaycastHit hit;
-            if (Physics.Raycast(Camera.main.ScreenPointToRay(point), out hit) && hit.collider == collider)
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(point), out hit, float.PositiveInfinity, ~0) && hit.collider == collider)
             {
                 return point;
             }
