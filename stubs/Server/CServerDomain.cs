@@ -259,7 +259,7 @@ namespace Server
         #region Land entry
         /// <summary>
         /// A new land takes its kind, level, open blocks and first units from the land-form table,
-        /// and its first hero from the hero table.
+        /// and its first hero from the hero table, with the hero's own missions (as a recruit's).
         /// </summary>
         protected void CreateLand(CServerAccount rAccount)
         {
@@ -293,7 +293,7 @@ namespace Server
             }
 
             List<uint> ltHero = m_rTables.Keys(TABLE_TYPE.AVATAR_DATA);
-            if (ltHero.Count > 0) { CreateAvatar(rAccount, ltHero[0], 1); }
+            if (ltHero.Count > 0) { AvatarMissions(rAccount, CreateAvatar(rAccount, ltHero[0], 1)); }
         }
 
         protected CServerAvatar CreateAvatar(CServerAccount rAccount, uint idxKind, int nLevel)

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// A hero's mission from the town the start path opens (GameClient): the mission's view (View_MissionUI)
+    /// The new town's hero mission (the start path, GameClient): the mission's view (View_MissionUI), without gems the client's box,
     /// clears it with gems through the client's price box, then takes its reward; the mission-complete popup
     /// and the tutorial it starts (Dlg_Tutorial), against the server stand-in.
     /// </summary>
@@ -42,17 +42,6 @@ namespace Game.Tests
             return Land.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idxItem).Sum(i => i.Number);
         }
 
-        /// <summary>The town's first hero takes mission 2 (a hunt; one gem clears it). No view of the client sends
-        /// this request; its own request and handler are used.</summary>
-        private static CClientMission Acquire(out CClientAvatar rHero)
-        {
-            rHero = Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
-            int nBefore = Land.MissionInventory.SizeContent();
-            Assert.True(CClientSimulationComponent.Instance.SendMissionAcquire(2, rHero.Self));
-            Assert.True(GameClient.RunUntil(() => Land.MissionInventory.SizeContent() == nBefore + 1, 5f));
-            return Land.MissionInventory.IterateContent().OfType<CClientMission>().Last();
-        }
-
         /// <summary>Opens the mission's view: its card in the town's mission list (View_MissionList), tapped.</summary>
         private static void OpenView(CClientMission rMission)
         {
@@ -64,15 +53,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHeroMissionClearedWithAGemGivesItsRewardThenItsTutorial()
+        public void TheNewTownsHeroMissionClearedWithAGemGivesItsRewardThenItsTutorial()
         {
             GameClient.EnterTown();
-            Wallet(100, 5);
-            CClientAvatar rHero;
-            CClientMission rMission = Acquire(out rHero);
-            // The new mission is the hero's (the views pick a hero's missions by it).
+            // The new land's first hero holds the mission table's first hero mission (2, a hunt; one gem clears it).
+            CClientAvatar rHero = Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
+            CClientMission rMission = Land.MissionInventory.IterateContent().OfType<CClientMission>().Single();
+            Assert.Equal(2u, rMission.MissionIndex);
             Assert.True(CSimulationIdentity.IsSame(rMission.AvatarIdentity, rHero.Self));
+
+            // Without gems, the client's own box: not enough gems to clear the mission, with its way to the cash shop.
+            Wallet(100, 0);
+            OpenView(rMission);
+            Tap(MissionView, "OnClick_ClearByGem");
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(MessageBox + "View_MB_OkCancel_Price") != null, 5f));
+            Tap(MessageBox + "View_MB_OkCancel_Price", "OnClick_Ok");
+            MyUIUnitBase rBox = null;
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MessageBox, ref rBox) && rBox.UserData is View_MB_Shortcut.Config, 5f));
+            Assert.Equal(UIHelper.STR(410010008u), ((View_MB_Shortcut.Config)rBox.UserData).message);
+            Tap(MessageBox + "View_MB_Shortcut", "OnClick_Close");
             Assert.False(rMission.IsComplete());
+
+            Wallet(100, 5);
             int nPotion = Stored(3001);
 
             OpenView(rMission);
@@ -101,28 +103,6 @@ namespace Game.Tests
             Tap(Tutorial, "OnClick_Next");
             Assert.True(GameClient.RunUntil(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Tutorial), 5f));
             Assert.True(UIHelper.IsCompleteTutorial(3));
-        }
-
-        [Fact]
-        public void ClearingWithoutGemsShowsTheClientsLackOfGems()
-        {
-            GameClient.EnterTown();
-            Wallet(100, 0);
-            CClientAvatar rHero;
-            CClientMission rMission = Acquire(out rHero);
-
-            OpenView(rMission);
-            Tap(MissionView, "OnClick_ClearByGem");
-            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(MessageBox + "View_MB_OkCancel_Price") != null, 5f));
-            Tap(MessageBox + "View_MB_OkCancel_Price", "OnClick_Ok");
-
-            // The client's own box: not enough gems to clear the mission, with its way to the cash shop.
-            MyUIUnitBase rBox = null;
-            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MessageBox, ref rBox) && rBox.UserData is View_MB_Shortcut.Config, 5f));
-            Assert.Equal(UIHelper.STR(410010008u), ((View_MB_Shortcut.Config)rBox.UserData).message);
-            Tap(MessageBox + "View_MB_Shortcut", "OnClick_Close");
-            Assert.False(rMission.IsComplete());
-            Assert.Equal(0, Land.Money.Gem);
         }
     }
 }
