@@ -50,6 +50,7 @@ namespace Server
                         CServerGoal rGoal = rMission.ltGoal.Find(g => g.idxGoal == idxGoal);
                         if (rGoal == null) { rGoal = new CServerGoal(); rGoal.idxGoal = idxGoal; rMission.ltGoal.Add(rGoal); }
                         rGoal.nStep = CServerJson.I(rOperand, "nStep");
+                        rGoal.bComplete = rGoal.nStep >= m_rTables.GoalNumber(idxGoal);
                         eReply = OPCODE_TYPE.DTOC_MISSION_GOAL;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkMission", rMission.pkMission);

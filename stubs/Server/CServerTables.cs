@@ -79,6 +79,7 @@ namespace Server
                 case TABLE_TYPE.DUNGEON_REWARD: return new CDungeonRewardTable();
                 case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.MISSION_REWARD: return new CMissionRewardTable();
+                case TABLE_TYPE.DUTY_GOAL:      return new CDutyGoalTable();
                 case TABLE_TYPE.PRODUCT_DATA:   return new CProductDataTable();
                 case TABLE_TYPE.UTILITY_ITEM:   return new CUtilityItemTable();
                 case TABLE_TYPE.ITEM_DATA:      return new CItemDataTable();
@@ -223,6 +224,19 @@ namespace Server
             CMissionData rMission = null;
             if (rTable != null && rTable.LookupData(idxMission, ref rMission) && rMission.GoalList != null) { return rMission.GoalList; }
             return new List<uint>();
+        }
+
+        /// <summary>
+        /// The step at which a goal is met, from the duty goal table: the count of a hunt, the first step of a
+        /// dungeon's clear; a goal of another table is not judged here (never met).
+        /// </summary>
+        public int GoalNumber(uint idxGoal)
+        {
+            CDutyGoalTable rTable = Lookup<CDutyGoalTable>(TABLE_TYPE.DUTY_GOAL);
+            CMobHuntingGoal rHunting = null;
+            CDungeonClearGoal rClear = null;
+            if (rTable != null && rTable.LookupMobHunting(idxGoal, ref rHunting)) { return rHunting.Number; }
+            return rTable != null && rTable.LookupDungeonClear(idxGoal, ref rClear) ? 1 : int.MaxValue;
         }
 
         /// <summary>

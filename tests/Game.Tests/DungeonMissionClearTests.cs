@@ -28,7 +28,8 @@ namespace Game.Tests
 
             List<CClientActor> ltMob = DungeonPlayer.Enter(201);
             DungeonPlayer.Kill(ltMob);
-            Assert.True(GameClient.RunUntil(() => rGoal.Step == 1, 5f));
+            // The domain judges the goal met by its table (a clear's first step): the mission is done.
+            Assert.True(GameClient.RunUntil(() => rGoal.Step == 1 && rMission.IsComplete(), 5f));
         }
     }
 }
