@@ -10,7 +10,7 @@ namespace Game.Tests
     /// The area's dungeon mission (the dungeon mission table names mission 3 for area 201), held by the
     /// hero (the client's acquire request), has its dungeon-clear goal met when the area is fought to its
     /// end through the player (the clear popup, the area's result: CGateHandler.OnAreaResult), and the
-    /// goal's step goes to the domain.
+    /// goal's step goes to the domain, which finds the goal met.
     /// </summary>
     public class DungeonMissionClearTests
     {
