@@ -780,7 +780,7 @@ public static class PlayerScene
     private static Vector3 VisiblePoint(Collider collider)
     {
         Bounds bounds = collider.bounds;
-        // Its centre first, then points across it (a hero walking in front of a building hides part of it).
+        // Its centre first, then points across it (a hero standing in front of a building, or in one just built over it, hides part of it).
         for (int i = 0; i < 27; i++)
         {
             Vector3 offset = new Vector3((i % 3 + 1) % 3 - 1, (i / 3 % 3 + 1) % 3 - 1, (i / 9 + 1) % 3 - 1) * 0.4f;

@@ -32,23 +32,12 @@ namespace Game.Tests
             PlayerLoop.RunFrames(2);
         }
 
-        /// <summary>The view a facility's tap opens; a click the code's window (0.3 s of real time) missed on a slow frame is
-        /// tapped again, as a player would.</summary>
-        private static T TapUntilOpen<T>(CClientUnit rUnit) where T : Component
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                TapFacility(rUnit);
-                if (GameClient.RunUntil(() => Object.FindObjectsOfType<T>().Any(r => r.gameObject.activeInHierarchy), 2f)) { break; }
-            }
-            return Open<T>();
-        }
-
         /// <summary>The status bar the facility's tap opens: its accelerate button, confirmed in the price box.</summary>
         private static void Accelerate(CClientUnit rUnit)
         {
             CloseLevelUp();
-            Tap(TapUntilOpen<View_StatusBar_Progress>(rUnit), "OnClick_Accelerating");
+            TapFacility(rUnit);
+            Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
 
             Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
         }
@@ -496,7 +485,8 @@ namespace Game.Tests
             Assert.Equal(0, Land.Money.Gem);
 
             Assert.Equal(UNIT_STATE_TYPE.UST_RUN, rFirst.StateType);
-            View_StatusBar_RunType rBar = TapUntilOpen<View_StatusBar_RunType>(rFirst);
+            TapFacility(rFirst);
+            View_StatusBar_RunType rBar = Open<View_StatusBar_RunType>();
             Assert.True(rBar.obj_GemButton.activeSelf);
             Tap(rBar, "OnClick_Accelerating");
             Assert.True(GameClient.RunUntil(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox, 5f));
@@ -509,7 +499,8 @@ namespace Game.Tests
             foreach (CClientUnit rHall in new[] { rSecond, rFirst })
             {
                 int nGem = Land.Money.Gem;
-                rBar = TapUntilOpen<View_StatusBar_RunType>(rHall);
+                TapFacility(rHall);
+                rBar = Open<View_StatusBar_RunType>();
                 Assert.True(rBar.obj_GemButton.activeSelf);
                 Tap(rBar, "OnClick_Accelerating");
                 Assert.True(GameClient.RunUntil(() => Land.Money.Gem == nGem - 1 && rHall.StatePercent < 100, 5f));
