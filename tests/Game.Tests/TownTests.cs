@@ -11,9 +11,8 @@ namespace Game.Tests
     /// <summary>
     /// The town's jobs from the player's start (GameClient.EnterTown: a fresh guest in its own town),
     /// through the views the town's code opens (the build menu, the unit popups and their gauge bars,
-    /// the extend dialog, the crop list), against the server stand-in. The town's 3D objects can't be
-    /// touched (the stand-in's rays hit nothing): where a touch on a facility or the ground would
-    /// reach the client, the test calls what that touch calls, and says so.
+    /// the extend dialog, the crop list), against the server stand-in; a facility is touched through the
+    /// player's world tap (the camera's ray picks its collider).
     /// </summary>
     public class TownTests
     {
