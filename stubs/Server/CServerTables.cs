@@ -93,6 +93,7 @@ namespace Server
                 case TABLE_TYPE.GACHA_ITEM:     return new CGachaItemTable();
                 case TABLE_TYPE.ITEM_RANDOM:    return new CItemRandomTable();
                 case TABLE_TYPE.EQUIPMENT_ABILITY: return new CEquipmentAbilityTable();
+                case TABLE_TYPE.ITEM_LINK:      return new CItemLinkTable();
                 case TABLE_TYPE.SKILL_DATA:     return new CSkillDataTable();
                 case TABLE_TYPE.COOLTIME_DATA:  return new CCooltimeDataTable();
                 case TABLE_TYPE.RECRUIT_UNIT:   return new CRecruitUnitTable();

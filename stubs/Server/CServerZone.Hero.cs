@@ -293,15 +293,13 @@ namespace Server
                         rAccount.nGold += rReward.Gold;
                         rAccount.nGem += rReward.Gem;
                         rAvatar.nXp = System.Math.Min(rAvatar.nXpMaximum, rAvatar.nXp + rReward.Xp);
-                        // The land gains the area's experience too; its growth is told (ZTOC_AVATAR_LAND).
-                        if (CServerDomain.GainLandXp(rAccount, rReward.Xp))
-                        {
-                            ZTOC_AVATAR_LAND sLand = new ZTOC_AVATAR_LAND();
-                            sLand.uLevel = rAccount.nLevel;
-                            sLand.sXp = Point(rAccount.nXpMaximum, rAccount.nXp);
-                            sLand.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
-                            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_LAND, sLand);
-                        }
+                        // The land gains the area's experience too; its level and experience are told (ZTOC_AVATAR_LAND).
+                        CServerDomain.GainLandXp(rAccount, rReward.Xp);
+                        ZTOC_AVATAR_LAND sLand = new ZTOC_AVATAR_LAND();
+                        sLand.uLevel = rAccount.nLevel;
+                        sLand.sXp = Point(rAccount.nXpMaximum, rAccount.nXp);
+                        sLand.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_LAND, sLand);
                         if (rReward.ItemBundle != null && rReward.ItemBundle.ItemIndex != 0)
                         {
                             GainItem(rConnection, rAccount, rArea, rReward.ItemBundle.ItemIndex, rReward.ItemBundle.Level, rReward.ItemBundle.Number);

@@ -23,8 +23,6 @@ namespace Server
         private System.Threading.Timer m_rClock;
         private Random          m_rRandom = new Random();
 
-        private const int MOB_HP = 30;
-        private const int ATTACK_DAMAGE = 10;
         private const int SKILL_DAMAGE = 20;
         private const int CLOCK_MILLISECONDS = 100;
 
@@ -189,10 +187,10 @@ namespace Server
                         {
                             CTOZ_COMBAT_ATTACK sAttack = new CTOZ_COMBAT_ATTACK();
                             rInstruction.GetOperand(ref sAttack);
-                            // A mob's blow hurts by its table's attack; a hero's by the stand-in's own.
+                            // A blow hurts by its attacker's attack: a mob's from its table, a hero's as the client shows it.
                             CServerArea rArea = rConnection.Tag as CServerArea;
                             CServerMob rAttacker = null;
-                            int nDamage = rArea != null && rArea.mapMob.TryGetValue(sAttack.idSource, out rAttacker) ? rAttacker.nAttack : ATTACK_DAMAGE;
+                            int nDamage = rArea != null && rArea.mapMob.TryGetValue(sAttack.idSource, out rAttacker) ? rAttacker.nAttack : HeroAttack(sAttack.idSource);
                             Strike(rConnection, sAttack.idSource, sAttack.idTarget, (int)sAttack.uAttackType, nDamage, sAttack.pt3dSource, sAttack.fDirection);
                         }
                         break;
@@ -294,8 +292,8 @@ namespace Server
 
         /// <summary>
         /// The area's mobs: each kind the mob table holds, once, in a row before the entry point.
-        /// Their health is the stand-in's own (MOB_HP per level); the tables give kind and level, and
-        /// the mob's ability (the avatar ability table) its attack and speeds.
+        /// The tables give kind and level, and the mob's ability (the avatar ability table) its
+        /// health, attack and speeds.
         /// </summary>
         private void SpawnMobs(CServerConnection rConnection, CServerArea rArea)
         {
@@ -313,12 +311,11 @@ namespace Server
                 rMob.idMob = Identity(SOB_TYPE.MOB, m_rWorld.NextKey(), rArea.idAvatar);
                 rMob.idxKind = idxKind;
                 rMob.nLevel = System.Math.Max(1, rData.Level);
-                rMob.nHpMaximum = MOB_HP * rMob.nLevel;
-                rMob.nHp = rMob.nHpMaximum;
                 rMob.fSearchRange = rData.SearchRange;
                 CAvatarAbility rAbility = null;
                 if (rAbilityTable != null && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility))
                 {
+                    rMob.nHpMaximum = rMob.nHp = rAbility.nCH;
                     rMob.nAttack = rAbility.nCAP;
                     rMob.fWalkSpeed = rAbility.fCOS;
                     rMob.fRunSpeed = rAbility.fCDS;
@@ -462,6 +459,41 @@ namespace Server
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// A hero's attack as the client shows it (CClientAvatar.CalcTAP): its kind's base (the avatar
+        /// ability table) and what each worn item adds (its equipment ability; a weapon other than a
+        /// marble or stick adds 1.8 a level, CItemFactor.CalcKAP).
+        /// </summary>
+        private int HeroAttack(ulong idHero)
+        {
+            CServerAccount rAccount = null;
+            CServerAvatar rAvatar = LookupAvatar(idHero, out rAccount);
+            CAvatarDataTable rDataTable = m_rTables.Lookup<CAvatarDataTable>(TABLE_TYPE.AVATAR_DATA);
+            CAvatarAbilityTable rAbilityTable = m_rTables.Lookup<CAvatarAbilityTable>(TABLE_TYPE.AVATAR_ABILITY);
+            CAvatarData rData = null;
+            CAvatarAbility rAbility = null;
+            if (rAvatar == null || rDataTable == null || !rDataTable.LookupData(rAvatar.idxKind, ref rData)
+                || rAbilityTable == null || !rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility)) { return 0; }
+
+            int nAttack = rAbility.nCAP;
+            CItemLinkTable rLinkTable = m_rTables.Lookup<CItemLinkTable>(TABLE_TYPE.ITEM_LINK);
+            CEquipmentAbilityTable rEquipmentTable = m_rTables.Lookup<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY);
+            CEquipmentItemTable rItemTable = m_rTables.Lookup<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM);
+            foreach (CServerItem rItem in rAccount.mapItem.Values)
+            {
+                CItemLink rLink = null;
+                if (rItem.pkAvatar != rAvatar.pkAvatar || rLinkTable == null || !rLinkTable.LookupData(rItem.idxItem, ref rLink)) { continue; }
+                CAbilityBundle rBundle = rLink.AbilityList.Find(b => b.SortType == ABILITY_SORT_TYPE.BST_EQUIPMENT);
+                CEquipmentAbility rEquipment = null;
+                if (rBundle == null || rEquipmentTable == null || !rEquipmentTable.LookupData(rBundle.AbilityIndex, ref rEquipment)) { continue; }
+                nAttack += rEquipment.nKAP;
+                CEquipmentItem rEquipmentItem = null;
+                if (rItemTable != null && rItemTable.LookupData(rItem.idxItem, ref rEquipmentItem) && rEquipmentItem.SlotType == EQUIP_TYPE.EQUIP_WEAPON
+                    && rEquipmentItem.ApplyType != APPLY_TYPE.APPLY_MARBLE && rEquipmentItem.ApplyType != APPLY_TYPE.APPLY_STICK) { nAttack += (int)(rItem.nLevel * 1.8); }
+            }
+            return nAttack;
         }
 
         /// <summary>A blow: its attack (the attacker's clip) to the client, then its damage.</summary>

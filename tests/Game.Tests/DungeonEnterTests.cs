@@ -108,12 +108,28 @@ namespace Game.Tests
             GameClient.EnterTown();
             CClientLand rLand = DungeonPlayer.Simulation.Land;
             int nEp = rLand.Ep.Current;
+            // The hero's attack as its screen shows it in town.
+            int nAttack = rLand.AvatarInventory.IterateContent().OfType<CClientAvatar>().First().CalcTAP();
             List<CClientActor> ltMob = null;
             Assert.DoesNotContain(GameClient.Errors(() => ltMob = DungeonPlayer.Enter(201)), e => e.Contains("DlgMgr::AddDlg"));
             Assert.Equal(201u, DungeonPlayer.Simulation.Area.AreaIndex);
             Assert.Equal(AREA_SORT_TYPE.RST_DUNGEON, DungeonPlayer.Simulation.Area.SortType);
             Assert.Equal(nEp - 1, rLand.Ep.Current);
             Assert.Equal(3, ltMob.Select(m => m.KindIndex).Distinct().Count());
+            // Each mob's health is its ability's (the mob table's ability row); the hero's blow takes its attack.
+            ION.Share.CMobDataTable rMobTable = null;
+            ION.Share.CAvatarAbilityTable rAbilityTable = null;
+            Assert.True(ION.Share.CClientShareComponent.Instance.LookupTable(TABLE_TYPE.MOB_DATA, ref rMobTable) && ION.Share.CClientShareComponent.Instance.LookupTable(TABLE_TYPE.AVATAR_ABILITY, ref rAbilityTable));
+            foreach (CClientActor rMob in ltMob)
+            {
+                ION.Share.CMobData rData = null;
+                ION.Share.CAvatarAbility rAbility = null;
+                Assert.True(rMobTable.LookupData(rMob.KindIndex, ref rData) && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility));
+                Assert.Equal(rAbility.nCH, rMob.Hp.Maximum);
+            }
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            Assert.True(DungeonPlayer.Simulation.SendCombatAttack(DungeonPlayer.Simulation.Hero.Self, ltMob[0].Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+            Assert.True(GameClient.RunUntil(() => ltMob[0].Hp.Current == ltMob[0].Hp.Maximum - nAttack, 5f));
         }
     }
 
