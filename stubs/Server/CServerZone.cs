@@ -464,7 +464,8 @@ namespace Server
         /// <summary>
         /// A hero's attack as the client shows it (CClientAvatar.CalcTAP): its kind's base (the avatar
         /// ability table) and what each worn item adds (its equipment ability; a weapon other than a
-        /// marble or stick adds 1.8 a level, CItemFactor.CalcKAP).
+        /// marble or stick adds 1.8 a level, CItemFactor.CalcKAP). Sockets, set unions and mastery
+        /// halls, which the client adds besides, are not counted.
         /// </summary>
         private int HeroAttack(ulong idHero)
         {
