@@ -200,6 +200,9 @@ public static class PlayerScene
         { "MagicTower", Tiles2 }, { "EnchantHall", Tiles2 }, { "GiftWorkshop", Tiles2 },
         { "Build_2X2_Building", Tiles2 }, { "Build_2X2_Upgrade", Tiles2 }, { "Build_2X2_Complete", Tiles2 },
         { "Build_3X3_Building", Tiles3 }, { "Build_3X3_Upgrade", Tiles3 }, { "Build_3X3_Complete", Tiles3 },
+        // The farm's models while a crop grows and when it is ripe (WorkStateDataTree.xml, GameFacility.ChangeWorkState).
+        { "Work_1_Operation", Tiles2 }, { "Work_1_Finish", Tiles2 }, { "Work_2_Operation", Tiles2 }, { "Work_2_Finish", Tiles2 },
+        { "Work_3_Operation", Tiles2 }, { "Work_3_Finish", Tiles2 },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
