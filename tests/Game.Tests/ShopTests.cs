@@ -93,6 +93,13 @@ namespace Game.Tests
             // The function category's tab lists its facilities (the forge).
             Tap(PlayerScene.PathOf(rView.transform.parent.gameObject) + "/Tabs/Tab5", "");
             Assert.True(GameClient.RunUntil(() => Icon(5004) != null, 5f));
+            // The town, house and field categories (tabs 2-4) list theirs: the town hall, the house, the field gate.
+            uint[] aFacility = { 5009, 5001, 5005 };
+            for (int i = 0; i < aFacility.Length; i++)
+            {
+                Tap(PlayerScene.PathOf(rView.transform.parent.gameObject) + "/Tabs/Tab" + (i + 2), "");
+                Assert.True(GameClient.RunUntil(() => Icon(aFacility[i]) != null, 5f));
+            }
             CloseShop();
         }
 
