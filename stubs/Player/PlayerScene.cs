@@ -382,10 +382,13 @@ public static class PlayerScene
         // The produce list's rows, the random box's effect, the storage's and the enchant view's item icons and item popups (with their socket icons).
         { "View_ProduceList_Posion", new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" } },
         { "ProduceList_Item_Name", new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" } },
-        { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+AnimationAgent" } },
+        // The random box's roulette: its default clip plays by itself, and its end lets the dialog close.
+        { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+Animation+AnimationAgent m_Clip=Gacha_Roulette:1:OnAniEvent_UIAnimationEnd" } },
         { "Inventory_ItemUnit", new string[] { "socketIconMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Inventory_ItemUnit+UICheckbox startsChecked=False" } },
         { "Item_ForgeTarget", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Item_ForgeTarget+UICheckbox startsChecked=False activeMessage=OnSelect_Item clickMessage=OnDoubleCheck_Item" } },
         { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
+        // The item box (the random box's result): its popup's socket icons and their grid.
+        { "View_MB_ItemInfo", new string[] { "itemMgr/socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./itemMgr/socketMgr/iconMgr", "=View_MB_ItemInfo" } },
         { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "btnEnchant=UIButtonMessage", "=ItemPopupDescriptionMgr" } },
         { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
         { "Card_Mission", new string[] { "=Card_Mission+UIButtonMessage" } },

@@ -1,4 +1,4 @@
-// The Unity stand-in: UnityEngine.Animation, holds its clips and which are playing; a playing clip runs for its
+// The Unity stand-in: UnityEngine.Animation, holds its clips and which are playing; its default clip plays by itself when it starts (playAutomatically); a playing clip runs for its
 // length (the player loop advances it each frame) and fires its events; moves nothing.
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +15,7 @@ namespace UnityEngine
         private List<AnimationState> m_States = new List<AnimationState>();
         private static List<Animation> ms_Playing = new List<Animation>();
         public WrapMode wrapMode;
+        public bool playAutomatically = true;
 
         public AnimationClip clip
         {

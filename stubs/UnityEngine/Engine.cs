@@ -1158,6 +1158,11 @@ namespace UnityEngine
                     {
                         CallMessage(mb, "Start");
                     }
+                    else if (b is Animation a && a.playAutomatically)
+                    {
+                        // Unity plays an animation's default clip by itself when it starts.
+                        a.Play();
+                    }
                 }
                 if (!any)
                 {
