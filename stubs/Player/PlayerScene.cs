@@ -383,7 +383,7 @@ public static class PlayerScene
         { "View_ProduceList_Posion", new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" } },
         { "ProduceList_Item_Name", new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" } },
         // The random box's roulette: its default clip plays by itself, and its end lets the dialog close.
-        { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+Animation+AnimationAgent m_Clip=Gacha_Roulette:1:OnAniEvent_UIAnimationEnd" } },
+        { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+Animation+AnimationAgent m_Clip=Gacha_Roulette:3:OnAniEvent_UIAnimationEnd" } },
         { "Inventory_ItemUnit", new string[] { "socketIconMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Inventory_ItemUnit+UICheckbox startsChecked=False" } },
         { "Item_ForgeTarget", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Item_ForgeTarget+UICheckbox startsChecked=False activeMessage=OnSelect_Item clickMessage=OnDoubleCheck_Item" } },
         { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },

@@ -502,6 +502,10 @@ namespace Game.Tests
             Wait(() => Item(rBox.Self.Object) == null);
             // What came out is in the storage (a new item or one more in a stack).
             Wait(() => Number() == nNumber);
+            // The effect's clip ends by itself: the item box shows what came out, and its close closes the effect.
+            Wait(() => UnityEngine.Object.FindObjectsOfType<View_MB_ItemInfo>().Any(r => r.gameObject.activeInHierarchy));
+            Tap("UIRoot/Dlg_MessageBox/View_MB_ItemInfo", "OnClick_Close");
+            Wait(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_RandomBoxEffect));
         }
 
         /// <summary>
@@ -518,19 +522,30 @@ namespace Game.Tests
             UISavedValue.IsSended_ItemUnseal = false;
             foreach (CClientItem rBox in ltBox)
             {
+                // The last box's item box (what came out, once the effect's clip has ended), closed as its button does.
+                if (rBox != ltBox[0])
+                {
+                    Wait(() => UnityEngine.Object.FindObjectsOfType<View_MB_ItemInfo>().Any(r => r.gameObject.activeInHierarchy));
+                    Tap("UIRoot/Dlg_MessageBox/View_MB_ItemInfo", "OnClick_Close");
+                    Wait(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_RandomBoxEffect));
+                    GameClient.RunUntil(() => false, 0.5f);
+                }
                 Tap(PlayerScene.PathOf(Pick(rView, rBox).gameObject), "OnClick_Use");
                 Wait(() => Mgr_EventBox.CurrentBoxID == UI_UNIT_ID.Dlg_MessageBox && UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().Any(r => r.gameObject.activeInHierarchy));
                 View_MB_TwoButton rConfirm = UnityEngine.Object.FindObjectsOfType<View_MB_TwoButton>().First(r => r.gameObject.activeInHierarchy);
                 Tap(PlayerScene.PathOf(rConfirm.gameObject), "OnClick_Right");
                 GameClient.RunUntil(() => false, 0.5f);
             }
-            // The box's effect shows the box and what came out of it (its roulette's end is an animation event).
+            // The box's effect shows the box (its roulette's end is an animation event).
             MyUIUnitBase rEffect = null;
             Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_RandomBoxEffect, ref rEffect));
             Assert.True(rEffect.IsShow);
             Unit_RandomBoxEffect_Roulette rRoulette = rEffect.GetComponentInChildren<Unit_RandomBoxEffect_Roulette>();
             Assert.Equal(UITableHelper.instance.GetItemName(8001u), rRoulette.SourceItemIcon.Text_Name.text);
-            Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => r.ItemIndex == rRoulette.TargetItemIcon.ItemIndex);
+            // Its clip's end moves what came out to the item box.
+            View_MB_ItemInfo rInfo = null;
+            Wait(() => (rInfo = UnityEngine.Object.FindObjectsOfType<View_MB_ItemInfo>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null);
+            Assert.Contains(Land.ItemInventory.IterateContent().OfType<CClientItem>(), r => UITableHelper.instance.GetItemName(r) == rInfo.itemMgr.Text_ItemName.text);
             Assert.Null(Item(ltBox[0].Self.Object));
             Assert.Null(Item(ltBox[1].Self.Object));
         }
