@@ -30,7 +30,7 @@ namespace Game.Tests
             // (NGUI_PageController_Town): day 1 for a new account.
             Assert.Equal(1u, ION.CClientOption.Instance.DailyIndex);
             // The days of the week and what each gives, from the client's daily reward table.
-            Assert.True(GameClient.RunUntil(() => Label(Popup + "/Day2/textItemName") == UITableHelper.instance.GetItemName(new CItemBundle(3001, 2)), 5f));
+            Assert.True(GameClient.RunUntil(() => Label(Popup + "/Day2/textItemName") == UITableHelper.instance.GetItemName(new CItemBundle(30001, 2)), 5f));
             Assert.Equal(UIHelper.STR(411000002, 1), Label(Popup + "/Day1/textDay"));
 
             // Closing it collects the day's bonus: 100 gold on day 1.

@@ -18,7 +18,7 @@ namespace Game.Tests
         {
             GameClient.EnterTown();
             CClientSimulationComponent rSim = CClientSimulationComponent.Instance;
-            const uint POTION = 3001;
+            const uint POTION = 30001;
             CClientItem rPotion = DungeonPlayer.Buy(POTION, 3);
             int nPrice = UITableHelper.instance.GetItemPrice(POTION, 1);
 

@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Potions drunk from the dungeon page's potion button (View_Dungeon_PotionButton): its list opened,
-    /// the potion's icon tapped; each use takes one from the land's stack and gives the hero its health back.
+    /// Potions drunk from the dungeon page's potion button (View_Dungeon_PotionButton):
+    /// the quick button's potion (30001) tapped; each use takes one from the land's stack and gives the hero its health back.
     /// At full health the quick button refuses with the client's message; a spent stack's tap is the zone's refusal.
     /// </summary>
     public class DungeonPotionButtonTests
@@ -19,7 +19,7 @@ namespace Game.Tests
         {
             GameClient.EnterTown();
             CClientSimulationComponent rSim = DungeonPlayer.Simulation;
-            const uint POTION = 3001;
+            const uint POTION = 30001;
             // Two potions bought as the town's shop sends it.
             CClientItem rPotion = DungeonPlayer.Buy(POTION, 2);
 
@@ -39,19 +39,16 @@ namespace Game.Tests
                 Assert.True(rSim.SendCombatAttack(ltMob[0].Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
                 Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < nHp, 5f));
 
-                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_Up", PlayerLoop.RunFrames));
-                Unit_IconItem_WithName rIcon = null;
-                Assert.True(GameClient.RunUntil(() => (rIcon = PlayerScene.Find(PART).GetComponentsInChildren<Unit_IconItem_WithName>().FirstOrDefault(i => i.ItemIndex == POTION && i.gameObject.activeInHierarchy)) != null, 5f));
-                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rIcon.gameObject), PlayerLoop.RunFrames));
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_UsePotion", PlayerLoop.RunFrames));
                 Assert.True(GameClient.RunUntil(() => rHero.Hp.Current == rHero.Hp.Maximum && rPotion.Number == nLeft, 5f));
+                Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains(PART + "/Number \"" + nLeft + "\""), 5f));
             }
-
-            // The spent stack stays in the list (the client keeps an item whose count is 0): its tap is the zone's refusal,
+            // The spent stack stays (the client keeps an item whose count is 0): its use is the zone's refusal,
             // shown in the client's box.
-            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_Up", PlayerLoop.RunFrames));
-            Unit_IconItem_WithName rSpent = null;
-            Assert.True(GameClient.RunUntil(() => (rSpent = PlayerScene.Find(PART).GetComponentsInChildren<Unit_IconItem_WithName>().FirstOrDefault(i => i.ItemIndex == POTION && i.gameObject.activeInHierarchy)) != null, 5f));
-            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rSpent.gameObject), PlayerLoop.RunFrames));
+            int nFull = rHero.Hp.Current;
+            Assert.True(rSim.SendCombatAttack(ltMob[0].Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+            Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < nFull, 5f));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_UsePotion", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => DungeonPlayer.Box() is View_MessageBox.Config rBox && rBox.message == UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.ITEM_INVALID), 5f));
         }
     }

@@ -32,7 +32,7 @@ namespace Game.Tests
             ItemJobTests.Wait(() => ItemJobTests.MessageBoxText().Contains(UIHelper.STR(410010010u, new object[] { NGUI_Main.Instance.InventoryMaxCount, NGUI_Main.Instance.InventoryMaxCount, 1 })));
             GameClient.RunUntil(() => false, 1.5f);
             Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
-            Assert.Equal(0, ItemJobTests.Count(3001));
+            Assert.Equal(0, ItemJobTests.Count(30001));
             Assert.True(ItemJobTests.Land.WorkInventory.IsExistContent(rWork.Self));
         }
     }

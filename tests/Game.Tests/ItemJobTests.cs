@@ -219,7 +219,7 @@ namespace Game.Tests
             for (int i = 0; i < 2; ++i)
             {
                 Gain(2003, 2);
-                int nMaterial = Count(2003), nPotion = Count(3001), nEp = Land.Ep.Current;
+                int nMaterial = Count(2003), nPotion = Count(30001), nEp = Land.Ep.Current;
 
                 TapFacility(rFacility);
                 View_ProduceList_Posion rView = OpenView<View_ProduceList_Posion>(UI_UNIT_ID.Dlg_ProduceList);
@@ -236,7 +236,7 @@ namespace Game.Tests
                 Wait(() => Land.Money.Gem < nGem);
 
                 TapPopup(rFacility);
-                Wait(() => Count(3001) == nPotion + 1);
+                Wait(() => Count(30001) == nPotion + 1);
                 Assert.False(Land.WorkInventory.IsExistContent(rWork.Self));
             }
         }

@@ -48,7 +48,7 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC), 5f));
             Shop_SecondTab rTab = Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC);
             Tap(PlayerScene.PathOf(rTab.gameObject), string.Empty);
-            Assert.True(GameClient.RunUntil(() => Icon(3001) != null && Icon(8001) != null, 5f));
+            Assert.True(GameClient.RunUntil(() => Icon(30001) != null && Icon(8001) != null, 5f));
             return Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy);
         }
 
@@ -74,13 +74,13 @@ namespace Game.Tests
         {
             GameClient.EnterTown();
             Wallet(1000, 10);
-            int nPotion = Stored(3001), nBox = Stored(8001);
+            int nPotion = Stored(30001), nBox = Stored(8001);
             View_ShopItems rView = OpenShopEtcTab();
 
-            // 3001 comes five at a time for 40 gold each; the client asks to confirm first.
-            Buy(rView, 3001);
+            // 30001 comes five at a time for 40 gold each; the client asks to confirm first.
+            Buy(rView, 30001);
             Tap(MessageBox + "View_MB_TwoButton", "OnClick_Right");
-            Assert.True(GameClient.RunUntil(() => Stored(3001) == nPotion + 5, 5f));
+            Assert.True(GameClient.RunUntil(() => Stored(30001) == nPotion + 5, 5f));
             Assert.Equal(800, Land.Money.Gold);
 
             // 8001 costs 3 gems. The view takes a new order once it has refreshed after the purchase (a few frames).
@@ -108,19 +108,19 @@ namespace Game.Tests
         {
             GameClient.EnterTown();
             Wallet(100, 0);
-            int nPotion = Stored(3001);
+            int nPotion = Stored(30001);
             View_ShopItems rView = OpenShopEtcTab();
-            Assert.True(Icon(3001).IsGoldLock);
+            Assert.True(Icon(30001).IsGoldLock);
 
             // Five for 200 gold: the client's own lack-of-gold box, with its way to the cash shop.
-            MyUIUnitBase rBox = Buy(rView, 3001);
+            MyUIUnitBase rBox = Buy(rView, 30001);
             View_MB_Shortcut.Config rConfig = rBox.UserData as View_MB_Shortcut.Config;
             Assert.NotNull(rConfig);
             Assert.Equal(UIHelper.STR(410010015u), rConfig.message);
             Tap(MessageBox + "View_MB_Shortcut", "OnClick_Close");
             Assert.True(GameClient.RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 5f));
 
-            Assert.Equal(nPotion, Stored(3001));
+            Assert.Equal(nPotion, Stored(30001));
             Assert.Equal(100, Land.Money.Gold);
             CloseShop();
         }

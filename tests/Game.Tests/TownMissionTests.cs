@@ -75,7 +75,7 @@ namespace Game.Tests
             Assert.False(rMission.IsComplete());
 
             Wallet(100, 5);
-            int nPotion = Stored(3001);
+            int nPotion = Stored(30001);
 
             OpenView(rMission);
             Tap(MissionView, "OnClick_ClearByGem");
@@ -84,13 +84,13 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => rMission.IsComplete(), 5f));
             Assert.Equal(4, Land.Money.Gem);
 
-            // The reward table gives 50 gold, a gem and one 3001.
+            // The reward table gives 50 gold, a gem and one 30001.
             OpenView(rMission);
             Tap(MissionView, "OnClick_Reward");
             Assert.True(GameClient.RunUntil(() => !Land.MissionInventory.IterateContent().Contains(rMission), 5f));
             Assert.Equal(150, Land.Money.Gold);
             Assert.Equal(5, Land.Money.Gem);
-            Assert.Equal(nPotion + 1, Stored(3001));
+            Assert.Equal(nPotion + 1, Stored(30001));
             // The town's info bar shows the new gold.
             Assert.True(GameClient.RunUntil(() => Label("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/View_TownInfoBar/textGold") == "150", 2f));
 
