@@ -128,6 +128,8 @@ public static class PlayerScene
             "Dlg_Gift=Dlg_PrefabBase UnitID=Dlg_Gift UnitType=DLG PrefabView=View_Gift",
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note",
             "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
+            // Buy mode (a facility bought from the shop, being placed): the main dialog alone behind it, whose menu bar its view hides.
+            "Dlg_BuyMode=Dlg_PrefabBase UnitID=Dlg_BuyMode UnitType=DLG PrefabView=View_BuyMode openType=OpenMainMenu",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
             "Dlg_CashShop=", "Dlg_CashShop/View=",
             "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
