@@ -157,6 +157,16 @@ public static class PlayerScene
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill2=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart=View_SkillUpgradePart UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_SkillUpgrade SkillPart=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills active=true", "Dlg_SkillUpgrade/View_SkillUpgradePart/ParentDlg=MyUIUnitBase UnitType=Unit",
+            // The training list (the training building's): a window of one view (saved hidden) with the heroes' faces, the chosen
+            // hero's description and the building's training works (a check icon each; its second tap starts the training).
+            "Dlg_TrainingList=", "Dlg_TrainingList/View= active=false", "Dlg_TrainingList/View/Part=", "Dlg_TrainingList/View/Part/Works=",
+            "Dlg_TrainingList/View/Part/Description=HeroDescriptionView",
+            "Dlg_TrainingList/View/Part/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_TrainingList/View/Part heroDescriptionView=./Dlg_TrainingList/View/Part/Description",
+            "Dlg_TrainingList/View/Part/Works/Grid=UIGrid",
+            "Dlg_TrainingList/View/Part/Works=TrainingListPart prefabTrainingListIcon=TrainingList_Item Grid_TrainingList=./Dlg_TrainingList/View/Part/Works/Grid EventReceiver=./Dlg_TrainingList/View/Part",
+            "Dlg_TrainingList/View/Part=View_TrainingListPart UnitType=View m_TrainingListMgr=./Dlg_TrainingList/View/Part/Works",
+            "Dlg_TrainingList/View=View_MultiViewBase m_Views=./Dlg_TrainingList/View/Part active=true",
+            "Dlg_TrainingList=Dlg_ViewBase UnitID=Dlg_TrainingList UnitType=DLG TargetView=View",
             "NGUI_PageController_Town" } },
         // A friend's town: its main dialog, the heroes' chat bubbles and the note board.
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
@@ -227,6 +237,7 @@ public static class PlayerScene
             "=View_StatusBar" } },
         { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
+        { "TrainingList_Item", new string[] { "=TrainingList_Item+UICheckbox" } },
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
         { "View_NewHeroUI", new string[] { "Stars=RankStar stars=Star,Star,Star,Star,Star",

@@ -300,11 +300,19 @@ namespace Server
         /// </summary>
         public static bool GainLandXp(CServerAccount rAccount, int nXp)
         {
-            rAccount.nXp += nXp;
-            if (rAccount.nXp < rAccount.nXpMaximum) { return false; }
-            rAccount.nXp -= rAccount.nXpMaximum;
-            rAccount.nLevel++;
-            rAccount.nXpMaximum += 100;
+            return GainXp(ref rAccount.nLevel, ref rAccount.nXp, ref rAccount.nXpMaximum, nXp);
+        }
+
+        /// <summary>
+        /// The land's rule for any bar: a full bar raises the level (true) and the next bar is 100 longer.
+        /// </summary>
+        protected static bool GainXp(ref int nLevel, ref int nXp, ref int nXpMaximum, int nGain)
+        {
+            nXp += nGain;
+            if (nXp < nXpMaximum) { return false; }
+            nXp -= nXpMaximum;
+            nLevel++;
+            nXpMaximum += 100;
             return true;
         }
 
@@ -361,7 +369,7 @@ namespace Server
                         rWork.pkUnit = CServerJson.U(rOperand, "pkUnit");
                         rWork.pkAvatar = CServerJson.U(rOperand, "pkAvatar");
                         rWork.idxWork = CServerJson.U(rOperand, "idxWork");
-                        rWork.dtTarget = DateTime.Now.AddSeconds(60);
+                        rWork.dtTarget = DateTime.Now.Add(WorkSpan(rWork.idxWork));
                         rAccount.mapWork[rWork.pkWork] = rWork;
 
                         rReply = CServerJson.Object();
@@ -384,8 +392,14 @@ namespace Server
                         bool bAvatar = rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar);
                         rReply = CServerJson.Object();
                         rReply.AddField("pkWork", rWork.pkWork);
-                        // A hero's training reply carries the hero's level and experience (DTOC_WORK_WITHDRAW).
-                        if (bAvatar) { rAvatar.nXp += UNIT_REWARD_XP; }
+                        // A hero's training reply carries the hero's level and experience (DTOC_WORK_WITHDRAW): the grow
+                        // reward table's experience for the work; bResult then says whether the hero grew, and a hero that grows
+                        // comes back with full points (the client fills them).
+                        CGrowReward rGrowReward = new CGrowReward();
+                        CGrowRewardTable rGrowTable = m_rTables.Lookup<CGrowRewardTable>(TABLE_TYPE.GROW_REWARD);
+                        if (rGrowTable != null) { rGrowTable.LookupData(rWork.idxWork, ref rGrowReward); }
+                        if (bAvatar) { bGrow = GainXp(ref rAvatar.nLevel, ref rAvatar.nXp, ref rAvatar.nXpMaximum, rGrowReward.Xp); }
+                        if (bAvatar && bGrow) { rAvatar.nHp = rAvatar.nHpMaximum; rAvatar.nMp = rAvatar.nMpMaximum; }
                         rReply.AddField("nLevel", bAvatar ? rAvatar.nLevel : rAccount.nLevel);
                         rReply.AddField("Xp", bAvatar ? CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp) : CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
