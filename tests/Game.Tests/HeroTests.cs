@@ -558,10 +558,21 @@ namespace Game.Tests
         {
             // The skill building the shop's function category sells (the hero screen's skill button asks for it).
             CClientUnit rUnit = ItemJobTests.Facility(40005, 16f).SimulPlacementUnit;
+            CClientUnit rTraining = ItemJobTests.Facility(5011, 12f).SimulPlacementUnit;
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
-            Send(Simulation.SendCheatAvatar(rHero.Self, 2), () => rHero.Level == 2);
+            // The skill work asks for level 2: four trainings at the training ground (work 8, 30 gold, 30 experience by the
+            // grow reward table) fill the hero's first bar of 100.
+            for (int i = 1; i <= 4; i++)
+            {
+                GUIController_TownPage.This.DoTraining(ION_ObjectManager.FindObject(rTraining.Snapshot), 8, rHero.Self);
+                CClientWork rTrain = null;
+                Assert.True(GameClient.RunUntil(() => (rTrain = Land.WorkInventory.IterateContent().OfType<CClientWork>().FirstOrDefault(w => w.AvatarIdentity.Object == rHero.Self.Object)) != null, 10f));
+                Send(Simulation.SendWorkAccelerate(rTrain.Self, rTraining.Self, 1), () => Land.Money.Gem == 20 - i);
+                Send(Simulation.SendWorkResult(rTrain.Self, rTraining.Self), () => rHero.Xp.Current == i * 30 % 100);
+            }
+            Assert.Equal(2, rHero.Level);
 
             // The hero screen's skill button opens the skill building's dialog on the hero's skills; the skill's icon and the
             // upgrade button hand the work for the skill's level and the building to the town page, whose gauge bar sends the
@@ -572,10 +583,10 @@ namespace Game.Tests
             Assert.Equal("", PlayerScene.Execute("tap " + strPart + "/Skills/Grid/Skill1", PlayerLoop.RunFrames));
             Assert.Equal("", PlayerScene.Execute("tap " + strPart + " OnClick_SkillUpgrade", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object), 10f));
-            Assert.Equal(850, Land.Money.Gold);
+            Assert.Equal(730, Land.Money.Gold);
             CClientWork rWork = Land.WorkInventory.IterateContent().OfType<CClientWork>().Single(w => w.AvatarIdentity.Object == rHero.Self.Object);
 
-            Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1), () => Land.Money.Gem == 19);
+            Send(Simulation.SendWorkAccelerate(rWork.Self, rUnit.Self, 1), () => Land.Money.Gem == 15);
             Send(Simulation.SendWorkResult(rWork.Self, rUnit.Self), () => rSkill.Level == 2);
             Assert.Equal(2, rHero.Level);
 
