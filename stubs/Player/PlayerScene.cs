@@ -235,7 +235,12 @@ public static class PlayerScene
         { "View_LoginList", new string[] { "=View_LoginList prefabListIcon=Icon_LoginList" } },
         { "HeroClassUp_Item", new string[] { "=HeroModel_KindIndex+UICheckbox" } },
         { "View_NewHeroUI", new string[] { "Stars=RankStar stars=Star,Star,Star,Star,Star",
-            "Info=View_NewHeroUI_Info UnitType=View prefabSkillPopupMgr=SkillPopupDescriptionMgr prefabPvpPopupMgr=PVPPopupDescriptionMgr rankStarMgr=./Stars",
+            // The info tab's skill grid: an icon a skill, a tap opens the skill's popup.
+            "Info=", "Info/Skills=", "Info/Skills/Grid=UIGrid",
+            "Info/Skills/Grid/Skill1=House_SkillCheckIcon+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Info functionName=OnClick_Skill",
+            "Info/Skills/Grid/Skill2=House_SkillCheckIcon+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Info functionName=OnClick_Skill",
+            "Info/Skills=House_SkillDescriptionPart skillGrid=./Info/Skills/Grid",
+            "Info=View_NewHeroUI_Info UnitType=View prefabSkillPopupMgr=SkillPopupDescriptionMgr prefabPvpPopupMgr=PVPPopupDescriptionMgr rankStarMgr=./Stars skillDescriptionMgr=./Info/Skills",
             // The equip tab (its list of the land's equipment and its item popups), the hero's weapon and armor slots, and a tab a view.
             "Equip=View_NewHeroUI_Equip UnitID=View_NewHeroUI_Equip UnitType=View prefabPopupEquip=ItemPopupInfo_Equip",
             "Equip/LandItems=LandEquipItems eventObject=./Equip prefabItem=ItemUnit_Simulation targetTypes=Equipment",
