@@ -169,6 +169,12 @@ public static class PlayerScene
             "Dlg_TrainingList/View/Part=View_TrainingListPart UnitType=View m_TrainingListMgr=./Dlg_TrainingList/View/Part/Works",
             "Dlg_TrainingList/View=View_MultiViewBase m_Views=./Dlg_TrainingList/View/Part active=true",
             "Dlg_TrainingList=Dlg_ViewBase UnitID=Dlg_TrainingList UnitType=DLG TargetView=View",
+            // The hero effect (a hero recruited, levelled up or upgraded): its clip a kind (whose end opens the talk box) and the talk
+            // box the dialog was given (after its last page it tells the dialog; its text scrolls on the mover's label).
+            "Dlg_HeroEffect=", "Dlg_HeroEffect/aniAgent=Animation+AnimationAgent m_Animations=hero_state_DungeonClear:1:OnAniEvent_UIAnimationEnd,"
+                + "hero_state_Levelup:1:OnAniEvent_UIAnimationEnd,hero_state_Scout:1:OnAniEvent_UIAnimationEnd,hero_state_Upgrade:1:OnAniEvent_UIAnimationEnd,hero_state_gamble:1:OnAniEvent_UIAnimationEnd",
+            "Dlg_HeroEffect=Dlg_HeroEffect UnitID=Dlg_HeroEffect UnitType=DLG aniAgent=aniAgent",
+            "Dlg_HeroEffect/groupTalkBox=ClickableTalkBox EventObject=./Dlg_HeroEffect EventFunction=OnMessageOver", "Dlg_HeroEffect/groupTalkBox/moverMgr/mover=TweenPosition+UILabel",
             "NGUI_PageController_Town" } },
         // A friend's town: its main dialog, the heroes' chat bubbles and the note board.
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
