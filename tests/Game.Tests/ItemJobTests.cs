@@ -503,6 +503,13 @@ namespace Game.Tests
             // What came out is in the storage (a new item or one more in a stack).
             Wait(() => Number() == nNumber);
             // The effect's clip ends by itself: the item box shows what came out, and its close closes the effect.
+            CloseItemBox();
+        }
+
+        /// <summary>The random box effect's item box (what came out, once the effect's clip has ended), closed as its button
+        /// does; its close closes the effect.</summary>
+        private static void CloseItemBox()
+        {
             Wait(() => UnityEngine.Object.FindObjectsOfType<View_MB_ItemInfo>().Any(r => r.gameObject.activeInHierarchy));
             Tap("UIRoot/Dlg_MessageBox/View_MB_ItemInfo", "OnClick_Close");
             Wait(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_RandomBoxEffect));
@@ -522,12 +529,10 @@ namespace Game.Tests
             UISavedValue.IsSended_ItemUnseal = false;
             foreach (CClientItem rBox in ltBox)
             {
-                // The last box's item box (what came out, once the effect's clip has ended), closed as its button does.
+                // The previous box's item box is closed first.
                 if (rBox != ltBox[0])
                 {
-                    Wait(() => UnityEngine.Object.FindObjectsOfType<View_MB_ItemInfo>().Any(r => r.gameObject.activeInHierarchy));
-                    Tap("UIRoot/Dlg_MessageBox/View_MB_ItemInfo", "OnClick_Close");
-                    Wait(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_RandomBoxEffect));
+                    CloseItemBox();
                     GameClient.RunUntil(() => false, 0.5f);
                 }
                 Tap(PlayerScene.PathOf(Pick(rView, rBox).gameObject), "OnClick_Use");
