@@ -93,7 +93,7 @@ public static class PlayerScene
             "Dlg_Forge=Dlg_ViewBase UnitID=Dlg_Forge UnitType=DLG TargetView=View_Forge",
             // The house dialog (the house's tap): its card-style window with the storage tab.
             "Dlg_House=Dlg_PrefabBase UnitID=Dlg_House UnitType=DLG PrefabView=View_House_CardStyle",
-            "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
+            "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark_Number hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
@@ -134,7 +134,14 @@ public static class PlayerScene
             "Dlg_CashShop=", "Dlg_CashShop/View=",
             "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
             "Dlg_CashShop/View/Gem=View_CashShop UnitType=View ViewType=Gem prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
-            "Dlg_CashShop/View=View_MultiViewBase m_Views=/NGUI_PageController_Town/Dlg_CashShop/View/Gold,/NGUI_PageController_Town/Dlg_CashShop/View/Gem",
+            // The energy page: the shop's energy category (its items bought with gems), as a shop item view.
+            "Dlg_CashShop/View/Energy=View_ShopItems UnitType=View CategoryType=CATEGORY_ENERGY PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab",
+            // Its tabs, a page each (Dlg_CashShop.Type: gold 1, gem 2, energy 3).
+            "Dlg_CashShop/View/Tabs=",
+            "Dlg_CashShop/View/Tabs/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+            "Dlg_CashShop/View/Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+            "Dlg_CashShop/View/Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+            "Dlg_CashShop/View=View_MultiViewBase m_Views=./Dlg_CashShop/View/Gold,./Dlg_CashShop/View/Gem,./Dlg_CashShop/View/Energy m_Tabs=./Dlg_CashShop/View/Tabs/Tab1,./Dlg_CashShop/View/Tabs/Tab2,./Dlg_CashShop/View/Tabs/Tab3",
             "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View",
             "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
@@ -180,8 +187,13 @@ public static class PlayerScene
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Friend=NameCard_Friend PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
-            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
+            // The hit marks: a damage number, a sprite (miss, critical, ...), and a number with its sprite (experience, gold, gem).
+            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark_Number prefabHitMark_Sprite=Unit_HitMark_Sprite prefabHitMark_All=Unit_HitMark_Number hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark UnitType=View",
+            // The stage mark's "Stage n/m": a label on its start part (the master's, before the start) and one on its stage part.
+            "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart=", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart/Text_Stage=UILabel",
+            "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart=", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage=UILabel",
+            "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark Texts_Stage=./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart/Text_Stage,./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage",
             // The main dialog's left buttons: chat, emotions, inventory, mission, friends.
             "Dlg_DungeonMain/View_Dungeon_LeftButtons=View_Dungeon_LeftButtons UnitType=View",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
@@ -391,11 +403,11 @@ public static class PlayerScene
         // The shop: its category tabs (a box an ID, CATEGORY_TYPE's recommended to function: the view makes an item view a box),
         // its item view, the view's tabs and item icons.
         { "View_Shop", new string[] { "Money=View_TownInfoBar", "Tabs=",
-            "Tabs/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab4=UICheckbox ID=4 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab5=UICheckbox ID=5 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab1=UICheckbox ID=4 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab2=UICheckbox ID=5 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab3=UICheckbox ID=6 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab4=UICheckbox ID=7 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab5=UICheckbox ID=8 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
             "=View_Shop PrefabView=View_ShopItems" } },
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
         // A shop item's price: the gold, gem and cash parts each hold their label.
