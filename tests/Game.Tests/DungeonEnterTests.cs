@@ -127,9 +127,13 @@ namespace Game.Tests
                 Assert.True(rMobTable.LookupData(rMob.KindIndex, ref rData) && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility));
                 Assert.Equal(rAbility.nCH, rMob.Hp.Maximum);
             }
+            // The stage mark tells the stage of the area's (its dungeon's stage count).
+            Assert.Equal("Stage 1/2", PlayerScene.Find(DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage").GetComponent<UILabel>().text);
             POINT_3D<float> pt3dHere = new POINT_3D<float>();
             Assert.True(DungeonPlayer.Simulation.SendCombatAttack(DungeonPlayer.Simulation.Hero.Self, ltMob[0].Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
             Assert.True(GameClient.RunUntil(() => ltMob[0].Hp.Current == ltMob[0].Hp.Maximum - nAttack, 5f));
+            // The blow's damage number rises over the fight.
+            Assert.Contains(Object.FindObjectsOfType<Unit_HitMark_Number>(), m => m.gameObject.activeInHierarchy && m.Text_Number.text == nAttack.ToString());
         }
     }
 

@@ -35,9 +35,10 @@ namespace Game.Tests
             return Land.ItemInventory.IterateContent().OfType<CClientItem>().Where(i => i.ItemIndex == idxItem).Sum(i => i.Number);
         }
 
+        /// <summary>The shop dialog's icon of the item (the cash shop's energy page lists shop items too).</summary>
         private static Shop_ItemUnit Icon(uint idxItem)
         {
-            return Object.FindObjectsOfType<Shop_ItemUnit>().FirstOrDefault(u => u.gameObject.activeInHierarchy && u.ShopItem != null && u.ItemIndex == idxItem);
+            return Object.FindObjectsOfType<Shop_ItemUnit>().FirstOrDefault(u => u.gameObject.activeInHierarchy && u.ShopItem != null && u.ItemIndex == idxItem && PlayerScene.PathOf(u.gameObject).Contains("/Dlg_Shop/"));
         }
 
         /// <summary>Opens the shop from the town menu bar's shop button (on its recommended category)
@@ -49,7 +50,7 @@ namespace Game.Tests
             Shop_SecondTab rTab = Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC);
             Tap(PlayerScene.PathOf(rTab.gameObject), string.Empty);
             Assert.True(GameClient.RunUntil(() => Icon(30001) != null && Icon(8001) != null, 5f));
-            return Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy);
+            return Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy && v.CategoryType == CATEGORY_TYPE.CATEGORY_RECOMMAND);
         }
 
         private static void CloseShop()
@@ -156,6 +157,28 @@ namespace Game.Tests
             PlayerLoop.RunFrames(10);
             Assert.Equal(0, Land.Money.Gem);
             Assert.Equal(0, Stored(6002));
+        }
+
+        [Fact]
+        public void EachPlusOfTheInfoBarOpensItsOwnPageOfTheCashShop()
+        {
+            GameClient.EnterTown();
+            const string Town = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/";
+            View_MultiViewBase rCashShop = PlayerScene.Find(Town + "Dlg_CashShop/View").GetComponent<View_MultiViewBase>();
+            // Gold, gems (the store's products), energy (the shop's energy category): Dlg_CashShop.Type's pages 1-3.
+            string[] aPlus = { "OnClick_Plus_Gold", "OnClick_Plus_Gem", "OnClick_Plus_Energy" };
+            string[] aFirst = { "Gold Pouch", "Gem", "Small Potion" };
+            for (int i = 0; i < aPlus.Length; i++)
+            {
+                Tap(Town + "Dlg_TownMain/View_TownInfoBar", aPlus[i]);
+                Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_CashShop), 5f));
+                Assert.Equal(i + 1, rCashShop.CurrentViewIndex);
+                Transform rPage = rCashShop.GetView(i).transform;
+                Assert.Equal(0f, rPage.localPosition.x);
+                Assert.True(GameClient.RunUntil(() => rPage.GetComponentsInChildren<UILabel>().Any(l => l.text.StartsWith(aFirst[i])), 5f));
+                Tap(Town + "Dlg_CashShop/View", "OnClick_Close");
+                Assert.True(GameClient.RunUntil(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_CashShop), 5f));
+            }
         }
 
         [Fact]
