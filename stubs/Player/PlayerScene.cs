@@ -240,7 +240,12 @@ public static class PlayerScene
         { "DungeonBoxEffect_Keep", new string[] { "=Animation+AnimationAgent m_Animations=Gacha_Silver_Keep:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Keep:1:OnAniEvent_UIAnimationEnd" } },
         { "DungeonBoxEffect_Pull", new string[] { "Item=", "Item/IconSprite=UISprite", "Item=Unit_IconItem_WithName IconSprite=./Item/IconSprite",
             "=Animation+AnimationAgent m_Animations=Gacha_Silver_Pull:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Pull:1:OnAniEvent_UIAnimationEnd" } },
-        { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        // The build menu's buttons, each telling the view (OnEvent_Enable turns a button off: its collider refuses the tap).
+        { "View_BuildMenu", new string[] { "Btn_OK=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Ok",
+            "Btn_Rotate=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Rotate",
+            "Btn_Sell=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Sell",
+            "Btn_Recall=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Recall",
+            "=View_BuildMenu+Base_ObjectFollowUI" } },
         { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View ParentView=./",
             "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View ParentView=./",
@@ -737,7 +742,7 @@ public static class PlayerScene
         return path;
     }
 
-    /// <summary>The active objects, one path a line, each with its label's text.</summary>
+    /// <summary>The active objects, one path a line, each with its label's text; "(off)" where its collider is off (a tap is refused).</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -748,6 +753,11 @@ public static class PlayerScene
                 continue;
             }
             sb.Append(PathOf(go));
+            Collider collider = go.GetComponent<Collider>();
+            if (collider != null && !collider.enabled)
+            {
+                sb.Append(" (off)");
+            }
             UILabel label = go.GetComponent<UILabel>();
             if (label != null)
             {

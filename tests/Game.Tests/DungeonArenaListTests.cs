@@ -52,7 +52,7 @@ namespace Game.Tests
             }
             Assert.True(bPlaced);
             rFacility.IsPlaceable = true;
-            DungeonPlayer.Tap(rMenu, "OnClick_Ok");
+            DungeonPlayer.Tap(rMenu.Btn_OK, "");
             CClientUnit rUnit = null;
             Assert.True(GameClient.RunUntil(() => (rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().FirstOrDefault(r => r.ItemIndex == 5007)) != null, 5f));
 

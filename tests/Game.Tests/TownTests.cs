@@ -149,7 +149,7 @@ namespace Game.Tests
             HashSet<uint> setBefore = new HashSet<uint>(Units(idxItem).Select(r => r.Self.Object));
             View_BuildMenu rMenu = Buy(idxItem);
             DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
-            Tap(rMenu, "OnClick_Ok");
+            Tap(rMenu.Btn_OK, "");
             CClientUnit rUnit = null;
             Assert.True(GameClient.RunUntil(() => (rUnit = Units(idxItem).FirstOrDefault(r => !setBefore.Contains(r.Self.Object))) != null, 5f));
             return rUnit;
@@ -172,34 +172,41 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuildingOnATakenTileOrWithoutTheGoldSendsNothing()
+        public void OnATakenTileTheOkIsOffTillTheBuildingIsMovedAndWithoutTheGoldItSendsNothing()
         {
             EnterTown();
             Purse(1000, 10);
             CClientUnit rHall = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First();
             int nUnit = Land.UnitInventory.SizeContent();
 
-            // Over the town hall the menu's OK is off, and its tap builds nothing.
+            // Over the town hall the menu's OK is off (the screen says so), its tap is refused and the menu stays.
             View_BuildMenu rMenu = Buy(5003);
             GameFacility rNew = rMenu.TargetObject.GetComponent<GameFacility>();
             List<int> ltTile = new List<int>();
             rNew.IsPlaceable = GameMain.TileMap.SetPlacement(Facility(rHall).transform.position, ref rNew, ref ltTile, false);
             Assert.False(rNew.IsPlaceable);
-            Tap(rMenu, "OnClick_Ok");
+            string strOk = PlayerScene.PathOf(rMenu.Btn_OK.gameObject);
+            Assert.Contains(strOk + " (off)\n", PlayerScene.Screen());
+            Assert.Equal(strOk + " can't be touched\n", PlayerScene.Execute("tap " + strOk, PlayerLoop.RunFrames));
             Assert.True(ION.Network.CClientNetworkComponent.Instance.WebManager.IsEmptyDocument());
+            Assert.True(rMenu.gameObject.activeInHierarchy);
 
-            // On free tiles but 50 gold short of the price: the same.
+            // Moved onto free tiles, OK is on and builds it.
+            DragToFreeTiles(rNew);
+            Tap(rMenu.Btn_OK, "");
+            Assert.True(GameClient.RunUntil(() => Land.UnitInventory.SizeContent() == nUnit + 1, 5f));
+
+            // On free tiles but 50 gold short of the price: nothing is sent.
             Purse(150, 10);
             rMenu = Buy(5003);
             GameObject goSecond = rMenu.TargetObject;
             DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
-            Tap(rMenu, "OnClick_Ok");
+            Tap(rMenu.Btn_OK, "");
             GameClient.RunUntil(() => false, 1f);
-            Assert.Equal(nUnit, Land.UnitInventory.SizeContent());
+            Assert.Equal(nUnit + 1, Land.UnitInventory.SizeContent());
             Assert.Equal(150, Land.Money.Gold);
-            // The refused OK took the menu away and left both buildings picked, in front of the town's
-            // facilities (they would catch the later tests' taps): they are put away as the menu's cancel does.
-            ElpisCommandController.ElpisCommandControl.UnitPlacing_CANCEL(rNew.gameObject);
+            // The refused OK took the menu away and left the building picked, in front of the town's
+            // facilities (it would catch the later tests' taps): it is put away as the menu's cancel does.
             ElpisCommandController.ElpisCommandControl.UnitPlacing_CANCEL(goSecond);
         }
     
@@ -230,9 +237,9 @@ namespace Game.Tests
                 DragToFreeTiles(rFacility, vFrom);
                 if (rUnit == rForge)
                 {
-                    Tap(rMenu, "OnClick_Rotate");
+                    Tap(rMenu.Btn_Rotate, "");
                 }
-                Tap(rMenu, "OnClick_Ok");
+                Tap(rMenu.Btn_OK, "");
                 Vector3 vTo = rFacility.transform.position;
                 Assert.True(GameClient.RunUntil(() => rUnit.Location.X == vTo.x && rUnit.Location.Z == vTo.z, 5f), rUnit.Location.X + "," + rUnit.Location.Z);
             }
@@ -276,13 +283,13 @@ namespace Game.Tests
             int nGold = Land.Money.Gold;
             View_BuildMenu rMenu = Pick(Facility(rSold));
             Assert.True(rMenu.IsSale);
-            Tap(rMenu, "OnClick_Sell");
+            Tap(rMenu.Btn_Sell, "");
             Tap(Open<View_MB_TwoButton>(), "OnClick_Right");
             Assert.True(GameClient.RunUntil(() => !Land.UnitInventory.IsExistContent(rSold.Self), 5f));
             Assert.Equal(nGold + 200, Land.Money.Gold);
 
             // The edit menu's recall: the facility goes back to storage as its item.
-            Tap(Pick(Facility(rRecalled)), "OnClick_Recall");
+            Tap(Pick(Facility(rRecalled)).Btn_Recall, "");
             CClientItem rItem = null;
             Assert.True(GameClient.RunUntil(() => (rItem = Land.ItemInventory.IterateContent().OfType<CClientItem>().FirstOrDefault(r => r.ItemIndex == 5004)) != null, 5f));
             Assert.False(Land.UnitInventory.IsExistContent(rRecalled.Self));
@@ -300,7 +307,7 @@ namespace Game.Tests
             Tap(rTab, "OnClick_Use");
             rMenu = Open<View_BuildMenu>();
             DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
-            Tap(rMenu, "OnClick_Ok");
+            Tap(rMenu.Btn_OK, "");
             CClientUnit rBack = null;
             Assert.True(GameClient.RunUntil(() => (rBack = Units(5004).FirstOrDefault(r => !setBefore.Contains(r.Self.Object))) != null, 5f));
             Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rBack.StateType);
