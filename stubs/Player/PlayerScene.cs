@@ -417,6 +417,8 @@ public static class PlayerScene
         { "Item_ForgeTarget", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Item_ForgeTarget+UICheckbox startsChecked=False activeMessage=OnSelect_Item clickMessage=OnDoubleCheck_Item" } },
         { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
         // The item box (the random box's result): its popup's socket icons and their grid.
+        // The count box: its gauge tells the view its change (the count's label follows the "+" and "-").
+        { "View_MB_CountGauge", new string[] { "ProgressBar=UISlider eventReceiver=./ functionName=OnSliderChange", "=View_MB_CountGauge" } },
         { "View_MB_ItemInfo", new string[] { "itemMgr/socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./itemMgr/socketMgr/iconMgr", "=View_MB_ItemInfo" } },
         { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "btnEnchant=UIButtonMessage", "=ItemPopupDescriptionMgr" } },
         { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },

@@ -577,7 +577,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The sell in the storage popup: a stack asks its count in the count gauge box, then the
+        /// The sell in the storage popup: a stack asks its count in the count gauge box (its "+" adds one), then the
         /// two-button box confirms; a single item goes straight to the two-button box. The land's
         /// gold grows by the sell price the client shows.
         /// </summary>
@@ -585,18 +585,21 @@ namespace Game.Tests
         public void TheStorageViewSellsPartOfAStackThenAWholeItemForGold()
         {
             Enter();
-            Gain(2001, 2);
+            Gain(2001, 3);
             View_House_Items rView = OpenStorage();
             CClientItem rStack = Stored(2001)[0];
             int nStack = rStack.Number, nGold = Land.Money.Gold;
-            Assert.True(nStack >= 2);
+            Assert.True(nStack >= 3);
             Tap(PlayerScene.PathOf(Pick(rView, rStack).gameObject), "OnClick_Sell");
             View_MB_CountGauge rCount = Open<View_MB_CountGauge>();
             Assert.Equal("1/" + nStack, rCount.Text_Count.text);
+            // Its "+" moves the gauge, which tells the view: the count shows two, and two are sold.
+            Tap(PlayerScene.PathOf(rCount.gameObject), "OnClick_Right");
+            Assert.Equal("2/" + nStack, rCount.Text_Count.text);
             Tap(PlayerScene.PathOf(rCount.gameObject), "OnClick_OK");
             Confirm();
-            Wait(() => rStack.Number == nStack - 1);
-            int nPrice = UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 1);
+            Wait(() => rStack.Number == nStack - 2);
+            int nPrice = UITableHelper.instance.GetItemPrice(rStack.ItemIndex, 2);
             Assert.Equal(nGold + nPrice, Land.Money.Gold);
 
             CClientItem rWhole = Gain(1002, 1)[0];
