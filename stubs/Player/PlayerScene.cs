@@ -157,7 +157,13 @@ public static class PlayerScene
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid=UIGrid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill1=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill2=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
-            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
+            // The part's two cases, each shown alone with its labels: the upgrade's levels, or the level too low (or the top reached).
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase=", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase/Text_CurrentLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase/Text_NextLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase=", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase/Text_MaxLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase/Text_CantDescription=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid Text_CurrentLv=UpgradeCase/Text_CurrentLv "
+                + "Text_NextLv=UpgradeCase/Text_NextLv Text_MaxLv=CantUpgradeCase/Text_MaxLv Text_CantDescription=CantUpgradeCase/Text_CantDescription",
             "Dlg_SkillUpgrade/View_SkillUpgradePart=View_SkillUpgradePart UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_SkillUpgrade SkillPart=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills active=true", "Dlg_SkillUpgrade/View_SkillUpgradePart/ParentDlg=MyUIUnitBase UnitType=Unit",
             // The training list (the training building's): a window of one view (saved hidden) with the heroes' faces, the chosen
             // hero's description and the building's training works (a check icon each; its second tap starts the training).

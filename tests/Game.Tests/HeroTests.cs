@@ -562,6 +562,14 @@ namespace Game.Tests
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();
+            // At level 1 the skill dialog shows the level too low (its own case of the skill part).
+            const string strPart = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_SkillUpgrade/View_SkillUpgradePart";
+            string strTooLow = "/Skills/CantUpgradeCase/Text_CantDescription \"" + UIHelper.STR(400070006u) + "\"";
+            Tap(OpenHeroScreen(rHero), "OnClick_SkillUpgrade");
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Find(strPart + "/Skills/Grid/Skill1").GetComponent<House_SkillCheckIcon>().SkillID?.IsSame(rSkill.Self) == true, 5f));
+            Assert.Equal("", PlayerScene.Execute("tap " + strPart + "/Skills/Grid/Skill1", PlayerLoop.RunFrames));
+            Assert.Contains(strPart + strTooLow, PlayerScene.Screen());
+            Assert.Equal("", PlayerScene.Execute("tap UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_SkillUpgrade OnClick_Close", PlayerLoop.RunFrames));
             // The skill work asks for level 2: four trainings at the training ground (work 8, 30 gold, 30 experience by the
             // grow reward table) fill the hero's first bar of 100.
             for (int i = 1; i <= 4; i++)
@@ -578,9 +586,11 @@ namespace Game.Tests
             // upgrade button hand the work for the skill's level and the building to the town page, whose gauge bar sends the
             // join; the join's handler asks for the training, which makes the hero's work.
             Tap(OpenHeroScreen(rHero), "OnClick_SkillUpgrade");
-            const string strPart = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_SkillUpgrade/View_SkillUpgradePart";
             Assert.True(GameClient.RunUntil(() => PlayerScene.Find(strPart + "/Skills/Grid/Skill1").GetComponent<House_SkillCheckIcon>().SkillID?.IsSame(rSkill.Self) == true, 5f));
             Assert.Equal("", PlayerScene.Execute("tap " + strPart + "/Skills/Grid/Skill1", PlayerLoop.RunFrames));
+            // Now it can learn: the levels show, and no "too low" label.
+            Assert.Contains(strPart + "/Skills/UpgradeCase/Text_NextLv \"Lv.2\"", PlayerScene.Screen());
+            Assert.DoesNotContain(UIHelper.STR(400070006u), PlayerScene.Screen());
             Assert.Equal("", PlayerScene.Execute("tap " + strPart + " OnClick_SkillUpgrade", PlayerLoop.RunFrames));
             Assert.True(GameClient.RunUntil(() => Land.WorkInventory.IterateContent().OfType<CClientWork>().Any(w => w.AvatarIdentity.Object == rHero.Self.Object), 10f));
             Assert.Equal(730, Land.Money.Gold);
