@@ -164,7 +164,13 @@ public static class PlayerScene
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid=UIGrid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill1=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill2=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
-            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
+            // The part's two cases, each shown alone with its labels: the upgrade's levels, or the level too low (or the top reached).
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase=", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase/Text_CurrentLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase/Text_NextLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase=", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase/Text_MaxLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase/Text_CantDescription=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid Text_CurrentLv=UpgradeCase/Text_CurrentLv "
+                + "Text_NextLv=UpgradeCase/Text_NextLv Text_MaxLv=CantUpgradeCase/Text_MaxLv Text_CantDescription=CantUpgradeCase/Text_CantDescription",
             "Dlg_SkillUpgrade/View_SkillUpgradePart=View_SkillUpgradePart UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_SkillUpgrade SkillPart=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills active=true", "Dlg_SkillUpgrade/View_SkillUpgradePart/ParentDlg=MyUIUnitBase UnitType=Unit",
             // The training list (the training building's): a window of one view (saved hidden) with the heroes' faces, the chosen
             // hero's description and the building's training works (a check icon each; its second tap starts the training).
@@ -252,7 +258,12 @@ public static class PlayerScene
         { "DungeonBoxEffect_Keep", new string[] { "=Animation+AnimationAgent m_Animations=Gacha_Silver_Keep:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Keep:1:OnAniEvent_UIAnimationEnd" } },
         { "DungeonBoxEffect_Pull", new string[] { "Item=", "Item/IconSprite=UISprite", "Item=Unit_IconItem_WithName IconSprite=./Item/IconSprite",
             "=Animation+AnimationAgent m_Animations=Gacha_Silver_Pull:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Pull:1:OnAniEvent_UIAnimationEnd" } },
-        { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        // The build menu's buttons, each telling the view (OnEvent_Enable turns a button off: its collider refuses the tap).
+        { "View_BuildMenu", new string[] { "Btn_OK=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Ok",
+            "Btn_Rotate=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Rotate",
+            "Btn_Sell=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Sell",
+            "Btn_Recall=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Recall",
+            "=View_BuildMenu+Base_ObjectFollowUI" } },
         { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View ParentView=./",
             "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View ParentView=./",
@@ -424,6 +435,8 @@ public static class PlayerScene
         { "Item_ForgeTarget", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Item_ForgeTarget+UICheckbox startsChecked=False activeMessage=OnSelect_Item clickMessage=OnDoubleCheck_Item" } },
         { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
         // The item box (the random box's result): its popup's socket icons and their grid.
+        // The count box: its gauge tells the view its change (the count's label follows the "+" and "-").
+        { "View_MB_CountGauge", new string[] { "ProgressBar=UISlider eventReceiver=./ functionName=OnSliderChange", "=View_MB_CountGauge" } },
         { "View_MB_ItemInfo", new string[] { "itemMgr/socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./itemMgr/socketMgr/iconMgr", "=View_MB_ItemInfo" } },
         { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "btnEnchant=UIButtonMessage", "=ItemPopupDescriptionMgr" } },
         { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
@@ -749,7 +762,7 @@ public static class PlayerScene
         return path;
     }
 
-    /// <summary>The active objects, one path a line, each with its label's text.</summary>
+    /// <summary>The active objects, one path a line, each with its label's text; "(off)" where its collider is off (a tap is refused).</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -760,6 +773,11 @@ public static class PlayerScene
                 continue;
             }
             sb.Append(PathOf(go));
+            Collider collider = go.GetComponent<Collider>();
+            if (collider != null && !collider.enabled)
+            {
+                sb.Append(" (off)");
+            }
             UILabel label = go.GetComponent<UILabel>();
             if (label != null)
             {
