@@ -108,9 +108,9 @@ namespace Game.Tests
             CClientAvatar rHero = Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
             ItemJobTests.TapFacility(DungeonArenaListTests.Facility(rArena));
             View_ArenaList rView = DungeonArenaListTests.Open<View_ArenaList>();
-            ArenaListItem rItem = DungeonArenaListTests.Item(rView, 301);
+            ArenaListItem rItem = DungeonArenaListTests.Item(rView, 99);
             Assert.Equal("Arena", rItem.Text_ArenaName.text);
-            Assert.Equal("Hill Arena", DungeonArenaListTests.Item(rView, 302).Text_ArenaName.text);
+            Assert.Equal("Hill Arena", DungeonArenaListTests.Item(rView, 97).Text_ArenaName.text);
 
             // The first tap picks the area, the second asks to go in (the items stand side by side under the grid here, their
             // places are prefab content: one path names them all, so the item is touched by its object); the box's right button goes.
@@ -118,7 +118,7 @@ namespace Game.Tests
             DungeonArenaListTests.Touch(rItem);
             DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MB_TwoButton>(), "OnClick_Right");
             Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
-            Assert.Equal(301u, Simulation.Area.AreaIndex);
+            Assert.Equal(99u, Simulation.Area.AreaIndex);
             Assert.Equal(AREA_SORT_TYPE.RST_ARENA, Simulation.Area.SortType);
             Assert.True(Simulation.Hero.Self.IsSame(rHero.Self));
             // The page welcomes the hero to the arena's room by its name.
@@ -148,7 +148,7 @@ namespace Game.Tests
             Assert.True(DownLoadOptionTable.This.IsPvPActive);
             CClientUnit rArena = DungeonArenaListTests.BuildArena();
             ItemJobTests.TapFacility(DungeonArenaListTests.Facility(rArena));
-            ArenaListItem rItem = DungeonArenaListTests.Item(DungeonArenaListTests.Open<View_ArenaList>(), 302);
+            ArenaListItem rItem = DungeonArenaListTests.Item(DungeonArenaListTests.Open<View_ArenaList>(), 97);
             DungeonArenaListTests.Touch(rItem);
             DungeonArenaListTests.Touch(rItem);
             Assert.True(GameClient.RunUntil(() => DungeonArenaListTests.Open<View_MessageBox>().Text_Message.text == UIHelper.STR(410010035u), 5f));
