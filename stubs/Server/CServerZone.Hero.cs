@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the zone's answers about the hero in an area (its load chain, skills and cooltimes, revival, potions, the area's end and reward, the arena's score).
+// Stand-in for the game's servers: the zone's answers about the hero in an area (its load chain, skills and cooltimes, revival, potions, the area's end and reward, the arena match's state).
 using System;
 using System.Collections.Generic;
 
@@ -82,10 +82,7 @@ namespace Server
                 case OPCODE_TYPE.CTOZ_PVP_INFO_REQ:
                 case OPCODE_TYPE.ZTOC_PVP_INFO:
                     {
-                        ZTOC_PVP_INFO sInfo = new ZTOC_PVP_INFO();
-                        sInfo.eState = ARENA_TARGET_UNIT_STATE.ARENA_STATE_NONE;
-                        sInfo.nTeamCount = 2;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_PVP_INFO, sInfo);
+                        rConnection.Send(OPCODE_TYPE.ZTOC_PVP_INFO, ArenaInfo(rArea));
                     }
                     return true;
             }
@@ -188,7 +185,7 @@ namespace Server
                         sSpawn.fTAS = ATTACK_SPEED;
                         sSpawn.fTAD = ATTACK_DELAY;
                         sSpawn.fTCC = CAST_TIME;
-                        sSpawn.idxTeam = 0;
+                        sSpawn.idxTeam = ArenaTeam(rConnection);
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_SPAWN, sSpawn);
                     }
                     return true;

@@ -388,6 +388,7 @@ namespace Server
             sDamage.sHp.uMaximum = nHpMaximum;
             sDamage.sHp.uCurrent = nHp;
             foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_COMBAT_DAMAGE, sDamage); }
+            if (rMob != null) { ArenaHit(rConnection, rMob, idSource, nDamage); }
 
             if (nHp > 0) { return; }
             ZTOC_COMBAT_DEATH sDeath = new ZTOC_COMBAT_DEATH();
