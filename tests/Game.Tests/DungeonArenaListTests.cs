@@ -95,7 +95,7 @@ namespace Game.Tests
     /// <summary>
     /// With the arena open the arena building's tap opens the list of its areas (each arena series' areas, the arena
     /// work table's) beside the heroes' faces; the area tapped twice asks to go in, and the answer takes the chosen hero
-    /// through the lobby and zone onto the dungeon page of the arena area.
+    /// through the lobby and zone onto the dungeon page of the arena area, where the match is played to its result.
     /// </summary>
     public class DungeonArenaEnterTests
     {
@@ -129,6 +129,11 @@ namespace Game.Tests
             // (PvpInfoRequest), whose answer gives the arena manager its teams.
             Assert.True(GameClient.RunUntil(() => DungeonPlayer.Mobs().Count == 3, 10f));
             Assert.True(GameClient.RunUntil(() => PVPManager.This.TeamCount == 2, 10f));
+
+            // The hero's blows fell the area's target unit: the hero's team wins, and the client's box says so.
+            CClientActor rTarget = DungeonPlayer.Mobs().Single(m => m.KindIndex == Simulation.Area.PvpTargetUnitIndex);
+            DungeonPlayer.Kill(new List<CClientActor> { rTarget });
+            Assert.True(GameClient.RunUntil(() => DungeonArenaListTests.Open<View_MessageBox>().Text_Message.text == UIHelper.STR(417000002u), 5f));
         }
 
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }

@@ -24,4 +24,26 @@ namespace Game.Tests
             Assert.Equal(rView.heroCard.textName.text, rCard.textName.text);
         }
     }
+
+    /// <summary>
+    /// With the arena open, the ranking's arena button (View_ArenaRanking.OnClick_Arena) shows the world map's view of the
+    /// hero's arena area (UIHelper.GetArenaIndex: a new hero's grade D names area 99), whose enter button takes the hero in.
+    /// </summary>
+    public class DungeonArenaButtonTests
+    {
+        [Fact]
+        public void TheRankingsArenaButtonTakesANewHeroIntoItsArenaArea()
+        {
+            PatchStart.EnterTown();
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + WorldMapTests.MenuBar + " OnClick_Arena", PlayerLoop.RunFrames));
+            View_ArenaRanking rRanking = null;
+            Assert.True(GameClient.RunUntil(() => (rRanking = DungeonPlayer.Shown<View_ArenaRanking>()) != null, 5f));
+            DungeonPlayer.Tap(rRanking, "OnClick_Arena");
+            View_WorldMap_Normal rArea = null;
+            Assert.True(GameClient.RunUntil(() => (rArea = DungeonPlayer.Shown<View_WorldMap_Normal>()) != null && rArea.FieldUI.AreaIndex == 99u, 5f));
+            DungeonPlayer.Tap(rArea.Btn_Single.transform, null);
+            Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+            Assert.Equal(99u, DungeonPlayer.Simulation.Area.AreaIndex);
+        }
+    }
 }
