@@ -74,7 +74,9 @@ namespace Server
                 case TABLE_TYPE.MOB_DATA:       return new CMobDataTable();
                 case TABLE_TYPE.HOUSE_UNIT:     return new CHouseUnitTable();
                 case TABLE_TYPE.FIELD_UNIT:     return new CFieldUnitTable();
+                case TABLE_TYPE.AREA_DATA:      return new CAreaDataTable();
                 case TABLE_TYPE.DUNGEON_AREA:   return new CDungeonAreaTable();
+                case TABLE_TYPE.DUNGEON_WORK:   return new CDungeonWorkTable();
                 case TABLE_TYPE.DUNGEON_UNIT:   return new CDungeonUnitTable();
                 case TABLE_TYPE.DUNGEON_REWARD: return new CDungeonRewardTable();
                 case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();

@@ -280,12 +280,13 @@ namespace Server
                     {
                         CTOZ_AREA_REWARD sReward = new CTOZ_AREA_REWARD();
                         rInstruction.GetOperand(ref sReward);
-                        if (sReward.idArea != rArea.idArea || !rArea.bComplete || rArea.bRewarded)
+                        if (sReward.idArea != rArea.idArea || !rArea.bComplete || rArea.ltRewarded.Contains(Hero(rConnection)))
                         {
                             Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                             return true;
                         }
-                        rArea.bRewarded = true;
+                        // Each hero of the area takes the reward once.
+                        rArea.ltRewarded.Add(Hero(rConnection));
                         // The area's reward (the dungeon reward table): gold, gems, experience and its item.
                         CDungeonRewardTable rRewardTable = m_rTables.Lookup<CDungeonRewardTable>(TABLE_TYPE.DUNGEON_REWARD);
                         CDungeonReward rReward = null;

@@ -80,7 +80,12 @@ namespace Server
                                 if (rOwner.nEp < 1) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
                                 rOwner.nEp--;
                             }
+                            // A multi-player dungeon's opener joins the open area of that index that has not started
+                            // and is not full (its first hero the master); a secret one is its opener's alone.
+                            CServerArea rOpen = sOpen.bSecret ? null : OpenAreaOf(sOpen.idxArea);
+                            if (rOpen != null && JoinArea(rConnection, rOpen, sOpen.idAvatar)) { break; }
                             CServerArea rArea = OpenArea(sOpen.idAvatar, sOpen.idxArea);
+                            rArea.bSecret = sOpen.bSecret;
                             rConnection.Tag = rArea;
                             rConnection.idAvatar = (uint)rArea.idAvatar;
                             Enter(rConnection, rArea);
@@ -109,10 +114,11 @@ namespace Server
                             rInstruction.GetOperand(ref sStart);
                             CServerArea rArea = rConnection.Tag as CServerArea;
                             if (rArea == null || rArea.idArea != sStart.idArea) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.REENTRY); break; }
+                            rArea.bStart = true;
                             ZTOC_AREA_START sReply = new ZTOC_AREA_START();
                             sReply.idAvatar = rArea.idAvatar;
                             sReply.idArea = rArea.idArea;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_AREA_START, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AREA_START, sReply); }
                             SpawnMobs(rConnection, rArea);
                         }
                         break;
@@ -125,7 +131,12 @@ namespace Server
                             ZTOC_AREA_LEAVE sReply = new ZTOC_AREA_LEAVE();
                             sReply.idAvatar = sLeave.idAvatar;
                             sReply.idArea = sLeave.idArea;
-                            m_mapArea.Remove(sLeave.idArea);
+                            // The others in the area see the hero go; the area closes with its last hero.
+                            List<CServerConnection> ltOther = rConnection.Tag == null ? new List<CServerConnection>() : Neighbours(rConnection).FindAll(c => c != rConnection);
+                            ZTOC_AVATAR_DETACH sDetach = new ZTOC_AVATAR_DETACH();
+                            sDetach.idAvatar = Hero(rConnection);
+                            foreach (CServerConnection rOther in ltOther) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_DETACH, sDetach); }
+                            if (ltOther.Count == 0) { m_mapArea.Remove(sLeave.idArea); }
                             rConnection.Tag = null;
                             rConnection.Send(OPCODE_TYPE.ZTOC_AREA_LEAVE, sReply);
                         }
@@ -142,7 +153,7 @@ namespace Server
                             sReply.pt3dSource = sMove.pt3dSource;
                             sReply.pt3dTarget = sMove.pt3dTarget;
                             sReply.fDirection = sMove.fDirection;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_POINT, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_POINT, sReply); }
                         }
                         break;
 
@@ -156,7 +167,7 @@ namespace Server
                             sReply.eMoveType = sMove.eMoveType;
                             sReply.idSource = sMove.idSource;
                             sReply.fDirection = sMove.fDirection;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_TARGET, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_TARGET, sReply); }
                         }
                         break;
 
@@ -167,7 +178,7 @@ namespace Server
                             Locate(rConnection, sMove.idSource, sMove.pt3dSource);
                             ZTOC_MOVE_UPDATE sReply = new ZTOC_MOVE_UPDATE();
                             sReply.idSource = sMove.idSource;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_UPDATE, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_UPDATE, sReply); }
                         }
                         break;
 
@@ -179,7 +190,7 @@ namespace Server
                             ZTOC_MOVE_STOP sReply = new ZTOC_MOVE_STOP();
                             sReply.idSource = sMove.idSource;
                             sReply.fDirection = sMove.fDirection;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_STOP, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_STOP, sReply); }
                         }
                         break;
 
@@ -267,6 +278,24 @@ namespace Server
             return rArea;
         }
 
+        /// <summary>
+        /// The open area of this index that another opener may join: a multi-player dungeon's (its
+        /// area table's capacity above one), not secret, not started, with a hero in it and room for another.
+        /// </summary>
+        private CServerArea OpenAreaOf(uint idxArea)
+        {
+            CAreaDataTable rTable = m_rTables.Lookup<CAreaDataTable>(TABLE_TYPE.AREA_DATA);
+            CAreaData rData = null;
+            if (rTable == null || !rTable.LookupData(idxArea, ref rData) || rData.SortType != AREA_SORT_TYPE.RST_DUNGEON || rData.AvatarCapcity <= 1) { return null; }
+            foreach (CServerArea rArea in m_mapArea.Values)
+            {
+                if (rArea.idxArea != idxArea || rArea.bSecret || rArea.bStart) { continue; }
+                int nHero = m_ltConnection.FindAll(c => c.Tag == rArea).Count;
+                if (nHero > 0 && nHero < rData.AvatarCapcity) { return rArea; }
+            }
+            return null;
+        }
+
         private uint AvatarKind(ulong idAvatar)
         {
             foreach (CServerAccount rAccount in m_rWorld.Accounts)
@@ -342,7 +371,7 @@ namespace Server
                 sAttach.fTAD = ATTACK_DELAY;
                 sAttach.fTCC = CAST_TIME;
                 sAttach.bAppear = true;
-                rConnection.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, sAttach);
+                foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, sAttach); }
             }
         }
 
@@ -397,11 +426,12 @@ namespace Server
             if (rMob == null) { return; }
 
             rArea.mapMob.Remove(idTarget);
-            if (rArea.mapMob.Count == 0)
+            // The area is cleared for each of its heroes, each with a chest of its own.
+            if (rArea.mapMob.Count == 0) foreach (CServerConnection rOther in Neighbours(rConnection))
             {
                 ZTOC_AREA_CLEAR sClear = new ZTOC_AREA_CLEAR();
                 sClear.idArea = rArea.idArea;
-                rConnection.Send(OPCODE_TYPE.ZTOC_AREA_CLEAR, sClear);
+                rOther.Send(OPCODE_TYPE.ZTOC_AREA_CLEAR, sClear);
 
                 // The area's chest: a gacha item kept in the area (its gacha inventory) until the
                 // reward popup opens it (CTOZ_AREA_CHEST).
@@ -416,7 +446,7 @@ namespace Server
                     sKeep.nNumber = 1;
                     sKeep.bIdentify = true;
                     rArea.ltKeep.Add(sKeep);
-                    rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_KEEP, sKeep);
+                    rOther.Send(OPCODE_TYPE.ZTOC_ITEM_KEEP, sKeep);
                 }
             }
         }
@@ -507,7 +537,7 @@ namespace Server
             sReply.uDamage = nDamage;
             sReply.pt3dPoint = pt3dPoint;
             sReply.fDirection = fDirection;
-            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
+            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply); }
             Damage(rConnection, idSource, idTarget, nDamage, DAMAGE_TYPE.DAMAGE_COMBAT);
         }
 
@@ -536,10 +566,12 @@ namespace Server
         public uint         idxArea;
         public uint         idxStage;
         public bool         bMaster;
+        public bool         bSecret;
+        public bool         bStart;
         public ulong        idAvatar;
         public uint         idxKind;
         public bool         bComplete;
-        public bool         bRewarded;
+        public List<ulong>  ltRewarded = new List<ulong>();
         public Dictionary<ulong, CServerMob> mapMob = new Dictionary<ulong, CServerMob>();
         public List<ZTOC_CHEST_LOAD> ltChest = new List<ZTOC_CHEST_LOAD>();
         public List<ZTOC_ITEM_KEEP> ltKeep = new List<ZTOC_ITEM_KEEP>();
