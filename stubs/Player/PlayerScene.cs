@@ -194,7 +194,9 @@ public static class PlayerScene
             "Dlg_DungeonEmotion=Dlg_PrefabBase UnitID=Dlg_DungeonEmotion UnitType=DLG PrefabView=View_DungeonEmotion",
             "Dlg_Friend=Dlg_PrefabBase UnitID=Dlg_Friend UnitType=DLG PrefabView=View_Friend",
             "Mgr_ChatCard PrefabChatCard=View_ChatCard",
-            "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton", "NGUI_PageController_Dungeon" } },
+            "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton",
+            // A tapped hero's status window: the player's own hero's page, or another player's.
+            "Dlg_ActorStatusBar=Dlg_PrefabBase UnitID=Dlg_ActorStatusBar UnitType=DLG PrefabView=View_ActorStatusBar", "NGUI_PageController_Dungeon" } },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
@@ -373,6 +375,8 @@ public static class PlayerScene
             "=View_Friend+TweenPosition+UIPanel" } },
         { "FriendCard_KaKao_Help", new string[] { "=FriendCard_KaKao_Help+UIButtonMessage functionName=OnClick_Friend" } },
         // The emotion picker's buttons: an icon with its name, telling the picker its emotion.
+        { "View_ActorStatusBar", new string[] { "View_ActorStatusBar_Hero=View_ActorStatusBar_Hero UnitID=View_ActorStatusBar_Hero UnitType=View",
+            "View_ActorStatusBar_User=View_ActorStatusBar_User UnitID=View_ActorStatusBar_User UnitType=View", "=View_ActorStatusBar" } },
         { "View_DungeonEmotion", new string[] { "=View_DungeonEmotion PrefabItem=Icon_Emotion" } },
         { "Icon_Emotion", new string[] { "Name=UILabel", "=Unit_IconBase+UIButtonDataMessage functionName=OnClick_Emotion" } },
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },

@@ -216,6 +216,10 @@ namespace Server
                         sPublish.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
                         sPublish.idAvatar = Hero(rConnection);
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_PUBLISH, sPublish);
+                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
+                        sMoney.uGem = rAccount.nGem;
+                        sMoney.uGold = rAccount.nGold;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
                         // An arena has no start (the client shows no start button there): its mobs are there when the hero is.
                         CArenaWorkTable rArenaTable = m_rTables.Lookup<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK);
                         CArenaWork rArenaWork = null;

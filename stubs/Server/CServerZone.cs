@@ -71,14 +71,20 @@ namespace Server
                             CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
                             rInstruction.GetOperand(ref sOpen);
                             if (sOpen.nVersionCode > CServerLobby.VERSION_CODE) { Message(rConnection, SYSTEM_MESSAGE_TYPE.VERSION_INVAILD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
-                            // A dungeon area costs its opener one energy point (sent back with the hero's publish).
+                            // A dungeon area costs its opener what the area's work row names: its energy and its navigate
+                            // price (the area view shows them, the client checks them before it navigates), both sent back
+                            // with the hero's publish.
                             CServerAccount rOwner = null;
-                            CDungeonAreaTable rDungeonTable = m_rTables.Lookup<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA);
-                            CDungeonArea rDungeon = null;
-                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rDungeonTable != null && rDungeonTable.LookupData(sOpen.idxArea, ref rDungeon))
+                            CDungeonWorkTable rWorkTable = m_rTables.Lookup<CDungeonWorkTable>(TABLE_TYPE.DUNGEON_WORK);
+                            CDungeonWork rWork = null;
+                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rWorkTable != null && rWorkTable.LookupData(sOpen.idxArea, ref rWork))
                             {
-                                if (rOwner.nEp < 1) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
-                                rOwner.nEp--;
+                                if (rOwner.nEp < rWork.Ep) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                if (rOwner.nGem < rWork.NavigatePrice.Gem) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_GEM, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                if (rOwner.nGold < rWork.NavigatePrice.Gold) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_GOLD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                rOwner.nEp -= rWork.Ep;
+                                rOwner.nGem -= rWork.NavigatePrice.Gem;
+                                rOwner.nGold -= rWork.NavigatePrice.Gold;
                             }
                             // A multi-player dungeon's opener joins the open area of that index that has not started
                             // and is not full (its first hero the master); a secret one is its opener's alone.

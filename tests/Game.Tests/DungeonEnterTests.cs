@@ -107,14 +107,16 @@ namespace Game.Tests
         {
             GameClient.EnterTown();
             CClientLand rLand = DungeonPlayer.Simulation.Land;
-            int nEp = rLand.Ep.Current;
+            int nEp = rLand.Ep.Current, nGem = rLand.Money.Gem;
             // The hero's attack as its screen shows it in town.
             int nAttack = rLand.AvatarInventory.IterateContent().OfType<CClientAvatar>().First().CalcTAP();
             List<CClientActor> ltMob = null;
             Assert.DoesNotContain(GameClient.Errors(() => ltMob = DungeonPlayer.Enter(201)), e => e.Contains("DlgMgr::AddDlg"));
             Assert.Equal(201u, DungeonPlayer.Simulation.Area.AreaIndex);
             Assert.Equal(AREA_SORT_TYPE.RST_DUNGEON, DungeonPlayer.Simulation.Area.SortType);
-            Assert.Equal(nEp - 1, rLand.Ep.Current);
+            // The area's work row: two energy points and its navigate price, a gem.
+            Assert.Equal(nEp - 2, rLand.Ep.Current);
+            Assert.Equal(nGem - 1, rLand.Money.Gem);
             Assert.Equal(3, ltMob.Select(m => m.KindIndex).Distinct().Count());
             // Each mob's health is its ability's (the mob table's ability row); the hero's blow takes its attack.
             ION.Share.CMobDataTable rMobTable = null;

@@ -510,7 +510,8 @@ namespace Game.Tests
             {
                 DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
                 // The call window shows the caller and the message; its join asks to enter the caller's area.
-                Assert.True(GameClient.RunUntil(() => PlayerScene.Find(CallWindow).GetComponent<View_Dungeon_FriendCallButton>().Text_Nickname.text == UIHelper.NickName(ms_rFriend.Account.strNickname), 2f));
+                View_Dungeon_FriendCallButton rWindow = null;
+                Assert.True(GameClient.RunUntil(() => (rWindow = Object.FindObjectsOfType<View_Dungeon_FriendCallButton>().FirstOrDefault(w => w.gameObject.activeInHierarchy)) != null && rWindow.Text_Nickname.text == UIHelper.NickName(ms_rFriend.Account.strNickname), 5f));
                 UISavedValue.IsMoveDungeonByFriendCall = false;
                 NGUI_PageController_Dungeon rPage = NGUI_PageController_Dungeon.This;
                 Assert.Equal(string.Empty, PlayerScene.Execute("tap " + CallWindow + " OnClick_Join", PlayerLoop.RunFrames));
@@ -558,5 +559,38 @@ namespace Game.Tests
         }
 
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+    }
+
+    /// <summary>
+    /// A multi-player dungeon (area 201, its area row's capacity four) that another player has opened and not
+    /// started is joined by the player who goes in next: each sees the other's hero.
+    /// </summary>
+    public class DungeonMeetTests
+    {
+        [Fact]
+        public void APlayerGoingIntoAnOpenMultiPlayerAreaMeetsItsMaster()
+        {
+            SocialScene.EnterTown();
+            COther rOther = new COther();
+            using (CZoneOther rZone = new CZoneOther(rOther, 201))
+            {
+                ZTOC_AREA_ENTER sEnter = new ZTOC_AREA_ENTER();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AREA_ENTER, ref sEnter));
+                Assert.True(sEnter.bMaster);
+
+                DungeonPlayer.Choose(201);
+                Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+                CClientSimulationComponent rSim = CClientSimulationComponent.Instance;
+                Assert.Equal(sEnter.idArea, rSim.Area.Self.Identity);
+                Assert.False(rSim.Area.IsDungeonMaster);
+                // The other's hero stands in the area with its name card; the other is told of the player's hero.
+                CClientAvatar rHero = null;
+                Assert.True(GameClient.RunUntil(() => rSim.ActorManager.LookupActor(new CSimulationIdentity(rZone.HeroIdentity), ref rHero) && rHero.IsPublish, 5f));
+                Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("NameCard_User/TextName \"" + UIHelper.NickName(rOther.Account.strNickname) + "\""), 5f));
+                ZTOC_AVATAR_ATTACH sAttach = new ZTOC_AVATAR_ATTACH();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, ref sAttach));
+                Assert.Equal(rSim.Hero.Self.Identity, sAttach.idAvatar);
+            }
+        }
     }
 }
