@@ -564,7 +564,8 @@ namespace Server
     }
 
     /// <summary>
-    /// An area the zone runs for one hero, and the mobs in it.
+    /// An area the zone runs for its heroes (its first hero the master; others join a multi-player
+    /// dungeon or come on a call), and the mobs in it.
     /// </summary>
     public class CServerArea
     {
