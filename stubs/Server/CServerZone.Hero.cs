@@ -213,6 +213,10 @@ namespace Server
                         sPublish.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
                         sPublish.idAvatar = Hero(rConnection);
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_PUBLISH, sPublish);
+                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
+                        sMoney.uGem = rAccount.nGem;
+                        sMoney.uGold = rAccount.nGold;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
                         // An arena has no start (the client shows no start button there): its mobs are there when the hero is.
                         CArenaWorkTable rArenaTable = m_rTables.Lookup<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK);
                         CArenaWork rArenaWork = null;
@@ -277,12 +281,13 @@ namespace Server
                     {
                         CTOZ_AREA_REWARD sReward = new CTOZ_AREA_REWARD();
                         rInstruction.GetOperand(ref sReward);
-                        if (sReward.idArea != rArea.idArea || !rArea.bComplete || rArea.bRewarded)
+                        if (sReward.idArea != rArea.idArea || !rArea.bComplete || rArea.ltRewarded.Contains(Hero(rConnection)))
                         {
                             Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE);
                             return true;
                         }
-                        rArea.bRewarded = true;
+                        // Each hero of the area takes the reward once.
+                        rArea.ltRewarded.Add(Hero(rConnection));
                         // The area's reward (the dungeon reward table): gold, gems, experience and its item.
                         CDungeonRewardTable rRewardTable = m_rTables.Lookup<CDungeonRewardTable>(TABLE_TYPE.DUNGEON_REWARD);
                         CDungeonReward rReward = null;

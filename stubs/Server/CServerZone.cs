@@ -71,16 +71,27 @@ namespace Server
                             CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
                             rInstruction.GetOperand(ref sOpen);
                             if (sOpen.nVersionCode > CServerLobby.VERSION_CODE) { Message(rConnection, SYSTEM_MESSAGE_TYPE.VERSION_INVAILD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
-                            // A dungeon area costs its opener one energy point (sent back with the hero's publish).
+                            // A dungeon area costs its opener what the area's work row names: its energy and its navigate
+                            // price (the area view shows them, the client checks them before it navigates), both sent back
+                            // with the hero's publish.
                             CServerAccount rOwner = null;
-                            CDungeonAreaTable rDungeonTable = m_rTables.Lookup<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA);
-                            CDungeonArea rDungeon = null;
-                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rDungeonTable != null && rDungeonTable.LookupData(sOpen.idxArea, ref rDungeon))
+                            CDungeonWorkTable rWorkTable = m_rTables.Lookup<CDungeonWorkTable>(TABLE_TYPE.DUNGEON_WORK);
+                            CDungeonWork rWork = null;
+                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rWorkTable != null && rWorkTable.LookupData(sOpen.idxArea, ref rWork))
                             {
-                                if (rOwner.nEp < 1) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
-                                rOwner.nEp--;
+                                if (rOwner.nEp < rWork.Ep) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                if (rOwner.nGem < rWork.NavigatePrice.Gem) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_GEM, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                if (rOwner.nGold < rWork.NavigatePrice.Gold) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_GOLD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                                rOwner.nEp -= rWork.Ep;
+                                rOwner.nGem -= rWork.NavigatePrice.Gem;
+                                rOwner.nGold -= rWork.NavigatePrice.Gold;
                             }
+                            // A multi-player dungeon's opener joins the open area of that index that has not started
+                            // and is not full (its first hero the master); a secret one is its opener's alone.
+                            CServerArea rOpen = sOpen.bSecret ? null : OpenAreaOf(sOpen.idxArea);
+                            if (rOpen != null && JoinArea(rConnection, rOpen, sOpen.idAvatar)) { break; }
                             CServerArea rArea = OpenArea(sOpen.idAvatar, sOpen.idxArea);
+                            rArea.bSecret = sOpen.bSecret;
                             rConnection.Tag = rArea;
                             rConnection.idAvatar = (uint)rArea.idAvatar;
                             Enter(rConnection, rArea);
@@ -109,10 +120,11 @@ namespace Server
                             rInstruction.GetOperand(ref sStart);
                             CServerArea rArea = rConnection.Tag as CServerArea;
                             if (rArea == null || rArea.idArea != sStart.idArea) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.REENTRY); break; }
+                            rArea.bStart = true;
                             ZTOC_AREA_START sReply = new ZTOC_AREA_START();
                             sReply.idAvatar = rArea.idAvatar;
                             sReply.idArea = rArea.idArea;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_AREA_START, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AREA_START, sReply); }
                             SpawnMobs(rConnection, rArea);
                         }
                         break;
@@ -125,7 +137,12 @@ namespace Server
                             ZTOC_AREA_LEAVE sReply = new ZTOC_AREA_LEAVE();
                             sReply.idAvatar = sLeave.idAvatar;
                             sReply.idArea = sLeave.idArea;
-                            m_mapArea.Remove(sLeave.idArea);
+                            // The others in the area see the hero go; the area closes with its last hero.
+                            List<CServerConnection> ltOther = rConnection.Tag == null ? new List<CServerConnection>() : Neighbours(rConnection).FindAll(c => c != rConnection);
+                            ZTOC_AVATAR_DETACH sDetach = new ZTOC_AVATAR_DETACH();
+                            sDetach.idAvatar = Hero(rConnection);
+                            foreach (CServerConnection rOther in ltOther) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_DETACH, sDetach); }
+                            if (ltOther.Count == 0) { m_mapArea.Remove(sLeave.idArea); }
                             rConnection.Tag = null;
                             rConnection.Send(OPCODE_TYPE.ZTOC_AREA_LEAVE, sReply);
                         }
@@ -142,7 +159,7 @@ namespace Server
                             sReply.pt3dSource = sMove.pt3dSource;
                             sReply.pt3dTarget = sMove.pt3dTarget;
                             sReply.fDirection = sMove.fDirection;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_POINT, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_POINT, sReply); }
                         }
                         break;
 
@@ -156,7 +173,7 @@ namespace Server
                             sReply.eMoveType = sMove.eMoveType;
                             sReply.idSource = sMove.idSource;
                             sReply.fDirection = sMove.fDirection;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_TARGET, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_TARGET, sReply); }
                         }
                         break;
 
@@ -167,7 +184,7 @@ namespace Server
                             Locate(rConnection, sMove.idSource, sMove.pt3dSource);
                             ZTOC_MOVE_UPDATE sReply = new ZTOC_MOVE_UPDATE();
                             sReply.idSource = sMove.idSource;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_UPDATE, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_UPDATE, sReply); }
                         }
                         break;
 
@@ -179,7 +196,7 @@ namespace Server
                             ZTOC_MOVE_STOP sReply = new ZTOC_MOVE_STOP();
                             sReply.idSource = sMove.idSource;
                             sReply.fDirection = sMove.fDirection;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_MOVE_STOP, sReply);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOVE_STOP, sReply); }
                         }
                         break;
 
@@ -267,6 +284,24 @@ namespace Server
             return rArea;
         }
 
+        /// <summary>
+        /// The open area of this index that another opener may join: a multi-player dungeon's (its
+        /// area table's capacity above one), not secret, not started, with a hero in it and room for another.
+        /// </summary>
+        private CServerArea OpenAreaOf(uint idxArea)
+        {
+            CAreaDataTable rTable = m_rTables.Lookup<CAreaDataTable>(TABLE_TYPE.AREA_DATA);
+            CAreaData rData = null;
+            if (rTable == null || !rTable.LookupData(idxArea, ref rData) || rData.SortType != AREA_SORT_TYPE.RST_DUNGEON || rData.AvatarCapcity <= 1) { return null; }
+            foreach (CServerArea rArea in m_mapArea.Values)
+            {
+                if (rArea.idxArea != idxArea || rArea.bSecret || rArea.bStart) { continue; }
+                int nHero = m_ltConnection.FindAll(c => c.Tag == rArea).Count;
+                if (nHero > 0 && nHero < rData.AvatarCapcity) { return rArea; }
+            }
+            return null;
+        }
+
         private uint AvatarKind(ulong idAvatar)
         {
             foreach (CServerAccount rAccount in m_rWorld.Accounts)
@@ -342,7 +377,7 @@ namespace Server
                 sAttach.fTAD = ATTACK_DELAY;
                 sAttach.fTCC = CAST_TIME;
                 sAttach.bAppear = true;
-                rConnection.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, sAttach);
+                foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, sAttach); }
             }
         }
 
@@ -398,11 +433,12 @@ namespace Server
             if (rMob == null) { return; }
 
             rArea.mapMob.Remove(idTarget);
-            if (rArea.mapMob.Count == 0)
+            // The area is cleared for each of its heroes, each with a chest of its own.
+            if (rArea.mapMob.Count == 0) foreach (CServerConnection rOther in Neighbours(rConnection))
             {
                 ZTOC_AREA_CLEAR sClear = new ZTOC_AREA_CLEAR();
                 sClear.idArea = rArea.idArea;
-                rConnection.Send(OPCODE_TYPE.ZTOC_AREA_CLEAR, sClear);
+                rOther.Send(OPCODE_TYPE.ZTOC_AREA_CLEAR, sClear);
 
                 // The area's chest: a gacha item kept in the area (its gacha inventory) until the
                 // reward popup opens it (CTOZ_AREA_CHEST).
@@ -417,7 +453,7 @@ namespace Server
                     sKeep.nNumber = 1;
                     sKeep.bIdentify = true;
                     rArea.ltKeep.Add(sKeep);
-                    rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_KEEP, sKeep);
+                    rOther.Send(OPCODE_TYPE.ZTOC_ITEM_KEEP, sKeep);
                 }
             }
         }
@@ -508,7 +544,7 @@ namespace Server
             sReply.uDamage = nDamage;
             sReply.pt3dPoint = pt3dPoint;
             sReply.fDirection = fDirection;
-            rConnection.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply);
+            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_COMBAT_ATTACK, sReply); }
             Damage(rConnection, idSource, idTarget, nDamage, DAMAGE_TYPE.DAMAGE_COMBAT);
         }
 
@@ -529,7 +565,8 @@ namespace Server
     }
 
     /// <summary>
-    /// An area the zone runs for one hero, and the mobs in it.
+    /// An area the zone runs for its heroes (its first hero the master; others join a multi-player
+    /// dungeon or come on a call), and the mobs in it.
     /// </summary>
     public class CServerArea
     {
@@ -537,10 +574,12 @@ namespace Server
         public uint         idxArea;
         public uint         idxStage;
         public bool         bMaster;
+        public bool         bSecret;
+        public bool         bStart;
         public ulong        idAvatar;
         public uint         idxKind;
         public bool         bComplete;
-        public bool         bRewarded;
+        public List<ulong>  ltRewarded = new List<ulong>();
         public Dictionary<ulong, CServerMob> mapMob = new Dictionary<ulong, CServerMob>();
         public List<ZTOC_CHEST_LOAD> ltChest = new List<ZTOC_CHEST_LOAD>();
         public List<ZTOC_ITEM_KEEP> ltKeep = new List<ZTOC_ITEM_KEEP>();
