@@ -113,7 +113,6 @@ namespace Server
                 case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();
                 case TABLE_TYPE.MASTERY_WORK:   return new CMasteryWorkTable();
                 case TABLE_TYPE.ARENA_WORK:     return new CArenaWorkTable();
-                case TABLE_TYPE.AREA_DATA:      return new CAreaDataTable();
                 case TABLE_TYPE.GROW_REWARD:    return new CGrowRewardTable();
                 default:                        return null;
             }
