@@ -397,7 +397,7 @@ public static class PlayerScene
             "Tabs/Tab4=UICheckbox ID=4 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
             "Tabs/Tab5=UICheckbox ID=5 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
             "=View_Shop PrefabView=View_ShopItems" } },
-        { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
+        { "View_ShopItems", new string[] { "=View_ShopItems UnitType=View PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
         // A shop item's price: the gold, gem and cash parts each hold their label.
         { "Shop_ItemUnit", new string[] { "objGold=", "objGold/TextGold=UILabel", "objGem=", "objGem/TextGem=UILabel", "objCash=", "objCash/Price=UILabel",
             "=Shop_ItemUnit+UICheckbox activeMessage=OnSelect_Item TextGold=./objGold/TextGold TextGem=./objGem/TextGem" } },

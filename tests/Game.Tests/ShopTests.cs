@@ -40,11 +40,14 @@ namespace Game.Tests
             return Object.FindObjectsOfType<Shop_ItemUnit>().FirstOrDefault(u => u.gameObject.activeInHierarchy && u.ShopItem != null && u.ItemIndex == idxItem);
         }
 
-        /// <summary>Opens the shop from the town menu bar's shop button (on its recommended category)
-        /// and picks the tab of etc. items.</summary>
+        /// <summary>Opens the shop from the town menu bar's shop button, picks its recommended category
+        /// and the tab of etc. items.</summary>
         private static View_ShopItems OpenShopEtcTab()
         {
             Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar", "OnClick_OpenShop");
+            // The shop opens on the category chosen last: the recommended one's tab.
+            Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy), 5f));
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Shop/View_Shop/Tabs/Tab1", "");
             Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC), 5f));
             Shop_SecondTab rTab = Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC);
             Tap(PlayerScene.PathOf(rTab.gameObject), string.Empty);
@@ -93,14 +96,43 @@ namespace Game.Tests
             // The function category's tab lists its facilities (the forge).
             Tap(PlayerScene.PathOf(rView.transform.parent.gameObject) + "/Tabs/Tab5", "");
             Assert.True(GameClient.RunUntil(() => Icon(5004) != null, 5f));
-            // The town, house and field categories (tabs 2-4) list theirs: the town hall, the house, the field gate.
-            uint[] aFacility = { 5009, 5001, 5005 };
+            // The town, house and field categories (tabs 2-4) list theirs: the land block, the house, the field gate.
+            uint[] aFacility = { 4001, 5001, 5005 };
             for (int i = 0; i < aFacility.Length; i++)
             {
                 Tap(PlayerScene.PathOf(rView.transform.parent.gameObject) + "/Tabs/Tab" + (i + 2), "");
                 Assert.True(GameClient.RunUntil(() => Icon(aFacility[i]) != null, 5f));
             }
             CloseShop();
+        }
+
+        [Fact]
+        public void ALandBlockFromTheTownTabExtendsTheLand()
+        {
+            GameClient.EnterTown();
+            Wallet(1500, 0);
+            int nBlock = Land.BlockList.Count;
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar", "OnClick_OpenShop");
+            Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy), 5f));
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Shop/View_Shop/Tabs/Tab2", "");
+            Assert.True(GameClient.RunUntil(() => Icon(4001) != null && Icon(4002) != null, 5f));
+            // The town table gives the block for the land's count (two) for sale, the next one only after it.
+            Assert.False(Icon(4001).IsLock);
+            Assert.True(Icon(4002).LevelLock);
+            Tap(PlayerScene.PathOf(Icon(4001).gameObject), string.Empty);
+            Tap(PlayerScene.PathOf(Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy).gameObject), "OnClick_BuyItem");
+
+            // The shop closes into extend mode: the cursor on a closed block beside the land, the extend dialog's OK.
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Extent), 5f));
+            Assert.True(GameMain.This.ExtendMode);
+            uint idxBlock = (uint)ElpisBaseLoad.ExpandCusor.CurDontBlockIndex;
+            Assert.False(GameMain.TileMap.IsPlaceableBlock(idxBlock));
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Extent", "OnClick_Ok");
+            Assert.True(GameClient.RunUntil(() => Land.BlockList.Count == nBlock + 1 && Land.BlockList.Contains(idxBlock), 10f));
+            Assert.Equal(500, Land.Money.Gold);
+            // The block's tiles take buildings now.
+            Assert.True(GameMain.TileMap.IsPlaceableTile(TileMap.GetTileIndex((int)(idxBlock % TileMap.MAXROW) * TileMap.BLOCK_ROW_LINE, (int)(idxBlock / TileMap.MAXROW) * TileMap.BLOCK_ROW_LINE)));
+            Assert.True(GameClient.RunUntil(() => !GameMain.This.ExtendMode, 5f));
         }
 
         [Fact]
