@@ -297,11 +297,12 @@ namespace Game.Tests
             return rView.GetComponentsInChildren<ItemUnit_Simulation>().FirstOrDefault(u => u.ItemID.Object == rItem.Self.Object);
         }
 
-        /// <summary>The icon of an item in a view's item list, once it is listed.</summary>
+        /// <summary>The icon of an item in a view's item list, once it is listed and on screen (its start has run).</summary>
         private static ItemUnit_Simulation ListedIcon(Component rView, CClientItem rItem)
         {
             ItemUnit_Simulation rIcon = null;
             Assert.True(GameClient.RunUntil(() => (rIcon = Listed(rView, rItem)) != null, 5f));
+            PlayerLoop.RunFrames(1);
             return rIcon;
         }
 

@@ -50,6 +50,8 @@ namespace Game.Tests
             Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Shop/View_Shop/Tabs/Tab1", "");
             Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC), 5f));
             Shop_SecondTab rTab = Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC);
+            // The tab is touched once it is on screen (its start has run, in the frame after it was made).
+            PlayerLoop.RunFrames(1);
             Tap(PlayerScene.PathOf(rTab.gameObject), string.Empty);
             Assert.True(GameClient.RunUntil(() => Icon(30001) != null && Icon(8001) != null, 5f));
             return Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy);
@@ -64,6 +66,8 @@ namespace Game.Tests
         /// <summary>Picks an item's icon and presses buy; returns the box the client opens.</summary>
         private static MyUIUnitBase Buy(View_ShopItems rView, uint idxItem)
         {
+            // The icon is touched once it is on screen (its start has run).
+            PlayerLoop.RunFrames(1);
             Tap(PlayerScene.PathOf(Icon(idxItem).gameObject), string.Empty);
             Assert.Equal(idxItem, rView.TargetItem);
             Tap(PlayerScene.PathOf(rView.gameObject), "OnClick_BuyItem");
@@ -93,9 +97,10 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => Stored(8001) == nBox + 1, 5f));
             Assert.Equal(7, Land.Money.Gem);
             Assert.Equal(800, Land.Money.Gold);
-            // The function category's tab lists its facilities (the forge).
+            // The function category opens on its first sub-tab, the common facilities (the magic tower).
             Tap(PlayerScene.PathOf(rView.transform.parent.gameObject) + "/Tabs/Tab5", "");
-            Assert.True(GameClient.RunUntil(() => Icon(5004) != null, 5f));
+            Assert.True(GameClient.RunUntil(() => Icon(40005) != null, 5f));
+            Assert.Null(Icon(5004));
             // The town, house and field categories (tabs 2-4) list theirs: the land block, the house, the field gate.
             uint[] aFacility = { 4001, 5001, 5005 };
             for (int i = 0; i < aFacility.Length; i++)
@@ -119,6 +124,7 @@ namespace Game.Tests
             // The town table gives the block for the land's count (two) for sale, the next one only after it.
             Assert.False(Icon(4001).IsLock);
             Assert.True(Icon(4002).LevelLock);
+            PlayerLoop.RunFrames(1);
             Tap(PlayerScene.PathOf(Icon(4001).gameObject), string.Empty);
             Tap(PlayerScene.PathOf(Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy).gameObject), "OnClick_BuyItem");
 

@@ -79,11 +79,12 @@ public class UICheckbox : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the box back to startsChecked and tells the receiver, as at its start.
+    /// Puts the box back to startsChecked and tells the receiver, as at its start; a box not started yet is left to
+    /// its start (a state set before then is its start state, as a new box's).
     /// </summary>
     public void ForceReset()
     {
-        mStarted = true;
+        if (!mStarted) return;
         mChecked = !startsChecked;
         Set(startsChecked, true);
     }
