@@ -33,9 +33,12 @@ namespace Game.Tests
 
             Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar", "OnClick_OpenShop");
             Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_SecondTab>().Any(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC), 5f));
+            // The tab and the icon are touched once they are on screen (their start has run).
+            PlayerLoop.RunFrames(1);
             UICamera.Tap(Object.FindObjectsOfType<Shop_SecondTab>().First(t => t.gameObject.activeInHierarchy && t.TabType == TAB_TYPE.TAB_EQUIPMENT_ETC).gameObject);
             Assert.True(GameClient.RunUntil(() => Icon(90052) != null, 5f));
             View_ShopItems rView = Object.FindObjectsOfType<View_ShopItems>().First(v => v.gameObject.activeInHierarchy);
+            PlayerLoop.RunFrames(1);
             UICamera.Tap(Icon(90052).gameObject);
             Assert.Equal(90052u, rView.TargetItem);
 
