@@ -559,7 +559,7 @@ namespace Game.Tests
         {
             // The skill building the shop's function category sells (the hero screen's skill button asks for it).
             CClientUnit rUnit = ItemJobTests.Facility(40005, 16f).SimulPlacementUnit;
-            CClientUnit rTraining = ItemJobTests.Facility(5011, 12f).SimulPlacementUnit;
+            CClientUnit rTraining = ItemJobTests.Facility(40004, 12f).SimulPlacementUnit;
             Wallet(20, 1000, 30);
             CClientAvatar rHero = Recruit(101);
             CClientSkill rSkill = rHero.SkillInventory.IterateContent().OfType<CClientSkill>().Single();

@@ -14,7 +14,7 @@ namespace Game.Tests
         public void CollectingIntoAFullStorageShowsTheClientsMessage()
         {
             NGUI_PageController_Town rTown = ItemJobTests.Enter();
-            GameFacility rFacility = ItemJobTests.Facility(5003, 8f);
+            GameFacility rFacility = ItemJobTests.Facility(40003, 8f);
             ItemJobTests.Gain(2003, 2);
             ItemJobTests.TapFacility(rFacility);
             View_ProduceList_Posion rView = ItemJobTests.OpenView<View_ProduceList_Posion>(UI_UNIT_ID.Dlg_ProduceList);

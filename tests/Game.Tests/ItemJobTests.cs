@@ -214,7 +214,7 @@ namespace Game.Tests
         public void ProduceTwoPotionsInTheWorkshopAndCollectThem()
         {
             NGUI_PageController_Town rTown = Enter();
-            GameFacility rFacility = Facility(5003, 8f);
+            GameFacility rFacility = Facility(40003, 8f);
             CClientUnit rUnit = rFacility.SimulPlacementUnit;
             for (int i = 0; i < 2; ++i)
             {
@@ -275,7 +275,7 @@ namespace Game.Tests
         public void ProduceWithTooFewMaterialsShowsTheViewsMessage()
         {
             NGUI_PageController_Town rTown = Enter();
-            GameFacility rFacility = Facility(5003, 8f);
+            GameFacility rFacility = Facility(40003, 8f);
             if (Count(2003) == 0) { Gain(2003, 1); }
             Assert.Equal(1, Count(2003));
             int nEp = Land.Ep.Current;

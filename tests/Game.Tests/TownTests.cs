@@ -162,7 +162,7 @@ namespace Game.Tests
             Purse(1000, 10);
             View_TownInfoBar rBar = Open<View_TownInfoBar>();
 
-            CClientUnit rProduce = Build(5003);
+            CClientUnit rProduce = Build(40003);
             CClientUnit rForge = Build(5004);
 
             Assert.Equal(1000 - 200 - 300, Land.Money.Gold);
@@ -180,7 +180,7 @@ namespace Game.Tests
             int nUnit = Land.UnitInventory.SizeContent();
 
             // Over the town hall the menu's OK is off (the screen says so), its tap is refused and the menu stays.
-            View_BuildMenu rMenu = Buy(5003);
+            View_BuildMenu rMenu = Buy(40003);
             GameFacility rNew = rMenu.TargetObject.GetComponent<GameFacility>();
             List<int> ltTile = new List<int>();
             rNew.IsPlaceable = GameMain.TileMap.SetPlacement(Facility(rHall).transform.position, ref rNew, ref ltTile, false);
@@ -198,7 +198,7 @@ namespace Game.Tests
 
             // On free tiles but 50 gold short of the price: nothing is sent.
             Purse(150, 10);
-            rMenu = Buy(5003);
+            rMenu = Buy(40003);
             GameObject goSecond = rMenu.TargetObject;
             DragToFreeTiles(rMenu.TargetObject.GetComponent<GameFacility>());
             Tap(rMenu.Btn_OK, "");
@@ -224,7 +224,7 @@ namespace Game.Tests
         {
             EnterTown();
             Purse(1000, 10);
-            CClientUnit rProduce = Build(5003), rForge = Build(5004);
+            CClientUnit rProduce = Build(40003), rForge = Build(5004);
             UNIT_ROTATE_TYPE eProduce = rProduce.RotateType, eForge = rForge.RotateType;
             Tap(Open<View_TownMenuBar>(), "OpenRedesign");
             Assert.True(GameMain.This.PlaceEditMode);
@@ -256,7 +256,7 @@ namespace Game.Tests
             EnterTown();
             Purse(1000, 10);
             View_TownInfoBar rBar = Open<View_TownInfoBar>();
-            foreach (uint idxItem in new uint[] { 5003, 5004 })
+            foreach (uint idxItem in new uint[] { 40003, 5004 })
             {
                 CClientUnit rUnit = Build(idxItem);
                 int nGold = Land.Money.Gold, nGem = Land.Money.Gem;
@@ -275,7 +275,7 @@ namespace Game.Tests
         {
             EnterTown();
             Purse(1000, 10);
-            CClientUnit rSold = Finish(Build(5003)), rRecalled = Finish(Build(5004));
+            CClientUnit rSold = Finish(Build(40003)), rRecalled = Finish(Build(5004));
             Tap(Open<View_TownMenuBar>(), "OpenRedesign");
 
             // The edit menu's sell, confirmed in the box; the sale goes when its gauge runs out (the builds' rewards are in first).
@@ -526,7 +526,7 @@ namespace Game.Tests
             Server.CServerAccount rAccount = Server.Program.World.LookupAccount(ION.CClientOption.Instance.AccountKey);
             lock (Server.Program.World.SyncRoot) { rAccount.nXp = rAccount.nXpMaximum - 10; }
 
-            CClientUnit rUnit = Build(5003);
+            CClientUnit rUnit = Build(40003);
             Accelerate(rUnit);
             TapPopup(rUnit);
             Assert.True(GameClient.RunUntil(() => Land.Level == nLevel + 1, 5f));
