@@ -194,7 +194,9 @@ public static class PlayerScene
             "Dlg_DungeonEmotion=Dlg_PrefabBase UnitID=Dlg_DungeonEmotion UnitType=DLG PrefabView=View_DungeonEmotion",
             "Dlg_Friend=Dlg_PrefabBase UnitID=Dlg_Friend UnitType=DLG PrefabView=View_Friend",
             "Mgr_ChatCard PrefabChatCard=View_ChatCard",
-            "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton", "NGUI_PageController_Dungeon" } },
+            "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton",
+            // A hero's status bar (a tap on a hero): the own hero's page, or another player's with its add-friend button.
+            "Dlg_ActorStatusBar=Dlg_PrefabBase UnitID=Dlg_ActorStatusBar UnitType=DLG PrefabView=View_ActorStatusBar", "NGUI_PageController_Dungeon" } },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };
@@ -246,6 +248,8 @@ public static class PlayerScene
             "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View ParentView=./",
             "Status=View_StatusBar_Status UnitID=View_StatusBar_Status UnitType=View",
             "=View_StatusBar" } },
+        { "View_ActorStatusBar", new string[] { "Hero=View_ActorStatusBar_Hero UnitID=View_ActorStatusBar_Hero UnitType=View",
+            "User=View_ActorStatusBar_User UnitID=View_ActorStatusBar_User UnitType=View", "=View_ActorStatusBar" } },
         { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "TrainingList_Item", new string[] { "=TrainingList_Item+UICheckbox" } },

@@ -42,18 +42,8 @@ namespace Server
                         if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (eOpcode == OPCODE_TYPE.CTOD_FRIEND_REQUEST)
                         {
-                            // A request waits (FS_REQUEST on both lists) until the other side asks
-                            // back, which agrees: then both sides are friends (FS_ADMIT).
-                            CServerFriend rTheirs = null;
-                            bool bAgree = rOther.mapFriend.TryGetValue(rAccount.pkAccount, out rTheirs) && rTheirs.bRequested;
-                            CServerFriend rMine = null;
-                            if (!rAccount.mapFriend.TryGetValue(rOther.pkAccount, out rMine)) { rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rAccount.mapFriend[rOther.pkAccount] = rMine; }
-                            if (rTheirs == null) { rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rOther.mapFriend[rAccount.pkAccount] = rTheirs; }
-                            rMine.bRequested = !bAgree;
-                            rTheirs.bRequested = false;
-                            rMine.eStateType = rTheirs.eStateType = (int)(bAgree ? FRIEND_STATE_TYPE.FS_ADMIT : FRIEND_STATE_TYPE.FS_REQUEST);
                             eReply = OPCODE_TYPE.DTOC_FRIEND_REQUEST;
-                            rReply = Friend(rOther, rMine.eStateType);
+                            rReply = Friend(rOther, m_rWorld.RequestFriend(rAccount, rOther));
                             return true;
                         }
                         eReply = OPCODE_TYPE.DTOC_FRIEND_PROFILE;

@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 
+using ION.Rule;
+
 namespace Server
 {
     /// <summary>
@@ -193,6 +195,24 @@ namespace Server
                 if (rAccount.strUser == strUser) { return rAccount; }
             }
             return null;
+        }
+
+        /// <summary>
+        /// A friend request (the web daemon's or one from an area): it waits (FS_REQUEST on both lists)
+        /// until the other side asks back, which agrees: then both sides are friends (FS_ADMIT). The
+        /// asker's state of the other.
+        /// </summary>
+        public int RequestFriend(CServerAccount rAccount, CServerAccount rOther)
+        {
+            CServerFriend rTheirs = null;
+            bool bAgree = rOther.mapFriend.TryGetValue(rAccount.pkAccount, out rTheirs) && rTheirs.bRequested;
+            CServerFriend rMine = null;
+            if (!rAccount.mapFriend.TryGetValue(rOther.pkAccount, out rMine)) { rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rAccount.mapFriend[rOther.pkAccount] = rMine; }
+            if (rTheirs == null) { rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rOther.mapFriend[rAccount.pkAccount] = rTheirs; }
+            rMine.bRequested = !bAgree;
+            rTheirs.bRequested = false;
+            rMine.eStateType = rTheirs.eStateType = (int)(bAgree ? FRIEND_STATE_TYPE.FS_ADMIT : FRIEND_STATE_TYPE.FS_REQUEST);
+            return rMine.eStateType;
         }
 
         /// <summary>

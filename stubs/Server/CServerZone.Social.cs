@@ -81,6 +81,31 @@ namespace Server
                         return true;
                     }
 
+                case OPCODE_TYPE.CTOZ_FRIEND_REQUEST:
+                    {
+                        // A request to the account of another hero in the area (its status bar's button), kept as the
+                        // web daemon's requests are; the asker hears that account and its state (its client mails the
+                        // other side the note that asks back).
+                        CTOZ_FRIEND_REQUEST sRequest = new CTOZ_FRIEND_REQUEST();
+                        rInstruction.GetOperand(ref sRequest);
+                        CServerAccount rAccount = null, rOther = null;
+                        if (LookupAvatar(sRequest.idSource, out rAccount) == null || LookupAvatar(sRequest.idTarget, out rOther) == null) { Message(rConnection, SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE); return true; }
+                        ZTOC_FRIEND_REQUEST sReply = new ZTOC_FRIEND_REQUEST();
+                        sReply.pkAccount = rOther.pkAccount;
+                        sReply.strUser = rOther.strUser;
+                        sReply.strNickname = rOther.strNickname;
+                        sReply.strCountry = "KR";
+                        sReply.strMacAddress = string.Empty;
+                        sReply.eStateType = (FRIEND_STATE_TYPE)m_rWorld.RequestFriend(rAccount, rOther);
+                        sReply.uLevel = rOther.nLevel;
+                        sReply.cPlatform = 'U';
+                        sReply.cGender = 'U';
+                        sReply.bGuest = rOther.bGuest;
+                        sReply.idTarget = sRequest.idTarget;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_REQUEST, sReply);
+                        return true;
+                    }
+
                 case OPCODE_TYPE.CTOZ_FRIEND_CALL:
                     {
                         // The call goes to the friend's hero when it is on the zone; the caller hears

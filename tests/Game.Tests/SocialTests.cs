@@ -449,6 +449,43 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void FriendRequestToAHeroInTheAreaIsAgreedByTheOtherSide()
+        {
+            IntoDungeon();
+            COther rB = new COther();
+            using (CZoneOther rZone = new CZoneOther(rB, 201))
+            {
+                // The other's hero comes into the player's area; the player's tap on it opens its status bar.
+                CTOZ_AREA_ENTER sEnter = new CTOZ_AREA_ENTER();
+                sEnter.idAvatar = rZone.HeroIdentity;
+                sEnter.idArea = Simulation.Area.Self.Identity;
+                rZone.Send(OPCODE_TYPE.CTOZ_AREA_ENTER, sEnter);
+                CClientAvatar rOther = null;
+                Assert.True(GameClient.RunUntil(() => Simulation.ActorManager.LookupActor(new CSimulationIdentity(rZone.HeroIdentity), ref rOther) && rOther.IsPublish, 10f));
+                GameObject rObject = null;
+                Assert.True(CSnapshotRule.LookUpGameObject(rOther, ref rObject));
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rObject), PlayerLoop.RunFrames));
+                View_ActorStatusBar_User rBar = null;
+                Assert.True(GameClient.RunUntil(() => (rBar = DungeonPlayer.Shown<View_ActorStatusBar_User>()) != null && rBar.IsActive && rBar.BtnAddFriend.activeInHierarchy, 5f));
+
+                // Its add-friend button: the zone keeps the request, the player's client shows it and mails the other the note that asks back.
+                Assert.Equal(string.Empty, SocialScene.Tap(rBar, "OnClick_AddFriend"));
+                Assert.Equal(UIHelper.STR(410020003u, UIHelper.NickName(rB.Account.strNickname)), SocialScene.BoxText());
+                Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, SocialScene.Friend(rB.Account.pkAccount).StateType);
+                Assert.True(GameClient.RunUntil(() => { lock (Server.Program.World.SyncRoot) { return rB.Account.mapNote.Values.Any(n => n.strUser == SocialScene.Me.strUser); } }, 5f));
+                SocialScene.CloseBoxes();
+
+                // The other's note box's add button asks back: both are friends.
+                Assert.Equal(OPCODE_TYPE.DTOC_FRIEND_REQUEST, rB.Do(OPCODE_TYPE.CTOD_FRIEND_REQUEST, "strUser", SocialScene.Me.strUser));
+                lock (Server.Program.World.SyncRoot)
+                {
+                    Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, rB.Account.mapFriend[SocialScene.Me.pkAccount].eStateType);
+                    Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, SocialScene.Me.mapFriend[rB.Account.pkAccount].eStateType);
+                }
+            }
+        }
+
         /// <summary>The friend's client calls the player into its area (its own invite popup's message).</summary>
         private static DelayPacketData_OnFriendCall CallFromFriend(CZoneOther rZone, string strMessage)
         {

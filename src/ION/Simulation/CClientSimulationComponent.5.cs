@@ -325,7 +325,7 @@ namespace ION.Simulation
 
             CEventWriter rEventWriter = new CEventWriter(tFriendProfile.Size);
             CDebugRule.Assert(null != rEventWriter);
-            rEventWriter.SetBody(OPCODE_TYPE.ZTOC_FRIEND_PROFILE, tFriendProfile);
+            rEventWriter.SetBody(OPCODE_TYPE.CTOZ_FRIEND_PROFILE, tFriendProfile);
 
             if (false == rAvatar.SendEvent(rEventWriter))
             {
