@@ -199,13 +199,14 @@ namespace Server
 
         /// <summary>
         /// A friend request (the web daemon's or one from an area): it waits (FS_REQUEST on both lists)
-        /// until the other side asks back, which agrees: then both sides are friends (FS_ADMIT). The
+        /// until the other side asks back, which agrees: then both sides are friends (FS_ADMIT), and stay so
+        /// when one asks again (a requester's client knows of the agreement only from its next login). The
         /// asker's state of the other.
         /// </summary>
         public int RequestFriend(CServerAccount rAccount, CServerAccount rOther)
         {
             CServerFriend rTheirs = null;
-            bool bAgree = rOther.mapFriend.TryGetValue(rAccount.pkAccount, out rTheirs) && rTheirs.bRequested;
+            bool bAgree = rOther.mapFriend.TryGetValue(rAccount.pkAccount, out rTheirs) && (rTheirs.bRequested || rTheirs.eStateType == (int)FRIEND_STATE_TYPE.FS_ADMIT);
             CServerFriend rMine = null;
             if (!rAccount.mapFriend.TryGetValue(rOther.pkAccount, out rMine)) { rMine = new CServerFriend(); rMine.pkAccount = rOther.pkAccount; rAccount.mapFriend[rOther.pkAccount] = rMine; }
             if (rTheirs == null) { rTheirs = new CServerFriend(); rTheirs.pkAccount = rAccount.pkAccount; rOther.mapFriend[rAccount.pkAccount] = rTheirs; }

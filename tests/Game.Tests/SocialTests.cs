@@ -108,6 +108,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FriendWhoAsksAgainStaysAFriend()
+        {
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+            // The other's client still shows its own request (it learns of the agreement on its next login) and asks again.
+            Assert.Equal(OPCODE_TYPE.DTOC_FRIEND_REQUEST, rB.Do(OPCODE_TYPE.CTOD_FRIEND_REQUEST, "strUser", SocialScene.Me.strUser));
+            lock (Server.Program.World.SyncRoot)
+            {
+                Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, rB.Account.mapFriend[SocialScene.Me.pkAccount].eStateType);
+                Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, SocialScene.Me.mapFriend[rB.Account.pkAccount].eStateType);
+            }
+        }
+
+        [Fact]
         public void SearchedFriendIsAskedAndWaitsForTheOtherSide()
         {
             SocialScene.EnterTown();
@@ -449,43 +463,6 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void FriendRequestToAHeroInTheAreaIsAgreedByTheOtherSide()
-        {
-            IntoDungeon();
-            COther rB = new COther();
-            using (CZoneOther rZone = new CZoneOther(rB, 201))
-            {
-                // The other's hero comes into the player's area; the player's tap on it opens its status bar.
-                CTOZ_AREA_ENTER sEnter = new CTOZ_AREA_ENTER();
-                sEnter.idAvatar = rZone.HeroIdentity;
-                sEnter.idArea = Simulation.Area.Self.Identity;
-                rZone.Send(OPCODE_TYPE.CTOZ_AREA_ENTER, sEnter);
-                CClientAvatar rOther = null;
-                Assert.True(GameClient.RunUntil(() => Simulation.ActorManager.LookupActor(new CSimulationIdentity(rZone.HeroIdentity), ref rOther) && rOther.IsPublish, 10f));
-                GameObject rObject = null;
-                Assert.True(CSnapshotRule.LookUpGameObject(rOther, ref rObject));
-                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rObject), PlayerLoop.RunFrames));
-                View_ActorStatusBar_User rBar = null;
-                Assert.True(GameClient.RunUntil(() => (rBar = DungeonPlayer.Shown<View_ActorStatusBar_User>()) != null && rBar.IsActive && rBar.BtnAddFriend.activeInHierarchy, 5f));
-
-                // Its add-friend button: the zone keeps the request, the player's client shows it and mails the other the note that asks back.
-                Assert.Equal(string.Empty, SocialScene.Tap(rBar, "OnClick_AddFriend"));
-                Assert.Equal(UIHelper.STR(410020003u, UIHelper.NickName(rB.Account.strNickname)), SocialScene.BoxText());
-                Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, SocialScene.Friend(rB.Account.pkAccount).StateType);
-                Assert.True(GameClient.RunUntil(() => { lock (Server.Program.World.SyncRoot) { return rB.Account.mapNote.Values.Any(n => n.strUser == SocialScene.Me.strUser); } }, 5f));
-                SocialScene.CloseBoxes();
-
-                // The other's note box's add button asks back: both are friends.
-                Assert.Equal(OPCODE_TYPE.DTOC_FRIEND_REQUEST, rB.Do(OPCODE_TYPE.CTOD_FRIEND_REQUEST, "strUser", SocialScene.Me.strUser));
-                lock (Server.Program.World.SyncRoot)
-                {
-                    Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, rB.Account.mapFriend[SocialScene.Me.pkAccount].eStateType);
-                    Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, SocialScene.Me.mapFriend[rB.Account.pkAccount].eStateType);
-                }
-            }
-        }
-
         /// <summary>The friend's client calls the player into its area (its own invite popup's message).</summary>
         private static DelayPacketData_OnFriendCall CallFromFriend(CZoneOther rZone, string strMessage)
         {
@@ -595,5 +572,54 @@ namespace Game.Tests
         }
 
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+    }
+
+    /// <summary>
+    /// A friend request from a dungeon area: another player's hero in the area, its status bar's
+    /// add-friend button (View_ActorStatusBar_User), over the zone stand-in. A class of its own: heroes
+    /// that other tests' closed connections leave in the area can stand where this one's enters.
+    /// </summary>
+    public class SocialAreaFriendTests
+    {
+        private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
+
+        [Fact]
+        public void FriendRequestToAHeroInTheAreaIsAgreedByTheOtherSide()
+        {
+            SocialScene.EnterTown();
+            DungeonPlayer.Choose(202);
+            Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+            COther rB = new COther();
+            using (CZoneOther rZone = new CZoneOther(rB, 201))
+            {
+                // The other's hero comes into the player's area; the player's tap on it opens its status bar.
+                CTOZ_AREA_ENTER sEnter = new CTOZ_AREA_ENTER();
+                sEnter.idAvatar = rZone.HeroIdentity;
+                sEnter.idArea = Simulation.Area.Self.Identity;
+                rZone.Send(OPCODE_TYPE.CTOZ_AREA_ENTER, sEnter);
+                CClientAvatar rOther = null;
+                Assert.True(GameClient.RunUntil(() => Simulation.ActorManager.LookupActor(new CSimulationIdentity(rZone.HeroIdentity), ref rOther) && rOther.IsPublish, 10f));
+                GameObject rObject = null;
+                Assert.True(CSnapshotRule.LookUpGameObject(rOther, ref rObject));
+                Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rObject), PlayerLoop.RunFrames));
+                View_ActorStatusBar_User rBar = null;
+                Assert.True(GameClient.RunUntil(() => (rBar = DungeonPlayer.Shown<View_ActorStatusBar_User>()) != null && rBar.IsActive && rBar.BtnAddFriend.activeInHierarchy, 5f));
+
+                // Its add-friend button: the zone keeps the request, the player's client shows it and mails the other the note that asks back.
+                Assert.Equal(string.Empty, SocialScene.Tap(rBar, "OnClick_AddFriend"));
+                Assert.Equal(UIHelper.STR(410020003u, UIHelper.NickName(rB.Account.strNickname)), SocialScene.BoxText());
+                Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, SocialScene.Friend(rB.Account.pkAccount).StateType);
+                Assert.True(GameClient.RunUntil(() => { lock (Server.Program.World.SyncRoot) { return rB.Account.mapNote.Values.Any(n => n.strUser == SocialScene.Me.strUser); } }, 5f));
+                SocialScene.CloseBoxes();
+
+                // The other's note box's add button asks back: both are friends.
+                Assert.Equal(OPCODE_TYPE.DTOC_FRIEND_REQUEST, rB.Do(OPCODE_TYPE.CTOD_FRIEND_REQUEST, "strUser", SocialScene.Me.strUser));
+                lock (Server.Program.World.SyncRoot)
+                {
+                    Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, rB.Account.mapFriend[SocialScene.Me.pkAccount].eStateType);
+                    Assert.Equal((int)FRIEND_STATE_TYPE.FS_ADMIT, SocialScene.Me.mapFriend[rB.Account.pkAccount].eStateType);
+                }
+            }
+        }
     }
 }
