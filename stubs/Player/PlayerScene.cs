@@ -93,7 +93,7 @@ public static class PlayerScene
             "Dlg_Forge=Dlg_ViewBase UnitID=Dlg_Forge UnitType=DLG TargetView=View_Forge",
             // The house dialog (the house's tap): its card-style window with the storage tab.
             "Dlg_House=Dlg_PrefabBase UnitID=Dlg_House UnitType=DLG PrefabView=View_House_CardStyle",
-            "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
+            "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark_Number hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Mgr_NoticeMessage UnitType=Unit prefabNoticeMessage=NoticeMessage",
             "Dlg_ClassUp UnitID=Dlg_ClassUp UnitType=DLG prefabHeroClassUp=HeroClassUp_Item",
             "Dlg_ClassUp/View_TownInfoBar=View_TownInfoBar UnitType=View",
@@ -134,7 +134,14 @@ public static class PlayerScene
             "Dlg_CashShop=", "Dlg_CashShop/View=",
             "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
             "Dlg_CashShop/View/Gem=View_CashShop UnitType=View ViewType=Gem prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
-            "Dlg_CashShop/View=View_MultiViewBase m_Views=/NGUI_PageController_Town/Dlg_CashShop/View/Gold,/NGUI_PageController_Town/Dlg_CashShop/View/Gem",
+            // The energy page: the shop's energy category (its items bought with gems), as a shop item view.
+            "Dlg_CashShop/View/Energy=View_ShopItems UnitType=View CategoryType=CATEGORY_ENERGY PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab",
+            // Its tabs, a page each (Dlg_CashShop.Type: gold 1, gem 2, energy 3).
+            "Dlg_CashShop/View/Tabs=",
+            "Dlg_CashShop/View/Tabs/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+            "Dlg_CashShop/View/Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+            "Dlg_CashShop/View/Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+            "Dlg_CashShop/View=View_MultiViewBase m_Views=./Dlg_CashShop/View/Gold,./Dlg_CashShop/View/Gem,./Dlg_CashShop/View/Energy m_Tabs=./Dlg_CashShop/View/Tabs/Tab1,./Dlg_CashShop/View/Tabs/Tab2,./Dlg_CashShop/View/Tabs/Tab3",
             "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View",
             "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
@@ -157,7 +164,13 @@ public static class PlayerScene
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid=UIGrid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill1=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
             "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid/Skill2=House_SkillCheckIcon+UICheckbox+UIButtonMessage PrefabIcon=Unit_IconSkill target=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills functionName=OnSelect_SkillIcon radioButtonRoot=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
-            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid",
+            // The part's two cases, each shown alone with its labels: the upgrade's levels, or the level too low (or the top reached).
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase=", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase/Text_CurrentLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/UpgradeCase/Text_NextLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase=", "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase/Text_MaxLv=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/CantUpgradeCase/Text_CantDescription=UILabel",
+            "Dlg_SkillUpgrade/View_SkillUpgradePart/Skills=SkillUpgrade_SkillPart SkillGrid=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills/Grid Text_CurrentLv=UpgradeCase/Text_CurrentLv "
+                + "Text_NextLv=UpgradeCase/Text_NextLv Text_MaxLv=CantUpgradeCase/Text_MaxLv Text_CantDescription=CantUpgradeCase/Text_CantDescription",
             "Dlg_SkillUpgrade/View_SkillUpgradePart=View_SkillUpgradePart UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_SkillUpgrade SkillPart=./Dlg_SkillUpgrade/View_SkillUpgradePart/Skills active=true", "Dlg_SkillUpgrade/View_SkillUpgradePart/ParentDlg=MyUIUnitBase UnitType=Unit",
             // The training list (the training building's): a window of one view (saved hidden) with the heroes' faces, the chosen
             // hero's description and the building's training works (a check icon each; its second tap starts the training).
@@ -180,8 +193,13 @@ public static class PlayerScene
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note", "NGUI_PageController_AnotherTown" } },
         { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Friend=NameCard_Friend PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
-            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark prefabHitMark_Sprite=Unit_HitMark prefabHitMark_All=Unit_HitMark hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
+            // The hit marks: a damage number, a sprite (miss, critical, ...), and a number with its sprite (experience, gold, gem).
+            "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark_Number prefabHitMark_Sprite=Unit_HitMark_Sprite prefabHitMark_All=Unit_HitMark_Number hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark UnitType=View",
+            // The stage mark's "Stage n/m": a label on its start part (the master's, before the start) and one on its stage part.
+            "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart=", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart/Text_Stage=UILabel",
+            "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart=", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage=UILabel",
+            "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark Texts_Stage=./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart/Text_Stage,./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage",
             // The main dialog's left buttons: chat, emotions, inventory, mission, friends.
             "Dlg_DungeonMain/View_Dungeon_LeftButtons=View_Dungeon_LeftButtons UnitType=View",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
@@ -195,7 +213,7 @@ public static class PlayerScene
             "Dlg_Friend=Dlg_PrefabBase UnitID=Dlg_Friend UnitType=DLG PrefabView=View_Friend",
             "Mgr_ChatCard PrefabChatCard=View_ChatCard",
             "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton",
-            // A hero's status bar (a tap on a hero): the own hero's page, or another player's with its add-friend button.
+            // A tapped hero's status window: the player's own hero's page, or another player's.
             "Dlg_ActorStatusBar=Dlg_PrefabBase UnitID=Dlg_ActorStatusBar UnitType=DLG PrefabView=View_ActorStatusBar", "NGUI_PageController_Dungeon" } },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
@@ -242,14 +260,17 @@ public static class PlayerScene
         { "DungeonBoxEffect_Keep", new string[] { "=Animation+AnimationAgent m_Animations=Gacha_Silver_Keep:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Keep:1:OnAniEvent_UIAnimationEnd" } },
         { "DungeonBoxEffect_Pull", new string[] { "Item=", "Item/IconSprite=UISprite", "Item=Unit_IconItem_WithName IconSprite=./Item/IconSprite",
             "=Animation+AnimationAgent m_Animations=Gacha_Silver_Pull:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Pull:1:OnAniEvent_UIAnimationEnd" } },
-        { "View_BuildMenu", new string[] { "=View_BuildMenu+Base_ObjectFollowUI" } },
+        // The build menu's buttons, each telling the view (OnEvent_Enable turns a button off: its collider refuses the tap).
+        { "View_BuildMenu", new string[] { "Btn_OK=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Ok",
+            "Btn_Rotate=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Rotate",
+            "Btn_Sell=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Sell",
+            "Btn_Recall=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Recall",
+            "=View_BuildMenu+Base_ObjectFollowUI" } },
         { "Tile_Extend_Select", new string[] { "Attach_Head=", "=Tile_Expand" } },
         { "View_StatusBar", new string[] { "Progress=View_StatusBar_Progress UnitID=View_StatusBar_Progress UnitType=View ParentView=./",
             "RunType=View_StatusBar_RunType UnitID=View_StatusBar_RunType UnitType=View ParentView=./",
             "Status=View_StatusBar_Status UnitID=View_StatusBar_Status UnitType=View",
             "=View_StatusBar" } },
-        { "View_ActorStatusBar", new string[] { "Hero=View_ActorStatusBar_Hero UnitID=View_ActorStatusBar_Hero UnitType=View",
-            "User=View_ActorStatusBar_User UnitID=View_ActorStatusBar_User UnitType=View", "=View_ActorStatusBar" } },
         { "View_CropList", new string[] { "=View_CropList PrefabCropListIcon=CropList_Item" } },
         { "CropList_Item", new string[] { "=CropList_Item+UICheckbox" } },
         { "TrainingList_Item", new string[] { "=TrainingList_Item+UICheckbox" } },
@@ -377,6 +398,8 @@ public static class PlayerScene
             "=View_Friend+TweenPosition+UIPanel" } },
         { "FriendCard_KaKao_Help", new string[] { "=FriendCard_KaKao_Help+UIButtonMessage functionName=OnClick_Friend" } },
         // The emotion picker's buttons: an icon with its name, telling the picker its emotion.
+        { "View_ActorStatusBar", new string[] { "View_ActorStatusBar_Hero=View_ActorStatusBar_Hero UnitID=View_ActorStatusBar_Hero UnitType=View",
+            "View_ActorStatusBar_User=View_ActorStatusBar_User UnitID=View_ActorStatusBar_User UnitType=View", "=View_ActorStatusBar" } },
         { "View_DungeonEmotion", new string[] { "=View_DungeonEmotion PrefabItem=Icon_Emotion" } },
         { "Icon_Emotion", new string[] { "Name=UILabel", "=Unit_IconBase+UIButtonDataMessage functionName=OnClick_Emotion" } },
         { "SkillButton", new string[] { "AllLock=UISprite", "ReservedAni=Animation+AnimationAgent", "=SkillButton+UIButtonMessage Sprite_AllLock=AllLock reservedAniAgent=ReservedAni functionName=OnClick_Skill" } },
@@ -395,11 +418,11 @@ public static class PlayerScene
         // The shop: its category tabs (a box an ID, CATEGORY_TYPE's recommended to function: the view makes an item view a box),
         // its item view, the view's tabs and item icons.
         { "View_Shop", new string[] { "Money=View_TownInfoBar", "Tabs=",
-            "Tabs/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab4=UICheckbox ID=4 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
-            "Tabs/Tab5=UICheckbox ID=5 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab1=UICheckbox ID=4 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab2=UICheckbox ID=5 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab3=UICheckbox ID=6 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab4=UICheckbox ID=7 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
+            "Tabs/Tab5=UICheckbox ID=8 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./ radioButtonRoot=./Tabs",
             "=View_Shop PrefabView=View_ShopItems" } },
         { "View_ShopItems", new string[] { "=View_ShopItems PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab" } },
         // A shop item's price: the gold, gem and cash parts each hold their label.
@@ -416,6 +439,8 @@ public static class PlayerScene
         { "Item_ForgeTarget", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Item_ForgeTarget+UICheckbox startsChecked=False activeMessage=OnSelect_Item clickMessage=OnDoubleCheck_Item" } },
         { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
         // The item box (the random box's result): its popup's socket icons and their grid.
+        // The count box: its gauge tells the view its change (the count's label follows the "+" and "-").
+        { "View_MB_CountGauge", new string[] { "ProgressBar=UISlider eventReceiver=./ functionName=OnSliderChange", "=View_MB_CountGauge" } },
         { "View_MB_ItemInfo", new string[] { "itemMgr/socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./itemMgr/socketMgr/iconMgr", "=View_MB_ItemInfo" } },
         { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "btnEnchant=UIButtonMessage", "=ItemPopupDescriptionMgr" } },
         { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
@@ -741,7 +766,7 @@ public static class PlayerScene
         return path;
     }
 
-    /// <summary>The active objects, one path a line, each with its label's text.</summary>
+    /// <summary>The active objects, one path a line, each with its label's text; "(off)" where its collider is off (a tap is refused).</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -752,6 +777,11 @@ public static class PlayerScene
                 continue;
             }
             sb.Append(PathOf(go));
+            Collider collider = go.GetComponent<Collider>();
+            if (collider != null && !collider.enabled)
+            {
+                sb.Append(" (off)");
+            }
             UILabel label = go.GetComponent<UILabel>();
             if (label != null)
             {

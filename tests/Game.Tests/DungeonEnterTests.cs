@@ -107,14 +107,16 @@ namespace Game.Tests
         {
             GameClient.EnterTown();
             CClientLand rLand = DungeonPlayer.Simulation.Land;
-            int nEp = rLand.Ep.Current;
+            int nEp = rLand.Ep.Current, nGem = rLand.Money.Gem;
             // The hero's attack as its screen shows it in town.
             int nAttack = rLand.AvatarInventory.IterateContent().OfType<CClientAvatar>().First().CalcTAP();
             List<CClientActor> ltMob = null;
             Assert.DoesNotContain(GameClient.Errors(() => ltMob = DungeonPlayer.Enter(201)), e => e.Contains("DlgMgr::AddDlg"));
             Assert.Equal(201u, DungeonPlayer.Simulation.Area.AreaIndex);
             Assert.Equal(AREA_SORT_TYPE.RST_DUNGEON, DungeonPlayer.Simulation.Area.SortType);
-            Assert.Equal(nEp - 1, rLand.Ep.Current);
+            // The area's work row: two energy points and its navigate price, a gem.
+            Assert.Equal(nEp - 2, rLand.Ep.Current);
+            Assert.Equal(nGem - 1, rLand.Money.Gem);
             Assert.Equal(3, ltMob.Select(m => m.KindIndex).Distinct().Count());
             // Each mob's health is its ability's (the mob table's ability row); the hero's blow takes its attack.
             ION.Share.CMobDataTable rMobTable = null;
@@ -127,9 +129,13 @@ namespace Game.Tests
                 Assert.True(rMobTable.LookupData(rMob.KindIndex, ref rData) && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility));
                 Assert.Equal(rAbility.nCH, rMob.Hp.Maximum);
             }
+            // The stage mark tells the stage of the area's (its dungeon's stage count).
+            Assert.Equal("Stage 1/2", PlayerScene.Find(DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage").GetComponent<UILabel>().text);
             POINT_3D<float> pt3dHere = new POINT_3D<float>();
             Assert.True(DungeonPlayer.Simulation.SendCombatAttack(DungeonPlayer.Simulation.Hero.Self, ltMob[0].Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
             Assert.True(GameClient.RunUntil(() => ltMob[0].Hp.Current == ltMob[0].Hp.Maximum - nAttack, 5f));
+            // The blow's damage number rises over the fight.
+            Assert.Contains(Object.FindObjectsOfType<Unit_HitMark_Number>(), m => m.gameObject.activeInHierarchy && m.Text_Number.text == nAttack.ToString());
         }
     }
 
