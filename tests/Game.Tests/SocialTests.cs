@@ -577,8 +577,8 @@ namespace Game.Tests
 
     /// <summary>
     /// A friend request from a dungeon area: another player's hero in the area, its status bar's
-    /// add-friend button (View_ActorStatusBar_User), over the zone stand-in. A class of its own: heroes
-    /// that other tests' closed connections leave in the area can stand where this one's enters.
+    /// add-friend button (View_ActorStatusBar_User), over the zone stand-in. A class of its own, so that
+    /// the area is the player's own, with no hero of another test's calls where this one's enters.
     /// </summary>
     public class SocialAreaFriendTests
     {
