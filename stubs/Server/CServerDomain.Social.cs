@@ -76,10 +76,14 @@ namespace Server
 
                 case OPCODE_TYPE.CTOD_FRIEND_VISIT:
                     {
+                        // The neighbour (an NPC friend) has a town of the land-form table, the
+                        // kind of the land it was made from.
                         uint pkAccount = CServerJson.U(rOperand, "pkAccount");
-                        eReply = OPCODE_TYPE.DTOC_FRIEND_VISIT;
+                        bool bNpc = CServerJson.I(rOperand, "eSortType") == (int)FRIEND_SORT_TYPE.FST_NPC;
+                        eReply = bNpc ? OPCODE_TYPE.DTOC_NPC_VISIT : OPCODE_TYPE.DTOC_FRIEND_VISIT;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkAccount", pkAccount);
+                        if (bNpc) { rReply.AddField("idxFriend", rAccount.idxKind); }
                         return true;
                     }
 
