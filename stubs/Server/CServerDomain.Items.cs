@@ -181,14 +181,15 @@ namespace Server
 
         #region Works
         /// <summary>
-        /// The price of a work: the energy (the produce table's, else 1), and the materials the
-        /// produce table lists, which are used up here (no table names a work's money price). The
-        /// reply carries what is left.
+        /// The price of a work: the energy (the produce or farming table's, else 1), the materials the
+        /// produce table lists, which are used up here, and a crop's gold (the farming table's buy
+        /// price, as its row in the crop list shows). The reply carries what is left.
         /// </summary>
         protected bool OnWorkCost(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
             uint idxWork = CServerJson.U(rOperand, "idxWork");
             int nEp = 1;
+            CMoneyBundle rPrice = null;
             List<CItemBundle> ltMaterial = new List<CItemBundle>();
             CProduceWorkTable rTable = m_rTables.Lookup<CProduceWorkTable>(TABLE_TYPE.PRODUCE_WORK);
             CProduceWork rProduce = null;
@@ -197,12 +198,21 @@ namespace Server
                 nEp = rProduce.Ep;
                 ltMaterial.AddRange(rProduce.ItemList);
             }
+            CFarmingWorkTable rFarmingTable = m_rTables.Lookup<CFarmingWorkTable>(TABLE_TYPE.FARMING_WORK);
+            CFarmingWork rFarming = null;
+            if (rFarmingTable != null && rFarmingTable.LookupData(idxWork, ref rFarming))
+            {
+                nEp = rFarming.Ep;
+                rPrice = rFarming.BuyPrice;
+            }
 
             if (rAccount.nEp < nEp) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
             foreach (CItemBundle rMaterial in ltMaterial)
             {
                 if (CountItem(rAccount, rMaterial.ItemIndex) < rMaterial.Number) { return Message(SYSTEM_MESSAGE_TYPE.LACK_ITEM, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
             }
+
+            if (!Pay(rAccount, rPrice, ref eReply, ref rReply)) { return true; }
 
             rAccount.nEp -= nEp;
             JsonDocument rSpent = CServerJson.Array();

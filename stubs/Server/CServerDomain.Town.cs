@@ -386,7 +386,11 @@ namespace Server
                         if (rWork == null) { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (DateTime.Now < rWork.dtTarget) { return Message(SYSTEM_MESSAGE_TYPE.WORK_BLOOIE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         rAccount.mapWork.Remove(rWork.pkWork);
-                        bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
+                        // The land's experience is the work reward table's (what the crop list tells).
+                        CWorkReward rWorkReward = new CWorkReward();
+                        CWorkRewardTable rWorkRewardTable = m_rTables.Lookup<CWorkRewardTable>(TABLE_TYPE.WORK_REWARD);
+                        if (rWorkRewardTable != null) { rWorkRewardTable.LookupData(rWork.idxWork, ref rWorkReward); }
+                        bool bGrow = GainLandXp(rAccount, rWorkReward.Xp);
 
                         CServerAvatar rAvatar = null;
                         bool bAvatar = rWork.pkAvatar != 0 && rAccount.mapAvatar.TryGetValue(rWork.pkAvatar, out rAvatar);
@@ -404,7 +408,7 @@ namespace Server
                         rReply.AddField("Xp", bAvatar ? CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp) : CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
                         rReply.AddField("aMission", CServerJson.Array());
-                        rReply.AddField("nXp", UNIT_REWARD_XP);
+                        rReply.AddField("nXp", rWorkReward.Xp);
                         rReply.AddField("bResult", bGrow);
 
                         if (bAvatar)

@@ -87,6 +87,7 @@ namespace Server
                 case TABLE_TYPE.WORK_DATA:      return new CWorkDataTable();
                 case TABLE_TYPE.WORK_REWARD:    return new CWorkRewardTable();
                 case TABLE_TYPE.PRODUCE_WORK:   return new CProduceWorkTable();
+                case TABLE_TYPE.FARMING_WORK:   return new CFarmingWorkTable();
                 case TABLE_TYPE.ENCHANT_WORK:   return new CEnchantWorkTable();
                 case TABLE_TYPE.FORGE_WORK:     return new CForgeWorkTable();
                 case TABLE_TYPE.EXTRACT_MENU:   return new CExtractMenuTable();

@@ -352,8 +352,9 @@ namespace Game.Tests
 
         /// <summary>
         /// The farm's tap opens its crop list (UIOpenHelper.OpenDlgByUnit_Force); a crop's tap plants it
-        /// when its gauge runs out (the cost, then the produce); gems from the work's status bar ripen
-        /// it, and the popup's gauge harvests it.
+        /// when its gauge runs out (the cost, then the produce) for its row's energy and gold; gems from
+        /// the work's status bar ripen it, and the popup's gauge harvests it for the work reward's
+        /// gold and land experience.
         /// </summary>
         [Fact]
         public void PlantTwoCropsOnTheFarmAndHarvestThem()
@@ -363,20 +364,25 @@ namespace Game.Tests
             CClientUnit rFarm = Units(5002).First();
             foreach (uint idxWork in new uint[] { 1, 4 })
             {
+                ION.Share.CFarmingWork rFarming = null;
+                ION.Share.CWorkReward rReward = null;
+                Assert.True(UITableHelper.instance.FarmingWorkTable.LookupData(idxWork, ref rFarming) && UITableHelper.instance.WorkRewardTable.LookupData(idxWork, ref rReward));
                 Energy(Land.Ep.Maximum);
-                int nEp = Land.Ep.Current;
+                int nEp = Land.Ep.Current, nGold = Land.Money.Gold, nXp = Land.Xp.Current;
                 Assert.True(UICamera.Tap(CropRow(rFarm, idxWork).gameObject));
                 CClientWork rWork = null;
                 Assert.True(GameClient.RunUntil(() => UIHelper.LookupWork(rFarm, ref rWork) && rWork.WorkIndex == idxWork, 5f));
-                Assert.True(Land.Ep.Current < nEp);
+                Assert.Equal(nEp - rFarming.Ep, Land.Ep.Current);
+                Assert.Equal(nGold - rFarming.BuyPrice.Gold, Land.Money.Gold);
 
                 TapFacility(rFarm);
                 Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
                 Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
-                int nGold = Land.Money.Gold;
+                nGold = Land.Money.Gold;
                 TapPopup(rFarm);
                 Assert.True(GameClient.RunUntil(() => !Land.WorkInventory.IsExistContent(rWork.Self), 5f));
-                Assert.True(Land.Money.Gold > nGold);
+                Assert.Equal(nGold + rReward.Gold, Land.Money.Gold);
+                Assert.Equal(nXp + rReward.Xp, Land.Xp.Current);
             }
         }
     
