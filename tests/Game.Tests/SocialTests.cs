@@ -318,6 +318,37 @@ namespace Game.Tests
             Assert.Equal(nMaterial - 2, Count());
             DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Gift);
         }
+
+        [Fact]
+        public void GemGiftCostsTheGemPriceTheWorkshopShows()
+        {
+            SocialScene.EnterTown();
+            int Stored(uint idx) => Simulation.Home.ItemInventory.IterateContent().OfType<CClientItem>().Count(i => i.ItemIndex == idx);
+            int nGift = Stored(8001);
+            if (Simulation.Home.Money.Gem < 10)
+            {
+                Assert.True(Simulation.SendCheatMoney(10, 0));
+                Assert.True(GameClient.RunUntil(() => Simulation.Home.Money.Gem >= 10, 5f));
+            }
+            int nGem = Simulation.Home.Money.Gem;
+
+            // By gems: the view shows the workshop's gem price (the gift work row without a range), the price box takes it.
+            ItemJobTests.TapFacility(ItemJobTests.Facility(5012, 20f));
+            View_Gift_Select rSelect = null;
+            Assert.True(GameClient.RunUntil(() => (rSelect = SocialScene.Window<View_Gift_Select>(UI_UNIT_ID.Dlg_Gift)) != null && rSelect.IsActive, 5f));
+            Assert.Equal(string.Empty, SocialScene.Tap(rSelect, "OnClick_ByGem"));
+            View_Gift_Main rMain = null;
+            Assert.True(GameClient.RunUntil(() => (rMain = rSelect.transform.parent.GetComponentsInChildren<View_Gift_Main>().FirstOrDefault(v => v.IsActive)) != null, 5f));
+            int nPrice = int.Parse(rMain.textGem.text);
+            Assert.True(nPrice > 0);
+            Assert.Equal(string.Empty, SocialScene.Tap(rMain, "OnClick_Gift"));
+            SocialScene.TapBox("OnClick_Ok");
+
+            // The gift for the highest range: item 8001.
+            Assert.True(GameClient.RunUntil(() => Stored(8001) == nGift + 1, 5f));
+            Assert.Equal(nGem - nPrice, Simulation.Home.Money.Gem);
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Gift);
+        }
     }
 }
 
