@@ -244,13 +244,13 @@ namespace Game.Tests
         /// <summary>
         /// A profits work (work 11; no view starts one, so the client's cost request) harvested
         /// twice: each harvest pays its gold and the client recycles it (SendWorkRecycle), which
-        /// starts the same work again on its unit.
+        /// starts the same work again on its unit (the town hall, so the house's tap stays the house's).
         /// </summary>
         [Fact]
         public void HarvestingAProfitsWorkRecyclesIt()
         {
             Enter();
-            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First(r => r.ItemIndex == 5001);
+            CClientUnit rUnit = Land.UnitInventory.IterateContent().OfType<CClientUnit>().First(r => r.ItemIndex == 5009);
             CClientWork rWork = null;
             Assert.True(Simulation.SendWorkCost(rUnit.Self, 11));
             Wait(() => UIHelper.LookupWork(rUnit, ref rWork));

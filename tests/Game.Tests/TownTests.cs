@@ -309,8 +309,9 @@ namespace Game.Tests
     
         /// <summary>
         /// The shop's house or field item (View_ShopItems.OnClick_BuyItem) calls the town controller's
-        /// OnClick_Upgrade: a gauge bar over each such facility, and when it runs out the upgrade starts
-        /// for gold; gems from its status bar hurry it, and its popup's gauge ends it.
+        /// OnClick_Upgrade: a gauge bar over each such facility (the land's one house, not the town
+        /// hall), and when it runs out the upgrade starts for the next unit's gold; gems from its
+        /// status bar hurry it, and its popup's gauge ends it.
         /// </summary>
         [Fact]
         public void UpgradeTheHouseAndAFieldWithGems()
@@ -318,7 +319,8 @@ namespace Game.Tests
             EnterTown();
             Purse(1000, 10);
             CClientUnit rField = Finish(Build(5005));
-            CClientUnit rHouse = Units(5001).First();
+            CClientUnit rHouse = Units(5001).Single();
+            CClientUnit rHall = Units(5009).Single();
             foreach (CClientUnit rUnit in new[] { rHouse, rField })
             {
                 int nLevel = rUnit.Level, nGem = Land.Money.Gem;
@@ -331,6 +333,9 @@ namespace Game.Tests
                 Assert.True(GameClient.RunUntil(() => rUnit.Level == nLevel + 1, 5f));
                 Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rUnit.StateType);
             }
+            // The hall is no house: neither upgraded (nor paid for) nor turned into one.
+            Assert.Equal(5009u, rHall.ItemIndex);
+            Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rHall.StateType);
         }
     
         private static void Energy(int nEp)
