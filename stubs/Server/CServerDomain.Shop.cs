@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the web daemon's answers for the shop (buy and sell for gold and gems, the cash shop's purchases).
+// Stand-in for the game's servers: the web daemon's answers for the shop (buy and sell for gold and gems, the energy charge, the cash shop's purchases).
 using System;
 using System.Collections.Generic;
 
@@ -30,6 +30,18 @@ namespace Server
                         int nNumber = System.Math.Max(1, CServerJson.I(rOperand, "nNumber"));
                         int nPrice = m_rTables.Price(idxItem, eMoneyType);
                         if (!Pay(rAccount, eMoneyType, nPrice < 0 ? -1 : nPrice * nNumber, ref eReply, ref rReply)) { return true; }
+                        int nEnergy = m_rTables.Energy(idxItem);
+                        if (nEnergy > 0)
+                        {
+                            // An energy item is spent on buying it: the land's energy is charged (DTOC_SHOP_CHARGE), also
+                            // past its maximum (the info bar shows energy above the maximum in red).
+                            rAccount.nEp += nEnergy * nNumber;
+                            eReply = OPCODE_TYPE.DTOC_SHOP_CHARGE;
+                            rReply = CServerJson.Object();
+                            rReply.AddField("Money", CServerJson.Money(rAccount));
+                            rReply.AddField("nEp", rAccount.nEp);
+                            return true;
+                        }
                         CServerItem rItem = AddItem(rAccount, idxItem, 1, nNumber);
                         eReply = OPCODE_TYPE.DTOC_SHOP_BUY;
                         rReply = CServerJson.Object();

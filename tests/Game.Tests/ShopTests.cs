@@ -205,7 +205,7 @@ namespace Game.Tests
             View_MultiViewBase rCashShop = PlayerScene.Find(Town + "Dlg_CashShop/View").GetComponent<View_MultiViewBase>();
             // Gold, gems (the store's products), energy (the shop's energy category): Dlg_CashShop.Type's pages 1-3.
             string[] aPlus = { "OnClick_Plus_Gold", "OnClick_Plus_Gem", "OnClick_Plus_Energy" };
-            string[] aFirst = { "Gold Pouch", "Gem", "Small Potion" };
+            string[] aFirst = { "Gold Pouch", "Gem", "Energy Drink" };
             for (int i = 0; i < aPlus.Length; i++)
             {
                 Tap(Town + "Dlg_TownMain/View_TownInfoBar", aPlus[i]);
@@ -217,6 +217,26 @@ namespace Game.Tests
                 Tap(Town + "Dlg_CashShop/View", "OnClick_Close");
                 Assert.True(GameClient.RunUntil(() => !DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_CashShop), 5f));
             }
+        }
+
+        [Fact]
+        public void TheEnergyPageChargesEnergyWithGems()
+        {
+            GameClient.EnterTown();
+            Wallet(0, 10);
+            int nEp = Land.Ep.Current;
+            const string Energy = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_CashShop/View/Energy";
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/View_TownInfoBar", "OnClick_Plus_Energy");
+            // The page refreshes its icons (their money locks) in the frame after it opens.
+            Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<Shop_ItemUnit>().Any(u => u.gameObject.activeInHierarchy && u.ItemIndex == 90020 && !u.IsLock), 5f));
+            Tap(Energy + "/Grid_Item/Shop_ItemUnit", string.Empty);
+            Tap(Energy, "OnClick_BuyItem");
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_MessageBox), 5f));
+            Tap(MessageBox + "View_MB_TwoButton", "OnClick_Right");
+            // The energy drink (1 gem) is no stored item: the server charges its 5 EP (DTOC_SHOP_CHARGE), past the maximum too.
+            Assert.True(GameClient.RunUntil(() => Land.Ep.Current == nEp + 5, 5f));
+            Assert.Equal(9, Land.Money.Gem);
+            Assert.Equal(0, Stored(90020));
         }
 
         [Fact]
