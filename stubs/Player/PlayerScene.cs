@@ -142,7 +142,9 @@ public static class PlayerScene
             "Dlg_CashShop/View/Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
             "Dlg_CashShop/View/Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
             "Dlg_CashShop/View=View_MultiViewBase m_Views=./Dlg_CashShop/View/Gold,./Dlg_CashShop/View/Gem,./Dlg_CashShop/View/Energy m_Tabs=./Dlg_CashShop/View/Tabs/Tab1,./Dlg_CashShop/View/Tabs/Tab2,./Dlg_CashShop/View/Tabs/Tab3",
-            "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View",
+            // Its opening starter: a button tween the dialog's Show clicks (Dlg_ViewBase.starter_Open).
+            "Dlg_CashShop/Open=UIButtonTween",
+            "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View starter_Open=./Dlg_CashShop/Open",
             "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
             "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
