@@ -22,10 +22,8 @@ namespace Server
         /// <summary>The area's row of the area table when it is an arena with a target unit (a player-kill area, PROP_OPTION_PVP_TARGET_UNIT), else null.</summary>
         private CAreaData ArenaData(CServerArea rArea)
         {
-            CAreaDataTable rTable = m_rTables.Lookup<CAreaDataTable>(TABLE_TYPE.AREA_DATA);
-            CAreaData rData = null;
-            if (rArea == null || rTable == null || !rTable.LookupData(rArea.idxArea, ref rData) || !rData.IsPlayerKill || rData.PvpTargetUnit == 0) { return null; }
-            return rData;
+            CAreaData rData = rArea == null ? null : AreaData(rArea.idxArea);
+            return rData != null && rData.IsPlayerKill && rData.PvpTargetUnit != 0 ? rData : null;
         }
 
         /// <summary>A hero's team in an arena: the heroes in it each a team of their own, by their coming (1, 2); none (0) elsewhere.</summary>

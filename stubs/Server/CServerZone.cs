@@ -290,9 +290,8 @@ namespace Server
         /// </summary>
         private CServerArea OpenAreaOf(uint idxArea)
         {
-            CAreaDataTable rTable = m_rTables.Lookup<CAreaDataTable>(TABLE_TYPE.AREA_DATA);
-            CAreaData rData = null;
-            if (rTable == null || !rTable.LookupData(idxArea, ref rData) || rData.SortType != AREA_SORT_TYPE.RST_DUNGEON || rData.AvatarCapcity <= 1) { return null; }
+            CAreaData rData = AreaData(idxArea);
+            if (rData == null || rData.SortType != AREA_SORT_TYPE.RST_DUNGEON || rData.AvatarCapcity <= 1) { return null; }
             foreach (CServerArea rArea in m_mapArea.Values)
             {
                 if (rArea.idxArea != idxArea || rArea.bSecret || rArea.bStart) { continue; }
@@ -300,6 +299,14 @@ namespace Server
                 if (nHero > 0 && nHero < rData.AvatarCapcity) { return rArea; }
             }
             return null;
+        }
+
+        /// <summary>The area table's row of an area index, or null.</summary>
+        private CAreaData AreaData(uint idxArea)
+        {
+            CAreaDataTable rTable = m_rTables.Lookup<CAreaDataTable>(TABLE_TYPE.AREA_DATA);
+            CAreaData rData = null;
+            return rTable != null && rTable.LookupData(idxArea, ref rData) ? rData : null;
         }
 
         private uint AvatarKind(ulong idAvatar)
