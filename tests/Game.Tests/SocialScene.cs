@@ -159,7 +159,8 @@ namespace Game.Tests
         public COther Other;
         public ulong HeroIdentity;
 
-        public CZoneOther(COther rOther, uint idxArea)
+        /// <summary>The other's hero opens an area of the index (a secret one is its own: no other opener joins it).</summary>
+        public CZoneOther(COther rOther, uint idxArea, bool bSecret = false)
         {
             Other = rOther;
             uint pkAvatar;
@@ -177,6 +178,7 @@ namespace Game.Tests
             sOpen.nVersionCode = CServerLobby.VERSION_CODE;
             sOpen.idAvatar = HeroIdentity;
             sOpen.idxArea = idxArea;
+            sOpen.bSecret = bSecret;
             Send(OPCODE_TYPE.CTOZ_AREA_OPEN, sOpen);
         }
 

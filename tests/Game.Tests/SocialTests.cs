@@ -551,7 +551,9 @@ namespace Game.Tests
         public void CallFromAFriendIsJoinedIntoTheFriendsArea()
         {
             IntoDungeon();
-            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 202))
+            // The friend's area of the player's index is its own (secret): else, before the player's area starts, the
+            // friend's opening would join the player's.
+            using (CZoneOther rZone = new CZoneOther(ms_rFriend, 202, true))
             {
                 DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
                 // The call window shows the caller and the message; its join asks to enter the caller's area.
