@@ -32,10 +32,7 @@ namespace Game.Tests
                 COther rOther = new COther();
                 Assert.Equal(OPCODE_TYPE.DTOC_CHEAT_AVATAR, rOther.Do(OPCODE_TYPE.CTOD_CHEAT_AVATAR, "pkAvatar", rOther.Account.mapAvatar.Keys.First(), "nLevel", 10));
                 ms_rAlly = new CZoneOther(rOther, 201);
-                CTOZ_AREA_ENTER sEnter = new CTOZ_AREA_ENTER();
-                sEnter.idAvatar = ms_rAlly.HeroIdentity;
-                sEnter.idArea = Simulation.Area.Self.Identity;
-                ms_rAlly.Send(OPCODE_TYPE.CTOZ_AREA_ENTER, sEnter);
+                ms_rAlly.EnterPlayersArea();
             }
             CClientAvatar rAlly = null;
             Assert.True(GameClient.RunUntil(() => Simulation.ActorManager.LookupActor(new CSimulationIdentity(ms_rAlly.HeroIdentity), ref rAlly) && rAlly.IsPublish, 10f));

@@ -182,6 +182,15 @@ namespace Game.Tests
             Send(OPCODE_TYPE.CTOZ_AREA_OPEN, sOpen);
         }
 
+        /// <summary>The other's hero goes into the player's area (the enter a friend's call names).</summary>
+        public void EnterPlayersArea()
+        {
+            CTOZ_AREA_ENTER sEnter = new CTOZ_AREA_ENTER();
+            sEnter.idAvatar = HeroIdentity;
+            sEnter.idArea = CClientSimulationComponent.Instance.Area.Self.Identity;
+            Send(OPCODE_TYPE.CTOZ_AREA_ENTER, sEnter);
+        }
+
         public void Send<T>(OPCODE_TYPE eOpcode, T sOperand) where T : struct
         {
             CEventWriter rWriter = new CEventWriter(System.Runtime.InteropServices.Marshal.SizeOf(typeof(T)));

@@ -627,10 +627,7 @@ namespace Game.Tests
             using (CZoneOther rZone = new CZoneOther(rB, 201))
             {
                 // The other's hero comes into the player's area; the player's tap on it opens its status bar.
-                CTOZ_AREA_ENTER sEnter = new CTOZ_AREA_ENTER();
-                sEnter.idAvatar = rZone.HeroIdentity;
-                sEnter.idArea = Simulation.Area.Self.Identity;
-                rZone.Send(OPCODE_TYPE.CTOZ_AREA_ENTER, sEnter);
+                rZone.EnterPlayersArea();
                 CClientAvatar rOther = null;
                 Assert.True(GameClient.RunUntil(() => Simulation.ActorManager.LookupActor(new CSimulationIdentity(rZone.HeroIdentity), ref rOther) && rOther.IsPublish, 10f));
                 GameObject rObject = null;
