@@ -33,6 +33,31 @@ namespace Server
             return (uint)(Neighbours(rConnection).IndexOf(rConnection) + 1);
         }
 
+        /// <summary>An arena area's row of the arena work table (its energy and navigate price) in the dungeon row's form, else null.</summary>
+        private CDungeonWork ArenaWork(uint idxArea)
+        {
+            CArenaWorkTable rTable = m_rTables.Lookup<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK);
+            CArenaWork rArenaWork = null;
+            if (rTable == null || !rTable.LookupData(idxArea, ref rArenaWork)) { return null; }
+            CDungeonWork rWork = new CDungeonWork();
+            rWork.Ep = rArenaWork.Ep;
+            rWork.NavigatePrice = rArenaWork.NavigatePrice;
+            return rWork;
+        }
+
+        /// <summary>The winner's account gains its team's points as combat points (the land's, which the arena ranking
+        /// orders by), told to the winner (ZTOC_ABILITY_CP).</summary>
+        private void ArenaWin(CServerConnection rWinner, int nPoint)
+        {
+            CServerAccount rAccount = null;
+            if (LookupAvatar(Hero(rWinner), out rAccount) == null) { return; }
+            rAccount.nCp += nPoint;
+            ZTOC_ABILITY_CP sCp = new ZTOC_ABILITY_CP();
+            sCp.sCp = Point(rAccount.nCpMaximum, rAccount.nCp);
+            sCp.idActor = Hero(rWinner);
+            rWinner.Send(OPCODE_TYPE.ZTOC_ABILITY_CP, sCp);
+        }
+
         private CServerArena Arena(CServerArea rArea)
         {
             CServerArena rArena = null;
@@ -71,7 +96,12 @@ namespace Server
                 case 1: rArena.sPoint.nTeam1 += nDamage; break;
                 case 2: rArena.sPoint.nTeam2 += nDamage; break;
             }
-            if (rMob.nHp <= 0) { rArena.eState = ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_DIE; rArena.nWinTeam = (int)ArenaTeam(rHitter); }
+            if (rMob.nHp <= 0)
+            {
+                rArena.eState = ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_DIE;
+                rArena.nWinTeam = (int)ArenaTeam(rHitter);
+                ArenaWin(rHitter, rArena.nWinTeam == 1 ? rArena.sPoint.nTeam1 : rArena.sPoint.nTeam2);
+            }
             else if (rMob.nHp * 3 <= rMob.nHpMaximum) { rArena.eState = ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_HP_STATE_3; }
             else if (rMob.nHp * 3 <= rMob.nHpMaximum * 2) { rArena.eState = ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_HP_STATE_2; }
             else { rArena.eState = ARENA_TARGET_UNIT_STATE.ARENA_STATE_TARGET_HP_STATE_1; }

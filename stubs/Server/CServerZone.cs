@@ -71,13 +71,13 @@ namespace Server
                             CTOZ_AREA_OPEN sOpen = new CTOZ_AREA_OPEN();
                             rInstruction.GetOperand(ref sOpen);
                             if (sOpen.nVersionCode > CServerLobby.VERSION_CODE) { Message(rConnection, SYSTEM_MESSAGE_TYPE.VERSION_INVAILD, SYSTEM_PROCESS_TYPE.NOTICE); break; }
-                            // A dungeon area costs its opener what the area's work row names: its energy and its navigate
-                            // price (the area view shows them, the client checks them before it navigates), both sent back
-                            // with the hero's publish.
+                            // A dungeon or arena area costs its opener what the area's work row names: its energy and its
+                            // navigate price (the area view shows them, the client checks them before it navigates), both
+                            // sent back with the hero's publish.
                             CServerAccount rOwner = null;
                             CDungeonWorkTable rWorkTable = m_rTables.Lookup<CDungeonWorkTable>(TABLE_TYPE.DUNGEON_WORK);
                             CDungeonWork rWork = null;
-                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rWorkTable != null && rWorkTable.LookupData(sOpen.idxArea, ref rWork))
+                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && (rWorkTable != null && rWorkTable.LookupData(sOpen.idxArea, ref rWork) || (rWork = ArenaWork(sOpen.idxArea)) != null))
                             {
                                 if (rOwner.nEp < rWork.Ep) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
                                 if (rOwner.nGem < rWork.NavigatePrice.Gem) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_GEM, SYSTEM_PROCESS_TYPE.NOTICE); break; }

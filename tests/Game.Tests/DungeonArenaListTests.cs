@@ -116,8 +116,11 @@ namespace Game.Tests
             // places are prefab content: one path names them all, so the item is touched by its object); the box's right button goes.
             DungeonArenaListTests.Touch(rItem);
             DungeonArenaListTests.Touch(rItem);
+            int nEp = Simulation.Land.Ep.Current, nGem = Simulation.Land.Money.Gem;
             DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MB_TwoButton>(), "OnClick_Right");
             Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
+            // The entry takes the area's row of the arena work table (area 99: 1 energy, 1 gem).
+            Assert.True(GameClient.RunUntil(() => Simulation.Land.Ep.Current == nEp - 1 && Simulation.Land.Money.Gem == nGem - 1, 5f));
             Assert.Equal(99u, Simulation.Area.AreaIndex);
             Assert.Equal(AREA_SORT_TYPE.RST_ARENA, Simulation.Area.SortType);
             Assert.True(Simulation.Hero.Self.IsSame(rHero.Self));

@@ -27,12 +27,13 @@ namespace Game.Tests
 
     /// <summary>
     /// With the arena open, the ranking's arena button (View_ArenaRanking.OnClick_Arena) shows the world map's view of the
-    /// hero's arena area (UIHelper.GetArenaIndex: a new hero's grade D names area 99), whose enter button takes the hero in.
+    /// hero's arena area (UIHelper.GetArenaIndex: a new hero's grade D names area 99), whose enter button takes the hero in;
+    /// the won match raises the hero's combat points, which the ranking shows back in town.
     /// </summary>
     public class DungeonArenaButtonTests
     {
         [Fact]
-        public void TheRankingsArenaButtonTakesANewHeroIntoItsArenaArea()
+        public void TheRankingsArenaButtonTakesANewHeroIntoItsArenaAreaWhoseWinRaisesItsRanking()
         {
             PatchStart.EnterTown();
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + WorldMapTests.MenuBar + " OnClick_Arena", PlayerLoop.RunFrames));
@@ -44,6 +45,23 @@ namespace Game.Tests
             DungeonPlayer.Tap(rArea.Btn_Single.transform, null);
             Assert.True(GameClient.RunUntil(() => NGUI_PageController_Dungeon.This != null && NGUI_PageController_Dungeon.This.IsReady, 30f));
             Assert.Equal(99u, DungeonPlayer.Simulation.Area.AreaIndex);
+
+            // The hero fells the target unit: its team's points are its account's combat points (ZTOC_ABILITY_CP), which
+            // the ranking shows back in town. The boxes (the welcome, the won match) are closed on the way.
+            DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MessageBox>(), "OnClick_Close");
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Mobs().Count == 3, 10f));
+            ION.Simulation.CClientActor rTarget = DungeonPlayer.Mobs().Single(m => m.KindIndex == DungeonPlayer.Simulation.Area.PvpTargetUnitIndex);
+            DungeonPlayer.Kill(new System.Collections.Generic.List<ION.Simulation.CClientActor> { rTarget });
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Simulation.Land.Cp.Current > 0 && DungeonPlayer.Simulation.Land.Cp.Current == PVPManager.This.TeamPoints[0], 5f));
+            DungeonPlayer.Tap(DungeonArenaListTests.Open<View_MessageBox>(), "OnClick_Close");
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_LeftButtons OnClick_Return", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_MB_ThreeButton>() != null, 5f));
+            DungeonPlayer.Tap(DungeonPlayer.Shown<View_MB_ThreeButton>(), "OnClick_Btn1");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && GameClient.Shown(WorldMapTests.MenuBar), 30f));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + WorldMapTests.MenuBar + " OnClick_Arena", PlayerLoop.RunFrames));
+            // The ranking's card of the account (the web's answer) shows the raised points.
+            Assert.True(GameClient.RunUntil(() => (rRanking = DungeonPlayer.Shown<View_ArenaRanking>()) != null
+                && rRanking.Grid_Ranking.GetComponentsInChildren<Unit_ArenaRank>().Select(c => c.textPoint.text).SequenceEqual(new[] { DungeonPlayer.Simulation.Land.Cp.Current + " CP" }), 5f));
         }
     }
 }
