@@ -158,7 +158,7 @@ namespace Server
 
                 case OPCODE_TYPE.CTOZ_FRIEND_AGREE:
                     {
-                        // The called hero goes from its area into the caller's, at the entry point.
+                        // The called hero goes from its area into the caller's, at the next entry point beside the heroes there.
                         CTOZ_FRIEND_AGREE sAgree = new CTOZ_FRIEND_AGREE();
                         rInstruction.GetOperand(ref sAgree);
                         CServerArea rArea = null;
@@ -169,6 +169,8 @@ namespace Server
                         sReply.idNextArea = rArea.idArea;
                         sReply.idxArea = rArea.idxArea;
                         sReply.idxStage = rArea.idxStage;
+                        sReply.pt3dLocation.x = -ENTRY_SPACING * m_ltConnection.FindAll(c => c != rConnection && c.Tag == rArea).Count;
+                        rArea.mapPoint[Hero(rConnection)] = sReply.pt3dLocation;
                         rConnection.Tag = rArea;
                         rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_AGREE, sReply);
                         return true;
@@ -206,7 +208,8 @@ namespace Server
 
                 case OPCODE_TYPE.CTOZ_FRIEND_JOIN:
                     {
-                        // The called hero's client confirms its entry: it and the heroes already there are told of each other.
+                        // The called hero's client confirms its entry: it and the heroes already there are told of each other,
+                        // and it is shown the area's living mobs.
                         CTOZ_FRIEND_JOIN sJoin = new CTOZ_FRIEND_JOIN();
                         rInstruction.GetOperand(ref sJoin);
                         CServerArea rArea = rConnection.Tag as CServerArea;
@@ -214,8 +217,10 @@ namespace Server
                         ZTOC_FRIEND_JOIN sReply = new ZTOC_FRIEND_JOIN();
                         sReply.idArea = rArea.idArea;
                         sReply.idxStage = rArea.idxStage;
+                        rArea.mapPoint.TryGetValue(Hero(rConnection), out sReply.pt3dLocation);
                         rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_JOIN, sReply);
                         Meet(rConnection, Neighbours(rConnection).FindAll(c => c != rConnection), Hero(rConnection));
+                        foreach (CServerMob rMob in rArea.mapMob.Values) { rConnection.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, MobAttach(rMob, false)); }
                         return true;
                     }
 

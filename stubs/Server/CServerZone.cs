@@ -368,24 +368,31 @@ namespace Server
                 fX += 3f;
                 rMob.pt3dPoint.x = fX;
                 rMob.pt3dPoint.z = 6f;
-                ZTOC_MOB_ATTACH sAttach = new ZTOC_MOB_ATTACH();
-                sAttach.idMob = rMob.idMob;
-                sAttach.idxKind = idxKind;
-                sAttach.eConditionType = CONDITION_TYPE.CONDITION_HEALTH;
-                sAttach.uLevel = rMob.nLevel;
-                sAttach.sHp.uMaximum = rMob.nHpMaximum;
-                sAttach.sHp.uCurrent = rMob.nHp;
-                sAttach.pt3dSource = rMob.pt3dPoint;
-                sAttach.pt3dRespawn = sAttach.pt3dSource;
-                sAttach.fDirection = 180f;
-                sAttach.fTOS = rMob.fWalkSpeed;
-                sAttach.fTDS = rMob.fRunSpeed;
-                sAttach.fTAS = rMob.fAttackSpeed;
-                sAttach.fTAD = ATTACK_DELAY;
-                sAttach.fTCC = CAST_TIME;
-                sAttach.bAppear = true;
+                ZTOC_MOB_ATTACH sAttach = MobAttach(rMob, true);
                 foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, sAttach); }
             }
+        }
+
+        /// <summary>A mob as the client attaches it (bAppear: newly come, with its appear effect).</summary>
+        private ZTOC_MOB_ATTACH MobAttach(CServerMob rMob, bool bAppear)
+        {
+            ZTOC_MOB_ATTACH sAttach = new ZTOC_MOB_ATTACH();
+            sAttach.idMob = rMob.idMob;
+            sAttach.idxKind = rMob.idxKind;
+            sAttach.eConditionType = CONDITION_TYPE.CONDITION_HEALTH;
+            sAttach.uLevel = rMob.nLevel;
+            sAttach.sHp.uMaximum = rMob.nHpMaximum;
+            sAttach.sHp.uCurrent = rMob.nHp;
+            sAttach.pt3dSource = rMob.pt3dPoint;
+            sAttach.pt3dRespawn = sAttach.pt3dSource;
+            sAttach.fDirection = 180f;
+            sAttach.fTOS = rMob.fWalkSpeed;
+            sAttach.fTDS = rMob.fRunSpeed;
+            sAttach.fTAS = rMob.fAttackSpeed;
+            sAttach.fTAD = ATTACK_DELAY;
+            sAttach.fTCC = CAST_TIME;
+            sAttach.bAppear = bAppear;
+            return sAttach;
         }
 
         /// <summary>

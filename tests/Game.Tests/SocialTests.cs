@@ -555,6 +555,14 @@ namespace Game.Tests
             // friend's opening would join the player's.
             using (CZoneOther rZone = new CZoneOther(ms_rFriend, 202, true))
             {
+                // The friend's area has started: its mobs are out.
+                ZTOC_AREA_ENTER sEnter = new ZTOC_AREA_ENTER();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AREA_ENTER, ref sEnter));
+                CTOZ_AREA_START sStart = new CTOZ_AREA_START();
+                sStart.idArea = sEnter.idArea;
+                rZone.Send(OPCODE_TYPE.CTOZ_AREA_START, sStart);
+                ZTOC_MOB_ATTACH sMob = new ZTOC_MOB_ATTACH();
+                Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_MOB_ATTACH, ref sMob));
                 DelayPacketData_OnFriendCall rCall = CallFromFriend(rZone, "1");
                 // The call window shows the caller and the message; its join asks to enter the caller's area.
                 View_Dungeon_FriendCallButton rWindow = null;
@@ -572,6 +580,11 @@ namespace Game.Tests
                 ZTOC_AVATAR_ATTACH sAttach = new ZTOC_AVATAR_ATTACH();
                 Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, ref sAttach));
                 Assert.Equal(Simulation.Hero.Self.Identity, sAttach.idAvatar);
+                // The player's hero stands beside the caller's, not on it, and sees the area's living mobs.
+                CClientAvatar rCaller = null;
+                Assert.True(GameClient.RunUntil(() => Simulation.ActorManager.LookupActor(new CSimulationIdentity(rZone.HeroIdentity), ref rCaller) && rCaller.IsPublish, 10f));
+                Assert.NotEqual(rCaller.Location.SourcePoint.X, Simulation.Hero.Location.SourcePoint.X);
+                Assert.True(GameClient.RunUntil(() => DungeonPlayer.Mobs().Any(m => m.Self.Identity == sMob.idMob), 5f));
             }
         }
 
