@@ -34,6 +34,7 @@ namespace Server
             sEnter.bMaster = false;
             sEnter.idAvatar = idAvatar;
             sEnter.idxKind = AvatarKind(idAvatar);
+            sEnter.pt3dLocation = pt3dEntry;
             rConnection.Send(OPCODE_TYPE.ZTOC_AREA_ENTER, sEnter);
             Meet(rConnection, ltHolder, idAvatar);
             return true;

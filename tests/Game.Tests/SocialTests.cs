@@ -696,6 +696,9 @@ namespace Game.Tests
                 ZTOC_AVATAR_ATTACH sAttach = new ZTOC_AVATAR_ATTACH();
                 Assert.True(rZone.Wait(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, ref sAttach));
                 Assert.Equal(rSim.Hero.Self.Identity, sAttach.idAvatar);
+                // The player's hero stands at its own entry point beside the master's, as the other sees it.
+                Assert.Equal(sAttach.pt3dSource.x, rSim.Hero.Location.SourcePoint.X);
+                Assert.NotEqual(rHero.Location.SourcePoint.X, rSim.Hero.Location.SourcePoint.X);
             }
         }
     }
