@@ -178,6 +178,8 @@ namespace Server
                 rAccount.bGuest = CServerJson.B(rOperand, "bGuest");
                 CreateLand(rAccount);
             }
+            // The login answers the market the client signs in from (its product table rows).
+            rAccount.eMarketType = CServerJson.I(rOperand, "eMarketType");
 
             rSession.pkAccount = rAccount.pkAccount;
             return AccountLogin(rAccount, ref eReply, ref rReply);
@@ -198,7 +200,7 @@ namespace Server
             rReply.AddField("pkShard", (int)rAccount.pkShard);
             rReply.AddField("pkAccount", rAccount.pkAccount);
             rReply.AddField("idxDaily", rAccount.idxDaily);
-            rReply.AddField("eMarketType", 0);
+            rReply.AddField("eMarketType", rAccount.eMarketType);
             rReply.AddField("szUser", rAccount.strUser);
             rReply.AddField("szNickname", rAccount.strNickname);
             rReply.AddField("szCountry", "KR");

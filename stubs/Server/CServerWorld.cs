@@ -116,6 +116,7 @@ namespace Server
         public int          nDaily;
         public DateTime     dtDaily                 = DateTime.MinValue;
         public bool         bGuest;
+        public int          eMarketType;
 
         public uint         pkLand;
         public uint         idxKind;

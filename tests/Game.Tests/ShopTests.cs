@@ -198,6 +198,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHubGuestsGemPageListsTheProductsOfItsMarket()
+        {
+            // The phone signs in with its build's market (the global Google one): the login names it back, and the
+            // gem page lists that market's gem rows of the product table (gem_10, gem_50), not the unknown market's one.
+            GameClient.EnterTownAsHubGuest();
+            Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/View_TownInfoBar", "OnClick_Plus_Gem");
+            Transform rGem = PlayerScene.Find("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_CashShop/View/Gem").transform;
+            Assert.True(GameClient.RunUntil(() => rGem.GetComponentsInChildren<Unit_CashProduct>().Length == 2, 5f));
+        }
+
+        [Fact]
         public void EachPlusOfTheInfoBarOpensItsOwnPageOfTheCashShop()
         {
             GameClient.EnterTown();
