@@ -10,7 +10,9 @@ namespace UnityEngine
 {
     public sealed class WWW : IDisposable
     {
-        private static readonly HttpClient ms_Client = new HttpClient();
+        // A kept-alive connection leaves the pool after 10 idle seconds, before the server's listener (.NET's
+        // HttpListener) closes it at 15: a request sent on it just as the server closed it failed to go out.
+        private static readonly HttpClient ms_Client = new HttpClient(new SocketsHttpHandler { PooledConnectionIdleTimeout = TimeSpan.FromSeconds(10) });
 
         private string m_Url;
         private Task<HttpResponseMessage> m_Task;
