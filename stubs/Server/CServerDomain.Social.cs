@@ -13,7 +13,7 @@ namespace Server
         private const int FRIEND_REWARD_EP = 1;
         private const int FRIEND_REWARD_GOLD = 100;
 
-        protected bool ExecuteSocial(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        protected bool ExecuteSocial(CServerSession rSession, CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
             CServerAccount rOther = null;
             switch (eOpcode)
@@ -136,7 +136,10 @@ namespace Server
                 case OPCODE_TYPE.CTOD_NOTE_POST:
                 case OPCODE_TYPE.CTOD_NOTE_MAIL:
                     {
-                        rOther = m_rWorld.LookupAccount(CServerJson.U(rOperand, "pkAccount")) ?? m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
+                        // The board posts with the writer's own account: in a visited town it is the town's note.
+                        uint pkAccount = CServerJson.U(rOperand, "pkAccount");
+                        if (pkAccount == rAccount.pkAccount && rSession.pkVisit != 0) { pkAccount = rSession.pkVisit; }
+                        rOther = m_rWorld.LookupAccount(pkAccount) ?? m_rWorld.LookupUser(CServerJson.S(rOperand, "strUser"));
                         if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         CServerNote rNote = new CServerNote();
                         rNote.pkNote = m_rWorld.NextKey();

@@ -54,17 +54,17 @@ namespace Server
 
                 switch (eOpcode)
                 {
-                    case OPCODE_TYPE.CTOD_LAND_ENTER:           return OnLandEnter(rAccount, rOperand, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_LAND_ENTER:           return OnLandEnter(rSession, rAccount, rOperand, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_FRIEND_LOAD:          return OnFriendLoad(rAccount, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_UNIT_LOAD:            return OnUnitLoad(rAccount, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_AVATAR_LOAD:          return OnAvatarLoad(rAccount, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_WORK_LOAD:            return OnWorkLoad(rAccount, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_ITEM_LOAD:            return OnItemLoad(rAccount, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_NOTE_LOAD:            return OnNoteLoad(rAccount, OPCODE_TYPE.DTOC_NOTE_LOAD, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_NOTE_LIST:            return OnNoteLoad(rAccount, OPCODE_TYPE.DTOC_NOTE_LIST, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_NOTE_LIST:            return OnNoteLoad(m_rWorld.LookupAccount(rSession.pkVisit) ?? rAccount, OPCODE_TYPE.DTOC_NOTE_LIST, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_MISSION_LOAD:         return OnMissionLoad(rAccount, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_LAND_READY:           return OnLandReady(rAccount, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_LAND_RETURN:          return OnLandReturn(rAccount, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_LAND_RETURN:          rSession.pkVisit = 0; return OnLandReturn(rAccount, ref eReply, ref rReply);
                 }
 
                 if (ExecuteItems(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
@@ -72,7 +72,7 @@ namespace Server
                 if (ExecuteMission(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteTown(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteHero(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
-                if (ExecuteSocial(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
+                if (ExecuteSocial(rSession, rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
                 if (ExecuteArena(rAccount, eOpcode, rOperand, ref eReply, ref rReply)) { return true; }
 
                 Console.WriteLine("domain: no answer for " + eOpcode);
@@ -323,10 +323,11 @@ namespace Server
             return rAvatar;
         }
 
-        protected bool OnLandEnter(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
+        protected bool OnLandEnter(CServerSession rSession, CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
             // The land asked for may be a friend's (a visit); an unknown key is the own land.
             CServerAccount rLand = m_rWorld.LookupAccount(CServerJson.U(rOperand, "pkAccount")) ?? rAccount;
+            rSession.pkVisit = rLand == rAccount ? 0 : rLand.pkAccount;
             string strNickname = CServerJson.S(rOperand, "strNickname");
             if (rLand == rAccount && string.IsNullOrEmpty(rAccount.strNickname) && !string.IsNullOrEmpty(strNickname))
             {

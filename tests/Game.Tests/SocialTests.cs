@@ -197,6 +197,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NotePostedOnAFriendsBoardGoesToTheFriend()
+        {
+            SocialScene.EnterTown();
+            COther rB = SocialScene.MakeFriend();
+            Assert.Equal(string.Empty, SocialScene.Tap(OpenFriendCard(UIHelper.NickName(Friend(rB))), null));
+            SocialScene.TapBox("OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_AnotherTown && Simulation.Land.Self.Object == rB.Account.pkLand && Dlg_FriendTown.This != null && Dlg_FriendTown.This.IsShow, 20f));
+            SocialScene.CloseBoxes();
+
+            // The post on the friend town's board goes into the friend's box; the board's next opening lists it from there.
+            Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_OpenPost"));
+            MyUIUnitBase rUnit = null;
+            Assert.True(DlgMgr.instance.LookupUnit(UI_UNIT_ID.Dlg_Note, ref rUnit));
+            Dlg_Note rDialog = (Dlg_Note)rUnit;
+            Assert.Equal(string.Empty, PlayerScene.Execute("type " + PlayerScene.PathOf(rDialog.Text_Input.gameObject) + " Hello B", PlayerLoop.RunFrames));
+            Assert.Equal(string.Empty, SocialScene.Tap(rDialog, "OnClick_Post"));
+            Assert.True(GameClient.RunUntil(() => { lock (Server.Program.World.SyncRoot) { return rB.Account.mapNote.Values.Any(n => n.strMessage == "Hello B" && n.strUser == SocialScene.Me.strUser); } }, 5f));
+            lock (Server.Program.World.SyncRoot) { Assert.DoesNotContain(SocialScene.Me.mapNote.Values, n => n.strMessage == "Hello B"); }
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Note);
+            Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_OpenPost"));
+            Assert.True(GameClient.RunUntil(() => rDialog.GetComponentsInChildren<NoteBody_Base>(true).Any(b => b.Text_Body.text == "Hello B"), 5f));
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Note);
+
+            Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_Return"));
+            SocialScene.TapBox("OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && Simulation.Land == Simulation.Home, 20f));
+            SocialScene.EnterTown();
+        }
+
+        [Fact]
         public void EnergyNoteFromAFriendIsTakenFromTheNoteBox()
         {
             SocialScene.EnterTown();
