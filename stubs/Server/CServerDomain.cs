@@ -365,7 +365,9 @@ namespace Server
             foreach (CServerFriend rFriend in rAccount.mapFriend.Values)
             {
                 CServerAccount rOther = m_rWorld.LookupAccount(rFriend.pkAccount);
-                if (rOther == null) { continue; }
+                // A request made to this account waits in its note box, whose add button asks back (the client asks
+                // no one it already lists): the asker is listed once the two agree.
+                if (rOther == null || rFriend.eStateType == (int)FRIEND_STATE_TYPE.FS_REQUEST && !rFriend.bRequested) { continue; }
                 JsonDocument rEntry = Friend(rOther, rFriend.eStateType);
                 rEntry.AddField("nCp", rOther.nCp);
                 rEntry.AddField("nGift", CServerJson.Countdown(rFriend.dtGift));

@@ -119,6 +119,7 @@ namespace Game.Tests
 
         public CServerSession Session = new CServerSession();
         public CServerAccount Account;
+        public JsonDocument Reply;
 
         public COther()
         {
@@ -141,6 +142,7 @@ namespace Game.Tests
             OPCODE_TYPE eReply = OPCODE_TYPE.UNKNOWN;
             JsonDocument rReply = null;
             Server.Program.Domain.Execute(Session, eOpcode, JsonDocument.Parse(rOperand.ToString()), ref eReply, ref rReply);
+            Reply = rReply;
             return eReply;
         }
     }

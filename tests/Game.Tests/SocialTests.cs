@@ -138,6 +138,10 @@ namespace Game.Tests
             Assert.Equal(FRIEND_STATE_TYPE.FS_REQUEST, Friend(rB).StateType);
             Assert.Equal(UIHelper.STR(410020003u, UIHelper.NickName(Friend(rB))), SocialScene.BoxText());
             lock (Server.Program.World.SyncRoot) { Assert.Empty(rC.Account.mapFriend); }
+            // B's own list (its next login's) holds no asker: B's note box's add button asks back, which the client
+            // doesn't send to one it lists.
+            rB.Do(OPCODE_TYPE.CTOD_FRIEND_LOAD);
+            Assert.Equal("[]", rB.Reply.ToString());
             SocialScene.CloseBoxes();
         }
 
