@@ -249,6 +249,15 @@ namespace Server
                         }
                         break;
 
+                    case OPCODE_TYPE.CTOZ_AVATAR_ABILITY:
+                        {
+                            // A tap on the player's own hero asks for its abilities, which its status bar shows.
+                            CTOZ_AVATAR_ABILITY sAbility = new CTOZ_AVATAR_ABILITY();
+                            rInstruction.GetOperand(ref sAbility);
+                            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_ABILITY, HeroAbility(sAbility.idAvatar));
+                        }
+                        break;
+
                     default:
                         if (ExecuteHero(rConnection, rInstruction)) { break; }
                         if (ExecuteItems(rConnection, rInstruction)) { break; }
@@ -515,12 +524,8 @@ namespace Server
         {
             CServerAccount rAccount = null;
             CServerAvatar rAvatar = LookupAvatar(idHero, out rAccount);
-            CAvatarDataTable rDataTable = m_rTables.Lookup<CAvatarDataTable>(TABLE_TYPE.AVATAR_DATA);
-            CAvatarAbilityTable rAbilityTable = m_rTables.Lookup<CAvatarAbilityTable>(TABLE_TYPE.AVATAR_ABILITY);
-            CAvatarData rData = null;
-            CAvatarAbility rAbility = null;
-            if (rAvatar == null || rDataTable == null || !rDataTable.LookupData(rAvatar.idxKind, ref rData)
-                || rAbilityTable == null || !rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility)) { return 0; }
+            CAvatarAbility rAbility = KindAbility(rAvatar);
+            if (rAbility == null) { return 0; }
 
             int nAttack = rAbility.nCAP;
             CItemLinkTable rLinkTable = m_rTables.Lookup<CItemLinkTable>(TABLE_TYPE.ITEM_LINK);
@@ -539,6 +544,45 @@ namespace Server
                     && rEquipmentItem.ApplyType != APPLY_TYPE.APPLY_MARBLE && rEquipmentItem.ApplyType != APPLY_TYPE.APPLY_STICK) { nAttack += (int)(rItem.nLevel * 1.8); }
             }
             return nAttack;
+        }
+
+        /// <summary>The hero's kind's row of the avatar ability table (null for none).</summary>
+        private CAvatarAbility KindAbility(CServerAvatar rAvatar)
+        {
+            CAvatarDataTable rDataTable = m_rTables.Lookup<CAvatarDataTable>(TABLE_TYPE.AVATAR_DATA);
+            CAvatarAbilityTable rAbilityTable = m_rTables.Lookup<CAvatarAbilityTable>(TABLE_TYPE.AVATAR_ABILITY);
+            CAvatarData rData = null;
+            CAvatarAbility rAbility = null;
+            if (rAvatar == null || rDataTable == null || !rDataTable.LookupData(rAvatar.idxKind, ref rData)
+                || rAbilityTable == null || !rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility)) { return null; }
+            return rAbility;
+        }
+
+        /// <summary>
+        /// A hero's abilities as its status bar shows them (CPlayHandler.OnAvatarAbility): its attack as its blows
+        /// take it, the rest its kind's base values (the avatar ability table; what items add to them is not counted).
+        /// </summary>
+        private ZTOC_AVATAR_ABILITY HeroAbility(ulong idHero)
+        {
+            CServerAccount rAccount = null;
+            CAvatarAbility rAbility = KindAbility(LookupAvatar(idHero, out rAccount)) ?? new CAvatarAbility();
+            ZTOC_AVATAR_ABILITY sAbility = new ZTOC_AVATAR_ABILITY();
+            sAbility.idAvatar = idHero;
+            sAbility.nTAP = HeroAttack(idHero);
+            sAbility.nTMP = rAbility.nCMP;
+            sAbility.nTDP = rAbility.nCDP;
+            sAbility.nTAR = rAbility.nCAR;
+            sAbility.nTER = rAbility.nCER;
+            sAbility.nTCR = rAbility.nCCR;
+            sAbility.nTPR = rAbility.nCP;
+            sAbility.nTPF = rAbility.nCPF;
+            sAbility.nTCN = rAbility.nCCC;
+            sAbility.nTCD = rAbility.nCCD;
+            sAbility.fTOS = rAbility.fCOS;
+            sAbility.fTDS = rAbility.fCDS;
+            sAbility.fTAS = rAbility.fCAS;
+            sAbility.fTAD = rAbility.fCAD;
+            return sAbility;
         }
 
         /// <summary>A blow: its attack (the attacker's clip) to the client, then its damage.</summary>

@@ -136,6 +136,13 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => ltMob[0].Hp.Current == ltMob[0].Hp.Maximum - nAttack, 5f));
             // The blow's damage number rises over the fight.
             Assert.Contains(Object.FindObjectsOfType<Unit_HitMark_Number>(), m => m.gameObject.activeInHierarchy && m.Text_Number.text == nAttack.ToString());
+            // A tap on the hero asks the zone for its abilities: its status bar shows the same attack.
+            GameObject rObject = null;
+            Assert.True(CSnapshotRule.LookUpGameObject(DungeonPlayer.Simulation.Hero, ref rObject));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PlayerScene.PathOf(rObject), PlayerLoop.RunFrames));
+            View_ActorStatusBar_Hero rBar = null;
+            Assert.True(GameClient.RunUntil(() => (rBar = DungeonPlayer.Shown<View_ActorStatusBar_Hero>()) != null && rBar.Text_Description1.text.StartsWith(UIHelper.STR(400010001u, nAttack)), 5f));
+            Assert.Null(DungeonPlayer.Box());
         }
     }
 
