@@ -23,7 +23,6 @@ namespace Server
         private System.Threading.Timer m_rClock;
         private Random          m_rRandom = new Random();
 
-        private const int SKILL_DAMAGE = 20;
         private const int CLOCK_MILLISECONDS = 100;
 
         public CServerZone(CServerWorld rWorld, CServerTables rTables, CServerOption rOption)
@@ -245,7 +244,8 @@ namespace Server
                         {
                             CTOZ_SKILL_EFFECT sEffect = new CTOZ_SKILL_EFFECT();
                             rInstruction.GetOperand(ref sEffect);
-                            Damage(rConnection, sEffect.idSource, sEffect.idTarget, SKILL_DAMAGE, DAMAGE_TYPE.DAMAGE_SKILL);
+                            // A skill hurts by its caster's attack, as a blow does (the skill table gives no factor of its own).
+                            Damage(rConnection, sEffect.idSource, sEffect.idTarget, HeroAttack(sEffect.idSource), DAMAGE_TYPE.DAMAGE_SKILL);
                         }
                         break;
 

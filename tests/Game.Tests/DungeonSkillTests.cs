@@ -47,8 +47,11 @@ namespace Game.Tests
             GameClient.EnterTown();
             CClientAvatar rHero = DungeonPlayer.Simulation.Land.AvatarInventory.IterateContent().OfType<CClientAvatar>().First();
             DungeonSkill.Arm(rHero);
+            // The skill hurts by the hero's attack, its sword's with it (its town screen's).
+            int nAttack = rHero.CalcTAP();
             List<CClientActor> ltMob = DungeonPlayer.Enter(201);
             Assert.Equal(rHero.GetDefaultSkill(), DungeonSkill.Cast(ltMob));
+            Assert.Contains(ltMob, m => m.Hp.Maximum - m.Hp.Current == nAttack);
 
             DungeonPlayer.Tap(DungeonPlayer.Shown<SkillButton>(), string.Empty);
             Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"" + UIHelper.STR(410010005u) + "\""), 5f));
