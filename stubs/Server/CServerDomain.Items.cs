@@ -46,6 +46,17 @@ namespace Server
             return CServerTables.SellPrice(m_rTables, idxItem);
         }
 
+        /// <summary>
+        /// An item's forge points (FP), as the forge view adds them up: the item table's.
+        /// </summary>
+        protected int ItemFP(uint idxItem)
+        {
+            CItemDataTable rTable = m_rTables.Lookup<CItemDataTable>(TABLE_TYPE.ITEM_DATA);
+            CItemData rData = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rData)) { return rData.FP; }
+            return 0;
+        }
+
         protected CEquipmentItem Equipment(uint idxItem)
         {
             CEquipmentItemTable rTable = m_rTables.Lookup<CEquipmentItemTable>(TABLE_TYPE.EQUIPMENT_ITEM);
@@ -349,9 +360,12 @@ namespace Server
         }
 
         /// <summary>
-        /// Forge: each material (or, with none, a gem price) opens the next empty socket with an
-        /// ability from the equipment ability table. The price is the forge table's for the
-        /// item's grade at step 1, as the forge view shows it: gold with materials, gems without.
+        /// Forge: the next empty socket opens with an ability from the equipment ability table, at
+        /// the rate the forge view shows: the materials' FP (each item's, and FP*Level/6 more) over
+        /// the forge unit table's FP for the item's grade at step 1; the forge for gems (no
+        /// materials) always opens it. A failed forge uses the materials and the price and opens
+        /// nothing. The price is the forge table's for the item's grade at step 1, as the forge
+        /// view shows it: gold with materials, gems without.
         /// </summary>
         protected bool OnWorkForge(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
@@ -373,8 +387,22 @@ namespace Server
                 if (!Pay(rAccount, bAccelerate ? CServerTables.MONEY_GEM : CServerTables.MONEY_GOLD, nPrice, ref eReply, ref rReply)) { return true; }
             }
 
+            float fRate = 1f;
+            CForgeUnitTable rUnitTable = m_rTables.Lookup<CForgeUnitTable>(TABLE_TYPE.FORGE_UNIT);
+            CForgeUnit rUnit = null;
+            if (!bAccelerate && rEquipment != null && rUnitTable != null && rUnitTable.LookupData(rEquipment.GradeType, 1u, ref rUnit) && rUnit.Fp > 0)
+            {
+                float fFP = 0f;
+                foreach (CServerItem rMaterial in ltMaterial)
+                {
+                    int nFP = ItemFP(rMaterial.idxItem);
+                    fFP += nFP + nFP * (rMaterial.nLevel / 6.0f);
+                }
+                fRate = fFP / rUnit.Fp;
+            }
+
             List<uint> ltAbility = m_rTables.Keys(TABLE_TYPE.EQUIPMENT_ABILITY);
-            int nSocket = bAccelerate ? 1 : ltMaterial.Count;
+            int nSocket = m_rRandom.NextDouble() < fRate ? 1 : 0;
             for (int i = nOpen; i < rItem.aSocket.Length && nSocket > 0 && ltAbility.Count > 0; ++i, --nSocket)
             {
                 rItem.aSocket[i] = ltAbility[m_rRandom.Next(ltAbility.Count)];

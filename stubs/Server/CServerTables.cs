@@ -92,6 +92,7 @@ namespace Server
                 case TABLE_TYPE.FARMING_WORK:   return new CFarmingWorkTable();
                 case TABLE_TYPE.ENCHANT_WORK:   return new CEnchantWorkTable();
                 case TABLE_TYPE.FORGE_WORK:     return new CForgeWorkTable();
+                case TABLE_TYPE.FORGE_UNIT:     return new CForgeUnitTable();
                 case TABLE_TYPE.EXTRACT_MENU:   return new CExtractMenuTable();
                 case TABLE_TYPE.EXTRACT_WORK:   return new CExtractWorkTable();
                 case TABLE_TYPE.GACHA_ITEM:     return new CGachaItemTable();
