@@ -197,9 +197,10 @@ public class View_Forge_Material : MyUIUnit_MultiViewBase
 		}
 		m_ItemUnits.Clear();
 
-		// Dropping the grid icons also empties the main view's material list, since those items
-		// are no longer on screen.
+		// Dropping the grid icons also empties the main view's material list and the selection,
+		// since those items are no longer on screen (and a forge may have used them).
 		m_viewMain.Materials.Clear();
+		m_arrayMaterial.Clear();
 	}
 
 	public void ClearMaterial()

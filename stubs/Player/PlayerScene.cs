@@ -85,12 +85,15 @@ public static class PlayerScene
             // The forge dialog: its window (saved hidden) holds the forge view, the list of items to forge and the list of materials.
             "Dlg_Forge=", "Dlg_Forge/View_Forge= active=false",
             "Dlg_Forge/View_Forge/Main=View_Forge_Main UnitType=View prefabTargetItem=Item_ForgeTarget",
+            "Dlg_Forge/View_Forge/Main/socketDescriptionMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr",
             "Dlg_Forge/View_Forge/Main/sliderSuccessRate/foreground=UISprite",
             "Dlg_Forge/View_Forge/Target=View_Forge_Target UnitType=View prefabGridItem=Item_ForgeTarget",
             "Dlg_Forge/View_Forge/Material=View_Forge_Material UnitType=View prefabGridItem=Item_ForgeTarget",
             "Dlg_Forge/View_Forge/Material/sliderSuccessRate/foreground=UISprite",
             "Dlg_Forge/View_Forge=View_Forge m_Views=/NGUI_PageController_Town/Dlg_Forge/View_Forge/Main,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Target,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Material active=true",
             "Dlg_Forge=Dlg_ViewBase UnitID=Dlg_Forge UnitType=DLG TargetView=View_Forge",
+            // The forge's effect (success or failure), which the forge's answer opens.
+            "Dlg_Effect=Dlg_UIEffect UnitID=Dlg_Effect UnitType=DLG Effects=UIEffect_Forge:View_Effect_Forge",
             // The house dialog (the house's tap): its card-style window with the storage tab.
             "Dlg_House=Dlg_PrefabBase UnitID=Dlg_House UnitType=DLG PrefabView=View_House_CardStyle",
             "Mgr_HitMark UnitType=Unit prefabHitMark_All=Unit_HitMark_Number hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
@@ -264,6 +267,8 @@ public static class PlayerScene
         { "DungeonBoxEffect_Keep", new string[] { "=Animation+AnimationAgent m_Animations=Gacha_Silver_Keep:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Keep:1:OnAniEvent_UIAnimationEnd" } },
         { "DungeonBoxEffect_Pull", new string[] { "Item=", "Item/IconSprite=UISprite", "Item=Unit_IconItem_WithName IconSprite=./Item/IconSprite",
             "=Animation+AnimationAgent m_Animations=Gacha_Silver_Pull:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Pull:1:OnAniEvent_UIAnimationEnd" } },
+        // The forge's effect: a clip for success and one for failure, whose end shows the result's message.
+        { "View_Effect_Forge", new string[] { "=Animation+AnimationAgent m_Animations=Item_Forge_complete:1:OnAniEvent_UIAnimationEnd,Item_Forge_fail:1:OnAniEvent_UIAnimationEnd" } },
         // The build menu's buttons, each telling the view (OnEvent_Enable turns a button off: its collider refuses the tap).
         { "View_BuildMenu", new string[] { "Btn_OK=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Ok",
             "Btn_Rotate=UIButtonDisableColor+UIButtonMessage+BoxCollider target=./ functionName=OnClick_Rotate",
