@@ -372,6 +372,39 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The forge's effect ends in its box (success's or failure's message on the item), closed as its button does;
+        /// the box's callback opens the forge again on the item, and that is closed.
+        /// </summary>
+        private static void CloseForgeBox(CClientItem rItem, uint idxMessage)
+        {
+            Wait(() => MessageBoxText().Contains(UIHelper.STR(idxMessage, UITableHelper.instance.GetItemName(rItem))));
+            CloseMessageBox();
+            Wait(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Forge));
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Forge);
+        }
+
+        /// <summary>
+        /// The materials picked in the forge's material list (the rate it shows after each), handed to the forge view by the list's OK.
+        /// </summary>
+        private static List<string> PickMaterials(View_Forge_Main rMain, List<CClientItem> ltMaterial)
+        {
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Material");
+            View_Forge_Material rMaterials = Open<View_Forge_Material>();
+            List<string> ltRate = new List<string>();
+            foreach (CClientItem rMaterial in ltMaterial)
+            {
+                Item_ForgeTarget rIcon = null;
+                Wait(() => (rIcon = rMaterials.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rMaterial)) != null);
+                GameClient.RunUntil(() => false, 0.2f);
+                TapObject(rIcon.gameObject);
+                ltRate.Add(rMaterials.textSuccessRate.text);
+            }
+            Tap(PlayerScene.PathOf(rMaterials.gameObject), "OnClick_Ok");
+            Wait(() => rMain.Materials.Count == ltMaterial.Count);
+            return ltRate;
+        }
+
+        /// <summary>
         /// The forge's tap opens its dialog; the item picked in its list of items becomes the
         /// target, and the forge for gems, confirmed in the price box, opens a socket on it.
         /// </summary>
@@ -389,6 +422,7 @@ namespace Game.Tests
             Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGem");
             Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
             Wait(() => rItem.SocketList[0] != 0u);
+            CloseForgeBox(rItem, 400010024U);
             CForgeWorkTable rTable = null;
             CForgeWork rPrice = null;
             GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
@@ -400,17 +434,17 @@ namespace Game.Tests
 
         /// <summary>
         /// The forge for gold: the item picked in the forge's list (without a material the forge
-        /// refuses with its message), a material picked in its
-        /// material list and handed to the forge view by the list's OK; the forge, confirmed in
-        /// the price box, opens a socket on the item and uses the material and gold.
+        /// refuses with its message), materials picked in its material list: one sword's forge
+        /// points make a low rate, a set of three a sure one; the forge, confirmed in the price
+        /// box, opens a socket on the item and uses the materials and gold.
         /// </summary>
         [Fact]
-        public void TheForgeForGoldUsesTheMaterialPickedInItsList()
+        public void TheForgeForGoldAtTheRateOfTheMaterialsPickedInItsList()
         {
             NGUI_PageController_Town rTown = Enter();
             GameFacility rForge = Facility(5004, 12f);
             CClientItem rTarget = Gain(1003, 1)[0];
-            CClientItem rMaterial = Gain(1001, 1)[0];
+            List<CClientItem> ltMaterial = Gain(1001, 3);
             UISavedValue.IsSended_ItemForge = false;
 
             View_Forge_Main rMain = OpenForgeOn(rTown, rForge, rTarget);
@@ -419,20 +453,18 @@ namespace Game.Tests
             Wait(() => MessageBoxText().Contains(UIHelper.STR(400010028)));
             CloseMessageBox();
 
-            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_OpenView_Material");
-            View_Forge_Material rMaterials = Open<View_Forge_Material>();
-            Item_ForgeTarget rIcon = null;
-            Wait(() => (rIcon = rMaterials.GetComponentsInChildren<Item_ForgeTarget>().FirstOrDefault(r => r.TargetItem == rMaterial)) != null);
-            GameClient.RunUntil(() => false, 0.2f);
-            TapObject(rIcon.gameObject);
-            Tap(PlayerScene.PathOf(rMaterials.gameObject), "OnClick_Ok");
-            Wait(() => rMain.Materials.Contains(rMaterial));
+            // A sword's FP (4, and a sixth more at level 1) over the grade's 10: 46%, low; three: sure (shown as 100%).
+            List<string> ltRate = PickMaterials(rMain, ltMaterial);
+            Assert.Equal(UIHelper.UI_STR(170000004u, 46), ltRate[0]);
+            Assert.Equal(UIHelper.UI_STR(170000006u, 100), ltRate[2]);
+            Assert.Equal(ltRate[2], rMain.textSuccessRate.text);
 
             int nGold = Land.Money.Gold;
             Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGold");
             Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
-            Wait(() => rTarget.SocketList[0] != 0u);
-            Assert.Null(Item(rMaterial.Self.Object));
+            CloseForgeBox(rTarget, 400010024U);
+            Assert.NotEqual(0u, rTarget.SocketList[0]);
+            Assert.All(ltMaterial, r => Assert.Null(Item(r.Self.Object)));
             CForgeWorkTable rTable = null;
             CForgeWork rPrice = null;
             GRADE_TYPE eGrade = GRADE_TYPE.GRADE_UNKNOWN;
@@ -440,6 +472,30 @@ namespace Game.Tests
             Assert.True(CClientShareComponent.Instance.LookupTable<CForgeWorkTable>(TABLE_TYPE.FORGE_WORK, ref rTable));
             Assert.True(rTable.LookupData(eGrade, 1u, ref rPrice));
             Assert.Equal(nGold - rPrice.ExpensePrice.Gold, Land.Money.Gold);
+        }
+
+        /// <summary>
+        /// A forge that fails: a material without forge points (a random box) gives a rate of 0; the forge for gold uses
+        /// it and the gold, opens no socket, and its effect shows the failure.
+        /// </summary>
+        [Fact]
+        public void AForgeAtNoRateFailsAndOpensNoSocket()
+        {
+            NGUI_PageController_Town rTown = Enter();
+            GameFacility rForge = Facility(5004, 12f);
+            CClientItem rTarget = Gain(1003, 1)[0];
+            CClientItem rBox = Gain(8001, 1)[0];
+            UISavedValue.IsSended_ItemForge = false;
+
+            View_Forge_Main rMain = OpenForgeOn(rTown, rForge, rTarget);
+            Assert.Equal(UIHelper.UI_STR(170000004u, 0), PickMaterials(rMain, new List<CClientItem> { rBox })[0]);
+            int nGold = Land.Money.Gold;
+            Tap(PlayerScene.PathOf(rMain.gameObject), "OnClick_ForgeByGold");
+            Tap(PlayerScene.PathOf(Open<View_MB_OkCancel_Price>().gameObject), "OnClick_Ok");
+            CloseForgeBox(rTarget, 400010029U);
+            Assert.Null(Item(rBox.Self.Object));
+            Assert.True(rTarget.SocketList.All(r => r == 0u));
+            Assert.True(Land.Money.Gold < nGold);
         }
 
         [Fact]
@@ -454,6 +510,7 @@ namespace Game.Tests
                 Assert.True(Simulation.SendWorkExtract(eType, ltKey));
                 Wait(() => ltKey.All(pk => Item(pk) == null));
                 Wait(() => Land.ItemInventory.SizeContent() == nItem - 2);
+                CloseItemBox();
             }
         }
 
@@ -566,6 +623,7 @@ namespace Game.Tests
             CClientItem rItem = Gain(1003, 1)[0];
             Assert.True(Simulation.SendWorkForge(rItem.Self));
             Wait(() => rItem.SocketList[0] != 0u);
+            CloseForgeBox(rItem, 400010024U);
             View_House_Items rView = OpenStorage();
 
             ItemPopupDescriptionMgr_Inventory rPopup = Pick(rView, rItem);
