@@ -52,4 +52,24 @@ namespace Game.Tests
             Assert.True(GameClient.RunUntil(() => DungeonPlayer.Box() is View_MessageBox.Config rBox && rBox.message == UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.ITEM_INVALID), 5f));
         }
     }
+
+    /// <summary>
+    /// With no stack of the quick button's potion the client says it is not owned (410010007, the item's name).
+    /// A class of its own: a fresh client does not log in again once a test has left it in a dungeon.
+    /// </summary>
+    public class DungeonPotionNotOwnedTests
+    {
+        [Fact]
+        public void WithNoStackOfThePotionTheButtonSaysItIsNotOwned()
+        {
+            GameClient.EnterTown();
+            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            CClientAvatar rHero = DungeonPlayer.Simulation.Hero;
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            Assert.True(DungeonPlayer.Simulation.SendCombatAttack(ltMob[0].Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+            Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < rHero.Hp.Maximum, 5f));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/PotionPart OnClick_UsePotion", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"You have no Small Potion.\""), 5f));
+        }
+    }
 }
