@@ -387,7 +387,8 @@ namespace Game.Tests
                 Assert.Equal(nEp - rFarming.Ep, Land.Ep.Current);
                 Assert.Equal(nGold - rFarming.BuyPrice.Gold, Land.Money.Gold);
 
-                TapFacility(rFarm);
+                // The growing crop's tap plays its work sound (the work sound table's row): no error.
+                Assert.Empty(GameClient.Errors(() => TapFacility(rFarm)));
                 Tap(Open<View_StatusBar_Progress>(), "OnClick_Accelerating");
                 Tap(Open<View_MB_OkCancel_Price>(), "OnClick_Ok");
                 nGold = Land.Money.Gold;
