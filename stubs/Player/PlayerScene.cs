@@ -14,6 +14,25 @@ public static class PlayerScene
     /// under it that NGUI_Main uses at once (UITableHelper in Awake, DlgMgr in Start).</summary>
     public const string FirstLevel = "Main";
 
+    /// <summary>The cash shop (gold, gems, energy), in the town and in the dungeon: the dungeon's energy box opens it there.</summary>
+    private static readonly string[] CashShop =
+    {
+        "Dlg_CashShop=", "Dlg_CashShop/View=",
+        "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+        "Dlg_CashShop/View/Gem=View_CashShop UnitType=View ViewType=Gem prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
+        // The energy page: the shop's energy category (its items bought with gems), as a shop item view.
+        "Dlg_CashShop/View/Energy=View_ShopItems UnitType=View CategoryType=CATEGORY_ENERGY PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab",
+        // Its tabs, a page each (Dlg_CashShop.Type: gold 1, gem 2, energy 3).
+        "Dlg_CashShop/View/Tabs=",
+        "Dlg_CashShop/View/Tabs/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+        "Dlg_CashShop/View/Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+        "Dlg_CashShop/View/Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
+        "Dlg_CashShop/View=View_MultiViewBase m_Views=./Dlg_CashShop/View/Gold,./Dlg_CashShop/View/Gem,./Dlg_CashShop/View/Energy m_Tabs=./Dlg_CashShop/View/Tabs/Tab1,./Dlg_CashShop/View/Tabs/Tab2,./Dlg_CashShop/View/Tabs/Tab3",
+        // Its opening starter: a button tween the dialog's Show clicks (Dlg_ViewBase.starter_Open).
+        "Dlg_CashShop/Open=UIButtonTween",
+        "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View starter_Open=./Dlg_CashShop/Open",
+    };
+
     /// <summary>Level name -> its objects in the order they are made. An entry is "A+B" (an object named A with
     /// scripts A and B) or "path=A+B" (the object at that path under the root; "path=" one without scripts),
     /// then "field=value" pairs the editor would have set on its scripts (no spaces in a value; "active=false": the object is saved hidden;
@@ -58,7 +77,7 @@ public static class PlayerScene
             }
         },
         { "NGUIPage_Login", new string[] { "Dlg_LoginList=Dlg_PrefabBase UnitID=Dlg_LoginList UnitType=DLG PrefabView=View_LoginList", "NGUI_PageController_Login" } },
-        { "NGUIPage_Town", new string[] { "GUIController_TownPage",
+        { "NGUIPage_Town", [ "GUIController_TownPage",
             "Mgr_UnitPopupMenu prefabBuildMenu=UnitPopupMenu",
             "Mgr_BuildMenu UnitType=Unit PrefabBuildMenu=View_BuildMenu",
             "Mgr_Gaugebar UnitType=Unit prefabGaugebar=Unit_Gaugebar",
@@ -131,20 +150,7 @@ public static class PlayerScene
             // Buy mode (a facility bought from the shop, being placed): the main dialog alone behind it, whose menu bar its view hides.
             "Dlg_BuyMode=Dlg_PrefabBase UnitID=Dlg_BuyMode UnitType=DLG PrefabView=View_BuyMode openType=OpenMainMenu",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",
-            "Dlg_CashShop=", "Dlg_CashShop/View=",
-            "Dlg_CashShop/View/Gold=View_CashShop UnitType=View ViewType=Gold prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
-            "Dlg_CashShop/View/Gem=View_CashShop UnitType=View ViewType=Gem prefabInappProduct=Unit_CashProduct prefabInappProduct_Add=Unit_CashProduct",
-            // The energy page: the shop's energy category (its items bought with gems), as a shop item view.
-            "Dlg_CashShop/View/Energy=View_ShopItems UnitType=View CategoryType=CATEGORY_ENERGY PrefabItemIcon=Shop_ItemUnit PrefabTab2=Shop_SecondTab",
-            // Its tabs, a page each (Dlg_CashShop.Type: gold 1, gem 2, energy 3).
-            "Dlg_CashShop/View/Tabs=",
-            "Dlg_CashShop/View/Tabs/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
-            "Dlg_CashShop/View/Tabs/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
-            "Dlg_CashShop/View/Tabs/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnChange_Tab eventReceiver=./Dlg_CashShop/View radioButtonRoot=./Dlg_CashShop/View/Tabs",
-            "Dlg_CashShop/View=View_MultiViewBase m_Views=./Dlg_CashShop/View/Gold,./Dlg_CashShop/View/Gem,./Dlg_CashShop/View/Energy m_Tabs=./Dlg_CashShop/View/Tabs/Tab1,./Dlg_CashShop/View/Tabs/Tab2,./Dlg_CashShop/View/Tabs/Tab3",
-            // Its opening starter: a button tween the dialog's Show clicks (Dlg_ViewBase.starter_Open).
-            "Dlg_CashShop/Open=UIButtonTween",
-            "Dlg_CashShop=Dlg_CashShop UnitID=Dlg_CashShop UnitType=DLG TargetView=View starter_Open=./Dlg_CashShop/Open",
+            .. CashShop,
             "Dlg_Tutorial UnitID=Dlg_Tutorial UnitType=DLG", "Dlg_Tutorial/TutorialBG=", "Dlg_Tutorial/TutorialBG/Focus=UnityEngine.Animation+AnimationAgent",
             "Dlg_Tutorial/TutorialBG=TutorialBGMgr animationFocus=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG/Focus",
             "Dlg_Tutorial=Dlg_Tutorial tutorialBgMgr=/NGUI_PageController_Town/Dlg_Tutorial/TutorialBG",
@@ -190,13 +196,13 @@ public static class PlayerScene
                 + "hero_state_Levelup:1:OnAniEvent_UIAnimationEnd,hero_state_Scout:1:OnAniEvent_UIAnimationEnd,hero_state_Upgrade:1:OnAniEvent_UIAnimationEnd,hero_state_gamble:1:OnAniEvent_UIAnimationEnd",
             "Dlg_HeroEffect=Dlg_HeroEffect UnitID=Dlg_HeroEffect UnitType=DLG aniAgent=aniAgent",
             "Dlg_HeroEffect/groupTalkBox=ClickableTalkBox EventObject=./Dlg_HeroEffect EventFunction=OnMessageOver", "Dlg_HeroEffect/groupTalkBox/moverMgr/mover=TweenPosition+UILabel",
-            "NGUI_PageController_Town" } },
+            "NGUI_PageController_Town" ] },
         // A friend's town: its main dialog, the heroes' chat bubbles and the note board.
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note",
             // The neighbour's (an NPC's) town opens with its talk box.
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk", "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", new string[] { "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Friend=NameCard_Friend PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
+        { "NGUIPage_Dungeon", [ "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Friend=NameCard_Friend PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
             // The hit marks: a damage number, a sprite (miss, critical, ...), and a number with its sprite (experience, gold, gem).
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark_Number prefabHitMark_Sprite=Unit_HitMark_Sprite prefabHitMark_All=Unit_HitMark_Number hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark UnitType=View",
@@ -218,7 +224,8 @@ public static class PlayerScene
             "Mgr_ChatCard PrefabChatCard=View_ChatCard",
             "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton",
             // A tapped hero's status window: the player's own hero's page, or another player's.
-            "Dlg_ActorStatusBar=Dlg_PrefabBase UnitID=Dlg_ActorStatusBar UnitType=DLG PrefabView=View_ActorStatusBar", "NGUI_PageController_Dungeon" } },
+            "Dlg_ActorStatusBar=Dlg_PrefabBase UnitID=Dlg_ActorStatusBar UnitType=DLG PrefabView=View_ActorStatusBar",
+            .. CashShop, "NGUI_PageController_Dungeon" ] },
         { "Prologue_S1", new string[] { "Skip=IntroSkip", "Prologue_S1=PrologueController" } },
         { "bg_ma_ms01", new string[] { "avatar01=", "avatar02=", "avatar03=", "ElpisBaseLoad" } },
     };

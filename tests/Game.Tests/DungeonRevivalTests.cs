@@ -9,7 +9,8 @@ namespace Game.Tests
     /// The hero brought down in an area: its skill buttons lock (a tap shows the client's refusal), and the
     /// dungeon page opens its revival box (View_MB_Revival_Type1),
     /// whose revival asks to be sure, and the sure box's OK (Mgr_CallBack.CB_Revival) checks the price
-    /// and sends the revival; the zone gives the hero its health back.
+    /// and sends the revival; the zone gives the hero its health back. With no energy left the page then shows its energy box
+    /// (UIHelper.CheckEnergyInDungeon), whose shop button opens the dungeon's cash shop on its gem page.
     /// </summary>
     public class DungeonRevivalTests
     {
@@ -21,6 +22,9 @@ namespace Game.Tests
             CClientSimulationComponent rSim = DungeonPlayer.Simulation;
             CClientAvatar rHero = rSim.Hero;
             int nGem = rSim.Land.Money.Gem;
+            // No energy left (in an area the land asks for no charge).
+            Assert.True(rSim.SendCheatEnergy(0));
+            Assert.True(GameClient.RunUntil(() => rSim.Land.Ep.IsEmptyPoint(), 5f));
 
             // A mob's blows as the actor that runs its AI sends them (its controller's SendCombatAttack).
             POINT_3D<float> pt3dHere = new POINT_3D<float>();
@@ -46,6 +50,11 @@ namespace Game.Tests
             Assert.Equal(rHero.Hp.Maximum, rHero.Hp.Current);
             // A first-level hero's revival is priced at no gem (CClientAvatar.PriceRevival).
             Assert.Equal(nGem, rSim.Land.Money.Gem);
+
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_MB_EnergyEmpty>() != null, 5f));
+            DungeonPlayer.Tap(DungeonPlayer.Shown<View_MB_EnergyEmpty>(), "OnClick_ShotCut");
+            Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_CashShop), 5f));
+            Assert.Equal((int)Dlg_CashShop.Type.GEM, PlayerScene.Find(DungeonPlayer.Page + "/Dlg_CashShop/View").GetComponent<View_MultiViewBase>().CurrentViewIndex);
         }
     }
 }
