@@ -146,7 +146,8 @@ public static class PlayerScene
             "Dlg_NoteBox=Dlg_PrefabBase UnitID=Dlg_NoteBox UnitType=DLG PrefabView=View_NoteBox",
             "Dlg_Gift=Dlg_PrefabBase UnitID=Dlg_Gift UnitType=DLG PrefabView=View_Gift",
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note",
-            "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop",
+            // The shop (a shortcut's OPEN_SHOP hides every dialog before it opens): shown alone, the main dialog back when it closes.
+            "Dlg_Shop=Dlg_PrefabBase UnitID=Dlg_Shop UnitType=DLG PrefabView=View_Shop openType=ClearAll",
             // Buy mode (a facility bought from the shop, being placed): the main dialog alone behind it, whose menu bar its view hides.
             "Dlg_BuyMode=Dlg_PrefabBase UnitID=Dlg_BuyMode UnitType=DLG PrefabView=View_BuyMode openType=OpenMainMenu",
             "Dlg_MissionUI=Dlg_PrefabBase UnitID=Dlg_MissionUI UnitType=DLG PrefabView=View_MissionUI",

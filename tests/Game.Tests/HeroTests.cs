@@ -557,6 +557,18 @@ namespace Game.Tests
         [Fact]
         public void SkillFromTheHeroScreensSkillButtonIsPaidOnJoinAndRaisedAtItsEnd()
         {
+            // Without the skill building the button's box offers the shop (OPEN_SHOP hides every dialog first): the shop
+            // closed, the town's main dialog is back; so it is after the menu bar's shop.
+            const string strShop = "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_Shop/View_Shop";
+            Tap(OpenHeroScreen(Heroes().First()), "OnClick_SkillUpgrade");
+            Tap(Box<View_MB_Shortcut>(), "OnClick_ShotCut");
+            foreach (string strOpen in new[] { null, "UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar OnClick_OpenShop" })
+            {
+                if (strOpen != null) { Assert.Equal("", PlayerScene.Execute("tap " + strOpen, PlayerLoop.RunFrames)); }
+                Opened<MyUIUnitBase>(UI_UNIT_ID.Dlg_Shop);
+                Assert.Equal("", PlayerScene.Execute("tap " + strShop + " OnClick_Close", PlayerLoop.RunFrames));
+                Opened<MyUIUnitBase>(UI_UNIT_ID.TownMain_DLG);
+            }
             // The skill building the shop's function category sells (the hero screen's skill button asks for it).
             CClientUnit rUnit = ItemJobTests.Facility(40005, 16f).SimulPlacementUnit;
             CClientUnit rTraining = ItemJobTests.Facility(40004, 12f).SimulPlacementUnit;

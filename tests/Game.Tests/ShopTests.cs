@@ -195,6 +195,8 @@ namespace Game.Tests
             PlayerLoop.RunFrames(10);
             Assert.Equal(0, Land.Money.Gem);
             Assert.Equal(0, Stored(6002));
+            // The shop shows alone: its close takes the cash shop down too and brings back the main dialog.
+            CloseShop();
         }
 
         [Fact]
