@@ -100,7 +100,7 @@ public static class PlayerScene
             "Dlg_EnchantUI/View_EnchantUI/Main/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main radioButtonRoot=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
             "Dlg_EnchantUI/View_EnchantUI/Main=View_EnchantUI_Main tabs=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab1,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab2,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab3",
             "Dlg_EnchantUI/View_EnchantUI=View_EnchantUI m_Views=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Select,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main active=true",
-            "Dlg_EnchantUI=Dlg_ViewBase UnitID=Dlg_EnchantUI UnitType=DLG TargetView=View_EnchantUI",
+            "Dlg_EnchantUI/Open=UIButtonTween", "Dlg_EnchantUI=Dlg_ViewBase UnitID=Dlg_EnchantUI UnitType=DLG TargetView=View_EnchantUI starter_Open=./Dlg_EnchantUI/Open",
             // The forge dialog: its window (saved hidden) holds the forge view, the list of items to forge and the list of materials.
             "Dlg_Forge=", "Dlg_Forge/View_Forge= active=false",
             "Dlg_Forge/View_Forge/Main=View_Forge_Main UnitType=View prefabTargetItem=Item_ForgeTarget",
@@ -110,7 +110,7 @@ public static class PlayerScene
             "Dlg_Forge/View_Forge/Material=View_Forge_Material UnitType=View prefabGridItem=Item_ForgeTarget",
             "Dlg_Forge/View_Forge/Material/sliderSuccessRate/foreground=UISprite",
             "Dlg_Forge/View_Forge=View_Forge m_Views=/NGUI_PageController_Town/Dlg_Forge/View_Forge/Main,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Target,/NGUI_PageController_Town/Dlg_Forge/View_Forge/Material active=true",
-            "Dlg_Forge=Dlg_ViewBase UnitID=Dlg_Forge UnitType=DLG TargetView=View_Forge",
+            "Dlg_Forge/Open=UIButtonTween", "Dlg_Forge=Dlg_ViewBase UnitID=Dlg_Forge UnitType=DLG TargetView=View_Forge starter_Open=./Dlg_Forge/Open",
             // The forge's effect (success or failure), which the forge's answer opens.
             "Dlg_Effect=Dlg_UIEffect UnitID=Dlg_Effect UnitType=DLG Effects=UIEffect_Forge:View_Effect_Forge",
             // The house dialog (the house's tap): its card-style window with the storage tab.
@@ -193,7 +193,7 @@ public static class PlayerScene
             "Dlg_TrainingList/View/Part/Works=TrainingListPart prefabTrainingListIcon=TrainingList_Item Grid_TrainingList=./Dlg_TrainingList/View/Part/Works/Grid EventReceiver=./Dlg_TrainingList/View/Part",
             "Dlg_TrainingList/View/Part=View_TrainingListPart UnitType=View m_TrainingListMgr=./Dlg_TrainingList/View/Part/Works",
             "Dlg_TrainingList/View=View_MultiViewBase m_Views=./Dlg_TrainingList/View/Part active=true",
-            "Dlg_TrainingList=Dlg_ViewBase UnitID=Dlg_TrainingList UnitType=DLG TargetView=View",
+            "Dlg_TrainingList/Open=UIButtonTween", "Dlg_TrainingList=Dlg_ViewBase UnitID=Dlg_TrainingList UnitType=DLG TargetView=View starter_Open=./Dlg_TrainingList/Open",
             // The hero effect (a hero recruited, levelled up or upgraded): its clip a kind (whose end opens the talk box) and the talk
             // box the dialog was given (after its last page it tells the dialog; its text scrolls on the mover's label).
             "Dlg_HeroEffect=", "Dlg_HeroEffect/aniAgent=Animation+AnimationAgent m_Animations=hero_state_DungeonClear:1:OnAniEvent_UIAnimationEnd,"
