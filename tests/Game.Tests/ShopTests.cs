@@ -203,11 +203,13 @@ namespace Game.Tests
         public void AHubGuestsGemPageListsTheProductsOfItsMarket()
         {
             // The phone signs in with its build's market (the global Google one): the login names it back, and the
-            // gem page lists that market's gem rows of the product table (gem_10, gem_50), not the unknown market's one.
+            // gem page lists that market's gem rows of the product table (gem_10, gem_50), not the unknown market's one,
+            // each with its own item's pack (10 and 50 gems).
             GameClient.EnterTownAsHubGuest();
             Tap("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/View_TownInfoBar", "OnClick_Plus_Gem");
             Transform rGem = PlayerScene.Find("UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_CashShop/View/Gem").transform;
             Assert.True(GameClient.RunUntil(() => rGem.GetComponentsInChildren<Unit_CashProduct>().Length == 2, 5f));
+            Assert.Equal(new[] { "10", "50" }, rGem.GetComponentsInChildren<Unit_CashProduct>().Select(u => u.Text_ProductCount_Fix.text));
         }
 
         [Fact]
