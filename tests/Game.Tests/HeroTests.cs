@@ -591,7 +591,8 @@ namespace Game.Tests
                 CClientWork rTrain = null;
                 Assert.True(GameClient.RunUntil(() => (rTrain = Land.WorkInventory.IterateContent().OfType<CClientWork>().FirstOrDefault(w => w.AvatarIdentity.Object == rHero.Self.Object)) != null, 10f));
                 Send(Simulation.SendWorkAccelerate(rTrain.Self, rTraining.Self, 1), () => Land.Money.Gem == 20 - i);
-                Send(Simulation.SendWorkResult(rTrain.Self, rTraining.Self), () => rHero.Xp.Current == i * 30 % 100);
+                // Its end plays the work's sound (the work sound table's row): no error.
+                Assert.DoesNotContain(GameClient.Errors(() => Send(Simulation.SendWorkResult(rTrain.Self, rTraining.Self), () => rHero.Xp.Current == i * 30 % 100)), e => e.Contains("Work Sound"));
             }
             Assert.Equal(2, rHero.Level);
 
