@@ -22,10 +22,6 @@ namespace Server
 
             rConnection.Tag = rArea;
             rConnection.idAvatar = (uint)idAvatar;
-            // The area takes its heroes side by side (its table's capacity): the entrant's entry point is the next beside the holder's.
-            POINT_3D<float> pt3dEntry = new POINT_3D<float>();
-            pt3dEntry.x = -ENTRY_SPACING * ltHolder.Count;
-            rArea.mapPoint[idAvatar] = pt3dEntry;
 
             ZTOC_AREA_ENTER sEnter = new ZTOC_AREA_ENTER();
             sEnter.idArea = rArea.idArea;
@@ -34,7 +30,7 @@ namespace Server
             sEnter.bMaster = false;
             sEnter.idAvatar = idAvatar;
             sEnter.idxKind = AvatarKind(idAvatar);
-            sEnter.pt3dLocation = pt3dEntry;
+            sEnter.pt3dLocation = NextEntry(rArea, idAvatar, ltHolder.Count);
             rConnection.Send(OPCODE_TYPE.ZTOC_AREA_ENTER, sEnter);
             Meet(rConnection, ltHolder, idAvatar);
             return true;
@@ -68,6 +64,18 @@ namespace Server
 
         /// <summary>How far apart the area's entry points stand.</summary>
         private const float ENTRY_SPACING = 2f;
+
+        /// <summary>
+        /// The area takes its heroes side by side (its table's capacity): an entrant's entry point is the next beside the
+        /// nHeld heroes already there, kept as its point for the others' attach.
+        /// </summary>
+        private POINT_3D<float> NextEntry(CServerArea rArea, ulong idHero, int nHeld)
+        {
+            POINT_3D<float> pt3dEntry = new POINT_3D<float>();
+            pt3dEntry.x = -ENTRY_SPACING * nHeld;
+            rArea.mapPoint[idHero] = pt3dEntry;
+            return pt3dEntry;
+        }
 
         /// <summary>A hero as the others see it, where it last stood in the area (its entry point at first).</summary>
         private ZTOC_AVATAR_ATTACH Attach(ulong idAvatar, CServerArea rArea)

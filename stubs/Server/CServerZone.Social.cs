@@ -169,8 +169,7 @@ namespace Server
                         sReply.idNextArea = rArea.idArea;
                         sReply.idxArea = rArea.idxArea;
                         sReply.idxStage = rArea.idxStage;
-                        sReply.pt3dLocation.x = -ENTRY_SPACING * m_ltConnection.FindAll(c => c != rConnection && c.Tag == rArea).Count;
-                        rArea.mapPoint[Hero(rConnection)] = sReply.pt3dLocation;
+                        sReply.pt3dLocation = NextEntry(rArea, Hero(rConnection), m_ltConnection.FindAll(c => c != rConnection && c.Tag == rArea).Count);
                         rConnection.Tag = rArea;
                         rConnection.Send(OPCODE_TYPE.ZTOC_FRIEND_AGREE, sReply);
                         return true;
