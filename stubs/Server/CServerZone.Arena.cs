@@ -33,18 +33,6 @@ namespace Server
             return (uint)(Neighbours(rConnection).IndexOf(rConnection) + 1);
         }
 
-        /// <summary>An arena area's row of the arena work table (its energy and navigate price) in the dungeon row's form, else null.</summary>
-        private CDungeonWork ArenaWork(uint idxArea)
-        {
-            CArenaWorkTable rTable = m_rTables.Lookup<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK);
-            CArenaWork rArenaWork = null;
-            if (rTable == null || !rTable.LookupData(idxArea, ref rArenaWork)) { return null; }
-            CDungeonWork rWork = new CDungeonWork();
-            rWork.Ep = rArenaWork.Ep;
-            rWork.NavigatePrice = rArenaWork.NavigatePrice;
-            return rWork;
-        }
-
         /// <summary>The winner's account gains its team's points as combat points (the land's, which the arena ranking
         /// orders by), told to the winner (ZTOC_ABILITY_CP).</summary>
         private void ArenaWin(CServerConnection rWinner, int nPoint)

@@ -74,9 +74,8 @@ namespace Server
                             // navigate price (the area view shows them, the client checks them before it navigates), both
                             // sent back with the hero's publish.
                             CServerAccount rOwner = null;
-                            CDungeonWorkTable rWorkTable = m_rTables.Lookup<CDungeonWorkTable>(TABLE_TYPE.DUNGEON_WORK);
-                            CDungeonWork rWork = null;
-                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && (rWorkTable != null && rWorkTable.LookupData(sOpen.idxArea, ref rWork) || (rWork = ArenaWork(sOpen.idxArea)) != null))
+                            CDungeonWork rWork = AreaWork(sOpen.idxArea);
+                            if (LookupAvatar(sOpen.idAvatar, out rOwner) != null && rWork != null)
                             {
                                 if (rOwner.nEp < rWork.Ep) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE); break; }
                                 if (rOwner.nGem < rWork.NavigatePrice.Gem) { Message(rConnection, SYSTEM_MESSAGE_TYPE.LACK_GEM, SYSTEM_PROCESS_TYPE.NOTICE); break; }
@@ -316,6 +315,24 @@ namespace Server
             CAreaDataTable rTable = m_rTables.Lookup<CAreaDataTable>(TABLE_TYPE.AREA_DATA);
             CAreaData rData = null;
             return rTable != null && rTable.LookupData(idxArea, ref rData) ? rData : null;
+        }
+
+        /// <summary>
+        /// An area's work row (its energy and navigate price): the dungeon work table's, else an arena area's row of the
+        /// arena work table in the dungeon row's form; null for neither.
+        /// </summary>
+        private CDungeonWork AreaWork(uint idxArea)
+        {
+            CDungeonWorkTable rDungeonTable = m_rTables.Lookup<CDungeonWorkTable>(TABLE_TYPE.DUNGEON_WORK);
+            CDungeonWork rDungeonWork = null;
+            if (rDungeonTable != null && rDungeonTable.LookupData(idxArea, ref rDungeonWork)) { return rDungeonWork; }
+            CArenaWorkTable rTable = m_rTables.Lookup<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK);
+            CArenaWork rArenaWork = null;
+            if (rTable == null || !rTable.LookupData(idxArea, ref rArenaWork)) { return null; }
+            CDungeonWork rWork = new CDungeonWork();
+            rWork.Ep = rArenaWork.Ep;
+            rWork.NavigatePrice = rArenaWork.NavigatePrice;
+            return rWork;
         }
 
         private uint AvatarKind(ulong idAvatar)
