@@ -206,7 +206,7 @@ public static class PlayerScene
             "Dlg_Note UnitID=Dlg_Note UnitType=DLG prefabNote=Line_Note",
             // The neighbour's (an NPC's) town opens with its talk box.
             "Dlg_HeroTalk=Dlg_PrefabBase UnitID=Dlg_HeroTalk UnitType=DLG PrefabView=View_HeroTalk", "NGUI_PageController_AnotherTown" } },
-        { "NGUIPage_Dungeon", [ "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Friend=NameCard_Friend PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_Hero PrefabNameCard_PvP_MyTeam=NameCard_Monster PrefabNameCard_PvP_EnemyTeam=NameCard_Monster", "Mgr_ChatCard UnitType=Unit",
+        { "NGUIPage_Dungeon", [ "GUIController_DungeonPage", "Mgr_NameCard UnitType=Unit PrefabNameCard_Hero=NameCard_Hero PrefabNameCard_Friend=NameCard_Friend PrefabNameCard_User=NameCard_User PrefabNameCard_Monster=NameCard_Monster PrefabNameCard_PvP_Hero=NameCard_PvP_Hero PrefabNameCard_PvP_MyTeam=NameCard_PvP_MyTeam PrefabNameCard_PvP_EnemyTeam=NameCard_PvP_EnemyTeam", "Mgr_ChatCard UnitType=Unit",
             // The hit marks: a damage number, a sprite (miss, critical, ...), and a number with its sprite (experience, gold, gem).
             "Mgr_HitMark UnitType=Unit prefabHitMark_Number=Unit_HitMark_Number prefabHitMark_Sprite=Unit_HitMark_Sprite prefabHitMark_All=Unit_HitMark_Number hitMarkAni=1:1:1:0,1:1:1:0,1:1:1:0",
             "Dlg_DungeonMain UnitID=Dlg_DungeonMain UnitType=DLG", "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark UnitType=View",
@@ -219,6 +219,8 @@ public static class PlayerScene
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
             "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton UnitType=View prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
+            // The hero's HUD: its level, name and experience gauge, or in an arena the teams' gauge (its team's share of the points) and the CP.
+            "Dlg_DungeonMain/View_Dungeon_HeroInfo=View_Dungeon_HeroInfo UnitType=View prefabBuffIcon=Unit_IconBuffMgr",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG prefabEffect_Keep=DungeonBoxEffect_Keep prefabEffect_Pull=DungeonBoxEffect_Pull",
             // The chat bar (its input tells the dialog), the emotion picker, the friend window, and the chat card the card manager makes.
@@ -423,6 +425,9 @@ public static class PlayerScene
         { "NameCard_Hero", new string[] { "=View_NameCard+Base_ObjectFollowUI" } },
         { "NameCard_Monster", new string[] { "=View_NameCard" } },
         { "NameCard_User", new string[] { "=View_NameCard" } }, { "NameCard_Friend", new string[] { "=View_NameCard" } },
+        // An arena's plates: the LP gauge and the kills besides, the hero's following it.
+        { "NameCard_PvP_Hero", new string[] { "=View_NameCard_PvP+Base_ObjectFollowUI prefabBuffIcon=Unit_IconBuffMgr" } },
+        { "NameCard_PvP_MyTeam", new string[] { "=View_NameCard_PvP prefabBuffIcon=Unit_IconBuffMgr" } }, { "NameCard_PvP_EnemyTeam", new string[] { "=View_NameCard_PvP prefabBuffIcon=Unit_IconBuffMgr" } },
         { "View_Option", new string[] { "obj_Logout_Guest=",
             "obj_Logout_Guest/Button=UISlicedSprite",
             "obj_Logout_Guest/Icon=UISprite",
@@ -783,7 +788,7 @@ public static class PlayerScene
         return path;
     }
 
-    /// <summary>The active objects, one path a line, each with its label's text; "(off)" where its collider is off (a tap is refused).</summary>
+    /// <summary>The active objects, one path a line, each with its label's text or its slider's value ([0.00]-[1.00]); "(off)" where its collider is off (a tap is refused).</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -803,6 +808,11 @@ public static class PlayerScene
             if (label != null)
             {
                 sb.Append(" \"").Append(label.text).Append('"');
+            }
+            UISlider slider = go.GetComponent<UISlider>();
+            if (slider != null)
+            {
+                sb.Append(" [").Append(slider.sliderValue.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
             }
             sb.Append('\n');
         }
