@@ -216,6 +216,8 @@ public static class PlayerScene
             "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark Texts_Stage=./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart/Text_Stage,./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage",
             // The main dialog's left buttons: chat, emotions, inventory, mission, friends.
             "Dlg_DungeonMain/View_Dungeon_LeftButtons=View_Dungeon_LeftButtons UnitType=View",
+            // The main dialog's dungeon mission list, whose description the left bar's opening closes.
+            "Dlg_DungeonMain/View_DungeonMissionList=View_DungeonMissionList UnitType=View",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
             "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton UnitType=View prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
@@ -225,6 +227,10 @@ public static class PlayerScene
             "Dlg_Chat UnitID=Dlg_Chat UnitType=DLG", "Dlg_Chat/TextInput=UIInput eventReceiver=./Dlg_Chat",
             "Dlg_DungeonEmotion=Dlg_PrefabBase UnitID=Dlg_DungeonEmotion UnitType=DLG PrefabView=View_DungeonEmotion",
             "Dlg_Friend=Dlg_PrefabBase UnitID=Dlg_Friend UnitType=DLG PrefabView=View_Friend",
+            // The left bar's windows: the inventory (its items, a description, selling), the hero's mission cards, the friends to call for help.
+            "Dlg_DungeonInventory=Dlg_PrefabBase UnitID=Dlg_DungeonInventory UnitType=DLG PrefabView=View_DungeonInventory",
+            "Dlg_DungeonMission=Dlg_PrefabBase UnitID=Dlg_DungeonMission UnitType=DLG PrefabView=View_DungeonMission",
+            "Dlg_DungeonFriend=Dlg_PrefabBase UnitID=Dlg_DungeonFriend UnitType=DLG PrefabView=View_Dungeon_Friend_Help",
             "Mgr_ChatCard PrefabChatCard=View_ChatCard",
             "Dlg_Dungeon_FriendCallButton=Dlg_PrefabBase UnitID=Dlg_Dungeon_FriendCallButton UnitType=DLG PrefabView=View_Dungeon_FriendCallButton",
             // A tapped hero's status window: the player's own hero's page, or another player's.
@@ -414,6 +420,12 @@ public static class PlayerScene
         { "View_Friend", new string[] { "View_Friend_KaKao_Help=View_Friend_KaKao_Help UnitID=View_Friend_Help UnitType=View prefabListItem=FriendCard_KaKao_Help",
             "=View_Friend+TweenPosition+UIPanel" } },
         { "FriendCard_KaKao_Help", new string[] { "=FriendCard_KaKao_Help+UIButtonMessage functionName=OnClick_Friend" } },
+        // The left bar's windows: an inventory item or a mission card is a checkbox telling its view; the friend list's panel refreshes.
+        { "View_DungeonInventory", new string[] { "=View_DungeonInventory PrefabItem=DungeonInventory_Item" } },
+        { "DungeonInventory_Item", new string[] { "=Unit_IconItem_WithName+UICheckbox startsChecked=False activeMessage=OnSelect_InventoryItem" } },
+        { "View_DungeonMission", new string[] { "=View_DungeonMission PrefabMissionCard=DungeonMission_Card" } },
+        { "DungeonMission_Card", new string[] { "=Card_Mission+UICheckbox startsChecked=False activeMessage=OnSelect_Mission" } },
+        { "View_Dungeon_Friend_Help", new string[] { "=View_Dungeon_Friend_Help+UIPanel prefabListItem=FriendCard_KaKao_Help" } },
         // The emotion picker's buttons: an icon with its name, telling the picker its emotion.
         { "View_ActorStatusBar", new string[] { "View_ActorStatusBar_Hero=View_ActorStatusBar_Hero UnitID=View_ActorStatusBar_Hero UnitType=View",
             "View_ActorStatusBar_User=View_ActorStatusBar_User UnitID=View_ActorStatusBar_User UnitType=View", "=View_ActorStatusBar" } },
