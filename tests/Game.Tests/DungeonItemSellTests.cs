@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// Selling from the storage while in an area (entered from town through the world map: DungeonPlayer),
     /// as the dungeon inventory's confirmed sell sends it (View_DungeonInventory.DoSellItem: CTOZ_ITEM_SELL;
-    /// the dungeon page's inventory dialog is not in its scene here): part of a stack leaves its count, then
+    /// the inventory sells a whole stack, DungeonLeftBarTests): part of a stack leaves its count, then
     /// the rest of the stack goes, each for the item table's sell price.
     /// </summary>
     public class DungeonItemSellTests
