@@ -239,6 +239,18 @@ namespace Server
                         // reload's reply, and its chests stay as the enter's load gave them.
                         break;
 
+                    case OPCODE_TYPE.CTOZ_AREA_REFLECT:
+                        {
+                            // The stage mark's stage info (and a resumed hero) syncs the hero's stage of its area with the zone,
+                            // which holds it: the area's own hero is told so.
+                            CTOZ_AREA_REFLECT sReflect = new CTOZ_AREA_REFLECT();
+                            rInstruction.GetOperand(ref sReflect);
+                            CServerArea rArea = rConnection.Tag as CServerArea;
+                            if (rArea == null || rArea.idArea != sReflect.idArea || Hero(rConnection) != sReflect.idAvatar) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                            rConnection.Send(OPCODE_TYPE.ZTOC_AREA_REFLECT, new ZTOC_AREA_REFLECT());
+                        }
+                        break;
+
                     case OPCODE_TYPE.CTOZ_SKILL_EFFECT:
                         {
                             CTOZ_SKILL_EFFECT sEffect = new CTOZ_SKILL_EFFECT();
