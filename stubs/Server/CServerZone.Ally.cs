@@ -131,6 +131,20 @@ namespace Server
                         return true;
                     }
 
+                case OPCODE_TYPE.CTOZ_AVATAR_ATTACH:
+                    {
+                        // A hero that a look or dynashot named and the client no longer holds: its attach while it is in
+                        // the area, else its detach (it has left).
+                        CTOZ_AVATAR_ATTACH sAttach = new CTOZ_AVATAR_ATTACH();
+                        rInstruction.GetOperand(ref sAttach);
+                        CServerArea rArea = rConnection.Tag as CServerArea;
+                        if (rArea != null && IsHeroIn(rConnection, sAttach.idAvatar)) { rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_ATTACH, Attach(sAttach.idAvatar, rArea)); return true; }
+                        ZTOC_AVATAR_DETACH sDetach = new ZTOC_AVATAR_DETACH();
+                        sDetach.idAvatar = sAttach.idAvatar;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_DETACH, sDetach);
+                        return true;
+                    }
+
                 case OPCODE_TYPE.CTOZ_AVATAR_DYNASHOT:
                     {
                         // Its running effects: the stand-in keeps none (the client publishes it on the list's end).

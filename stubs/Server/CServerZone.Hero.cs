@@ -71,6 +71,20 @@ namespace Server
                     }
                     return true;
 
+                case OPCODE_TYPE.CTOZ_MOB_ATTACH:
+                    {
+                        // A mob that an agro or dynashot named and the client no longer holds: its attach while it is in the
+                        // area, else its detach (it has died).
+                        CTOZ_MOB_ATTACH sAttach = new CTOZ_MOB_ATTACH();
+                        rInstruction.GetOperand(ref sAttach);
+                        CServerMob rMob = null;
+                        if (rArea != null && rArea.mapMob.TryGetValue(sAttach.idMob, out rMob)) { rConnection.Send(OPCODE_TYPE.ZTOC_MOB_ATTACH, MobAttach(rMob, false)); return true; }
+                        ZTOC_MOB_DETACH sDetach = new ZTOC_MOB_DETACH();
+                        sDetach.idMob = sAttach.idMob;
+                        rConnection.Send(OPCODE_TYPE.ZTOC_MOB_DETACH, sDetach);
+                    }
+                    return true;
+
                 case OPCODE_TYPE.CTOZ_MOB_DYNASHOT:
                     {
                         CTOZ_MOB_DYNASHOT sDynashot = new CTOZ_MOB_DYNASHOT();
