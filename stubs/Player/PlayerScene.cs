@@ -216,6 +216,8 @@ public static class PlayerScene
             "Dlg_DungeonMain/View_Dungeon_DungeonStageMark=View_Dungeon_DungeonStageMark Texts_Stage=./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StartPart/Text_Stage,./Dlg_DungeonMain/View_Dungeon_DungeonStageMark/StagePart/Text_Stage",
             // The main dialog's left buttons: chat, emotions, inventory, mission, friends.
             "Dlg_DungeonMain/View_Dungeon_LeftButtons=View_Dungeon_LeftButtons UnitType=View",
+            // Its top bar: energy, gems, gold and the area's name; its + buttons open the cash shop on a page.
+            "Dlg_DungeonMain/View_Dungeon_MoneyInfo=View_Dungeon_MoneyInfo UnitType=View",
             "Dlg_DungeonMain/SkillButtons=View_Dungeon_SkillButtons PrefabSkillButton=SkillButton",
             "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton UnitType=View prefabPotion=PotionIcon", "Dlg_DungeonMain/PotionPart/ScrollList_Object=",
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",

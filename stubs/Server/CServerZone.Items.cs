@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the zone's answer for the dungeon inventory (selling a stored item in an area).
+// Stand-in for the game's servers: the zone's answers for the dungeon inventory (selling a stored item in an area) and the dungeon's cash shop (buying).
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,7 @@ namespace Server
         /// </summary>
         private bool ExecuteItems(CServerConnection rConnection, CEventReader rInstruction)
         {
+            if (rInstruction.Opcode == OPCODE_TYPE.CTOZ_ITEM_BUY) { return BuyItem(rConnection, rInstruction); }
             if (rInstruction.Opcode != OPCODE_TYPE.CTOZ_ITEM_SELL) { return false; }
 
             CServerArea rArea = rConnection.Tag as CServerArea;
@@ -46,6 +47,46 @@ namespace Server
                 sNumber.idItem = sSell.idItem;
                 sNumber.nNumber = rItem.nNumber;
                 rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
+            }
+
+            ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
+            sMoney.uGem = rAccount.nGem;
+            sMoney.uGold = rAccount.nGold;
+            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+            return true;
+        }
+
+        /// <summary>
+        /// A buy from the dungeon's cash shop, at the town shop's price (the tables' gold or gem price): an energy
+        /// item charges the land's energy as in town, also past its maximum (ZTOC_AVATAR_DISCHARGE, with the land's
+        /// time to its next point), any other comes into the storage (ZTOC_ITEM_CREATE); then the money.
+        /// </summary>
+        private bool BuyItem(CServerConnection rConnection, CEventReader rInstruction)
+        {
+            CServerArea rArea = rConnection.Tag as CServerArea;
+            CServerAccount rAccount = null;
+            CServerAvatar rAvatar = rArea == null ? null : LookupAvatar(Hero(rConnection), out rAccount);
+            CTOZ_ITEM_BUY sBuy = new CTOZ_ITEM_BUY();
+            rInstruction.GetOperand(ref sBuy);
+
+            bool bGem = sBuy.eMoneyType == MONEY_TYPE.MONEY_GEM;
+            int nPrice = m_rTables.Price(sBuy.idxItem, (int)sBuy.eMoneyType) * sBuy.nNumber;
+            if (rAvatar == null || sBuy.nNumber < 1 || nPrice < 0) { Message(rConnection, SYSTEM_MESSAGE_TYPE.ITEM_INVALID, SYSTEM_PROCESS_TYPE.NOTICE); return true; }
+            if ((bGem ? rAccount.nGem : rAccount.nGold) < nPrice) { Message(rConnection, bGem ? SYSTEM_MESSAGE_TYPE.LACK_GEM : SYSTEM_MESSAGE_TYPE.LACK_GOLD, SYSTEM_PROCESS_TYPE.NOTICE); return true; }
+            if (bGem) { rAccount.nGem -= nPrice; } else { rAccount.nGold -= nPrice; }
+
+            int nEnergy = m_rTables.Energy(sBuy.idxItem);
+            if (nEnergy > 0)
+            {
+                rAccount.nEp += nEnergy * sBuy.nNumber;
+                ZTOC_AVATAR_DISCHARGE sDischarge = new ZTOC_AVATAR_DISCHARGE();
+                sDischarge.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
+                sDischarge.uCountdown = CServerJson.Countdown(rAccount.dtChange);
+                rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_DISCHARGE, sDischarge);
+            }
+            else
+            {
+                GainItem(rConnection, rAccount, rArea, sBuy.idxItem, 1, sBuy.nNumber);
             }
 
             ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
