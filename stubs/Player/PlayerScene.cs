@@ -250,7 +250,7 @@ public static class PlayerScene
         { "Town", new string[] { "Ground=BoxCollider layer=Ground tag=Ground m_Center=0:-0.5:0 m_Size=2000:1:2000", "=" } },
         { "House", Tiles2 }, { "WheatField", Tiles2 }, { "Workshop", Tiles2 }, { "Forge", Tiles2 }, { "FieldGate", Tiles2 }, { "CaveGate", Tiles2 },
         { "Tavern", Tiles2 }, { "KnightHall", Tiles2 }, { "TrainingGround", Tiles2 }, { "Arena", Tiles3 }, { "TownHall", Tiles3 },
-        { "MagicTower", Tiles2 }, { "EnchantHall", Tiles2 }, { "GiftWorkshop", Tiles2 },
+        { "MagicTower", Tiles2 }, { "EnchantHall", Tiles2 }, { "GiftWorkshop", Tiles2 }, { "Market", Tiles2 },
         { "Build_2X2_Building", Tiles2 }, { "Build_2X2_Upgrade", Tiles2 }, { "Build_2X2_Complete", Tiles2 },
         { "Build_3X3_Building", Tiles3 }, { "Build_3X3_Upgrade", Tiles3 }, { "Build_3X3_Complete", Tiles3 },
         // The farm's models while a crop grows and when it is ripe (WorkStateDataTree.xml, GameFacility.ChangeWorkState).

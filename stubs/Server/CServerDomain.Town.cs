@@ -381,6 +381,15 @@ namespace Server
                         return true;
                     }
 
+                case OPCODE_TYPE.CTOD_WORK_LINK:
+                    {
+                        // A profits unit, once built, runs its work by itself; each harvest's recycle starts it again.
+                        CServerUnit rUnit = null;
+                        uint idxWork = rAccount.mapUnit.TryGetValue(CServerJson.U(rOperand, "pkUnit"), out rUnit) ? m_rTables.ProfitsWork(rUnit.idxItem) : 0;
+                        if (idxWork == 0) { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        return OnWorkProduce(rAccount, rUnit.pkUnit, idxWork, ref eReply, ref rReply);
+                    }
+
                 case OPCODE_TYPE.CTOD_WORK_RESULT:
                     {
                         if (rWork == null) { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }

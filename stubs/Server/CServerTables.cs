@@ -294,6 +294,23 @@ namespace Server
             return 0;
         }
 
+        /// <summary>
+        /// The work a profits unit runs by itself (the work table's profits work), or 0 for a unit of another role.
+        /// </summary>
+        public uint ProfitsWork(uint idxItem)
+        {
+            CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
+            CWorkDataTable rWorkTable = Lookup<CWorkDataTable>(TABLE_TYPE.WORK_DATA);
+            CUnitItem rUnit = null;
+            if (rTable == null || rWorkTable == null || !rTable.LookupData(idxItem, ref rUnit) || rUnit.RoleType != UNIT_ROLE_TYPE.URT_PROFITS) { return 0; }
+            foreach (uint idxWork in Keys(TABLE_TYPE.WORK_DATA))
+            {
+                CWorkData rWork = null;
+                if (rWorkTable.LookupData(idxWork, ref rWork) && rWork.SortType == WORK_SORT_TYPE.WST_PROFITS) { return idxWork; }
+            }
+            return 0;
+        }
+
         public TimeSpan PeriodSpan(uint idxItem)
         {
             CUnitItemTable rTable = Lookup<CUnitItemTable>(TABLE_TYPE.UNIT_ITEM);
