@@ -77,6 +77,20 @@ namespace Server
                         return true;
                     }
 
+                case OPCODE_TYPE.CTOD_AVATAR_VISIT:
+                    {
+                        // A visit from the arena ranking: any account's town, which the client then
+                        // enters as a friend's (CTOD_LAND_ENTER with its key).
+                        rOther = m_rWorld.LookupAccount(CServerJson.U(rOperand, "pkAccount"));
+                        if (rOther == null) { return Message(SYSTEM_MESSAGE_TYPE.USER_UNAVAILIABLE, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        eReply = OPCODE_TYPE.DTOC_AVATAR_VISIT;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAccount", rOther.pkAccount);
+                        rReply.AddField("szNickname", rOther.strNickname);
+                        rReply.AddField("szImageLink", string.Empty);
+                        return true;
+                    }
+
                 case OPCODE_TYPE.CTOD_FRIEND_REWARD:
                     {
                         // The reward for visiting a friend's town: the land shown is the friend's;

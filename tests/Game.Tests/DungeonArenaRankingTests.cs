@@ -26,6 +26,31 @@ namespace Game.Tests
     }
 
     /// <summary>
+    /// A visit from the ranking (Unit_ArenaRank.OnClick_GotoTown): the other player's row asks, OK sends CTOD_AVATAR_VISIT, and
+    /// the client enters that player's town as a friend's visit does; its return goes home.
+    /// </summary>
+    public class DungeonArenaRankingVisitTests
+    {
+        [Fact]
+        public void AnotherPlayersRankingRowVisitsItsTownAndTheReturnGoesHome()
+        {
+            SocialScene.EnterTown();
+            COther rB = new COther();
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar OnClick_Arena", PlayerLoop.RunFrames));
+            Unit_ArenaRank rRow = null;
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_ArenaRanking>() != null
+                && (rRow = DungeonPlayer.Shown<View_ArenaRanking>().Grid_Ranking.GetComponentsInChildren<Unit_ArenaRank>().FirstOrDefault(r => r.textName.text == rB.Account.strNickname)) != null, 5f));
+            Assert.Equal(string.Empty, SocialScene.Tap(rRow, "OnClick_GotoTown"));
+            SocialScene.TapBox("OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_AnotherTown && SocialScene.Simulation.Land.Self.Object == rB.Account.pkLand
+                && Dlg_FriendTown.This != null && Dlg_FriendTown.This.IsShow, 20f), SocialScene.BoxText());
+            Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_Return"));
+            SocialScene.TapBox("OnClick_Right");
+            Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && SocialScene.Simulation.Land == SocialScene.Simulation.Home, 20f));
+        }
+    }
+
+    /// <summary>
     /// With the arena open, the ranking's arena button (View_ArenaRanking.OnClick_Arena) shows the world map's view of the
     /// hero's arena area (UIHelper.GetArenaIndex: a new hero's grade D names area 99), whose enter button takes the hero in;
     /// the won match raises the hero's combat points, which the ranking shows back in town.
