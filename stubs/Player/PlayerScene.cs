@@ -98,6 +98,7 @@ public static class PlayerScene
             "Dlg_EnchantUI/View_EnchantUI/Main/Tab1=UICheckbox ID=1 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main radioButtonRoot=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
             "Dlg_EnchantUI/View_EnchantUI/Main/Tab2=UICheckbox ID=2 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main radioButtonRoot=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
             "Dlg_EnchantUI/View_EnchantUI/Main/Tab3=UICheckbox ID=3 startsChecked=False activeMessage=OnSelect_Tab eventReceiver=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main radioButtonRoot=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main",
+            "Dlg_EnchantUI/View_EnchantUI/Main/targetIcon/socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./Dlg_EnchantUI/View_EnchantUI/Main/targetIcon/socketIconMgr",
             "Dlg_EnchantUI/View_EnchantUI/Main=View_EnchantUI_Main tabs=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab1,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab2,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main/Tab3",
             "Dlg_EnchantUI/View_EnchantUI=View_EnchantUI m_Views=/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Select,/NGUI_PageController_Town/Dlg_EnchantUI/View_EnchantUI/Main active=true",
             "Dlg_EnchantUI/Open=UIButtonTween", "Dlg_EnchantUI=Dlg_ViewBase UnitID=Dlg_EnchantUI UnitType=DLG TargetView=View_EnchantUI starter_Open=./Dlg_EnchantUI/Open",
@@ -200,6 +201,8 @@ public static class PlayerScene
                 + "hero_state_Levelup:1:OnAniEvent_UIAnimationEnd,hero_state_Scout:1:OnAniEvent_UIAnimationEnd,hero_state_Upgrade:1:OnAniEvent_UIAnimationEnd,hero_state_gamble:1:OnAniEvent_UIAnimationEnd",
             "Dlg_HeroEffect=Dlg_HeroEffect UnitID=Dlg_HeroEffect UnitType=DLG aniAgent=aniAgent",
             "Dlg_HeroEffect/groupTalkBox=ClickableTalkBox EventObject=./Dlg_HeroEffect EventFunction=OnMessageOver", "Dlg_HeroEffect/groupTalkBox/moverMgr/mover=TweenPosition+UILabel",
+            // The card reveal (a wing put on a hero): its effect's clip, whose end opens the hero screen.
+            "Dlg_RecruitCardEffect UnitID=Dlg_RecruitCardEffect UnitType=DLG prefabEffect=RecruitCardEffect",
             "NGUI_PageController_Town" ] },
         // A friend's town: its main dialog, the heroes' chat bubbles and the note board.
         { "NGUIPage_AnotherTown", new string[] { "Dlg_FriendTown UnitID=Dlg_AnotherTownMain UnitType=DLG", "Mgr_ChatCard UnitType=Unit PrefabChatCard=View_ChatCard",
@@ -256,6 +259,8 @@ public static class PlayerScene
         // The farm's models while a crop grows and when it is ripe (WorkStateDataTree.xml, GameFacility.ChangeWorkState).
         { "Work_1_Operation", Tiles2 }, { "Work_1_Finish", Tiles2 }, { "Work_2_Operation", Tiles2 }, { "Work_2_Finish", Tiles2 },
         { "Work_3_Operation", Tiles2 }, { "Work_3_Finish", Tiles2 },
+        // The training ground's, while a hero trains and when it is done.
+        { "Work_8_Operation", Tiles2 }, { "Work_8_Finish", Tiles2 },
         { "sfx_common_cloud", new string[] { "=CloudScript" } },
         { "NoticeMessage", new string[] { "Text=LabelMoverMgr",
             "=AutoDestroy" } },
@@ -330,6 +335,8 @@ public static class PlayerScene
         { "SkillPopupDescriptionMgr", new string[] { "=SkillPopupDescriptionMgr CloseObject=./" } },
         { "PVPPopupDescriptionMgr", new string[] { "=PVPPopupDescriptionMgr CloseObject=./" } },
         { "CostumeEffect", new string[] { "=Animation+AnimationAgent" } },
+        // The card reveal's effect: its clip, and the anchor its hero model goes on.
+        { "RecruitCardEffect", new string[] { "posHero=CCustomID", "=Animation+AnimationAgent m_Animations=card_gamble_random:1:OnAniEvent_UIAnimationEnd" } },
         { "ItemPopupInfo_Equip", new string[] { "=ItemPopupInfo_Equip prefabItemPopup=ItemPopupDescriptionMgr" } },
         { "char_shadow", new string[] { "=LoadEnd+Animation+AnimationAgent" } },
         // A hero's body model carries its animation (the agent plays the clips the animation list names for the body) and the
@@ -386,9 +393,9 @@ public static class PlayerScene
         { "View_Popup_DungeonMap", new string[] { "=View_Popup_DungeonMap prefabBossImage=DungeonMap_Boss" } },
         // The friend list's tabs: the ranking, the add list, the invite list (View_NewFriend.eTAB.FRIEND_CALL). A ranking card is a
         // button telling the list (View_New_Friend_Rank sets the target); its energy and friend-mark buttons tell the card.
-        { "View_NewFriend", new string[] { "View_New_Friend_Rank=View_New_Friend_Rank UnitType=View prefabRankUnit=Unit_NewFriend_Rank",
+        { "View_NewFriend", new string[] { "View_New_Friend_Rank=View_New_Friend_Rank UnitID=View_New_FriendRank UnitType=View prefabRankUnit=Unit_NewFriend_Rank",
             "View_New_Friend_Add=View_New_Friend_Add UnitType=View prefabNote=Unit_NewFriend_Edit",
-            "View_New_Friend_Invite=View_New_Friend_Invite UnitType=View prefabNote=Unit_NewFriend_Invite",
+            "View_New_Friend_Invite=View_New_Friend_Invite UnitID=View_New_FriendInvite UnitType=View prefabNote=Unit_NewFriend_Invite",
             "=View_NewFriend+UIPanel m_Views=./View_New_Friend_Rank,./View_New_Friend_Add,./View_New_Friend_Invite" } },
         { "Unit_NewFriend_Rank", new string[] { "energyButtonMgr=UIButtonMessage target=./ functionName=OnClick_Energy",
             "realFriendOn=UIButtonMessage target=./ functionName=OnClick_ToggleFriend",
@@ -448,17 +455,21 @@ public static class PlayerScene
         { "Shop_SecondTab", new string[] { "=Shop_SecondTab+UICheckbox+UICheckboxMessage functionName=OnSelect_Tab2" } },
         { "ItemIconStepBG", new string[] { "=Unit_IconItem_StepBG" } },
         // The produce list's rows, the random box's effect, the storage's and the enchant view's item icons and item popups (with their socket icons).
-        { "View_ProduceList_Posion", new string[] { "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" } },
+        { "View_ProduceList_Posion", new string[] { "Btn_Produce_On=UIButtonMessage target=./ functionName=OnClick_Produce",
+            "=View_ProduceList_Posion PrefabProduct=ProduceList_Item_Name PrefabMaterial=MaterialList_Item" } },
+        { "View_ProduceList_Item", new string[] { "Btn_Produce_On=UIButtonMessage target=./ functionName=OnClick_Produce", "=View_ProduceList_Item" } },
         { "ProduceList_Item_Name", new string[] { "=ProduceList_Item_Name+UIButton_GridFocus" } },
         // The random box's roulette: its default clip plays by itself, and its end lets the dialog close.
         { "Unit_RandomBoxEffect_Roulette", new string[] { "=Unit_RandomBoxEffect_Roulette+Animation+AnimationAgent m_Clip=Gacha_Roulette:3:OnAniEvent_UIAnimationEnd" } },
         { "Inventory_ItemUnit", new string[] { "socketIconMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Inventory_ItemUnit+UICheckbox startsChecked=False" } },
         { "Item_ForgeTarget", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=Item_ForgeTarget+UICheckbox startsChecked=False activeMessage=OnSelect_Item clickMessage=OnDoubleCheck_Item" } },
-        { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
+        { "ItemUnit_Simulation", new string[] { "socketIconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./socketIconMgr", "=ItemUnit_Simulation+UICheckbox startsChecked=False" } },
         // The item box (the random box's result): its popup's socket icons and their grid.
         // The count box: its gauge tells the view its change (the count's label follows the "+" and "-").
         { "View_MB_CountGauge", new string[] { "ProgressBar=UISlider eventReceiver=./ functionName=OnSliderChange", "=View_MB_CountGauge" } },
         { "View_MB_ItemInfo", new string[] { "itemMgr/socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./itemMgr/socketMgr/iconMgr", "=View_MB_ItemInfo" } },
+        // The enchant's success box: the enchanted item's popup, with its socket icons as the item box's.
+        { "View_MB_EnchantSuccess", new string[] { "itemMgr/socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr gridIcon=./itemMgr/socketMgr/iconMgr", "=View_MB_EnchantSuccess" } },
         { "ItemPopupDescriptionMgr", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "btnEnchant=UIButtonMessage", "=ItemPopupDescriptionMgr" } },
         { "ItemPopupDescriptionMgr_Inventory", new string[] { "socketMgr/iconMgr=ItemSocketIconMgr_GridType prefabIcon=Unit_IconBuffMgr", "=ItemPopupDescriptionMgr_Inventory" } },
         { "Card_Mission", new string[] { "=Card_Mission+UIButtonMessage" } },
