@@ -307,7 +307,7 @@ public static class PlayerScene
             "Info=View_NewHeroUI_Info UnitType=View prefabSkillPopupMgr=SkillPopupDescriptionMgr prefabPvpPopupMgr=PVPPopupDescriptionMgr rankStarMgr=./Stars skillDescriptionMgr=./Info/Skills",
             // The equip tab (its list of the land's equipment and its item popups), the hero's weapon and armor slots, and a tab a view.
             "Equip=View_NewHeroUI_Equip UnitID=View_NewHeroUI_Equip UnitType=View prefabPopupEquip=ItemPopupInfo_Equip",
-            "Equip/LandItems=LandEquipItems eventObject=./Equip prefabItem=ItemUnit_Simulation targetTypes=Equipment",
+            "Equip/LandItems=LandEquipItems eventObject=./Equip prefabItem=ItemUnit_Simulation targetTypes=Equipment,Wing",
             "HeroItems=HeroEquipItems",
             "HeroItems/Weapon=Inventory_NormalEquipUnit+UICheckbox EquipType=EQUIP_WEAPON PrefabIcon=Unit_IconItem startsChecked=False activeMessage=OnSelect_HeroItem eventReceiver=./",
             "HeroItems/Armor=Inventory_NormalEquipUnit+UICheckbox EquipType=EQUIP_ARMOR PrefabIcon=Unit_IconItem startsChecked=False activeMessage=OnSelect_HeroItem eventReceiver=./",
