@@ -376,6 +376,32 @@ namespace Game.Tests
                 && rView.Text_Gold.text == UIHelper.GetString_PriceGold(rPrice.Gold), 5f), MessageBoxText());
         }
 
+        /// <summary>
+        /// A wing put on a hero from the equip tab (its confirm box): the attach's answer opens the card reveal with the
+        /// hero's model, and the reveal's end opens the hero screen again.
+        /// </summary>
+        [Fact]
+        public void AWingPutOnFromTheEquipTabShowsTheRevealThenTheHeroScreen()
+        {
+            Wallet(20, 1000, 30);
+            // The wings' series is the archer's.
+            CClientAvatar rHero = Heroes().FirstOrDefault(h => h.KindIndex == 102) ?? Recruit(102);
+            CClientItem rWing = Gain(1004);
+            View_NewHeroUI rScreen = OpenHeroScreen(rHero);
+            Tap(rScreen.transform.Find("Tab3"), null);
+            View_NewHeroUI_Equip rTab = rScreen.GetComponentInChildren<View_NewHeroUI_Equip>();
+            Assert.True(GameClient.RunUntil(() => rTab.IsShow, 5f));
+            Tap(ListedIcon(rTab, rWing), null);
+            Tap(rTab, "OnClick_Equip");
+            Tap(Box<View_MB_TwoButton>(), "OnClick_Right");
+
+            Dlg_RecruitCardEffect rReveal = Opened<Dlg_RecruitCardEffect>(UI_UNIT_ID.Dlg_RecruitCardEffect);
+            Assert.True(GameClient.RunUntil(() => rReveal.GetComponentInChildren<GameActor>() != null, 5f));
+            Assert.True(GameClient.RunUntil(() => !rReveal.IsShow && DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_NewHeroUI), 10f));
+            Assert.Same(rHero, HeroFaceView.Hero);
+            Assert.Contains(rHero.SlotInventory.IterateContent().OfType<CClientItem>(), i => i.ItemIndex == 1004u);
+        }
+
         [Fact]
         public void EquipIntoATakenSlotIsRefused()
         {
