@@ -117,6 +117,8 @@ namespace Server
                         if (rAvatar == null) { return Message(SYSTEM_MESSAGE_TYPE.AUTHORITY_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (eOpcode == OPCODE_TYPE.CTOD_AVATAR_UPDATE && rOperand.HasField("nHp")) { rAvatar.nHp = System.Math.Min(rAvatar.nHpMaximum, CServerJson.I(rOperand, "nHp")); }
                         else { rAvatar.nHp = rAvatar.nHpMaximum; rAvatar.nMp = rAvatar.nMpMaximum; }
+                        // A fallen hero's wait is over (the client asks when its condition time runs out): it is alive again.
+                        if (eOpcode == OPCODE_TYPE.CTOD_AVATAR_REVIVAL) { rAvatar.eConditionType = (int)CONDITION_TYPE.CONDITION_HEALTH; }
                         eReply = eOpcode == OPCODE_TYPE.CTOD_AVATAR_UPDATE ? OPCODE_TYPE.DTOC_AVATAR_UPDATE : OPCODE_TYPE.DTOC_AVATAR_REVIVAL;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkAvatar", rAvatar.pkAvatar);
@@ -145,11 +147,35 @@ namespace Server
                     {
                         if (rAvatar == null) { return Message(SYSTEM_MESSAGE_TYPE.AUTHORITY_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (!Pay(rAccount, CServerTables.MONEY_GEM, CServerJson.I(rOperand, "nGem"), ref eReply, ref rReply)) { return true; }
+                        // As for works, the client takes nCountdown off the hero's condition time (AccelerateAvatar).
+                        int nSkip = CServerJson.Countdown(rAvatar.dtCondition);
                         rAvatar.dtCondition = DateTime.Now;
                         eReply = OPCODE_TYPE.DTOC_AVATAR_ACCELERATE;
                         rReply = CServerJson.Object();
                         rReply.AddField("pkAvatar", rAvatar.pkAvatar);
-                        rReply.AddField("nCountdown", 0);
+                        rReply.AddField("nCountdown", nSkip);
+                        rReply.AddField("Money", CServerJson.Money(rAccount));
+                        return true;
+                    }
+
+                case OPCODE_TYPE.CTOD_WORK_REVIVAL:
+                    {
+                        // The prayer (the revival building): the revival work's energy is taken and the fallen hero's wait
+                        // ends; the client takes nCountdown off its condition time, whose end asks for the revival
+                        // (CTOD_AVATAR_REVIVAL: alive, with full health).
+                        CRevivalWorkTable rRevivalTable = m_rTables.Lookup<CRevivalWorkTable>(TABLE_TYPE.REVIVAL_WORK);
+                        CRevivalWork rRevival = null;
+                        if (rAvatar == null || rAvatar.eConditionType != (int)CONDITION_TYPE.CONDITION_SUSPENSION) { return Message(SYSTEM_MESSAGE_TYPE.AVATAR_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (rRevivalTable == null || !rRevivalTable.LookupData(CServerJson.U(rOperand, "idxWork"), ref rRevival)) { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        if (rAccount.nEp < rRevival.Ep) { return Message(SYSTEM_MESSAGE_TYPE.LACK_EP, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        rAccount.nEp -= rRevival.Ep;
+                        int nSkip = CServerJson.Countdown(rAvatar.dtCondition);
+                        rAvatar.dtCondition = DateTime.Now;
+                        eReply = OPCODE_TYPE.DTOC_WORK_REVIVAL;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAvatar", rAvatar.pkAvatar);
+                        rReply.AddField("nCountdown", nSkip);
+                        rReply.AddField("nEp", rAccount.nEp);
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         return true;
                     }
@@ -349,8 +375,8 @@ namespace Server
         }
 
         /// <summary>
-        /// A hero joins a training or skill work: its energy and price (training / skill work
-        /// tables) are taken; the client then asks for the training itself (CTOD_WORK_TRAIN).
+        /// A hero joins a training, skill or recovery work: its energy and price (training / skill /
+        /// recovery work tables) are taken; the client then asks for the work itself (CTOD_WORK_TRAIN).
         /// </summary>
         protected bool OnWorkJoin(CServerAccount rAccount, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
@@ -363,8 +389,10 @@ namespace Server
             CTrainingWork rTraining = null;
             CSkillWorkTable rSkillTable = m_rTables.Lookup<CSkillWorkTable>(TABLE_TYPE.SKILL_WORK);
             CSkillWork rSkillWork = null;
+            CRecoveryWork rRecovery = null;
             if (rTrainingTable != null && rTrainingTable.LookupData(idxWork, ref rTraining)) { nLevel = rTraining.Level; nEp = rTraining.Ep; rPrice = rTraining.BuyPrice; }
             else if (rSkillTable != null && rSkillTable.LookupData(idxWork, ref rSkillWork)) { nLevel = rSkillWork.Level; nEp = rSkillWork.Ep; rPrice = rSkillWork.BuyPrice; }
+            else if (IsRecovery(idxWork, ref rRecovery)) { nEp = rRecovery.Ep; rPrice = rRecovery.BuyPrice; }
             else { return Message(SYSTEM_MESSAGE_TYPE.WORK_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
 
             if (rAvatar.nLevel < nLevel) { return Message(SYSTEM_MESSAGE_TYPE.LACK_LEVEL, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
@@ -382,6 +410,15 @@ namespace Server
             rReply.AddField("nEp", rAccount.nEp);
             rReply.AddField("Money", CServerJson.Money(rAccount));
             return true;
+        }
+
+        /// <summary>
+        /// The recovery work of that index (recovery work table), if it is one.
+        /// </summary>
+        protected bool IsRecovery(uint idxWork, ref CRecoveryWork rRecovery)
+        {
+            CRecoveryWorkTable rTable = m_rTables.Lookup<CRecoveryWorkTable>(TABLE_TYPE.RECOVERY_WORK);
+            return rTable != null && rTable.LookupData(idxWork, ref rRecovery);
         }
 
         /// <summary>

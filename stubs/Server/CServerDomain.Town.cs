@@ -404,6 +404,9 @@ namespace Server
                         if (rGrowTable != null) { rGrowTable.LookupData(rWork.idxWork, ref rGrowReward); }
                         if (bAvatar) { bGrow = GainXp(ref rAvatar.nLevel, ref rAvatar.nXp, ref rAvatar.nXpMaximum, rGrowReward.Xp); }
                         if (bAvatar && bGrow) { rAvatar.nHp = rAvatar.nHpMaximum; rAvatar.nMp = rAvatar.nMpMaximum; }
+                        // A recovery work (the recovery building's) gives the hero back its full health.
+                        CRecoveryWork rRecovery = null;
+                        if (bAvatar && IsRecovery(rWork.idxWork, ref rRecovery)) { rAvatar.nHp = rAvatar.nHpMaximum; }
                         rReply.AddField("nLevel", bAvatar ? rAvatar.nLevel : rAccount.nLevel);
                         rReply.AddField("Xp", bAvatar ? CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp) : CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));

@@ -110,6 +110,8 @@ namespace Server
                 case TABLE_TYPE.TRAINING_WORK:  return new CTrainingWorkTable();
                 case TABLE_TYPE.SKILL_WORK:     return new CSkillWorkTable();
                 case TABLE_TYPE.SKILL_UNIT:     return new CSkillUnitTable();
+                case TABLE_TYPE.RECOVERY_WORK:  return new CRecoveryWorkTable();
+                case TABLE_TYPE.REVIVAL_WORK:   return new CRevivalWorkTable();
                 case TABLE_TYPE.MATERIAL_ITEM:  return new CMaterialItemTable();
                 case TABLE_TYPE.GIFT_WORK:      return new CGiftWorkTable();
                 case TABLE_TYPE.GIFT_UNIT:      return new CGiftUnitTable();

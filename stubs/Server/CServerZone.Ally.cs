@@ -189,6 +189,7 @@ namespace Server
             rPayer.nGold -= nGold;
             rTarget.nHp = rTarget.nHpMaximum;
             rTarget.nMp = rTarget.nMpMaximum;
+            rTarget.eConditionType = (int)CONDITION_TYPE.CONDITION_HEALTH;
 
             ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
             sMoney.uGem = rPayer.nGem;

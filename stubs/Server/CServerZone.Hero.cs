@@ -248,10 +248,21 @@ namespace Server
                         rItem.nNumber--;
                         rAvatar.nHp = rAvatar.nHpMaximum;
 
-                        ZTOC_ITEM_NUMBER sNumber = new ZTOC_ITEM_NUMBER();
-                        sNumber.idItem = sUse.idItem;
-                        sNumber.nNumber = rItem.nNumber;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
+                        // A stack used up is deleted, as a sold one (CServerZone.Items.cs).
+                        if (rItem.nNumber <= 0)
+                        {
+                            rAccount.mapItem.Remove(rItem.pkItem);
+                            ZTOC_ITEM_DELETE sDelete = new ZTOC_ITEM_DELETE();
+                            sDelete.idItem = sUse.idItem;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_DELETE, sDelete);
+                        }
+                        else
+                        {
+                            ZTOC_ITEM_NUMBER sNumber = new ZTOC_ITEM_NUMBER();
+                            sNumber.idItem = sUse.idItem;
+                            sNumber.nNumber = rItem.nNumber;
+                            rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
+                        }
 
                         ZTOC_ABILITY_HP sHp = new ZTOC_ABILITY_HP();
                         sHp.idActor = Hero(rConnection);

@@ -449,6 +449,7 @@ namespace Server
                 rAvatar.nHp = System.Math.Max(0, rAvatar.nHp - nDamage);
                 nHp = rAvatar.nHp;
                 nHpMaximum = rAvatar.nHpMaximum;
+                if (nHp <= 0) { Fall(rAvatar); }
             }
             else
             {
@@ -496,6 +497,22 @@ namespace Server
                     rOther.Send(OPCODE_TYPE.ZTOC_ITEM_KEEP, sKeep);
                 }
             }
+        }
+
+        /// <summary>
+        /// A fallen hero is down on the domain's side too (its town and its next entry see it so) until it is
+        /// revived: in the area, or in town when its time is over, by the revival building's prayer or for gems.
+        /// Its time is the revival work's (the revival work table's work, as View_Prayer takes it, in the work data table).
+        /// </summary>
+        private void Fall(CServerAvatar rAvatar)
+        {
+            TimeSpan tsDown = TimeSpan.Zero;
+            CWorkDataTable rTable = m_rTables.Lookup<CWorkDataTable>(TABLE_TYPE.WORK_DATA);
+            CWorkData rData = null;
+            List<uint> ltRevival = m_rTables.Keys(TABLE_TYPE.REVIVAL_WORK);
+            if (ltRevival.Count > 0 && rTable != null && rTable.LookupData(ltRevival[0], ref rData)) { tsDown = rData.InvestmentSpan; }
+            rAvatar.eConditionType = (int)CONDITION_TYPE.CONDITION_SUSPENSION;
+            rAvatar.dtCondition = DateTime.Now.Add(tsDown);
         }
 
         /// <summary>Where a hero of the area last moved to (its move requests).</summary>
