@@ -194,6 +194,16 @@ public static class PlayerScene
             "Dlg_TrainingList/View/Part=View_TrainingListPart UnitType=View m_TrainingListMgr=./Dlg_TrainingList/View/Part/Works",
             "Dlg_TrainingList/View=View_MultiViewBase m_Views=./Dlg_TrainingList/View/Part active=true",
             "Dlg_TrainingList/Open=UIButtonTween", "Dlg_TrainingList=Dlg_ViewBase UnitID=Dlg_TrainingList UnitType=DLG TargetView=View starter_Open=./Dlg_TrainingList/Open",
+            // The recovery and revival buildings' dialogs: a view each (saved hidden) with the heroes' faces (the face list hands
+            // itself to the view) and the chosen hero's description; the view's labels and price are its own.
+            "Dlg_Recovery=MyUIUnit_DLG UnitID=Dlg_Recovery UnitType=DLG", "Dlg_Recovery/View_Recovery= active=false",
+            "Dlg_Recovery/View_Recovery/Description=HeroDescriptionView",
+            "Dlg_Recovery/View_Recovery/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_Recovery/View_Recovery heroDescriptionView=./Dlg_Recovery/View_Recovery/Description",
+            "Dlg_Recovery/View_Recovery=View_Recovery UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_Recovery active=true", "Dlg_Recovery/View_Recovery/ParentDlg=MyUIUnitBase UnitType=Unit",
+            "Dlg_Prayer=MyUIUnit_DLG UnitID=Dlg_Prayer UnitType=DLG", "Dlg_Prayer/View_Prayer= active=false",
+            "Dlg_Prayer/View_Prayer/Description=HeroDescriptionView",
+            "Dlg_Prayer/View_Prayer/Faces=HeroFaceViewMgr PrefabHeroFaceList=HeroFaceView EventTarget=/NGUI_PageController_Town/Dlg_Prayer/View_Prayer heroDescriptionView=./Dlg_Prayer/View_Prayer/Description",
+            "Dlg_Prayer/View_Prayer=View_Prayer UnitType=View ParentDlg=/NGUI_PageController_Town/Dlg_Prayer active=true", "Dlg_Prayer/View_Prayer/ParentDlg=MyUIUnitBase UnitType=Unit",
             // The hero effect (a hero recruited, levelled up or upgraded): its clip a kind (whose end opens the talk box) and the talk
             // box the dialog was given (after its last page it tells the dialog; its text scrolls on the mover's label).
             "Dlg_HeroEffect=", "Dlg_HeroEffect/aniAgent=Animation+AnimationAgent m_Animations=hero_state_DungeonClear:1:OnAniEvent_UIAnimationEnd,"
@@ -250,7 +260,7 @@ public static class PlayerScene
         { "Town", new string[] { "Ground=BoxCollider layer=Ground tag=Ground m_Center=0:-0.5:0 m_Size=2000:1:2000", "=" } },
         { "House", Tiles2 }, { "WheatField", Tiles2 }, { "Workshop", Tiles2 }, { "Forge", Tiles2 }, { "FieldGate", Tiles2 }, { "CaveGate", Tiles2 },
         { "Tavern", Tiles2 }, { "KnightHall", Tiles2 }, { "TrainingGround", Tiles2 }, { "Arena", Tiles3 }, { "TownHall", Tiles3 },
-        { "MagicTower", Tiles2 }, { "EnchantHall", Tiles2 }, { "GiftWorkshop", Tiles2 },
+        { "MagicTower", Tiles2 }, { "EnchantHall", Tiles2 }, { "GiftWorkshop", Tiles2 }, { "RecoveryHouse", Tiles2 }, { "RevivalShrine", Tiles2 },
         { "Build_2X2_Building", Tiles2 }, { "Build_2X2_Upgrade", Tiles2 }, { "Build_2X2_Complete", Tiles2 },
         { "Build_3X3_Building", Tiles3 }, { "Build_3X3_Upgrade", Tiles3 }, { "Build_3X3_Complete", Tiles3 },
         // The farm's models while a crop grows and when it is ripe (WorkStateDataTree.xml, GameFacility.ChangeWorkState).
