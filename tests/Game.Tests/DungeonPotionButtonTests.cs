@@ -10,7 +10,8 @@ namespace Game.Tests
     /// <summary>
     /// Potions drunk from the dungeon page's potion button (View_Dungeon_PotionButton):
     /// the quick button's potion (30001) tapped; each use takes one from the land's stack and gives the hero its health back.
-    /// At full health the quick button refuses with the client's message; a spent stack's tap is the zone's refusal.
+    /// At full health the quick button refuses with the client's message; a stack used up is deleted (ZTOC_ITEM_DELETE),
+    /// so the next tap says the potion is not owned.
     /// </summary>
     public class DungeonPotionButtonTests
     {
@@ -40,16 +41,19 @@ namespace Game.Tests
                 Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < nHp, 5f));
 
                 Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_UsePotion", PlayerLoop.RunFrames));
-                Assert.True(GameClient.RunUntil(() => rHero.Hp.Current == rHero.Hp.Maximum && rPotion.Number == nLeft, 5f));
-                Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains(PART + "/Number \"" + nLeft + "\""), 5f));
+                Assert.True(GameClient.RunUntil(() => rHero.Hp.Current == rHero.Hp.Maximum, 5f));
+                if (nLeft > 0)
+                {
+                    Assert.True(GameClient.RunUntil(() => rPotion.Number == nLeft && PlayerScene.Screen().Contains(PART + "/Number \"" + nLeft + "\""), 5f));
+                }
             }
-            // The spent stack stays (the client keeps an item whose count is 0): its use is the zone's refusal,
-            // shown in the client's box.
+            // The spent stack is gone from the land: the next tap is the client's own "not owned".
+            Assert.True(GameClient.RunUntil(() => !rSim.Land.ItemInventory.IterateContent().OfType<CClientItem>().Any(i => i.ItemIndex == POTION), 5f));
             int nFull = rHero.Hp.Current;
             Assert.True(rSim.SendCombatAttack(ltMob[0].Self, rHero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
             Assert.True(GameClient.RunUntil(() => rHero.Hp.Current < nFull, 5f));
             Assert.Equal(string.Empty, PlayerScene.Execute("tap " + PART + " OnClick_UsePotion", PlayerLoop.RunFrames));
-            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Box() is View_MessageBox.Config rBox && rBox.message == UIHelper.STR((uint)SYSTEM_MESSAGE_TYPE.ITEM_INVALID), 5f));
+            Assert.True(GameClient.RunUntil(() => PlayerScene.Screen().Contains("UIRoot/SystemMessageLine/Text_Message \"You have no Small Potion.\""), 5f));
         }
     }
 
