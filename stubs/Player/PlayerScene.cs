@@ -346,6 +346,8 @@ public static class PlayerScene
         // hero's collider on the Player layer.
         { "Knight_Body", new string[] { "=" + ActorClips + " layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
         { "Archer_Body", new string[] { "=" + ActorClips + " layer=Player m_Center=0:1:0 m_Size=1:2:1" } },
+        // A fallen hero's ghost (ActorController.SetDeathGhostMode), the model a view plays when the hero is down.
+        { "PC_ghost", new string[] { "=Animation+AnimationAgent" } },
         // The recruit confirm view: its animation (a clip a layout, whose end shows the description), and the class, skill and item icons, the price and the rank stars of its hero's description (with and without a wing).
         { "View_RecruitConfirm", new string[] { "aniAgent=Animation+AnimationAgent m_Animations=card_select:1:OnAniEvent_UIAnimationEnd,card_gamble:1:OnAniEvent_UIAnimationEnd",
             "avatarDescription/boyd_WithWing/itemDescription=", "avatarDescription/boyd_NoWing/itemDescription=",
