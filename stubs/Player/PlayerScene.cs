@@ -221,6 +221,10 @@ public static class PlayerScene
             "Dlg_DungeonMain/PotionPart/ScrollList_Object/Grid=UIGrid", "Dlg_DungeonMain/PotionPart=View_Dungeon_PotionButton Grid_Potion=ScrollList_Object/Grid",
             "Dlg_Popup_DungeonClear=Dlg_Popup_DungeonAreaClear UnitID=Dlg_Popup_DungeonClear UnitType=DLG prefabEffect=StageClearEffect",
             "Dlg_DungeonBoxEffect UnitID=Dlg_DungeonBoxEffect UnitType=DLG prefabEffect_Keep=DungeonBoxEffect_Keep prefabEffect_Pull=DungeonBoxEffect_Pull",
+            // A boss stage's introduction over the whole screen (its close goes back to the main dialog): the effect under its
+            // point, and the boss's talk box (after its last page it tells the dialog).
+            "Dlg_NpcEffect UnitID=Dlg_NpcEffect UnitType=DLG prefabEffect=NpcEffect openType=ClearAll",
+            "Dlg_NpcEffect/groupTalkBox=ClickableTalkBox EventObject=./Dlg_NpcEffect EventFunction=OnMessageOver", "Dlg_NpcEffect/groupTalkBox/moverMgr/mover=TweenPosition+UILabel",
             // The chat bar (its input tells the dialog), the emotion picker, the friend window, and the chat card the card manager makes.
             "Dlg_Chat UnitID=Dlg_Chat UnitType=DLG", "Dlg_Chat/TextInput=UIInput eventReceiver=./Dlg_Chat",
             "Dlg_DungeonEmotion=Dlg_PrefabBase UnitID=Dlg_DungeonEmotion UnitType=DLG PrefabView=View_DungeonEmotion",
@@ -271,6 +275,10 @@ public static class PlayerScene
         { "PotionIcon", new string[] { "=Unit_IconItem_WithName+UIButtonMessage functionName=OnClick_Potion" } },
         // The stage clear effect: its clip, whose end tells the popup.
         { "StageClearEffect", new string[] { "=Animation+AnimationAgent m_Animations=Dungeon_stage_clear:1:OnAniEvent_UIAnimationEnd" } },
+        // The boss introduction's effect: its three clips (the first's and the last's ends tell the dialog; the middle one
+        // loops while the boss talks) and the point the boss stands on.
+        { "NpcEffect", new string[] { "Boss_Position=", "=Animation+AnimationAgent+PositionByString m_Animations=Dungeon_Boss_1_once:1:OnAniEvent_UIAnimationEnd,"
+            + "Dungeon_Boss_2_loop:1,Dungeon_Boss_3_once:1:OnAniEvent_UIAnimationEnd posByName=Boss_Position:./Boss_Position" } },
         // The dungeon box's effects (a box kept, a box opened with the item's icon): a clip a box kind, whose end closes the dialog.
         { "DungeonBoxEffect_Keep", new string[] { "=Animation+AnimationAgent m_Animations=Gacha_Silver_Keep:1:OnAniEvent_UIAnimationEnd,Gacha_Gold_Keep:1:OnAniEvent_UIAnimationEnd" } },
         { "DungeonBoxEffect_Pull", new string[] { "Item=", "Item/IconSprite=UISprite", "Item=Unit_IconItem_WithName IconSprite=./Item/IconSprite",

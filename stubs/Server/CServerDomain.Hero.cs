@@ -253,6 +253,18 @@ namespace Server
                         return true;
                     }
 
+                case OPCODE_TYPE.CTOD_AVATAR_MISSION:
+                    {
+                        // A hero grown in an area asks for its new level's missions (CCombatHandler.OnAvatarGrow); the
+                        // mission table gives none by level, so the list is empty, as a grown hero's training reply's is.
+                        if (rAvatar == null) { return Message(SYSTEM_MESSAGE_TYPE.AUTHORITY_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
+                        eReply = OPCODE_TYPE.DTOC_AVATAR_MISSION;
+                        rReply = CServerJson.Object();
+                        rReply.AddField("pkAvatar", rAvatar.pkAvatar);
+                        rReply.AddField("aMission", CServerJson.Array());
+                        return true;
+                    }
+
                 case OPCODE_TYPE.CTOD_WORK_UPGRADE:
                     {
                         // The equipment becomes the item its upgrade row names, at that item's gold price (as the

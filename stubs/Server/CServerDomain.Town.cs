@@ -304,6 +304,17 @@ namespace Server
         }
 
         /// <summary>
+        /// Adds a hero's experience by the same rule (its training's); a hero that grows has full points again.
+        /// </summary>
+        public static bool GainAvatarXp(CServerAvatar rAvatar, int nXp)
+        {
+            if (!GainXp(ref rAvatar.nLevel, ref rAvatar.nXp, ref rAvatar.nXpMaximum, nXp)) { return false; }
+            rAvatar.nHp = rAvatar.nHpMaximum;
+            rAvatar.nMp = rAvatar.nMpMaximum;
+            return true;
+        }
+
+        /// <summary>
         /// The land's rule for any bar: a full bar raises the level (true) and the next bar is 100 longer.
         /// </summary>
         protected static bool GainXp(ref int nLevel, ref int nXp, ref int nXpMaximum, int nGain)
@@ -402,8 +413,7 @@ namespace Server
                         CGrowReward rGrowReward = new CGrowReward();
                         CGrowRewardTable rGrowTable = m_rTables.Lookup<CGrowRewardTable>(TABLE_TYPE.GROW_REWARD);
                         if (rGrowTable != null) { rGrowTable.LookupData(rWork.idxWork, ref rGrowReward); }
-                        if (bAvatar) { bGrow = GainXp(ref rAvatar.nLevel, ref rAvatar.nXp, ref rAvatar.nXpMaximum, rGrowReward.Xp); }
-                        if (bAvatar && bGrow) { rAvatar.nHp = rAvatar.nHpMaximum; rAvatar.nMp = rAvatar.nMpMaximum; }
+                        if (bAvatar) { bGrow = GainAvatarXp(rAvatar, rGrowReward.Xp); }
                         rReply.AddField("nLevel", bAvatar ? rAvatar.nLevel : rAccount.nLevel);
                         rReply.AddField("Xp", bAvatar ? CServerJson.Limit(rAvatar.nXpMaximum, rAvatar.nXp) : CServerJson.Limit(rAccount.nXpMaximum, rAccount.nXp));
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));

@@ -47,6 +47,7 @@ namespace Server
             CServerOption rOption = new CServerOption();
             CServerTables rTables = new CServerTables();
             rTables.Load("Table/ConfigTree");
+            rTables.Load("Table/LanguageTree", true);
             rOption.ApplyUrl(rTables.DomainUrl());
             rOption.ApplyArguments(args);
 

@@ -12,8 +12,8 @@ using ION.Share;
 namespace Server
 {
     /// <summary>
-    /// Loads the tables named in the client's manifest (Table/ConfigTree) that the server's answers
-    /// rest on. A table that is missing or fails to load is left out; the answers that need it then
+    /// Loads the tables named in the client's manifests (Table/ConfigTree; Table/LanguageTree for the
+    /// dungeon text's stages) that the server's answers rest on. A table that is missing or fails to load is left out; the answers that need it then
     /// fall back as noted where they are used.
     /// </summary>
     public class CServerTables
@@ -24,7 +24,7 @@ namespace Server
         private Dictionary<TABLE_TYPE, ITable> m_mapTable = new Dictionary<TABLE_TYPE, ITable>();
         private Dictionary<TABLE_TYPE, string> m_mapFile = new Dictionary<TABLE_TYPE, string>();
 
-        public bool Load(string strManifest)
+        public bool Load(string strManifest, bool bLanguage = false)
         {
             string strText = null;
             try { strText = CPathRule.ReadText(strManifest); }
@@ -41,7 +41,8 @@ namespace Server
                     ITable rTable = Create(eTableType);
                     if (rTable == null) { continue; }
 
-                    string strFile = CPathRule.PathTable("Table", rEntry.Value.GetString());
+                    // A text table's stages and bosses are the same in each language: its English file.
+                    string strFile = bLanguage ? CPathRule.PathLanguage(LOCALIZATION_TYPE.EN, rEntry.Value.GetString()) : CPathRule.PathTable("Table", rEntry.Value.GetString());
                     m_mapFile[eTableType] = strFile;
                     try
                     {
@@ -79,6 +80,8 @@ namespace Server
                 case TABLE_TYPE.DUNGEON_WORK:   return new CDungeonWorkTable();
                 case TABLE_TYPE.DUNGEON_UNIT:   return new CDungeonUnitTable();
                 case TABLE_TYPE.DUNGEON_REWARD: return new CDungeonRewardTable();
+                case TABLE_TYPE.DUNGEON_SCENARIO: return new CDungeonScenarioTable();
+                case TABLE_TYPE.DUNGEON_TEXT:   return new CDungeonTextTable();
                 case TABLE_TYPE.MISSION_DATA:   return new CMissionDataTable();
                 case TABLE_TYPE.MISSION_REWARD: return new CMissionRewardTable();
                 case TABLE_TYPE.DUTY_GOAL:      return new CDutyGoalTable();

@@ -294,7 +294,8 @@ namespace Server
                         if (rRewardTable == null || !rRewardTable.LookupData(rArea.idxArea, ref rReward)) { rReward = new CDungeonReward(); }
                         rAccount.nGold += rReward.Gold;
                         rAccount.nGem += rReward.Gem;
-                        rAvatar.nXp = System.Math.Min(rAvatar.nXpMaximum, rAvatar.nXp + rReward.Xp);
+                        // Experience past the hero's maximum grows it by the town training's level rule.
+                        bool bGrow = CServerDomain.GainAvatarXp(rAvatar, rReward.Xp);
                         // The land gains the area's experience too; its level and experience are told (ZTOC_AVATAR_LAND).
                         CServerDomain.GainLandXp(rAccount, rReward.Xp);
                         ZTOC_AVATAR_LAND sLand = new ZTOC_AVATAR_LAND();
@@ -312,6 +313,19 @@ namespace Server
                         sMoney.uGold = rAccount.nGold;
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
 
+                        if (bGrow)
+                        {
+                            // A grown hero (its level, the new bar, full points) as the area's heroes see it; its own
+                            // client then asks for the level's missions (CTOD_AVATAR_MISSION).
+                            ZTOC_AVATAR_GROW sGrow = new ZTOC_AVATAR_GROW();
+                            sGrow.idAvatar = Hero(rConnection);
+                            sGrow.uLevel = rAvatar.nLevel;
+                            sGrow.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
+                            sGrow.sHp = Point(rAvatar.nHpMaximum, rAvatar.nHp);
+                            sGrow.sMp = Point(rAvatar.nMpMaximum, rAvatar.nMp);
+                            foreach (CServerConnection rOther in Neighbours(rConnection)) { rOther.Send(OPCODE_TYPE.ZTOC_AVATAR_GROW, sGrow); }
+                            return true;
+                        }
                         ZTOC_AVATAR_GAIN sGain = new ZTOC_AVATAR_GAIN();
                         sGain.sXp = Point(rAvatar.nXpMaximum, rAvatar.nXp);
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_GAIN, sGain);

@@ -220,12 +220,33 @@ namespace Server
 
                     case OPCODE_TYPE.CTOZ_AREA_NEXT:
                         {
-                            // The clear popup asks for the next stage; the stand-in's areas have one
-                            // stage, so a cleared one is done and its result follows.
+                            // The clear popup asks for the next stage. A cleared stage before the room's last (the stages
+                            // the client counts, its dungeon text) brings the next one's mobs, and each hero of the area,
+                            // as its own popup asks, moves there; the last one is done and its result follows.
                             CTOZ_AREA_NEXT sNext = new CTOZ_AREA_NEXT();
                             rInstruction.GetOperand(ref sNext);
                             CServerArea rArea = rConnection.Tag as CServerArea;
-                            if (rArea == null || rArea.idArea != sNext.idArea || rArea.mapMob.Count > 0) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                            ulong idHero = Hero(rConnection);
+                            bool bBehind = rArea != null && rArea.ltNext.Count > 0 && !rArea.ltNext.Contains(idHero);
+                            if (rArea == null || rArea.idArea != sNext.idArea || rArea.mapMob.Count > 0 && !bBehind) { Message(rConnection, SYSTEM_MESSAGE_TYPE.AREA_INVALID, SYSTEM_PROCESS_TYPE.NOTICE); break; }
+                            CDungeonRoomText rRoom = RoomText(rArea.idxArea);
+                            if (bBehind || rRoom != null && rArea.idxStage < rRoom.StageMax)
+                            {
+                                if (!bBehind)
+                                {
+                                    rArea.idxStage++;
+                                    rArea.ltNext.Clear();
+                                    SpawnMobs(rConnection, rArea);
+                                }
+                                ZTOC_AREA_NEXT sStage = new ZTOC_AREA_NEXT();
+                                sStage.idArea = rArea.idArea;
+                                sStage.idxStage = rArea.idxStage;
+                                sStage.idAvatar = idHero;
+                                sStage.pt3dLocation = NextEntry(rArea, idHero, rArea.ltNext.Count);
+                                rArea.ltNext.Add(idHero);
+                                rConnection.Send(OPCODE_TYPE.ZTOC_AREA_NEXT, sStage);
+                                break;
+                            }
                             rArea.bComplete = true;
                             ZTOC_AREA_RESULT sResult = new ZTOC_AREA_RESULT();
                             sResult.idArea = rArea.idArea;
@@ -358,19 +379,38 @@ namespace Server
             rConnection.Send(OPCODE_TYPE.ZTOC_AREA_ENTER, sEnter);
         }
 
+        /// <summary>The dungeon text's room of a dungeon area (its stages as the client counts them), or null.</summary>
+        private CDungeonRoomText RoomText(uint idxArea)
+        {
+            CDungeonAreaTable rAreaTable = m_rTables.Lookup<CDungeonAreaTable>(TABLE_TYPE.DUNGEON_AREA);
+            CDungeonTextTable rTextTable = m_rTables.Lookup<CDungeonTextTable>(TABLE_TYPE.DUNGEON_TEXT);
+            CDungeonArea rDungeon = null;
+            CDungeonRoomText rRoom = null;
+            return rAreaTable != null && rAreaTable.LookupData(idxArea, ref rDungeon) && rTextTable != null
+                && rTextTable.LookupData(rDungeon.DungeonIndex, rDungeon.RoomIndex, ref rRoom) ? rRoom : null;
+        }
+
         /// <summary>
-        /// The area's mobs: each kind the mob table holds, once, in a row before the entry point.
-        /// The tables give kind and level, and the mob's ability (the avatar ability table) its
-        /// health, attack and speeds.
+        /// The area's mobs: a stage whose text names a boss has the boss alone (its health and attack grown by the
+        /// dungeon scenario's scale where the area has one for it), another stage each kind the mob table holds, once,
+        /// in a row before the entry point. The tables give kind and level, and the mob's ability (the avatar ability
+        /// table) its health, attack and speeds.
         /// </summary>
         private void SpawnMobs(CServerConnection rConnection, CServerArea rArea)
         {
             CMobDataTable rTable = m_rTables.Lookup<CMobDataTable>(TABLE_TYPE.MOB_DATA);
             if (rTable == null) { return; }
             CAvatarAbilityTable rAbilityTable = m_rTables.Lookup<CAvatarAbilityTable>(TABLE_TYPE.AVATAR_ABILITY);
+            CDungeonRoomText rRoom = RoomText(rArea.idxArea);
+            CDungeonStageText rStage = null;
+            bool bBoss = rRoom != null && rRoom.LookupData(rArea.idxStage, ref rStage) && rStage.BossIndex != 0;
+            CDungeonScenarioTable rScenarioTable = m_rTables.Lookup<CDungeonScenarioTable>(TABLE_TYPE.DUNGEON_SCENARIO);
+            CDungeonScenario rScenario = null;
+            float fScale = bBoss && rScenarioTable != null && rScenarioTable.LookupData(rArea.idxArea, ref rScenario)
+                && rScenario.idxMonster == rStage.BossIndex && rScenario.fScaleMonster > 0f ? rScenario.fScaleMonster : 1f;
 
             float fX = 0f;
-            foreach (uint idxKind in m_rTables.Keys(TABLE_TYPE.MOB_DATA))
+            foreach (uint idxKind in bBoss ? new List<uint> { rStage.BossIndex } : m_rTables.Keys(TABLE_TYPE.MOB_DATA))
             {
                 CMobData rData = null;
                 if (!rTable.LookupData(idxKind, ref rData)) { continue; }
@@ -383,8 +423,8 @@ namespace Server
                 CAvatarAbility rAbility = null;
                 if (rAbilityTable != null && rAbilityTable.LookupData(rData.AbilityIndex, ref rAbility))
                 {
-                    rMob.nHpMaximum = rMob.nHp = rAbility.nCH;
-                    rMob.nAttack = rAbility.nCAP;
+                    rMob.nHpMaximum = rMob.nHp = (int)(rAbility.nCH * fScale);
+                    rMob.nAttack = (int)(rAbility.nCAP * fScale);
                     rMob.fWalkSpeed = rAbility.fCOS;
                     rMob.fRunSpeed = rAbility.fCDS;
                     rMob.fAttackSpeed = rAbility.fCAS;
@@ -655,6 +695,7 @@ namespace Server
         public uint         idxKind;
         public bool         bComplete;
         public List<ulong>  ltRewarded = new List<ulong>();
+        public List<ulong>  ltNext = new List<ulong>();
         public Dictionary<ulong, CServerMob> mapMob = new Dictionary<ulong, CServerMob>();
         public List<ZTOC_CHEST_LOAD> ltChest = new List<ZTOC_CHEST_LOAD>();
         public List<ZTOC_ITEM_KEEP> ltKeep = new List<ZTOC_ITEM_KEEP>();
