@@ -28,6 +28,9 @@ namespace Game.Tests
 
             List<CClientActor> ltMob = DungeonPlayer.Enter(201);
             DungeonPlayer.Kill(ltMob);
+            // The room's second stage, its boss's.
+            Assert.True(GameClient.RunUntil(() => (ltMob = DungeonPlayer.Mobs().Where(m => m.ConditionType != CONDITION_TYPE.CONDITION_DEATH).ToList()).Count == 1, 10f));
+            DungeonPlayer.Kill(ltMob);
             // The domain judges the goal met by its table (a clear's first step): the mission is done.
             Assert.True(GameClient.RunUntil(() => rGoal.Step == 1 && rMission.IsComplete(), 5f));
         }
