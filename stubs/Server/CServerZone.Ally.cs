@@ -205,10 +205,7 @@ namespace Server
             rTarget.nMp = rTarget.nMpMaximum;
             rTarget.eConditionType = (int)CONDITION_TYPE.CONDITION_HEALTH;
 
-            ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
-            sMoney.uGem = rPayer.nGem;
-            sMoney.uGold = rPayer.nGold;
-            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+            Money(rConnection, rPayer);
 
             ZTOC_AVATAR_REVIVAL sRevival = new ZTOC_AVATAR_REVIVAL();
             sRevival.idTarget = idTarget;

@@ -227,10 +227,7 @@ namespace Server
                         sPublish.sEp = Point(rAccount.nEpMaximum, rAccount.nEp);
                         sPublish.idAvatar = Hero(rConnection);
                         rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_PUBLISH, sPublish);
-                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
-                        sMoney.uGem = rAccount.nGem;
-                        sMoney.uGold = rAccount.nGold;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+                        Money(rConnection, rAccount);
                         // An arena has no start (the client shows no start button there): its mobs are there when the hero is.
                         CArenaWorkTable rArenaTable = m_rTables.Lookup<CArenaWorkTable>(TABLE_TYPE.ARENA_WORK);
                         CArenaWork rArenaWork = null;
@@ -262,21 +259,8 @@ namespace Server
                         rItem.nNumber--;
                         rAvatar.nHp = rAvatar.nHpMaximum;
 
-                        // A stack used up is deleted, as a sold one (CServerZone.Items.cs).
-                        if (rItem.nNumber <= 0)
-                        {
-                            rAccount.mapItem.Remove(rItem.pkItem);
-                            ZTOC_ITEM_DELETE sDelete = new ZTOC_ITEM_DELETE();
-                            sDelete.idItem = sUse.idItem;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_DELETE, sDelete);
-                        }
-                        else
-                        {
-                            ZTOC_ITEM_NUMBER sNumber = new ZTOC_ITEM_NUMBER();
-                            sNumber.idItem = sUse.idItem;
-                            sNumber.nNumber = rItem.nNumber;
-                            rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
-                        }
+                        // A stack used up is deleted, as a sold one.
+                        ItemNumber(rConnection, rAccount, rItem, sUse.idItem);
 
                         ZTOC_ABILITY_HP sHp = new ZTOC_ABILITY_HP();
                         sHp.idActor = Hero(rConnection);
@@ -333,10 +317,7 @@ namespace Server
                             GainItem(rConnection, rAccount, rArea, rReward.ItemBundle.ItemIndex, rReward.ItemBundle.Level, rReward.ItemBundle.Number);
                         }
 
-                        ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
-                        sMoney.uGem = rAccount.nGem;
-                        sMoney.uGold = rAccount.nGold;
-                        rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+                        Money(rConnection, rAccount);
 
                         if (bGrow)
                         {

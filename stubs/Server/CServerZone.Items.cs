@@ -34,26 +34,37 @@ namespace Server
 
             rItem.nNumber -= sSell.nNumber;
             rAccount.nGold += CServerTables.SellPrice(m_rTables, rItem.idxItem) * sSell.nNumber;
+            ItemNumber(rConnection, rAccount, rItem, sSell.idItem);
+            Money(rConnection, rAccount);
+            return true;
+        }
+
+        /// <summary>
+        /// A stored stack's new number (ZTOC_ITEM_NUMBER), or, once used up, its deletion (ZTOC_ITEM_DELETE).
+        /// </summary>
+        private void ItemNumber(CServerConnection rConnection, CServerAccount rAccount, CServerItem rItem, ulong idItem)
+        {
             if (rItem.nNumber <= 0)
             {
                 rAccount.mapItem.Remove(rItem.pkItem);
                 ZTOC_ITEM_DELETE sDelete = new ZTOC_ITEM_DELETE();
-                sDelete.idItem = sSell.idItem;
+                sDelete.idItem = idItem;
                 rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_DELETE, sDelete);
+                return;
             }
-            else
-            {
-                ZTOC_ITEM_NUMBER sNumber = new ZTOC_ITEM_NUMBER();
-                sNumber.idItem = sSell.idItem;
-                sNumber.nNumber = rItem.nNumber;
-                rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
-            }
+            ZTOC_ITEM_NUMBER sNumber = new ZTOC_ITEM_NUMBER();
+            sNumber.idItem = idItem;
+            sNumber.nNumber = rItem.nNumber;
+            rConnection.Send(OPCODE_TYPE.ZTOC_ITEM_NUMBER, sNumber);
+        }
 
+        /// <summary>The account's money as the zone tells it (ZTOC_AVATAR_MONEY).</summary>
+        private void Money(CServerConnection rConnection, CServerAccount rAccount)
+        {
             ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
             sMoney.uGem = rAccount.nGem;
             sMoney.uGold = rAccount.nGold;
             rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
-            return true;
         }
 
         /// <summary>
@@ -89,10 +100,7 @@ namespace Server
                 GainItem(rConnection, rAccount, rArea, sBuy.idxItem, 1, sBuy.nNumber);
             }
 
-            ZTOC_AVATAR_MONEY sMoney = new ZTOC_AVATAR_MONEY();
-            sMoney.uGem = rAccount.nGem;
-            sMoney.uGold = rAccount.nGold;
-            rConnection.Send(OPCODE_TYPE.ZTOC_AVATAR_MONEY, sMoney);
+            Money(rConnection, rAccount);
             return true;
         }
     }
