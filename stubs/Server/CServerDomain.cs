@@ -52,14 +52,16 @@ namespace Server
                     return Message(SYSTEM_MESSAGE_TYPE.SESSION_INVALID, SYSTEM_PROCESS_TYPE.QUIT, ref eReply, ref rReply);
                 }
 
+                // The loads name the land shown: the own one, or the one being visited (an unknown key is the own land).
+                CServerAccount rLand = m_rWorld.LookupLand(CServerJson.U(rOperand, "pkLand")) ?? rAccount;
                 switch (eOpcode)
                 {
                     case OPCODE_TYPE.CTOD_LAND_ENTER:           return OnLandEnter(rSession, rAccount, rOperand, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_FRIEND_LOAD:          return OnFriendLoad(rAccount, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_UNIT_LOAD:            return OnUnitLoad(rAccount, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_AVATAR_LOAD:          return OnAvatarLoad(rAccount, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_WORK_LOAD:            return OnWorkLoad(rAccount, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_ITEM_LOAD:            return OnItemLoad(rAccount, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_UNIT_LOAD:            return OnUnitLoad(rLand, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_AVATAR_LOAD:          return OnAvatarLoad(rLand, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_WORK_LOAD:            return OnWorkLoad(rLand, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_ITEM_LOAD:            return OnItemLoad(rLand, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_NOTE_LOAD:            return OnNoteLoad(rAccount, OPCODE_TYPE.DTOC_NOTE_LOAD, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_NOTE_LIST:            return OnNoteLoad(m_rWorld.LookupAccount(rSession.pkVisit) ?? rAccount, OPCODE_TYPE.DTOC_NOTE_LIST, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_MISSION_LOAD:         return OnMissionLoad(rAccount, ref eReply, ref rReply);

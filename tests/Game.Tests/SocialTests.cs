@@ -171,8 +171,13 @@ namespace Game.Tests
             Assert.DoesNotContain(UISavedValue.FriendRecommendList.Cast<LIST_FRIEND_DATA>(), f => f.pkAccount == rB.Account.pkAccount || f.pkAccount == SocialScene.Me.pkAccount);
         }
 
+        /// <summary>The keys of a land's units and heroes: as the client holds them, and as the server keeps an account's.</summary>
+        private static List<uint> Keys(CClientLand rLand) { return rLand.UnitInventory.IterateContent().OfType<CClientUnit>().Select(u => u.Self.Object).Concat(rLand.AvatarInventory.IterateContent().OfType<CClientAvatar>().Select(a => a.Self.Object)).OrderBy(k => k).ToList(); }
+
+        private static List<uint> Keys(CServerAccount rAccount) { lock (Server.Program.World.SyncRoot) { return rAccount.mapUnit.Keys.Concat(rAccount.mapAvatar.Keys).OrderBy(k => k).ToList(); } }
+
         [Fact]
-        public void VisitAFriendsTownFromTheListTakesTheVisitRewardAndReturns()
+        public void VisitAFriendsTownFromTheListShowsItsTownTakesTheVisitRewardAndReturns()
         {
             SocialScene.EnterTown();
             COther rB = SocialScene.MakeFriend();
@@ -190,6 +195,8 @@ namespace Game.Tests
 
             // The friend town's bar: its board, then return, OK. Its heroes walk and talk in bubbles.
             Assert.True(GameClient.RunUntil(() => Dlg_FriendTown.This != null && Dlg_FriendTown.This.IsShow, 5f));
+            // The loads name the land shown: the friend's buildings and heroes, none of the player's own.
+            Assert.Equal(Keys(rB.Account), Keys(Simulation.Land));
             Assert.True(GameClient.RunUntil(() => Object.FindObjectsOfType<View_ChatCard>().Any(c => c.gameObject.activeInHierarchy), 60f));
             Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_OpenPost"));
             Assert.True(GameClient.RunUntil(() => DlgMgr.instance.IsOpen(UI_UNIT_ID.Dlg_Note), 5f));
@@ -197,6 +204,7 @@ namespace Game.Tests
             Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_Return"));
             SocialScene.TapBox("OnClick_Right");
             Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && Simulation.Land == Simulation.Home, 20f));
+            Assert.Equal(Keys(SocialScene.Me), Keys(Simulation.Home));
             SocialScene.EnterTown();
         }
 
