@@ -767,7 +767,8 @@ namespace ION.Simulation
 
 				if( bDelegate == true )
 				{
-					if( SimulationComponent.OnUnitState( this ) == false )
+					// Only the own town's page listens: a visited town's units change state unheard.
+					if( SimulationComponent.OnUnitState != null && SimulationComponent.OnUnitState( this ) == false )
 						return CDebugRule.ErrorReturn< bool >( false );
 
                     IsAreadyCompleteReadyCall = false;
