@@ -98,6 +98,7 @@ namespace Game.Tests
             ItemJobTests.Wait(() => (rWork = rSim.Land.WorkInventory.IterateContent().OfType<CClientWork>().FirstOrDefault(w => w.AvatarIdentity.Object == rHero.Self.Object)) != null);
             Assert.Equal(nEp - 1, rSim.Land.Ep.Current);
             Assert.Equal(nGold - 10, rSim.Land.Money.Gold);
+            Assert.NotNull(ION.Share.CWorkSoundDataTable.This.FindData(rWork.WorkIndex));
             ItemJobTests.Accelerate(Facility("Facility_40006"));
             ItemJobTests.TapPopup(Facility("Facility_40006"));
             Assert.True(GameClient.RunUntil(() => rHero.Hp.IsFullPoint(), 5f));
