@@ -10,14 +10,6 @@ namespace Server
 {
     public partial class CServerDomain
     {
-        /// <summary>
-        /// Gold a finished unit gives when its reward is collected, and the land experience with it.
-        /// The tables the client ships carry no reward amounts the server could read, so these are
-        /// the stand-in's own.
-        /// </summary>
-        protected const int UNIT_REWARD_GOLD = 100;
-        protected const int UNIT_REWARD_XP = 10;
-
         protected bool ExecuteTown(CServerAccount rAccount, OPCODE_TYPE eOpcode, JsonDocument rOperand, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
         {
             CServerUnit rUnit = null;
@@ -150,8 +142,10 @@ namespace Server
                         if (rUnit == null) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_INVALID, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
                         if (DateTime.Now < rUnit.dtState) { return Message(SYSTEM_MESSAGE_TYPE.UNIT_RUN, SYSTEM_PROCESS_TYPE.NOTICE, ref eReply, ref rReply); }
 
-                        rAccount.nGold += UNIT_REWARD_GOLD;
-                        bool bGrow = GainLandXp(rAccount, UNIT_REWARD_XP);
+                        CBuildReward rReward = m_rTables.BuildReward(rUnit.idxItem);
+                        rAccount.nGold += rReward.Gold;
+                        rAccount.nGem += rReward.Gem;
+                        bool bGrow = GainLandXp(rAccount, rReward.Xp);
                         // A facility with a run period (a mastery hall) stands idle, waiting for its charge.
                         rUnit.eStateType = (int)(m_rTables.PeriodSpan(rUnit.idxItem) > TimeSpan.Zero ? UNIT_STATE_TYPE.UST_RUN : UNIT_STATE_TYPE.UST_COMPLETE);
                         rUnit.dtState = DateTime.Now;
@@ -165,7 +159,7 @@ namespace Server
                         rReply.AddField("Ep", CServerJson.Limit(rAccount.nEpMaximum, rAccount.nEp));
                         rReply.AddField("Money", CServerJson.Money(rAccount));
                         rReply.AddField("aMission", CServerJson.Array());
-                        rReply.AddField("nXp", UNIT_REWARD_XP);
+                        rReply.AddField("nXp", rReward.Xp);
                         rReply.AddField("nCountdown", 0);
                         rReply.AddField("bResult", bGrow);
                         return true;

@@ -121,6 +121,7 @@ namespace Server
                 case TABLE_TYPE.MASTERY_WORK:   return new CMasteryWorkTable();
                 case TABLE_TYPE.ARENA_WORK:     return new CArenaWorkTable();
                 case TABLE_TYPE.GROW_REWARD:    return new CGrowRewardTable();
+                case TABLE_TYPE.BUILD_REWARD:   return new CBuildRewardTable();
                 default:                        return null;
             }
         }
@@ -248,6 +249,17 @@ namespace Server
             CDungeonClearGoal rClear = null;
             if (rTable != null && rTable.LookupMobHunting(idxGoal, ref rHunting)) { return rHunting.Number; }
             return rTable != null && rTable.LookupDungeonClear(idxGoal, ref rClear) ? 1 : int.MaxValue;
+        }
+
+        /// <summary>
+        /// What a finished unit gives (the build reward table's row: exp, gold and gems), nothing when not listed.
+        /// </summary>
+        public CBuildReward BuildReward(uint idxItem)
+        {
+            CBuildRewardTable rTable = Lookup<CBuildRewardTable>(TABLE_TYPE.BUILD_REWARD);
+            CBuildReward rReward = null;
+            if (rTable != null && rTable.LookupData(idxItem, ref rReward)) { return rReward; }
+            return new CBuildReward();
         }
 
         /// <summary>

@@ -250,6 +250,10 @@ namespace Game.Tests
             Assert.False(GameMain.This.PlaceEditMode);
         }
     
+        /// <summary>
+        /// A finished build's reward is its build reward row: the Workshop and the Forge have none and give
+        /// nothing; the Wheat Field (finished once placed) gives its 5 exp and no gold.
+        /// </summary>
         [Fact]
         public void FinishTwoFacilitiesWithGemsAndCollectWhatTheyYield()
         {
@@ -259,15 +263,20 @@ namespace Game.Tests
             foreach (uint idxItem in new uint[] { 40003, 5004 })
             {
                 CClientUnit rUnit = Build(idxItem);
-                int nGold = Land.Money.Gold, nGem = Land.Money.Gem;
+                int nGem = Land.Money.Gem;
                 Accelerate(rUnit);
                 Assert.True(GameClient.RunUntil(() => Land.Money.Gem == nGem - 1, 5f));
 
                 TapPopup(rUnit);
-                Assert.True(GameClient.RunUntil(() => Land.Money.Gold == nGold + 100, 5f));
-                Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rUnit.StateType);
-                Assert.True(GameClient.RunUntil(() => rBar.textGold.text == Land.Money.Gold.ToString(), 5f), rBar.textGold.text);
+                Assert.True(GameClient.RunUntil(() => rUnit.StateType == UNIT_STATE_TYPE.UST_COMPLETE, 5f));
             }
+            int nXp = Land.Xp.Current;
+            Build(5002);
+            // The shop offers the next field at once (GUIController_TownPage.OnUnitBuildByShop): the player cancels it.
+            Tap(Open<View_BuildMenu>(), "OnClick_Cancel");
+            Assert.True(GameClient.RunUntil(() => Land.Xp.Current == nXp + 5, 5f));
+            Assert.Equal(1000 - 200 - 300 - 50, Land.Money.Gold);
+            Assert.True(GameClient.RunUntil(() => rBar.textGold.text == Land.Money.Gold.ToString(), 5f), rBar.textGold.text);
         }
     
         [Fact]
@@ -526,8 +535,8 @@ namespace Game.Tests
         }
     
         /// <summary>
-        /// The reward that fills the land's experience (the land ten short of its next level on the
-        /// server) raises its level: the level-up popup shows it, and the player closes it.
+        /// The reward that fills the land's experience (the land five short of its next level on the
+        /// server, the Wheat Field's 5) raises its level: the level-up popup shows it, and the player closes it.
         /// </summary>
         [Fact]
         public void ARewardThatFillsTheExperienceRaisesTheLandsLevel()
@@ -536,16 +545,15 @@ namespace Game.Tests
             Purse(1000, 10);
             int nLevel = Land.Level;
             Server.CServerAccount rAccount = Server.Program.World.LookupAccount(ION.CClientOption.Instance.AccountKey);
-            lock (Server.Program.World.SyncRoot) { rAccount.nXp = rAccount.nXpMaximum - 10; }
+            lock (Server.Program.World.SyncRoot) { rAccount.nXp = rAccount.nXpMaximum - 5; }
 
-            CClientUnit rUnit = Build(40003);
-            Accelerate(rUnit);
-            TapPopup(rUnit);
+            Build(5002);
             Assert.True(GameClient.RunUntil(() => Land.Level == nLevel + 1, 5f));
             View_Popup_LandLevelup rPopup = Open<View_Popup_LandLevelup>();
             Assert.Equal("+ " + (nLevel + 1), rPopup.Text_Level.text);
             Tap(rPopup, "OnClick_Close");
             Assert.True(GameClient.RunUntil(() => !Mgr_EventBox.IsOpenedEventBox(), 5f));
+            Tap(Open<View_BuildMenu>(), "OnClick_Cancel");
         }
     }
 }
