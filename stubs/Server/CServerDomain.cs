@@ -52,16 +52,14 @@ namespace Server
                     return Message(SYSTEM_MESSAGE_TYPE.SESSION_INVALID, SYSTEM_PROCESS_TYPE.QUIT, ref eReply, ref rReply);
                 }
 
-                // The loads name the land shown: the own one, or the one being visited (an unknown key is the own land).
-                CServerAccount rLand = m_rWorld.LookupLand(CServerJson.U(rOperand, "pkLand")) ?? rAccount;
                 switch (eOpcode)
                 {
                     case OPCODE_TYPE.CTOD_LAND_ENTER:           return OnLandEnter(rSession, rAccount, rOperand, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_FRIEND_LOAD:          return OnFriendLoad(rAccount, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_UNIT_LOAD:            return OnUnitLoad(rLand, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_AVATAR_LOAD:          return OnAvatarLoad(rLand, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_WORK_LOAD:            return OnWorkLoad(rLand, ref eReply, ref rReply);
-                    case OPCODE_TYPE.CTOD_ITEM_LOAD:            return OnItemLoad(rLand, ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_UNIT_LOAD:            return OnUnitLoad(LandShown(rAccount, rOperand), ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_AVATAR_LOAD:          return OnAvatarLoad(LandShown(rAccount, rOperand), ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_WORK_LOAD:            return OnWorkLoad(LandShown(rAccount, rOperand), ref eReply, ref rReply);
+                    case OPCODE_TYPE.CTOD_ITEM_LOAD:            return OnItemLoad(LandShown(rAccount, rOperand), ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_NOTE_LOAD:            return OnNoteLoad(rAccount, OPCODE_TYPE.DTOC_NOTE_LOAD, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_NOTE_LIST:            return OnNoteLoad(m_rWorld.LookupAccount(rSession.pkVisit) ?? rAccount, OPCODE_TYPE.DTOC_NOTE_LIST, ref eReply, ref rReply);
                     case OPCODE_TYPE.CTOD_MISSION_LOAD:         return OnMissionLoad(rAccount, ref eReply, ref rReply);
@@ -396,6 +394,14 @@ namespace Server
             rEntry.AddField("cGender", "U");
             rEntry.AddField("bGuest", rOther.bGuest);
             return rEntry;
+        }
+
+        /// <summary>
+        /// The land a load names: the own one, or the one being visited (an unknown key is the own land).
+        /// </summary>
+        protected CServerAccount LandShown(CServerAccount rAccount, JsonDocument rOperand)
+        {
+            return m_rWorld.LookupLand(CServerJson.U(rOperand, "pkLand")) ?? rAccount;
         }
 
         protected bool OnUnitLoad(CServerAccount rAccount, ref OPCODE_TYPE eReply, ref JsonDocument rReply)
