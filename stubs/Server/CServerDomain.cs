@@ -172,6 +172,9 @@ namespace Server
             if (rAccount == null)
             {
                 rAccount = m_rWorld.CreateAccount(0, strNickname);
+                // A sign-in with no nickname (a guest's) gets a name with the client's guest mark, "@"
+                // (UIHelper.IsGuest, ConvHubNickname).
+                if (string.IsNullOrEmpty(strNickname)) { rAccount.strNickname = "@" + rAccount.pkAccount; }
                 if (!string.IsNullOrEmpty(strUser)) { rAccount.strUser = strUser; }
                 // A hub sign-in without a session key is a guest's (the client says so); the
                 // account stays a guest until it is bound to a user.

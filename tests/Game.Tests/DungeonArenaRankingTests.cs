@@ -1,4 +1,5 @@
 using System.Linq;
+using ION.Rule;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,26 @@ namespace Game.Tests
             Assert.Equal(string.Empty, SocialScene.Tap(Dlg_FriendTown.This, "OnClick_Return"));
             SocialScene.TapBox("OnClick_Right");
             Assert.True(GameClient.RunUntil(() => NGUI_Main.Instance.PageController is NGUI_PageController_Town && SocialScene.Simulation.Land == SocialScene.Simulation.Home, 20f));
+        }
+    }
+
+    /// <summary>
+    /// A guest's row (an account signed in with no nickname, which the server names with the client's guest mark "@"): the
+    /// ranking shows it as "Guest", and its visit tap is refused by the client's own check (UIHelper.IsGuest).
+    /// </summary>
+    public class DungeonArenaRankingGuestTests
+    {
+        [Fact]
+        public void AGuestsRankingRowShowsGuestAndItsTownCantBeVisited()
+        {
+            SocialScene.EnterTown();
+            new COther().Do(OPCODE_TYPE.CTOD_ACCOUNT_HUB);
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap UIRoot/NGUIMainCamera/NGUI_PageController_Town/Dlg_TownMain/TownMenuBar OnClick_Arena", PlayerLoop.RunFrames));
+            Unit_ArenaRank rRow = null;
+            Assert.True(GameClient.RunUntil(() => DungeonPlayer.Shown<View_ArenaRanking>() != null
+                && (rRow = DungeonPlayer.Shown<View_ArenaRanking>().Grid_Ranking.GetComponentsInChildren<Unit_ArenaRank>().FirstOrDefault(r => r.textName.text == UIHelper.STR(410100003u))) != null, 5f));
+            Assert.Equal(string.Empty, SocialScene.Tap(rRow, "OnClick_GotoTown"));
+            Assert.Equal(UIHelper.STR(410010042u), SocialScene.BoxText());
         }
     }
 
