@@ -308,7 +308,7 @@ public class ActorController : MonoBehaviour
         m_CombatAgent.ActorController = this;
 
         m_SkillAgent = gameObject.GetComponent<SkillAgent>();
-        m_CombatAgent.ActorController = this;
+        m_SkillAgent.ActorController = this;
 
         m_MoveAgent = gameObject.GetComponent<MoveAgent>();
         m_MoveAgent.ActorController = this;
@@ -360,9 +360,9 @@ public class ActorController : MonoBehaviour
 
     bool IsLive()
     {
-        // Without a SimulActor the actor counts as alive. Only CONDITION_DEATH counts as dead
+        // Without a GameActor or SimulActor the actor counts as alive. Only CONDITION_DEATH counts as dead
         // here, while IsDie reads GameActor.isDie.
-        if (m_GameActor.SimulActor != null)
+        if (m_GameActor != null && m_GameActor.SimulActor != null)
         {
             return m_GameActor.SimulActor.ConditionType != CONDITION_TYPE.CONDITION_DEATH;
         }
