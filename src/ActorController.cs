@@ -48,8 +48,9 @@ public class ANIPAUSE
 		}
 		else
 		{
-			// A pause made with zero or negative time never calls UnPause, so the animation stays
-			// at speed 0.
+			// A pause made with zero or negative time ends here, restoring the saved speed once.
+			UnPause();
+			
 			return	false;
 		}
 		
@@ -68,6 +69,7 @@ public class ANIPAUSE
 		if( m_AniState != null )
 		{
 			m_AniState.speed	= m_fSaveSpeed;
+			m_AniState			= null;
 		}
 		
 		m_fPauseTime = 0.0f;
