@@ -1874,10 +1874,10 @@ public class ActorController : MonoBehaviour
             case ACTION_TYPE.Combat:
                 {
                     // A combat action needs a living target for which CombatAgent.IsForce returns
-                    // false.
+                    // false, unless the cannot-distinguish flag is set.
                     if (action.ActionTarget != null && !action.ActionTarget.GetComponent<GameActor>().isDie)
                     {
-                        if (!CombatAgent.IsForce(gameActor, action.ActionTarget.GetComponent<GameActor>()))
+                        if (IsEnableActionFlag(GameRule.ACTION_CONTROL.AC_CANT_DISTINGGUISH) || !CombatAgent.IsForce(gameActor, action.ActionTarget.GetComponent<GameActor>()))
                         {
                             return true;
                         }

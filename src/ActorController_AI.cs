@@ -98,9 +98,9 @@ public class ActorController_AI : ActorController
 			return false;
 		}
 
-		// Excludes actors that CombatAgent.IsForce reports for this actor, so allies are never
-		// auto-hunted.
-		if(CombatAgent.IsForce(gameActor, targetGameActor) == true)
+		// Excludes actors that CombatAgent.IsForce reports for this actor, so allies are not
+		// auto-hunted unless the cannot-distinguish flag is set.
+		if(IsEnableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_DISTINGGUISH) == false && CombatAgent.IsForce(gameActor, targetGameActor) == true)
 		{
 			return false;
 		}
