@@ -339,13 +339,15 @@ public sealed class AnimationAgent : ActorAgentBase
 	public void WeaponAnimationInvalidate(ref WEAPON_INFO info)
 	{
 		// Nothing to replay until a non-DAMAGE clip has been looked up at least once.
-		if(LastAniInfo.m_eType != AniType.AT_NONE)
+		if(LastAniInfo.m_eType != AniType.AT_NONE && LastAniInfo.m_LastAniClipInfo != null)
 		{
 			AniClip AniData = null;
 
             // Looks up the same type and number under the new weapon type, which also overwrites
             // m_LastAniInfo.
             AniData = AniClipInfo(info.m_WeponType, LastAniInfo.m_eType, LastAniInfo.m_LastAniClipInfo.m_Number);
+			if(AniData == null)
+				return;
 
 			if(info.m_WeponType != WEAPON_ANI_TYPE.WAT_EMPTY_HAND)
 				m_ActorController.ChangeWeaponPosition(ref info, AniData.m_AniArmedType);
