@@ -30,6 +30,7 @@ public class Base_ObjectFollowUI : MonoBehaviour
 		set
 		{
 			m_TargetObject = value;
+			m_TargetTransform = null;
 
 			// Caches the GameActor so LateUpdate can wait until its parts are loaded. Objects
 			// without one are placed at once.
@@ -97,7 +98,7 @@ public class Base_ObjectFollowUI : MonoBehaviour
 		if (renderCamera == null)
 			return;
 
-		// The anchor transform is resolved once and then reused on every later call.
+		// The anchor transform is resolved once and then reused until the target changes.
 		if (m_TargetTransform == null)
 		{
 			if (IsUseNamePosition)
