@@ -91,7 +91,7 @@ public class BezierPath {
             nkn = index - k;
             blend = muk * munk;
             muk *= mu;
-            munk /= (1 - mu);
+            munk = Mathf.Pow(1 - mu, (float) (index - k - 1));
             while (nn >= 1) {
                 blend *= nn;
                 nn--;
