@@ -166,6 +166,7 @@ public class Bundles : MonoBehaviour
     public void Collect()
     {
         UnLoadObjectBundles(false);
+        m_LoadedBundles.Clear();
     }
 
     public void LoadLevelAdditive(string str)
