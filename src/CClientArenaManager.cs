@@ -41,8 +41,8 @@ public class CClientArenaManager : CPresentationManager
     {
         Debug.LogWarning( "Pvp State Info --> TeamCount : " + nTeamCount + "    nWinTeam :" + nWinTeam );
         
-        // This logs with the previous team count, before m_nTeamCount is updated below.
-        for ( int idxTeam = 0; idxTeam < m_nTeamCount; ++idxTeam )
+        // This logs with the new team count, before m_nTeamCount is updated below.
+        for ( int idxTeam = 0; idxTeam < nTeamCount; ++idxTeam )
         {
             int nTeam = idxTeam + 1;
             Debug.LogWarning( " Team(" + nTeam + ") Point  : " + aTeamPoint[ idxTeam ] );
