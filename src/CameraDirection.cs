@@ -22,6 +22,7 @@ public class CameraDirection : MonoBehaviour
 
 	private bool m_bCameraCameBack = false;
 	private float m_CameraReturnElapseTime = 0.0f;
+	private bool m_bInfinite = false;
 
 	private Animation[] m_aAni = null;
 
@@ -48,8 +49,9 @@ public class CameraDirection : MonoBehaviour
 		// instance.
 		if(ms_DirectionList.Count > 0)
 		{
-			foreach(CameraDirection direction in ms_DirectionList)
+			foreach(CameraDirection direction in ms_DirectionList.ToArray())
 			{
+				direction.OnDestroy();
 				Destroy(direction.gameObject);
 			}
 
@@ -57,6 +59,7 @@ public class CameraDirection : MonoBehaviour
 		}
 
 		ms_DirectionList.Add(this);
+		m_bInfinite = LiveTime<=0.0f;
 
 		if(GameMain.ms_Hero!=null)
 		{
@@ -110,7 +113,7 @@ public class CameraDirection : MonoBehaviour
 
 		// Detaching the hero camera here lets LateUpdate move it freely toward the hero's camera
 		// offset.
-		if(LiveTime<=0.0f && m_bCameraCameBack == false)
+		if(!m_bInfinite && LiveTime<=0.0f && m_bCameraCameBack == false)
 		{
 			m_bCameraCameBack = true;
 			m_SavePosition = m_HeroCamra.transform.position;
