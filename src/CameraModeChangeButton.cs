@@ -43,7 +43,7 @@ public class CameraModeChangeButton : MonoBehaviour {
 
 
 			
-			if (Input.GetMouseButtonUp(0))
+			if (Input.touchCount == 0 && Input.GetMouseButtonUp(0))
 			{	
 				Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 				Ray ray = Camera.main.ScreenPointToRay(mousePos);
