@@ -703,12 +703,10 @@ public class DRATADEXHub2Script : MonoBehaviour
         {
             JSONObject friends = jsonObject.GetField("friend_list");
 
-            // An empty or missing friend_list keeps the previous Friends contents instead of
-            // clearing them.
+            // An empty or missing friend_list leaves Friends empty.
+            Friends.Clear();
             if (null != friends && null != friends.list && friends.list.Count > 0)
             {
-                Friends.Clear();
-
                 foreach (JSONObject fr in friends.list)
                 {
                     cFriend friend = new cFriend();
@@ -782,6 +780,11 @@ public class DRATADEXHub2Script : MonoBehaviour
         }
         else if (type.CompareTo("guest/auth") == 0)
         {
+            if (!ErrorCheck(jsonObject.GetField("error_code")))
+            {
+                BlockInterface(false);
+                return;
+            }
             // Guest Auth
             m_bLoggedIn = true;
             PlayerPrefs.DeleteKey("HubLoginInfoExist");
@@ -976,9 +979,9 @@ public class DRATADEXHub2Script : MonoBehaviour
         }
         else
         {
-            // errorCode may be null here when the field is missing, and this line would then throw
-            // before the state is marked complete.
-            string strError = "Device Registered Error.\n" + "ErrorCode : " + (int)errorCode.n + "\n" + "ErrorMsg : " + jsonObject.GetField("error_msg").str;
+            // errorCode or error_msg may be missing here; both are read only when present.
+            JSONObject errorMsg = jsonObject.GetField("error_msg");
+            string strError = "Device Registered Error.\n" + "ErrorCode : " + (null != errorCode ? ((int)errorCode.n).ToString() : string.Empty) + "\n" + "ErrorMsg : " + (null != errorMsg ? errorMsg.str : string.Empty);
             Rule.CDebugRule.Error(strError);
         }
         // Set even when registration failed, so IsPlayFirst then keeps its earlier value
