@@ -83,6 +83,7 @@ public abstract class DialogBase
     //===============================================================
     //===============================================================
     protected bool bShow = true;
+    private bool m_bCounted = false;
 
     private UITableHelper m_tableHelper;
     public UITableHelper tableHelper { get { return m_tableHelper; } }
@@ -174,13 +175,21 @@ public abstract class DialogBase
     /// </summary>
     public virtual void OnShow()
     {
-        ms_CountOpenedDialog++;
+        if (!m_bCounted)
+        {
+            ms_CountOpenedDialog++;
+            m_bCounted = true;
+        }
         pageController.ResetFadeOutTime();
     }
     public virtual void OnHide()
     {
         // The fade-out timer starts only when the last open dialog hides.
-        ms_CountOpenedDialog--;
+        if (m_bCounted)
+        {
+            ms_CountOpenedDialog--;
+            m_bCounted = false;
+        }
         if(ms_CountOpenedDialog==0)
             pageController.SetFadeOutTime();
     }
