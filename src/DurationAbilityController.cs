@@ -280,14 +280,20 @@ public class DurationAbilityController : MonoBehaviour {
 
 			break;
 		case ION.Rule.DURANTION_ABILITY_TYPE.DUR_STUN :
-			// Release disables flags without checking whether another held ability still sets
-			// them, so ending one stun or hold can clear AC_CANT_MOVE while a second is active.
-			m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_ATTACK);
-			m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_USE_SKILL);
-			m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_MOVE);
-			// Notice : Control type ability. 
-			if(m_ActorControl.IsCombating()) {
-				m_ActorControl.DoPauseCombat(false);
+			// Release disables a flag only when no other held ability still sets it.
+			if(!IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE.DUR_STUN)) {
+				m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_ATTACK);
+				if(!IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE.DUR_SLIENT)) {
+					m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_USE_SKILL);
+				}
+				if(!IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE.DUR_HOLD)) {
+					m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_MOVE);
+				}
+				m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_USE_POTION);
+				// Notice : Control type ability. 
+				if(m_ActorControl.IsCombating()) {
+					m_ActorControl.DoPauseCombat(false);
+				}
 			}
 			break;
 		case ION.Rule.DURANTION_ABILITY_TYPE.DUR_CONFUSED :
@@ -297,16 +303,29 @@ public class DurationAbilityController : MonoBehaviour {
 			m_ActorControl.ClearExceptTarget();
 			break;
 		case ION.Rule.DURANTION_ABILITY_TYPE.DUR_SLIENT :
-			m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_USE_SKILL);
+			if(!IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE.DUR_SLIENT) && !IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE.DUR_STUN)) {
+				m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_USE_SKILL);
+			}
 
 			break;
 		case ION.Rule.DURANTION_ABILITY_TYPE.DUR_FROZEN :
 
 			break;
 		case ION.Rule.DURANTION_ABILITY_TYPE.DUR_HOLD :
-			m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_MOVE);
+			if(!IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE.DUR_HOLD) && !IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE.DUR_STUN)) {
+				m_ActorControl.DisableActionFlag(ION.Rule.GameRule.ACTION_CONTROL.AC_CANT_MOVE);
+			}
 			break;
 		}
+	}
+
+	private bool IsAbilityHeld(ION.Rule.DURANTION_ABILITY_TYPE ability) {
+		foreach(DurationAbilityEffectInfo info in m_AllDurationData.Values) {
+			if(info.m_eAbilityType == ability) {
+				return true;
+			}
+		}
+		return false;
 	}
 
 	// Use this for initialization
