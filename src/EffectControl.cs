@@ -26,6 +26,7 @@ public class EffectControl : MonoBehaviour
 
 	public void DestroyEffect(float timeToDestroy)
 	{
+		m_TimeToDestroy = 0f;
 		Destroy(this.gameObject, timeToDestroy );
 	}
 }
