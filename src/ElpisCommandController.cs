@@ -393,16 +393,18 @@ public class ElpisCommandController : MonoBehaviour
     void UpdateControl(float fZoomValue, Vector3 pt3dCurPos, bool bUsePos)
     {
         Vector3 LandPos = Vector3.zero;
+        bool bLandFound = false;
         // LandPos keeps its zero value when the button is up or the ray misses land. A picked
-        // building is still placed at zero plus its offset in that case.
+        // building and the view are not moved in that case.
         if (m_LButtonDown == true && FindLandPos(new Vector2(pt3dCurPos.x, pt3dCurPos.y), ref LandPos))
         {
+            bLandFound = true;
         }
 
         List<int> rPlaceTileList = new List<int>();
         if (PickObject != null)
         {
-            if (bUsePos == true)
+            if (bUsePos == true && bLandFound)
             {
                 // Each candidate position is checked against the tile map every frame, and the
                 // building's placeable flag is updated to show the result.
@@ -413,7 +415,7 @@ public class ElpisCommandController : MonoBehaviour
             }
         }
 
-        if (PickObject == null && m_LButtonDown == true && bUsePos == true)
+        if (PickObject == null && m_LButtonDown == true && bUsePos == true && bLandFound)
         {
             Vector3 PrevLandPos = Vector3.zero;
             if (FindLandPos(new Vector2(m_LButtonPosition.x, m_LButtonPosition.y), ref PrevLandPos))
