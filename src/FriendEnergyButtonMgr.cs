@@ -58,17 +58,18 @@ public class FriendEnergyButtonMgr : MonoBehaviour {
         }
         else if(eBtnType == KAKAO_BUTTON_TYPE.Hero_On || eBtnType == KAKAO_BUTTON_TYPE.Hero_Off)
         {
-            // Both hero types show the hero group with its On and Off children both hidden.
+            // Both hero types show the hero group with only the child matching the type shown.
             NGUITools.SetActive(HeroButton, true);
             NGUITools.SetActive(FriendButton, false);
 
-            NGUITools.SetActive(HeroButton_On, false);
-            NGUITools.SetActive(HeroButton_Off, false);
+            NGUITools.SetActive(HeroButton_On, eBtnType == KAKAO_BUTTON_TYPE.Hero_On);
+            NGUITools.SetActive(HeroButton_Off, eBtnType == KAKAO_BUTTON_TYPE.Hero_Off);
         }
         else
         {
-            // The friend group itself is not activated here and keeps whatever state it had.
+            // The friend group itself is activated here.
             NGUITools.SetActive(HeroButton, false);
+            NGUITools.SetActive(FriendButton, true);
 
             bool isShowNormal = false, isShowCant = false, isShowAlready = false;
             // Exactly one of the three friend children is shown, and unset children are skipped.
