@@ -374,7 +374,7 @@ public class GUIControllerBase
         if (!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref eAreaSortType, ref nEnergy, ref nEnterGold, ref nEnterDiamond, ref rItemBuandle))
         {
             CDebugRule.Log(LOG_TYPE.DEBUG, "LookupEnergyForGotoArea() error : idxArea : "+idxArea);
-            CDebugRule.ErrorReturn(false);
+            return CDebugRule.ErrorReturn(false);
         }
         
         // Checks run gem, gold, item, energy in that order, and the first failure shows its
@@ -447,7 +447,7 @@ public class GUIControllerBase
                     if (!SimulationComponent.SendWorkNavigate(rAvatarIdentity, idxArea, bSecret))
                     {
                         NGUI_Main.Instance.HideLoadingImage_Simple();
-                        CDebugRule.ErrorReturn(false);
+                        return CDebugRule.ErrorReturn(false);
                     }
                 }
                 break;
@@ -463,7 +463,7 @@ public class GUIControllerBase
                     if (!SimulationComponent.SendWorkNavigate(rAvatarIdentity, idxArea, false))
                     {
                         NGUI_Main.Instance.HideLoadingImage_Simple();
-                        CDebugRule.ErrorReturn(false);
+                        return CDebugRule.ErrorReturn(false);
                     }
                 }
                 break;
@@ -472,7 +472,7 @@ public class GUIControllerBase
                     if (!SimulationComponent.SendWorkNavigate(rAvatarIdentity, idxArea, false))
                     {
                         NGUI_Main.Instance.HideLoadingImage_Simple();
-                        CDebugRule.ErrorReturn(false);
+                        return CDebugRule.ErrorReturn(false);
                     }
                 }
                 break;

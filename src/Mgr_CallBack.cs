@@ -196,7 +196,7 @@ public class Mgr_CallBack : MonoBehaviour
             CItemBundle needItem = null;
 
             if (!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref sortType, ref needEnergy, ref needText, ref needGEM, ref needItem))
-                CDebugRule.ErrorReturn<bool>(false);
+                return CDebugRule.ErrorReturn<bool>(false);
 
             if (!land.Money.IsEnoughGem(needGEM))
             {

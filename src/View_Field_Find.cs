@@ -258,7 +258,7 @@ public class View_Field_Find : MyUIUnit_MultiViewBase, IHeroFaceView
 			
 			if(!UITableHelper.instance.LookupEnergyForGotoArea(idxArea, ref areaType, ref ep, ref gold, ref gem, ref item))
 			{
-				CDebugRule.ErrorReturn(false);
+				return CDebugRule.ErrorReturn(false);
 			}
 			
 			// Each shortage shows its own message and stops at the first one met.
