@@ -222,6 +222,8 @@ public class GameActor : ION_Object
     public void SetLoadingPart(PARTS_INFO data)
     {
         PartsDestroy_HashTable(ref m_LoadingPartsObjects, data.m_ePartsType);
+        if (data.m_ePartsType == CharacterFigurePartsType.TYPE_WEAPON0)
+            PartsDestroy_HashTable(ref m_CurPartsInfo, CharacterFigurePartsType.TYPE_WEAPON1);
         m_LoadingPartsObjects.Add(data.m_ePartsType, data);
     }
 
@@ -477,10 +479,9 @@ public class GameActor : ION_Object
 
             case CharacterFigurePartsType.TYPE_WEAPON0:
                 {
-                    // A new main weapon also removes the off-hand weapon, so no off-hand from an
-                    // earlier weapon is left behind; a new off-hand part must come after it.
+                    // The earlier off-hand weapon is removed when the new main weapon starts
+                    // loading, so an off-hand part may arrive before or after it.
                     PartsDestroy_HashTable(ref m_CurPartsInfo, data.m_ePartsType);
-                    PartsDestroy_HashTable(ref m_CurPartsInfo, CharacterFigurePartsType.TYPE_WEAPON1);
                     GetComponent<AttachmentAgent>().Attach(data.m_strAttachNode, data.m_GameObject.GetComponent<GameEquipItem>());
                 }
                 break;
