@@ -50,7 +50,7 @@ public class GameCommonUtillity : MonoBehaviour
 	public void RequestUserPic(string user_id, string url, Material mat)
 	{		
 		// A user already waiting for a picture is not queued again until its load finishes.
-		if( m_QueryUser.Contains(user_id) == false)
+		if( m_QueryUser.Contains(user_id) == false && string.IsNullOrEmpty(url) == false && m_PicUrl.Contains(url) == false)
 		{
 			m_QueryUser.Add(user_id);
 
@@ -163,6 +163,8 @@ public class PicLoader : MonoBehaviour, System.IDisposable
 	void OnDestroy()
 	{
 		mat = null;
+		if( m_isDone == false)
+			ms_Running = false;
 	}
 	
 	void Awake()
