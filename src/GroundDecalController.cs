@@ -30,10 +30,10 @@ public class GroundDecalController : MonoBehaviour {
 	private Hashtable				m_AssetBundleRequests = new Hashtable();
 
 	/// <summary>
-	/// Raycasts hit only colliders on the "Ground" layer; NameToLayer is read when the field is set
-	/// up, so the layer must exist in the project.
+	/// Raycasts hit only colliders on the "Ground" layer; NameToLayer is read in Awake, so the
+	/// layer must exist in the project.
 	/// </summary>
-	private int 					m_nGroundMask = 1 << LayerMask.NameToLayer("Ground");
+	private int 					m_nGroundMask;
 	
 
 	//--------------------------------------------------------------------------------------
@@ -78,6 +78,7 @@ public class GroundDecalController : MonoBehaviour {
 			m_DecalObjects[i] = null;
 		}
 		m_ThisTransform = transform;
+		m_nGroundMask = 1 << LayerMask.NameToLayer("Ground");
 	}
 	
 	// Use this for initialization
