@@ -106,6 +106,7 @@ namespace Hangul
 			string result = string.Empty;
 			for(i = 0 ; i < s.Length ; i++) {
 				int c = char.ConvertToUtf32(s,i);
+				if(c > 0xFFFF) i++;
 				// 44032..55203 is the precomposed syllable block. Any other code point is copied
 				// unchanged.
 				if(c >= 44032 && c <= 55203) { //hangul
@@ -138,7 +139,7 @@ namespace Hangul
 		/// </summary>
 		public static bool IsHaveJongSung(string s, ref int index, ArrayList exceptionList) {
 			while(index >= 0) {
-				int c = char.ConvertToUtf32(s,index);
+				int c = s[index];
 
 				if(c >= 44032 && c <= 55203) {
 					int jaso = c - 44032;
