@@ -6,9 +6,11 @@ using UnityEngine;
 /// </summary>
 public class HeroCamera : MonoBehaviour
 {
+    Camera[] cameras = new Camera[0];
+
     void Start()
     {
-        Camera[] cameras = Camera.allCameras;
+        cameras = Camera.allCameras;
         for (int i = 0; i < cameras.Length; ++i)
         {
             if (cameras[i].gameObject != this.gameObject && cameras[i].gameObject.tag != "UICamera")
@@ -18,10 +20,9 @@ public class HeroCamera : MonoBehaviour
 
     void OnDestroy()
     {
-        Camera[] cameras = Camera.allCameras;
         for (int i = 0; i < cameras.Length; ++i)
         {
-            if (cameras[i].gameObject != this.gameObject && cameras[i].gameObject.tag != "UICamera")
+            if (cameras[i] != null && cameras[i].gameObject != this.gameObject && cameras[i].gameObject.tag != "UICamera")
                 cameras[i].gameObject.active = true;
         }
     }
