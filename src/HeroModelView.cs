@@ -127,5 +127,6 @@ public class HeroModelView : MonoBehaviour
     public void Hide()
     {
         Clear();
+        bHeroObjectLoad = false;
     }
 }
