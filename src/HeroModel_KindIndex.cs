@@ -144,5 +144,6 @@ public class HeroModel_KindIndex : MonoBehaviour
 		{
 			Destroy(heroObject);
 		}
+		bHeroObjectLoad = false;
 	}
 }
