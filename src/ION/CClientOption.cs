@@ -151,8 +151,7 @@ namespace ION
             get { return m_bUseReduceEffect; }
             set
             {
-                // Only a change triggers a write. Load never reads "ReduceEffect" back, so after a
-                // restart this flag starts false.
+                // Only a change triggers a write. Load reads "ReduceEffect" back at startup.
                 if (m_bUseReduceEffect != value)
                 {
                     PlayerPrefs.SetInt("ReduceEffect", value ? 1 : 0);
@@ -366,6 +365,7 @@ namespace ION
             m_bInviteMessage = PlayerPrefs.GetInt("InviteMessage", 1) == 0 ? false : true;
             
             m_bNewAccount = PlayerPrefs.GetInt("NewAccount", 1) == 0 ? false : true;
+            m_bUseReduceEffect = PlayerPrefs.GetInt("ReduceEffect", 0) == 0 ? false : true;
             // Only the count is restored here. The option names and values load in
             // LoadAccountData, which needs the account.
             m_nCustomOptionTypeCount = PlayerPrefs.GetInt("m_nCustomOptionTypeCount", 0);
