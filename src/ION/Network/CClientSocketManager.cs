@@ -91,13 +91,17 @@ namespace ION.Network
 			}
 
 			rHandler.MagicIndex = idxMagic;
-			// Every resolved address is opened in turn; the first failed open returns false
-			// without trying the rest.
+			// The resolved addresses are opened in turn until one connects; an Open that
+			// returns false stops without trying the rest.
 			IPHostEntry rHostEntry = Dns.Resolve(strHost); CDebugRule.Assert(rHostEntry != null);
 			foreach (IPAddress rHostAddress in rHostEntry.AddressList) {
 				IPEndPoint rEndPoint = new IPEndPoint(rHostAddress, nPort);
 				if (rHandler.Open(NetworkComponent, rEndPoint) == false) {
 					return false;
+				}
+
+				if (rHandler.IsEnableHandler) {
+					return true;
 				}
 			}
 
