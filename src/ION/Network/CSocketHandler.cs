@@ -87,6 +87,7 @@ namespace ION.Network
 
                     m_nRead = 0;
                     m_nNeed = 0;
+                    m_rReader = null;
 
                     // Every receive on this socket completes through
                     // SocketManager.ReceiveComplete, which is expected to call back into
@@ -167,6 +168,8 @@ namespace ION.Network
             }
             m_queReader.Clear();
             m_queWriter.Clear();
+            IsEnableEnqueue = false;
+            m_rReader = null;
 
             m_nRead = 0;
             m_nNeed = 0;
@@ -247,43 +250,20 @@ namespace ION.Network
             {
                 lock( m_rPeer )
                 {
-                    // True while a send is pending. This message is queued behind earlier ones and
-                    // the oldest is dequeued, but sending it at once puts a second BeginSend in
-                    // flight.
+                    // True while a send is pending. This message waits in the queue behind
+                    // earlier ones until OnSend sends it.
                     if( IsEnableEnqueue )
                     {
-                        CEventWriter rWriter = null;
                         lock( ((System.Collections.ICollection)m_queWriter).SyncRoot ) 
                         {
                             m_queWriter.Enqueue( rInstruction );
-                            rWriter = m_queWriter.Dequeue();
-                            CDebugRule.Assert( rWriter != null );
-                        }
-
-                        try                        
-                        {
-                            m_rPeer.BeginSend( rWriter.Buffer, 0, rWriter.Size, 0, rCallback, this );
-                        }
-                        catch( SocketException rSocketException ) 
-                        {
-                            SocketError eErrorCode = rSocketException.SocketErrorCode;
-                            string strMessage = string.Format( "CSocketHandler::EnqueueWriter({0} : {1}, {2})", m_eDaemonType, eErrorCode, rSocketException.Message );
-                            CDebugRule.Log( LOG_TYPE.WARNING, strMessage );
-                            switch( eErrorCode )
-                            {
-                                case SocketError.TimedOut:
-                                    NetworkComponent.OnClientDisconnect( m_eDaemonType, SYSTEM_PROCESS_TYPE.RECONFIRM, SYSTEM_MESSAGE_TYPE.SERVER_DELAY, strMessage );
-                                    break;
-
-                                default:
-                                    CDebugRule.Log( LOG_TYPE.WARNING, strMessage );
-                                    lock( m_rPeer ) { Close(); }
-                                    break;
-                            }
                         }
                     }
                     else
                     {
+                        // Marks a send as pending so later messages go through the queue until
+                        // OnSend finds it empty. It is set first, as OnSend may run inside BeginSend.
+                        IsEnableEnqueue = true;
                         try                        
                         {
                             m_rPeer.BeginSend( rInstruction.Buffer, 0, rInstruction.Size, 0, rCallback, this );
@@ -304,12 +284,9 @@ namespace ION.Network
                                     lock( m_rPeer ) { Close(); }
                                     break;
                             }
+                            IsEnableEnqueue = false;
                             return;
                         }
-
-                        // Marks a send as pending so later messages go through the queue until
-                        // OnSend finds it empty.
-                        IsEnableEnqueue = true;
                     }
                 }
             }
@@ -339,8 +316,13 @@ namespace ION.Network
         {
             try
             {
-                lock( m_rPeer )
+                Socket rPeer = m_rPeer;
+                if( rPeer == null )
+                    return;
+                lock( rPeer )
                 {
+                    if( m_rPeer == null )
+                        return;
                     SocketError eError;
                     int nCount = m_rPeer.EndReceive( rResult, out eError );
                     if( eError != SocketError.Success ) 
@@ -358,10 +340,16 @@ namespace ION.Network
 
                     m_nRead += nCount;
 
-                    // Assumes the header phase never overlaps a body phase of exactly 2 bytes. A
-                    // frame whose body is 2 bytes is read as a new header.
-                    if( m_nRead == 2 )
+                    // The header phase runs while no reader is pending. A short header read asks
+                    // for the rest of the 2 bytes.
+                    if( m_rReader == null )
                     {
+                        if( m_nRead < 2 )
+                        {
+                            m_rPeer.BeginReceive( m_aBuffer, m_nRead, 2 - m_nRead, 0, rCallback, this );
+                            return;
+                        }
+
                         // The size is little-endian on little-endian hosts and counts its own 2
                         // bytes. For example, 0x000A gives a body of 8 bytes.
                         short shSize = System.BitConverter.ToInt16( m_aBuffer, 0 );
@@ -392,6 +380,7 @@ namespace ION.Network
                         {
                             m_rReader.SetPayload( m_aBuffer, nSize );
                             EnqueueReader( m_rReader );
+                            m_rReader = null;
 
                             m_nRead = 0;
                             m_nNeed = 0;
@@ -465,10 +454,10 @@ namespace ION.Network
                         CEventWriter rWriter = DequeueWriter();
                         CDebugRule.Assert( rWriter != null );
 
-                        m_rPeer.BeginSend( rWriter.Buffer, 0, rWriter.Size, 0, rCallback, this );
                         // Stays true while the chain runs, and is cleared only when the queue
-                        // drains.
+                        // drains. It is set first, as the next OnSend may run inside BeginSend.
                         IsEnableEnqueue = true;
+                        m_rPeer.BeginSend( rWriter.Buffer, 0, rWriter.Size, 0, rCallback, this );
                     }
                     else
                     {
