@@ -48,9 +48,9 @@ namespace ION.Network
             WebResponse Response = base.GetWebResponse( rRequest );
             CDebugRule.Assert( Response != null );
         
-            // Only the first response's cookies are kept, and that response fixes the session for
-            // the rest of the process.
-            if( s_rCookie == null )
+            // Only the first response that sets cookies has them kept, and that response fixes the
+            // session for the rest of the process.
+            if( s_rCookie == null || s_rCookie.Count == 0 )
             {
                 HttpWebResponse rResponse = (HttpWebResponse)Response;
                 CDebugRule.Assert( rResponse != null );
@@ -66,7 +66,7 @@ namespace ION.Network
             WebResponse Response = base.GetWebResponse( rRequest, rResult );
             CDebugRule.Assert( Response != null );
         
-            if( s_rCookie == null )
+            if( s_rCookie == null || s_rCookie.Count == 0 )
             {
                 HttpWebResponse rResponse = (HttpWebResponse)Response;
                 CDebugRule.Assert( rResponse != null );
