@@ -54,9 +54,8 @@ namespace ION.Rule
         public static void SendEMail(string strEmailAddress, string strSubject, string strMsg)
         {
             Debug.Log("SendEMail call");
-            // Subject and body are joined in without escaping, so characters like '&' or '?'
-            // change the mailto link.
-            Application.OpenURL("mailto:" + strEmailAddress + "?subject=" + strSubject + "&body=" + strMsg);
+            // Subject and body are escaped so characters like '&' or '?' keep the mailto link intact.
+            Application.OpenURL("mailto:" + strEmailAddress + "?subject=" + System.Uri.EscapeDataString(strSubject ?? "") + "&body=" + System.Uri.EscapeDataString(strMsg ?? ""));
 
         }
 
