@@ -16,6 +16,7 @@ namespace ION.Rule {
             tex.Apply();
 
             Color32[] originData = tex.GetPixels32();
+            Object.Destroy(tex);
             
             if (originData.Length <= 0)
                 return null;
