@@ -160,21 +160,21 @@ namespace ION.Share {
 						break;
 
 					case ION.Rule.FACTOR_TYPE.FT_COS:
-						// Convert.ToSingle follows the current culture, so a decimal such as 1.5
-						// parses differently where the comma is the decimal separator.
-						rAvatarAbility.fCOS = Convert.ToSingle(rNode["@VALUE"]as string);
+						// Convert.ToSingle is given the invariant culture, so a decimal such as 1.5
+						// parses the same where the comma is the decimal separator.
+						rAvatarAbility.fCOS = Convert.ToSingle(rNode["@VALUE"]as string, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 
 					case ION.Rule.FACTOR_TYPE.FT_CDS:
-						rAvatarAbility.fCDS = Convert.ToSingle(rNode["@VALUE"]as string);
+						rAvatarAbility.fCDS = Convert.ToSingle(rNode["@VALUE"]as string, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 
 					case ION.Rule.FACTOR_TYPE.FT_CAS:
-						rAvatarAbility.fCAS = Convert.ToSingle(rNode["@VALUE"]as string);
+						rAvatarAbility.fCAS = Convert.ToSingle(rNode["@VALUE"]as string, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 
 					case ION.Rule.FACTOR_TYPE.FT_CAD:
-						rAvatarAbility.fCAD = Convert.ToSingle(rNode["@VALUE"]as string);
+						rAvatarAbility.fCAD = Convert.ToSingle(rNode["@VALUE"]as string, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 
 					case ION.Rule.FACTOR_TYPE.FT_LRP:

@@ -110,75 +110,75 @@ namespace ION.Share
                 switch (eFactType)
                 {
                     case FACTOR_TYPE.FT_APM:	// attack power modify
-                        rMasteryAbility.fAPM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fAPM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_MPM:	// magic power modify
-                        rMasteryAbility.fMPM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fMPM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_DPM:	// defense power modify
-                        rMasteryAbility.fDPM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fDPM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_HM:	// health modify
-                        rMasteryAbility.fHM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fHM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_ARM:	// attack resist modify
-                        rMasteryAbility.fARM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fARM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_ERM:	// evade resist modify
-                        rMasteryAbility.fERM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fERM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_CRM:	// critical resist modify
-                        rMasteryAbility.fCRM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fCRM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_BSM:	// block success modify
-                        rMasteryAbility.fBSM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fBSM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_IRM:	// immune resist modify
-                        rMasteryAbility.fIRM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fIRM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_FRM:	// fixable resist modify
-                        rMasteryAbility.fFRM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fFRM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_MRM:	// magic resist modify
-                        rMasteryAbility.fMRM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fMRM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_BM:	// block modify
-                        rMasteryAbility.fBM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fBM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_SDM:	// shield defense modify
-                        rMasteryAbility.fSDM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fSDM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_OSM:	// offensive skill modify
-                        rMasteryAbility.fOSM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fOSM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_ASM:	// assistant skill modify
-                        rMasteryAbility.fASM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fASM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_CSM:	// combat skill modify
-                        rMasteryAbility.fCSM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fCSM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_XPM:	// xp modify
-                        rMasteryAbility.fXPM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fXPM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case FACTOR_TYPE.FT_GPM:	// gold point modify
-                        rMasteryAbility.fGPM = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMasteryAbility.fGPM = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     // Names that parse as FACTOR_TYPE but have no case here, such as FT_UNKNOWN,
