@@ -350,16 +350,16 @@ namespace ION.Share {
                         rAvatarData.FigureIndex = Convert.ToUInt32(rNode["@INDEX"] as string);
                         break;
                     case ION.Rule.PROPERTY_TYPE.PROP_SHAPE_RADIUS:
-                        rAvatarData.ShapeRadius = Convert.ToSingle(rNode["@VALUE"] as string);
+                        rAvatarData.ShapeRadius = Convert.ToSingle(rNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case ION.Rule.PROPERTY_TYPE.PROP_SHAPE_HEIGHT:
-                        rAvatarData.ShapeHeight = Convert.ToSingle(rNode["@VALUE"] as string);
+                        rAvatarData.ShapeHeight = Convert.ToSingle(rNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case ION.Rule.PROPERTY_TYPE.PROP_ICON:
                         rAvatarData.FaceIconIndex = Convert.ToUInt32(rNode["@INDEX"] as string);
                         break;
                     case ION.Rule.PROPERTY_TYPE.PROP_WEAPON_RANGE:
-                        rAvatarData.WeaponRange = Convert.ToSingle(rNode["@VALUE"] as string);
+                        rAvatarData.WeaponRange = Convert.ToSingle(rNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     // One entry sets both the skill index and its level; a missing @LEVEL becomes
                     // 0, because Convert.ToInt32 turns a null string into 0.

@@ -93,13 +93,13 @@ namespace ION.Share {
                 switch (strName) {
                     case "PROP_MONSTER":
                         rDungeonScenario.idxMonster = Convert.ToUInt32(rNode["@INDEX"] as string);
-                        rDungeonScenario.fScaleMonster = Convert.ToSingle(rNode["@SCALE"] as string);
+                        rDungeonScenario.fScaleMonster = Convert.ToSingle(rNode["@SCALE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     // The case label must match the spelling used in the data file exactly,
                     // "PROP_SCENARO_TEXT".
                     case "PROP_SCENARO_TEXT":
                         rDungeonScenario.idxScenario = Convert.ToUInt32(rNode["@INDEX"] as string);
-                        rDungeonScenario.fKeepTime = Convert.ToSingle(rNode["@KEEP_TIME"] as string);
+                        rDungeonScenario.fKeepTime = Convert.ToSingle(rNode["@KEEP_TIME"] as string, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                 }
             }

@@ -217,7 +217,7 @@ namespace ION.Share {
                     rStageText.BossIndex = Convert.ToUInt32(retString);
                 }
                 if (true == ReadString(rNode["BOSS_SCALE"] as XMLNodeList, ref retString)) {
-                    rStageText.BossScale = Convert.ToSingle(retString);
+                    rStageText.BossScale = Convert.ToSingle(retString, System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 // The return value is ignored, since having no TALK nodes is allowed and just

@@ -144,27 +144,27 @@ namespace ION.Share
                         break;
 
                     case PROPERTY_TYPE.PROP_SHAPE_RADIUS:
-                        rMobData.ShapeRadius = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMobData.ShapeRadius = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case PROPERTY_TYPE.PROP_SHAPE_HEIGHT:
-                        rMobData.ShapeHeight = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMobData.ShapeHeight = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case PROPERTY_TYPE.PROP_SHAPE_SCALE:
-                        rMobData.SnapshotScaleInfo = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMobData.SnapshotScaleInfo = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case PROPERTY_TYPE.PROP_SHAPE_ANISPEED:
-                        rMobData.AniSpeedScaleInfo = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMobData.AniSpeedScaleInfo = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case PROPERTY_TYPE.PROP_SEARCH_RANGE:
-                        rMobData.SearchRange = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMobData.SearchRange = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case PROPERTY_TYPE.PROP_WEAPON_RANGE:
-                        rMobData.WeaponRange = Convert.ToSingle((String)xmlNode["@VALUE"]);
+                        rMobData.WeaponRange = Convert.ToSingle((String)xmlNode["@VALUE"], System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case PROPERTY_TYPE.PROP_DEFAULT_SKILL:
