@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 
 using ION.Engine;
 using ION.Rule;
@@ -121,11 +122,11 @@ namespace ION.Share
 				case FACTOR_TYPE.FT_KMR:	rEquipmentAbility.nKMR = Convert.ToInt32(rNode["@VALUE"] as string);	break;
 				case FACTOR_TYPE.FT_KB:		rEquipmentAbility.nKB  = Convert.ToInt32(rNode["@VALUE"] as string);	break;
 				case FACTOR_TYPE.FT_KSD:	rEquipmentAbility.nKSD = Convert.ToInt32(rNode["@VALUE"] as string);	break;
-				// Convert.ToSingle parses with the current culture, so the decimal separator
-				// accepted depends on the device locale.
-				case FACTOR_TYPE.FT_KOS:	rEquipmentAbility.fKOS = Convert.ToSingle(rNode["@VALUE"] as string);	break;
-				case FACTOR_TYPE.FT_KDS:	rEquipmentAbility.fKDS = Convert.ToSingle(rNode["@VALUE"] as string);	break;
-				case FACTOR_TYPE.FT_KAS:	rEquipmentAbility.fKAS = Convert.ToSingle(rNode["@VALUE"] as string);	break;
+				// Convert.ToSingle parses with the invariant culture, so the decimal separator
+				// accepted does not depend on the device locale.
+				case FACTOR_TYPE.FT_KOS:	rEquipmentAbility.fKOS = Convert.ToSingle(rNode["@VALUE"] as string, CultureInfo.InvariantCulture);	break;
+				case FACTOR_TYPE.FT_KDS:	rEquipmentAbility.fKDS = Convert.ToSingle(rNode["@VALUE"] as string, CultureInfo.InvariantCulture);	break;
+				case FACTOR_TYPE.FT_KAS:	rEquipmentAbility.fKAS = Convert.ToSingle(rNode["@VALUE"] as string, CultureInfo.InvariantCulture);	break;
 				case FACTOR_TYPE.FT_KLP:	rEquipmentAbility.nKLP = Convert.ToInt32(rNode["@VALUE"] as string);	break;
 				case FACTOR_TYPE.FT_KP:		rEquipmentAbility.nKP  = Convert.ToInt32(rNode["@VALUE"] as string);	break;
 				case FACTOR_TYPE.FT_KPF:	rEquipmentAbility.nKPF = Convert.ToInt32(rNode["@VALUE"] as string);	break;

@@ -169,7 +169,7 @@ namespace ION.Share
 							rSocketLink.Probability = Convert.ToInt32( xmlRefNode["@VALUE"] as string );
 							break;
 						case PROPERTY_TYPE.PROP_HP:
-							rSocketLink.HpRate = Convert.ToSingle( xmlRefNode["@RATE"] as string );
+							rSocketLink.HpRate = Convert.ToSingle( xmlRefNode["@RATE"] as string, System.Globalization.CultureInfo.InvariantCulture );
 							break;
 						case PROPERTY_TYPE.PROP_ABILITY:
 							rSocketLink.AbilityIndex = Convert.ToUInt32( xmlRefNode["@INDEX"] as string );
