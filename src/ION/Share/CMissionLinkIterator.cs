@@ -23,10 +23,14 @@ namespace ION.Share
 
             CMissionReward rMissionReward = null;
             // The start index is not added; e.g. 10→20→0 yields [20, 0]. Links that form a loop
-            // never reach 0, and a link to an absent index yields a null entry.
+            // never reach 0, and a link to an absent index ends the list with that index.
             while (0 != idxMission)
             {
                 rMissionReward = rData[idxMission] as CMissionReward;
+                if (null == rMissionReward)
+                {
+                    break;
+                }
                 CDebugRule.Assert(null != rMissionReward);
                 idxMission = rMissionReward.MissionIndex;
 
