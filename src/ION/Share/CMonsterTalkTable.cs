@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace ION.Share
 {
@@ -99,8 +100,8 @@ namespace ION.Share
                                 // exception leaves a half-filled entry in the map.
                                 rTalkMap.Add(eState, rTalk);
 
-                                rTalk.m_fKeepTime = float.Parse(rGrandChildChildNode["@KEEP_TIME"] as string);
-                                rTalk.m_fRate = float.Parse(rGrandChildChildNode["@RATE"] as string);
+                                rTalk.m_fKeepTime = float.Parse(rGrandChildChildNode["@KEEP_TIME"] as string, CultureInfo.InvariantCulture);
+                                rTalk.m_fRate = float.Parse(rGrandChildChildNode["@RATE"] as string, CultureInfo.InvariantCulture);
                                 rTalk.m_idxGroup = uint.Parse(rGrandChildChildNode["@GROUP_INDEX"] as string);
                             }
                         }

@@ -123,10 +123,10 @@ namespace ION.Share
 					switch (strPropertyName)
 					{
 						case "OPEN_TIME":
-							m_fOpenTime = float.Parse(childNode["@VALUE"] as string);
+							m_fOpenTime = float.Parse(childNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture);
 							break;
 						case "CLOSE_TIME":
-							m_fCloseTime = float.Parse(childNode["@VALUE"] as string);
+							m_fCloseTime = float.Parse(childNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture);
 							break;
 						case "NOTICE_TEXT":
 							CNoticeText rNoticeText = new CNoticeText();

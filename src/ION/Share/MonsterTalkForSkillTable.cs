@@ -49,8 +49,8 @@ namespace ION.Share
                         }
 
                         ION.Rule.TALK_INFO rTalk = new ION.Rule.TALK_INFO();
-                        rTalk.m_fKeepTime = float.Parse(rChildChildNode["@KEEP_TIME"] as string);
-                        rTalk.m_fRate = float.Parse(rChildChildNode["@RATE"] as string);
+                        rTalk.m_fKeepTime = float.Parse(rChildChildNode["@KEEP_TIME"] as string, System.Globalization.CultureInfo.InvariantCulture);
+                        rTalk.m_fRate = float.Parse(rChildChildNode["@RATE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                         rTalk.m_idxGroup = uint.Parse(rChildChildNode["@GROUP_INDEX"] as string);
 
                         m_mapData.Add(uIndex, rTalk);

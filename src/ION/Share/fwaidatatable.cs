@@ -367,7 +367,7 @@ namespace ION.Share
                                             {
                                                 try
                                                 {
-                                                    data.m_Data = float.Parse(strValue);
+                                                    data.m_Data = float.Parse(strValue, System.Globalization.CultureInfo.InvariantCulture);
                                                     rMobData.AddContionData(eCondition, data);
                                                 }
                                                 catch (Exception ex)
@@ -413,8 +413,8 @@ namespace ION.Share
                                 CDebugRule.Assert(null != node);
 
                                 TALK_INFO talkInfo = new TALK_INFO();
-                                talkInfo.m_fKeepTime = float.Parse(node["@KEEP_TIME"] as string);  
-                                talkInfo.m_fRate = float.Parse(node["@RATE"] as string);
+                                talkInfo.m_fKeepTime = float.Parse(node["@KEEP_TIME"] as string, System.Globalization.CultureInfo.InvariantCulture);  
+                                talkInfo.m_fRate = float.Parse(node["@RATE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                                 talkInfo.m_idxGroup = UInt32.Parse(node["@GROUP_INDEX"] as string);
                                 rMobData.MobTalkInfo = talkInfo;
                                 break;
@@ -446,9 +446,9 @@ namespace ION.Share
                                 HP_SECTION_DATA newData = new HP_SECTION_DATA();
                                 // A missing MIN, MAX or KEEP_TIME throws out of the load rather
                                 // than being logged.
-                                newData.m_Range[0] = float.Parse(minAttr);
-                                newData.m_Range[1] = float.Parse(maxAttr);
-                                newData.m_fKeepTime = float.Parse(duarationAttr);
+                                newData.m_Range[0] = float.Parse(minAttr, System.Globalization.CultureInfo.InvariantCulture);
+                                newData.m_Range[1] = float.Parse(maxAttr, System.Globalization.CultureInfo.InvariantCulture);
+                                newData.m_fKeepTime = float.Parse(duarationAttr, System.Globalization.CultureInfo.InvariantCulture);
 
                                 //Target
                                 XMLNodeList targetNodeList = node["TARGET"] as XMLNodeList;
@@ -481,7 +481,7 @@ namespace ION.Share
                                                     }
                                                 case AI_CONDITION.AI_CONDITION_DAMAGE_OVER:
                                                     {
-                                                        data.m_Data = float.Parse(valueAttr);
+                                                        data.m_Data = float.Parse(valueAttr, System.Globalization.CultureInfo.InvariantCulture);
                                                         newData.m_AiConditionDatas.Add(data);
                                                         break;
                                                     }
@@ -508,8 +508,8 @@ namespace ION.Share
                                             CDebugRule.Assert(null != talkNode);
 
                                             TALK_INFO talkInfo = new TALK_INFO();
-                                            talkInfo.m_fKeepTime = float.Parse(talkNode["@KEEP_TIME"] as string);
-                                            talkInfo.m_fRate = float.Parse(talkNode["@RATE"] as string);
+                                            talkInfo.m_fKeepTime = float.Parse(talkNode["@KEEP_TIME"] as string, System.Globalization.CultureInfo.InvariantCulture);
+                                            talkInfo.m_fRate = float.Parse(talkNode["@RATE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                                             talkInfo.m_idxGroup = UInt32.Parse(talkNode["@GROUP_INDEX"] as string);
                                             newData.m_MobTalkInfo = talkInfo;
                                             break;
@@ -535,8 +535,8 @@ namespace ION.Share
                                 string duarationAttr = node["@KEEP_TIME"] as string;
 
                                 HP_EVENT_DATA newData = new HP_EVENT_DATA();
-                                newData.m_fEventHpRate = float.Parse(rateAttr);
-                                newData.m_fKeepTime = float.Parse(duarationAttr);
+                                newData.m_fEventHpRate = float.Parse(rateAttr, System.Globalization.CultureInfo.InvariantCulture);
+                                newData.m_fKeepTime = float.Parse(duarationAttr, System.Globalization.CultureInfo.InvariantCulture);
 
                                 //Target
                                 {
@@ -611,8 +611,8 @@ namespace ION.Share
                                             CDebugRule.Assert(null != talkNode);
 
                                             TALK_INFO talkInfo = new TALK_INFO();
-                                            talkInfo.m_fKeepTime = float.Parse(talkNode["@KEEP_TIME"] as string);
-                                            talkInfo.m_fRate = float.Parse(talkNode["@RATE"] as string);
+                                            talkInfo.m_fKeepTime = float.Parse(talkNode["@KEEP_TIME"] as string, System.Globalization.CultureInfo.InvariantCulture);
+                                            talkInfo.m_fRate = float.Parse(talkNode["@RATE"] as string, System.Globalization.CultureInfo.InvariantCulture);
                                             talkInfo.m_idxGroup = UInt32.Parse(talkNode["@GROUP_INDEX"] as string);
                                             newData.m_MobTalkInfo = talkInfo;
                                             break;
