@@ -107,6 +107,11 @@ namespace ION.Share
 			string strAttr = string.Empty;
 			PROPERTY_TYPE eProperty = PROPERTY_TYPE.PROP_UNKNOWN;
 
+			if (rNodeList == null)
+			{
+				return true;
+			}
+
 			foreach (XMLNode node in rNodeList)
 			{
 				cNode = node as XMLNode;
