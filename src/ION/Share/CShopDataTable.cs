@@ -289,8 +289,8 @@ namespace ION.Share
 				
 				// Add ShopData
 				CShopItem rData = new CShopItem( idxItem, eSaleType, nNumber );
-				rData.SaleMarkIcon = idxIcon_Tag;
-				rData.TagMarkIcon = idxIcon_Mark;
+				rData.SaleMarkIcon = idxIcon_Mark;
+				rData.TagMarkIcon = idxIcon_Tag;
 				rShopTab.ItemList.Add( rData );
 			}
 			
