@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 using ION.Engine;
 using ION.Rule;
@@ -419,9 +420,9 @@ namespace ION.Share
                         break;
                     case PROPERTY_TYPE.PROP_DISTANCE:
                         // Both MIN and MAX must be present; float.Parse throws on a missing value
-                        // or on text in the wrong number format for the current culture.
-                        uCondition.Distance.MIN = float.Parse(rNode["@MIN"] as string);
-                        uCondition.Distance.MAX = float.Parse(rNode["@MAX"] as string);
+                        // or on text that is not in the invariant number format.
+                        uCondition.Distance.MIN = float.Parse(rNode["@MIN"] as string, CultureInfo.InvariantCulture);
+                        uCondition.Distance.MAX = float.Parse(rNode["@MAX"] as string, CultureInfo.InvariantCulture);
                         break;
                     case PROPERTY_TYPE.PROP_ABILITY:
                         uCondition.AbilityType = (DURANTION_ABILITY_TYPE)System.Enum.Parse(typeof(DURANTION_ABILITY_TYPE), rNode["@TYPE"] as string);

@@ -195,16 +195,16 @@ namespace ION.Share
 						rSkillData.AttackCount = Int32.Parse( xmlRefNode["@VALUE"] as string );
 						break;
 					case PROPERTY_TYPE.PROP_DELAY_TIME:
-						rSkillData.DelayTime = Single.Parse( xmlRefNode["@VALUE"] as string );
+						rSkillData.DelayTime = Single.Parse( xmlRefNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture );
 						break;
 					case PROPERTY_TYPE.PROP_TIME_PERIOD:
-						rSkillData.PeriodTime = Single.Parse( xmlRefNode["@VALUE"] as string );
+						rSkillData.PeriodTime = Single.Parse( xmlRefNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture );
 						break;
 					case PROPERTY_TYPE.PROP_CASTING_TIME:
-						rSkillData.CastingTime = Single.Parse( xmlRefNode["@VALUE"] as string );
+						rSkillData.CastingTime = Single.Parse( xmlRefNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture );
 						break;
 					case PROPERTY_TYPE.PROP_APPLY_RADIUS:
-						rSkillData.ApplyRadius = Single.Parse( xmlRefNode["@VALUE"] as string );
+						rSkillData.ApplyRadius = Single.Parse( xmlRefNode["@VALUE"] as string, System.Globalization.CultureInfo.InvariantCulture );
 						break;
 					case PROPERTY_TYPE.PROP_APPLY_COUNT:
 						rSkillData.ApplyCount = Int32.Parse( xmlRefNode["@VALUE"] as string );
