@@ -233,10 +233,10 @@ namespace ION.Share
                 CDebugRule.Assert(null != rNode);
                 CSkillStep rStep = new CSkillStep();
                 CDebugRule.Assert(null != rStep);
-                // Convert.ToSingle uses the current culture, so a decimal separator that does not
-                // match it throws or misreads.
-                rStep.Min = System.Convert.ToSingle(rNode["@MIN"] as string);
-                rStep.Max = System.Convert.ToSingle(rNode["@MAX"] as string);
+                // Bounds are read with the invariant culture, so a period is always the decimal
+                // separator.
+                rStep.Min = System.Convert.ToSingle(rNode["@MIN"] as string, System.Globalization.CultureInfo.InvariantCulture);
+                rStep.Max = System.Convert.ToSingle(rNode["@MAX"] as string, System.Globalization.CultureInfo.InvariantCulture);
                 if (false == ReadSkill(rNode["SKILL"] as XMLNodeList, rStep))
                 {
                     return CDebugRule.ErrorReturn<bool>(false);
