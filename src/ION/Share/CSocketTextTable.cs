@@ -76,6 +76,8 @@ namespace ION.Share
 		/// </summary>
 		protected bool ReadName(XMLNodeList rNodeList, CSocketText rSocketText)
 		{
+			if (rNodeList == null)
+				return true;
 			XMLNode rNode = null;
 			foreach(object rObject in rNodeList)
 			{
@@ -90,6 +92,8 @@ namespace ION.Share
 
 		protected bool ReadDescription(XMLNodeList rNodeList, CSocketText rSocketText)
 		{
+			if (rNodeList == null)
+				return true;
 			XMLNode rNode = null;
 			foreach(object rObject in rNodeList)
 			{
@@ -108,6 +112,8 @@ namespace ION.Share
 		/// </summary>
 		protected bool ReadStepIndex(XMLNodeList rNodeList, CSocketText rSocketText)
 		{
+			if (rNodeList == null)
+				return true;
 			XMLNode rNode = null;
 			foreach(object rObject in rNodeList)
 			{
