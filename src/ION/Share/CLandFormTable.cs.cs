@@ -194,9 +194,9 @@ namespace ION.Share
 
                 tUnitForm.ItemIndex = Convert.ToUInt32(tNode["@INDEX"] as string);
 
-                float fX = Convert.ToSingle(tNode["@X"] as string);
-                float fY = Convert.ToSingle(tNode["@Y"] as string);
-                float fZ = Convert.ToSingle(tNode["@Z"] as string);
+                float fX = Convert.ToSingle(tNode["@X"] as string, System.Globalization.CultureInfo.InvariantCulture);
+                float fY = Convert.ToSingle(tNode["@Y"] as string, System.Globalization.CultureInfo.InvariantCulture);
+                float fZ = Convert.ToSingle(tNode["@Z"] as string, System.Globalization.CultureInfo.InvariantCulture);
                 tUnitForm.Location.Set(fX, fY, fZ);
 
                 // The ROTATE text must match a UNIT_ROTATE_TYPE name exactly, or Enum.Parse

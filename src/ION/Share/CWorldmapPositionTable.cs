@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -90,10 +91,10 @@ namespace ION.Share
                 // Unknown NAME values are ignored, and when a NAME repeats, the last VALUE wins.
                 switch (strType)
                 {
-                    // Convert.ToSingle uses the current culture, so a decimal point can misparse
-                    // under locales that use a comma separator.
-                    case "POS_X": rWorldmapPosition.fPosX = Convert.ToSingle(rNode["@VALUE"] as string); break;
-                    case "POS_Y": rWorldmapPosition.fPosY = Convert.ToSingle(rNode["@VALUE"] as string); break;
+                    // Positions are parsed with the invariant culture, so a decimal point is read
+                    // the same under every locale.
+                    case "POS_X": rWorldmapPosition.fPosX = Convert.ToSingle(rNode["@VALUE"] as string, CultureInfo.InvariantCulture); break;
+                    case "POS_Y": rWorldmapPosition.fPosY = Convert.ToSingle(rNode["@VALUE"] as string, CultureInfo.InvariantCulture); break;
                     // Enum.Parse throws on an unknown type name, which aborts the whole load.
                     case "TYPE": rWorldmapPosition.eType = (WORLDMAP_POSITION_TYPE)Enum.Parse(typeof(WORLDMAP_POSITION_TYPE), rNode["@VALUE"] as string); break;
                     case "INDEX": rWorldmapPosition.nIndex = Convert.ToInt32(rNode["@VALUE"] as string); break;
