@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using ION.Rule;
 using ION.Engine;
 
@@ -156,10 +157,9 @@ namespace ION.Share
                 {
                 	// 캐시 구입 가격
                     case PROPERTY_TYPE.PROP_PRICE_BUY :
-                        // USD is parsed with the current culture, so the decimal separator depends
-                        // on the device locale. For example, "1.99" may not read as 1.99 on every
-                        // device.
-                        rCashPrice.USD = Convert.ToDouble( rSubNode["@USD"] as string );
+                        // USD is parsed with the invariant culture, so the decimal separator is
+                        // always a dot, whatever the device locale.
+                        rCashPrice.USD = Convert.ToDouble( rSubNode["@USD"] as string, CultureInfo.InvariantCulture );
                         // The other currencies are whole numbers. A missing attribute reads as 0,
                         // and a decimal value throws.
                         rCashPrice.KRW = Convert.ToInt32( rSubNode["@KRW"] as string );
