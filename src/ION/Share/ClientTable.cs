@@ -86,18 +86,18 @@ namespace ION.Share
                         return CDebugRule.ErrorReturn<bool>(false);
                     }
 
-                    // One buffer serves both optional strings. If a DESCRIPTION2 node exists but
-                    // has no text, ActorTalk can be reached with a null buffer.
+                    // One buffer serves both optional strings. A node that exists but has no text
+                    // leaves the buffer null, and its string is left unset.
                     string strRetString = string.Empty;
 
-                    if (true == ReadString(rNode["DESCRIPTION2"] as XMLNodeList, ref strRetString))
+                    if (true == ReadString(rNode["DESCRIPTION2"] as XMLNodeList, ref strRetString) && null != strRetString)
                     {
                         // The XML stores line breaks as a literal backslash-n, so "A\\nB" becomes
                         // two lines.
                         rData.Description2 = strRetString.Replace("\\n", "\n");
                     }
 
-                    if (true == ReadString(rNode["ACTOR_TALK"] as XMLNodeList, ref strRetString))
+                    if (true == ReadString(rNode["ACTOR_TALK"] as XMLNodeList, ref strRetString) && null != strRetString)
                     {
                         rData.ActorTalk = strRetString.Replace("\\n", "\n");
                     }
