@@ -106,16 +106,21 @@ namespace ION.Share
 		}
 
 		/// <summary>
-		/// Keys are MARKET_TYPE values boxed as objects, so a string key never matches one and this
-		/// lookup returns false for every product ID string.
+		/// Keys are MARKET_TYPE values boxed as objects, so the string is parsed as a MARKET_TYPE
+		/// name before the lookup; an unknown name returns false.
 		/// </summary>
 		public bool LookupData( string strPID, ref CGoogleProduct rGoogleProduct )
 		{
-			// 해당 마켓 상품이 없으면 
-			if( !m_mapData.ContainsKey( strPID) )
+			if( !System.Enum.IsDefined( typeof(MARKET_TYPE), strPID ) )
 				return false;
 
-			rGoogleProduct = m_mapData[ strPID ] as CGoogleProduct;
+			MARKET_TYPE idxGroup = (MARKET_TYPE)System.Enum.Parse( typeof(MARKET_TYPE), strPID );
+
+			// 해당 마켓 상품이 없으면 
+			if( !m_mapData.ContainsKey( idxGroup ) )
+				return false;
+
+			rGoogleProduct = m_mapData[ idxGroup ] as CGoogleProduct;
 
 			return true;
 		}
