@@ -496,9 +496,9 @@ namespace ION.Share
 
                                 //MobTalkInfo
                                 {
-                                    // The speech is read from the property node and not from the
-                                    // band, so every band gets the same first MONSTER_TALK.
-                                    XMLNodeList talkNodeList = xmlNode["MONSTER_TALK"] as XMLNodeList;
+                                    // The speech is read from the band node, so each band gets its
+                                    // own first MONSTER_TALK.
+                                    XMLNodeList talkNodeList = node["MONSTER_TALK"] as XMLNodeList;
                                     if( null != talkNodeList &&
                                         0 < talkNodeList.Count )
                                     {
@@ -599,9 +599,9 @@ namespace ION.Share
 
                                 //MobTalkInfo
                                 {
-                                    // As with the bands, the speech comes from the property node,
-                                    // so all events share its first MONSTER_TALK.
-                                    XMLNodeList talkNodeList = xmlNode["MONSTER_TALK"] as XMLNodeList;
+                                    // As with the bands, the speech comes from the event node,
+                                    // so each event uses its own first MONSTER_TALK.
+                                    XMLNodeList talkNodeList = node["MONSTER_TALK"] as XMLNodeList;
                                     if( null != talkNodeList &&
                                         0 < talkNodeList.Count )
                                     {
