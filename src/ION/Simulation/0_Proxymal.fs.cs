@@ -579,12 +579,12 @@ namespace ION.Simulation
 					default:
 					{
 						int iMinute = MinuteRevival();
-						// revivalSpan is zero because MinuteRevival returns 0, so the division
-						// yields an infinite or NaN percent while time remains.
+						// revivalSpan is zero because MinuteRevival returns 0, so a zero span
+						// reports 0 percent while time remains.
 						TimeSpan revivalSpan = new TimeSpan(0, iMinute, 0);
 						TimeSpan time = ConditionTime - rTimer.Now;
 						TimeSpan targetTime = revivalSpan - time;
-						ConditionPercent = targetTime.TotalSeconds / revivalSpan.TotalSeconds * 100.0;
+						ConditionPercent = (revivalSpan.TotalSeconds > 0.0) ? targetTime.TotalSeconds / revivalSpan.TotalSeconds * 100.0 : 0.0;
 						NeedGem = (int)(time.TotalMinutes / 6) + ((time.TotalMinutes % 6 != 0) ? 1 : 0);
 					}
 					break;
