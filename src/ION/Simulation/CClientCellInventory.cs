@@ -369,7 +369,7 @@ namespace ION.Simulation
 
             if (!IsEmptyContent())
             {
-                if (nCellX >= 0 && nCellY >= 0)
+                if (nCellX >= 0 && nCellY >= 0 && nCellX < m_nWidthNumber)
                 {
                     // - 規氢 八祸
                     uint pkCell = (uint)(m_nWidthNumber * nCellY + nCellX + 1);
