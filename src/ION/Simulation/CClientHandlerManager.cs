@@ -182,6 +182,7 @@ namespace ION.Simulation
             m_rLifeHandler.Disconnect();
             m_rEditHandler.Disconnect();
             m_rEntryHandler.Disconnect();
+            m_rConfirmHandler.Disconnect();
             m_rCheatHandler.Disconnect();
 
             // The table must be cleared before a later Connect registers the opcodes again.
