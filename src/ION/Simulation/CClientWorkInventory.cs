@@ -129,6 +129,18 @@ namespace ION.Simulation
                 return CDebugRule.ErrorReturn(false);
             }
 
+            // 유닛 감시 해제
+            if (this.DeleteUnit(pWork.UnitIdentity, pWork) == false)
+            {
+                return CDebugRule.ErrorReturn(false);
+            }
+
+            // 아바타 감시 해제
+            if (this.DeleteAvatar(pWork.AvatarIdentity, pWork) == false)
+            {
+                return CDebugRule.ErrorReturn(false);
+            }
+
             // 종료
             if (pWork.Finish() == false)
             {
