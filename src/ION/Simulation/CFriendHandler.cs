@@ -110,9 +110,16 @@ namespace ION.Simulation
 			CSimulationIdentity rIdentity = new CSimulationIdentity(SOB_TYPE.FRIEND, yMessage.pkAccount);
 			CDebugRule.Assert(rIdentity != null);
 
-			// 创建
-			CClientFriend rFriend = SimulationComponent.ObjectFactory.CreateObject(rIdentity) as CClientFriend;
-			CDebugRule.Assert(rFriend != null);
+			// 查找
+			CClientFriend rFriend = null;
+
+			// 查找
+			if (!rOwner.FriendInventory.LookupContent<CClientFriend>(rIdentity, out rFriend))
+			{
+				// 创建
+				rFriend = SimulationComponent.ObjectFactory.CreateObject(rIdentity) as CClientFriend;
+				CDebugRule.Assert(rFriend != null);
+			}
 
 			// 不在自己的列表里需要构造
 			if (!rOwner.FriendInventory.IsExistContent(rIdentity))
