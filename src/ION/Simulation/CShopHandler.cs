@@ -188,9 +188,9 @@ namespace ION.Simulation
                     throw new CSimulationException("CShopHandler::OnShopSell", 4);
                 }
 
-                // The raw count from the server is passed here, so for a partial sale mission
-                // progress receives the remaining quantity rather than iResult.
-                if (pLand.MissionInventory.PerformItemSell(idxItem, aItem[i].nNumber) == false)
+                // Mission progress receives the number of units sold: the whole stack when it
+                // was removed, otherwise iResult.
+                if (pLand.MissionInventory.PerformItemSell(idxItem, iNumber == 0 ? pItem.Number : iResult) == false)
                 {
                     return CDebugRule.ErrorReturn(false);
                 }
