@@ -1088,10 +1088,12 @@ public class CClientPageManager : CPresentationManager
             goSnapshot.transform.position = CUnityRule.ConvertVector3d(rAvatar.Location.SourcePoint);
             goSnapshot.transform.eulerAngles = new Vector3(0.0f, rAvatar.Location.Direction, 0.0f);
         }
+        else
+        {
+            return true;
+        }
 
 
-        // These steps run even when the avatar lookup failed, so rAvatar may be null here and
-        // goSnapshot is null in that case.
         ActorController ac = null;
         CSnapshotRule.LookUpActorController(rAvatar, ref ac);
 

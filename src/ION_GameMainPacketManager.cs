@@ -1005,6 +1005,10 @@ public class ION_GameMainPacketManager
             rObject.transform.position = CUnityRule.ConvertVector3d(rAvatar.Location.SourcePoint);
             rObject.transform.eulerAngles = new Vector3(0, rAvatar.Location.Direction, 0);
         }
+        else
+        {
+            return true;
+        }
 
         ActorController rController = null;
         CSnapshotRule.LookUpActorController(rAvatar, ref rController);
