@@ -140,7 +140,7 @@ private void AddScripts_NonPlayerCommon(
             CDebugRule.Error( "UNKNOWN AI_TYPE : (" + eAIType + ")" );
             break;
         }
-		npc.GetComponent<NpcAI>().Violence = simulMob.PatternType == PATTERN_TYPE.PATTERN_VIOLENCE;
+		npc.GetComponent<NpcAI>().Violence = simulMob != null && simulMob.PatternType == PATTERN_TYPE.PATTERN_VIOLENCE;
 	}
 	else
 	{
