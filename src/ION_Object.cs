@@ -468,8 +468,8 @@ public class ION_Object : MonoBehaviour
             }
         }
 
-        // The sub snapshot is active only while the main snapshot is hidden.
-        m_SnapShot_Sub.SetActive(!m_bShowSnapShot);
+        // The sub snapshot is active only while the main snapshot is hidden and hide mode is off.
+        m_SnapShot_Sub.SetActive(!m_bShowSnapShot && !m_bHideMode);
     }
 
     /// 스냅 샷 연결.
@@ -481,7 +481,7 @@ public class ION_Object : MonoBehaviour
 		{
 			_snapshotScale = m_SnapShot.transform.localScale;
 			// The previous model's active state is read here but the new one's state is set from
-			// m_bShowSnapShot at the end.
+			// m_bShowSnapShot and hide mode at the end.
 			_isActive = m_SnapShot.active;
 		}
         DestroySnapshot();
@@ -541,7 +541,7 @@ public class ION_Object : MonoBehaviour
             }
         }
 
-        m_SnapShot.SetActive(m_bShowSnapShot);
+        m_SnapShot.SetActive(m_bShowSnapShot && !m_bHideMode);
     }
 
     /// 서브 로드 처리.
@@ -625,8 +625,9 @@ public class ION_Object : MonoBehaviour
             if (SyncLoadObject == null)
             {
                 CDebugRule.Error("LoadObject() Error!!! " + path + "Object NotExist!!");
-                // On failure m_bLoadEnd stays false, so later reload requests are queued rather
-                // than started.
+                // On failure the previous model stays loaded, so m_bLoadEnd is restored and later
+                // reload requests can start.
+                m_bLoadEnd = true;
                 return false;
             }
             m_strReloadingPath = path;
