@@ -143,7 +143,10 @@ Vector3 effectUI = Vector3.zero;
 Vector3 vTargetScreenPos = CameraControl.ms_Camera.WorldToScreenPoint( m_EffectNode.position );
 CUnityRule.Convert_ScreenCoordToUIPos( vTargetScreenPos, out effectUI );
 
-Vector3 goal = Vector3.Lerp(m_StartWorldPos, effectUI, m_fRate );
+Vector3 startUI = Vector3.zero;
+CUnityRule.Convert_ScreenCoordToUIPos( CameraControl.ms_Camera.WorldToScreenPoint( m_StartWorldPos ), out startUI );
+
+Vector3 goal = Vector3.Lerp(startUI, effectUI, m_fRate );
 m_ThisTransform.localPosition = goal;
 }
 else
