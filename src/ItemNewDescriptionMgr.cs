@@ -120,7 +120,7 @@ public class ItemNewDescriptionMgr : MonoBehaviour
 	{
 		// rAvatar must not be null here, unlike the other description managers, which check for
 		// it.
-		if (rAvatar.GradeType >= rItem.GradeType)
+		if (rItem == null || rAvatar.GradeType >= rItem.GradeType)
 		{
 			return;
 		}
