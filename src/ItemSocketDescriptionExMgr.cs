@@ -18,7 +18,7 @@ public class ItemSocketDescriptionExMgr : ItemSocketDescriptionMgr
 		bool bReturn = base.SetItem(rItem);
 
 		// Line i belongs to socket slot i, so lines needs at least as many entries as SocketList.
-		for (int i = 0; i < rItem.SocketList.Count; ++i )
+		for (int i = 0; rItem != null && i < rItem.SocketList.Count; ++i )
 		{
 			uint idxSocket = rItem.SocketList[i];
 			if (idxSocket != 0 )
