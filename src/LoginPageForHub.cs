@@ -224,6 +224,7 @@ public class LoginPageForHub : MonoBehaviour {
 			MessageBoxMgr.MB_Error( 31u );
 			
 			NGUI_Main.Instance.ShowLoadingImage( false );
+			OnConnect_impl();
 			
 			CDebugRule.Error();
 		}
