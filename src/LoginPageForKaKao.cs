@@ -121,13 +121,21 @@ public class LoginPageForKaKao : MonoBehaviour {
 			DoConnectServer();
 		}
 		else{
-			// Unlike the hub and PC pages, no flag is set here, so nothing reconnects once the
-			// tables finish loading.
+			// Unlike the hub and PC pages, no flag is set here; a coroutine waits for the tables
+			// to finish loading and then connects.
 			NGUI_Main.Instance.InitMainTable();
+			StartCoroutine( Coroutine_WaitTablesThenConnect() );
 
 		}
 	}
 	
+	IEnumerator Coroutine_WaitTablesThenConnect() {
+		while( UITableHelper.instance.IsAllReadyTable == false ){
+			yield return null;
+		}
+		DoConnectServer();
+	}
+
 	void DoConnectServer() {
 		CDebugRule.Log( LOG_TYPE.DEBUG, "Load_AddonPrefabs() 3(prefab Instantiate Start)" );
 		StartCoroutine( Coroutine_ConnectServer() );
