@@ -30,7 +30,7 @@ int j = 0;
 while (i < filters.Length) {
 if (filter != filters[i]) {
 combine[j].mesh = filters[i].sharedMesh;
-combine[j].transform = filters[i].transform.localToWorldMatrix;
+combine[j].transform = transform.worldToLocalMatrix * filters[i].transform.localToWorldMatrix;
 ++j;
 }
 // Every filter is deactivated, this one included. The object is switched back on after combining.
@@ -61,7 +61,7 @@ continue;
 }
 
 combine[size].mesh = filters[i+1].sharedMesh;
-combine[size++].transform = filters[i+1].transform.localToWorldMatrix;
+combine[size++].transform = _parent.worldToLocalMatrix * filters[i+1].transform.localToWorldMatrix;
 filters[i+1].renderer.enabled = false;
 ++i;
 }
