@@ -51,11 +51,11 @@ public class Mgr_AD : MonoBehaviour
 
 		m_rAdDataText = null;
 
-		// A failed lookup is only reported; m_rAdDataText stays null, and the lines below then
-		// dereference it.
+		// A failed lookup is reported; m_rAdDataText stays null and no ad is shown.
 		if (! UITableHelper.instance.LookupRandomADDataText(ref m_rAdDataText) )
 		{
 			CDebugRule.Error();
+			return;
 		}
 
 		// Tablets get the large icon and collider, phones the small ones; exactly one collider
