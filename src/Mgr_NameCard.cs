@@ -219,8 +219,8 @@ public class Mgr_NameCard : MyUIUnitBase
     /// <summary>
     /// Creates or replaces the plate held in rNameCard. It returns early if that plate already
     /// follows targetObject, otherwise it destroys the old plate first. The caller's slot is only
-    /// reassigned when a new plate is created, so in test mode it keeps pointing at the destroyed
-    /// plate.
+    /// reassigned when a new plate is created or no prefab fits, so in test mode it keeps pointing
+    /// at the destroyed plate.
     /// </summary>
     private void CreateNameCard_NormalNamecard(View_NameCard.Type eType, GameObject targetObject, ref View_NameCard rNameCard)
     {
@@ -283,6 +283,11 @@ public class Mgr_NameCard : MyUIUnitBase
         }
 
         // If the PvP target has no SimulActor, rPrefab is still null at this point.
+        if (rPrefab == null)
+        {
+            rNameCard = null;
+            return;
+        }
         GameObject rGameObject = NGUITools.AddChild(ParentNameCard, rPrefab);
         if (!NGUI_Main.IsTest)
         {
