@@ -143,8 +143,7 @@ public class MissionRewardMgr : MonoBehaviour
 			return;
 		}
 		
-		// Dungeon rewards show only points; no items, and the table is not repositioned or tweened
-		// here.
+		// Dungeon rewards show only points; no items.
 		if (rReward.Xp != 0)
 		{
 			AddRewardItem(prefabXpIcon, rReward.Xp);
@@ -158,6 +157,13 @@ public class MissionRewardMgr : MonoBehaviour
 		if (rReward.Gem != 0)
 		{
 			AddRewardItem(prefabGemIcon, rReward.Gem);
+		}
+
+		//
+		tableReward.Reposition();
+		if( Tween != null )
+		{
+			SetTweenPosition();
 		}
 	}
 
