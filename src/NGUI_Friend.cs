@@ -193,9 +193,10 @@ public class Dlg_FriendTown : MyUIUnit_DLG, IMainDlg
 
     void SetMainBar()
     {
-        // Hiding turns off the phone bar only; the pad bar keeps its state.
+        // Hiding turns off both the phone bar and the pad bar.
         if (m_bHideMainMenuBar == true)
         {
+            NGUITools.SetActive(TownMainBarObject_iPad, false);
             NGUITools.SetActive(TownMainBarObject_iPhone, false);
             NGUITools.SetActive(ADGalrarexMgr.gameObject, false);
         }
@@ -236,6 +237,12 @@ public class View_Friend_KaKao_Help : MyUIUnit_MultiViewBase
         base.Start();
 
         m_FriendPanel = NGUITools.FindInParents<UIPanel>(gridList.gameObject);
+    }
+
+    void OnDisable()
+    {
+        // Deactivation stops the rebuild's coroutine, so it no longer counts as running.
+        IsWorking = false;
     }
 
     public override void Init()
