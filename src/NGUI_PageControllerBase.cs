@@ -827,8 +827,8 @@ public class NGUI_PageControllerBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Ignored until the page has connected. After that, Mgr_NameCard.instance is used without a
-    /// null check, unlike the Hp, Mp and Lp handlers.
+    /// Ignored until the page has connected. After that, name cards are refreshed only when
+    /// Mgr_NameCard.instance exists, as in the Hp, Mp and Lp handlers.
     /// </summary>
     protected bool OnAbilityCp(CClientAvatar rActor, int uOffset)
     {
@@ -836,7 +836,8 @@ public class NGUI_PageControllerBase : MonoBehaviour
             return true;
 
         DlgMgr.instance.RefreshMainDlg();
-        Mgr_NameCard.instance.RefreshHp(rActor);
+        if (Mgr_NameCard.instance != null)
+            Mgr_NameCard.instance.RefreshHp(rActor);
 
         return true;
     }
