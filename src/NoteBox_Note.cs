@@ -62,8 +62,9 @@ public class NoteBox_Note : MonoBehaviour
 
         Clear();
 
-        // m_bItem is never reset here, so a box reused for a later note keeps true from an earlier
+        // m_bItem is reset here, so a box reused for a later note does not keep true from an earlier
         // gift note.
+        m_bItem = false;
         if (rNote.GiftInventory != null)
         {
             m_bItem = rNote.GiftInventory.SizeContent() > 0;
