@@ -161,15 +161,15 @@ public class NpcAI : ActorController_AI
 
     IEnumerator Conroutine_RemainTimeUpdate()
     {
-        // The start time is fixed, so each frame subtracts the total elapsed time since the start,
-        // not the last frame's time; the countdown speeds up the longer it runs. Real time is
-        // used, so it does not depend on Time.timeScale.
+        // The start time moves forward each frame, so each frame subtracts only the time since the
+        // last frame. Real time is used, so it does not depend on Time.timeScale.
         float fStartTime = Time.realtimeSinceStartup;
 
         while(m_fTalkRemainTime > 0)
         {
             float fDeltaTime = Time.realtimeSinceStartup - fStartTime;
             m_fTalkRemainTime -= fDeltaTime;
+            fStartTime = Time.realtimeSinceStartup;
             yield return null;
         }
     }
@@ -415,6 +415,7 @@ public class NpcAI : ActorController_AI
             }
 
             removeTarget.Clear();
+        }
 
             // 타겟 : 체력
             if (coditions.ContainsKey(AI_CONDITION.AI_CONDITION_PHP))
@@ -486,7 +487,6 @@ public class NpcAI : ActorController_AI
 
                 removeTarget.Clear();
             }
-        }
     }
 
 
