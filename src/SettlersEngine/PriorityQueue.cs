@@ -114,18 +114,21 @@ namespace SettlersEngine
 
             do // aufsteigen
             {
-                if (item.Index - 1 < 0 || OnCompare(item.Index - 1, item.Index) <= 0)
+                if (item.Index == 0 || OnCompare((item.Index - 1) / 2, item.Index) <= 0)
                     break;
-                SwitchElements(item.Index - 1, item.Index);
+                SwitchElements((item.Index - 1) / 2, item.Index);
             } while (true);
 
             if (p == InnerList.Count) // evtl. absteigen
             {
                 do
                 {
-                    if (item.Index + 1 >= p || OnCompare(item.Index + 1, item.Index) >= 0)
+                    int c = 2 * item.Index + 1;
+                    if (c + 1 < p && OnCompare(c + 1, c) < 0)
+                        c++;
+                    if (c >= p || OnCompare(c, item.Index) >= 0)
                         break;
-                    SwitchElements(item.Index + 1, item.Index);
+                    SwitchElements(c, item.Index);
                 } while (true);
             }
         }
