@@ -515,8 +515,10 @@ public sealed class SkillAgent : ActorAgentBase
 			m_rSkillData = null;
 			m_idxSkillInfo_SetID = 0;
 			
-			ms_SkillActiveCondition.LookupData(idxSkill, ref m_rSkillCondition);
-			ms_SkillDataTable.LookupData( idxSkill, ref m_rSkillData); 
+			if (ms_SkillActiveCondition != null)
+				ms_SkillActiveCondition.LookupData(idxSkill, ref m_rSkillCondition);
+			if (ms_SkillDataTable != null)
+				ms_SkillDataTable.LookupData( idxSkill, ref m_rSkillData); 
 		}
 		
 		// Success checks the condition table itself, not the condition row, so m_rSkillCondition
