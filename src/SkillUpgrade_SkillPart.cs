@@ -219,7 +219,10 @@ public class SkillUpgrade_SkillPart : MonoBehaviour
 
 				}
 
-				// Reads rSkill even when the lookup above fails and rSkill stays null.
+				// A skill missing from the hero's inventory leaves the panel cleared.
+				if( rSkill == null )
+					return;
+
 				uint idxWork = UITableHelper.instance.GetWorkIndexBySkill( rSkill.SkillIndex, rSkill.Level );
 
 				if( idxWork == 0 )
