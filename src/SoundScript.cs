@@ -90,6 +90,8 @@ public class SoundScript : MonoBehaviour
 
 		if (m_Source != null)
 		{
+			m_InitVolum = m_Source.volume;
+
 			if (m_SoundType == SOUND_TYPE.BGM)
 			{
 				Mute = !ION.CClientOption.Instance.BGM;
@@ -261,16 +263,17 @@ public class SoundScript : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		if (m_Source)
+		if (m_Source && m_ePlayMode != PLAYMODE.FADE_IN)
 		{
 			// Captured in Start, after Awake, so fades return to the volume set on the AudioSource
-			// rather than to 1.
+			// rather than to 1; a fade-in begun before Start keeps the volume read in Awake.
 			m_InitVolum = m_Source.volume;
 		}
 	}
 
     private bool Play(int MaxChannel, MAX_PLAYBACKS_BEHAIVOR eBehaivor, Vector3 pos)
     {
+        RemoveSound(this, false);
         int nSndCnt = GetCount(name);
 
         // Once the count reaches MaxChannel, one slot is freed first; with MaxChannel 2 and two
