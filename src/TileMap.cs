@@ -277,9 +277,15 @@ public class TileMap {
 
 	public void AddPlaceableTileIndex(int nTileIndex)
 	{
-		// Appends without checking, so adding the same block twice duplicates tile entries in all
-		// three lists.
-		m_PlaceableTiles.Add(nTileIndex);
+		// Tiles already open keep their used, unused, walkable and path state when added again.
+		if(!m_PlaceableTiles.Contains(nTileIndex))
+		{
+			m_PlaceableTiles.Add(nTileIndex);
+		}
+		if(m_UsedTiles.Contains(nTileIndex) || m_UnUsedTiles.Contains(nTileIndex))
+		{
+			return;
+		}
 		m_UnUsedTiles.Add(nTileIndex);
 		m_WalkableTiles.Add(nTileIndex);
 
@@ -406,13 +412,13 @@ public class TileMap {
 		int iBlockIdx = (int)idxBlock;
 
 		// A locked block is extendable only when an open block shares an edge; the left and right
-		// checks do not stop at row ends, so block 6 counts block 5 as its left neighbour.
-		if((iBlockIdx-1) >= 0 && m_PlaceableTileBlocks.Contains((uint)(iBlockIdx-1)))	// Left
+		// checks stop at row ends.
+		if((iBlockIdx % TileMap.MAXROW) != 0 && m_PlaceableTileBlocks.Contains((uint)(iBlockIdx-1)))	// Left
 		{
 			return true;
 		}
 		
-		if((iBlockIdx+1) < (TileMap.MAXROW*TileMap.MAXROW) && m_PlaceableTileBlocks.Contains((uint)(iBlockIdx+1)))	// Right
+		if(((iBlockIdx+1) % TileMap.MAXROW) != 0 && m_PlaceableTileBlocks.Contains((uint)(iBlockIdx+1)))	// Right
 		{
 			return true;
 		}
