@@ -117,8 +117,8 @@ public class UIGameCenterHelper
 			case 33: strID = "com.example.littlelegends.normal.freefull.apple.global.ios.universal.upgradearcher"; break;
 			
 			case 41: strID = "com.example.littlelegends.normal.freefull.apple.global.ios.universal.junior08"; break;
-			case 42: strID = "com.example.littlelegends.normal.freefull.apple.global.ios.universal.junior09"; break;
-			case 43: strID = "com.example.littlelegends.normal.freefull.apple.global.ios.universal.junior10"; break;
+			case 42: strID = "com.example.littlelegends.normal.freefull.apple.global.ios.universal.senior12"; break;
+			case 43: strID = "com.example.littlelegends.normal.freefull.apple.global.ios.universal.upgradethief"; break;
         }
 
         CompleteAchievement(strID);
