@@ -2390,9 +2390,8 @@ public class UIHelper {
         CActorText pActorText = null;
         if( UITableHelper.instance.ActorTextTable.LookupData(idxKind, ref pActorText ))
         {
-            // Only the hero list is checked for being empty. An empty friend list would make
-            // Random.Range return 0 and the indexing throw.
-            if (pActorText.ListTalk.Count <= 0)
+            // The list in use is checked for being empty before a random entry is taken.
+            if ((bHero ? pActorText.ListTalk.Count : pActorText.ListFriendTalk.Count) <= 0)
             {
                 CDebugRule.Error();
                 return string.Empty;
