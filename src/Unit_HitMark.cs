@@ -33,7 +33,7 @@ public class Unit_HitMark : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Screen-space start point, relative to the UI centre, recalculated from the target.
+	/// Screen-space start point, relative to the UI centre, recalculated from the target or given position.
 	/// </summary>
 	private Vector3 sorcePosition = Vector3.zero;
 	/// <summary>
@@ -242,7 +242,7 @@ public class Unit_HitMark : MonoBehaviour {
 	// World Object의 3D Position -> UI Position을 구함.
 	//==================================================================================
 	private void CalcSourcePosition() {
-		if ( TargetObject == null ) {
+		if ( TargetObject == null && false == m_bPositionSet ) {
 			return;
 		}
 		
@@ -252,7 +252,9 @@ public class Unit_HitMark : MonoBehaviour {
 		}
 		
 		// Overwrites any position given to SetPosition whenever a target is set.
-		m_targetPosition = GetTargetPosition( TargetObject );
+		if ( TargetObject != null ) {
+			m_targetPosition = GetTargetPosition( TargetObject );
+		}
 		sorcePosition = cam.WorldToViewportPoint( m_targetPosition );
 	
 		sorcePosition.x *= CScreenRule.SCREEN_BASE_WIDTH;
@@ -285,8 +287,10 @@ public class Unit_HitMark : MonoBehaviour {
 	}
 
 	private Vector3 m_targetPosition;
+	private bool m_bPositionSet = false;
 	public void SetPosition(Vector3 pos) {
 		m_targetPosition = pos;
+		m_bPositionSet = true;
 		
 		if ( false == m_bStarted ) {
 			Start();
