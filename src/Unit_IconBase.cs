@@ -43,8 +43,8 @@ public class Unit_IconBase : MonoBehaviour
 	
 	public void SetIconIndex(ION.Share.CIconListTable IconListTable, UInt32 idxIcon, bool bMakePixelPerfect)
 	{
-		// Index 0 hides the icon but keeps the cached m_idxIcon, so setting the same nonzero index
-		// again afterwards skips reloading.
+		// Index 0 hides the icon and resets the cached m_idxIcon, so the next nonzero index
+		// is applied again.
 		if(idxIcon == 0)
 		{
 			IconSprite.alpha = 0.0f;
@@ -54,6 +54,7 @@ public class Unit_IconBase : MonoBehaviour
 				NullSprite.alpha = 1.0f;
 			}
 
+			m_idxIcon = 0;
 			return;
 		}
 
