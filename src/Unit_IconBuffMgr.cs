@@ -33,6 +33,8 @@ public class Unit_IconBuffMgr : MonoBehaviour
 		mTween_Icon = icon.GetComponent<UITweener>();
 		mTween_Mask = mask.GetComponent<UITweener>();
 
+		if(mTween_Icon != null)	mTween_Icon.enabled = false;
+		if(mTween_Mask != null)	mTween_Mask.enabled = false;
 		TweenOn(false);
 	}
 
@@ -92,8 +94,9 @@ public class Unit_IconBuffMgr : MonoBehaviour
 			return;
 		}
 		
-		// Only sets the icon; m_rDynashot keeps any earlier value, so a previous buff's timer can
-		// still drive blinking.
+		// Only sets the icon; m_rDynashot is reset, so a previous buff's timer cannot drive
+		// blinking.
+		m_rDynashot = null;
 		UInt32 idxAbility = CItemFactor.AbilityIndex(idxItem, ION.Rule.ABILITY_SORT_TYPE.BST_DURATION);
 		SetAbility(idxAbility, false);
 	}
