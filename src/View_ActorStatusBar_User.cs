@@ -85,6 +85,9 @@ public class View_ActorStatusBar_User : MyUIUnit_MultiViewBase
 		
 		if (heroObject != null)
 			Destroy(heroObject);
+		heroObject = null;
+		bHeroObjectLoad = false;
+		m_idAvatar = null;
 	}
 	
 	/// <summary>
