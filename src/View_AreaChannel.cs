@@ -222,10 +222,11 @@ public class View_AreaChannel : View_PrefabBase
 					SelectedAreaData.rAreaIdentity = data.rAreaIdentity;
 				}
 			}
+			SelectedAreaData.nNumber = nMaxNumberOfPlayer;
 		}
 		
-		// The capacity check uses the number stored on the selected row, even when the channel was
-		// resolved by random join.
+		// The capacity check uses the number stored on the selected row; for random join that is
+		// the count of the resolved channel.
 		if (!IsEnableCapacity(SelectedAreaData.idxArea, SelectedAreaData.nNumber)) {
 			MessageBoxMgr.MB_Error(602u);
 			NGUI_Main.Instance.ShowLoadingImage(false);
