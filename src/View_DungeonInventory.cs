@@ -88,6 +88,8 @@ public class View_DungeonInventory : View_PrefabBase
     {
         NGUITools.SetActive(itemDescription.gameObject, m_TargetItemID != null);
         itemDescription.Clear();
+        if (m_TargetItemID != null)
+            SetTargetItemDescription();
     }
 
     void SetText_InventoryCount()
@@ -157,7 +159,7 @@ public class View_DungeonInventory : View_PrefabBase
                 if (rItem.Self.IsSame(TargetItemID) == true)
                 {
                     isFindTargetItemID = true;
-                    cb.ForceReset();
+                    cb.isChecked = true;
                 }
             }
 
