@@ -23,6 +23,12 @@ public class View_Dungeon_Friend_Help : View_PrefabBase
 
 	bool m_bLoadingCard = false;
 
+	void OnDisable()
+	{
+		// Deactivation stops the card-building coroutine, so the loading flag is released here.
+		m_bLoadingCard = false;
+	}
+
 	ArrayList m_ListItem = new ArrayList();
 	CExistCheckList m_SendedHelp = new CExistCheckList();
 
