@@ -157,9 +157,9 @@ public class View_Dungeon_MoneyInfo : MyUIUnitBase
             System.DateTime Now = System.DateTime.Now;
 
 
-            // Shows zero when energy is 0 or the change time has passed; e.g. a ChangeTime 90 s
+            // Shows zero when energy is full or the change time has passed; e.g. a ChangeTime 90 s
             // ahead shows a 90-second span.
-            if (Land.Ep.Current == 0 || Land.ChangeTime <= Now)
+            if (Land.Ep.Current >= Land.Ep.Maximum || Land.ChangeTime <= Now)
             {
 				timeSpan = new System.TimeSpan(0, 0, 0);
             }
