@@ -58,6 +58,9 @@ public class View_Dungeon_PotionButton : MyUIUnitBase
 			DurationAbilityController component = GameMain.ms_Hero.GetComponent<DurationAbilityController>();
 			component.OnChangeAbilityStatus -= new DurationAbilityController.ChangeActionAbilityStatus(this.OnChangeAbilityStatus);
 		}
+		this.bInit = false;
+		this.m_bLockByActionState = false;
+		this.LockSet();
 	}
 
 	public override void Show()
