@@ -63,6 +63,7 @@ public class View_Dungeon_HeroInfo : MyUIUnitBase
     public override void OnDisconnect()
     {
         base.OnDisconnect();
+        bInit = false;
 
         if (NGUI_Main.IsTest == false && GameMain.ms_Hero != null)
         {

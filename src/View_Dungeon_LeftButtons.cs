@@ -111,6 +111,7 @@ public class View_Dungeon_LeftButtons : MyUIUnitBase {
     public override void OnDisconnect()
     {
         base.OnDisconnect();
+        bInit = false;
 
         if (NGUI_Main.IsTest == false && GameMain.ms_Hero != null)
         {

@@ -30,6 +30,7 @@ public class View_Dungeon_SkillButtons : MyUIUnitBase
 	public override void OnDisconnect()
 	{
 		base.OnDisconnect();
+		this.bInit = false;
 		if (!NGUI_Main.IsTest && GameMain.ms_Hero != null)
 		{
 			DurationAbilityController component = GameMain.ms_Hero.GetComponent<DurationAbilityController>();
