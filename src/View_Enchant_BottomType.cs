@@ -377,8 +377,8 @@ public class View_Enchant_BottomType : View_PrefabBase
 			else if(pMaterial.MaterialType == ION.Rule.MATERIAL_TYPE.MATERIAL_ENCHANT_CARD)
 			{
 				ION.Rule.CDebugRule.Log(ION.Rule.LOG_TYPE.DEBUG, "SendWorkIntensify() Target : " + TargetItem_Icon.TargetItem.ItemIndex + "   Stone : " + StoneItem_Icon.TargetItem.ItemIndex);
-				// The card branch sends nothing but still sets the lock.
-				m_bRequest						= true;
+				// The card branch sends nothing, so the lock stays clear.
+				m_bRequest						= false;
 			}
 		}
 	}
