@@ -105,13 +105,13 @@ public class View_MB_CountGauge : View_PrefabBase {
 	}
 
 	/// <summary>
-	/// Reaching the maximum by this step clamps the value and skips the redraw, so the gauge is not
-	/// moved to the final value here.
+	/// Going past the maximum clamps the value and returns without a redraw, because the gauge
+	/// already shows that value.
 	/// </summary>
 	void OnClick_Right()
 	{
 		m_currentCount++;
-		if(m_currentCount >= m_maxCount)
+		if(m_currentCount > m_maxCount)
 		{
 			m_currentCount = m_maxCount;
 			return;
