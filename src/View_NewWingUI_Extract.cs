@@ -240,8 +240,11 @@ public class View_NewWingUI_Extract : MyUIUnit_MultiViewBase
     {
         CDebugRule.Log(LOG_TYPE.DEBUG, "OnClick_ExtractByGem()");
 
-        // Unlike the gold path, this does not check IsSended_WorkExtract, so only m_bCanUpgrade
-        // stops a repeat here.
+        // Like the gold path, a pending request blocks a second extraction until it is cleared
+        // elsewhere.
+        if (UISavedValue.IsSended_WorkExtract == true)
+            return;
+
         if (m_bCanUpgrade == false)
             return;
 

@@ -189,6 +189,9 @@ public class View_Wing_Extract : MyUIUnit_MultiViewBase
     {
         CDebugRule.Log(LOG_TYPE.DEBUG, "OnClick_ExtractByGem()");
 
+        if (m_bSendedToServer == true)
+            return;
+
         if (CanExtract() == false)
             return;
 
@@ -215,7 +218,7 @@ public class View_Wing_Extract : MyUIUnit_MultiViewBase
     {
         CDebugRule.Log(LOG_TYPE.DEBUG, "OnClick_ExtractByGold()");
 
-        // The gem path does not check this flag before asking.
+        // The gem path checks this flag before asking too.
         if (m_bSendedToServer == true)
             return;
 
