@@ -85,6 +85,7 @@ public class View_New_Friend_Add : MyUIUnit_MultiViewBase
         NGUITools.SetActive(Table_Friend.gameObject, true);
         Init_FriendList();
         Clear();
+        m_currentLoadingCount = 0;
         CreateIcon();
     }
 
@@ -136,7 +137,7 @@ public class View_New_Friend_Add : MyUIUnit_MultiViewBase
             for (int i = m_currentLoadingCount; i < max; ++i)
             {
                 cFriend frd = m_arrayKakaoFriend[i] as cFriend;
-                AddFriend(frd, nCount);
+                AddFriend(frd, i + 1);
 
                 if (nCount % 4 == 0)
                 {

@@ -165,7 +165,7 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
             for (int i = m_currentLoadingCount; i < max; ++i)
             {
                 iFriend frd = m_arrayKakaoFriend[i] as iFriend;
-                AddFriend(frd, nCount);
+                AddFriend(frd, i + 1);
 
                 if (nCount % 4 == 0)
                 {
