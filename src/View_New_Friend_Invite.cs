@@ -114,10 +114,12 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
     public void ResetFriendList()
     {
         CDebugRule.Log(LOG_TYPE.DEBUG, "ResetFriendList()");
+        m_arrayKakaoFriend.Clear();
         Init_FriendList();
         Clear();
-        // m_currentLoadingCount is not reset here, so paging carries on from the previous offset
+        // m_currentLoadingCount is reset here, so paging starts again from the first contact
         // after a reset.
+        m_currentLoadingCount = 0;
         CreateIcon();
     }
 
@@ -454,6 +456,7 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
             // The card is stored so OnRequestFriendInvite knows which contact to stamp. It is
             // stored even when the request call returns false.
             m_CardInviteMessageCardTarget = card;
+            m_strInviteTargetUID = card.UID;
         }
     }
     /// <summary>
@@ -464,6 +467,7 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
     public static int NextCanMessageDay = 2;
 
     Unit_NewFriend_Invite m_CardInviteMessageCardTarget;
+    string m_strInviteTargetUID;
 
 
     void OnRequestFriendInvite(bool bSuccess)
@@ -476,13 +480,16 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
             // and the reply sets it to null.
             Unit_NewFriend_Invite card = m_CardInviteMessageCardTarget;
 
-            string strKey = string.Format(FriendInviteTimeKey, card.UID);
+            string strKey = string.Format(FriendInviteTimeKey, m_strInviteTargetUID);
             // The current day is stored for this contact, and CheckLock then uses it to lock the
             // card for the limit period.
             int nCurrentDay = UIHelper.GetCurrentTime_Days();
             CClientOption.Instance.SetAccountOption(CClientOption.Instance.User, strKey, nCurrentDay);
 
-            Mgr_SystemMessage.SM(414000013, UIHelper.NickName(card.NickName));
+            if (null != card)
+            {
+                Mgr_SystemMessage.SM(414000013, UIHelper.NickName(card.NickName));
+            }
 
             CClientLand rLand = CClientSimulationComponent.Instance.Land;
             // A successful invite also advances the invite mission. A false return is logged as an
@@ -492,7 +499,10 @@ public class View_New_Friend_Invite : MyUIUnit_MultiViewBase
                 CDebugRule.Error();
             }
 
-            card.CheckLock();
+            if (null != card)
+            {
+                card.CheckLock();
+            }
         }
     }
 }
