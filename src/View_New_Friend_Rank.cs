@@ -113,12 +113,13 @@ public class View_New_Friend_Rank : MyUIUnit_MultiViewBase
         CreateIcon();
     }
 
+    Coroutine m_createListCoroutine;
     void CreateIcon()
     {
         Init_FriendList();
 
         if (IsWorking == false)
-            StartCoroutine(Coroutine_CreateList());
+            m_createListCoroutine = StartCoroutine(Coroutine_CreateList());
     }
 
     public void OnAddedFriend()
@@ -136,6 +137,14 @@ public class View_New_Friend_Rank : MyUIUnit_MultiViewBase
     public void ResetUnitAll()
     {
         ION.Rule.CDebugRule.Log(ION.Rule.LOG_TYPE.DEBUG, "ResetUnitAll()");
+
+        if (IsWorking && m_createListCoroutine != null)
+        {
+            StopCoroutine(m_createListCoroutine);
+            m_createListCoroutine = null;
+            IsWorking = false;
+            NGUI_Main.Instance.HideLoadingImage_Simple();
+        }
 
         // Saved before Clear, which sets the count to zero.
         int nCurrentLoadingCount = m_currentLoadingCount;
