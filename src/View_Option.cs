@@ -24,6 +24,7 @@ public class View_Option : View_PrefabBase
 	public GameObject obj_Logout_Guest;
 
 	private bool m_bInited;
+	private bool m_bGuestLabelShifted;
 
 
 	/// <summary>
@@ -44,7 +45,11 @@ public class View_Option : View_PrefabBase
 
 			obj_Logout_Guest.GetComponentInChildren<UISlicedSprite>().color = Color.white;
 			obj_Logout_Guest.GetComponentInChildren<UILabel>().color = new Color(0.3f, 0.25f, 0.2f, 1f);
-			obj_Logout_Guest.GetComponentInChildren<UILabel>().transform.Translate(-0.05f, 0f, 0f);
+			if ( false == m_bGuestLabelShifted )
+			{
+				obj_Logout_Guest.GetComponentInChildren<UILabel>().transform.Translate(-0.05f, 0f, 0f);
+				m_bGuestLabelShifted = true;
+			}
 			// Hides the second UISprite found under the guest logout object; this relies on that
 			// child order in the prefab.
 			obj_Logout_Guest.GetComponentsInChildren<UISprite>()[1].enabled = false;
