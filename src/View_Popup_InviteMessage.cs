@@ -36,7 +36,7 @@ public class View_Popup_InviteMessage : View_PrefabBase
 	public UIDragObject DragObjectScriptSample;
 
 	/// <summary>
-	/// Set only by Close. Hide then sends the default reject unless the user closed the popup.
+	/// Set only by Close. Hide then sends the default message unless the user closed the popup.
 	/// </summary>
 	private bool m_bCloseForUser;
 
@@ -309,8 +309,10 @@ public class View_Popup_InviteMessage : View_PrefabBase
 	{
 		if( m_bCloseForUser == false )
 		{
-			// Hidden any other way, a reject with the default message is still sent.
-			DoSendFriendCallOrReject( CInviteMessageTable.DefaultRejectIndex );
+			// Hidden any other way, the default message for the current mode is still sent.
+			Dlg_Popup.Config popupData = ( Dlg_Popup.Config )UserData;
+			Config viewData = ( Config )popupData.UserData;
+			DoSendFriendCallOrReject( viewData.isInvite == true ? CInviteMessageTable.DefaultInviteIndex : CInviteMessageTable.DefaultRejectIndex );
 		}
 
 		base.Hide();
