@@ -52,6 +52,7 @@ public class View_ProduceList_Posion : View_PrefabBase
         }
         m_mapRewardItemToWorkIndex.Clear();
         m_arrayWorkListForSort.Clear();
+        m_currentRewardItemIndex = 0;
 
         // Used only in test mode; otherwise the facility in UserData decides the unit.
         uint unitType = 40003;  // 임시아이템 (버섯) 생성이 선택된 상태로 기본.
@@ -358,12 +359,16 @@ public class View_ProduceList_Posion : View_PrefabBase
 	}
     private void SetTarget(uint idxItem, int nCount)
     {
-        // Reselecting the current item does nothing, so the chosen amount step survives repeated
-        // focus callbacks.
+        // Reselecting the current item keeps the chosen amount step, so it survives repeated
+        // focus callbacks, while its materials and work are refreshed.
         if (m_currentRewardItemIndex != idxItem)
         {
             m_currentRewardItemIndex = idxItem;
             SetNumber(nCount);
+        }
+        else
+        {
+            SetNumber(m_currentNumber_Count);
         }
     }
 
