@@ -249,6 +249,8 @@ public class View_Prayer : MyUIUnit_MultiViewBase, IHeroFaceView
 			MessageBoxMgr.MB_OkCancel_Price(UIHelper.STR(410300005), this.gameObject, "RecallPrayer_MB", 1, m_uGold);	
 		}
 		else {
+			if(rAvatar == null)
+				return;
 			switch(rAvatar.ConditionType) {
 			case CONDITION_TYPE.CONDITION_HEALTH:
 				MessageBoxMgr.MB_Error(410300002);

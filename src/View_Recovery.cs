@@ -215,6 +215,8 @@ public class View_Recovery : MyUIUnit_MultiViewBase, IHeroFaceView
 		}
 		else
 		{
+			if( rTargetAvatar == null )
+				return;
 			if( rTargetAvatar.Hp.IsFullPoint() )
 			{
 				MessageBoxMgr.MB_Error( 410400001 );
