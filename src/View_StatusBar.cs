@@ -76,13 +76,13 @@ public class View_StatusBar : View_PrefabBase
             this.fAccumCloseTime -= Time.deltaTime;
             if (this.fAccumCloseTime <= 0f)
             {
-                // bClose is never reset in the code shown, so once it is set, Close is called
-                // again on every later Update.
+                // bClose is cleared when the bar closes, so Close is called once per countdown.
                 this.bClose = true;
             }
         }
         if (this.bClose)
         {
+            this.bClose = false;
             base.Close();
             return;
         }
