@@ -26,12 +26,12 @@ public class WingUI_ExtractListPart : RemoteOpenClose
 	{
 		Clear();
 
-		// If the lookup fails, upgradeMenu stays null and the loop below throws when it reads
-		// ItemList.
+		// If the lookup fails, the error is logged and no material wing is listed.
 		CUpgradeMenu upgradeMenu = null; 
 		if( !UITableHelper.instance.UpgradeMenuTable.LookupData( rTargetWing.ItemIndex, ref upgradeMenu ))
 		{
 			CDebugRule.Error();
+			return;
 		}
 
 		CClientLand land = CClientSimulationComponent.Instance.Land;

@@ -97,10 +97,11 @@ public class WingUI_ListPart : RemoteOpenClose
         Clear();
 
         CUpgradeMenu upgradeMenu = null;
-        // On a failed lookup, upgradeMenu is null and the ItemList read below throws.
+        // On a failed lookup, the error is logged and no material wing is listed.
         if (!UITableHelper.instance.UpgradeMenuTable.LookupData(rTargetWing.ItemIndex, ref upgradeMenu))
         {
             CDebugRule.Error();
+            return;
         }
 
         CClientLand land = SimulationComponent.Land;
