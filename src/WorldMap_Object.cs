@@ -137,6 +137,14 @@ public class WorldMap_Object : MonoBehaviour
 	{
 		// Already open areas do not replay the unlock effect.
 		if ( IsOpen )	return;
+
+		if ( m_bStarted == false )
+			Start();
+
+		if ( m_EffectObject == null ) {
+			Open();
+			return;
+		}
 		
 		// During the effect both the open and lock visuals are hidden; AnimationEnd then calls
 		// Open, which hides the effect again.
