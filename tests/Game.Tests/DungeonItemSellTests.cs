@@ -32,4 +32,22 @@ namespace Game.Tests
             }
         }
     }
+
+    /// <summary>A sale's gold mark in an area (Mgr_HitMark.OnGold, pinned at the hero's point) rises over the hero, who stands below the screen's middle.</summary>
+    public class DungeonGoldMarkTests
+    {
+        [Fact]
+        public void TheGoldOfASaleRisesOverTheHero()
+        {
+            GameClient.EnterTown();
+            CClientSimulationComponent rSim = CClientSimulationComponent.Instance;
+            CClientItem rPotion = DungeonPlayer.Buy(30001, 1);
+            string strGold = UITableHelper.instance.GetItemPrice(30001, 1).ToString();
+            DungeonPlayer.Enter(201);
+            Assert.True(rSim.SendItemSell(rSim.Hero, rPotion.Self, 1));
+            Unit_HitMark_Number rMark = null;
+            Assert.True(GameClient.RunUntil(() => (rMark = UnityEngine.Object.FindObjectsOfType<Unit_HitMark_Number>().FirstOrDefault(m => !m.UseHitAni && m.Text_Number.text == strGold)) != null, 5f));
+            Assert.True(rMark.transform.localPosition.y < 0f);
+        }
+    }
 }
