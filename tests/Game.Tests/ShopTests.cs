@@ -143,6 +143,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnItemsTagShowsAsItsTagMarkNotItsSaleMark()
+        {
+            GameClient.EnterTown();
+            OpenShopEtcTab();
+            // 8001's row has TAG="8001" and no MARK: its tag mark shows, its sale mark (index 0) hides.
+            PlayerLoop.RunFrames(2);
+            Assert.Equal(1f, Icon(8001).icon_TagMark.IconSprite.alpha);
+            Assert.Equal(0f, Icon(8001).icon_SaleMark.IconSprite.alpha);
+            CloseShop();
+        }
+
+        [Fact]
         public void TooLittleGoldLocksTheItemAndTheClientSaysSo()
         {
             GameClient.EnterTown();
