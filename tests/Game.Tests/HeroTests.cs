@@ -150,6 +150,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHeroKindsTableReadsItsDecimalsAlikeOnACommaLocale()
+        {
+            // A device set to German (a comma for decimals) loads the table file the start loads.
+            System.Globalization.CultureInfo rCulture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                ION.Share.CAvatarDataTable rTable = new ION.Share.CAvatarDataTable();
+                Assert.True(rTable.Load(CPathRule.PathTable("Table", "AvatarDataTree")));
+                ION.Share.CAvatarData rData = null;
+                Assert.True(rTable.LookupData(101, ref rData));
+                Assert.Equal(1.5f, rData.WeaponRange);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = rCulture;
+            }
+        }
+
+        [Fact]
         public void RecruitTakesEachKindsPriceAndGivesTheHeroItsMission()
         {
             // The request the town page's recruit gauge bar sends (GaugeBarDel_Recruit), for a gold and a gem kind.
