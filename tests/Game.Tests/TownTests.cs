@@ -210,6 +210,25 @@ namespace Game.Tests
             ElpisCommandController.ElpisCommandControl.UnitPlacing_CANCEL(goSecond);
         }
     
+        /// <summary>A bought building dragged past the land's edge (the player's drag: the ray of its last point
+        /// misses the land) stays where the land last was under the pointer.</summary>
+        [Fact]
+        public void ABoughtBuildingDraggedOffTheLandStaysOnIt()
+        {
+            EnterTown();
+            Purse(1000, 10);
+            View_BuildMenu rMenu = Buy(40003);
+            GameObject goNew = rMenu.TargetObject;
+            Assert.Equal(string.Empty, PlayerScene.Execute("drag " + PlayerScene.PathOf(goNew) + " 206 260", PlayerLoop.RunFrames));
+            PlayerLoop.RunFrames(3);
+            Vector3 vFrom = goNew.transform.position;
+            Assert.NotEqual(Vector3.zero, vFrom);
+            Assert.Equal(string.Empty, PlayerScene.Execute("drag " + PlayerScene.PathOf(goNew) + " 50000 50000", PlayerLoop.RunFrames));
+            PlayerLoop.RunFrames(3);
+            Assert.Equal(vFrom, goNew.transform.position);
+            Tap(rMenu, "OnClick_Cancel");
+        }
+
         /// <summary>The press on a facility in the redesign reaches ElpisCommandController.OnPickFacility
         /// through a ray the stand-in can't cast: the test calls it (it frees the tiles and opens the edit menu).</summary>
         private static View_BuildMenu Pick(GameFacility rFacility)
