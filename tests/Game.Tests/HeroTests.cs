@@ -753,6 +753,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WingPremiumExtractPressedAgainBeforeItsAnswerAsksOnce()
+        {
+            Wallet(30, 1000, 30);
+            List<CClientItem> ltWing = new List<CClientItem> { Gain(1004), Gain(1004), Gain(1005), Gain(1004) };
+
+            // The gem tab's main button again, right after the price box's OK: the request is on its way.
+            View_NewWingUI_Extract rView = OpenExtract();
+            Tap(rView.transform.Find("GemTab"), null);
+            PickWings(rView, ltWing);
+            Tap(rView, "OnClick_MainBtn");
+            Tap(Box<View_MB_OkCancel_Price>(), "OnClick_Ok");
+            Tap(rView, "OnClick_MainBtn");
+
+            Assert.True(GameClient.RunUntil(() => Land.Money.Gem == 26, 5f));
+            GameClient.RunUntil(() => false, 1f);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<View_MB_OkCancel_Price>(), b => b.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
         public void WingPremiumExtractWithoutTheGemsIsRefused()
         {
             // The server's refusal of the extract view's premium request as sent (the view checks the gems first).
