@@ -660,6 +660,25 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void FriendHelpListOpenedAgainWhileItsCardsComeInShowsEveryFriend()
+        {
+            IntoDungeon();
+            SocialScene.MakeFriend();
+            SocialScene.MakeFriend();
+            int nFriends = Simulation.Home.FriendInventory.IterateContent().OfType<CClientFriend>().Count(f => f.SortType == FRIEND_SORT_TYPE.FST_AVATAR);
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Friend);
+            PlayerLoop.RunFrames(2);
+            // The stage mark's friend button again while the list adds its cards, one a frame: the list is built anew.
+            string strTap = "tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/View_Dungeon_DungeonStageMark OnClick_Friend";
+            Assert.Equal(string.Empty, PlayerScene.Execute(strTap, PlayerLoop.RunFrames));
+            View_Friend_KaKao_Help rList = null;
+            Assert.True(GameClient.RunUntil(() => (rList = SocialScene.Window<View_Friend_KaKao_Help>(UI_UNIT_ID.Dlg_Friend)) != null && rList.gridList.transform.childCount == 1, 5f));
+            Assert.Equal(string.Empty, PlayerScene.Execute(strTap, PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => rList.gridList.GetComponentsInChildren<FriendCard_KaKao_Help>().Length == nFriends, 5f));
+            DlgMgr.instance.CloseUnit(UI_UNIT_ID.Dlg_Friend);
+        }
+
         private static CClientSimulationComponent Simulation { get { return CClientSimulationComponent.Instance; } }
     }
 
