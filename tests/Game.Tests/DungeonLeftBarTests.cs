@@ -59,6 +59,39 @@ namespace Game.Tests
     }
 
     /// <summary>
+    /// The inventory built anew (a potion drunk from the quick button changes the stack's count) keeps the item picked:
+    /// its box checked, its description filled. A class of its own: a test leaves the client in the area.
+    /// </summary>
+    public class DungeonLeftBarInventoryTests
+    {
+        [Fact]
+        public void ThePickedItemStaysCheckedAndDescribedWhenTheListIsBuiltAnew()
+        {
+            GameClient.EnterTown();
+            CClientSimulationComponent rSim = DungeonPlayer.Simulation;
+            const uint POTION = 30001;
+            CClientItem rPotion = DungeonPlayer.Buy(POTION, 3);
+            List<CClientActor> ltMob = DungeonPlayer.Enter(201);
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonLeftBarTests.LeftButtons + " OnClick_OpenBar", PlayerLoop.RunFrames));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonLeftBarTests.LeftButtons + " OnClick_Inventory", PlayerLoop.RunFrames));
+            View_DungeonInventory rView = null;
+            Assert.True(GameClient.RunUntil(() => (rView = SocialScene.Window<View_DungeonInventory>(UI_UNIT_ID.Dlg_DungeonInventory)) != null && rView.Grid_Item.transform.childCount == 1, 5f));
+            PlayerLoop.RunFrames(1);
+            Assert.Equal(string.Empty, SocialScene.Tap(rView.Grid_Item.transform.GetChild(0), null));
+
+            // A mob's blow as the actor that runs its AI sends it, then the quick button's potion.
+            POINT_3D<float> pt3dHere = new POINT_3D<float>();
+            Assert.True(rSim.SendCombatAttack(ltMob[0].Self, rSim.Hero.Self, pt3dHere, 0f, pt3dHere, 0, 1f, 1f));
+            Assert.True(GameClient.RunUntil(() => rSim.Hero.Hp.Current < rSim.Hero.Hp.Maximum, 5f));
+            Assert.Equal(string.Empty, PlayerScene.Execute("tap " + DungeonPlayer.Page + "/Dlg_DungeonMain/PotionPart OnClick_UsePotion", PlayerLoop.RunFrames));
+            Assert.True(GameClient.RunUntil(() => rPotion.Number == 2, 5f));
+            PlayerLoop.RunFrames(2);
+            Assert.True(rView.Grid_Item.transform.GetChild(0).GetComponent<UICheckbox>().isChecked);
+            Assert.Contains(UITableHelper.instance.GetItemName(POTION), rView.itemDescription.Text_ItemName.text);
+        }
+    }
+
+    /// <summary>
     /// The left bar's mission button (UIOpenHelper.OpenMission): the hero's missions as cards (View_DungeonMission); a
     /// card's tap shows its description, and the button again closes the window.
     /// </summary>
