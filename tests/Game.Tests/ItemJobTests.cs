@@ -671,6 +671,21 @@ namespace Game.Tests
             Wait(() => rBar.textGold.text == Land.Money.Gold.ToString());
         }
 
+        /// <summary>The count gauge's "+" up to the stack's size: its last step shows the whole stack, as OK sends it.</summary>
+        [Fact]
+        public void TheCountGaugesPlusUpToTheStackShowsTheWholeStack()
+        {
+            Enter();
+            Gain(2001, 2);
+            View_House_Items rView = OpenStorage();
+            CClientItem rStack = Stored(2001)[0];
+            Tap(PlayerScene.PathOf(Pick(rView, rStack).gameObject), "OnClick_Sell");
+            View_MB_CountGauge rCount = Open<View_MB_CountGauge>();
+            for (int i = 1; i < rStack.Number; i++) { Tap(PlayerScene.PathOf(rCount.gameObject), "OnClick_Right"); }
+            Assert.Equal(rStack.Number + "/" + rStack.Number, rCount.Text_Count.text);
+            Tap(PlayerScene.PathOf(rCount.gameObject), "OnClick_Close");
+        }
+
         /// <summary>The two-button box the client shows, confirmed by its right (OK) button.</summary>
         static void Confirm()
         {
