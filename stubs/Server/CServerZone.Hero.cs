@@ -41,7 +41,7 @@ namespace Server
         /// <summary>
         /// The requests of the hero's load chain (CGateHandler: look, chest, skill, cooltime, dynashot,
         /// unit, spawn, friend, mission, item, publish) and of play. The client names several load
-        /// requests with the answer's code (CClientSimulationComponent.5.cs); both codes are taken.
+        /// requests with the answer's code (CClientSimulationComponent.ZoneAvatar.cs); both codes are taken.
         /// </summary>
         private bool ExecuteHero(CServerConnection rConnection, CEventReader rInstruction)
         {
