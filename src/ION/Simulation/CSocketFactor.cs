@@ -31,12 +31,12 @@ namespace ION.Simulation
             // missing, only this table's error is reported. The link table's error is never
             // reached.
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             // A socket that does not resolve still comes back as index 0 from AbilityIndex, so
             // this lookup runs with 0 and not with a separate "none" value.
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKAP;
         }
         #endregion
@@ -47,10 +47,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKMP;
         }
         #endregion
@@ -61,10 +61,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKDP;
         }
         #endregion
@@ -75,10 +75,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKH;
         }
         #endregion
@@ -89,10 +89,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKAR;
         }
         #endregion
@@ -103,10 +103,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKER;
         }
         #endregion
@@ -117,10 +117,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKCR;
         }
         #endregion
@@ -131,10 +131,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKIR;
         }
         #endregion
@@ -145,10 +145,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKFR;
         }
         #endregion
@@ -159,10 +159,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKMR;
         }
         #endregion
@@ -173,10 +173,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKB;
         }
         #endregion
@@ -187,10 +187,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKSD;
         }
         #endregion
@@ -205,10 +205,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (float)0.0f;
+                return 0.0f;
             return equipmentAbility.fKOS;
         }
         #endregion
@@ -218,10 +218,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (float)0.0f;
+                return 0.0f;
             return equipmentAbility.fKDS;
         }
         #endregion
@@ -232,10 +232,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (float)0.0f;
+                return 0.0f;
             return equipmentAbility.fKAS;
         }
         #endregion
@@ -246,10 +246,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKLP;
         }
         #endregion
@@ -260,10 +260,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             // This method is named for kPR but returns the entry's nKP field.
             return equipmentAbility.nKP;
         }
@@ -275,10 +275,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKPF;
         }
         #endregion
@@ -289,10 +289,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKCC;
         }
         #endregion
@@ -303,10 +303,10 @@ namespace ION.Simulation
         {
             CEquipmentAbilityTable equipmentAbilityTab = null;
             if (false == ShareComponent.LookupTable<CEquipmentAbilityTable>(TABLE_TYPE.EQUIPMENT_ABILITY, ref equipmentAbilityTab))
-                return CDebugRule.ErrorReturn((int)0);
+                return CDebugRule.ErrorReturn(0);
             CEquipmentAbility equipmentAbility = null;
             if (false == equipmentAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_EQUIPMENT), ref equipmentAbility))
-                return (int)0;
+                return 0;
             return equipmentAbility.nKCD;
         }
         #endregion
@@ -326,10 +326,10 @@ namespace ION.Simulation
             // As with the equipment getters, the mastery table is checked before the socket link,
             // so a missing mastery table is reported first.
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fAPM;
         }
         #endregion
@@ -339,10 +339,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fMPM;
         }
         #endregion
@@ -352,10 +352,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fDPM;
         }
         #endregion
@@ -365,10 +365,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fHM;
         }
         #endregion
@@ -378,10 +378,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fARM;
         }
         #endregion
@@ -391,10 +391,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fERM;
         }
         #endregion
@@ -404,10 +404,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fCRM;
         }
         #endregion
@@ -417,10 +417,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fIRM;
         }
         #endregion
@@ -430,10 +430,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fFRM;
         }
         #endregion
@@ -443,10 +443,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fMRM;
         }
         #endregion
@@ -456,10 +456,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fBM;
         }
         #endregion
@@ -469,10 +469,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fSDM;
         }
         #endregion
@@ -482,10 +482,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fOSM;
         }
         #endregion
@@ -495,10 +495,10 @@ namespace ION.Simulation
         {
             CMasteryAbilityTable masteryAbilityTab = null;
             if (false == ShareComponent.LookupTable<CMasteryAbilityTable>(TABLE_TYPE.MASTERY_ABILITY, ref masteryAbilityTab))
-                return CDebugRule.ErrorReturn((float)0.0f);
+                return CDebugRule.ErrorReturn(0.0f);
             CMasteryAbility masteryAbility = null;
             if (false == masteryAbilityTab.LookupData(AbilityIndex(idxSocket, ABILITY_SORT_TYPE.BST_MASTERY), ref masteryAbility))
-                return (float)0.0f;
+                return 0.0f;
             return masteryAbility.fASM;
         }
         #endregion
