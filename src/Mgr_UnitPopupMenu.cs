@@ -241,14 +241,14 @@ public class Mgr_UnitPopupMenu : MyUIUnitBase
             {
                 if (rUnit.IsRun == true)
                 {
-                    CreatePopupMenu_impl(UNIT_POPUP_MENU_TYPE.CompletBuilding, 70010, targetObject);
+                    CreatePopupMenu_impl(UNIT_POPUP_MENU_TYPE.CompletBuilding, UIHelper.Index.Icon_Building, targetObject);
                 }
             }
             else if (rUnit.StateType == UNIT_STATE_TYPE.UST_UPGRADE)
             {
                 if (rUnit.IsFinish == true)
                 {
-                    CreatePopupMenu_impl(UNIT_POPUP_MENU_TYPE.UnitUpgrade, 70010, targetObject);
+                    CreatePopupMenu_impl(UNIT_POPUP_MENU_TYPE.UnitUpgrade, UIHelper.Index.Icon_Building, targetObject);
                 }
             }
         }

@@ -83,7 +83,7 @@ public class View_StatusBar_Progress : MyUIUnit_MultiViewBase
                 // Switches to the unit's own identity, which RefreshData and the acceleration
                 // lookups then use.
                 this.TargetID = pUnit.Self;
-				this.Icon.IconIndex = 70010;
+				this.Icon.IconIndex = UIHelper.Index.Icon_Building;
                 ION.Rule.CDebugRule.Log( ION.Rule.LOG_TYPE.DEBUG, "StateType : " + pUnit.StateType + "     StatePercent : " + pUnit.StatePercent );
                 SetGauge( pUnit.StatePercent );
                 SetTime( pUnit.StateTime );
