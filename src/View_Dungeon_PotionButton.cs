@@ -280,7 +280,7 @@ public class View_Dungeon_PotionButton : MyUIUnitBase
 			{
 				// Item 30001 is left out of the list because it is already the quick button's
 				// default potion.
-				if (cClientItem.ItemIndex != 30001u)
+				if (cClientItem.ItemIndex != mItemNumer_Hp)
 				{
 					if (cClientItem.SortType == ITEM_SORT_TYPE.IST_UTILITY)
 					{
@@ -452,5 +452,5 @@ public class View_Dungeon_PotionButton : MyUIUnitBase
 	/// Static, so the selected potion is shared by every instance; nothing shown changes it from
 	/// 30001.
 	/// </summary>
-	private static uint m_SelectedPotion = 30001u;
+	private static uint m_SelectedPotion = mItemNumer_Hp;
 }
