@@ -43,8 +43,7 @@ public class Dlg_DungeonMain : MyUIUnit_DLG
 	}
 	void	OpenMenuBar_ForChat()
 	{
-		// Opening is skipped while hidden; VisibleMenuBar calls Open before Show, so showing from
-		// hidden leaves the menus off.
+		// Opening is skipped while hidden; VisibleMenuBar shows the dialog before it opens them.
 		if ( IsShow == false )	return;
 		for ( int i = 0; i < BottomMenus_ForChat.Length; ++i )
 			NGUITools.SetActive( BottomMenus_ForChat[i], true );
@@ -68,8 +67,8 @@ public class Dlg_DungeonMain : MyUIUnit_DLG
 		if ( rDlg != null ) {
 			// Hiding the menus does not hide the dialog; showing them also shows it.
 			if ( bShow ) {
-				rDlg.OpenMenuBar_ForChat();
 				rDlg.Show();
+				rDlg.OpenMenuBar_ForChat();
 			}
 			else
 				rDlg.CloseMenuBar_ForChat();
@@ -80,8 +79,8 @@ public class Dlg_DungeonMain : MyUIUnit_DLG
 		Dlg_DungeonMain	rDlg = Instance;
 		if ( rDlg != null ) {
 			if ( bShow ) {
-				rDlg.OpenMenuBar_ForDungeonStart();
 				rDlg.Show();
+				rDlg.OpenMenuBar_ForDungeonStart();
 			}
 			else
 				rDlg.CloseMenuBar_ForDungeonStart();
