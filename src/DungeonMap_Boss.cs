@@ -22,8 +22,7 @@ public class DungeonMap_Boss : MonoBehaviour
 	protected CClientSimulationComponent SimulationComponent	{	get { return CClientSimulationComponent.Instance; }	}
 
 	/// <summary>
-	/// If rAreaText is null, the room text is looked up but never applied, so the name and icon
-	/// keep whatever they showed before.
+	/// If rAreaText is null, the name and icon come from the area's room text.
 	/// </summary>
 	public void SetData(CAreaText rAreaText, uint idxArea, bool bActive, bool bClear)
 	{
@@ -47,6 +46,8 @@ public class DungeonMap_Boss : MonoBehaviour
 				CDebugRule.Error("DungeonTextTable Error : dungeonData : " + rDungeonArea);
 				return;
 			}
+			Text_RoomName.text = rDungeonRoomText.Name;
+			iconBoss.IconIndex = rDungeonRoomText.BossIcon;
 		}
 		else
 		{
