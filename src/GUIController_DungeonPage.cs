@@ -202,9 +202,8 @@ public class GUIController_DungeonPage : GUIControllerBase
     {
         if (bAppear)
         {
-            // Appearing mobs are passed to the same tutorial check used for mob deaths, keyed by
-            // their kind.
-            Dlg_Tutorial.CheckTutorial_MobDead(rMob.KindIndex);
+            // Appearing mobs start the tutorial of their kind's first appearance.
+            Dlg_Tutorial.CheckTutorial_MobRegen(rMob.KindIndex);
         }
 
         return true;
