@@ -111,6 +111,7 @@ public class View_Mission_CardStyle : MyUIUnit_MultiViewBase
                     }
                 }
                 rScript = MissionObj.GetComponent<Card_Mission>();
+                rScript.SetMission(mission);
                 m_MissionList.Add(rScript);
             }
             // 존재하는 경우
