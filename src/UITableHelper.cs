@@ -51,8 +51,7 @@ public class UITableHelper : MonoBehaviour
 	// Singleton Pattern
 	void Awake()
 	{
-		// A second instance logs an error and leaves the first one registered; its own OnDestroy
-		// then clears the shared reference.
+		// A second instance logs an error and leaves the first one registered.
 		if ( s_Instance != null )
 		{
 			CDebugRule.Error("You can only have one instance of this singleton object in existence.");
@@ -65,9 +64,11 @@ public class UITableHelper : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		// This clears the static reference even when the instance being destroyed is not the one
-		// registered.
-		s_Instance = null;
+		// Only the registered instance clears the static reference; a rejected second one leaves it.
+		if ( s_Instance == this )
+		{
+			s_Instance = null;
+		}
 	}
 
 	public void Init_PreTable()
