@@ -1147,15 +1147,13 @@ public class UITableHelper : MonoBehaviour
 		CSkillWorkTable	rSkillWorkTable = null;
 		if ( ShareComponent.LookupTable( TABLE_TYPE.SKILL_WORK, ref rSkillWorkTable ) == false )
 		{
-			// The value from ErrorReturn is thrown away and the code goes on; if either lookup
-			// fails, the null table or null row dereferenced below throws.
-			CDebugRule.ErrorReturn( false );
+			return CDebugRule.ErrorReturn( false );
 		}
 		
 		CSkillWork		rSkillWork		= null;
 		if ( rSkillWorkTable.LookupData( idxSkillUpgradeWork , ref rSkillWork ) == false )
 		{
-			CDebugRule.ErrorReturn( false );
+			return CDebugRule.ErrorReturn( false );
 		}
 		
 		rNeedAvatarLevel	= rSkillWork.Level;
