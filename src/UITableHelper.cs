@@ -1572,15 +1572,13 @@ public class UITableHelper : MonoBehaviour
 				CTrainingWorkTable	rAvatarWorkTable = null;
 				if ( ShareComponent.LookupTable( TABLE_TYPE.TRAINING_WORK, ref rAvatarWorkTable ) == false )
 				{
-					// Both error calls here drop their return value, so a failed lookup goes on
-					// and throws on the null reference.
-					CDebugRule.ErrorReturn( false );
+					return CDebugRule.ErrorReturn( false );
 				}
 				
 				CTrainingWork		rAvatarWork	= null;
 				if ( rAvatarWorkTable.LookupData( idxWork, ref rAvatarWork ) == false )
 				{
-					CDebugRule.ErrorReturn( false );
+					return CDebugRule.ErrorReturn( false );
 				}
 				
 				priceData	= rAvatarWork.BuyPrice;
@@ -1593,13 +1591,13 @@ public class UITableHelper : MonoBehaviour
 				CSkillWorkTable		rSkillWorkTable = null;
 				if ( ShareComponent.LookupTable( TABLE_TYPE.SKILL_WORK, ref rSkillWorkTable ) == false )
 				{
-					CDebugRule.ErrorReturn( false );
+					return CDebugRule.ErrorReturn( false );
 				}
 				
 				CSkillWork			rSkillWork		= null;
 				if ( rSkillWorkTable.LookupData( idxWork, ref rSkillWork ) == false )
 				{
-					CDebugRule.ErrorReturn( false );
+					return CDebugRule.ErrorReturn( false );
 				}
 				
 				priceData	= rSkillWork.BuyPrice;
@@ -1612,13 +1610,13 @@ public class UITableHelper : MonoBehaviour
 				CRecoveryWorkTable	rRecoveryWorkTable = null;
 				if ( ShareComponent.LookupTable( TABLE_TYPE.RECOVERY_WORK, ref rRecoveryWorkTable ) == false )
 				{
-					CDebugRule.ErrorReturn( false );
+					return CDebugRule.ErrorReturn( false );
 				}
 				
 				CRecoveryWork		rRecoveryWork		= null;
 				if ( rRecoveryWorkTable.LookupData( idxWork, ref rRecoveryWork ) == false )
 				{
-					CDebugRule.ErrorReturn( false );
+					return CDebugRule.ErrorReturn( false );
 				}
 				
 				priceData	= rRecoveryWork.BuyPrice;
