@@ -1283,6 +1283,7 @@ public class UITableHelper : MonoBehaviour
 		if ( instance.GoalTextTable.LookupData( idxGoal, ref rGoalText ) == false )
 		{
 			CDebugRule.Error( "GoalTextTable Error : idxGoal : " + idxGoal );
+			return string.Empty;
 		}
 
 		string				strCountText	= string.Empty;
@@ -1290,7 +1291,7 @@ public class UITableHelper : MonoBehaviour
 		if ( string.IsNullOrEmpty( rGoalCountText ) == false )
 		{
 			// The goal description is printed only when a count text exists; an empty count leaves
-			// the whole result empty. If the text lookup failed, rGoalText is null here.
+			// the whole result empty.
 			strCountText = string.Format("{0} ({1})", rGoalText.Description, rGoalCountText );
 		}
 		
