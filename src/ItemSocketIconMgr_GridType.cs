@@ -78,8 +78,8 @@ public class ItemSocketIconMgr_GridType : MonoBehaviour
 	{
 		GameObject newObj = NGUITools.AddChild_FarAway(gridIcon.gameObject, prefabIcon);
 		Unit_IconBuffMgr newObjSc = newObj.GetComponent<Unit_IconBuffMgr>();
-		// Here the socket index itself is passed as the ability, without the socket link lookup.
-		newObjSc.SetAbility(idxSocket);
+		// The icon shows the ability the socket link table gives the socket.
+		newObjSc.SetSocket(idxSocket, false);
 
 		m_Icons.Add(newObj);
 	}

@@ -140,14 +140,13 @@ public class Unit_IconBuffMgr : MonoBehaviour
     public void SetSocket(UInt32 idxSocket, bool bMakePixelPerfect)
     {
         CSocketLink lupTable = null;
-        // The socket index is only checked against SocketLinkTable, then used directly as an
-        // ability index.
+        // The socket's row in SocketLinkTable names the ability to show.
         if(!UITableHelper.instance.SocketLinkTable.LookupData(idxSocket, ref lupTable))
         {
             CDebugRule.Error("SocketTextTable error ==> idxSocket : " + idxSocket);
             return;
         }
-        SetAbility(idxSocket, bMakePixelPerfect);
+        SetAbility(lupTable.AbilityIndex, bMakePixelPerfect);
     }
 
 	public void Clear()
