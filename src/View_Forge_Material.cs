@@ -271,20 +271,20 @@ public class View_Forge_Material : MyUIUnit_MultiViewBase
 		uint refineStep = 1;
 		if (!UITableHelper.instance.LookupItemGrade( item.ItemIndex, ref gradeItem))
 		{
-			CDebugRule.ErrorReturn( rate );	
+			return CDebugRule.ErrorReturn( rate );	
 		}
 
 		
 		Share.CForgeUnitTable forgeTable = null;
 		if( false == ShareComponent.LookupTable(TABLE_TYPE.FORGE_UNIT, ref forgeTable) )
 		{
-			CDebugRule.ErrorReturn( rate );	
+			return CDebugRule.ErrorReturn( rate );	
 		}
 		
 		Share.CForgeUnit forgeUnit = null;
 		if( false == forgeTable.LookupData(gradeItem, refineStep, ref forgeUnit))
 		{
-			CDebugRule.ErrorReturn( rate );
+			return CDebugRule.ErrorReturn( rate );
 		}
 		
 		CDebugRule.Assert("forgeUnit.Fp = 0 idxItem:" + item.ItemIndex, (forgeUnit.Fp != 0));
