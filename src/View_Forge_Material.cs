@@ -296,7 +296,7 @@ public class View_Forge_Material : MyUIUnit_MultiViewBase
 			Share.CItemData itemData = null;
 			if (false == UITableHelper.instance.ItemDataTable.LookupData(rMaterial.ItemIndex, ref itemData))
 			{
-				CDebugRule.ErrorReturn(rate);
+				return CDebugRule.ErrorReturn(rate);
 			}
 
 			m_CurrentFP += itemData.FP;
