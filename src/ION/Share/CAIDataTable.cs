@@ -105,9 +105,8 @@ namespace ION.Share
         }
 
         /// <summary>
-        /// This keeps the last section whose position is at or above nIndex, so with 3 sections and
-        /// nIndex 0 the result is the third. It always returns true, and rResult is left as it was
-        /// when nIndex is past the end.
+        /// Gives back the section at nIndex. When nIndex is past the end it returns false and
+        /// rResult is left as it was.
         /// </summary>
         public bool SearchSectionData(int nIndex, ref HP_SECTION_DATA rResult)
         {
@@ -117,10 +116,11 @@ namespace ION.Share
                 if (nIndex <= listIndex++)
                 {
                     rResult = data;
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
 
         public void SearchEventData(int nIndex, ref HP_EVENT_DATA rResult)
