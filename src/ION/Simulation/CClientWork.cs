@@ -179,11 +179,10 @@ namespace ION.Simulation
 			if( TargetTime <= rTimer.Now )
 			{
 				ProgressPercent = 100;
+				NeedGem = 0;
                 
 				if( OnWorkState( WORK_STATE_TYPE.WS_FINISH, bDelegate ) == false )
                     throw new CSimulationException("CClientWork::Update", 1);
-				
-				NeedGem = 0;
 			}
 			else
 			{
