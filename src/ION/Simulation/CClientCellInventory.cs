@@ -38,7 +38,7 @@ namespace ION.Simulation
 
         public override bool Load(ISimulationStream rStream)
         {
-            return true;
+            return base.Load(rStream);
         }
 
         public override void Save()

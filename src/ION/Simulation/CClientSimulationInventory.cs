@@ -27,7 +27,7 @@ public class CClientSimulationInventory : CSimulationInventory {
 	/// </summary>
 	public override bool
 			Load(ISimulationStream rStream) {
-		return true;
+		return base.Load(rStream);
 	}
 	public override void Save() {
 		// The component reference is cleared before the base save, so SimulationComponent is null

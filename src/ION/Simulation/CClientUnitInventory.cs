@@ -436,7 +436,7 @@ namespace ION.Simulation
         public override bool Load(ISimulationStream rStream)
         {
             // Loading reads nothing from the stream and always reports success.
-            return true;
+            return base.Load(rStream);
         }
 
         /// <summary>

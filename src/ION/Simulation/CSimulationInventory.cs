@@ -24,11 +24,11 @@ namespace ION.Simulation
         }
 
         /// <summary>
-        /// Does not call the base Load, so IsLoad stays false after loading.
+        /// Reads nothing of its own; the base Load marks it loaded.
         /// </summary>
         public override bool Load(ISimulationStream rStream)
         {
-            return true;
+            return base.Load(rStream);
         }
 
         /// <summary>
