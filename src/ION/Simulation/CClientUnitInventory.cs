@@ -483,12 +483,14 @@ namespace ION.Simulation
                 return CDebugRule.ErrorReturn<bool>(false);
             }
 
-            // Only units added in the complete or run state are counted in Group. Units added in
-            // other states are stored but not counted.
+            // Units added in the complete, run or upgrade state are counted in Group. Units added
+            // while building are stored but counted only when their build reward comes
+            // (UpdateUnit).
             switch (eStateType)
             {
                 case UNIT_STATE_TYPE.UST_COMPLETE:
                 case UNIT_STATE_TYPE.UST_RUN:
+                case UNIT_STATE_TYPE.UST_UPGRADE:
                     uint idxItem = rUnit.ItemIndex;
                     return this.IncreaseGroup(idxItem);
             }
@@ -543,12 +545,19 @@ namespace ION.Simulation
             // 유닛 충전
             rUnit.Charge(rTimer, eStateType, uCountdown);
 
+            // Only a unit with a pending build reward was stored uncounted; an upgraded unit is
+            // counted already.
+            bool bCount = rUnit.IsReward;
+
             // 선물 상태 초기화
             rUnit.IsReward = false;
 
+            if (bCount == false)
+            {
+                return true;
+            }
+
             uint idxItem = rUnit.ItemIndex;
-            // Every successful update adds one to the item's group count, even though the unit was
-            // already held.
             return this.IncreaseGroup(idxItem);
         }
 
