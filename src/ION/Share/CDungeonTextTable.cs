@@ -233,8 +233,8 @@ namespace ION.Share {
         }
 
         /// <summary>
-        /// When several nodes are present, the last one wins. A null list returns false, but an
-        /// empty list returns true and leaves retString unchanged.
+        /// When several nodes are present, the last one wins. A null list, or a last node with no
+        /// text, returns false; an empty list leaves retString unchanged.
         /// </summary>
         protected bool ReadString(XMLNodeList rNodeList, ref string retString) {
             if (rNodeList == null) {
@@ -250,7 +250,7 @@ namespace ION.Share {
                 retString = rNode["_text"] as string;
             }
 
-            return true;
+            return (retString != null);
         }
 
         /// <summary>
