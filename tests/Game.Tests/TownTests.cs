@@ -371,6 +371,10 @@ namespace Game.Tests
             // The hall is no house: neither upgraded (nor paid for) nor turned into one.
             Assert.Equal(5009u, rHall.ItemIndex);
             Assert.Equal(UNIT_STATE_TYPE.UST_COMPLETE, rHall.StateType);
+            // The one house, counted at the start, is counted once still after its upgrade's reward.
+            int nHouses = 0;
+            Assert.True(Land.UnitInventory.LookupGroup(5001, ref nHouses));
+            Assert.Equal(1, nHouses);
         }
     
         private static void Energy(int nEp)
